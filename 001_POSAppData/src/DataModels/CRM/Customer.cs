@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+using POSApp.Data.DataModels.Settings;
+
+namespace POSApp.Data.DataModels.CRM
+{
+    /// <summary>
+    /// Paged customer response. Record is the collection itself, and the paging counts are longs,
+    /// unlike CourseCustomerResponseBody.
+    /// </summary>
+    public class CustomerResponseBody
+    {
+        public System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.CRM.Customer> Record { get; set; }
+
+        public long TotalRecords { get; set; }
+        public long PageSize { get; set; }
+        public long Page { get; set; }
+        public long TotalPages { get; set; }
+        public int Status { get; set; }
+
+        public string Message { get; set; }
+
+    }
+    public class CustomerData
+    {
+        public System.Collections.ObjectModel.ObservableCollection<Customer> Customers { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.ObjectModel;
+
+namespace POSApp.Data.DataModels.EventManager
+{    
+    public class BanquetEventResponse: BaseResponseBodyWithPagingSupport
+    {
+        public BanquetEventList Record { get; set; }
+    }
+    /// <summary>
+    /// Public field; Newtonsoft.Json fills it as it would a property.
+    /// </summary>
+    public class BanquetEventList
+    {
+        public ObservableCollection<BanquetEvent> Events;
+    }
+}

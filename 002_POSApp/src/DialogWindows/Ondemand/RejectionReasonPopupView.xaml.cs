@@ -1,0 +1,39 @@
+using POSApp.Data.DataModels.OnDemand;
+using POSApp.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+namespace POSApp.DialogWindows.Ondemand
+{
+    /// <summary>
+    /// Interaction logic for RejectionReasonPopupView.xaml
+    /// </summary>
+    public partial class RejectionReasonPopupView : Window
+    {
+        object orderObject;
+        /// <summary>
+        /// This view model is created per dialog, so the reject command runs on an instance apart
+        /// from any list view that opened the popup.
+        /// </summary>
+        OnDemandViewModel viewModel = new OnDemandViewModel();
+        public RejectionReasonPopupView(object obj)
+        {
+            orderObject = obj;
+
+            InitializeComponent();
+        }
+
+        private void AddRejectionReasonBtn_Click(object sender, RoutedEventArgs e)
+        {
+            string orderRejectionReason = RejectionReason.Text;
+            (orderObject as OnDemandOrder).OnDemandRejectionReason = orderRejectionReason;
+            // The reason is set on the order first so the reject command receives it.
+            viewModel.OrderRejectCommand.Execute(orderObject);
+            this.Close();
+        }
+
+        private void CloseBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Payment;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
+using POSApp.DataExportUtility;
+using WebSocket4Net;
+
+namespace POSApp.Models
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class POSLinkPayment
+    {
+    }
+}

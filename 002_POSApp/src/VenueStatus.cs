@@ -1,0 +1,8 @@
+public class VenueStatus
+{
+    #region Properties
+
+    public static bool IsArchived => true;
+
+    #endregion Properties
+}

@@ -1,0 +1,36 @@
+using POSApp.Data;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Golf;
+using POSApp.Data.DataModels.Membership;
+using POSApp.Data.DataModels.Sales;
+using POSApp.Data.DataModels.Loyalty;
+using POSApp.Data.DataModels.TeeSheet;
+using POSApp.Data.DataModels.DataType;
+using POSApp.Web;
+
+namespace POSApp.ViewModels
+{
+    /// <summary>
+    /// A quantity of an item that was already refunded, keyed by MenuItemId.
+    /// </summary>
+    public class AlreadyRefundItemsForMultiPay
+    {
+        #region MenuItemId
+
+        /// <summary>
+        /// MenuItemId
+        /// </summary>
+        public long? MenuItemId { get; set; }
+
+        #endregion
+
+        #region Quantity
+
+        /// <summary>
+        /// Quantity
+        /// </summary>
+        public decimal? Quantity { get; set; }
+
+        #endregion
+    }
+}

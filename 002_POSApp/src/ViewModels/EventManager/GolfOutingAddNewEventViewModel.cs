@@ -1,0 +1,801 @@
+#region USING DIRECTIVES
+
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Prism.Commands;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Business.MainApp.Services;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.EventManager;
+using POSApp.Data.DataModels.Login;
+using POSApp.Data.DataModels.Reports.RevenueReportbyDate;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Model;
+using POSApp.Data.Repository;
+using POSApp.Helper;
+using POSApp.Resources.Languages;
+using POSApp.ViewModels.DialogViewModel;
+using POSApp.ViewModels.Settings;
+using POSApp.Views;
+using POSApp.Views.CheckClosureView.Models;
+using POSApp.Views.DoorControlsViewModel;
+using POSApp.Views.EKeys;
+using POSApp.Views.EventManagerUserControl;
+using POSApp.Views.EventUserControl.Model;
+using POSApp.Views.LookUp;
+using POSApp.Views.Reservation_v2.ViewModels;
+using POSApp.Views.Reservation_v2.ViewModels.ReservationObjectViewModel;
+using POSApp.Views.Reservation_v2.Views;
+using POSApp.Views.ReservationObject;
+using POSApp.Views.ReservationObject.Model;
+using POSApp.Views.SharedViewModels.Model;
+using POSApp.Views.UC_YotePayUSDC;
+using RestSharp;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Net.NetworkInformation;
+using System.Printing;
+using System.Web;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media.Animation;
+using ZXing;
+using WinSparkle;
+using POSApp.Views.Entities;
+using POSLinkCore.POSLink.Enumeration;
+using POSLinkCore.POSLink.DataModels.Request;
+using System.Management.Instrumentation;
+using System.Data.SqlTypes;
+using System.Windows.Documents;
+using Northwoods.GoXam.Layout;
+using System.Security.Policy;
+using POSApp.Helper.Chit;
+using POSApp.Views.EventManagerUserControl.Model;
+using POSApp.Views.EventGolfOutingManagerUserControl;
+using System.Web.UI;
+using System.Windows.Input;
+using System.Windows.Resources;
+using System.Net.Http;
+using POSApp.Data.DataModels.EventManager.GolfOuting;
+using POSApp.Views.EventGolfOutingManagerUserControl.Models;
+using POSApp.Resources;
+using Telerik.Windows.Controls.Map.Reverse;
+
+
+#endregion
+
+namespace POSApp.ViewModels.EventManager
+{
+    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    {
+        /// <summary>
+        /// Stored through GetPropertyValue/SetPropertyValue rather than a backing field, so it
+        /// relies on the base class's keyed storage and change notification.
+        /// </summary>
+        public ObservableCollection<RACKRate> FilteredGolfOutingRackRates
+        {
+            get { return GetPropertyValue<ObservableCollection<RACKRate>>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public ObservableCollection<ClassRuleInfo> FilteredGolfOutingClassRules
+        {
+            get { return GetPropertyValue<ObservableCollection<ClassRuleInfo>>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        /// <summary>
+        /// Null means no finalization date has been chosen yet.
+        /// </summary>
+        public DateTime? SelectedFinalizationDate
+        {
+            get
+            {
+                return GetPropertyValue<DateTime?>();
+            }
+            set
+            {
+                SetPropertyValue(value);
+            }
+        }
+        /// <summary>
+        /// Loads the golfer detail for the current event (Eventobj.ID). GolfOutingGolfer is swapped
+        /// for an empty object before the request, so the bound fields show blank until the server
+        /// replies. The reply decides whether the screen offers Save (nothing stored yet) or Edit
+        /// (a record exists).
+        /// </summary>
+        private void LoadGolfOutingGolfersDetail()
+        {
+            GolfOutingGolfer = new GolfOutingGolfersDetail();
+            POSDataAccess.GetGolfOutingGolfersDetail(Eventobj.ID, (x) =>
+            {
+                if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    // A 401 ends the session rather than showing an error. Busy is cleared here
+                    // because no dispatched action will run to clear it.
+                    LogoutonUnAuthorizedAccess();
+                    IsBusy = false;
+                }
+                else
+                {
+                    if (x.StatusCode == System.Net.HttpStatusCode.OK)
+                    {
+                        // The server callback is not assumed to run on the UI thread. The bound
+                        // properties are therefore set through the dispatcher. BeginInvoke queues
+                        // the work and returns at once, so the code after this call runs before
+                        // the UI update.
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            var jsonData = JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(x.Content);
+                            // A null Record in an OK reply means no golfer detail is stored for
+                            // this event yet. The screen switches to Save mode and keeps the empty
+                            // object set above. Status and Message are read straight from the raw
+                            // JSON because the typed body has no record to carry them.
+                            if (jsonData.Record == null)
+                            {
+                                IsSaveVisible = Visibility.Visible;
+                                IsEditVisible = Visibility.Collapsed;
+                                JObject parsedObject1 = JObject.Parse(x.Content);
+                                // long.Parse throws if the Status token is missing or not numeric.
+                                // Because this runs inside the dispatched action, the exception
+                                // surfaces on the UI thread.
+                                var Status = long.Parse(((JValue)parsedObject1.SelectToken("Status")).ToString());
+                                var msg = ((JValue)parsedObject1.SelectToken("Message")).ToString();
+                            }
+                            else
+                            {
+                                // An existing record replaces the empty placeholder, and the
+                                // screen moves to Edit mode. Save and Edit are always set as a
+                                // pair, so exactly one of them is visible after a load.
+                                GolfOutingGolfer = jsonData.Record.GolfOutingGolfersDetail;
+                                IsEditVisible = Visibility.Visible;
+                                IsSaveVisible = Visibility.Collapsed;
+                            }
+
+                            // Busy is cleared only after the Save/Edit state and the data are in
+                            // place, so the view does not show a ready state with the old values.
+                            IsBusy = false;
+                        }), new object[0]);
+                        // The return keeps the OK path from falling through to the error message
+                        // below.
+                        return;
+                    }
+                    // Any status other than OK or Unauthorized ends here, including a failed
+                    // request. This call runs directly in the callback, not through the
+                    // dispatcher.
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+        /// <summary>
+        /// The property name is raised as a string literal, so renaming the property also requires
+        /// updating the literal or bindings stop refreshing.
+        /// </summary>
+        public Visibility IsSaveVisible
+        {
+            get { return isSaveVisible; }
+            set { isSaveVisible = value; RaisePropertyChanged("IsSaveVisible"); }
+        }
+        public Visibility IsEditVisible
+        {
+            get { return isEditVisible; }
+            set { isEditVisible = value; RaisePropertyChanged("IsEditVisible"); }
+        }
+        /// <summary>
+        /// Replacing the object, not editing its fields, is what refreshes bindings to
+        /// GolfOutingGolfer.
+        /// </summary>
+        public GolfOutingGolfersDetail GolfOutingGolfer
+        {
+            get
+            {
+                return golfOutingGolfer;
+            }
+            set
+            {
+                golfOutingGolfer = value;
+                RaisePropertyChanged("GolfOutingGolfer");
+            }
+        }
+
+        /// <summary>
+        /// Choosing the Add-ons tab reloads its list every time the flag is set to true, including
+        /// when it is re-selected. Setting the flag to false leaves the loaded data in place. The
+        /// load is started before change notification is raised.
+        /// </summary>
+        public bool IsAddOnsSelected
+        {
+            get
+            {
+                return isAddOnsSelected;
+            }
+            set
+            {
+                isAddOnsSelected = value;
+                if (isAddOnsSelected == true)
+                {
+                    AddOnsListPopulate();
+                }
+                RaisePropertyChanged("IsAddOnsSelected");
+            }
+        }
+        /// <summary>
+        /// The Instructions tab loads the function sheet first and then fills the instruction list,
+        /// each time the tab is chosen. Keep this order if the list depends on the sheet.
+        /// </summary>
+        public bool IsInstructionsSelected
+        {
+            get
+            {
+                return isInstructionsSelected;
+            }
+            set
+            {
+                isInstructionsSelected = value;
+                if (isInstructionsSelected == true)
+                {
+                    LoadFunctionSheet();
+                    InstructionListPopulate();
+                }
+                RaisePropertyChanged("IsInstructionsSelected");
+            }
+        }
+
+        /// <summary>
+        /// Payments are fetched again on every selection of the tab, not cached.
+        /// </summary>
+        public bool IsPaymentSelected
+        {
+            get
+            {
+                return isPaymentSelected;
+            }
+            set
+            {
+                isPaymentSelected = value;
+                if (isPaymentSelected == true)
+                {
+                    LoadPayments();
+                }
+                RaisePropertyChanged("IsPaymentSelected");
+            }
+        }
+        /// <summary>
+        /// Notification fires only when the whole collection is replaced; item changes rely on
+        /// ObservableCollection itself.
+        /// </summary>
+        public ObservableCollection<FloorPlanTemplate> FloorPlanTemplateCount
+        {
+            get { return floorPlanTemplateCount; }
+            set { floorPlanTemplateCount = value;
+                RaisePropertyChanged("FloorPlanTemplateCount");
+            }
+        }
+
+        public Visibility Visibility
+        {
+            get
+            {
+                return visibility;
+            }
+            set
+            {
+                visibility = Visibility.Collapsed;
+                visibility = value;
+                RaisePropertyChanged("Visibility");
+            }
+        }
+
+        /// <summary>
+        /// The ledger reloads whenever the tab flag is set to true. A true-to-true assignment from
+        /// the binding also reloads it.
+        /// </summary>
+        public bool IsLedgerSelected
+        {
+            get
+            {
+                return isLedgerSelected;
+            }
+            set
+            {
+                isLedgerSelected = value;
+                if (isLedgerSelected == true)
+                {
+                    LoadEventLedgers();
+                }
+                RaisePropertyChanged("IsLedgerSelected");
+            }
+        }
+        /// <summary>
+        /// These use nameof, so renames stay in step with the notification.
+        /// </summary>
+        public ObservableCollection<string> InstructionsCollection { get { return instructionsCollection; } set { instructionsCollection = value; RaisePropertyChanged(nameof(InstructionsCollection)); } }
+        public ObservableCollection<DepartmentToInstructions> DepartmentToInstructions { get { return departmentToInstructions; } set { departmentToInstructions = value; RaisePropertyChanged(nameof(DepartmentToInstructions)); } }
+
+        /// <summary>
+        /// The venue schedule reloads on every selection of its tab. Deselecting the tab does not
+        /// clear EventVenueSchedulesList.
+        /// </summary>
+        public bool IsVenueScheduleSelected
+        {
+            get
+            {
+                return _isVenueScheduleSelected;
+            }
+            set
+            {
+                _isVenueScheduleSelected = value;
+                if (_isVenueScheduleSelected == true)
+                {
+                    LoadEventVenueSchedule();
+                    
+                }
+                RaisePropertyChanged("IsVenueScheduleSelected");
+            }
+        }
+        public ObservableCollection<EventVenueScheduleData> EventVenueSchedulesList
+        {
+            get { return _eventVenueSchedulesList; }
+            set { _eventVenueSchedulesList = value; RaisePropertyChanged(nameof(EventVenueSchedulesList)); }
+        }
+        public ObservableCollection<EventVenueResourcesAndTypes> EventVenueResourcesAndTypesList
+        {
+            get { return _eventVenueResourcesAndTypesList; }
+            set { _eventVenueResourcesAndTypesList = value; RaisePropertyChanged(nameof(EventVenueResourcesAndTypesList)); }
+        }
+        public ICommand ViewLoadedCommand { get; set; }
+        public ICommand SaveGolfOutingEventDetailsCommand { get; set; }
+        public ICommand SaveGolflerDetailCommand { get; set; }
+        public ICommand EditGolflerDetailCommand { get; set; }
+        public ICommand DeleteGolflerDetailCommand { get; set; }
+        public ICommand SaveFunctionSheetCommand { get; set; }
+        public ICommand TextChangedCommand { get; set; }
+        public ICommand TextChangedMenuCommand { get; set; }
+        public ICommand AddToSheetCommand { get; set; }
+        public ICommand AddSearchedItemToSheetCommand { get; set; }
+        public ICommand AddSearchedItemToSheetAddOnsCommand { get; set; }
+        public ICommand EditEventItemCommand { get; set; }
+        public ICommand DeleteEventItemCommand { get; set; }
+        public ICommand AddToSheetAddOnsCommand { get; set; }
+        public ICommand TextChangedAddOnsCommand { get; set; }
+        public ICommand TextChangedTotalCostAddOnsCommand { get; set; }
+        public ICommand EditAddOnsEventItemCommand { get; set; }
+        public ICommand DeleteAddOnsEventItemCommand { get; set; }
+        public ICommand AddAttachmentCommand { get; set; }
+        public ICommand SaveInstructionCommand { get; set; }
+        public ICommand AddCommentCommand { get; set; }
+        public ICommand DownloadFunctionSheetCommand { get; set; }
+        public ICommand OpenManageDepartmentCommand { get; set; }
+        public ICommand AddNewDepartmentCommand { get; set; }
+        public ICommand RemoveDepartmentCommand { get; set; }
+        public ICommand UpdateGolfOutingEventDetailsCommand { get; set; }
+        public ICommand DeleteAttachmentCommand { get; set; }
+        public ICommand DownloadAttachmentCommand { get; set; }
+        public ICommand DownloadGolfOutingEventCommand { get; set; }
+        public ICommand DownloadGolfOutingEventSummaryCommand { get; set; }
+        public ICommand EventPaymentCommand { get; set; }
+        public ICommand FinalPaymentCommand { get; set; }
+        public ICommand OpenSearchFirstCustomerPopupCommand { get; set; }
+        public ICommand OpenSearchSecondCustomerPopupCommand { get; set; }
+        public ICommand DeletedSecondCustomerCommand { get; set; }
+        public ICommand OpenAddFirstCustomerPopupCommand { get; set; }
+        public ICommand OpenAddSecondCustomerPopupCommand { get; set; }
+        public ICommand SubmitCommand { get; set; }
+        public ICommand SubmitCommand_v2 { get; set; }
+        public ICommand SaveGolflerCommand { get; set; }
+        public ICommand SaveGolflerCommand_V2 { get; set; }
+        public ICommand ClearCommand { get; set; }
+        public ICommand ClearCommand_V2 { get; set; }
+        public ICommand TemplateListSelectedCheckedCommand { get; set; }
+        public ICommand ViewCustomerProfileCommand { get; set; }
+        public ICommand ViewCustomerProfileCommandSecond { get; set; }
+        public ICommand RestcEventScheduleCommand { get; set; }
+        public ICommand DownloadBanquetManagerEventInvocieCommand { get; set; }
+        public ICommand DownloadBanquetManagerEventInvocie2Command { get; set; }
+        public ICommand EmailGolfOutingEventInvoiceCommand { get; set; }
+        public ICommand CheckedHolesSelectionCommand { get; set; }
+        public ICommand EditEventScheduleCommand { get; set; }
+        public ICommand SaveEventScheduleCommand { get; set; }
+        public ICommand CancelEventScheduleCommand { get; set; }
+        public ICommand AddEventVenueScheduleCommand { get; set; }
+        public ICommand SaveEventVenueScheduleCommand { get; set; }
+        public ICommand CancelEventVenueScheduleCommand { get; set; }
+        public ICommand EditEventVenueScheduleCommand { get; set; }
+        public ICommand DeleteEventVenueScheduleCommand { get; set; }
+        public ICommand CloseEventCommand { get; set; }
+        public ICommand PostRevenueCommand { get; set; }
+        public ICommand ReOpenEventCommand { get; set; }
+        public ICommand OpenManageGolfOutingResourcesCommand { get; set; }
+        public ICommand LoadEventLedgerCommand { get; set; }
+        public ICommand OpenLedgerReceiptCommand { get; set; }
+        public ICommand MakeAdjustmentCommand { get; set; }
+        public ICommand CheckedCourseSelectionCommand { get; set; }
+        public ICommand ViewLoadGolfEventTimeLineCommand { get; set; }
+        public ICommand AddGolfEventTimeLineCommand { get; set; }
+        public ICommand EditGolfEventTimeLineCommand { get; set; }
+        public ICommand DeleteGolfEventTimeLineCommand { get; set; }
+        public ICommand SaveGolfEventTimeLineCommand { get; set; }
+        public ICommand CancelGolfEventTimeLineCommand { get; set; }
+        public ICommand InstructionGolfTimeLineCommand { get; set; }
+        public ICommand AddNewEventNoteCommand { get; set; }
+        public ICommand EditEventNoteCommand { get; set; }
+        public ICommand RemoveEventNoteCommnad { get; set; }
+        public ICommand DownloadBEOCommand { get; set; }
+        public ICommand VenueTimeLineCommand { get; set; }
+
+        public event EventHandler AfterEditGolferDetails;
+
+        public ObservableCollection<BanquetInstruction> BanquetInstructions { get { return banquetInstructions; } set { banquetInstructions = value; RaisePropertyChanged(nameof(BanquetInstructions)); } }
+        public ObservableCollection<BanquetMenu> BanquetMenus { get { return banquetMenus; } set { banquetMenus = value; RaisePropertyChanged(nameof(BanquetMenus)); } }
+        public ObservableCollection<MenuItem> MenuItems { get { return menuItems; } set { menuItems = value; RaisePropertyChanged(nameof(MenuItems)); } }
+        public ObservableCollection<MenuItem> MenuItems1 { get { return menuItems1; } set { menuItems1 = value; RaisePropertyChanged(nameof(MenuItems1)); } }
+        public ObservableCollection<MenuItem> MenuItems2 { get { return menuItems2; } set { menuItems2 = value; RaisePropertyChanged(nameof(MenuItems2)); } }
+        public ObservableCollection<MenuItem> MenuItems3 { get { return menuItems3; } set { menuItems3 = value; RaisePropertyChanged(nameof(MenuItems3)); } }
+        public ObservableCollection<BanquetAmenities> BanquetAmenities { get { return banquetAmenities; } set { banquetAmenities = value; RaisePropertyChanged(nameof(BanquetAmenities)); } }
+        public ObservableCollection<GF_Customer> CustomerList { get { return customerList; } set { customerList = value; RaisePropertyChanged(nameof(CustomerList)); } }
+        public ObservableCollection<EventActivity> EventActivities { get { return eventActivities; } set { eventActivities = value; RaisePropertyChanged(nameof(EventActivities)); } }
+        public ObservableCollection<EventProductsClass> EventProductsList { get { return eventProductsList; } set { eventProductsList = value; RaisePropertyChanged(nameof(EventProductsList)); } }
+        public ObservableCollection<MealTypeProducts> MenuProductsList { get { return menuProductsList; } set { menuProductsList = value; RaisePropertyChanged(nameof(MenuProductsList)); } }
+        public ObservableCollection<string> GratuityApplicable { get { return gratuityApplicable; } set { gratuityApplicable = value; RaisePropertyChanged(nameof(GratuityApplicable)); } }
+        public ObservableCollection<string> GratuityApplicableAddOns { get { return gratuityApplicableAddOns; } set { gratuityApplicableAddOns = value; RaisePropertyChanged(nameof(GratuityApplicableAddOns)); } }
+        public ObservableCollection<InventoryProducts> EventProducts { get { return eventProducts; } set { eventProducts = value; RaisePropertyChanged(nameof(EventProducts)); } }
+        public ObservableCollection<AddOnTypeProducts> EventAddOnProductsList { get { return eventAddOnProductsList; } set { eventAddOnProductsList = value; RaisePropertyChanged(nameof(EventAddOnProductsList)); } }
+        public ObservableCollection<EventAddOn> AddOnProductsList { get { return addOnProductsList; } set { addOnProductsList = value; RaisePropertyChanged(nameof(AddOnProductsList)); } }
+        public ObservableCollection<EventProductsClass> EventAddOnsProducts { get { return eventAddOnsProducts; } set { eventAddOnsProducts = value; RaisePropertyChanged(nameof(EventAddOnsProducts)); } }
+        public ObservableCollection<Department> Department { get { return department; } set { department = value; RaisePropertyChanged(nameof(Department)); } }
+        public ObservableCollection<SubDepartment> SubDepartment { get { return subDepartment; } set { subDepartment = value; RaisePropertyChanged(nameof(SubDepartment)); } }
+        public ObservableCollection<Category> Category { get { return category; } set { category = value; RaisePropertyChanged(nameof(Category)); } }
+        public ObservableCollection<Product> Product { get { return product; } set { product = value; RaisePropertyChanged(nameof(Product)); } }
+
+        /// <summary>
+        /// This is the first step of the add-on product cascade: department, then sub-department,
+        /// then category, then product. Choosing a department always replaces SubDepartment with a
+        /// new collection. That collection is empty when the department is null or has no
+        /// sub-departments, so the child list is never null. Only the next level down is rebuilt
+        /// here; Category and Product keep their contents until their own parent selection changes.
+        /// </summary>
+        public Department SelectedAddOnsDepartment
+        {
+            get { return selectedAddOnsDepartment; }
+            set
+            {
+                selectedAddOnsDepartment = value;
+                SubDepartment = new ObservableCollection<SubDepartment>();
+                if (selectedAddOnsDepartment != null)
+                {
+                    if (selectedAddOnsDepartment.SubDepartments != null)
+                        SubDepartment = new ObservableCollection<SubDepartment>(selectedAddOnsDepartment.SubDepartments);
+
+                }
+                RaisePropertyChanged(nameof(SelectedAddOnsDepartment));
+
+            }
+        }
+        /// <summary>
+        /// Rebuilds Category from the chosen sub-department. A null sub-department or null
+        /// Categories leaves an empty collection rather than null.
+        /// </summary>
+        public SubDepartment SelectedAddOnsSubDepartment
+        {
+            get { return selectedAddOnsSubDepartment; }
+            set
+            {
+                selectedAddOnsSubDepartment = value;
+                Category = new ObservableCollection<Category>();
+                if (selectedAddOnsSubDepartment != null)
+                {
+                    if (selectedAddOnsSubDepartment.Categories != null)
+                        Category = new ObservableCollection<Category>(selectedAddOnsSubDepartment.Categories);
+                }
+                RaisePropertyChanged(nameof(SelectedAddOnsSubDepartment));
+            }
+        }
+        /// <summary>
+        /// Rebuilds Product from the chosen category. A null category or null Products gives an
+        /// empty list.
+        /// </summary>
+        public Category SelectedAddOnsCategory
+        {
+            get { return selectedAddOnsCategory; }
+            set
+            {
+                selectedAddOnsCategory = value;
+                Product = new ObservableCollection<Product>();
+                if (selectedAddOnsCategory != null)
+                {
+                    if (selectedAddOnsCategory.Products != null)
+                        Product = new ObservableCollection<Product>(selectedAddOnsCategory.Products);
+                }
+                RaisePropertyChanged(nameof(SelectedAddOnsCategory));
+            }
+        }
+        /// <summary>
+        /// Picking an add-on product first resets price to null and quantity to 0, then fills price
+        /// and remarks from the product. The searched add-on item is cleared, so the cascade pick
+        /// and the search pick are not both selected at once. Remarks are not cleared when the
+        /// product becomes null; they keep the last product's description. For example, choosing a
+        /// product with UnitPrice 25.00 sets SellingPriceAddOns to 25.00 and QuantityAddOns to 0.
+        /// </summary>
+        public Product SelectedAddOnsProduct
+        {
+            get { return selectedAddOnsProduct; }
+            set
+            {
+                selectedAddOnsProduct = value;
+                // The reset runs before the null check, so the else branch below repeats values
+                // that are already set.
+                SellingPriceAddOns = null;
+                QuantityAddOns = 0;
+                if (selectedAddOnsProduct != null)
+                {
+                    SelectedSearchedAddOnsMenuItem = null;
+                    SellingPriceAddOns = selectedAddOnsProduct.UnitPrice;
+                    RemarksAddOns = selectedAddOnsProduct.EventDescription;
+                }
+                else
+                {
+                    SellingPriceAddOns = null;
+                    QuantityAddOns = 0;
+                }
+                RaisePropertyChanged(nameof(SelectedAddOnsProduct));
+            }
+        }
+        public string SelectedAddOnMealType
+        {
+            get { return selectedAddOnMealType; }
+            set
+            {
+                selectedAddOnMealType = value;
+                RaisePropertyChanged(nameof(SelectedAddOnMealType));
+            }
+        }
+        public ObservableCollection<Department> MenuDepartment { get { return menuDepartment; } set { menuDepartment = value; RaisePropertyChanged(nameof(MenuDepartment)); } }
+        public ObservableCollection<SubDepartment> MenuSubDepartment { get { return menuSubDepartment; } set { menuSubDepartment = value; RaisePropertyChanged(nameof(MenuSubDepartment)); } }
+        public ObservableCollection<Category> MenuCategory { get { return manuCategory; } set { manuCategory = value; RaisePropertyChanged(nameof(MenuCategory)); } }
+        public ObservableCollection<Product> MenuProduct { get { return menuProduct; } set { menuProduct = value; RaisePropertyChanged(nameof(MenuProduct)); } }
+
+
+        /// <summary>
+        /// This is the menu cascade, parallel to the add-ons cascade but with its own collections
+        /// and selections. Both chains can be driven at the same time without affecting each other.
+        /// The sub-department list is rebuilt as a new, possibly empty, collection on each
+        /// department change.
+        /// </summary>
+        public Department SelectedMenuDepartment
+        {
+            get { return selectedMenuDepartment; }
+            set
+            {
+                selectedMenuDepartment = value;
+                MenuSubDepartment = new ObservableCollection<SubDepartment>();
+                if (selectedMenuDepartment != null)
+                {
+                    if (selectedMenuDepartment.SubDepartments != null)
+                        MenuSubDepartment = new ObservableCollection<SubDepartment>(selectedMenuDepartment.SubDepartments);
+
+                }
+                RaisePropertyChanged(nameof(SelectedMenuDepartment));
+
+            }
+        }
+        /// <summary>
+        /// Replaces MenuCategory with the chosen sub-department's categories, or with an empty
+        /// collection when there are none.
+        /// </summary>
+        public SubDepartment SelectedMenuSubDepartment
+        {
+            get { return selectedMenuSubDepartment; }
+            set
+            {
+                selectedMenuSubDepartment = value;
+                MenuCategory = new ObservableCollection<Category>();
+                if (selectedMenuSubDepartment != null)
+                {
+                    if (selectedMenuSubDepartment.Categories != null)
+                        MenuCategory = new ObservableCollection<Category>(selectedMenuSubDepartment.Categories);
+                }
+                RaisePropertyChanged(nameof(SelectedMenuSubDepartment));
+            }
+        }
+        /// <summary>
+        /// Replaces MenuProduct with the chosen category's products, or with an empty collection.
+        /// </summary>
+        public Category SelectedMenuCategory
+        {
+            get { return selectedMenuCategory; }
+            set
+            {
+                selectedMenuCategory = value;
+                MenuProduct = new ObservableCollection<Product>();
+                if (selectedMenuCategory != null)
+                {
+                    if (selectedMenuCategory.Products != null)
+                        MenuProduct = new ObservableCollection<Product>(selectedMenuCategory.Products);
+                }
+                RaisePropertyChanged(nameof(SelectedMenuCategory));
+            }
+        }
+        /// <summary>
+        /// Choosing a menu product resets Quantity to 0 and takes SellingPrice and Remarks from the
+        /// product. It also clears SelectedSearchedMenuItem, so only one source of the item is
+        /// active. A null product leaves Remarks unchanged. For example, a product priced at 12.50
+        /// gives SellingPrice 12.50 and Quantity 0 until the user enters a count.
+        /// </summary>
+        public Product SelectedMenuProduct
+        {
+            get { return selectedMenuProduct; }
+            set
+            {
+                selectedMenuProduct = value;
+                SellingPrice = null;
+                Quantity = 0;
+                if (selectedMenuProduct != null)
+                {
+                    SelectedSearchedMenuItem = null;
+                    SellingPrice = selectedMenuProduct.UnitPrice;
+                    Remarks = selectedMenuProduct.EventDescription;
+                }
+                else
+                {
+                    SellingPrice = null;
+                    Quantity = 0;
+                }
+                RaisePropertyChanged(nameof(SelectedMenuProduct));
+            }
+        }
+        public ObservableCollection<string> MealType { get { return mealType; } set { mealType = value; RaisePropertyChanged(nameof(MealType)); } }
+        public string OnlinePaymentLink { get { return onlinePaymentLink; } set { onlinePaymentLink = value; RaisePropertyChanged(nameof(OnlinePaymentLink)); } }
+        public string OnlinePaymentLink1 { get { return onlinePaymentLink1; } set { onlinePaymentLink1 = value; RaisePropertyChanged(nameof(OnlinePaymentLink1)); } }
+        public string SelectedMealType
+        {
+            get { return selectedMealType; }
+            set
+            {
+                selectedMealType = value;
+                RaisePropertyChanged(nameof(SelectedMealType));
+            }
+        }
+
+        public EventTimeLineDetails SelectedTimelineItem
+        {
+            get { return selectedTimelineItem; }
+            set
+            {
+                selectedTimelineItem = value;
+                RaisePropertyChanged(nameof(SelectedTimelineItem));
+            }
+        }
+
+        public ObservableCollection<EventTimeLineDetails> TimelineItem { get { return timelineItem; } set { timelineItem = value; RaisePropertyChanged(nameof(TimelineItem)); } }
+        public string SelectedGratuityApplicable
+        {
+            get { return selectedGratuityApplicable; }
+            set
+            {
+                selectedGratuityApplicable = value;
+                RaisePropertyChanged(nameof(SelectedGratuityApplicable));
+            }
+        }
+        public string SelectedGratuityApplicableAddOns
+        {
+            get { return selectedGratuityApplicableAddOns; }
+            set
+            {
+                selectedGratuityApplicableAddOns = value;
+                RaisePropertyChanged(nameof(SelectedGratuityApplicableAddOns));
+            }
+        }
+        public string MealTypeProductsDetails
+        {
+            get { return mealTypeProductsDetails; }
+            set
+            {
+                mealTypeProductsDetails = value;
+                RaisePropertyChanged(nameof(MealTypeProductsDetails));
+            }
+        }
+        public List<EventProducts> EventProductList
+        {
+            get { return eventProductList; }
+            set
+            {
+                eventProductList = value;
+                RaisePropertyChanged(nameof(EventProductList));
+            }
+        }
+        public EventProducts SelectedEventProduct
+        {
+            get { return selectedEventProduct; }
+            set
+            {
+                selectedEventProduct = value;
+                RaisePropertyChanged(nameof(SelectedEventProduct));
+            }
+        }
+        public List<EventProductsClass> AddOnsProductList
+        {
+            get { return addOnsProductList; }
+            set
+            {
+                addOnsProductList = value;
+                RaisePropertyChanged(nameof(AddOnsProductList));
+            }
+        }
+        public EventProductsClass SelectedAddOnsEventProduct
+        {
+            get { return selectedAddOnsEventProduct; }
+            set
+            {
+                selectedAddOnsEventProduct = value;
+                RaisePropertyChanged(nameof(SelectedAddOnsEventProduct));
+            }
+        }
+        /// <summary>
+        /// Null means no total has been computed, which is distinct from a total of zero.
+        /// </summary>
+        public Decimal? Total
+        {
+            get { return total; }
+            set
+            {
+                total = value;
+                RaisePropertyChanged(nameof(Total));
+            }
+        }
+        /// <summary>
+        /// Null means no price has been set. The product setters clear it to null when the
+        /// selection changes.
+        /// </summary>
+        public Decimal? SellingPrice
+        {
+            get { return sellingPrice; }
+            set
+            {
+                sellingPrice = value;
+                RaisePropertyChanged(nameof(SellingPrice));
+            }
+        }       
+        public decimal? TotalCost
+        {
+            get { return totalCost; }
+            set
+            {
+                totalCost = value;
+                RaisePropertyChanged(nameof(TotalCost));
+            }
+        }
+
+        /// <summary>
+        /// A product change resets Quantity to 0, not null, while a cleared price becomes null.
+        /// </summary>
+        public long? Quantity
+        {
+            get { return quantity; }
+            set
+            {
+                quantity = value;
+                RaisePropertyChanged(nameof(Quantity));
+            }
+        }
+
+        /// <summary>
+        /// Filled from the product's EventDescription when a menu product is chosen. It is
+        /// overwritten on each new pick.
+        /// </summary>
+        public string Remarks
+        {
+            get { return remarks; }
+            set
+            {
+                remarks = value;
+                RaisePropertyChanged(nameof(Remarks));
+            }
+        }
+
+        
+    }
+}

@@ -1,0 +1,26 @@
+using POSApp.Data.DataModels.POS;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Helpers;
+using POSApp.ViewModels.TeeBookings;
+using POSApp.Views.EventManager;
+using Rh.DateClock;
+using System.IO;
+using System.Windows;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.Scheduler;
+
+namespace POSApp.ViewModels.EventManager
+{
+    /// <summary>
+    /// File access kept behind an interface so callers can open files without showing a real
+    /// dialog.
+    /// </summary>
+    public interface IOService
+    {
+        /// <summary>
+        /// Returns the chosen path as a string.
+        /// </summary>
+        string OpenFileDialog(string defaultPath);
+        Stream OpenFile(string path);
+    }
+}

@@ -1,0 +1,650 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Web;
+using System.Windows;
+using System.Windows.Controls;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.GridView;
+using System.Timers;
+using System.Windows.Threading;
+using POSApp.ApplicationModules;
+using POSApp.ApplicationModules.Caching.Model;
+using POSApp.ApplicationModules.Caching;
+using POSApp.ApplicationModules.Logging;
+using POSApp.Common;
+using POSApp.Common.CommonConstants;
+using POSApp.Data;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Caching;
+using POSApp.Data.DataModels.EventManager;
+using POSApp.Data.DataModels.Member;
+using POSApp.Data.DataModels.Sales;
+using POSApp.Data.Repository;
+using POSApp.DialogWindows;
+using POSApp.Models;
+using POSApp.Print;
+using POSApp.Properties;
+using Rh.Extensions;
+using static POSApp.Common.CommonLayoutDimensions;
+using static POSApp.Common.CommonFunctions;
+using static POSApp.Common.CommonConstants.WindowNavigation;
+using POSApp.DataAccessHelper;
+using POSApp.DialogWindows.Interface;
+using POSApp.ViewModels.Common;
+using POSApp.ViewModels.EventManager;
+using POSApp.ViewModels.Payment;
+using POSApp.Views.EventManager;
+using POSApp.Events;
+using POSApp.DialogWindows.Teesheet;
+using RestSharp;
+using POSApp.CustomNavigation;
+using POSApp.Print.ThermalPrinter;
+using Microsoft.Win32;
+using POSLink.Components;
+using POSApp.DialogWindows.Members;
+using POSApp.Removables;
+using POSApp.DialogWindows.Settings;
+using POSApp.DialogWindows.Payment;
+using System.Security.Cryptography;
+using static POSApp.Common.MagProcessConstants;
+using static POSApp.Common.CommonConstants.Enums;
+using POSApp.DialogWindows.NewPaymentFlow;
+using System.Reflection;
+using static POSApp.ViewModels.Payment.PaymentBaseViewModel;
+using POSApp.DialogWindows.Messaging;
+using POSApp.ViewModels.Common.ManagerTasks;
+using POSApp.Messaging;
+using System.Web.UI.WebControls;
+using POSApp.DataAccessHelper.Printing.ThermalPrinter;
+using System.Windows.Controls.Primitives;
+using POSApp.ViewModels.Refunds;
+using POSApp.tSWPilot;
+using POSLink.Packages;
+using POSLink.Events;
+using Newtonsoft.Json;
+using POSApp.ViewModels.DynamicPricing;
+using static POSApp.Print.ThermalPrinterTaskScheduler;
+using POSApp.DialogWindows.Reservations;
+using POSApp.Utility.Print;
+using POSApp.Views.CustomCheckBox;
+using System.Net;
+using POSApp.DataAccessHelper.Printing;
+using POSApp.Data.DataModels.Settings;
+using POSApp.DialogWindows.PaymentDevice;
+using POSApp.DialogWindows.Tournaments.Interfaces;
+using RestSharp.Extensions;
+using RestSharp.Serializers.Json;
+using POSApp.DialogWindows.Common;
+using System.Windows.Media.Animation;
+using POSApp.Gateway.DataModels;
+using POSApp.Gateway.Enums;
+using POSApp.Gateway.Events;
+using POSApp.Process.Models;
+using System.Security.Policy;
+
+namespace POSApp.ViewModels
+{
+    public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
+    {
+        #region AlreadyAppliedPayments
+
+        /// <summary>
+        /// Chooses how the member's outstanding membership flags are handled for a split payment,
+        /// then places the order. With DeleteAll it places the order at once and skips flag
+        /// validation. The other options delete flags first and then fall through to server
+        /// validation. The order can therefore be placed from several callbacks, and nothing here
+        /// prevents more than one of them from running.
+        /// </summary>
+        private void SplitPayByWeb(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, bool finalizeOrder, bool? isIntendedAsAPartialPayment)
+        {
+            try
+            {
+                // The current split payment methods are copied onto the request before any branch
+                // can place the order, because the DeleteAll branch places it straight away.
+                orderRequestBody.PaymentMethods = PaymentMethods;
+                ApplicationLogger.Error("Please wait, while re-validating the membership details.");
+                // Delete flags from Db
+                if (SplitPaymentModeWindowViewModel.selectedDeleteOption == DeleteMembershipFlagOptions.DeleteAll)
+                {
+                    // Returning here skips both flag deletion and ValidateMemberFlags, so the
+                    // order goes ahead with whatever flags are still active.
+                    PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment); return;
+                }
+                else if (SplitPaymentModeWindowViewModel.selectedDeleteOption == DeleteMembershipFlagOptions.DeleteFlagsOnlyWithNotEnoughBalance && POSOrder != null)
+                {
+                    // For a guest the customer ID is used as the member key; otherwise the
+                    // reserved membership's member ID is used. The
+                    // DeleteFlagsOnlyWithNotEnoughBalance branch checks only that POSOrder is
+                    // non-null, so ReservedMembershipDetail can be null when the member is not a
+                    // guest.
+                    string uniqueMember = isSelectedGuest ? POSOrder.Customer.ID.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
+                    // The grand total is passed as a double, so flags are judged against the whole
+                    // order amount rather than this split's share. Execution then continues on to
+                    // server validation.
+                    POSApp.DataAccessHelper.CustomerDataAccess.DeleteMembershipFlagsWithNotEnoughBalance(Convert.ToDouble(orderRequestBody.GrandTotal),CommonFunctions.ConvertToInt(uniqueMember),Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId));
+                    
+                }
+                else if (SplitPaymentModeWindowViewModel.selectedDeleteOption == DeleteMembershipFlagOptions.DeleteFlagsWithSelection && POSOrder != null && POSOrder.ReservedMembershipDetail != null)
+                {
+                    string uniqueMember = isSelectedGuest ? POSOrder.Customer.ID.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
+                    // Flags without enough balance are deleted first. Only after that are the
+                    // user's chosen flags deleted through the popup state.
+                    POSApp.DataAccessHelper.CustomerDataAccess.DeleteMembershipFlagsWithNotEnoughBalance(Convert.ToDouble(orderRequestBody.GrandTotal), CommonFunctions.ConvertToInt(uniqueMember),Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId));
+                    if (objMembershipFlagAlertPopup != null)
+                    {
+                        List<Membership> memberships = new List<Membership>();
+                        // membershipsCopy is kept in a field and filled only once. Later calls
+                        // filter against the first popup's list, even if a newer popup has
+                        // replaced objMembershipFlagAlertPopup.
+                        if (membershipsCopy == null)
+                        {
+                            membershipsCopy = new List<Membership>(objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.Memberships);
+                        }
+                        foreach (var m in objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.Memberships)
+                        {
+                            // A membership is kept only if it is ticked in the popup and its
+                            // MembershipId also appears in the saved copy.
+                            if (membershipsCopy.Any(s => m.IsSelected == true && s.MembershipId == m.MembershipId))
+                            {                                
+                                    memberships.Add(m);                              
+                            }
+                        }
+                        // The selected flags are sent with the club ID. Once the delete responds,
+                        // the order is placed from the callback whatever the response status.
+                        // Execution also continues on to ValidateMemberFlags, which can place the
+                        // order a second time.
+                        Data.Repository.POSDataAccess.DeleteMembershipFlag(new Tuple<long, object>(ApplicationData.Instance.SelectedCourse.Club.ClubId, memberships),
+                            (response) =>
+                            {
+                                PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment);
+                            });                       
+                    }
+                    
+                }
+
+                //Validate member flags for split pay
+                object requestBody = new { clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, membershipIds = MembershipsIds , total = orderRequestBody.GrandTotal};
+
+                // The server checks the active flags of every ID in MembershipsIds against the
+                // grand total. Every outcome below ends in PlaceSplitOrder2, except the case where
+                // the user does not deactivate the flags, or where the record's MembershipFlags is
+                // null.
+                OrderDataAccess.ValidateMemberFlags((requestBody), (System.Action<RestSharp.IRestResponse>)(x =>
+                {
+                    if (x.StatusCode == System.Net.HttpStatusCode.OK)
+                    {
+                        // This is marshalled to the UI thread because the flag popup is a WPF
+                        // window and the response callback may arrive on another thread.
+                        Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+                        {
+                            var flagMemberResponse = JsonConvert.DeserializeObject<FlagMemberResponse>(x.Content);
+                            ApplicationLogger.Error(flagMemberResponse.Message);
+                            // The order is held back only when the request succeeds with Status 1,
+                            // the record is available and flags are returned. Any other Status or
+                            // availability skips the popup and places the order.
+                            if (flagMemberResponse.Status == 1 && flagMemberResponse.Record.Availabilty)
+                            {
+                                if (flagMemberResponse.Record.MembershipFlags != null)
+                                {
+                                    if (flagMemberResponse.Record.MembershipFlags.Count > 0)
+                                    {
+                                        objMembershipFlagAlertPopup = new MembershipFlagAlertPopup(MembershipsIds, null, orderRequestBody.GrandTotal);
+                                        // Staff without delete permission see the popup but not
+                                        // the Deactivate All button. They can only proceed if the
+                                        // deactivation succeeds some other way.
+                                        if (!ApplicationData.Instance.CanDeleteFlags())
+                                        {
+                                            objMembershipFlagAlertPopup.DeactivateAllBtn.Visibility = System.Windows.Visibility.Collapsed;
+                                        }
+                                        objMembershipFlagAlertPopup.DeactivateAllBtn.Click += new RoutedEventHandler(DeactivateAllBtn_Click1);
+                                        objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.AfterDeactivateFlag += ObjMembershipFlagAlertPopupViewModel_AfterDeactivateFlag;
+                                        // The popup is modal, so IsDeactivateSuccess is read only
+                                        // after the user closes it. If no deactivation happened,
+                                        // nothing is placed and PaymentComplete stays unset.
+                                        objMembershipFlagAlertPopup.ShowDialog();
+                                        if (!objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.IsDeactivateSuccess)
+                                        {
+                                            return;
+                                        }
+                                    }
+                                    orderRequestBody.PaymentMethods = PaymentMethods;
+                                    // An order that already exists on the server (ID > 0) is sent
+                                    // with its ID, customer, terminal and current pin-lock admin.
+                                    // A new order keeps the request as it was built. This block
+                                    // repeats in all three placement paths and must be kept in
+                                    // step across them.
+                                    if (POSOrder != null && POSOrder.ID > 0)
+                                    {
+                                        orderRequestBody.ID = POSOrder.ID;
+                                        orderRequestBody.Customer = POSOrder.Customer;
+                                        orderRequestBody.TerminalId = ApplicationData.Instance.TerminalId;
+                                        // A pin-lock user ID that is not numeric becomes null
+                                        // instead of throwing.
+                                        orderRequestBody.CurrentPinLockAdminUserId = ApplicationData.Instance.CurrentPinLockUser != null && long.TryParse(ApplicationData.Instance.CurrentPinLockUser.Id, out long pinAdminUid) ? pinAdminUid : (long?)null;
+                                    }
+                                    ApplicationLogger.Info("Split pay reset payment sequence count.");
+                                    // The payment sequence count is reset before placing the
+                                    // order, so each split placement restarts the sequence.
+                                    ResetPaymentSequenceCount();
+                                    PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment);
+                                    // PaymentComplete is set right after PlaceSplitOrder2 returns,
+                                    // regardless of that call's outcome.
+                                    SplitPaymentModeWindowViewModel.PaymentComplete = true;
+                                    return;
+                                }
+                            }
+                            else
+                            {
+                                orderRequestBody.PaymentMethods = PaymentMethods;
+                                if (POSOrder != null && POSOrder.ID > 0)
+                                {
+                                    orderRequestBody.ID = POSOrder.ID;
+                                    orderRequestBody.Customer = POSOrder.Customer;
+                                    orderRequestBody.TerminalId = ApplicationData.Instance.TerminalId;
+                                    orderRequestBody.CurrentPinLockAdminUserId = ApplicationData.Instance.CurrentPinLockUser != null && long.TryParse(ApplicationData.Instance.CurrentPinLockUser.Id, out long pinAdminUid) ? pinAdminUid : (long?)null;
+                                }
+                                ApplicationLogger.Info("Split pay reset payment sequence count.");
+                                ResetPaymentSequenceCount();
+                                PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment);
+                                SplitPaymentModeWindowViewModel.PaymentComplete = true;
+
+                            }
+                        }));
+
+                        
+                    }
+                    else
+                    {
+                        // A non-OK HTTP status, such as a network or server error, still places
+                        // the order without the flag check.
+                        orderRequestBody.PaymentMethods = PaymentMethods;
+                        if (POSOrder != null && POSOrder.ID > 0)
+                        {
+                            orderRequestBody.ID = POSOrder.ID;
+                               orderRequestBody.Customer = POSOrder.Customer;
+                            orderRequestBody.TerminalId = ApplicationData.Instance.TerminalId;
+                            orderRequestBody.CurrentPinLockAdminUserId = ApplicationData.Instance.CurrentPinLockUser != null && long.TryParse(ApplicationData.Instance.CurrentPinLockUser.Id, out long pinAdminUid) ? pinAdminUid : (long?)null;
+                        }
+                        ApplicationLogger.Info("Split pay reset payment sequence count.");
+                        ResetPaymentSequenceCount();
+                        PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment);
+                        SplitPaymentModeWindowViewModel.PaymentComplete = true;
+                    }
+                }));
+            }
+            catch (Exception exp)
+            {
+                ApplicationLogger.Error(Resources.ErrorLog + exp);
+                // A null publish signals that the order flow ended, so listeners can release the
+                // register. No order is returned.
+                EventAggregator?.GetEvent<POSOrderPlacedSuccessfullyEvent>()?.Publish(null);
+            }
+        }
+        #endregion AlreadyAppliedPayments
+
+        #region PaymentMode
+
+        #region BELBEMEX
+        /// <summary>
+        /// Routes a first-pay payment mode choice to either the terminal or card entry. The return
+        /// value is always false. Success is reported through
+        /// OnPaymentModelEventReceivedFromSubscriber or the order-created callback, not through
+        /// this result.
+        /// </summary>
+        public bool SelectPaymentMethodWindow(Action callback, POSApp.DialogWindows.PaymentModeWindow2 paymentModeWindow, List<PaymentMethods2> AlreadyAppliedPayments, int registerTabNumber)
+        {
+            bool paySuccess = false;
+
+            // Result is compared as text, so these literals must match the result names exactly.
+            // An unmatched value falls through and returns false without cleanup.
+            if (paymentModeWindow.Result.ToString() == "FirstPayTSW")
+            {
+                try
+                {
+                    if (Is1pxWindowOpen)
+                    {
+                        Is1pxWindowOpen = false;
+                    }
+                    // Processing is started and finished around ProcessForTSW, which is
+                    // synchronous here. TransactionProcessingFinished2 is skipped if that call
+                    // throws.
+                    StartTransactionProcessing2();
+                    PaymentModel = new PaymentsViewModel();
+                    PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+                    // A null result means the terminal transaction did not succeed. The user gets
+                    // a message and the quick-pay flows are released.
+                    PaymentTransactionResult t = ProcessForTSW();
+                    TransactionProcessingFinished2();
+                    if (t != null)
+                    {
+                        PaymentModel.Result = t;
+                        OnPaymentModelEventReceivedFromSubscriber(
+                            PaymentModelStateChangedEvent.PaymentProcessingSucceeded,
+                            false);
+                        return paySuccess;
+                    }
+                    else
+                    {
+                        MessageBox.Show(Resources.MsgLog, Resources.Payment, MessageBoxButton.OK,
+                                   MessageBoxImage.Information);
+                        // Only quick pay from the tee sheet and cash charge-now flows wait on
+                        // POSOrderPlacedSuccessfullyEvent. For them a null publish unblocks the
+                        // caller after a failure or cancel.
+                        if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                        {
+                            if (EventAggregator != null)
+                            { EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null); }
+                        }
+                        return paySuccess;
+                    }
+                }
+                catch (Exception e)
+                {
+                    // The catch swallows the exception and only ends the processing state. It does
+                    // not call TransactionProcessingFinished2.
+                    EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                    if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                    {
+                        if (EventAggregator != null)
+                        { EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null); }
+                    }
+                    return paySuccess;
+                }
+            }
+            else if (paymentModeWindow.Result.ToString() == "FirstPayMagtekManual")
+            {
+                DialogWindows.ManualCardWindow manualCardWindow = new DialogWindows.ManualCardWindow(POSOrder.Customer, registerTabNumber, POSOrder);
+                manualCardWindow.Owner = Application.Current.MainWindow;
+                manualCardWindow.DataContext = manualCardWindow;
+                manualCardWindow.ShowDialog();
+
+                switch (manualCardWindow.Result)
+                {
+                    case CardSwipeDialogResult.Ok:
+                        StartTransactionProcessing2();
+                        PaymentModel = new PaymentsViewModel();
+                        PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+                        PaymentModel.CardInfo = manualCardWindow.CCInformation;
+                        // Anonymous orders take the cardholder's name so the order and receipt
+                        // carry a customer name.
+                        if (IsOrderAnonymous(Order))
+                        {
+                            Order.Customer.FirstName = (manualCardWindow.GetCardHolderFirstName());
+                            Order.Customer.LastName = (manualCardWindow.GetCardHolderLastName());
+                        }
+                        // The order is created as not completed. OrderCreatedForManualPayment then
+                        // charges the card against the created order.
+                        Order.IsCompleted = false;
+                        new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForManualPayment);
+                        break;
+                    // A swipe inside the manual window supplies both CardInfo and parsed CardData.
+                    // This path names an anonymous customer from the swipe data, whereas the
+                    // fee-free path uses the window's name getters.
+                    case CardSwipeDialogResult.CardSwipe:
+                        StartTransactionProcessing2();
+                        PaymentModel = new PaymentsViewModel();
+                        PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+                        PaymentModel.CardInfo = manualCardWindow.CCInformation;
+                        PaymentModel.CardData = manualCardWindow.CardData;
+                        if (IsOrderAnonymous(Order))
+                        {
+                            Order.Customer.FirstName = PaymentModel.CardData.FirstName;
+                            Order.Customer.LastName = PaymentModel.CardData.LastName;
+                        }
+                        Order.IsCompleted = false;
+                        new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForManualPayment);
+
+                        break;
+                    // A cancel or any other result releases waiting quick-pay flows. A regular
+                    // register order just returns.
+                    default:
+                        if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                        {
+                            if (EventAggregator != null)
+                            {
+                                EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null);
+                                EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                            }
+                        }
+                        break;
+                }
+
+            }
+            else if (paymentModeWindow.Result.ToString() == "FirstPayKSNMagtek")
+            {
+                CardSwipeWindow cardSwipeWindow = new CardSwipeWindow(paymentModeWindow.Result);
+                cardSwipeWindow.Owner = Application.Current.MainWindow;
+                cardSwipeWindow.ShowDialog();
+
+                if (cardSwipeWindow.Result == CardSwipeDialogResult.Ok)
+                {
+                    StartTransactionProcessing2();
+                    PaymentModel = new PaymentsViewModel();
+                    PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+                    PaymentModel.CardData = cardSwipeWindow.CardData;
+                    if (IsOrderAnonymous(Order))
+                    {
+                        Order.Customer.FirstName = PaymentModel.CardData.FirstName;
+                        Order.Customer.LastName = PaymentModel.CardData.LastName;
+                    }
+                    Order.IsCompleted = false;
+                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForManualPayment);
+                }
+                else
+                {
+                    if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                    {
+                        if (EventAggregator != null)
+                        {
+                            EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null);
+                            EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                        }
+                    }
+                }
+
+            }
+            else if (paymentModeWindow.Result.ToString() == "FirstPayManualWithoutConvenienceFee")
+            {
+                // The flag is set on the order before the dialog opens and stays set even if the
+                // user cancels.
+                POSOrder.isSelectedManualCardWithoutConvenienceFees = true;
+                DialogWindows.ManualCardWindow manualCardWindow = new DialogWindows.ManualCardWindow(POSOrder.Customer, registerTabNumber, POSOrder);
+                manualCardWindow.Owner = Application.Current.MainWindow;
+                manualCardWindow.DataContext = manualCardWindow;
+                manualCardWindow.ShowDialog();
+
+                switch (manualCardWindow.Result)
+                {
+                    case CardSwipeDialogResult.Ok:
+                        StartTransactionProcessing2();
+                        PaymentModel = new PaymentsViewModel();
+                        PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+                        PaymentModel.CardInfo = manualCardWindow.CCInformation;
+                        if (IsOrderAnonymous(Order))
+                        {
+                            Order.Customer.FirstName = (manualCardWindow.GetCardHolderFirstName());
+                            Order.Customer.LastName = (manualCardWindow.GetCardHolderLastName());
+                        }
+                        Order.IsCompleted = false;
+                        new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForManualPayment);
+                        break;
+                    case CardSwipeDialogResult.CardSwipe:
+                        StartTransactionProcessing2();
+                        PaymentModel = new PaymentsViewModel();
+                        PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+                        PaymentModel.CardInfo = manualCardWindow.CCInformation;
+                        PaymentModel.CardData = manualCardWindow.CardData;
+                        if (IsOrderAnonymous(Order))
+                        {
+                            Order.Customer.FirstName = manualCardWindow.GetCardHolderFirstName();
+                            Order.Customer.LastName = manualCardWindow.GetCardHolderLastName();
+                        }
+                        Order.IsCompleted = false;
+                        new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForManualPayment);
+                        break;
+                    default:
+                        if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                        {
+                            if (EventAggregator != null)
+                            {
+                                EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null);
+                                EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                            }
+                        }
+                        break;
+                }
+            }
+            return paySuccess;
+        }
+
+        #endregion BELBEMEX
+
+        #region Payment Mode Window Handlers
+
+        private bool IsDepartmentInOrder(ManageDepartment department)
+        {
+            // Matches on department name, not ID, so two departments with the same name count as
+            // present.
+            return pOSOrder.Items.Select(i => i.DepartmentName).Contains(department.Name);
+        }
+
+        private static bool IsVoucherValidForDepartments(POSApp.Data.DataModels.Voucher voucher, HashSet<long> departmentIdSet)
+        {
+            // A voucher with no departments is valid for every department. An empty
+            // departmentIdSet is always valid.
+            return departmentIdSet.All(id => voucher.VoucherDepartments.Count() == 0 || voucher.VoucherDepartments.Any(d => d.DepartmentId == id));
+        }
+
+        private void CharityContributionSelectionChanged(POSApp.DialogWindows.PaymentModeWindow2 paymentModeWindow)
+        {
+            // Only the first contribution entry is updated. With an empty list the selection is
+            // ignored.
+            if (CharityContributiondetails.Count > 0)
+            {
+                var selectedCharity = paymentModeWindow.SelectedCharityContribution;
+                if (selectedCharity != null)
+                {
+                    CharityContributiondetails[0].CharityID = selectedCharity.Id;
+                }
+            }
+        }
+
+        private void PaymentModeWindow_Cancelled(object sender, RoutedEventArgs e)
+        {
+            if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+            {
+                if (EventAggregator != null)
+                {
+                    EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null);
+                    EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                }
+            }
+        }
+
+        private void TswPaymentOption_Cancelled(object sender, RoutedEventArgs e)
+        {
+            PaymentModeWindow_Cancelled(sender, e);
+            // Cancellation is handled before the window closes, so waiting flows are released even
+            // if closing raises an error.
+            tSWPaymentOption.Close();
+        }
+
+        #endregion Payment Mode Window Handlers
+
+        #endregion PaymentMode
+
+        #region ValidateMemberShipId
+        /// <summary>
+        /// Checks the entered membership ID with the server. If it is available, this builds a
+        /// single membership payment and runs the same flag check as split pay before placing the
+        /// order. With no network it returns silently and leaves any processing state as it was.
+        /// </summary>
+        private void ValidateMemberShipId(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, POSApp.DialogWindows.PaymentModeWindow2 paymentModeWindow)
+        {
+            if (!WebApiCommunication.CheckNetworkConnectivity())
+            {
+                return;
+            }
+            // The ID to validate is read from the form's text box, but the payment below uses
+            // membershipIdWindow.MembershipId. The two must agree.
+            OrderDataAccess.ValidateCreditorVoucher(MemberShipID, Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId), (membershipIdWindow.GetContent() as MembershipIdForm).txtValidateMembershipID.Text,
+                                 ((x) =>
+                                 {
+                                     var membershipIdAvailabilityResponse = JsonConvert.DeserializeObject<CreditVoucherAvailabilityResponse>(x.Content);
+                                     if (membershipIdAvailabilityResponse.Status == 1 && membershipIdAvailabilityResponse.Record.Availabilty == true)
+                                     {
+                                         var membershipIdpaymentMethods = CreatePaymentMethodForOrder3("membership_id");
+
+                                         membershipIdpaymentMethods.Payment = new Dummy<int, string>(0, membershipIdWindow.MembershipId);
+                                         // This replaces any other payment methods on the request
+                                         // with the single membership payment.
+                                         orderRequestBody.PaymentMethods2 = new List<PaymentMethods2> { membershipIdpaymentMethods };
+                                         orderRequestBody.PaymentType = PaymentMethod.MembershipPayment;
+                                         orderRequestBody.MemberShipID = membershipIdWindow.MembershipId;
+
+                                         // Flags are checked for every ID in MembershipsIds, not
+                                         // only the ID entered in the form.
+                                         object bodyContent = new { clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, membershipIds = MembershipsIds, total = orderRequestBody.GrandTotal };
+                                         POSDataAccess.GetActiveMembershipFlags(bodyContent, (response) =>
+                                         {
+                                             var flagMemberResponse = JsonConvert.DeserializeObject<FlagMemberResponse>(response.Content);
+                                             // Any non-success Status or an unavailable record
+                                             // skips the popup and places the order. A record
+                                             // whose MembershipFlags is null places nothing and
+                                             // gives no feedback.
+                                             if (flagMemberResponse.Status == 1 && flagMemberResponse.Record.Availabilty)
+                                             {
+                                                 if (flagMemberResponse.Record.MembershipFlags != null)
+                                                 {
+                                                     if (flagMemberResponse.Record.MembershipFlags.Count > 0)
+                                                     {
+                                                         objMembershipFlagAlertPopup = new MembershipFlagAlertPopup(MembershipsIds, null, orderRequestBody.GrandTotal);
+                                                         if (!ApplicationData.Instance.CanDeleteFlags())
+                                                         {
+                                                             objMembershipFlagAlertPopup.DeactivateAllBtn.Visibility = System.Windows.Visibility.Collapsed;
+                                                         }
+                                                         objMembershipFlagAlertPopup.DeactivateAllBtn.Click += new RoutedEventHandler(DeactivateAllBtn_Click);
+                                                         objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.AfterDeactivateFlag += ObjMembershipFlagAlertPopupViewModel_AfterDeactivateFlag1;
+                                                         // The popup is owned by the main window, unlike the
+                                                         // split pay popup, so it stays in front of the
+                                                         // register.
+                                                         objMembershipFlagAlertPopup.Owner = Application.Current.MainWindow;
+                                                         objMembershipFlagAlertPopup.ShowDialog();
+                                                         if (!objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.IsDeactivateSuccess)
+                                                         {
+                                                             // If the flags were not deactivated the order is
+                                                             // abandoned here, and the processing state and
+                                                             // quick-pay waiters are not released.
+                                                             return;
+                                                         }
+                                                     }
+                                                     PlaceOrder2(orderRequestBody, paymentModeWindow.ShouldPrintReciept, paymentModeWindow.ShouldPrintMerchantReceipt, paymentModeWindow.ShouldPrintCustomerReceipt, AlreadyAppliedPayments);
+                                                 }
+                                             }
+                                             else
+                                             {
+                                                 PlaceOrder2(orderRequestBody, paymentModeWindow.ShouldPrintReciept, paymentModeWindow.ShouldPrintMerchantReceipt, paymentModeWindow.ShouldPrintCustomerReceipt, AlreadyAppliedPayments);
+                                             }
+                                         });
+                                     }
+                                     else
+                                     {
+                                         // An unavailable ID is reported with the server's
+                                         // message, and the transaction state is unwound for the
+                                         // register and quick-pay callers.
+                                         MessageBox.Show(membershipIdAvailabilityResponse.Message, Resources.Fenvoria, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                                         EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                                         if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                                         {
+                                             if (EventAggregator != null)
+                                             { EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null); }
+                                         }
+                                         TransactionProcessingFinished2();
+                                     }
+                                 }));
+        }
+        #endregion ValidateMemberShipId
+    }
+}

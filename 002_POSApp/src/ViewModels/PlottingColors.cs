@@ -1,0 +1,23 @@
+using POSApp.Data;
+using POSApp.Helpers;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace POSApp.ViewModels
+{
+    /// <summary>
+    /// Named map plotting colours; the spelling "Voilet" is the member name as it stands.
+    /// </summary>
+    public enum PlottingColors
+    {
+        Red,
+        Green,
+        Yellow,
+        Blue,
+        Gray,
+        Orange,
+        Voilet,
+        Pink,
+        Silver
+    }
+}

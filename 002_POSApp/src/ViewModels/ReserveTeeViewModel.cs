@@ -1,0 +1,1126 @@
+#region namespaces
+
+using System;
+using Telerik.Windows.Controls;
+using POSApp.Commands;
+using System.Windows.Input;
+using System.ComponentModel.Composition;
+using System.Collections.ObjectModel;
+using POSApp.Data;
+using System.Collections.Generic;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.ServiceLocation;
+using Telerik.Windows.Controls.ScheduleView;
+using System.Windows;
+using POSApp.HelperClass;
+using DateRangePickerLibrary;
+using POSApp.Library;
+using POSApp.Library.Tripleseat.Api;
+using POSApp.Library.Tripleseat.Model.Responses;
+using POSApp.Data.DataModels;
+using POSApp.Commands.DataAccess;
+using Microsoft.Reporting.WinForms;
+using POSApp.Helpers;
+using POSApp.Views;
+using System.Windows.Threading;
+using POSApp.Data.DataModels.CRM;
+using System.Windows.Controls;
+using MahApps.Metro.Controls.Dialogs;
+using POSLink;
+using POSApp.Data.DataAccessLayer;
+using System.Windows.Media.Media3D;
+using POSApp.Data.DataModels.Settings;
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Library.Tripleseat.Model;
+using Telerik.Windows.Controls.ScheduleView.Commands;
+using POSApp.Library.Tripleseat.Model.Enumerations;
+using System.Windows.Controls.Primitives;
+using MtClientAppEST3Lib;
+using Telerik.Windows.Documents.Fixed.Model.ColorSpaces;
+using Telerik.Windows.Documents.Flow.Model;
+using POSApp.Report;
+using Xceed.Wpf.Toolkit.Primitives;
+using POSApp.Data.DataModels.Report;
+using CreditCard = POSApp.Data.DataModels.CreditCard;
+using Telerik.Windows.Data;
+using System.Drawing.Printing;
+using POSApp.Data.Utilities;
+using Telerik.Windows.Documents.Fixed.Text;
+using ZXing;
+using POSApp.Data.DataModels.Pusher;
+using static POSApp.ViewModels.RegisterViewModel;
+using Column = Telerik.Windows.Controls.ScheduleView.Column;
+using POSApp.Data.DataModels.Teesheet;
+using POSApp.Data.DataModels.Restaurant;
+using POSApp.Commands.DataAccess.Interface;
+using MahApps.Metro.Controls;
+using System.Collections.Concurrent;
+using POSApp.Converters;
+using POSApp.Data.Common;
+using Newtonsoft.Json.Serialization;
+using POSApp.Data.DataModels.Tripleseat;
+using System.Windows.Media.Effects;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using POSApp.Data.DataModels.Authentication;
+using System.Windows.Documents;
+using Microsoft.Web.WebView2.Wpf;
+using Microsoft.Web.WebView2.Core;
+using Telerik.Windows.Controls.Chart;
+using MahApps.Metro.SimpleChildWindow;
+using Telerik.Windows.Controls.DataVisualization;
+using POSApp.Data.DataModels.MarketingCounts;
+using POSApp.Library.Tripleseat.Api.Enumerations;
+using POSApp.Data.DataModels.TeeTimeImportExport;
+using VerticalAlignment = System.Windows.VerticalAlignment;
+using HorizontalAlignment = System.Windows.HorizontalAlignment;
+using System.Windows.Forms;
+using System.Windows.Controls.Primitives;
+using POSApp;
+#endregion namespaces
+namespace POSApp.ViewModels
+{
+    [Export(typeof(ReserveTeeViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
+    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    {
+        public long slotId = 0;
+        private EditAppointmentDialogViewModel editAppointmentDialogVm;
+        private bool _IsSelectedTeeSheetTab;
+        private bool _IsSelectedDistributionEngineTab;
+        private bool shouldSendCancellationEmail;
+        private bool noShowRevenue;
+        private DispatcherTimer timer;
+        private bool IsViewLoaded;
+        public String blockType = "";
+        private String _WindowTitile;
+        private bool canCreateBookingsInPast = false;
+        private ObservableCollection<GroupBookingCheckIn> _GroupBookingCheckInList = new ObservableCollection<GroupBookingCheckIn>();
+        private ObservableCollection<HeatMapTeeBookingData> heatMapTeebookingSlots = new ObservableCollection<HeatMapTeeBookingData>();
+        private ObservableCollection<HeatMapTeeBookingData> rateMapTeebookingSlots = new ObservableCollection<HeatMapTeeBookingData>();
+        private int _maxGolfersPerSlot;
+
+        /// <summary>
+        /// Selecting this tab clears IsSelectedDistributionEngineTab, so at most one of the two
+        /// flags is set through these setters. Clearing it leaves the other flag as it is.
+        /// </summary>
+        public bool IsSelectedTeeSheetTab
+        {
+            get { return _IsSelectedTeeSheetTab; }
+            set
+            {
+                _IsSelectedTeeSheetTab = value;
+                RaisePropertyChanged("IsSelectedTeeSheetTab");
+                // The check reads the property after the assignment. Setting the other flag to
+                // false does not call back into this setter, so there is no recursion.
+                if (IsSelectedTeeSheetTab)
+                {
+                    IsSelectedDistributionEngineTab = false;
+                }
+            }
+        }
+        /// <summary>
+        /// Selecting the distribution tab resets its filters to 18 holes and today's date every
+        /// time it is selected, so earlier choices are not kept.
+        /// </summary>
+        public bool IsSelectedDistributionEngineTab
+        {
+            get { return _IsSelectedDistributionEngineTab; }
+            set
+            {
+                _IsSelectedDistributionEngineTab = value;
+                RaisePropertyChanged("IsSelectedDistributionEngineTab");
+                // Only a true value clears the tee sheet flag and resets the filters. Setting
+                // false changes nothing else.
+                if (IsSelectedDistributionEngineTab)
+                {
+                    IsSelectedTeeSheetTab = false;
+                    // The hole filter and the date are set after the tab flags, so their own
+                    // change handling runs with this tab already marked as selected.
+                    DistributionEngin18HoleChecked = true;
+                    SelectedDistributionEnginDate = DateTime.Today;
+                }
+            }
+        }
+
+        public bool ShouldSendCancellationEmail
+        {
+            get { return shouldSendCancellationEmail; }
+            set
+            {
+                shouldSendCancellationEmail = value;
+                RaisePropertyChanged("ShouldSendCancellationEmail");
+            }
+        }
+
+        public bool NoShowRevenue
+        {
+            get { return noShowRevenue; }
+            set
+            {
+                noShowRevenue = value;
+                RaisePropertyChanged("NoShowRevenue");
+            }
+        }
+
+        public string WindowTitile
+        {
+            get { return _WindowTitile; }
+            set
+            {
+                _WindowTitile = value;
+                RaisePropertyChanged("WindowTitile");
+
+            }
+        }
+        public event Action LoadComplete;
+
+        public bool CanCreateBookingsInPast
+        {
+            get { return canCreateBookingsInPast; }
+            set
+            {
+                canCreateBookingsInPast = value;
+                RaisePropertyChanged("CanCreateBookingsInPast");
+            }
+        }
+
+        public ObservableCollection<GroupBookingCheckIn> GroupBookingCheckInList
+        {
+            get { return _GroupBookingCheckInList; }
+            // A null value is ignored, so bindings always see a collection rather than null. A new
+            // instance raises change notification, but edits inside the old collection are not
+            // carried over.
+            set { if (value != null) { _GroupBookingCheckInList = value; RaisePropertyChanged("GroupBookingCheckInList"); } }
+        }
+
+        public ObservableCollection<HeatMapTeeBookingData> HeatMapTeebookingSlots
+        {
+            get { return heatMapTeebookingSlots; }
+            // A null value is ignored here as well, so the heat map keeps its last collection.
+            set { if (value != null) { heatMapTeebookingSlots = value; RaisePropertyChanged("HeatMapTeebookingSlots"); } }
+        }
+
+        public ObservableCollection<HeatMapTeeBookingData> RateMapTeebookingSlots
+        {
+            get { return rateMapTeebookingSlots; }
+            // A null value is ignored here as well, so the rate map keeps its last collection.
+            set { if (value != null) { rateMapTeebookingSlots = value; RaisePropertyChanged("RateMapTeebookingSlots"); } }
+        }
+
+        public int MaxGolfersPerSlot
+        {
+            get { return _maxGolfersPerSlot; }
+            set
+            {
+                _maxGolfersPerSlot = value;
+                RaisePropertyChanged("MaxGolfersPerSlot");
+            }
+        }
+        /// <summary>
+        /// These events carry LoadEventArgs to whoever subscribes. Nothing is raised in the code
+        /// shown here.
+        /// </summary>
+        public event EventHandler<LoadEventArgs> LoadEvent;
+        public event EventHandler<LoadEventArgs> UpdateDataEvent;
+        public event EventHandler<LoadEventArgs> LoadRateEvent;
+        public event EventHandler<LoadEventArgs> UpdateRateDataEvent;
+        public event EventHandler<LoadEventArgs> HideUnhideRateMapEvent;
+
+        //for Channels
+        public event EventHandler<LoadEventArgs> LoadChannelDataEvent;
+
+        public ICommand ViewLoadedCommand { get; set; }
+        public ICommand AddToListCommand { get; set; }
+        public ICommand PlayerNameCommand { get; set; }
+        public ICommand AllTeeBookingCommand { get; set; }
+        public ICommand CheckedInCommand { get; set; }
+        public ICommand ReservedCommand { get; set; }
+        public ICommand NoShowCommand { get; set; }
+        public ICommand RaincheckCommand { get; set; }
+        public ICommand CanceledCommand { get; set; }
+        public ICommand PrintStarterReceiptCommand { get; set; }
+        public ICommand BlockBookingCommand { get; set; }
+        public ICommand BookMultipleSlotsCommand { get; set; }
+        public ICommand SelectedGroup1PricePlanCommand { get; set; }
+        public ICommand SelectedGroup2PricePlanCommand { get; set; }
+        public ICommand SelectedGroup3PricePlanCommand { get; set; }
+        public ICommand SelectedGroup4PricePlanCommand { get; set; }
+        public ICommand ExportToExcelCommand { get; set; }
+        public ICommand CheckUncheckCommand { get; set; }
+        public ICommand ViewCustomerProfileCommand { get; set; }
+        public ICommand ExportCommad { get; set; }
+        public ICommand OpenERangePopupCommand { get; set; }
+        public ICommand OpenAddCustomerPopupCommand { get; set; }
+        public ICommand OpenSearchCustomerPopupCommand { get; set; }
+        // for pdf
+        public ICommand ExportToPdfCommad { get; set; }
+        public ICommand CallGlobalViewCommad { get; set; }
+        public ICommand SendEmailEveryOneCommand { get; set; }
+        public ICommand ShotGunBookingCommand { get; set; }
+        /// <summary>
+        /// These visibility properties have plain auto setters with no change notification, so they
+        /// must be set before the view binds to them.
+        /// </summary>
+        public Visibility ShowHeatMap { get; set; }
+        public Visibility ShowEstimatedTeeTimeRevenue { get; set; }
+        public Visibility ManageBlocks { get; set; }
+        public Visibility ShowRateMap { get; set; }
+        public Visibility ShowDistributionEngine { get; set; }
+        public ICommand LoadMultipleCheckinCommand { get; set; }
+        public ICommand UpdateNumOfgolferCommand { get; set; }
+        public ICommand AddMultipleTeeBookingCommand { get; set; }
+        public ICommand CancelMultipleBookingCommand { get; set; }
+        public ICommand ViewCheckInCountsCommand { get; set; }
+        public ICommand Is9holeCheckedCommand { get; set; }
+        public ICommand Is18holeCheckedCommand { get; set; }
+        public ICommand RefreshRateMapCommand { get; set; }
+        public ICommand IsShotGun9holeCheckedCommand { get; set; }
+        public ICommand IsShotGun18holeCheckedCommand { get; set; }
+
+        public ICommand TeeTimeBulkImportCommand { get; set; }
+
+        [Import]
+        public IRegionManager RegionManager { get; set; }
+
+        [Import]
+        public IServiceLocator ServiceLocator { get; set; }
+
+        [Import]
+        public IEventAggregator EventAggregator { get; set; }
+
+        private String customerName;
+
+        public String CustomerName
+        {
+            get { return customerName; }
+            set
+            {
+                customerName = value;
+                RaisePropertyChanged("CustomerName");
+            }
+        }
+
+        private Nullable<long> customerId = null;
+
+        public Nullable<long> CustomerId
+        {
+            get { return customerId; }
+            set
+            {
+                customerId = value;
+                RaisePropertyChanged("CustomerId");
+            }
+        }
+
+        private String _FirstName;
+
+        public String FirstName
+        {
+            get { return _FirstName; }
+            set
+            {
+                _FirstName = value;
+                RaisePropertyChanged("FirstName");
+            }
+        }
+
+        private String _LastName;
+
+        public String LastName
+        {
+            get { return _LastName; }
+            set
+            {
+                _LastName = value;
+                RaisePropertyChanged("LastName");
+            }
+        }
+
+        private String address;
+
+        public String Address
+        {
+            get { return address; }
+            set
+            {
+                address = value;
+                RaisePropertyChanged("Address");
+            }
+        }
+
+        private String mobileNo;
+
+        public String MobileNo
+        {
+            get { return mobileNo; }
+            set
+            {
+                mobileNo = value;
+                RaisePropertyChanged("MobileNo");
+            }
+        }
+
+        private String email;
+
+        public String Email
+        {
+            get { return email; }
+            set
+            {
+                email = value;
+                RaisePropertyChanged("Email");
+            }
+        }
+
+        private CustomerProfile customerProfileDetails = null;
+
+        public CustomerProfile CustomerProfileDetails
+        {
+            get { return customerProfileDetails; }
+            set
+            {
+                customerProfileDetails = value;
+                RaisePropertyChanged("CustomerProfileDetails");
+            }
+        }
+
+        /// <summary>
+        /// The getter and setter use the same key string. It must match the property name or the
+        /// value will be stored under another key.
+        /// </summary>
+        public int NoOfHolesSelected
+        {
+            get { return GetPropertyValue<int>("NoOfHolesSelected"); }
+            set { SetPropertyValue<int>(value, "NoOfHolesSelected"); }
+        }
+
+        private bool _TurnTimeVisibility = false;
+
+        public bool TurnTimeVisibility
+        {
+            get { return _TurnTimeVisibility; }
+            set
+            {
+                _TurnTimeVisibility = value;
+                RaisePropertyChanged("TurnTimeVisibility");
+            }
+        }
+
+
+        private bool _IsNewAddEditTeeBookingPopupEnable = false;
+
+        public bool IsNewAddEditTeeBookingPopupEnable
+        {
+            get { return _IsNewAddEditTeeBookingPopupEnable; }
+            set
+            {
+                _IsNewAddEditTeeBookingPopupEnable = value;
+                RaisePropertyChanged("IsNewAddEditTeeBookingPopupEnable");
+            }
+        }
+
+
+        public PriceInfo SelectGroup1PricePlan
+        {
+            get { return GetPropertyValue<PriceInfo>("SelectGroup1PricePlan"); }
+            set { SetPropertyValue<PriceInfo>(value, "SelectGroup1PricePlan"); }
+        }
+
+        public PriceInfo SelectGroup2PricePlan
+        {
+            get { return GetPropertyValue<PriceInfo>("SelectGroup2PricePlan"); }
+            set { SetPropertyValue<PriceInfo>(value, "SelectGroup2PricePlan"); }
+        }
+
+        public PriceInfo SelectGroup3PricePlan
+        {
+            get { return GetPropertyValue<PriceInfo>("SelectGroup3PricePlan"); }
+            set { SetPropertyValue<PriceInfo>(value, "SelectGroup3PricePlan"); }
+        }
+
+        public PriceInfo SelectGroup4PricePlan
+        {
+            get { return GetPropertyValue<PriceInfo>("SelectGroup4PricePlan"); }
+            set { SetPropertyValue<PriceInfo>(value, "SelectGroup4PricePlan"); }
+        }
+
+        public ObservableCollection<PriceInfo> CommanGroupPricePlanListToBindAllDropDown
+        {
+            get { return GetPropertyValue<ObservableCollection<PriceInfo>>("CommanGroupPricePlanListToBindAllDropDown"); }
+            set { SetPropertyValue<ObservableCollection<PriceInfo>>(value, "CommanGroupPricePlanListToBindAllDropDown"); }
+        }
+
+        public ObservableCollection<PriceInfo> Group2PricePlan
+        {
+            get { return GetPropertyValue<ObservableCollection<PriceInfo>>("Group2PricePlan"); }
+            set { SetPropertyValue<ObservableCollection<PriceInfo>>(value, "Group2PricePlan"); }
+        }
+
+        public double Price1
+        {
+            get { return GetPropertyValue<double>("Price1"); }
+            set { SetPropertyValue<double>(value, "Price1"); }
+        }
+
+        public double Price2
+        {
+            get { return GetPropertyValue<double>("Price2"); }
+            set { SetPropertyValue<double>(value, "Price2"); }
+        }
+
+        /// <summary>
+        /// This setter raises no change notification, so a later change does not update a view that
+        /// is already bound.
+        /// </summary>
+        public Visibility SendConfirmationTextVisibility
+        {
+            get { return sendConfirmationTextVisibility; }
+            set { sendConfirmationTextVisibility = value;}
+        }
+
+
+
+        private TeeGroupBookingPricingOption optionalSelectedTeeGroupBookingPricingOption;
+
+        public TeeGroupBookingPricingOption OptionalSelectedTeeGroupBookingPricingOption
+        {
+            get
+            {
+                return optionalSelectedTeeGroupBookingPricingOption;
+            }
+            set
+            {
+                optionalSelectedTeeGroupBookingPricingOption = value;
+                RaisePropertyChanged("OptionalSelectedTeeGroupBookingPricingOption");
+            }
+        }
+
+        public bool IsDownloadEnable
+        {
+            get { return isDownloadEnable; }
+            set 
+            { 
+                isDownloadEnable = value;
+                RaisePropertyChanged("IsDownloadEnable");
+            }
+        }
+        
+
+
+        private string _showSelectedCourse;
+
+        public string ShowSelectedCourse
+        {
+            get { return _showSelectedCourse; }
+            set
+            {
+                _showSelectedCourse = value;
+                RaisePropertyChanged("ShowSelectedCourse");
+            }
+        }
+
+        private string _showUnSelectedCourse;
+
+        public string ShowUnSelectedCourse
+        {
+            get { return _showUnSelectedCourse; }
+            set
+            {
+                _showUnSelectedCourse = value;
+                RaisePropertyChanged("ShowUnSelectedCourse");
+            }
+        }
+
+        private bool isEndTimeEnable;
+        public bool IsEndTimeEnable
+        {
+            get
+            {
+                return isEndTimeEnable;
+            }
+            set
+            {
+                isEndTimeEnable = value;
+                RaisePropertyChanged("IsEndTimeEnable");
+            }
+        }
+
+        /// <summary>
+        /// The end time field is editable only when automatic selection is off. IsEndTimeEnable
+        /// always holds the inverse of this value.
+        /// </summary>
+        public bool AutoSelectCheckBox
+        {
+            get
+            {
+                return autoSelectCheckBox;
+            }
+            set
+            {
+                autoSelectCheckBox = value;
+                if (!autoSelectCheckBox)
+                {
+                    // IsEndTimeEnable is updated before this property raises its own notification,
+                    // so the end time field is already enabled or disabled when the checkbox
+                    // change is seen.
+                    IsEndTimeEnable = true;
+                }
+                else
+                {
+                    IsEndTimeEnable = false;
+                }
+                RaisePropertyChanged("AutoSelectCheckBox");
+            }
+        }
+
+        private bool isTurnEndTimeEnable;
+        public bool IsTurnEndTimeEnable
+        {
+            get
+            {
+                return isTurnEndTimeEnable;
+            }
+            set
+            {
+                isTurnEndTimeEnable = value;
+                RaisePropertyChanged("IsTurnEndTimeEnable");
+            }
+        }
+        /// <summary>
+        /// The turn end time field follows the same rule as AutoSelectCheckBox. IsTurnEndTimeEnable
+        /// always holds the inverse of this value.
+        /// </summary>
+        public bool TurnAutoSelectCheckBox
+        {
+            get
+            {
+                return turnAutoSelectCheckBox;
+            }
+            set
+            {
+                turnAutoSelectCheckBox = value;
+                if (!turnAutoSelectCheckBox)
+                {
+                    IsTurnEndTimeEnable = true;
+                }
+                else
+                {
+                    IsTurnEndTimeEnable = false;
+                }
+                RaisePropertyChanged("TurnAutoSelectCheckBox");
+            }
+        }
+
+        private bool isCheckedFront;
+
+        public bool IsCheckedFront
+        {
+            get
+            {
+                return isCheckedFront;
+            }
+            set
+            {
+                isCheckedFront = value;
+                RaisePropertyChanged("IsCheckedFront");
+            }
+        }
+
+        private bool isCheckedMiddle;
+        public bool IsCheckedMiddle
+        {
+            get
+            {
+                return isCheckedMiddle;
+            }
+            set
+            {
+                isCheckedMiddle = value;
+                RaisePropertyChanged("IsCheckedMiddle");
+            }
+        }
+
+        private bool isCheckedBack;
+        public bool IsCheckedBack
+        {
+            get
+            {
+                return isCheckedBack;
+            }
+            set
+            {
+                isCheckedBack = value;
+                RaisePropertyChanged("IsCheckedBack");
+            }
+        }
+
+        /// <summary>
+        /// The Front, Middle and Back titles start collapsed and stay hidden until set to another
+        /// value.
+        /// </summary>
+        private System.Windows.Visibility _CheckBoxFrontTitleVisibility = Visibility.Collapsed;
+        public System.Windows.Visibility CheckBoxFrontTitleVisibility
+        {
+            get { return _CheckBoxFrontTitleVisibility; }
+            set
+            {
+                _CheckBoxFrontTitleVisibility = value;
+                RaisePropertyChanged("CheckBoxFrontTitleVisibility");
+
+            }
+        }
+
+        private System.Windows.Visibility _CheckBoxMiddleTitleVisibility = Visibility.Collapsed;
+        public System.Windows.Visibility CheckBoxMiddleTitleVisibility
+        {
+            get { return _CheckBoxMiddleTitleVisibility; }
+            set
+            {
+                _CheckBoxMiddleTitleVisibility = value;
+                RaisePropertyChanged("CheckBoxMiddleTitleVisibility");
+
+            }
+        }
+
+        private System.Windows.Visibility _CheckBoxBackTitleVisibility = Visibility.Collapsed;
+        public System.Windows.Visibility CheckBoxBackTitleVisibility
+        {
+            get { return _CheckBoxBackTitleVisibility; }
+            set
+            {
+                _CheckBoxBackTitleVisibility = value;
+                RaisePropertyChanged("CheckBoxBackTitleVisibility");
+
+            }
+        }
+
+        public string FrontTitle
+        {
+            get { return GetPropertyValue<string>("FrontTitle"); }
+            set { SetPropertyValue<string>(value, "FrontTitle"); }
+        }
+
+        public string MiddleTitle
+        {
+            get { return GetPropertyValue<string>("MiddleTitle"); }
+            set { SetPropertyValue<string>(value, "MiddleTitle"); }
+        }
+        public string BackTitle
+        {
+            get { return GetPropertyValue<string>("BackTitle"); }
+            set { SetPropertyValue<string>(value, "BackTitle"); }
+        }
+
+        private string addNote;
+        public string AddNote
+        {
+            get
+            {
+                return addNote;
+            }
+            set
+            {
+                addNote = value;
+                RaisePropertyChanged("AddNote");
+            }
+        }
+
+        private string previousSetting;
+        /// <summary>
+        /// This field holds the hole group as the text "18", not as a number.
+        /// </summary>
+        public string HoleGroup18 = "18";
+
+        public bool SearchMonday
+        {
+            get { return GetPropertyValue<bool>("SearchMonday"); }
+            set { SetPropertyValue<bool>(value, "SearchMonday"); }
+        }
+
+        public bool SearchTuesday
+        {
+            get { return GetPropertyValue<bool>("SearchTuesday"); }
+            set { SetPropertyValue<bool>(value, "SearchTuesday"); }
+        }
+
+        public bool SearchWednesday
+        {
+            get { return GetPropertyValue<bool>("SearchWednesday"); }
+            set { SetPropertyValue<bool>(value, "SearchWednesday"); }
+        }
+
+        public bool SearchThursday
+        {
+            get { return GetPropertyValue<bool>("SearchThursday"); }
+            set { SetPropertyValue<bool>(value, "SearchThursday"); }
+        }
+
+        public bool SearchFriday
+        {
+            get { return GetPropertyValue<bool>("SearchFriday"); }
+            set { SetPropertyValue<bool>(value, "SearchFriday"); }
+        }
+
+        public bool SearchSaturday
+        {
+            get { return GetPropertyValue<bool>("SearchSaturday"); }
+            set { SetPropertyValue<bool>(value, "SearchSaturday"); }
+        }
+
+        public bool SearchSunday
+        {
+            get { return GetPropertyValue<bool>("SearchSunday"); }
+            set { SetPropertyValue<bool>(value, "SearchSunday"); }
+        }
+
+        /// <summary>
+        /// These import results back the response child window. SuccessCount and FailedCount are
+        /// separate properties and are not derived from these collections.
+        /// </summary>
+        public ObservableCollection<POSApp.Data.DataModels.TeeTimeImportExport.TeeTimeImport> ImportSuccessRecords
+        {
+            get { return importSuccessRecords; }
+            set
+            {
+                importSuccessRecords = value;
+                RaisePropertyChanged("ImportSuccessRecords");
+            }
+        }
+
+        private ObservableCollection<POSApp.Data.DataModels.TeeTimeImportExport.TeeTimeImport> importSuccessRecords = new ObservableCollection<POSApp.Data.DataModels.TeeTimeImportExport.TeeTimeImport>();
+
+        public ObservableCollection<POSApp.Data.DataModels.Settings.FailedToUpload> ImportFailedRecords
+        {
+            get { return importFailedRecords; }
+            set
+            {
+                importFailedRecords = value;
+                RaisePropertyChanged("ImportFailedRecords");
+            }
+        }
+        private ObservableCollection<POSApp.Data.DataModels.Settings.FailedToUpload> importFailedRecords = new ObservableCollection<POSApp.Data.DataModels.Settings.FailedToUpload>();
+
+        public int SuccessCount
+        {
+            get { return successCount; }
+            set
+            {
+                successCount = value;
+                RaisePropertyChanged("SuccessCount");
+            }
+        }
+        private int successCount;
+
+        public int FailedCount
+        {
+            get { return failedCount; }
+            set
+            {
+                failedCount = value;
+                RaisePropertyChanged("FailedCount");
+            }
+        }
+        private int failedCount;
+
+        public bool ImportResponseChildWindow
+        {
+            get { return importResponseChildWindow; }
+            set
+            {
+                importResponseChildWindow = value;
+                RaisePropertyChanged("ImportResponseChildWindow");
+            }
+        }
+
+        private bool importResponseChildWindow;
+        public bool isRaincheckFromTeeSheet = false;
+
+        public bool IsRaincheckFromTeeSheet
+        {
+            get { return isRaincheckFromTeeSheet; }
+            set
+            {
+                isRaincheckFromTeeSheet = value;
+                RaisePropertyChanged("IsRaincheckFromTeeSheet");
+            }
+        }
+
+        private bool isDataLoaded = false;
+
+        /// <summary>
+        /// The first price group starts with false while groups 2 to 4 start as null, so code
+        /// reading these values must handle both the unset and the false states.
+        /// </summary>
+        private Nullable<bool> includesCartGroupPrice1 = false;
+        bool isMoreThanOneCheckIn = false;
+        private bool _isBookingCopied;
+
+        private bool showBlockSlot = true;
+        private bool showBlockSlotOptions = false;
+        private Nullable<bool> includesCartGroupPrice2;
+        private Nullable<bool> includesCartGroupPrice3;
+        private Nullable<bool> includesCartGroupPrice4;
+        private bool  is9hole;
+        private bool  is18hole;
+        private bool _IsOnly9Hole = false;
+        private bool _IsBlockTeeSlotOpen= false;
+
+        private bool _Is9holespecialblockSlotOpen = false;
+
+        private bool _Is18holespecialblockSlotOpen = false;
+
+        private bool isBookMultipleSlotsOpen = false;
+
+        private string _ReasonForBlocking;
+
+        private string _Dnote;
+
+        private string _Note;
+
+        private Slot _SelectedSlot;
+
+        private Slot _SelectedSlotBack;
+
+        private Slot _SelectedSlotMiddle;
+
+        private ObservableCollection<Slot> _SpecialSlots;
+
+        private ObservableCollection<Slot> _SpecialSlotsBack;
+
+        private ObservableCollection<Slot> _SpecialSlotsMiddle;
+
+        private bool _IsBlockSlotEnabled = false;
+
+        private bool isBusy = false;
+
+        #region "Pin Authorization related variables"
+        private Nullable<long> _CurrentPinLockAdminUserId;
+        #endregion
+
+        private Nullable<long> _CurrentUserId;
+
+        #region "Pin Authorization related variables"
+        private Nullable<long> _TerminalId;
+        #endregion
+
+        private double minTimeRulerExtent;
+
+        private double maxTimeRulerExtent;
+
+
+        private string searchString = "";
+
+        private DateTime selectedDate;
+
+        private TimeSpan startTime;
+
+        private TimeSpan endTime;
+
+        private FixedTickProvider interval;
+
+        private TimeSpan _TimeInterval;
+
+        private bool isEditMode;
+
+        private TimeSpan _selectedStartTime;
+
+        private TimeSpan _SelectedENdTime;
+
+        private string _TurnSelectedStartTime;
+
+        private string _TurnSelectedEndTime;
+
+
+        private int _NumberOfGolflers;
+
+        private TeeGroupBookingPricingOption defaultTeeGroupBookingPricingOption;
+
+        private TeeGroupBookingPricingOption optionalTeeGroupBookingPricingOption;
+
+        private ObservableCollection<customAppt> appointments;
+
+        private customAppt selectedAppointment;
+
+        private ObservableCollection<customAppt> selectedAppointments;
+
+        private ObservableCollection<customAppt> tempappointments;
+
+        private ObservableCollection<customAppt> tempbackappointments;
+
+        private ObservableCollection<customAppt> appointmentsBack;
+
+        private ObservableCollection<customAppt> appointmentsMiddle;
+
+        List<customAppt> frontTeeBookings;
+
+        List<customAppt> backTeeBookings;
+
+        List<customAppt> middleTeeBookings;
+
+        private string totalPlayers;
+
+        private decimal estimatedTeeTimeRevenue;
+
+        private string checkedIn;
+
+        private string reserved;
+
+        private string noShow;
+
+        private string raincheck;
+
+        private string canceled;
+
+        private bool isAllTeeBookingChecked;
+
+        private string _BusyContent;
+
+        private System.Windows.Visibility _ErangeButtonVisibility;
+
+        /// <summary>
+        /// The front, back and middle appointment areas all start collapsed.
+        /// </summary>
+        private System.Windows.Visibility _FrontAppointmentVisibility = Visibility.Collapsed;
+        private System.Windows.Visibility _BackAppointmentVisibility = Visibility.Collapsed;
+        private System.Windows.Visibility _MiddleAppointmentVisibility = Visibility.Collapsed;
+
+        private string _TeesheetResources;
+
+        /// <summary>
+        /// A list of teesheets that either have a block or appointment containing displaying list of resources applicable to them
+        /// </summary>
+        private List<string> _TeesheetResourcesList;
+
+        private string _SelectedTeeGroupBookingHole;
+
+        private string _SelectedTurnTeeBookingHoleGroup;
+
+        //New ShotGun Booking
+
+        private TimeSpan shotGunSelectedStartTime;
+        private TimeSpan shotGunSelectedEndTime;
+        private string shotGunTurnSelectedStartTime;
+        private string shotGunTurnSelectedEndTime;
+        private bool isShotGunBookingDialogOpen;
+        private TimeSpan selectedShotGunKickOffTime;
+        private string shotGunTeeSheetDisplayName;
+        private string selectedShotGunBookingHole;
+        private string selectedTurnTeeShotGunBookingHoleGroup;
+
+        private bool shotGunTurnTimeVisibility = false;
+
+        private int numberOfShotGunGolflers;
+
+        private bool isShotGunEditMode;
+
+        /// <summary>
+        /// Set the teeshotGunBookings
+        /// </summary>
+        private POSApp.Data.DataModels.TeeShotGunBooking teeShotGunBooking;
+        #region MultipleBooking
+        private bool _isBookingCopiedForClub;
+        #endregion
+
+        private bool isSearchStarted = false;
+
+        #region "Multiple booking dialog related variables"
+
+        private bool _SelectAllFirstPrice;
+
+        private bool _SelectAllSecondPrice;
+
+        private bool _SelectAllThirdPrice;
+        private bool _SelectAllFourthPrice;
+
+        private bool _IsMultiBookingUIOpen = false;
+        #endregion
+
+
+            #region "Multiple Booking Properties"
+
+            #region "New Properties added for Multiple Booking"
+
+            private Nullable<int> _NumOfGolferForMultiBooking;
+
+            private double _GrandTotalForMultiBooking;
+
+            private ObservableCollection<MultiBookingPlayers> _MultiBookingPlayersList;
+
+            private string _FirstBandFooter;
+
+            private string _SecondBandFooter;
+
+            private string _ThirdBandFooter;
+
+            private string _FourthBandFooter;
+
+            /// <summary>
+            /// Each band price starts at 0.00 until a price is assigned.
+            /// </summary>
+            private double _FirstBandPrice = 0.00;
+
+            private double _SecondBandPrice = 0.00;
+
+            private double _ThirdBandPrice = 0.00;
+
+            private double _FourthBandPrice = 0.00;
+
+            private bool _IsCheckinMultipleSlotsOpen;
+            private bool _IsViewCheckinCountOpen;
+            private string _GroupAHeader;
+            private string _GroupCHeader;
+
+            private int _CheckInCounts;
+
+            private MultiBookingPlayers _SelectedMultiBookingPlayers;
+
+            #endregion
+
+            #region "Existing Properties used for Multiple Booking"
+            //Local Variable for Add Edit Teebooking
+            #region Local Variable for Add Edit Teebooking
+
+            private TeeGroupBookingPricingOption defaultSelectedTeeGroupBookingPricingOption1;
+
+            private TeeGroupBookingPricingOption optionalSelectedTeeGroupBookingPricingOption2;
+
+            private TeeGroupBookingPricingOption defaultSelectedTeeGroupBookingPricingOption3;
+
+            private TeeGroupBookingPricingOption optionalSelectedTeeGroupBookingPricingOption4;
+            #endregion
+
+            #endregion
+            #endregion
+
+
+
+            private POSApp.Data.DataModels.TeeGroupBooking teeGroupBooking;
+
+        public delegate void GlobalViewLoadEventHandler();
+
+        public GlobalViewLoadEventHandler GlobalViewLoadEvent;
+
+        private ObservableCollection<POSApp.Data.DataModels.Settings.RACKRate> rackratemapList;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.ClassRuleInfo> classratemapList;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.ReservationRateOverrideRules> reservationOverrideRackRateList;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.ReservationRateOverrideRules> reservationOverrideClassRateList;
+        private POSApp.Data.DataModels.Settings.ClassType _SelectedClassType;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.RackRateSchedule> rackrateSchedulemapList;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.ClassRateSchedule> classrateSchedulemapList;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.RackRateSchedule> rackRateScheduleDistributionEngineList;
+        private ObservableCollection<POSApp.Data.DataModels.Settings.ClassRateSchedule> classRateScheduleDistributionEngineList;
+        /// <summary>
+        /// DistributionEngin18HoleChecked is set to true and this date is set to today each time
+        /// the distribution tab is selected.
+        /// </summary>
+        DateTime _SelectedDistributionEnginDate;
+        bool distributionEngin18HoleChecked;
+        bool distributionEngin9HoleChecked;
+        bool distributionEnginCartChecked;
+        bool distributionEnginWalkChecked;
+    }
+}

@@ -1,0 +1,971 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Collections.ObjectModel;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.ScheduleView;
+using Telerik.Windows.Controls.Scheduling;
+using System.ComponentModel.Composition;
+using System.Threading;
+using Appointment = Telerik.Windows.Controls.ScheduleView.Appointment;
+using Timer = System.Timers.Timer;
+using POSApp.Data;
+using POSApp.Utility;
+using POSApp.Services;
+using POSApp.Notations;
+using System.Security.Cryptography;
+using System.Windows.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.IO.Compression;
+using System.ServiceModel.Channels;
+using Telerik.Windows.Controls.Chart;
+using RestSharp;
+using MahApps.Metro.Controls.Dialogs;
+using POSApp.Views.AccountManagement;
+using POSApp.ViewModels.TeeSheetMenu;
+using MigraDoc.DocumentObjectModel;
+using Microsoft.Practices.Prism.Commands;
+using POSApp.Data.DataModels;
+using System.ServiceModel;
+using System.Windows.Input;
+using System.ComponentModel;
+using POSApp.Resources;
+using POSApp.Data.DataModels.Queries;
+using POSApp.Services.MembershipBillCycleService.Model;
+using POSApp.Services.AccountingService.Interfaces;
+using POSApp.Services.AccountingService.Model;
+using PusherClient;
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Prism;
+
+namespace POSApp.ViewModels
+{
+    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    {
+        public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
+        public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
+        public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }
+        /// <summary>
+        /// Rebuilds the front, back and middle resource types from the tee-sheet setting and
+        /// rebinds them to the three schedule views. The Middle and Back types are always created
+        /// and bound, even when they hold no resource.
+        /// </summary>
+        public void LoadResourseType()
+        {
+
+            // Each view is detached from its resource types first, so no view is bound to the old
+            // collections while they are replaced with new ones.
+            if (ApplicationData.Instance.StarterView != null)
+            {
+                ApplicationData.Instance.StarterView.scheduleView.ResourceTypesSource = null;
+                ApplicationData.Instance.StarterView.ScheduleView1.ResourceTypesSource = null;
+                ApplicationData.Instance.StarterView.ScheduleView2.ResourceTypesSource = null;
+            }
+            TeesheetResources = ApplicationData.Instance.Settings.TeeSheetResourceImplementation;
+            FrontResourceTypes = new ObservableCollection<ResourceType>();
+            BackResourceTypes = new ObservableCollection<ResourceType>();
+            MiddleResourceTypes = new ObservableCollection<ResourceType>();
+            var frontResourceType = new ResourceType("FrontCommon");
+            var backResourceType = new ResourceType("BackCommon");
+            var middleResourceType = new ResourceType("MiddleCommon");
+            var commonResourceType = new ResourceType("Common1");
+            var TeeSheetResourceImplementation = ApplicationData.Instance.TeeSheetResourceImplementation;
+            // A 9-hole-only course gets just the front resource, whatever the configured layout
+            // is.
+            if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front" || IsOnly9Hole)
+            {
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+            }
+            else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front and Back")
+            {
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
+            }
+            else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front Middle and Back")
+            {
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+                middleResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Middle")).FirstOrDefault().Value));
+                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
+            }
+            else
+            {
+                // Any setting not matched above gets the same front and back layout as "Front and
+                // Back".
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
+
+            }
+            // All three collections get their type, even an empty one, so each view always has a
+            // source to bind to.
+            FrontResourceTypes.Add(frontResourceType);
+            BackResourceTypes.Add(backResourceType);
+            MiddleResourceTypes.Add(middleResourceType);
+            // Rebinding happens only after the collections are filled, so each view gets the
+            // finished set of resources.
+            if (ApplicationData.Instance.StarterView != null)
+            {
+                ApplicationData.Instance.StarterView.scheduleView.ResourceTypesSource = FrontResourceTypes;
+                ApplicationData.Instance.StarterView.ScheduleView1.ResourceTypesSource = BackResourceTypes;
+                ApplicationData.Instance.StarterView.ScheduleView2.ResourceTypesSource = MiddleResourceTypes;
+            }
+        }
+
+
+        /// <summary>
+        /// Each filter handler stores the filter before refreshing, because both the schedule
+        /// refresh and the heat-map refresh read SelectedSortByFilter.
+        /// </summary>
+        private void AllTeeBookingCommandHandler()
+        {
+            SelectedSortByFilter = SortByFilter.AllTeeBooking;
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+        }
+
+        private void CheckedInCommandHandler()
+        {
+            SelectedSortByFilter = SortByFilter.CheckedIn;
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+
+        }
+
+        private void ReservedCommandHandler()
+        {
+            SelectedSortByFilter = SortByFilter.Reserved;
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+
+        }
+
+        private void NoShowCommandHandler()
+        {
+            SelectedSortByFilter = SortByFilter.NoShow;
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+
+        }
+
+        private void RaincheckCommandHandler()
+        {
+            SelectedSortByFilter = SortByFilter.Raincheck;
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+
+        }
+
+        private void CanceledCommandHandler()
+        {
+            SelectedSortByFilter = SortByFilter.Cancelled;
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+
+        }
+        public bool? IncludesCartGroupPrice1
+        {
+            get { return includesCartGroupPrice1; }
+            set
+            {
+                includesCartGroupPrice1 = value;
+                RaisePropertyChanged("IncludesCartGroupPrice1");
+            }
+        }
+        public bool IsMoreThanOneCheckIn
+        {
+            get { return isMoreThanOneCheckIn; }
+            // IsRepeatable is derived from this value, so its change is raised here too.
+            set
+            {
+                isMoreThanOneCheckIn = value;
+                RaisePropertyChanged("IsMoreThanOneCheckIn");
+                RaisePropertyChanged("IsRepeatable");
+            }
+        }
+        public bool EnableTextConfirmation
+        {
+            get { return enableTextConfirmation; }
+            set
+            {
+                enableTextConfirmation = value;
+                RaisePropertyChanged("EnableTextConfirmation");
+            }
+        }
+        public bool IsBookingCopied
+        {
+            get
+            {
+                return _isBookingCopied;
+            }
+            set
+            {
+                _isBookingCopied = value;
+                RaisePropertyChanged("IsBookingCopied");
+            }
+        }
+        /// <summary>
+        /// Repeat is allowed only when at most one booking is selected.
+        /// </summary>
+        public bool IsRepeatable
+        {
+            get
+            {
+                return !IsMoreThanOneCheckIn;
+            }
+        }
+
+        public bool? IncludesCartGroupPrice2
+        {
+            get { return includesCartGroupPrice2; }
+            set
+            {
+                includesCartGroupPrice2 = value;
+                RaisePropertyChanged("IncludesCartGroupPrice2");
+            }
+        }
+        public bool? IncludesCartGroupPrice3
+        {
+            get { return includesCartGroupPrice3; }
+            set
+            {
+                includesCartGroupPrice3 = value;
+                RaisePropertyChanged("IncludesCartGroupPrice3");
+            }
+        }
+        public bool? IncludesCartGroupPrice4
+        {
+            get { return includesCartGroupPrice4; }
+            set
+            {
+                includesCartGroupPrice4 = value;
+                RaisePropertyChanged("IncludesCartGroupPrice4");
+            }
+        }
+
+
+        public bool IsOnly9Hole
+        {
+            get { return _IsOnly9Hole; }
+            set
+            {
+                _IsOnly9Hole = value;
+                RaisePropertyChanged("IsOnly9Hole");
+            }
+        }
+        public bool IsBlockTeeSlotOpen
+        {
+            get { return _IsBlockTeeSlotOpen; }
+            set
+            {
+                _IsBlockTeeSlotOpen = value;
+                RaisePropertyChanged("IsBlockTeeSlotOpen");
+
+            }
+        }
+        public bool Is9holespecialblockSlotOpen
+        {
+            get { return _Is9holespecialblockSlotOpen; }
+
+            set
+            {
+                _Is9holespecialblockSlotOpen = value;
+                RaisePropertyChanged("Is9holespecialblockSlotOpen");
+            }
+        }
+        public bool Is18holespecialblockSlotOpen
+        {
+            get
+            {
+                return _Is18holespecialblockSlotOpen;
+            }
+            set
+            {
+                _Is18holespecialblockSlotOpen = value;
+                RaisePropertyChanged("Is18holespecialblockSlotOpen");
+            }
+        }
+        public bool IsBookMultipleSlotsOpen
+        {
+            get
+            {
+                return isBookMultipleSlotsOpen;
+            }
+            set
+            {
+                isBookMultipleSlotsOpen = value;
+                RaisePropertyChanged("IsBookMultipleSlotsOpen");
+            }
+        }
+        private bool IsTeeBlockPopupForEdit { get; set; }
+        private long TeeBlockedId { get; set; }
+        public bool IsVirtualTeeBlockedSlot { get; set; }
+        private int HoleGroup { get; set; }
+        public bool Is9hole
+        {
+            get { return is9hole; }
+            set
+            {
+                is9hole = value;
+                RaisePropertyChanged("Is9hole");
+            }
+        }
+
+
+        public bool Is18hole
+        {
+            get { return is18hole; }
+            set
+            {
+                is18hole = value;
+                RaisePropertyChanged("Is18hole");
+            }
+        }
+        public string ReasonForBlocking
+        {
+            get { return _ReasonForBlocking; }
+            set
+            {
+                _ReasonForBlocking = value;
+                RaisePropertyChanged("ReasonForBlocking");
+            }
+        }
+        public string Dnote
+        {
+            get { return _Dnote; }
+            set
+            {
+                _Dnote = value;
+                RaisePropertyChanged("Dnote");
+            }
+        }
+        public string Note
+        {
+            get { return _Note; }
+            set
+            {
+                _Note = value;
+                RaisePropertyChanged("Note");
+            }
+        }
+        public Slot SelectedSlot
+        {
+            get { return _SelectedSlot; }
+            set
+            {
+                _SelectedSlot = value;
+                RaisePropertyChanged("SelectedSlot");
+            }
+        }
+
+        private long TeeGroupBookingId { get; set; }
+        private long TeeGroupBookingSlotId { get; set; }
+        private bool IsTeeGroupBookingPopupForEdit { get; set; }
+        public Slot SelectedSlotBack
+        {
+            get { return _SelectedSlotBack; }
+            set
+            {
+                _SelectedSlotBack = value;
+                RaisePropertyChanged("SelectedSlotBack");
+            }
+        }
+
+        public Slot SelectedSlotMiddle
+        {
+            get { return _SelectedSlotMiddle; }
+            set
+            {
+                _SelectedSlotMiddle = value;
+                RaisePropertyChanged("SelectedSlotMiddle");
+            }
+        }
+
+        public ObservableCollection<Slot> SpecialSlots
+        {
+            get { return _SpecialSlots; }
+            set
+            {
+                _SpecialSlots = value;
+                RaisePropertyChanged("SpecialSlots");
+            }
+        }
+        public ObservableCollection<Slot> SpecialSlotsBack
+        {
+            get { return _SpecialSlotsBack; }
+            set
+            {
+                _SpecialSlotsBack = value;
+                RaisePropertyChanged("SpecialSlotsBack");
+            }
+        }
+        public ObservableCollection<Slot> SpecialSlotsMiddle
+        {
+            get { return _SpecialSlotsMiddle; }
+            set
+            {
+                _SpecialSlotsMiddle = value;
+                RaisePropertyChanged("SpecialSlotsMiddle");
+            }
+        }
+        /// <summary>
+        /// The change is raised even when the value is the same, so bindings refresh on every set.
+        /// </summary>
+        public int ZValueReadOnly
+        {
+            get { return zValueReadOnly; }
+            set
+            {
+                if (zValueReadOnly != value)
+                {
+                    zValueReadOnly = value;
+                }
+                RaisePropertyChanged("ZValueReadOnly");
+            }
+        }
+        #region Special
+        /// <summary>
+        /// Collects the checked bookings from all three tees in front, back, middle order. A
+        /// booking whose IsChecked is null or false is left out.
+        /// </summary>
+        public ObservableCollection<starterCustomAppt> GetSelectedTeeBooking()
+        {
+            ObservableCollection<starterCustomAppt> selectedTeeBooking = new ObservableCollection<starterCustomAppt>();
+            selectedTeeBooking.AddRange(Appointments.Where(p => p.IsChecked == true).ToList());
+            selectedTeeBooking.AddRange(AppointmentsBack.Where(p => p.IsChecked == true).ToList());
+            selectedTeeBooking.AddRange(AppointmentsMiddle.Where(p => p.IsChecked == true).ToList());
+            return selectedTeeBooking;
+        }
+        #endregion
+        private SortByFilter SelectedSortByFilter { get; set; }
+        public int NumberOfSlots { get; set; }
+        #region Data Container
+
+        internal JContainer DataContainer { get; set; }
+
+        public bool IsBusy
+        {
+            get
+            {
+                return isBusy;
+            }
+            set
+            {
+                isBusy = value;
+                RaisePropertyChanged("IsBusy");
+            }
+        }
+        public double MinTimeRulerExtent
+        {
+            get
+            {
+                return minTimeRulerExtent;
+            }
+            set
+            {
+                minTimeRulerExtent = value;
+                RaisePropertyChanged("MinTimeRulerExtent");
+            }
+        }
+        public double MaxTimeRulerExtent
+        {
+            get
+            {
+                return maxTimeRulerExtent;
+            }
+            set
+            {
+                maxTimeRulerExtent = value;
+                RaisePropertyChanged("MaxTimeRulerExtent");
+            }
+        }
+        public string SearchString
+        {
+            get
+            {
+                return searchString;
+            }
+            set
+            {
+                searchString = value;
+                RaisePropertyChanged("SearchString");
+            }
+        }
+        public DateTime SelectedDate
+        {
+            get
+            {
+                return selectedDate;
+            }
+            set
+            {
+                // Dates on or before 1 Jan 2001 are ignored, and the date stays as it was.
+                if (value > Convert.ToDateTime("01/01/2001"))
+                {
+                    // The date reloads when it changes, or when data has not yet loaded, so
+                    // setting the same date again still runs the first load.
+                    if (value != selectedDate || !isDataLoaded)
+                    {
+                        selectedDate = value;
+                        RaisePropertyChanged("SelectedDate");
+                        // GetData is queued on the dispatcher rather than run inline, so it runs
+                        // after the setter returns and bindings have seen the new date.
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            GetData();
+                        }));
+                    }
+                }
+            }
+        }
+        public TimeSpan StartTime
+        {
+            get
+            {
+                return startTime;
+            }
+            set
+            {
+                startTime = value;
+                RaisePropertyChanged("StartTime");
+            }
+        }
+        public TimeSpan EndTime
+        {
+            get
+            {
+                return endTime;
+            }
+            set
+            {
+                endTime = value;
+                RaisePropertyChanged("EndTime");
+            }
+        }
+        public FixedTickProvider Interval
+        {
+            get
+            {
+                return interval;
+            }
+            set
+            {
+                interval = value;
+                RaisePropertyChanged("Interval");
+            }
+        }
+
+        public TimeSpan TimeInterval
+        {
+            get { return _TimeInterval; }
+            set
+            {
+                _TimeInterval = value;
+                RaisePropertyChanged("TimeInterval");
+            }
+        }
+
+        public TimeSpan SelectedStartTime
+        {
+            get { return _selectedStartTime; }
+            set
+            {
+                _selectedStartTime = value;
+                RaisePropertyChanged("SelectedStartTime");
+            }
+        }
+        public TimeSpan SelectedEndTime
+        {
+            get { return _SelectedENdTime; }
+            set
+            {
+                _SelectedENdTime = value;
+                RaisePropertyChanged("SelectedEndTime");
+            }
+        }
+
+        public int NumberOfGolflers
+        {
+            get { return _NumberOfGolflers; }
+            set
+            {
+                _NumberOfGolflers = value;
+                RaisePropertyChanged("NumberOfGolflers");
+            }
+        }
+
+        public TeeGroupBookingPricingOption DefaultTeeGroupBookingPricingOption
+        {
+            get { return defaultTeeGroupBookingPricingOption; }
+            set
+            {
+                defaultTeeGroupBookingPricingOption = value;
+                RaisePropertyChanged("DefaultTeeGroupBookingPricingOption");
+            }
+        }
+
+        public TeeGroupBookingPricingOption OptionalTeeGroupBookingPricingOption
+        {
+            get { return optionalTeeGroupBookingPricingOption; }
+            set
+            {
+                optionalTeeGroupBookingPricingOption = value;
+                RaisePropertyChanged("OptionalTeeGroupBookingPricingOption");
+            }
+        }
+        #region New
+
+        public ObservableCollection<starterCustomAppt> Appointments
+        {
+            get { return appointments; }
+            set
+            {
+                appointments = value;
+                RaisePropertyChanged("Appointments");
+            }
+        }
+
+        /// <summary>
+        /// Setting a booking marks it checked and adds it to SelectedAppointments. A null value
+        /// changes nothing but still raises the change.
+        /// </summary>
+        public starterCustomAppt SelectedAppointment
+        {
+            get { return selectedAppointment; }
+            set
+            {
+                if (value != null)
+                {
+                    // A booking that is already checked is not added again, so the same booking is
+                    // not listed twice in SelectedAppointments.
+                    if (selectedAppointment != value)
+                    {
+                        selectedAppointment = value;
+                        if (!SelectedAppointment.IsChecked)
+                        {
+                            SelectedAppointment.IsChecked = true;
+                            SelectedAppointments.Add(SelectedAppointment);
+                            // One selected booking clears IsMoreThanOneCheckIn; two or more set
+                            // it, which disables IsRepeatable.
+                            if (SelectedAppointments.Count == 1)
+                            {
+                                IsMoreThanOneCheckIn = false;
+                            }
+                            else
+                            {
+                                IsMoreThanOneCheckIn = true;
+                            }
+                        }
+                    }
+                }
+                RaisePropertyChanged("SelectedAppointment");
+            }
+        }
+
+        public ObservableCollection<starterCustomAppt> SelectedAppointments
+        {
+            get { return selectedAppointments; }
+            set
+            {
+                selectedAppointments = value;
+                RaisePropertyChanged("SelectedAppointments");
+            }
+        }
+
+        public ObservableCollection<starterCustomAppt> TempAppointments
+        {
+            get { return tempappointments; }
+            set
+            {
+                tempappointments = value;
+                RaisePropertyChanged("TempAppointments");
+            }
+        }
+
+        public ObservableCollection<starterCustomAppt> TempBackAppointments
+        {
+            get { return tempbackappointments; }
+            set
+            {
+                tempbackappointments = value;
+                RaisePropertyChanged("TempBackAppointments");
+            }
+        }
+
+        public ObservableCollection<starterCustomAppt> AppointmentsBack
+        {
+            get { return appointmentsBack; }
+            set
+            {
+                appointmentsBack = value;
+                RaisePropertyChanged("AppointmentsBack");
+            }
+        }
+
+        public ObservableCollection<starterCustomAppt> AppointmentsMiddle
+        {
+            get { return appointmentsMiddle; }
+            set
+            {
+                appointmentsMiddle = value;
+                RaisePropertyChanged("AppointmentsMiddle");
+            }
+        }
+
+        public List<starterCustomAppt> FrontTeeBookings
+        {
+            get { return frontTeeBookings; }
+            set { frontTeeBookings = value; }
+        }
+
+        public List<starterCustomAppt> BackTeeBookings
+        {
+            get { return backTeeBookings; }
+            set { backTeeBookings = value; }
+        }
+
+        public List<starterCustomAppt> MiddleTeeBookings
+        {
+            get { return middleTeeBookings; }
+            set { middleTeeBookings = value; }
+        }
+
+        /// <summary>
+        /// Bound to the count shown for all bookings, which is stored in the totalPlayers field.
+        /// </summary>
+        public string AllTeeBooking
+        {
+            get { return totalPlayers; }
+            set
+            {
+                totalPlayers = value;
+                RaisePropertyChanged("AllTeeBooking");
+            }
+        }
+
+        public string CheckedIn
+        {
+            get { return checkedIn; }
+            set
+            {
+                checkedIn = value;
+                RaisePropertyChanged("CheckedIn");
+            }
+        }
+
+        public string Reserved
+        {
+            get { return reserved; }
+            set
+            {
+                reserved = value;
+                RaisePropertyChanged("Reserved");
+            }
+        }
+
+        public string NoShow
+        {
+            get { return noShow; }
+            set
+            {
+                noShow = value;
+                RaisePropertyChanged("NoShow");
+            }
+        }
+
+        public string Raincheck
+        {
+            get { return raincheck; }
+            set
+            {
+                raincheck = value;
+                RaisePropertyChanged("Raincheck");
+            }
+        }
+
+        public string Canceled
+        {
+            get { return canceled; }
+            set
+            {
+                canceled = value;
+                RaisePropertyChanged("Canceled");
+            }
+        }
+
+        public bool IsAllTeeBookingChecked
+        {
+            get { return isAllTeeBookingChecked; }
+            set
+            {
+                isAllTeeBookingChecked = value;
+                RaisePropertyChanged("IsAllTeeBookingChecked");
+            }
+        }
+        public POSApp.Data.DataModels.Settings.TeeTimeInterval TeeTimeInterval { get; set; }
+
+        /// <summary>
+        /// The search runs through the same filtering as the status filters, so the search text and
+        /// the selected filter apply together.
+        /// </summary>
+        public void SearchPalyerTeeBookings(object prm)
+        {
+            ShowTeeBookingsByFiltering();
+            ShowTeeBookingsByFilteringInHeatMap();
+        }
+
+        List<TeeBookingSlot> BookingSlotList { get; set; }
+
+        public string BusyContent
+        {
+            get { return _BusyContent; }
+            set
+            {
+                _BusyContent = value;
+                RaisePropertyChanged("BusyContent");
+            }
+        }
+        public System.Windows.Visibility ErangeButtonVisibility
+        {
+            get { return _ErangeButtonVisibility; }
+            set
+            {
+                _ErangeButtonVisibility = value;
+                RaisePropertyChanged("ErangeButtonVisibility");
+            }
+        }
+        public System.Windows.Visibility FrontAppointmentVisibility
+        {
+            get
+            {
+                return _FrontAppointmentVisibility;
+            }
+            set
+            {
+                _FrontAppointmentVisibility = value;
+                RaisePropertyChanged("FrontAppointmentVisibility");
+            }
+        }
+        public System.Windows.Visibility BackAppointmentVisibility
+        {
+            get { return _BackAppointmentVisibility; }
+            set
+            {
+                _BackAppointmentVisibility = value;
+                RaisePropertyChanged("BackAppointmentVisibility");
+            }
+        }
+
+        public System.Windows.Visibility MiddleAppointmentVisibility
+        {
+            get { return _MiddleAppointmentVisibility; }
+            set
+            {
+                _MiddleAppointmentVisibility = value;
+                RaisePropertyChanged("MiddleAppointmentVisibility");
+            }
+        }
+
+
+
+        public string TeesheetResources
+        {
+            get { return _TeesheetResources; }
+            set
+            {
+                _TeesheetResources = value;
+                RaisePropertyChanged("TeesheetResources");
+            }
+        }
+
+        #endregion
+
+        public bool ShowBlockSlot
+        {
+            get { return showBlockSlot; }
+            set
+            {
+                showBlockSlot = value;
+                RaisePropertyChanged("ShowBlockSlot");
+            }
+        }
+
+        public bool IsBlockSlotEnabled
+        {
+            get { return _IsBlockSlotEnabled; }
+            set
+            {
+                _IsBlockSlotEnabled = value;
+                RaisePropertyChanged("IsBlockSlotEnabled");
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// IsChecked has already been toggled by the time this runs, so the list follows the new
+        /// state: checked adds the booking, unchecked removes it.
+        /// </summary>
+        private void OnCheckUncheckBooking(object obj)
+        {
+            starterCustomAppt appointment = (obj as AppointmentItemProxy).Appointment as starterCustomAppt;
+            if (appointment.IsChecked)
+            {
+                SelectedAppointments.Add(appointment);
+            }
+            else
+            {
+                SelectedAppointments.Remove(appointment);
+            }
+
+            // Zero or one selected booking counts as single, so IsRepeatable stays true after the
+            // last booking is unchecked.
+            if (SelectedAppointments.Count <= 1)
+            {
+                IsMoreThanOneCheckIn = false;
+            }
+            else
+            {
+                IsMoreThanOneCheckIn = true;
+            }
+        }
+
+        /// <summary>
+        /// On each tick the status counts are refreshed first, then each tee's overdue reserved
+        /// bookings are asked to redraw.
+        /// </summary>
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            ShowTeeBookingStatusCounts();
+            UpdateStatusForNoShow(Appointments);
+            UpdateStatusForNoShow(AppointmentsBack);
+            UpdateStatusForNoShow(AppointmentsMiddle);
+        }
+
+        /// <summary>
+        /// Finds bookings still Reserved whose start is more than an hour ago. For example, a 9:00
+        /// booking qualifies from just after 10:00. A null collection, such as a tee not yet
+        /// loaded, is skipped.
+        /// </summary>
+        private void UpdateStatusForNoShow(ObservableCollection<starterCustomAppt> appintments)
+        {
+            if (appintments == null)
+            {
+                return;
+            }
+            var res = appintments.Where(x => x.Status == TeeBookingStatus.Reserved && DateTime.Now.AddHours(-1).CompareTo(x.Start) > 0).ToList();
+            if (res == null)
+            {
+                return;
+            }
+            // This only raises Status so the view re-reads the status; the stored status itself is
+            // not changed here.
+            foreach (var item in res)
+            {
+                item.PropertyChanged("Status");
+            }
+        }
+
+
+    }
+}

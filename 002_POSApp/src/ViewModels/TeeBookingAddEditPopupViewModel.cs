@@ -1,0 +1,517 @@
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.ServiceLocation;
+using Newtonsoft.Json;
+using POSApp.Common;
+using POSApp.Config;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
+using POSApp.DialogWindows;
+using POSApp.Extensions;
+using RestSharp;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using Telerik.Windows.Controls.ScheduleView;
+
+namespace POSApp.ViewModels
+{
+    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    {
+        #region Declaration
+        public TeeBookingAddEditPopupViewModel(TeeBookingAddEditPopupWindow addEditTeeBookingPopupViews, object openFrom, IEventAggregator Event, int holeGroup, customAppt editObj, ObservableCollection<TeeTimeInterval> teeTimeIntervals, ReserveTeeViewModel reserveTeeViewModel = null, object reservedTeeBooking = null, LotterySystemInfo lotterySchedule = null, TeeRotationSchedule teeRotationSchedule = null)
+        {
+            try
+            {
+                IsBusy = true;
+                IsEdit = true;
+                addEditTeeBookingPopupView = addEditTeeBookingPopupViews;
+                LotteryTimeAvailability = false;
+                TeeTimeIntervals = teeTimeIntervals;
+                OpenFromWhichView = openFrom.ToString();
+                EventAggregator = Event;
+                ReservedTeeBooking = reservedTeeBooking;
+                TeeRotationSchedule = teeRotationSchedule;
+                LotterySchedule = lotterySchedule;
+                // The lottery window times are copied only when a lottery schedule is supplied.
+                // Otherwise they keep their previous values.
+                if (LotterySchedule != null)
+                {
+                    LotteryScheduleStartTime = LotterySchedule.StartTime;
+                    LotteryScheduleEndTime = LotterySchedule.EndTime;
+                }
+                WindowTitle = "EDIT TEE BOOKING";
+                GetTeeSheetResourcesList();
+                NineUiValue = ApplicationData.Instance.NineUiValue.ToString();
+                EighteenUiValue = ApplicationData.Instance.EighteenUiValue.ToString();
+                HoleGroup = holeGroup;
+
+                EmailConfirmation = false;
+                TextConfirmation = false;
+                SendConfirmationTextVisibility = ApplicationData.Instance.Settings.IsTextMessagingEnabled ? System.Windows.Visibility.Visible : System.Windows.Visibility.Hidden;
+                // Tee sheet settings are applied before either load path below runs, so both paths
+                // see the same settings.
+                SetTeeSheetSettins();
+                if (reserveTeeViewModel != null)
+                {
+                    reserveTeeViewModelObj = reserveTeeViewModel;
+                    EditObj = editObj;
+                    LoadEditBookingWindow(EditObj);
+                }
+                else
+                {
+
+                    reserveTeeViewModelObj = new ReserveTeeViewModel();
+                    EditObj = new customAppt();
+                    // When no ReserveTeeViewModel is passed, reservedTeeBooking must be non-null,
+                    // because GetType is called on it. Only a TeeBooking starts loading the
+                    // booking data.
+                    if (typeof(TeeBooking) == reservedTeeBooking.GetType())
+                    {
+                        TeeBooking con = reservedTeeBooking as TeeBooking;
+                        LoadAddEditBookingData1(con.TeeDate, con);
+                    }
+                }
+                InitCommand();
+                // When the squeeze setting is missing, the squeeze option is hidden. Otherwise its
+                // text is parsed as a boolean.
+                if (ApplicationData.Instance.Settings.TeeTimesSqueeze == null)
+                {
+                    IssqueezeVisible = false;
+                }
+                else
+                {
+                    IssqueezeVisible = Convert.ToBoolean(ApplicationData.Instance.Settings.TeeTimesSqueeze.ToString());
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Init command operations
+        /// </summary>
+        private void InitCommand()
+        {
+            ViewLoadedCommand = new DelegateCommand(ViewLoaded);
+            HoleCheckedCommand = new DelegateCommand<string>(HolesChecked);
+            PlayerCheckedCommand = new DelegateCommand<object>(GeneratePlayerHandler);
+            DeleteRowCommand = new DelegateCommand<object>(RemoveItem);
+            AddCustomerCommand = new DelegateCommand<PlayerDetail>(AddCustomerTee);
+            OpenAddCustomerPopupCommand = new DelegateCommand<PlayerDetail>(OpenAddCustomerPopupHandler);
+            PricePlanOpenCommand = new DelegateCommand<PlayerDetail>(PricePlanOpenHandler);
+            PlanSelectionChangedCommand = new DelegateCommand<PlayerDetail>(PlanSelectionChangedHandler);
+            AddteeBookingCommand = new DelegateCommand<object>(AddTeeBooking);
+            SaveTeeTurnSlotCommand = new DelegateCommand<TeeBookingAddEditPopupViewModel>(SetTeeTurnSlot);
+            SaveExsitingTeeTurnSlotCommand = new DelegateCommand<TeeBookingAddEditPopupViewModel>(SetExistingTeeTurnSlot);
+            SaveTeeBookingGroupSlotCommand = new DelegateCommand<TeeBookingAddEditPopupViewModel>(SetTeeBookingGroupSlot);
+            SaveTeeBookingSlotCommand = new DelegateCommand<TeeBookingAddEditPopupViewModel>(SetTeeBookingSlot);
+            SearchCustomerCommand = new DelegateCommand<PlayerDetail>(OnSearchCustomer);
+        }
+
+        private void ViewLoaded()
+        {
+            SetIntervalForTimePicker();
+        }
+
+        /// <summary>
+        /// Load tee Time interval from api based on date 
+        /// </summary>
+        public void LoadIntervals()
+        {
+            POSDataAccess.GetTeeTimeIntervals((long)ApplicationData.Instance.SelectedCourse.ID, xx =>
+            {
+                // The collection is replaced only on HTTP 200. Any other status leaves the current
+                // intervals as they are.
+                if (xx.StatusCode == System.Net.HttpStatusCode.OK)
+                {
+                    TeeTimeIntervals = new ObservableCollection<TeeTimeInterval>();
+
+                    TeeTimeIntervalResponse res = JsonConvert.DeserializeObject<TeeTimeIntervalResponse>(xx.Content);
+
+                    if (res.Status != 1)
+                    {
+                        AlertManager.ShowAlert(res.Message);
+                        return;
+                    }
+                    res.Record.ToList().ForEach(item =>
+                    {
+                        TeeTimeIntervals.Add(item);
+                    });
+
+                }
+            });
+        }
+        /// <summary>
+        /// Load Tee time interval from api based on date selected 
+        /// </summary>
+        /// <param name="dateTime">dateTime</param>
+        public async Task LoadIntervalsData(DateTime dateTime)
+        {
+            int courseId = ApplicationData.Instance.SelectedCourse.ID;
+            RestClient client = new RestClient(RestConfig.EndPoint);
+            RestRequest request = new RestRequest(RestConfig.TeeTimeConfigration, Method.GET);
+            // "yyyy/MM/dd" uses the current culture's date separator in place of '/', so the sent
+            // text follows the machine's regional settings.
+            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd"));
+            request.AddParameter("courseId", courseId);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader("Content-Type", "application/json");
+            var source = new CancellationTokenSource();
+
+            var res1 = await client.ExecuteTaskAsync(request, source.Token);
+            var res = JsonConvert.DeserializeObject<RootObject>(res1.Content);
+            // A response without Record is treated the same as an empty tee schedule, and IsBusy
+            // is cleared so the busy state does not stay on.
+            if (res.Record != null)
+            {
+                try
+                {
+                    if (res.Status == 0)
+                    {
+                        AlertManager.ShowAlert(res.Message);
+                        return;
+                    }
+
+                    if (res.Status == 1)
+                    {
+                        TeeTimeIntervals = new ObservableCollection<TeeTimeInterval>();
+                        if (res.Record?.TeeTimeInterval == null)
+                        {
+                            AlertManager.ShowAlert("Tee schedule is empty");
+                            IsBusy = false;
+                            return;
+                        }
+                        // Only the single interval returned for this date is kept. Any intervals
+                        // loaded earlier are dropped when the collection is replaced above.
+                        TeeTimeIntervals.Add(res.Record.TeeTimeInterval);
+                        if (TeeTimeIntervals != null)
+                        {
+                            // The schedule end is the last moment of play, so the last slot that
+                            // can be picked starts one interval earlier. Example: end 18:00 with a
+                            // 10 minute interval gives 17:50.
+                            ScheduleEndTime = TeeTimeIntervals.FirstOrDefault().EndTime.Value;
+                            SelectedDate = dateTime;
+                            SelectedDateScheduleStartTime = TeeTimeIntervals.FirstOrDefault().StartTime.Value;
+                            SelectedDateScheduleInterval = new TimeSpan(0, TeeTimeIntervals.FirstOrDefault().Interval.Value, 0);
+                            SelectedDateScheduleEndTime = TeeTimeIntervals.FirstOrDefault().EndTime.Value.Subtract(SelectedDateScheduleInterval);
+                        }
+                        // Must run after TeeTimeIntervals and SelectedDate are set, because the
+                        // booking data is built from them.
+                        LoadAddEditBookingData1(dateTime, null);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.MessageBox.Show(ex.ToString());
+                }
+            }
+            else
+            {
+                IsBusy = false;
+                AlertManager.ShowAlert("Tee schedule is empty");
+            }
+        }
+        /// <summary>
+        /// Get Rack Rates
+        /// </summary>
+        /// <param name="selectedDate">selectedDate</param>
+        /// <param name="reserveTeebooking">reserveTeebooking</param>
+        public async Task GetRackRates(DateTime selectedDate, object reserveTeebooking)
+        {
+            try
+            {
+                DateTime teeDate;
+                int courseId = ApplicationData.Instance.SelectedCourse.ID;
+
+                teeDate = selectedDate;
+
+                RestClient client = new RestClient(RestConfig.EndPoint);
+                RestRequest request = new RestRequest(RestConfig.GetClassRuleSettings, Method.GET);
+                request.AddParameter("courseID", courseId);
+                request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+                request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+                request.AddHeader("Content-Type", "application/json");
+                var source = new CancellationTokenSource();
+
+                var res1 = await client.ExecuteTaskAsync(request, source.Token);
+                var resClassRule = JsonConvert.DeserializeObject<GetClassRuleSettingsResModel>(res1.Content);
+                if (resClassRule.Record != null)
+                {
+                    try
+                    {
+                        if (resClassRule.Status != 1)
+                        {
+                            AlertManager.ShowAlert(resClassRule.Message);
+                            return;
+                        }
+                        // Class rules are loaded before rack rates. GetSlotListFromDate filters
+                        // both ClassRuleData and RackRateData, so both must be filled before it
+                        // runs.
+                        List<ClassRuleInfo> ClassRule = resClassRule.Record.Settings.ToList();
+                        if (ClassRule != null)
+                        {
+                            ClassRuleData = new List<ClassRuleInfo>();
+                            ClassRuleData = ClassRule;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Windows.MessageBox.Show(ex.ToString());
+                    }
+                }
+
+                RestRequest request1 = new RestRequest(RestConfig.GetRACKRates, Method.GET);
+                request1.AddParameter("courseID", courseId);
+                request1.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+                request1.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+                request1.AddHeader("Content-Type", "application/json");
+                var source1 = new CancellationTokenSource();
+
+                var res11 = await client.ExecuteTaskAsync(request1, source1.Token);
+                var resRACK = JsonConvert.DeserializeObject<RACKRateResponse>(res11.Content);
+                if (resRACK.Record != null)
+                {
+                    try
+                    {
+                        if (resRACK.Status != 1)
+                        {
+                            AlertManager.ShowAlert(resRACK.Message);
+                            return;
+                        }
+                        var list = resRACK.Record.Settings.ToList();
+                        if (list != null)
+                        {
+                            RackRateData = new List<RACKRate>();
+                            RackRateData = list;
+                            var slotResponceData = new List<object>();
+                            // A reserved booking that is not a TeeBooking leaves slotResponceData
+                            // empty. LoadAddEditBookingData then clears IsBusy and returns without
+                            // opening a window.
+                            if (reserveTeebooking != null)
+                            {
+                                if (typeof(TeeBooking) == reserveTeebooking.GetType())
+                                {
+                                    var obj = reserveTeebooking as TeeBooking;
+                                    slotResponceData = GetSlotListFromDate(obj.TeeDate);
+                                }
+                            }
+                            else
+                            {
+                                slotResponceData = GetSlotListFromDate(teeDate);
+                            }
+                            // Slot building and window loading run on a worker task, and this
+                            // method awaits it before returning.
+                            await Task.Factory.StartNew(() =>
+                            {
+                                LoadAddEditBookingData(slotResponceData, teeDate, reserveTeebooking);
+                            });
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        IsBusy = false;
+                        System.Windows.MessageBox.Show(ex.ToString());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+            }
+        }
+        /// <summary>
+        /// Get tee time slot list from date
+        /// </summary>
+        /// <param name="startTime">startTime</param>
+        public List<object> GetSlotListFromDate(DateTime startTime)
+        {
+            var returnList = new List<object>();
+            var teeBookingdate = startTime;
+            var _maxDaysFrom = 30;
+            // Search forward from the given date, one day per pass, for at most 30 days including
+            // the start date. A day qualifies when at least one rack rate or one class rule has a
+            // date range covering it; both range ends count as inside. If no day qualifies, or the
+            // tee schedule is empty, the returned list is empty.
+            for (int i = 1; i <= _maxDaysFrom; i++)
+            {
+                var ruleReslist = RackRateData.Where(s => s.StartDate <= teeBookingdate.Date && s.EndDate >= teeBookingdate.Date).ToList();
+                var classRuleList = ClassRuleData.Where(s => s.StartDate <= teeBookingdate.Date && s.EndDate >= teeBookingdate.Date).ToList();
+                if ((ruleReslist.Count() > 0 && ruleReslist != null) || (classRuleList.Count() > 0 && classRuleList != null))
+                {
+                    var dayOfWeekName = new List<string>() { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday" };
+                    var days = dayOfWeekName.FindIndex(s => s.Contains(teeBookingdate.DayOfWeek.ToString()));
+                    // Ordering by interval descending means the schedule with the largest interval
+                    // is the one whose start, end and interval are used for every slot below.
+                    var tee_itnvlist = TeeTimeIntervals.Count() > 0 ? TeeTimeIntervals.OrderByDescending(s => s.Interval).ToList() : new List<TeeTimeInterval>();
+                    if (tee_itnvlist.Count() <= 0)
+                    {
+                        AlertManager.ShowAlert("Tee schedule is empty");
+                        break;
+                    }
+                    var startTimee = tee_itnvlist.FirstOrDefault().StartTime.Value;
+                    var endTime = tee_itnvlist.FirstOrDefault().EndTime.Value;
+                    var interval = new TimeSpan(0, tee_itnvlist.FirstOrDefault().Interval.Value, 0);
+                    // Only the Hours parts of the start and end times are used, so any minutes in
+                    // them are not counted. Example: start 06:00, end 18:00 and a 10 minute
+                    // interval give (18 - 6) * 60 / 10 = 72 slots.
+                    var count = (endTime.Hours - startTimee.Hours) * 60 / interval.Minutes;
+                    TeeScheduleSlotFromDate = new List<DateTime[]>();
+                    var time = teeBookingdate.Date + startTimee;
+                    // Each slot is a pair of [start, start + interval]. One slot's end is the next
+                    // slot's start, so the slots form an unbroken chain from the schedule start on
+                    // the found day.
+                    for (int j = 1; j <= count; j++)
+                    {
+                        var converted = time.AddMinutes(tee_itnvlist.FirstOrDefault().Interval.Value);
+                        TeeScheduleSlotFromDate.Add(new[] { time, converted });
+                        time = converted;
+                    }
+                    // The result is read back by type, not by position, in LoadAddEditBookingData.
+                    // It holds the interval list, the slot count, a [start, end] TimeSpan pair and
+                    // the found date. Adding another item of one of these types would overwrite
+                    // the earlier one there.
+                    returnList.Add(tee_itnvlist);
+                    returnList.Add(count);
+                    returnList.Add(new List<TimeSpan>() { startTimee, endTime });
+                    returnList.Add(teeBookingdate);
+
+                    break;
+
+                }
+                // check till next 30 if there is no rec for today
+                teeBookingdate = teeBookingdate.AddDays(1);
+            }
+            return returnList;
+        }
+        /// <summary>
+        /// Generate tee Time Item list
+        /// </summary>
+        /// <param name="dataList">dataList</param>
+        /// <param name="startTime">startTime</param>
+        /// <param name="reservedTeeBooking">reservedTeeBooking</param>
+        public void LoadAddEditBookingData(List<object> dataList, DateTime startTime, object reservedTeeBooking)
+        {
+            try
+            {
+                var tee_itnvlist = new List<TeeTimeInterval>();
+                // The setting is read with a null-conditional access, so a missing Settings object
+                // gives false.
+                var _preventBookingToBeCreatedInThePast = Convert.ToBoolean(ApplicationData.Instance.Settings?.CanCreateBookingsInPast);
+                var bookingFrom = new DateTime();
+                DateTime currentSlotStartTime = new DateTime();
+                DateTime currentSlotEndTime = new DateTime();
+                int countInt = 0;
+                TimeSpan startTimee = new TimeSpan();
+                TimeSpan endTime = new TimeSpan();
+                TimeSpan interval;
+                // Each item is recognised by its runtime type, so the order of the list does not
+                // matter. An empty list leaves tee_itnvlist empty and ends the method at the check
+                // below.
+                foreach (var item in dataList)
+                {
+                    if (typeof(List<TeeTimeInterval>) == item.GetType())
+                    {
+                        tee_itnvlist = item as List<TeeTimeInterval>;
+                    }
+                    if (item is int)
+                    {
+                        countInt = (int)item;
+
+                    }
+                    if (typeof(List<TimeSpan>) == item.GetType())
+                    {
+                        var val = (List<TimeSpan>)item;
+                        startTimee = val.FirstOrDefault();
+                        endTime = val.LastOrDefault();
+                    }
+                    if (item is DateTime)
+                        bookingFrom = (DateTime)item;
+                }
+                // No interval list means no qualifying day was found within 30 days. The busy
+                // state is cleared and no window opens.
+                if (tee_itnvlist.FirstOrDefault() == null)
+                {
+                    IsBusy = false;
+                    return;
+                }
+                var obj = tee_itnvlist.FirstOrDefault();
+                interval = new TimeSpan(0, obj.Interval.Value, 0);
+                SelectedDate = bookingFrom;
+                // The reserve view model is given the date, times, interval and slot count before
+                // GetDataAddEditTeeBookingPopup is called, which runs with these values.
+                reserveTeeViewModelObj.TeeTimeInterval = obj;
+                reserveTeeViewModelObj.SelectedDate = bookingFrom;
+                reserveTeeViewModelObj.EndTime = endTime;
+                reserveTeeViewModelObj.StartTime = startTimee;
+                reserveTeeViewModelObj.TimeInterval = interval;
+                reserveTeeViewModelObj.Interval = new FixedTickProvider(new DateTimeInterval(reserveTeeViewModelObj.TeeTimeInterval.Interval.Value, 0, 0, 0, 0));
+                reserveTeeViewModelObj.NumberOfSlots = countInt;
+                reserveTeeViewModelObj.EventAggregator = EventAggregator;
+                reserveTeeViewModelObj.GetDataAddEditTeeBookingPopup(true, false);
+                // The booking time is cut to whole minutes and moved 2 minutes later before it is
+                // matched. A slot matches when it holds that time, with both ends counting. If two
+                // adjacent slots match, the later one wins because the loop does not stop. Example
+                // with 10 minute slots: 08:08 becomes 08:10, which lies in both [08:00, 08:10] and
+                // [08:10, 08:20], so 08:10 to 08:20 is chosen.
+                foreach (var id in TeeScheduleSlotFromDate)
+                {
+                    // Seconds and sub-second parts are dropped so that slot bounds, which are
+                    // built from whole minutes, compare cleanly.
+                    bookingFrom = new DateTime(bookingFrom.Year, bookingFrom.Month, bookingFrom.Day, bookingFrom.Hour, bookingFrom.Minute, 0);
+                    if (id.FirstOrDefault() <= bookingFrom.AddMinutes(2) && bookingFrom.AddMinutes(2) <= id.LastOrDefault())
+                    {
+                        currentSlotStartTime = id.FirstOrDefault();
+                        currentSlotEndTime = id.LastOrDefault();
+                    }
+                }
+                if (!IsEdit)
+                {
+                    // When the chosen slot has already started and the setting read into
+                    // _preventBookingToBeCreatedInThePast is false, the booking moves to the next
+                    // slot in the chain. That slot is the one whose start equals the current
+                    // slot's end.
+                    if (currentSlotStartTime <= DateTime.Now && !_preventBookingToBeCreatedInThePast)
+                    {
+                        var newslot = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        currentSlotStartTime = newslot.FirstOrDefault();
+                        currentSlotEndTime = newslot.LastOrDefault();
+                    }
+                    // Wait blocks this background thread until the window load task has been
+                    // created and run. This keeps the add or edit load inside the surrounding try
+                    // block.
+                    Task.Factory.StartNew(() =>
+                    {
+                        return LoadAddBookingWindow(1, currentSlotStartTime, currentSlotEndTime);
+                    }).Wait();
+                }
+                else
+                {
+                    Task.Factory.StartNew(() =>
+                    {
+                        CreateCustAppointment(reservedTeeBooking, (Action<customAppt>)LoadEditBookingWindow);
+                    }).Wait();
+                }
+
+
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+            }
+
+
+        }
+        #endregion
+    }
+}

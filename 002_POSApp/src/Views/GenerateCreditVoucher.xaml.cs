@@ -1,0 +1,32 @@
+using MahApps.Metro.Controls;
+using POSApp.Data;
+using POSApp.Data.DataModels.OnDemand;
+using POSApp.Data.LocalDb;
+using POSApp.Data.Modal;
+using POSApp.Data.ServiceCalls;
+using POSApp.Helpers;
+using POSApp.Services;
+using POSApp.Services.Events;
+using POSApp.Services.ServiceCalls;
+using POSApp.Utils.Helpers;
+using POSApp.ViewModels;
+using System.ComponentModel.Composition;
+using System.Data.SqlClient;
+using System.Dynamic;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace POSApp.Views
+{
+    public partial class GenerateCreditVoucher : UserControl
+    {
+        /// <summary>
+        /// Plain view with no code-behind logic; any behaviour comes from its XAML and bindings.
+        /// </summary>
+        public GenerateCreditVoucher()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System.Linq;
+using System.ComponentModel.Composition;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Prism.Events;
+using POSApp.ViewModels;
+using POSApp.Models;
+using Telerik.Windows;
+using Telerik.Windows.Controls;
+using System.Windows;
+using System.Windows.Controls;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Helpers;
+
+namespace POSApp.Views
+{
+    [Export]
+    public partial class RegisterOtherSuvMenuView : UserControl
+    {
+        [Import]
+        public IRegionManager RegionManager { get; set; }
+
+        [Import]
+        public IServiceLocator ServiceLocator { get; set; }
+
+        [Import]
+        public IEventAggregator EventAggregator { get; set; }
+
+        [ImportingConstructor]
+        public RegisterOtherSuvMenuView()
+        {
+            InitializeComponent();
+            // The two deposit buttons have no Content in the XAML, so their labels are set here by
+            // environment.
+            if (CommonFunctions.GetEnvironment() == "CC25")
+            {
+                ActivityLeagueDeposit.Content = "League Deposit";
+                ActivityOutingDeposit.Content = "Private Events Deposit";
+            }
+            else{
+                ActivityLeagueDeposit.Content="Activity League Deposit";
+                ActivityOutingDeposit.Content="Activity Outing Deposit";
+            }
+            
+        }
+
+        /// <summary>
+        /// The imported view model becomes the DataContext, which the XAML bindings and the click
+        /// handlers below read.
+        /// </summary>
+        [Import]
+        public RegisterOtherSubMenuViewModel viewModel
+        {
+            get { return DataContext as RegisterOtherSubMenuViewModel; }
+            set { DataContext = value; }
+        }
+
+        private void RadContextMenu_Opening(object sender, RadRoutedEventArgs e)
+        {
+            RadContextMenu radContextMenu = sender as RadContextMenu;
+            // Items[1] and Items[2] are the delete and edit entries by their order in the XAML, so
+            // reordering the menu entries changes which ones get disabled.
+            if (!viewModel.AddInventoryVisible)
+            {
+                ((radContextMenu.Items[1] as RadMenuItem)).IsEnabled = false;
+                ((radContextMenu.Items[2] as RadMenuItem)).IsEnabled = false;
+            }
+            // These lookups match the exact header text in the XAML, and renaming a header leaves
+            // the result null.
+            var addItemMenu = radContextMenu.Items.OfType<RadMenuItem>().FirstOrDefault(x => x.Header.ToString() == "Add To Quick Menu");
+            var deleteItemMenu = radContextMenu.Items.OfType<RadMenuItem>().FirstOrDefault(x => x.Header.ToString() == "Delete from Quick Menu");
+            var selectedmenuItem = radContextMenu.DataContext as POSApp.Models.MenuItem;
+              // Non-empty only when the clicked item's Id appears with IsQuickMenu set in some
+              // subcategory of the selected course's menus. That decides which one of add or
+              // delete is shown.
+              var item = ApplicationData.Instance.SelectedCourse.Menus
+                .SelectMany(menu => menu.SubCategory
+                    .Select(s => new SubCategory
+                    {
+                        ID = s.ID,
+                        Name = s.Name,
+                        CategoryID=s.CategoryID,
+                        MenuItems = s.MenuItems.FindAll(m => m.Id == selectedmenuItem.Id && m.IsQuickMenu).ToList(),
+                    }).Where(subCategory => subCategory.MenuItems.Count > 0).ToList()
+                )
+                .Where(subCategories => subCategories.MenuItems.Count > 0)
+                .ToList();
+            if (item.Count>0)
+            {
+                addItemMenu.Visibility = Visibility.Collapsed;
+                deleteItemMenu.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                addItemMenu.Visibility = Visibility.Visible;
+                deleteItemMenu.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// The Tag is bound to the item itself, so the command receives the menu item model.
+        /// </summary>
+        private void MenuItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            (this.DataContext as RegisterOtherSubMenuViewModel).AddToQuickMenuCommand.Execute((sender as FrameworkElement).Tag);
+        }
+        private void EditInventoryItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            (this.DataContext as RegisterOtherSubMenuViewModel).EditInventoryItemCommand.Execute((sender as FrameworkElement).Tag);
+        }
+
+        private void RadButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (this.DataContext as RegisterOtherSubMenuViewModel).ItemSelectionCommand.Execute((sender as FrameworkElement).Tag);
+        }
+
+        /// <summary>
+        /// Both club voucher lists share this handler, and the Tag carries the voucher type to the
+        /// command.
+        /// </summary>
+        private void ClubVoucherRadButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (this.DataContext as RegisterOtherSubMenuViewModel).InitiateClubVoucherTypeCommand.Execute((sender as FrameworkElement).Tag);
+        }
+
+        private void RadMenuItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            (this.DataContext as RegisterOtherSubMenuViewModel).DeleteFromQuickMenuCommand.Execute((sender as FrameworkElement).Tag);
+        }
+        private void ClubPunchCard_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (this.DataContext as RegisterOtherSubMenuViewModel).InitiateClubPunchCardCommand.Execute((sender as FrameworkElement).Tag);
+        }
+
+    }
+}

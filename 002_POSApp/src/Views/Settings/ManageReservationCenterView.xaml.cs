@@ -1,0 +1,40 @@
+using POSApp.Views.Settings.ActivitySettings;
+using POSApp.Views.Settings.RuleSettings;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.PubSubEvents;
+using Telerik.Windows.Controls;
+using POSApp.ViewModels.Settings;
+using POSApp.ViewModels.ManageWaitList;
+using POSApp.Common.ExceptionHandling;
+using Microsoft.Practices.Prism.Logging;
+
+namespace POSApp.Views.Settings
+{
+    /// <summary>
+    /// Interaction logic for ManageReservationCenterView.xaml
+    /// </summary>
+    [Export]
+    public partial class ManageReservationCenterView : UserControl, IPartImportsSatisfiedNotification
+    {
+        public ManageReservationCenterView()
+        {
+            InitializeComponent();
+        }
+        [Import]
+        public ManageReservationCenterViewModel viewModel
+        {
+            get { return this.DataContext as ManageReservationCenterViewModel; }
+            set { this.DataContext = value; }
+        }
+        /// <summary>
+        /// Runs once imports are satisfied; checking ReservationResource selects it as the initial
+        /// menu entry.
+        /// </summary>
+        public void OnImportsSatisfied()
+        {
+            ReservationResource.IsChecked = true;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.ComponentModel.Composition;
+using POSApp.ViewModels.Settings;
+using Telerik.Windows.Controls;
+using POSApp.Views.Controls;
+using POSApp.ViewModels.Transaction;
+
+namespace POSApp.Views.Settings
+{
+    [Export]
+    /// <summary>
+    /// Interaction logic for NewDepartmentView.xaml
+    /// </summary>
+    public partial class NewDepartmentView : UserControl
+    {
+        public NewDepartmentView()
+        {
+            InitializeComponent();
+        }
+
+        [Import]
+        public NewDepartmentViewModel viewModel
+        {
+            get
+            {
+                return this.DataContext as NewDepartmentViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+            }
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            // The command is passed an empty string rather than null, and the view model receives
+            // exactly that value.
+            string param = @"";
+            viewModel.OpenSettingDialogByEnableDisableSettingCommand.Execute(param);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using POSApp.ViewModels;
+
+namespace POSApp.Views.Settings;
+
+/// <summary>
+/// Cash and variance by terminal location report view
+/// </summary>
+[Export]
+public partial class ReportCashAndVarianceByTerminalLocationView : UserControl
+{
+    public ReportCashAndVarianceByTerminalLocationView()
+    {
+        this.InitializeComponent();
+    }
+
+    /// <summary>
+    /// MEF sets this import after construction, and it becomes the DataContext, so bindings resolve
+    /// only once composition has run.
+    /// </summary>
+    [Import]
+    public ReportCashAndVarianceByTerminalLocationViewModel viewModel
+    {
+        get { return DataContext as ReportCashAndVarianceByTerminalLocationViewModel; }
+        set { this.DataContext = value; }
+    }
+}

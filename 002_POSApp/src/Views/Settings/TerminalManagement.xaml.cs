@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+using POSApp.Business;
+using POSApp.Controller;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
+
+namespace POSApp.Views.Settings
+{
+    /// <summary>
+    /// Holds only a room name.
+    /// </summary>
+    public class TerminalManagement
+    {
+        public string RoomName { get; set; }
+        public TerminalManagement()
+        {
+        }
+    }
+}

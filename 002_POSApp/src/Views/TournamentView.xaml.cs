@@ -1,0 +1,22 @@
+using POSApp.Common;
+using POSApp.ViewModels;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using System.Windows;
+using POSApp.Data;
+using POSApp.ViewModels.TournamentSetup;
+
+namespace POSApp.Views
+{
+    [Export]
+    public partial class TournamentView : UserControl
+    {
+        /// <summary>
+        /// Exported for MEF; it has no imports, so DataContext must be supplied elsewhere.
+        /// </summary>
+        public TournamentView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using POSApp.ViewModels.Vouchers;
+using POSApp.Controls;
+using POSApp.Views.TransactionSection;
+using Telerik.Windows.Data;
+using Telerik.Windows.Controls.GridView;
+using POSApp.Data.Models.Settings;
+using Xceed.Wpf.Toolkit;
+
+namespace POSApp.Views.VoucherSection
+{
+    /// <summary>
+    /// Interaction logic for ArchivePunchCards.xaml
+    /// </summary>
+    [Export]
+    public partial class ArchivePunchCards : DataUserControl
+    {
+        public ArchivePunchCards()
+        {
+            this.InitializeComponent();
+            // Gives the DataUserControl base a reference to this screen's grid through
+            // radgridviewBase, which is set right after InitializeComponent creates the grid.
+            this.radgridviewBase = this.radgridview;
+        }
+
+        /// <summary>
+        /// MEF sets this after construction. The setter stores the view model in the base and makes
+        /// it the DataContext. The getter reads it back from DataContext, so it returns null if
+        /// DataContext holds another type.
+        /// </summary>
+        [Import]
+        public ArchivePunchCardsViewModel viewModel
+        {
+            get
+            {
+                return this.DataContext as ArchivePunchCardsViewModel;
+            }
+            set
+            {
+                this.viewModelbase = value;
+                this.DataContext = value;
+            }
+        }
+
+        private void radgridview_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
+        {
+        }
+
+        private void radgridview_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+
+        }
+
+        private void TxtSearch_KeyDown(object sender, KeyEventArgs e)
+        {
+            // Only Return starts a search. The box text is copied into SearchText before
+            // FilterCommand runs, so the filter uses what is currently typed.
+            if (e.Key == Key.Return)
+            {
+                TextBox senderTextBox = sender as TextBox;
+                viewModel.SearchText = senderTextBox.Text;
+                viewModel.FilterCommand.Execute(viewModel);
+            }
+        }
+    }
+    [Export]
+    public partial class ArchiveRaincheckVouchers : DataUserControl
+    {
+        public ArchiveRaincheckVouchers()
+        {
+            this.InitializeComponent();
+            // Same wiring as ArchivePunchCards: the base gets this grid, and Return copies the
+            // search text before filtering.
+            this.radgridviewBase = this.radgridview;
+        }
+
+        [Import]
+        public ArchiveRaincheckVouchersViewModel viewModel
+        {
+            get
+            {
+                return this.DataContext as ArchiveRaincheckVouchersViewModel;
+            }
+            set
+            {
+                this.viewModelbase = value;
+                this.DataContext = value;
+            }
+        }
+
+        private void radgridview_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
+        {
+        }
+
+        private void radgridview_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+
+        }
+
+        private void TxtSearch_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                TextBox senderTextBox = sender as TextBox;
+                viewModel.SearchText = senderTextBox.Text;
+                viewModel.FilterCommand.Execute(viewModel);
+            }
+        }
+    }
+}
