@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.POSOrders;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.DataModels.Spreedly;
 using System.Collections.Generic;

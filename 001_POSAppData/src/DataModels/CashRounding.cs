@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using POSApp.Helpers;
 using System;
 using System.ComponentModel.DataAnnotations;
 

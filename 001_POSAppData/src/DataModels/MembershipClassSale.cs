@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using POSApp.Data.DataModels.Report;
-using POSApp.Helpers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,8 +5,6 @@ using System.Windows.Media.Animation;
 using Newtonsoft.Json;
 using POSApp.Config;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.ViewModels;
-using POSApp.Data.ViewModels.Vouchers;
 using RestSharp;
 
 namespace POSApp.Data.DataModels

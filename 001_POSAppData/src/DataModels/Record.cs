@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels.LightSpeed;
-using POSApp.Data.DataModels.Memberships;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Sales;

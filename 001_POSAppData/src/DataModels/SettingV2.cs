@@ -1,5 +1,4 @@
 using FileHelpers;
-using POSApp.Data.Helpers;
 using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels

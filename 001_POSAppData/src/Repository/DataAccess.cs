@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Register;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.SqlConnector;
 using RestSharp;

@@ -1,13 +1,4 @@
 using POSApp.Config;
-using POSApp.Data.Attributes;
-using POSApp.Data.Interface;
-using POSApp.Helpers;
-using POSApp.Model;
-using POSApp.Model.ReponseObj;
-using POSApp.Model.RequestObj;
-using POSApp.ReservationSystem.Models.ReponseObj;
-using POSApp.ReservationSystem.Models.RequestObj;
-using POSApp.ResponseObj;
 using RestSharp;
 using System;
 using System.Threading;
@@ -22,7 +13,7 @@ namespace POSApp.Data.Repository
     /// RestSharp may invoke on a worker thread, so UI code has to marshal back before touching
     /// controls.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
         /// <summary>
         /// Pages customer loyalty data for one course. The query keys are sent exactly as written,

@@ -1,7 +1,5 @@
 using System;
-using POSApp.Data.Request;
 using POSApp.Config;
-using POSApp.Data.Response;
 using POSApp.Common;
 using System.Net;
 using Newtonsoft.Json;

@@ -2,7 +2,6 @@ using RestSharp;
 using System;
 using Newtonsoft.Json;
 using POSApp.Config;
-using POSApp.Model;
 using System.Threading;
 using System.Data.SQLite;
 using System.Management;

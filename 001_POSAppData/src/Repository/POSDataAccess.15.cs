@@ -1,18 +1,9 @@
 using System;
-using POSApp.Data.Context;
-using POSApp.Data.Model;
-using POSApp.Data.Model.Request;
 using POSApp.Config;
-using POSApp.Data.ViewModel;
-using POSApp.Data.Model.Common;
-using POSApp.Data.Model.Response;
-using POSApp.Data.Model.Request.ePOSOS;
 using RestSharp;
 using System.Net;
 using POSApp.Common;
 using Newtonsoft.Json;
-using POSApp.Data.Model.ViewModel;
-using POSApp.Data.Model.ViewModel.AppUpdate;
 
 namespace POSApp.Data.Repository
 {
@@ -22,7 +13,7 @@ namespace POSApp.Data.Repository
     /// result arrives only through the callback, which RestSharp may run on a thread other than the
     /// caller's. Code that touches the UI from the callback has to marshal back itself.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
         public static void SyncListCriticalImpact(Nullable<long> ClubId, Action<IRestResponse> callback)
         {

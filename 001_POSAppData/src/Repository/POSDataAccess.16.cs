@@ -1,6 +1,5 @@
 #region Using Directives
 using POSApp.Config;
-using POSApp.Data.Models;
 using System;
 using System.Data.SQLite;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using System;
 using POSApp.Config;
-using POSApp.Data.Model;
 using RestSharp;
 using Newtonsoft.Json;
 

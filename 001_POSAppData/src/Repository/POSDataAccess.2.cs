@@ -3,13 +3,6 @@ using RestSharp;
 using RestSharp.Extensions;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Data.POSApi;
-using POSApp.Models.SignatureModels;
-using SoldeTor.Models;
-using SoldeTor.Models.CourseModels;
-using SoldeTor.Models.DashboardModels;
-using SoldeTor.Models.MembersRestriction;
-using SoldeTor.Models.TeebooklableModels;
 using System;
 using System.Net;
 

@@ -1,6 +1,4 @@
 using POSApp.Config;
-using POSApp.DTO;
-using POSApp.Utilities;
 using RestSharp;
 using System;
 using System.Data.SQLite;
@@ -15,7 +13,7 @@ namespace POSApp.Data.Repository
     /// ExecuteAsync has queued the request. The result arrives only through the callback, so
     /// callers must not assume the server has acted when the method returns.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
 
 

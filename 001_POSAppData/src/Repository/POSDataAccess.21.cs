@@ -2,19 +2,9 @@ using System;
 using System.Windows;
 using Dapper;
 using FileHelpers;
-using POSApp.Classes;
 using POSApp.Config;
-using POSApp.Data.Dto;
-using POSApp.Data.Model;
-using POSApp.Data.Model.Entity;
-using POSApp.Utils;
-using POSApp.Views;
 using RestSharp;
-using Draletec.POS.Receipts.ViewModel;
-using Draletec.RMS.POSInitializerUI.Models;
-using Helper;
 using Newtonsoft.Json;
-using POSApp.Services;
 
 namespace POSApp.Data.Repository
 {
@@ -25,7 +15,7 @@ namespace POSApp.Data.Repository
     /// RestSharp may run that callback off the WPF UI thread, so callers that touch controls have
     /// to marshal back to the dispatcher first.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
         /// <summary>
         /// Sends the body serialized with Newtonsoft.Json as a raw JSON request body. The API key

@@ -1,21 +1,13 @@
 using Newtonsoft.Json;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.EmailManager;
-using POSApp.Data.DataModels.Repository;
-using POSApp.Data.DataModels.ServiceModel;
-using POSApp.Data.DataModels.SMSSender;
-using POSApp.Data.Repository.Abstract;
-using POSApp.Data.ThirdParty;
-using POSApp.Helper;
 using RestSharp;
 using System;
 using System.Net;
-using static POSApp.Data.Misc.Enums;
 
 namespace POSApp.Data.Repository
 {
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
         #region ICould API Service. 
         /// <summary>

@@ -1,14 +1,9 @@
 using System;
 using RestSharp;
-using POSApp.Model;
-using POSApp.Model.Repository;
 using static POSApp.Data.Repository.Utility;
 using POSApp.Config;
-using POSApp.Data.DataContext;
 using System.Dynamic;
 using System.Net;
-using POSApp.Model.Request;
-using POSApp.Utilities;
 using Newtonsoft.Json;
 
 namespace POSApp.Data.Repository

@@ -1,13 +1,9 @@
 using POSApp.Config;
-using POSApp.Data.Models.Common;
-using POSApp.Data.Repository.Data;
 using RestSharp;
 using System;
 using System.Threading;
 using Newtonsoft.Json;
-using POSApp.Data.Models.Common.Request;
 using System.Net;
-using POSApp.Data.Models.GolfReportModels.Response;
 
 namespace POSApp.Data.Repository
 {

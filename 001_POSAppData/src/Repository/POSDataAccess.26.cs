@@ -2,19 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
-using POSApp.Data.Model;
 using POSApp.Common;
-using POSApp.Utility;
 using System.Windows;
-using POSApp.POSDataAccess.Repository;
 using POSApp.Config;
 using RestSharp;
 using Newtonsoft.Json;
 using System.Net;
 using System.Threading;
-using POSApp.Data.Model.Kiosk;
-using POSApp.Data.Model.EmailRecipt;
-using POSApp.Data.Model.TeeBookingCommunication;
 
 namespace POSApp.Data.Repository
 {

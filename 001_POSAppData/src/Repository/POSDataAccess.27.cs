@@ -1,10 +1,8 @@
 using System;
 using System.Data;
-using POSApp.Data.Entity;
 using System.IO.Ports;
 using System.Windows;
 using POSApp.Config;
-using POSApp.Utility;
 using System.Data.OleDb;
 using System.Data.SQLite;
 using RestSharp;
@@ -12,17 +10,12 @@ using System.Net;
 using System.Management;
 using System.Data.Common;
 using Newtonsoft.Json;
-using POSApp.DataAccess.Processor;
-using POSApp.DataModels.RestSharp;
-using POSApp.ExceptionHandling;
 using POSApp.Data;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using System.Threading;
-using POSApp.DataModels;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using POSApp.Entity;
 
 namespace POSApp.Data.Repository
 {

@@ -1,15 +1,12 @@
 using System;
 using System.Data;
 using System.Data.SQLite;
-using POSApp.Data.BusinessEntities;
-using POSApp.Data.ViewModel;
 using System.Collections.Generic;
 using FileHelpers;
 using System.Linq;
 using RestSharp;
 using POSApp.Config;
 using Newtonsoft.Json;
-using POSApp.Data.BusinessEntities.BusinessEntityLogic;
 
 namespace POSApp.Data.Repository
 {

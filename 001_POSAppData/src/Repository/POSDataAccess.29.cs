@@ -1,13 +1,10 @@
 using POSApp.Config;
-using POSApp.Helper;
 using System;
 using System.Net;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Threading;
-using POSApp.Helper.LoggerUtility;
 using RestSharp;
-using POSApp.Model;
 
 namespace POSApp.Data.Repository
 {

@@ -1,13 +1,9 @@
 using POSApp.Data.DataModels;
-using POSApp.Data.Models;
 using System;
 using RestSharp;
 using Newtonsoft.Json;
 using System.Management;
 using POSApp.Config;
-using POSApp.Data.ViewModel;
-using TELVERIX.Utility;
-using TELVERIX.QUAMELORPhaseII.POS.UserActivity.Utility;
 using RestSharp.Authenticators;
 namespace POSApp.Data.Repository
 {

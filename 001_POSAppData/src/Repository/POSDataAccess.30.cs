@@ -1,16 +1,10 @@
 using System;
 using POSApp.Config;
-using POSApp.Data.Model;
-using POSApp.Data.Source;
 using RestSharp;
-using static POSApp.Common.POSCommonMethods;
-using static POSApp.Data.Repository.BaseDataAccess;
-using static POSApp.Data.Repository.RestDataAccess;
 using Method = RestSharp.Method;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Threading;
-using POSApp.FormsModule.ViewModels;
 
 namespace POSApp.Data.Repository
 {
@@ -21,7 +15,7 @@ namespace POSApp.Data.Repository
     /// transport failures, reaches the caller only through the callback, which RestSharp may invoke
     /// on a thread other than the caller's.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
         #region Payment Types
         /// <summary>

@@ -1,12 +1,10 @@
 using Newtonsoft.Json;
-using POSApp.Data.Models;
 using System;
 using System.Net;
 using System.Threading;
 using System.Windows;
 using POSApp.Config;
 using RestSharp;
-using POSApp.Data.Common;
 
 namespace POSApp.Data.Repository
 {

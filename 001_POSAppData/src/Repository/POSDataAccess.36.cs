@@ -13,7 +13,7 @@ namespace POSApp.Data.Repository
     /// before the response arrives. Results reach the caller only through the callback, which gets
     /// the raw response and must check the status itself.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
 
         #region  add edit multiple inventory pricing schdule data.

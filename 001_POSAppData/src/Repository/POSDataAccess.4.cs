@@ -1,10 +1,6 @@
 using FileHelpers;
 using POSApp.Common;
-using POSApp.Common.Cache;
-using POSApp.Common.POSGlobal;
 using POSApp.Config;
-using POSApp.Model;
-using POSApp.Service;
 using RestSharp;
 using System;
 

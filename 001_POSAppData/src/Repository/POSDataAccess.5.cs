@@ -1,16 +1,8 @@
 using POSApp.Config;
-using POSApp.Data.BusinessObjects.ResponseObject;
-using POSApp.Diagnostic;
-using POSApp.Diagnostic.Trace;
 using RestSharp;
 using System;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using POSApp.Data.BusinessObjects;
-using POSApp.Services;
-using static POSApp.Data.PrinterService;
-using POSApp.Data.DataViewModels;
-using static POSApp.Data.BusinessObjects.CreditCardInfo_Class;
 
 namespace POSApp.Data.Repository
 {

@@ -1,12 +1,7 @@
 using System;
-using POSApp.Data.POSModels;
 using RestSharp;
 using Newtonsoft.Json;
 using POSApp.Config;
-using static POSApp.Data.POSModels.CommonWrappers;
-using POSApp.POSModels;
-using POSApp.POSModels.Reports;
-using POSApp.POSModels.MemberCardholderReporting;
 
 namespace POSApp.Data.Repository
 {

@@ -1,17 +1,13 @@
 using log4net;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Data.Models;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Utility;
 using RestSharp;
 using System;
 using System.Data.SQLite;
 using Dapper;
-using POSApp.Data.DataModels.Reports;
 using System.Xml.Serialization;
 using System.Threading;
-using POSApp.Data.DataModels.POSLink;
 using POSApp.Data.DataModels.LightSpeed;
 using Newtonsoft.Json;
 

@@ -1,18 +1,9 @@
 using System.Data.SQLite;
-using POSApp.Services.Common;
-using POSApp.Services.Enums;
-using POSApp.Interfaces;
-using POSApp.Helpers;
 using POSApp.Config;
-using POSApp.Services.Models;
-using POSApp.Services.Validations;
 using System;
 using Newtonsoft.Json;
-using POSApp.Data.DataLayer;
-using POSApp.Services.Helpers;
 using RestSharp;
 using System.Threading;
-using POSApp.Data.Model;
 
 namespace POSApp.Data.Repository
 {

@@ -2,17 +2,6 @@ using FileHelpers;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Config;
-using POSApp.Data.Commands;
-using POSApp.Data.Helper;
-using POSApp.Data.Model;
-using POSApp.Data.ViewModel;
-using POSApp.Logics.Entities;
-using POSApp.Logics.Helpers;
-using POSApp.Logics.Model;
-using POSApp.Logics.Nox;
-using POSApp.Logics.ViewModel.Model;
-using POSApp.Logics.ViewModel.Shared;
-using POSApp.Logics.ViewModel2;
 using RestSharp;
 using System;
 using System.Threading;
@@ -28,7 +17,7 @@ namespace POSApp.Data.Repository
     /// endpoints ("clubId" next to "membershipid", "page" next to "pageIndex"). Keep each one as
     /// the server expects it rather than unifying them.
     /// </summary>
-    public class POSDataAccess : BasePosDataAccess
+    public partial class POSDataAccess : BasePosDataAccess
     {
         /// <summary>
         /// Sends the amount as a raw decimal. Compare the member-account check below, which formats

@@ -4,7 +4,6 @@ namespace POSApp.Data.Repository
     using Models;
     using Common;
     using DataModels;
-    using DBHelpers;
     using System.Net;
     using System.Security.Cryptography;
     using System.Media;

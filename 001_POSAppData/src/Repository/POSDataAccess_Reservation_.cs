@@ -1,6 +1,4 @@
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.POSDataModels.APIModels;
-using POSApp.Data.Message;
 using RestSharp;
 using System;
 using Newtonsoft.Json;

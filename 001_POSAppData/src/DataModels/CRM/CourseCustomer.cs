@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.Printer;
 using System.ComponentModel;
 
 namespace POSApp.Data.DataModels.CRM

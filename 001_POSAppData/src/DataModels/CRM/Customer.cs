@@ -24,4 +24,7 @@ namespace POSApp.Data.DataModels.CRM
     {
         public System.Collections.ObjectModel.ObservableCollection<Customer> Customers { get; set; }
     }
+    public class Customer
+    {
+    }
 }

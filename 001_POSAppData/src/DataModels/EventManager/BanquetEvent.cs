@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.Student;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

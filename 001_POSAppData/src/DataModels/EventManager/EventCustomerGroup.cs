@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels.CRM;
-using POSApp.Data.DataModels.PartyManager;
 using System;
 using System.Collections.Generic;
 

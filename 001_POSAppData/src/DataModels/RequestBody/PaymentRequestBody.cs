@@ -1,8 +1,3 @@
-using POSApp.Data.Common;
-using POSApp.Data.DataModels.ClubCollection;
-using POSApp.Data.DataModels.CoreConnectModels;
-using POSApp.Data.DataModels.DistributionEngine;
-using POSApp.Data.DataModels.Members;
 using POSApp.Data.DataModels.Settings;
 using System;
 

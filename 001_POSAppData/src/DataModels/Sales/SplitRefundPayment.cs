@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using POSApp.Helpers;
 using System;
 
 namespace POSApp.Data.DataModels.Sales

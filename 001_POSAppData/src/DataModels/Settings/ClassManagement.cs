@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.DistributionEngine;
 using System;
 using System.Collections.Generic;
 

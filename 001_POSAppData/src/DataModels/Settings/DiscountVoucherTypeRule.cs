@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using POSApp.Helpers;
 
 namespace POSApp.Data.DataModels.Settings
 {

@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.DistributionEngine;
 using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels.Settings

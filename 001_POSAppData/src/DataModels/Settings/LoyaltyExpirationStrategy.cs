@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using POSApp.Helpers;
 using System;
 
 namespace POSApp.Data.DataModels.Settings

@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.PosInventory;
 using System.Collections.Generic;
 using System.ComponentModel;
 

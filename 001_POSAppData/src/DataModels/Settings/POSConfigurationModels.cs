@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using POSApp.Data.Resources;
 using Newtonsoft.Json;
 using System.ComponentModel;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Newtonsoft.Json;
-using POSApp.Helpers;
 
 namespace POSApp.Data.DataModels.Settings
 {

@@ -1,4 +1,3 @@
-using POSApp.Data.Common;
 
 namespace POSApp.Data.DataModels.SoundPayments
 {

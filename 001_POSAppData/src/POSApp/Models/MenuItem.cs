@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Payments;
 using POSApp.Data.DataModels.Settings;
 using System;
 using System.Collections.Generic;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
 namespace POSApp
@@ -51,6 +52,25 @@ namespace POSApp
             this.RaisePropertyChanged(propertyName);
             return true;
         }
+        // Gets the value of the property that the expression names, as in () => Name.
+        protected TValue GetPropertyValue<TValue>(Expression<Func<object>> property)
+        {
+            return GetPropertyValue<TValue>(PropertyName(property));
+        }
+
+        // Sets the value of the property that the expression names.
+        protected bool SetPropertyValue<TValue>(TValue value, Expression<Func<object>> property)
+        {
+            return SetPropertyValue(value, PropertyName(property));
+        }
+
+        private static string PropertyName(Expression<Func<object>> property)
+        {
+            // A value-typed property arrives boxed inside a Convert node.
+            Expression body = property.Body is UnaryExpression convert ? convert.Operand : property.Body;
+            return ((MemberExpression)body).Member.Name;
+        }
+
         protected void RaisePropertyChanged([CallerMemberName] string propertyName = null)
         {
             if (propertyName == null)

@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.LightSpeed
+{
+    public class LightSpeedIntegration
+    {
+    }
+}

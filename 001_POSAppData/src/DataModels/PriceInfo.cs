@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class PriceInfo
+    {
+        public string ClassName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class InventoryProducts
+    {
+        public int ID { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class NewDepartment
+    {
+        public string Name { get; set; }
+        public string Icon { get; set; }
+    }
+}
