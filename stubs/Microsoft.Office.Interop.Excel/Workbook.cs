@@ -1,0 +1,7 @@
+// Stand-in for Excel's Workbook: an open workbook.
+namespace Microsoft.Office.Interop.Excel
+{
+    public interface Workbook : _Workbook
+    {
+    }
+}
