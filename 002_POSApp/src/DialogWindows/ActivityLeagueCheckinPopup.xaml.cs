@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
 using POSApp.ViewModels;
 using POSLink;
-using POSLink.Merchant;
 using POSApp.Data.DataModels.EventManager;
 
 namespace POSApp.DialogWindows

@@ -2,7 +2,6 @@ namespace POSApp.DialogWindows
 {
     using MvvmValidation;
     using POSApp.Models;
-    using POSApp.Models.JournalEntry;
     using POSApp.ViewModels;
     using System;
     using System.Windows;

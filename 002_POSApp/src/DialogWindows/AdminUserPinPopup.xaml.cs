@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Key = System.Windows.Input.Key;
-using LocalizationWrapper = POSApp.Localization.LocalizationWrapper;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using POSApp.ViewModels;

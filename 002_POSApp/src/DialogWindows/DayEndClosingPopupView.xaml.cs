@@ -1,13 +1,9 @@
-using POSApp.Diagnostics;
-using POSApp.Services;
-using POSApp.Utils;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Sellelin.Localization;
 
 namespace POSApp.DialogWindows
 {

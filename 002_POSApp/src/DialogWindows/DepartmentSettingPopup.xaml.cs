@@ -1,7 +1,4 @@
 using POSApp.Data.DataModels.Settings;
-using POSApp.Diagnostics;
-using POSApp.Services;
-using POSApp.Utils;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Settings;
 using Telerik.Windows.Controls;
@@ -10,7 +7,6 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Sellelin.Localization;
 
 namespace POSApp.DialogWindows
 {

@@ -1,14 +1,11 @@
 using POSApp.Common;
 using POSApp.Controls;
-using POSApp.Helpers;
-using POSApp.Model.Helpers;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Controls;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.View.EventManager;
 
 namespace POSApp.DialogWindows
 {

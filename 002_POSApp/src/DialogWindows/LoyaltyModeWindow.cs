@@ -1,11 +1,6 @@
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
-using POSApp.Helper;
-using POSApp.Helper.Helpers;
-using POSApp.Messages;
-using POSApp.Services;
-using POSApp.Services.Interface;
 using System.ComponentModel.Composition;
 using System.Net.Http;
 using System.Windows;

@@ -1,4 +1,3 @@
-using POSApp.Windows;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;

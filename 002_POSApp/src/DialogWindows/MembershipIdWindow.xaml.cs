@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
-using POSApp.CustomControls;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
@@ -24,7 +23,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel.Composition;
-using POSApp.Data.DataModels.RainCheck;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Clipboard = System.Windows.Clipboard;
@@ -32,7 +30,6 @@ using MessageBox = System.Windows.MessageBox;
 using System.Windows.Controls.Primitives;
 using POSApp.Common;
 using System.Windows.Threading;
-using TransactionType = POSApp.Data.TransactionType;
 
 namespace POSApp.DialogWindows
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
-using POSApp.ViewModels.CustomerProfile;
 using POSApp.ViewModels.Ondemand;
 
 namespace POSApp.DialogWindows

@@ -3,7 +3,6 @@ using MahApps.Metro.Controls;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Win32;
 using POSApp.Config;
-using POSApp.Utilities;
 using POSApp.ViewModels;
 using Rh.DateRange.Picker;
 using RestSharp;

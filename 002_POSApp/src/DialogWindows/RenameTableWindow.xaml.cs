@@ -14,7 +14,6 @@ namespace POSApp.DialogWindows
     using System.ComponentModel;
     using RestSharp;
     using Newtonsoft.Json;
-    using Telerik.Windows.Data;
     using System.ComponentModel.Composition;
     using Microsoft.Practices.Prism.Regions;
     using Microsoft.Practices.ServiceLocation;

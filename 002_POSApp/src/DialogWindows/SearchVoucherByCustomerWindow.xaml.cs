@@ -23,11 +23,8 @@ using POSApp.Config;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
-using POSApp.DataModels;
-using POSApp.DIConfiguration;
 using POSApp.Handler;
 using POSApp.ViewModels;
-using POSApp.Wrapper;
 using RestSharp;
 using Telerik.Windows.Controls;
 

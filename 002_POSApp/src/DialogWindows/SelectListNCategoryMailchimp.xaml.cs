@@ -2,7 +2,6 @@ using MTSCRANET;
 using POSApp.Controls;
 using POSApp.Data;
 using POSApp.Models;
-using POSApp.Utils.Logger;
 using POSApp.ViewModels;
 using System;
 using System.Windows;

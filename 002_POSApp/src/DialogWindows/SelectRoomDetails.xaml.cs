@@ -13,7 +13,6 @@ using System.Windows.Media;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Managers.POSHInterface;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.Handler;

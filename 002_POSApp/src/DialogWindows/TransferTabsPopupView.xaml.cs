@@ -1,11 +1,9 @@
 using MahApps.Metro.Controls;
-using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Controls;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Appoinments;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.ViewModels;

@@ -1,5 +1,4 @@
 using log4net;
-using POSApp.ExportEntities;
 using System.Net.Mail;
 using POSApp.Data.DataModels;
 using System.Windows;

@@ -1,5 +1,4 @@
 using log4net;
-using POSApp.ExportEntities;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;
 using System.Net.Mail;

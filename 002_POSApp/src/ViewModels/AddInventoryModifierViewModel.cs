@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using POSApp.Views.DashBoard;
 using POSApp.Views.Settings;
 using POSApp.Common;
 using POSApp.Config;

@@ -35,9 +35,7 @@ namespace POSApp.ViewModels
     /// AddSignitureWithTipViewModel rather than as ViewModelBase. NonShared gives every request a
     /// fresh instance, so tip and signature state never carries over between checkouts.
     /// </summary>
-    [Export(typeof(AddSignitureWithTipViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class AddSignitureWithTipViewModel : ViewModelBase
+    public partial class AddSignitureWithTipViewModel : ViewModelBase
     {
     }
 }

@@ -17,7 +17,6 @@ using Newtonsoft.Json;
 using System.Net;
 using System.Linq;
 using Microsoft.Win32;
-using POSApp.Data.SignalRManager;
 using POSApp.Common;
 
 namespace POSApp.ViewModels

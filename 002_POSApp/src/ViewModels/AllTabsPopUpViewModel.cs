@@ -1,4 +1,3 @@
-using GridLib;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
 using POSApp.Data;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
-using POSApp.Messaging;
 using POSApp.Views.CRM;
 
 namespace POSApp.ViewModels

@@ -7,14 +7,11 @@ using POSApp.Data.Repository;
 using RestSharp;
 using Newtonsoft.Json;
 using POSApp.Views;
-using POSApp.Application.Utility;
 using POSApp.Models;
 using System.Windows.Media;
 using System.ComponentModel;
-using POSApp.Enums;
 using POSApp.Common;
 using POSApp.DialogWindows;
-using POSApp.Interfaces;
 
 namespace POSApp.ViewModels
 {

@@ -1,13 +1,9 @@
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Regions;
-using MonthCalendar;
 using MvvmValidation;
 using Newtonsoft.Json;
 using POSApp.Models;
-using POSApp.Utils;
-using POSApp.ViewsModels;
 using RestSharp;
 using System;
 using System.Collections.Generic;

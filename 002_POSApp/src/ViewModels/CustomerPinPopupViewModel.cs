@@ -1,6 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using POSApp.Models;
-using POSApp.Models.SmartPOS;
 using SuperSocket.ClientEngine.Protocol;
 using System.ComponentModel.Composition;
 using System.Windows.Input;

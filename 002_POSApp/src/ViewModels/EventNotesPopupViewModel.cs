@@ -6,7 +6,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
-using POSApp.utility;
 using System;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -14,11 +13,8 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
 using Newtonsoft.Json.Linq;
 using RestSharp;
-using POSApp.APIRequestModel;
 using System.Net;
 using System.Windows.Controls;
-using POSApp.View;
-using POSApp.Data.Comparer;
 using POSApp.Data;
 
 namespace POSApp.ViewModels

@@ -1,6 +1,5 @@
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Members;
-using POSApp.ViewModels.Regions;
 using POSApp.ViewModels.Settings;
 
 namespace POSApp.ViewModels

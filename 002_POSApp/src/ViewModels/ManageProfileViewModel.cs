@@ -7,7 +7,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.EventAggregationMessages;
 using POSApp.Models;
 using POSApp.Views;
 using RestSharp;
@@ -22,7 +21,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Telerik.Windows.Data;
 using RadWindow = Telerik.Windows.Controls.RadWindow;
 
 

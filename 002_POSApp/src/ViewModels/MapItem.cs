@@ -10,7 +10,6 @@ using FileHelpers;
 using System.Windows;
 using Telerik.Windows.Controls.GridView;
 using System.Security.Cryptography;
-using POSApp.DataExportUtility;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using System.Windows.Threading;

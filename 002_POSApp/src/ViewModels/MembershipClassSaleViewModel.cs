@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
-using POSApp.Commands;
 using POSApp.Common;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
@@ -10,9 +9,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.PaymentGateway;
-using POSApp.PaymentProvider;
-using POSApp.Utils;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -6,8 +6,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
-using POSApp.Enums;
-using POSApp.Localization;
 using POSApp.Views;
 using RestSharp;
 using System;
@@ -18,7 +16,6 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Data;
 
 namespace POSApp.ViewModels
 {

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using POSApp.DialogWindows;
-using POSApp.utility;
-using POSApp.Utility;
 using PusherClient;
 using RestSharp;
 using POSApp.Data.DataModels;

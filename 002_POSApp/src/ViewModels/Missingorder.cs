@@ -3,7 +3,6 @@ using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.OnDemand;
 using POSApp.Data.Repository;
 using POSApp.Models;
 using POSApp.Views;

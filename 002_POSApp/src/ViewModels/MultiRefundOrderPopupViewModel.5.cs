@@ -14,24 +14,14 @@ using POSApp.Data;
 
 namespace POSApp.ViewModels
 {
-    public class MultiRefundOrderPopupViewModel : ViewModelBase
+    public partial class MultiRefundOrderPopupViewModel : ViewModelBase
     {
         #region Properties
-        public bool IsCreditVoucherPayment { get; set; }
-        public string CreditVoucherNumber { get; set; }
 
-        public bool IsRaincheckVoucherPayment { get; set; }
-        public string RaincheckVoucherNumber { get; set; }
-        public bool IsRaincheckFromTeeSheet { get; set; }
 
-        MTSCRA mTSCRA;
-        List<MTSCRA> m_SCRAList;
-        public List<SplitRefundPayment> RefundOptionsForMultiPayment { get; set; }
-        public List<SplitRefundPayment> PaymentTypeListForAddTips { get; set; }
         #endregion
 
         #region Private Members
-        private OrderDetail order =null;
         private static readonly string[] VoidableCardTypes = {
             PaymentNames.EVOSnapCard,
             PaymentNames.Card,

@@ -11,7 +11,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using RestSharp;
-using POSApp.Data.Authentication;
 using System.Net;
 using System.Windows.Input;
 

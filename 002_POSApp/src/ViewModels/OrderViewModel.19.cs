@@ -7,12 +7,9 @@ using System.Windows.Threading;
 
 using POSApp.Events;
 using POSApp.Common;
-using POSApp.Print;
 
 using RestSharp;
 using POSApp.ApplicationModules;
-using POSApp.Utils;
-using POSApp.PeripheralIntegration;
 
 using POSApp.Data;
 using POSApp.Data.DataModels;

@@ -1,29 +1,12 @@
 using Microsoft.Practices.Prism.Commands;
 using MTLIB;
 using Newtonsoft.Json;
-using POSApp.BusyIndocator;
-using POSApp.CustomControls.PaymentIntegration;
-using POSApp.CustomViews.TableManagement;
-using POSApp.CustomViews.ViewModelBinding;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Customer;
-using POSApp.Data.DataModels.Inventory;
-using POSApp.Data.DataModels.Modifiers;
-using POSApp.Data.DataModels.Purchases;
-using POSApp.Data.DataModels.Register;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Enums;
-using POSApp.Genius;
-using POSApp.Manager;
 using POSApp.Models;
-using POSApp.Services;
-using POSApp.Services.Printer;
-using POSApp.Utilities;
 using POSApp.ViewModels.Payment;
-using POSApp.ViewsReport.Receipt;
-using POSApp.ViewsReport.ZReading;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -33,8 +16,6 @@ using System.Linq;
 using System.Printing;
 using System.Runtime.CompilerServices;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Data.PropertyGrid;
-using POSApp.CustomControls;
 
 namespace POSApp.ViewModels
 {

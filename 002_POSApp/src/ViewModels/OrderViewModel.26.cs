@@ -1,11 +1,8 @@
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Register;
 using POSApp.Models;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Helpers;
-using POSApp.Services;
 using POSApp.ViewModels.Payment;
 using System;
 using System.Collections.Generic;

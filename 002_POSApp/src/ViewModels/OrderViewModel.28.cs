@@ -10,11 +10,8 @@ using POSApp.ApplicationModules;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Refunds;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Data.Types.Enums.RefundVoucher;
 using POSApp.Events;
-using POSApp.Functionality;
 using POSApp.ViewModels.Payment;
 using Telerik.Windows.Controls;
 

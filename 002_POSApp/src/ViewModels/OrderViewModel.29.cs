@@ -3,29 +3,18 @@ using Microsoft.Practices.Prism.Events;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.GiftCard;
 using POSApp.Events;
-using POSApp.Helpers;
 using POSApp.Models;
-using POSApp.Models.Loyalty;
-using POSApp.Models.R365;
 using POSApp.Notations;
-using POSApp.Services.Loyalty;
 using POSApp.ViewModels.Payment;
-using POSApp.Views.POS;
-using POSApp.Views.POS.Payment;
-using POSApp.Views.Store;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using POSApp.Data.TypedDataSet;
 using System.Reflection;
-using POSApp.Models.Uniphores;
 
 namespace POSApp.ViewModels
 {

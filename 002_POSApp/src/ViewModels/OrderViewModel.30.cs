@@ -3,31 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Data.DataModels;
-using POSApp.Rest.Core.Repository;
 using System.ComponentModel.Composition;
 using POSApp.Common;
-using POSApp.Data.Common;
 using POSApp.Models;
 using POSApp.Events;
 using POSApp.Notations;
-using POSApp.Utils;
 using POSApp.ViewModels.Payment;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Enums;
-using POSApp.PrintManagers;
-using POSApp.Rest.Core.DataSync;
-using POSApp.Rest.Core.Payment;
-using POSApp.Rest.Core.RestClient;
-using POSApp.Rest.Core;
-using POSApp.Rest.Core.TeeBooking;
-using POSApp.Utils.TeeResourceAssignment;
-using POSApp.ViewModels.Payment.Refund;
-using POSApp.ViewModels.POS;
-using POSApp.ViewModels.POS.MealPlans;
-using POSApp.ViewModels.Tee_Sheet;
-using POSApp.Views.BookingEngine;
-using POSApp.Views.DialogWindow.GlobalSearchDialog;
-using POSApp.Views.Payment.PaymentView;
 
 
 namespace POSApp.ViewModels

@@ -1,10 +1,8 @@
 using MTLIB;
 using Newtonsoft.Json;
-using POSApp.Clients;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Helpers;
 using POSApp.Models;
 using RestSharp;
 using System;

@@ -1,12 +1,8 @@
 using MahApps.Metro;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
-using POSApp.CustomControl;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.RepositoryInterfaces;
-using POSApp.Utility;
 using POSApp.ViewModels.Payment;
 using POSApp.Views;
 using RestSharp;
@@ -20,15 +16,12 @@ using System.Windows;
 using System.Windows.Documents;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Data;
 using System.Web;
 using WebSocketSharp;
 using POSApp.Models;
 using System.ComponentModel.Design;
 using System.Security.Policy;
-using POSApp.Data.EnumHelper;
 using System.Windows.Forms;
-using static POSApp.Data.GlobalDelegates;
 
 namespace POSApp.ViewModels
 {

@@ -1,22 +1,12 @@
 using Microsoft.Practices.Prism.Events;
-using POSApp.Business;
 using POSApp.Common;
 using POSApp.Config;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Events;
-using POSApp.Helpers;
-using POSApp.Messages;
 using POSApp.Notations;
-using POSApp.Print;
-using POSApp.ViewModels.Barcodes;
-using POSApp.ViewModels.Common;
 using POSApp.ViewModels.EventManager;
 using POSApp.ViewModels.Payment;
-using POSApp.ViewModels.Receipt;
-using POSApp.Views.Payment;
-using POSApp.Views.POS;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -26,7 +16,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using static POSApp.ViewModels.Sales.ExpirationPopupViewModel;
 
 namespace POSApp.ViewModels
 {

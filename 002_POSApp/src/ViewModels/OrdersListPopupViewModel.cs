@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 
 using System.Windows.Input;
-using Microsoft.Practices.Prism.CollectionExtensions;
 using System.Net;
 using POSApp.Controls;
 using POSApp.Data.DataModels.Settings;
@@ -24,7 +23,6 @@ using System.Windows;
 using POSApp.Data;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Documents;
-using POSApp.DataExportUtility;
 
 namespace POSApp.ViewModels
 {

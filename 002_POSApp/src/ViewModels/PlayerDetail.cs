@@ -1,9 +1,6 @@
-using MahApps.Metro.Controls.Dialogs;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
-using POSApp.View.Controls;
-using POSApp.View.POS;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using POSApp.Data;
-using POSApp.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using Microsoft.Practices.Prism.ViewModel;
 using POSApp.Common;
 using POSApp.Data.Repository;
 using POSApp.Models;

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Windows.Input;
-using POSApp.ViewUI;
 using POSApp.ViewModels;
 using Newtonsoft.Json;
 

@@ -3,7 +3,6 @@ using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
-using POSApp.Controls.TwoWayTreeView;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.Models;
@@ -16,7 +15,6 @@ using System.ComponentModel.Composition;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
-using Telerik.Windows.Controls.Navigation;
 
 namespace POSApp.ViewModels
 {

@@ -1,8 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using POSApp.DialogWindows;
 using POSApp.Models;
-using POSApp.Models.DataModels;
-using POSApp.Models.JournalEntry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;

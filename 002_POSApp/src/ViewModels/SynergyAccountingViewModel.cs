@@ -1,7 +1,6 @@
 using POSApp.Data.DataModels;
 using POSApp.Events;
 using POSApp.Models;
-using POSApp.Services;
 using System.ComponentModel.Composition;
 using System.Windows;
 

@@ -1,4 +1,3 @@
-using MahApps.Metro.Controls.Dialogs;
 using Telerik.Windows.Controls;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
@@ -8,7 +7,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
-using POSApp.Manager;
 using POSApp.Models;
 using RestSharp;
 using System;

@@ -9,14 +9,12 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Dynamic;
 using Newtonsoft.Json;
-using POSApp.Services;
 using System.Web;
 using POSApp.DialogWindows;
 using System.Windows;
 using System.Windows.Controls;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Helpers;
 using log4net;
 
 namespace POSApp.ViewModels

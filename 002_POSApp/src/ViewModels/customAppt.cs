@@ -1,6 +1,4 @@
-using POSApp.CommonFunctions;
 using POSApp.Data.DataModels;
-using POSApp.Data.Entities;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
 using Microsoft.Practices.Prism.Events;
@@ -9,8 +7,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
-using DateOperations.VW;
-using static POSApp.CommonFunctions.EnumExtensions;
 
 namespace POSApp.ViewModels
 {

@@ -1,7 +1,6 @@
 namespace POSApp.Views
 {
     using Northwoods.GoXam;
-    using Northwoods.GoXam.Layout;
     using Northwoods.GoXam.Model;
     using Northwoods.GoXam.Tool;
     using System;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Media;
 using System.Windows.Data;
-using POSApp.Model;
 using System.Windows;
 
 namespace POSApp.Views

@@ -1,16 +1,6 @@
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Newtonsoft.Json;
 using POSApp.Data;
-using POSApp.Data.DataModels.OnDemand;
-using POSApp.Data.LocalDb;
-using POSApp.Data.Modal;
-using POSApp.Data.ServiceCalls;
-using POSApp.Helpers;
-using POSApp.Services;
-using POSApp.Services.Events;
-using POSApp.Services.ServiceCalls;
-using POSApp.Utils.Helpers;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;
 using System.Data.SqlClient;

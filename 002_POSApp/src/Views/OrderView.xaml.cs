@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Member;
-using POSApp.Data.DataModels.Register;
 using POSApp.Events;
 using POSApp.Models;
 using POSApp.ViewModels;
@@ -11,7 +10,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
-using LocalCache;
 using System.Windows.Input;
 
 namespace POSApp.Views

@@ -1,4 +1,3 @@
-using POSApp.Utilities;
 using POSApp.Data.DataModels;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;

@@ -20,7 +20,6 @@ using POSApp.DialogWindows;
 using POSApp.ViewModels;
 using System.Threading;
 using System.ComponentModel;
-using POSApp.ViewModels.RegisterHospitalitySale;
 using POSApp.Data.DataModels.Helpers;
 using System.Windows.Markup;
 

@@ -3,11 +3,9 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using POSApp.ViewModels;
 using MahApps.Metro.SimpleChildWindow;
-using POSApp.Composite;
 using Telerik.Windows.Controls;
 using POSApp.Data.DataModels;
 using System.Windows.Input;
-using POSApp.Data.POCO;
 using System.Drawing.Printing;
 using POSLink;
 

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using POSApp.ViewModels;
-using POSApp.Composite;
 using System.Diagnostics;
 
 namespace POSApp.Views

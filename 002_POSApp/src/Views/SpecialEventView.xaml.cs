@@ -1,9 +1,7 @@
-using POSApp.Composite;
 using System.ComponentModel.Composition;
 using POSApp.Models;
 using POSApp.ViewModels;
 using POSApp.Extensions;
-using POSApp.Helpers;
 
 namespace POSApp.Views
 {

@@ -17,7 +17,6 @@ using POSApp.Data.Repository;
 using RestSharp;
 using System.ComponentModel.Composition;
 using System.ComponentModel;
-using POSApp.Data.HttpResponse;
 using POSApp.Data.DataModels.Helpers;
 using POSApp.Views.Settings;
 using System.Data.SqlClient;

@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using System.Windows;
 using POSApp.Data;
-using POSApp.ViewModels.TournamentSetup;
 
 namespace POSApp.Views
 {

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
-using POSApp.Services;
 
 namespace POSApp.DialogWindows.AIChat
 {

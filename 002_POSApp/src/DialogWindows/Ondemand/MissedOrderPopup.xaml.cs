@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Threading;
-using POSApp.Data.Helpers;
-using Effects;
 using POSApp.Models;
 using POSApp.ViewModels;
 using POSApp.Common;

@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.OnDemand;
 using POSApp.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

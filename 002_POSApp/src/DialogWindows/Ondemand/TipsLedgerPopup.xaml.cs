@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.DataModels.OnDemand;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Ondemand;
 

@@ -1,12 +1,9 @@
-using Effects;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Win32;
 using POSApp.Controls;
-using POSApp.Data.DataModels.POSTS;
 using POSApp.Models;
 using POSApp.Properties;
 using POSApp.ViewModels.POSTS;
-using SpiceLogic.HtmlEditorControl.Domain.Services;
 using SpiceLogic.WpfHtmlEditor.EditorEventArgs;
 using System;
 using System.Windows;

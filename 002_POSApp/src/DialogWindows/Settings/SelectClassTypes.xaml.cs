@@ -1,5 +1,3 @@
-using POSApp.Commands;
-using POSApp.Services;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -9,21 +7,14 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Events;
 
 using System.Windows.Threading;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using POSApp.Data.DataModels;
 
 using MahApps.Metro.Controls;
 using MahApps.Metro;
-using Microsoft.Practices.Prism.Logging;
-using POSApp.Data.DataModels.Money;
 using Xceed.Wpf.Toolkit;
-using POSApp.Data.DataModels.Dockets;
 using System.Windows.Controls.Primitives;
-using POSApp.Data.DataModels.Rosters;
 using Telerik.Windows.Controls;
-using POSApp.Data.DataModels.Reservation;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.PaymentProviders;
 
 namespace POSApp.DialogWindows.Settings
 {

@@ -1,5 +1,5 @@
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.ChatData;
+using static POSApp.Data.DataModels.ChatData;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.DataModels.Spreedly;

@@ -7,7 +7,7 @@ using POSApp.Behaviours;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
-using POSApp.Data.DataModels.MembershipRecurringBilling;
+using static POSApp.Data.DataModels.MembershipRecurringBilling;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;

@@ -18,7 +18,7 @@ using System.Net;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Data.DataModels.MembershipRecurringBilling;
+using static POSApp.Data.DataModels.MembershipRecurringBilling;
 using POSApp.Data.DataModels.Receipt;
 using POSApp.Utils.Constants;
 using POSApp.Views.Settings.FnB;

@@ -6,7 +6,7 @@ using System.Configuration;
 using System.Windows;
 using Microsoft.Practices.Prism;
 using Newtonsoft.Json;
-using POSApp.Data.DataModels.ChatData;
+using static POSApp.Data.DataModels.ChatData;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
 using POSApp.ViewModels.Report;

@@ -15,7 +15,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using POSApp.Data.DataModels.MembershipRecurringBilling;
+using static POSApp.Data.DataModels.MembershipRecurringBilling;
 using POSApp.Data.DataModels.Settings;
 
 namespace POSApp.ViewModels.Members

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.Helpers;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.Models;

@@ -7,8 +7,6 @@ using POSApp.Behaviours;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.Views.POS;
-using POSApp.Views.POS.Payment;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -8,10 +7,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Helpers;
-using POSApp.Views.OnDemand;
-using POSNoPayment.Models.HelperModels;
-using Rh.DateRange.Picker.ViewModels;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using POSApp.Core;
 using POSApp.Models;
-using POSApp.Utils;
 using POSApp.ViewModels.Report;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;

@@ -13,7 +13,6 @@ namespace POSApp.ViewModels.POSTS
     using POSApp.Common;
     using POSApp.Data;
     using POSApp.Data.DataModels.CRM;
-    using POSApp.Data.DataModels.POSTS;
     using POSApp.Data.Repository;
     using POSApp.ViewModels.CRM;
     using POSApp.Views.CRM;
@@ -27,8 +26,6 @@ namespace POSApp.ViewModels.POSTS
     using System.Windows.Input;
     using System.Windows.Media.Imaging;
     using System.Text;
-    using DataModels;
-    using DataModels.Enums;
 
 
     /// <summary>

@@ -1,16 +1,12 @@
 using log4net;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Engine;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.Inventory;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using Rh.DateRange.Picker;
-using Rh.DateRange.Picker.Models;
 using RestSharp;
 using Telerik.Windows.Controls;
 using System;

@@ -3,10 +3,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Common;
 using POSApp.Config;
-using POSApp.Manager.Settings;
-using POSApp.Model.Settings;
-using POSApp.Services;
-using POSApp.ViewModels.Popup;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -18,16 +14,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using POSApp.Data.DataModels.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Manager.ReservationManagement;
-using POSApp.ViewModels.ReservationManagement;
 using MahApps.Metro.Controls;
-using POSApp.Common.Popups;
 using POSApp.Data.DataModels.Helpers;
-using POSApp.Model;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -1,8 +1,6 @@
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.DialogWindows.Common;
 using POSApp.DialogWindows.Settings;
-using POSApp.Utilities;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
@@ -13,7 +11,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Request;
 using POSApp.Models;
 using Newtonsoft.Json;
 using RestSharp;
@@ -23,10 +20,7 @@ using System.Net;
 namespace POSApp.ViewModels.Settings
 {
     using POSApp.Data.DataModels.Settings;
-    using POSApp.DialogWindows.Common;
     using POSApp.DialogWindows.Settings;
-    using POSApp.Policy.Seasons;
-    using POSApp.Utilities;
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;

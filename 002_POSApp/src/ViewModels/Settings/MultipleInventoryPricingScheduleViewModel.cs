@@ -11,7 +11,6 @@ using POSApp.Events;
 using POSApp.ViewModels;
 using Microsoft.Practices.Prism.Events;
 using RestSharp;
-using POSApp.DialogWindows.Membership;
 using System.Windows.Input;
 using POSApp.DialogWindows.Settings;
 using System.Windows;

@@ -11,34 +11,13 @@ using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Enums;
-using POSApp.Data.Models;
 using POSApp.Data.Repository;
 using POSApp.Extensions;
-using POSApp.Modules.Checkin.ViewModels;
-using POSApp.ViewModels.Settings.Models;
 using RestSharp;
-using POSApp.Modules.Authentication.ViewModels;
-using POSApp.Modules.TeeTimes.Views;
-using POSApp.Data.DataModels.Authentication;
 using POSApp.Views.Settings;
-using POSApp.Modules.Cart.ViewModels;
-using POSApp.Printer;
-using POSApp.Views.TeeSheet;
-using POSApp.Data.DataModels.TeeTimes;
-using POSApp.Modules.TeeTimes.ViewModels;
 using System.Net;
-using POSApp.Data.DataModels.CashRegister;
 using Newtonsoft.Json.Linq;
-using POSApp.Data.DataModels.Reports;
-using POSApp.Authorizenet.Integration;
-using POSApp.Adyen.Integration;
-using POSApp.Data.DataModels.Reservations;
-using POSApp.Views.Checkin;
-using POSApp.Pusher.Integration.Models;
-using POSApp.Data.DataModels.Extensions;
 using System.Collections.ObjectModel;
-using ShiftStatusType = POSApp.Data.Enums.ShiftStatus;
 
 namespace POSApp.ViewModels.Settings
 {

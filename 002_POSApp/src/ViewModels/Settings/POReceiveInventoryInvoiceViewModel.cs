@@ -30,8 +30,6 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using ZXing;
 using FileHelpers;
-using POSApp.Catalogs;
-using POSApp.DialogWindows.Main.Tabs;
 using Telerik.Windows.Controls;
 using POSApp.Helpers;
 

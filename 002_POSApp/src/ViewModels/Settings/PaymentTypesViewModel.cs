@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.Repository;
-using POSApp.DialogWindows.Accounting;
 using POSApp.DialogWindows.Settings;
 using POSApp.Models;
 using System;

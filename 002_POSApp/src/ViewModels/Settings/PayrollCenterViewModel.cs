@@ -8,7 +8,6 @@ namespace POSApp.ViewModels.Settings
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
     using Microsoft.Practices.ServiceLocation;
-    using POSApp.Infrastructure.Constants;
 
     /// <summary>
     /// NonShared gives each importer its own instance, so the loaded flag is per view.

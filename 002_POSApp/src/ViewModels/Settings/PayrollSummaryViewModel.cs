@@ -14,13 +14,8 @@ using Newtonsoft.Json;
 using System.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using POSApp.Messages;
-using Client;
-using POSApp.Main.Helpers;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Behaviours;
-using POSApp.Data.DataModels.Hr;
-using POSApp.Configuration;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Logging;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using RestSharp;

@@ -3,8 +3,6 @@ using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
 using POSApp.DialogWindows.Settings;
-using POSApp.FormatInterface;
-using POSApp.Messages;
 using POSApp.Data.Repository;
 using POSApp.ViewModels.Report;
 using RestSharp;

@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
-using POSApp.Data.DataModels.CRM.CustomerImportExport;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Settings;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition; 
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
-using POSApp.Base;
 using System.Windows.Input;
 using POSApp.Common;
 using POSApp.Config;

@@ -15,7 +15,6 @@ using POSApp.Data.DataModels.Settings.PurchaseOrders;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Settings;
 using POSApp.Models;
-using POSApp.Modules.POS.AuthenticationModule.Models;
 using POSApp.ViewModels.Report;
 using RestSharp;
 using System;

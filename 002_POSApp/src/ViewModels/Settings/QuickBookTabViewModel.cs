@@ -4,8 +4,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Common.Constant;
-using POSApp.Core.CMBase;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using RestSharp;
@@ -14,7 +12,6 @@ using System.ComponentModel.Composition;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
-using ShellViewModel = POSApp.Core.CMBase.ShellViewModel;
 
 namespace POSApp.ViewModels.Settings
 {

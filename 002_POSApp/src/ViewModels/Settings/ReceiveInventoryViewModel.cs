@@ -9,7 +9,6 @@ using POSApp.DialogWindows.Settings;
 using POSApp.Config;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
 using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
@@ -22,10 +21,7 @@ using System.Net;
 using System.IO;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
-using POSApp.Data.Repository.Actions;
 using Application = System.Windows.Application;
-using POSApp.ViewModels.AdvancedClubManagement;
-using POSApp.Views.AdvancedClubManagement;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Windows.Input;
-using POSApp.OldUI.Base;
 using System.Windows;
 using System.Windows.Forms;
 

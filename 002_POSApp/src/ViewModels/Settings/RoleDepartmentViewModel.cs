@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.RoleSettings;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;

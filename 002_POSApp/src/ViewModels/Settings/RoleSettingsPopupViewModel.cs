@@ -8,15 +8,12 @@ using Microsoft.Practices.Prism.Events;
 using POSApp.Common;
 using POSApp.Data;
 
-using POSApp.DialogWindows.ManageStaff;
-using MahApps.Metro.Controls.Dialogs;
 using Telerik.Windows.Controls;
 using System.Printing;
 
 using System.Windows.Controls;
 using POSApp.Data.DataModels.Settings;
 using MahApps.Metro.Controls;
-using POSApp.DialogWindows.ReportsPopup;
 using System.Drawing.Printing;
 using System.Windows.Xps.Packaging;
 using POSApp.Data.DataModels;

@@ -1,13 +1,10 @@
 using Microsoft.Practices.Prism.Commands;
-using MVVM;
 using MvvmValidation;
 using Newtonsoft.Json;
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Events;
-using POSApp.Services;
-using POSApp.Utilities;
 using RestSharp;
 using System;
 using System.Collections.Generic;

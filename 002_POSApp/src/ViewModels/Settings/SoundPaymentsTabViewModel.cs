@@ -7,7 +7,6 @@ using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.ViewModels.Teesheet;
 using RestSharp;
 using System;
 using System.ComponentModel.Composition;

@@ -2,7 +2,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.Models.Common;
 using POSApp.Views.Settings;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;

@@ -8,7 +8,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.Services.Settings;
 using RestSharp;
 using System;
 using System.ComponentModel.Composition;

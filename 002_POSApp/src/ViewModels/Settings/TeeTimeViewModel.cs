@@ -14,11 +14,9 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Controls;
-using POSApp.DialogWindows.Common;
 using POSApp.DialogWindows.Settings;
 using POSApp.Events;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Reservations;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 

@@ -7,7 +7,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Phone.Common;
 using POSApp.ViewModels;
 using RestSharp;
 using System;

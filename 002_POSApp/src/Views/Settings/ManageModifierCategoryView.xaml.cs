@@ -1,4 +1,3 @@
-using MigraDoc.DocumentObjectModel;
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.ViewModels.Settings;

@@ -1,14 +1,8 @@
-using POSApp.Views.Settings.ActivitySettings;
-using POSApp.Views.Settings.RuleSettings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.PubSubEvents;
 using Telerik.Windows.Controls;
 using POSApp.ViewModels.Settings;
-using POSApp.ViewModels.ManageWaitList;
-using POSApp.Common.ExceptionHandling;
-using Microsoft.Practices.Prism.Logging;
 
 namespace POSApp.Views.Settings
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel.Composition;
 using POSApp.Controls;
-using POSApp.Views.Controls;
 using Telerik.Windows.Controls;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using POSApp.Data.DataModels.Settings;
-using POSApp.UserSession;
 using POSApp.ViewModels.Settings;
 
 namespace POSApp.Views.Settings;

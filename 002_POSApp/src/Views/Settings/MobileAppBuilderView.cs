@@ -1,11 +1,6 @@
 using Microsoft.Win32;
-using POSApp.API;
-using POSApp.API.Models;
-using POSApp.Common.Logging;
-using POSApp.Common.Logging.Configuration;
 using POSApp.Controls;
 using POSApp.Data.DataModels;
-using POSApp.Views.GridView;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Web;

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using POSApp.ViewModels.Settings;
 using Telerik.Windows.Controls;
-using POSApp.Views.Controls;
-using POSApp.ViewModels.Transaction;
 
 namespace POSApp.Views.Settings
 {

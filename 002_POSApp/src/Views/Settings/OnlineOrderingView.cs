@@ -1,5 +1,3 @@
-using POSApp.Common.Logging;
-using POSApp.Common.Logging.Configuration;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using MahApps.Metro.Controls.Dialogs;
 using POSApp.Controls;
 using POSApp.ViewModels.Settings;
 

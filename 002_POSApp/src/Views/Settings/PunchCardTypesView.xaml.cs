@@ -8,11 +8,8 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Common;
 using POSApp.Controls;
-using POSApp.CustomControl;
-using POSApp.Localization;
 using POSApp.Models;
 using POSApp.ViewModels;
-using POSApp.Views.RoleManagement;
 using Telerik.Windows.Controls;
 using POSApp.Views;
 

@@ -7,7 +7,6 @@ using log4net;
 using POSApp.Models;
 using POSApp.ViewModels;
 using RestSharp;
-using POSApp.CustomControl;
 
 
 namespace POSApp.Views.Settings

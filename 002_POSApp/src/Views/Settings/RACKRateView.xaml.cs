@@ -1,4 +1,3 @@
-using POSApp.Resources;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.DataModels.MembersLounge;
 
 namespace POSApp.Views.Settings;
 

@@ -1,8 +1,5 @@
-using MTData.Settings;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Logging;
 using POSApp.Common;
-using POSApp.Common.ExceptionHandling;
 using POSApp.Controls;
 using POSApp.Data;
 using POSApp.ViewModels.Settings;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Xceed.Wpf.Toolkit;
-using POSApp.Data.DataModels.MembersLounge;
 using POSApp.ViewModels.Settings;
 
 

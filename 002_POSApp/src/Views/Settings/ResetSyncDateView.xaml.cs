@@ -2,15 +2,11 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using POSApp.Data.DataModels.MembersLounge;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.UserSession;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Settings;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Docking;
-using Telerik.Windows.Data;
 using Xceed.Wpf.Toolkit.Primitives;
 using CheckComboBox = Xceed.Wpf.Toolkit.CheckComboBox;
 

@@ -1,4 +1,3 @@
-using POSApp.BusinessRules;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
 using POSApp.Views;

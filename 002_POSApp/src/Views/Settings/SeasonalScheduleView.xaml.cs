@@ -4,19 +4,14 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using POSApp.Controls.FileExplorer;
-using POSApp.UserSession;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.DataModels.MembersLounge;
 using POSApp.Data.DataModels.Settings;
-using Telerik.Windows.Data;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Primitives;
 using CheckComboBox = Xceed.Wpf.Toolkit.CheckComboBox;
 using POSApp.Common;
-using POSApp.Views.PointOfSale;
 
 namespace POSApp.Views.Settings;
 

@@ -1,5 +1,3 @@
-using Microsoft.Practices.Prism.Logging;
-using POSApp.Common.ExceptionHandling;
 using POSApp.Data;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;

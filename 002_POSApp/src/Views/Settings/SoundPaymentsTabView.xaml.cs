@@ -1,18 +1,14 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using POSApp.Controls.FileExplorer;
-using POSApp.UserSession;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.DataModels.MembersLounge;
 using POSApp.Data.DataModels.Settings;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Primitives;
 using CheckComboBox = Xceed.Wpf.Toolkit.CheckComboBox;
 using POSApp.Common;
-using POSApp.Views.PointOfSale;
 using System.Media;
 
 namespace POSApp.Views.Settings;

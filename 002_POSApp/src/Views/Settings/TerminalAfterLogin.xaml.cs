@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using POSApp.Business;
-using POSApp.Controller;
 using POSApp.Data.DataModels.Settings;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -10,11 +8,8 @@ using System.Windows.Documents;
 using System.Windows.Threading;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Data;
-using GifHelper;
 using System.Timers;
 using System.Windows.Markup;
-using POSApp.Report;
 
 namespace POSApp.Views.Settings
 {

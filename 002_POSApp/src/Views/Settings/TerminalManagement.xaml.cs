@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using POSApp.Business;
-using POSApp.Controller;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 

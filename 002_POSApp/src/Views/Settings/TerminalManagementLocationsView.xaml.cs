@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using POSApp.Business;
-using POSApp.Controller;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
 using System;
@@ -14,8 +12,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Data;
-using GifHelper;
 using Microsoft.Practices.Prism.Commands;
 using System.Windows.Automation.Text;
 using POSApp.Data.Repository;

@@ -1,7 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
-using POSApp.Business;
-using POSApp.Controller;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
 using POSApp.Data.Repository;

@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
-using POSApp.AppEvents;
-using POSApp.Controller;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Managers;
 using POSApp.ViewModels.Settings;
 using System.Collections.ObjectModel;
 using System.Windows;

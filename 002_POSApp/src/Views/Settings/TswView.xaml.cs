@@ -1,7 +1,4 @@
 using Newtonsoft.Json;
-using POSApp.AppEvents;
-using POSApp.Business;
-using POSApp.Controller;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.ViewModels.Settings;

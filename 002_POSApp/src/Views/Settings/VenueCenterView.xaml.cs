@@ -10,7 +10,6 @@ using POSApp.Common;
 using POSApp.Extensions;
 using System.Windows.Threading;
 using POSApp.ViewModels.Settings;
-using Model.MemberGroups;
 
 namespace POSApp.Views.Settings
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using POSApp.Common;
-using POSApp.Controllers;
 using POSApp.ViewModels.Settings;
 using Xceed.Wpf.Toolkit;
 

@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.FirstPay
+{
+    public interface IFirstPayRequest
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.RequestBody
+{
+    public class OrderCardWalletRequestBody
+    {
+    }
+}

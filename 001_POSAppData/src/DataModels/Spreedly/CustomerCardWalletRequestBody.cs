@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.Spreedly
+{
+    public class CustomerCardWalletRequestBody
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace POSApp.Events
+{
+    using Microsoft.Practices.Prism.Events;
+
+    public class CardWindowCloseEvents : CompositePresentationEvent<object>
+    {
+    }
+}

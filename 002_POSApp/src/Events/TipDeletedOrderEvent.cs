@@ -1,0 +1,9 @@
+namespace POSApp.Events
+{
+    using Microsoft.Practices.Prism.Events;
+    using POSApp.Data.DataModels;
+
+    public class TipDeletedOrderEvent : CompositePresentationEvent<CustomerOrder>
+    {
+    }
+}
