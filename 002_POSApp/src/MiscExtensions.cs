@@ -16,6 +16,11 @@ namespace POSApp
     public static class MiscExtensions
     {
         // To convert the datestring to a valid date
+        public static ObservableCollectionExt<T> ToObservableCollectionExt<T>(this System.Collections.Generic.IEnumerable<T> source)
+        {
+            return new ObservableCollectionExt<T>(source);
+        }
+
         public static DateTime? ConvertToDate(this string dateValue, string format = "")
         {
             if (string.IsNullOrEmpty(dateValue))

@@ -148,6 +148,7 @@ namespace POSApp.Config
         public const string AddUpdatePrinter = "AddUpdatePrinter";
         public const string AddVendor = "AddVendor";
         public const string AddVenueCenter = "AddVenueCenter";
+        public const string CancelVenueCenter = "CancelVenueCenter";
         public const string AddVoucherTypeManagementCompanySubGroupList = "AddVoucherTypeManagementCompanySubGroupList";
         public const string AddWalletAgainstOrder = "AddWalletAgainstOrder";
         public const string AddWalletPaymentMethod = "AddWalletPaymentMethod";
@@ -1148,5 +1149,19 @@ namespace POSApp.Config
         public const string WeatherForcast = "WeatherForcast";
         public const string YellowDogOneWaySyncExport = "YellowDogOneWaySyncExport";
         public const string updateRoomTypeDescription = "updateRoomTypeDescription";
+        public const string CustomerLoyaltyAdjustment = "CustomerLoyaltyAdjustment";
+        public const string AddDepartmentData = "AddDepartmentData";
+        public const string AddSubDepartmentData = "AddSubDepartmentData";
+        public const string EditSaveSubDepartmentData = "EditSaveSubDepartmentData";
+        public const string GetDepartments = "GetDepartments";
+        public const string GetPromoCodeSchedule = "GetPromoCodeSchedule";
+        public const string DeletePromoCodeSchedule = "DeletePromoCodeSchedule";
+        public const string PostPromoCodeSchedule = "PostPromoCodeSchedule";
+        public const string GetReservationPrepaymentRules = "GetReservationPrepaymentRules";
+        public const string DeleteReservationPrepaymentRule = "DeleteReservationPrepaymentRule";
+        public const string AddTeeTimeTax = "AddTeeTimeTax";
+        public const string GetRotationSchedule = "GetRotationSchedule";
+        public const string UpdateRotationSchedule = "UpdateRotationSchedule";
+        public const string DeleteRotationSchedule = "DeleteRotationSchedule";
     }
 }

@@ -1,6 +1,10 @@
 namespace POSApp.Data.DataModels
 {
-    public class CreateOrderResponseBody
+    /// <summary>
+    /// Answer to creating or updating an order; Record is the order as the server saved it.
+    /// </summary>
+    public class CreateOrderResponseBody : BaseResponseBody
     {
+        public CreateOrderRequestBody Record { get; set; }
     }
 }

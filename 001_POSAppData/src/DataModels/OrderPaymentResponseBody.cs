@@ -1,6 +1,7 @@
 namespace POSApp.Data.DataModels
 {
-    public class OrderPaymentResponseBody
+    public class OrderPaymentResponseBody : BaseResponseBody
     {
+        public PaymentDetailResponse Record { get; set; }
     }
 }

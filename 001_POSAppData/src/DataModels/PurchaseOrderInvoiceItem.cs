@@ -12,6 +12,15 @@ namespace POSApp.Data.DataModels
     {
         #region Propeties
         public int SerialNo { get; set; }
+        /// <summary>
+        /// Ordered quantity, cost and already received quantity of the purchase-order line this
+        /// received line comes from; RemainingQuantity is ordered minus already received.
+        /// </summary>
+        public long? PurchaseOrderQantity { get; set; }
+        public decimal? PurchaseOrderCost { get; set; }
+        public long? PurchaseOrderAlreadyReceivedQuantity { get; set; }
+        public long? RemainingQuantity { get; set; }
+        public long PurchaseOrderItemId { get; set; }
         public string VendorItemId { get; set; }
         public long? CourseFoodItemDetailId { get; set; }
         public string Title { get; set; }

@@ -15,5 +15,7 @@ namespace POSApp.Data.DataModels
         public int CategoryID { get; set; }
         public int DisplayOrder { get; set; }
         public List<MenuItem> MenuItems { get; set; }
+        public bool? IncludeInventoryWindowFeature { get; set; }
+        public List<SubCategoryOption> SubCategoryOptions { get; set; }
     }
 }

@@ -1,9 +1,7 @@
 using MTSCRANET;
 using Newtonsoft.Json;
 using POSApp.DataAccessHelper;
-using POSApp.DataAccessHelper.Settings;
 using POSApp.Models;
-using POSApp.Resources;
 using RestSharp;
 using SpiceLogic.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
 using System;

@@ -1,15 +1,12 @@
 using Newtonsoft.Json;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
-using POSApp.Common.HttpErrorResponseHandlers;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.RequestBody;
 using POSApp.Data.Repository;
 using POSApp.DataAccessHelper;
-using POSApp.Events.POSEvents;
 using POSApp.Handler;
 using POSApp.Models;
-using POSApp.ViewModel;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using POSApp.Data.DataModels.FirstPay;
 using POSApp.Data.DataModels.RequestBody;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Data.Repository.DelegatingHandlers;
 using POSApp.DataAccessHelper;
 using POSApp.Models;
 using RestSharp;

@@ -2,6 +2,7 @@ namespace POSApp.DialogWindows
 {
     using MvvmValidation;
     using POSApp.Models;
+    using static POSApp.Models.JournalEntry;
     using POSApp.ViewModels;
     using System;
     using System.Windows;

@@ -1,4 +1,3 @@
-using MahApps.Metro.Converters;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
@@ -9,8 +8,6 @@ using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
-using POSApp.Utility.EventsManager;
-using POSApp.Utility.Extentions;
 using POSApp.ViewModels;
 using RestSharp;
 using System;

@@ -14,14 +14,8 @@ using System.Windows.Media.Imaging;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
-using POSApp.EventModels;
-using POSApp.Helpers;
-using POSApp.Semantics;
 using POSApp.ViewModels;
 using Telerik.Windows.Controls;
-using POSCommon.ActionLogger;
-using POSApp.Localization;
-using LocalizationWrapper = POSApp.Localization.LocalizationWrapper;
 
 namespace POSApp.DialogWindows
 {

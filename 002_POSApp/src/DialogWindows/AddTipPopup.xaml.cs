@@ -1,8 +1,4 @@
-using MahApps.Metro.Controls.Dialogs;
 using POSApp.Data.DataModels;
-using POSApp.Diagnostics;
-using POSApp.Services;
-using POSApp.Utils;
 using POSApp.ViewModels;
 using System;
 using System.ComponentModel.Composition;
@@ -12,7 +8,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Sellelin.Localization;
 using Telerik.Windows.Controls;
 
 namespace POSApp.DialogWindows

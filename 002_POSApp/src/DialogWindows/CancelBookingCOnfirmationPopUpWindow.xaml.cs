@@ -1,8 +1,6 @@
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.ElavonDataClasses;
 using POSApp.Data.DataModels.Settings;
-using POSApp.DataAccess;
 using POSApp.Data.Repository;
 using POSApp.ViewModels;
 using System;

@@ -1,11 +1,5 @@
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Diagnostics;
-using POSApp.Rendering;
-using POSApp.Rendering.Printer;
-using POSApp.Services;
-using POSApp.Services.Interfaces;
-using POSApp.Utils;
 using POSApp.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -14,10 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Sellelin.Localization;
-using MahApps.Metro.Controls.Dialogs;
-using POSApp.DataAccess;
-using POSApp.DataAccess.DataServices;
 using MTLIB;
 using MTSCRANET;
 

@@ -5,7 +5,6 @@ using POSApp.Data.DataModels.Helpers;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Models;
 using POSLink;
-using POSLink.Merchant;
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,6 +1,5 @@
 using POSApp.Data.DataModels;
 using POSApp.PrintReceipt;
-using POSApp.ServiceCall.ServiceCallManager;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows;

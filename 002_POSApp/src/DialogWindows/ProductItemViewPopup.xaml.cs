@@ -30,7 +30,7 @@ namespace POSApp.DialogWindows
             set { this.DataContext = value; }
         }
 
-        public ProductItemViewPopup(POSApp.Data.DataModels.Report.LinearizedProdct selectedItemView, POSApp.Models.ViewOptions viewType, DateTime? StartDate, DateTime? EndDate, DateTime? StartDate2, DateTime? EndDate2)
+        public ProductItemViewPopup(POSApp.Data.DataModels.Report.LinearizedProdct selectedItemView, POSApp.Models.ViewOptions viewType, DateTime? StartDate, DateTime? EndDate, DateTime? StartDate2 = null, DateTime? EndDate2 = null)
         {
             InitializeComponent();
 

@@ -1,7 +1,6 @@
 #region Using directives
 
 using POSApp.Common;
-using POSApp.PosLink;
 using POSApp.ViewModels;
 using System;
 using System.ComponentModel.Composition;

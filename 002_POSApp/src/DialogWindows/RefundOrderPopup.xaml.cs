@@ -1,7 +1,6 @@
 #region Using directives
 
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using POSApp.ViewModels;
 using System;
 using System.Collections.Generic;

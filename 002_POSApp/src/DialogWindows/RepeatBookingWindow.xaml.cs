@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels;
-using POSApp.Enums;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
-using POSApp.Misc;
 using POSApp.ViewModels;
 using RestSharp;
 using System;

@@ -31,6 +31,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using Customer = POSApp.Data.DataModels.Customer;
 
 namespace POSApp.DialogWindows
 {

@@ -28,6 +28,7 @@ using POSApp.Config;
 using POSApp.DialogWindows;
 using POSApp.Events;
 using POSApp.DialogWindows.Customers;
+using Customer = POSApp.Data.DataModels.Customer;
 
 namespace POSApp.DialogWindows
 {

@@ -9,7 +9,6 @@ using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
-using POSApp.Messages;
 using POSApp.ViewModels;
 using System;
 using System.Collections.Generic;

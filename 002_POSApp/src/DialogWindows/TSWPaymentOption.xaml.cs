@@ -4,8 +4,6 @@ using MTSCRANET;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
-using POSApp.ExportEntities;
-using POSApp.Utilities;
 using POSApp.ViewModels;
 using RestSharp;
 using System;
@@ -23,6 +21,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace POSApp.DialogWindows
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using log4net;
-using POSApp.Cache;
 using POSApp.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

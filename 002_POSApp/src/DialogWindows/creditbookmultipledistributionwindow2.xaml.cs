@@ -4,8 +4,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Handler;
-using POSApp.Resources;
-using POSApp.Utility.Converters;
 using POSApp.ViewModels;
 using RestSharp;
 using System;
@@ -21,7 +19,6 @@ using AlertManager = POSApp.Common.AlertManager;
 using Xceed.Wpf.Toolkit.Primitives;
 using System.Text.RegularExpressions;
 using System.Windows.Controls.Primitives;
-using POSApp.Data.Network;
 
 namespace POSApp.DialogWindows
 {

@@ -10,22 +10,12 @@ using System.Linq;
 using POSApp.Models;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Data.JsonModels;
-using POSApp.Client.Views;
 using Newtonsoft.Json;
-using POSApp.Client.Models;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
-using POSApp.Node;
 using Telerik.Windows.Controls;
-using POSApp.Data.Mpos.Tek;
 using Microsoft.Web.WebView2.Core;
-using POSApp.Models.ManageCheckin;
-using POSApp.Client.Views.ManageCheckin;
 using System.Data;
-using POSApp.Data.Json.Mpos.Tek.IMinu.MakePayment;
-using POSApp.Data.Json.Tee_booking;
-using POSApp.Data.Json.Lottery_booking;
 
 namespace POSApp.ViewModels
 {
@@ -476,7 +466,7 @@ namespace POSApp.ViewModels
             RefreshPlayerList(true, false);
         }
 
-        private void RefreshPlayerList(bool isDefault, bool isEdit)
+        public void RefreshPlayerList(bool isDefault, bool isEdit)
         {
             PlayerList.ToList().ForEach(player =>
             {

@@ -1,14 +1,10 @@
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Common.Interfaces;
-using POSApp.Common.ViewModelBase;
 using POSApp.Config;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.UI;
 using POSApp.Models;
-using POSApp.Utilities;
 using POSApp.Views;
 using RestSharp;
 using System;

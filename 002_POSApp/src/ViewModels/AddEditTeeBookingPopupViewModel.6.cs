@@ -4,26 +4,16 @@ using System.Globalization;
 using System.Linq;
 using MahApps.Metro.SimpleChildWindow;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Win32;
 using MvvmValidation;
-using POSApp.API;
-using POSApp.API.Helpers;
-using POSApp.Commands;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.MODELS;
-using POSApp.Helpers;
 using POSApp.Models;
-using POSApp.Services;
-using POSApp.TelerikHelpers;
 using POSApp.Views;
 using POSApp.Views.Settings;
-using POSApp.Views.TeesheetModals;
 using POSLink;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Data;
 
 namespace POSApp.ViewModels
 {

@@ -2,12 +2,9 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Common;
-using POSApp.CustomMessageBox;
-using POSApp.DataAccess;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.POSServices;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,36 +13,25 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.POSExceptions;
 using System.Windows.Controls;
 using log4net;
 using Telerik.Windows;
 using Telerik.Windows.Controls.GridView;
-using POSApp.Security;
 using POSApp.Views;
-using MahApps.Metro.Controls.Dialogs;
-using POSApp.POSApp.DataAccess;
 using MvvmValidation;
 using Press = Microsoft.Practices.Prism.Commands;
 using POSApp.Views.Settings;
 using POSApp.ViewModels.Settings;
 using POSApp.DialogWindows;
-using POSApp.POSApp.DataAccess.POSRestClient;
-using POSApp.Helper;
-using POSApp.POSApp;
 using System.Web;
 using System.Security.Policy;
-using POSApp.Tee;
 using Telerik.Windows.Controls;
 using System.Data.SqlTypes;
 using Newtonsoft.Json.Linq;
-using POSApp.Framework;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Serialization;
 using Newtonsoft.Json;
 using System.Net.Http;
-using static POSApp.Tee.HttpClientHelper;
-using static POSApp.POSApp.DataAccess.POSRestClient.POSClient;
 
 namespace POSApp.ViewModels
 {
@@ -923,6 +909,10 @@ namespace POSApp.ViewModels
                 // null setting hides the squeeze option.
                 this.IssqueezeVisible = Convert.ToBoolean(ApplicationData.Instance.Settings.TeeTimesSqueeze.ToString());
             }
+        }
+
+        public void OnImportsSatisfied()
+        {
         }
     }
 }

@@ -11,9 +11,7 @@ using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.Services.GolfService;
 using POSApp.Events;
-using POSApp.Service;
 using Telerik.Windows.Controls.ScheduleView;
 using RestSharp;
 using System.Windows.Controls;
@@ -26,8 +24,6 @@ using System.Net.Http;
 using RestSharp.Deserializers;
 using System.Web;
 using System.Net.NetworkInformation;
-using POSApp.Utility;
-using POSApp.ViewModels.Popups.Discounts;
 using POSApp.Models;
 using ZXing;
 

@@ -11,15 +11,9 @@ using System.Windows.Threading;
 using log4net;
 using Newtonsoft.Json;
 using POSApp;
-using POSApp.Data.Model.Utility;
-using POSApp.Data.RestClient;
-using POSApp.Messages;
-using POSApp.View;
 
 using POSApp.Data.DataModels;
-using POSApp.Data.Helpers.Extensions;
 using POSApp.Data;
-using POSApp.Data.Utility;
 
 namespace POSApp.ViewModels
 {

@@ -1,5 +1,4 @@
 using POSApp.Common;
-using POSApp.Commands;
 using POSApp.Data.DataModels;
 using System;
 using System.ComponentModel.Composition;

@@ -1,16 +1,8 @@
 using Microsoft.Web.WebView2.Wpf;
 using MTLIB;
-using POSApp.Business;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.CustomerProfile;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.TeeSheet;
-using POSApp.Data.DataModels.WPDataModel;
 using POSApp.DialogWindows.Customers;
-using POSApp.Reports.PrintHelper;
-using POSApp.RestCallHelper;
-using POSApp.UserControls.CustomerPricingPlan;
-using POSApp.Utils;
 using POSApp.Views;
 using Rh.DateRange.Picker;
 using RestSharp;

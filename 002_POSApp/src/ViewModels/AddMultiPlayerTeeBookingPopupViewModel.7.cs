@@ -8,34 +8,19 @@ using POSApp.Data.Repository;
 using POSApp.Events;
 using POSApp.Models;
 using POSApp.Notations;
-using POSApp.Views.RestaurantQueue;
-using POSApp.Views.TeeSheet.Popups;
 using POSApp.ViewModels.Settings;
 using RestSharp;
 using System.Windows;
 using Telerik.Windows.Controls;
-using POSApp.Common.Logs;
-using POSApp.Helpers;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
 using System.Dynamic;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using Prism.Events;
-using POSApp.Composition.Events;
 using Telerik.Windows.Controls.ScheduleView;
 using Microsoft.Practices.Prism.Commands;
-using POSApp.Plugin.SmsEmailPlugin.ViewModels;
-using POSApp.Plugin.SmsEmailPlugin.Request;
 using POSApp.Views;
 using System.Net;
-using POSApp.ViewModels.ActiveOrder.ActiveOrders.AddOrderItem;
-using POSApp.Plugins.EcommercePlugin.Views.Membership;
-using POSApp.Views.Popup;
-using POSApp.Plugins.EcommercePlugin.ViewModels;
-using POSApp.Views.Common;
-using POSApp.Plugin.ShopifyPlugin.ShopifyViewModel.ViewModels;
-using POSApp.Models.DataModels;
 
 namespace POSApp.ViewModels
 {

@@ -5,20 +5,12 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Common;
-using POSApp.Common.Converters;
-using POSApp.Data.DataAccess;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Configuration;
-using POSApp.Data.DataModels.Messaging;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
-using POSApp.Helpers;
-using POSApp.Helpers.Constants;
 using POSApp.Models;
 using POSApp.Properties;
-using POSApp.UserControls;
-using POSApp.UserControls.Admin;
 using POSApp.ViewModels.Settings;
 using POSApp.Views;
 using RestSharp;
@@ -32,7 +24,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static POSApp.Views.TeeSheetControl;
 
 namespace POSApp.ViewModels
 {
@@ -1266,5 +1257,8 @@ namespace POSApp.ViewModels
         }
         #endregion Constructors
 
+        public void OnImportsSatisfied()
+        {
+        }
     }
 }

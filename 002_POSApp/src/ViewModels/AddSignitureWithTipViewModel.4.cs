@@ -1,28 +1,16 @@
 using POSApp.ViewModels;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Regions;
-using POSApp.Data.Contracts.Services.Admin;
-using POSApp.Data.BaseModels;
-using POSApp.Data.Enums;
 using SD = System.Drawing;
 using System.Windows;
 using System;
-using POSApp.Data.DataModels.Admin;
-using POSApp.Data.DataModels.Inventory;
-using POSApp.Data.Contracts.Services.Inventory;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Data.DataModels.Reports;
 using POSApp.Data.DataModels;
 using System.ComponentModel.Composition;
-using POSApp.Data.Contracts.Services.Sales;
-using Telerik.Windows.Controls.Calendar;
 using System.Net.Http;
 using System.Windows.Forms;
 using Telerik.Windows.Controls;
 using MahApps.Metro.Controls;
-using POSApp.Data.DataModels.Payroll;
-using POSApp.Data.Contracts.Services.Payroll;
-using POSApp.Data.Contracts.Services.Setting;
 
 
 namespace POSApp.ViewModels

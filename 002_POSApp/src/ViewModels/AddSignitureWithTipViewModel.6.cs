@@ -1,22 +1,13 @@
 using MahApps.Metro.Controls;
 using Newtonsoft.Json;
 using POSApp.ApplicationModules.Logging;
-using POSApp.AppRouter;
 using POSApp.Common;
 using POSApp.DataAccessHelper;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Helper;
-using POSApp.Pax.PaxSignatureV2;
 using POSApp.Models;
-using POSApp.Printing;
-using POSApp.Themes;
-using POSApp.View.Views;
-using POSApp.ViewModels.RegisterSession;
-using POSApp.ViewModels.TicketsContainer;
-using POSApp.ViewModels.TipManager;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -26,9 +17,6 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Configuration;
-using POSApp.ViewModels.Customers;
-using POSApp.ViewModels.Tasks;
-using Signature;
 
 namespace POSApp.ViewModels
 {

@@ -1,5 +1,4 @@
 using System.Windows;
-using POSApp.SaveData;
 using POSApp.Models;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
@@ -7,7 +6,6 @@ using static POSApp.ViewModels.AddSignitureWithTipViewModel;
 using Telerik.Windows.Controls;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
-using static POSApp.ViewModels.ClockInOutViewModel;
 using System.Printing;
 namespace POSApp.ViewModels
 {

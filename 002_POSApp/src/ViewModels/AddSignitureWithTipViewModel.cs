@@ -11,7 +11,6 @@ using POSApp.DialogWindows;
 using System.ComponentModel.Composition;
 using POSApp.Data.Repository;
 using System.Configuration;
-using POSApp.Data.Events;
 using POSApp.Data.DataModels.Settings;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;

@@ -1,12 +1,6 @@
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Golf;
-using POSApp.Data.DataModels.Membership;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Data.DataModels.Loyalty;
-using POSApp.Data.DataModels.TeeSheet;
-using POSApp.Data.DataModels.DataType;
-using POSApp.Web;
 
 namespace POSApp.ViewModels
 {

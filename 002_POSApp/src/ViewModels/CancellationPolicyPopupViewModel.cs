@@ -1,6 +1,4 @@
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
 using Newtonsoft.Json;
 using POSApp.ApplicationModules;
 using POSApp.ApplicationModules.Logging;

@@ -2,7 +2,6 @@ using MahApps.Metro.SimpleChildWindow;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.RequestBody;
 using POSApp.DataAccessHelper;
@@ -20,10 +19,10 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
+using Customer = POSApp.Data.DataModels.Customer;
 namespace POSApp.ViewModels
 {
     #region ExportAndPartCreationPolicy

@@ -1,6 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.ViewModel;
 using Newtonsoft.Json;
 using POSApp.ApplicationModules;
 using POSApp.ApplicationModules.Logging;
@@ -19,6 +18,7 @@ using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace POSApp.ViewModels
 {
     /// <summary>

@@ -5,12 +5,9 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels;
-using POSApp.Data.Repository.ConfigurationRepository;
-using POSApp.ViewModels.Helpers;
 using DateTime = System.DateTime;
 using System.Windows;
 using System.Windows.Documents;
-using POSApp.Data.DataModels.MallStore;
 
 namespace POSApp.ViewModels
 {

@@ -3,23 +3,14 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.ApplicationModules.Logging;
-using POSApp.ClassLibraries;
 using POSApp.Common;
-using POSApp.CustomControls;
-using POSApp.CustomControls.Models;
 using POSApp.DataAccessHelper;
-using POSApp.Localization;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Payments;
 using POSApp.Data.DataModels.RequestBody;
-using POSApp.Data.DataModels.Resource_Sales.v1.Scan_Card;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Events;
 using POSApp.Handler;
-using POSApp.Messages;
 using POSApp.Models;
-using POSApp.View;
 using POSApp.ViewModels.Payment;
 using System;
 using System.Linq;
@@ -28,7 +19,6 @@ using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls.ScheduleView;
 using System.ComponentModel.Composition;
-using POSApp.Data.DataModels.Category;
 
 namespace POSApp.ViewModels
 {

@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
-using POSApp.CommonTasks.Helpers;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
 using POSApp.Extensions;
@@ -25,6 +24,7 @@ using POSApp.ViewModels.Settings;
 using POSApp.Data.DataModels.Settings;
 using System.Windows.Input;
 
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace POSApp.ViewModels
 {
     /// <summary>

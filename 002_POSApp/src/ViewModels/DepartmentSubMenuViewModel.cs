@@ -7,6 +7,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
+using POSApp.Data.DataModels.EventManager;
 using POSApp.Events;
 using POSApp.Models;
 using POSApp.Views;

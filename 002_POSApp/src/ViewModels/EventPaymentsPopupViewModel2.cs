@@ -1,24 +1,14 @@
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.ViewModel;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Checkout;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Helpers;
-using POSApp.Data.DataModels.LookUPs;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Events;
-using POSApp.ViewModels.Commons;
 using POSApp.ViewModels.EventManager;
-using POSApp.ViewModels.EventManager.Handler_s;
-using POSApp.Views.Banquet;
-using POSApp.Views.Commons;
 using POSApp.Views.EventManager;
-using POSApp.Views.GolfManager;
-using Rh.DateRange.Picker.DailyView;
-using Rh.DateRange.Picker.WeeklyView;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -28,19 +18,14 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TimeBar;
 using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Data;
-using POSApp.Data.DataModels.GolfCart;
 using Newtonsoft.Json;
 using POSApp.Data;
-using POSApp.Data.Constants;
-using POSApp.Data.DataModels.Event;
 using POSApp.Views;
 using Microsoft.Win32;
 using System.Linq;
-using Telerik.Windows.Controls.TreeView;
 
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace POSApp.ViewModels
 {
     public class EventPaymentsPopupViewModel2 : ViewModelBase

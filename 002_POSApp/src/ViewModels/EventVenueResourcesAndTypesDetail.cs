@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Transactions;
 using System;
 using System.Collections.Generic;
 

@@ -15,6 +15,8 @@ namespace POSApp.ViewModels
     using POSApp.DialogWindows.Settings;
     using POSApp.Events;
     using POSApp.Models;
+    using POSApp.Data.DataModels.EventManager;
+    using ViewModelBase = POSApp.ViewModelBase;
     using POSApp.ViewModels.Settings;
     using RestSharp;
     using System.Net;

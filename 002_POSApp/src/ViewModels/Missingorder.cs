@@ -15,7 +15,7 @@ namespace POSApp.ViewModels
     /// <summary>
     /// Adds an order number to the base MissedOrder record for this screen's use.
     /// </summary>
-    class Missingorder : MissedOrder
+    class Missingorder : CustomerOrder
     {
         public int orderNo { get; set; }
     }

@@ -6,7 +6,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using POSApp.DialogWindows;
 using POSApp.ViewModels;
-using POSApp.Services;
 using System.ComponentModel;
 using System.Windows.Media;
 

@@ -1,19 +1,10 @@
-using POSApp.AppInput.ViewModel;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.POS;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
-using POSApp.HelperClasses;
-using POSApp.Messages;
-using POSApp.Services;
 using POSApp.Views;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
-using POSApp.HelperClasses.Exceptions;
-using POSApp.HelperClasses.Managers;
-using POSPrintSetup;
-using POSPrintUtility;
 using RestSharp;
 using RestSharp.Authenticators;
 using System;
@@ -22,17 +13,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
-using POSApp.AppInput.ViewModels;
-using POSApp.HelperClasses.Exceptions.EntryCodes;
 using MahApps.Metro.Controls;
 using Telerik.Windows.Controls;
-using POSApp.Services.Contracts.Member;
-using POSApp.Data.DataModels.Sales.EntryCode;
-using POSApp.Interfaces;
-using static POSApp.Constants.EnumRaldeMex;
-using POSPayment.PaXSeries;
-using POSApp.Auth0;
-using POSApp.Constants;
 
 namespace POSApp.ViewModels
 {

@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using static POSApp.Helper.Global;
-using POSApp.Helper;
 using POSApp.Data;
 
 namespace POSApp.ViewModels

@@ -1,48 +1,22 @@
 using POSApp.ApplicationModules.Logging;
-using POSApp.ApplicationModules.MagtekCardReader;
-using POSApp.Commands.SalesModule;
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.BasketItemDataModel;
-using POSApp.Data.DataModels.DiscountsModule;
-using POSApp.Data.DataModels.PricingModule;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
-using POSApp.Data.Repository.DinerCloud;
-using POSApp.ViewModels.Dashboard;
-using POSApp.Views.ExtraCharges;
-using POSApp.Views.SalesModule;
-using POSApp.Views.SalesModule.POS;
-using POSApp.Views.ShareControl.OverlayPopupWindow;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using POSApp.ViewModels;
-using POSApp.Views.ShareControl;
-using POSApp.Data.DataModels.PaymentMethodModels;
 using Telerik.Windows.Controls;
-using POSApp.ApplicationModules.Mercury.TransactionModel;
-using static POSApp.ApplicationModules.Mercury.Utilities.EMVData;
-using POSApp.Views.SalesModule.Refund;
 using POSApp;
 using Newtonsoft.Json;
-using POSApp.Data.Me;
-using Telerik.Windows.Interactivity;
 using System.Windows.Threading;
 using Newtonsoft.Json.Linq;
-using POSApp.Commands.Dashboard;
-using POSApp.Data.DataModels.SignalRModels;
 using System.Timers;
-using static POSApp.Common.Constant.SignalRMethods;
-using static POSApp.Common.Constant.qbciResponceCode;
-using static POSApp.Common.Constant.Path;
 using RestSharp;
 using POSApp.ApplicationModules;
-using static POSApp.Data.DataModels.SellOnline.SellOnlineResponseModel;
-using POSApp.Common.Constant;
 using System.Management;
-using POSApp.Data.DataModels.POSPax;
 
 
 namespace POSApp.ViewModels

@@ -1,4 +1,3 @@
-using SpiceLogicIntegration;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -8,28 +7,19 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using POSApp;
 using POSApp.Data;
-using POSApp.Data.Classes;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Sales;
-using POSApp.DataManager;
-using POSApp.Resources;
 using POSApp.Views;
-using POSApp.Views.RestaurantContent;
 using Microsoft.Practices.Prism.Commands;
 using System.Windows.Threading;
 using System.Drawing.Printing;
 using POSLink;
 using AuthorizeNet;
-using MTSCRANET.Models;
 using POSApp.DialogWindows;
-using POSApp.Controls.Dispatcher;
-using POSApp.Views.MichelangeloContent;
 using POSApp.Common;
 using Newtonsoft.Json;
 using POSApp.Extensions;
-using POSApp.Services.Extensions;
-using POSApp.ViewModels.Controls.CreateUserControl;
-using POSApp.Services;
 
 namespace POSApp.ViewModels
 {
@@ -147,7 +137,7 @@ namespace POSApp.ViewModels
                      RefundedOrders = new ObservableCollection<OrderRefundItem>(orderResult.Record.Order.OrderRefunds);
                      TeeBookingsList = new ObservableCollection<TeeBooking>(orderResult.Record.Order.TeeBookings);
                      EventItems = new ObservableCollection<OrderLineItem>(orderResult.Record.Order.OrderLineItems);
-                     MembershipPayments = new ObservableCollection<MembershipPayments>(orderResult.Record.Order.MembershipPayments);
+                     MembershipPayments = new ObservableCollection<MembershipPayment>(orderResult.Record.Order.MembershipPayments);
                      TeegroupBookings = new ObservableCollection<TeeGroupBookingCheckin>(orderResult.Record.Order.TeeGroupBookingCheckins);
 
                      // Rebuilt from scratch on every load. Each entry pairs a MenuItemId with its

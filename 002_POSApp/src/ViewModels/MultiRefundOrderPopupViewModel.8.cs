@@ -1,13 +1,8 @@
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.DataType;
-using POSApp.Data.DataModels.Golf;
-using POSApp.Data.DataModels.Loyalty;
-using POSApp.Data.DataModels.Membership;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Data.DataModels.Terminal;
-using POSApp.Service;
 using RestSharp.Serialization.Json;
 using System;
 using System.Collections.Generic;

@@ -2,19 +2,16 @@ using MahApps.Metro.Controls;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using MTSCRANET;
-using MahApps.Metro.Controls.Dialogs;
 using RestSharp;
-using POSApp.Services;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.F_n_B;
+using POSApp.Data.DataModels.Member;
+using POSApp.ViewModels.SplitPayment;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.DataModels.Settings;
 using POSApp.DialogWindows;
-using POSApp.DialogWindows.Kitchen;
 using POSApp.DialogWindows.Register;
 using POSApp.Events;
 using POSApp.Handler;
-using POSApp.Helper;
 using POSLink;
 using System;
 using System.Collections.Generic;
@@ -31,11 +28,8 @@ using POSApp.Extensions;
 using Microsoft.Web.WebView2.Core;
 using Northwoods.GoXam;
 using System.Windows.Media;
-using POSApp.Services.FilterATeeTimeAction;
 using Newtonsoft.Json;
 using Brushes = System.Windows.Media.Brushes;
-using SpiceLogicWPFHtmlEditor;
-using POSApp.DialogWindows.Reporting;
 using System.ComponentModel;
 using System.Drawing;
 
@@ -86,7 +80,7 @@ namespace POSApp.ViewModels
         private bool isUncheckFromEvent;
         private ObservableCollection<TeeBooking> teeBookingsList;
         private ObservableCollection<OrderLineItem> eventItems;
-        private ObservableCollection<MembershipPayments> membershipPayments;
+        private ObservableCollection<MembershipPayment> membershipPayments;
         private ObservableCollection<TeeGroupBookingCheckin> teegroupBookings;
         private bool isLoyaltyApplicable;
         private bool isConvenienceFeeApplicable;
@@ -604,7 +598,7 @@ namespace POSApp.ViewModels
             }
         }
 
-        public ObservableCollection<MembershipPayments> MembershipPayments
+        public ObservableCollection<MembershipPayment> MembershipPayments
         {
             get { return membershipPayments; }
             set
@@ -881,8 +875,8 @@ namespace POSApp.ViewModels
             return noOfHoles;
         }
 
-        List<CustomPaymentTypeRadioButtonList> customPaymentTypeRadioButtonList;
-        public List<CustomPaymentTypeRadioButtonList> CustomPaymentTypeRadioButtonList
+        List<CustomPaymentTypesRadioButtonList> customPaymentTypeRadioButtonList;
+        public List<CustomPaymentTypesRadioButtonList> CustomPaymentTypeRadioButtonList
         {
             get { return customPaymentTypeRadioButtonList; }
             set
@@ -901,10 +895,10 @@ namespace POSApp.ViewModels
             if (paymentTypes != null && paymentTypes.Count > 0)
             {
                 var filtered_CustomTypeList = paymentTypes.Where(x => x.IsDeleted == false).ToList();
-                CustomPaymentTypeRadioButtonList = new List<CustomPaymentTypeRadioButtonList>();
+                CustomPaymentTypeRadioButtonList = new List<CustomPaymentTypesRadioButtonList>();
                 foreach (var item in filtered_CustomTypeList)
                 {
-                    CustomPaymentTypeRadioButtonList.Add(new CustomPaymentTypeRadioButtonList()
+                    CustomPaymentTypeRadioButtonList.Add(new CustomPaymentTypesRadioButtonList()
                     {
                         Id = item.Id,
                         Name = item.Name,

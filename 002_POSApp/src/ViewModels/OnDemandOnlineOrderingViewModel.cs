@@ -3174,19 +3174,4 @@ namespace POSApp.ViewModels
 
         #endregion
     }
-
-    public class ActionStatus
-    {
-        public int Id
-        {
-            get;
-            set;
-        }
-
-        public string Action
-        {
-            get;
-            set;
-        }
-    }
 }

@@ -30,6 +30,7 @@ using MvvmValidation;
 using System.Windows.Markup;
 using System.Net.NetworkInformation;
 using Telerik.Windows.Controls.ScheduleView;
+using Customer = POSApp.Data.DataModels.Customer;
 
 namespace POSApp.ViewModels
 {

@@ -27,9 +27,6 @@ using log4net;
 
 namespace POSApp.ViewModels
 {
-    [Export(typeof(OrderViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
-
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
         public delegate void MembershipCallback(long id, bool isSuccess, string message, string ResultStatus);

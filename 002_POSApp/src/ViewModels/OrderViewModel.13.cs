@@ -355,13 +355,13 @@ namespace POSApp.ViewModels
 
                 if (menuCombo != null && menuCombo.MenuTaxes != null)
                 {
-                    item.Taxes = new List<Data.Data.Models.MenuTax>();
+                    item.Taxes = new List<MenuTax>();
                     // The loop variable shadows the MenuTax member. Every entry gets the same
                     // amount from CalculateTaxAmount; only the rate differs per tax.
                     foreach (MenuTax MenuTax in menuCombo.MenuTaxes)
                     {
                         var taxAmount = CalculateTaxAmount(item, menuCombo);
-                        item.Taxes.Add(new Data.Data.Models.MenuTax()
+                        item.Taxes.Add(new MenuTax()
                         {
                             TaxAmount = taxAmount,
                             TaxRate = MenuTax.Rate

@@ -27,7 +27,7 @@ namespace POSApp.ViewModels
 
         #region Place Order request
 
-        private void ConfigureAndSendOrder(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, PaymentModeWindow paymentModeWindow, IEnumerable<AppliedPaymentDetails> alreadyAppliedPayments)
+        private void ConfigureAndSendOrder(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, PaymentModeWindow paymentModeWindow, List<PaymentMethods2> alreadyAppliedPayments)
         {
             // The signing URL is built from the ID of an order that was already created, so
             // POSOrder.CreateOrderResponseBody.Record must be set before this is called.
@@ -83,7 +83,7 @@ namespace POSApp.ViewModels
         /// <param name="paymentModeWindow">Window holding the receipt printing options</param>
         /// <param name="alreadyAppliedPayments">Payments already applied to the order</param>
         public void PlaceOrderWithRestrictedAmountVoucher(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, EventIdWindow eventIdWindow,
-            double serviceCharge, PaymentModeWindow paymentModeWindow, IEnumerable<AppliedPaymentDetails> alreadyAppliedPayments)
+            double serviceCharge, PaymentModeWindow paymentModeWindow, List<PaymentMethods2> alreadyAppliedPayments)
         {
             // PaymentType is set before the availability check and set again on success, so it is
             // already the event deposit type even if the check fails.
@@ -195,7 +195,7 @@ namespace POSApp.ViewModels
         /// <param name="customPaymentModeWindow">Window holding the payment identifier</param>
         /// <param name="paymentModeWindow">Window holding the selected custom payment type and receipt options</param>
         /// <param name="alreadyAppliedPayments">Payments already applied to the order</param>
-        public void PlaceOrderWithCustomPay(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, CustomPaymentModeWindow customPaymentModeWindow, PaymentModeWindow paymentModeWindow, IEnumerable<AppliedPaymentDetails> alreadyAppliedPayments)
+        public void PlaceOrderWithCustomPay(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, CustomPaymentModeWindow customPaymentModeWindow, PaymentModeWindow paymentModeWindow, List<PaymentMethods2> alreadyAppliedPayments)
         {
             orderRequestBody.PaymentType = CommonConstants.PaymentMethod.CustomPayment;
 
@@ -243,7 +243,7 @@ namespace POSApp.ViewModels
         /// <param name="orderResponse">Created order</param>
         /// <param name="paymentModeWindow">Window holding the selected custom payment type and receipt options</param>
         /// <param name="alreadyAppliedPayments">Payments already applied to the order</param>
-        public void PlaceOrderWithTswPay(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, TSWPaymentOptionViewModel tswPaymentOptionViewModel, Data.DataModels.CreateOrderResponseBody orderResponse, PaymentModeWindow paymentModeWindow, IEnumerable<AppliedPaymentDetails> alreadyAppliedPayments)
+        public void PlaceOrderWithTswPay(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, TSWPaymentOptionViewModel tswPaymentOptionViewModel, Data.DataModels.CreateOrderResponseBody orderResponse, PaymentModeWindow paymentModeWindow, List<PaymentMethods2> alreadyAppliedPayments)
         {
             // The room is read from the tSWPaymentOption field, not from the
             // tswPaymentOptionViewModel parameter. Both must refer to the same selection for the
@@ -386,7 +386,7 @@ namespace POSApp.ViewModels
         }
         #endregion
 
-        public void PlaceOrderWithGenericVoucher(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, PaymentModeWindow paymentModeWindow, IEnumerable<AppliedPaymentDetails> alreadyAppliedPayments)
+        public void PlaceOrderWithGenericVoucher(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, PaymentModeWindow paymentModeWindow, List<PaymentMethods2> alreadyAppliedPayments)
         {
             // With no customer the method returns without a request, alert or
             // TransactionProcessEvent.

@@ -29,6 +29,7 @@ using AuthorizeNet.Api.Contracts.V1;
 using System.Drawing.Printing;
 using System.Security.Policy;
 using MTLIB;
+using Customer = POSApp.Data.DataModels.Customer;
 
 namespace POSApp.ViewModels
 {

@@ -16,6 +16,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using GolfLeagueCheckinOptionViewModel = POSApp.ViewModels.EventManager.GolfLeagueCheckinOptionViewModel;
 
 namespace POSApp.ViewModels
 {

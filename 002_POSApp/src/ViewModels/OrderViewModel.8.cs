@@ -581,7 +581,7 @@ namespace POSApp.ViewModels
         /// Builds a quick payment order for a credit book distribution across several vouchers. It
         /// carries the vouchers, the deposits and the holding account's voucher id and number.
         /// </summary>
-        public async void CreditBookMultipleDistributionQuickPayment(POSApp.VoucherDistribution.CreditBookMultipleDistributionViewModel distributionViewModel, Customer customer, ObservableCollection<Voucher> vouchersData, ObservableCollection<VoucherDeposit> voucherDeposits, string creditBookHoldingAccountVoucherNumber, long creditBookHoldingAccountVoucherId, IEventAggregator eventAggregator)
+        public async void CreditBookMultipleDistributionQuickPayment(CreditBookMultipleDistributionViewModel distributionViewModel, Customer customer, ObservableCollection<Voucher> vouchersData, ObservableCollection<VoucherDeposit> voucherDeposits, string creditBookHoldingAccountVoucherNumber, long creditBookHoldingAccountVoucherId, IEventAggregator eventAggregator)
         {
             try
             {

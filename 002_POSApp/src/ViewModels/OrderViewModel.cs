@@ -12,6 +12,10 @@ namespace POSApp.ViewModels
 {
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
+        public void OnImportsSatisfied()
+        {
+        }
+
         public async void MoveToExistingOrder(POSOrder targetOrder, OrderDetails orderDetail)
         {
             RemoveItem(orderDetail);

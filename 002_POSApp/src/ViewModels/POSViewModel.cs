@@ -3,6 +3,7 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
+using POSApp.Data.DataModels.EventManager;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data.DataModels;
@@ -33,6 +34,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using Customer = POSApp.Data.DataModels.Customer;
+using Record = POSApp.Data.DataModels.Record;
 
 namespace POSApp.ViewModels
 {

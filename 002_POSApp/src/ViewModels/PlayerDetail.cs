@@ -1,5 +1,7 @@
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Sales;
+using POSApp.Models;
 using POSApp.Data.Repository;
 using RestSharp;
 using System;

@@ -12,8 +12,6 @@ using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
 using POSApp.Models;
-using POSApp.Services;
-using POSApp.Utilities;
 using RestSharp.Extensions;
 using System;
 using System.Collections.Generic;
@@ -23,14 +21,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
-using static POSApp.Data.DataModels.SocketResponse;
 using static log4net.Appender.FileAppender;
-using static POSApp.Data.DataModels.UpdatePOSDataModel;
-using static POSApp.ViewModels.ChangeCustomerPopUpViewModel;
-using static POSApp.ViewModels.CustomerMembershipViewModel;
-using static POSApp.ViewModels.CustomerProfileViewModel;
-using static POSApp.ViewModels.CustomerSelectionPopUpViewModel;
-using static POSApp.ViewModels.PreAuthViewModel;
 
 namespace POSApp.ViewModels
 {

@@ -16,6 +16,7 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
 using Microsoft.Practices.Prism;
+using JournalEntrySetupViewModel = POSApp.ViewModels.Settings.JournalEntrySetupViewModel;
 
 namespace POSApp.ViewModels
 {

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
-using POSApp.Common.Enumerations;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;

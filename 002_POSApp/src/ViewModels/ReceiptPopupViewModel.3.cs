@@ -1,12 +1,8 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using POSApp.Commands;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Helper;
 using POSApp.Models;
-using POSApp.Services;
-using POSApp.Utility;
 using POSApp.Views;
 using RestSharp;
 using System;
@@ -14,12 +10,9 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Security.Cryptography;
 using ZXing;
-using TransactionType = POSApp.Models.TransactionType;
 
 namespace POSApp.ViewModels
 {
-    [Export(typeof(ReceiptPopupViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ReceiptPopupViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
         /// <summary>

@@ -2,17 +2,9 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using POSApp.CommonUtilities;
 using POSApp.Config;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Data.DataModels.Sales.Checkin;
-using POSApp.Data.DataModels.TeeTimeGolfers;
-using POSApp.Enum;
-using POSApp.Messanger;
 using POSApp.Models;
-using POSApp.Popups.Functioneel.GolfModule.ViewModels;
-using POSApp.ReporterPopups.ViewModels;
-using POSApp.Services;
 using POSApp.Views;
 using RestSharp;
 using System;
@@ -24,16 +16,11 @@ using System.Linq;
 using System.Windows;
 using Xceed.Wpf.Toolkit;
 using Windows = System.Windows;
-using PdfSharp.Xps.Rendering;
-using PdfSharp.Xps;
 using System.Printing;
 using System.Windows.Documents;
 using System.Windows.Controls;
 using System.Threading.Tasks;
 using POSLink;
-using BCR.DeviceEngine;
-using POSApp.Popups;
-using POSApp.Data.DataModels.Metadatas;
 
 namespace POSApp.ViewModels
 {

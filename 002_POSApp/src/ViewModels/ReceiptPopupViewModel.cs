@@ -7,7 +7,6 @@ namespace POSApp.ViewModels
     using POSApp.Data.DataModels.Settings;
     using POSApp.Data.Repository;
     using POSApp.Events;
-    using POSApp.WindowsService;
     using System;
 
     using System.Collections.Generic;
@@ -35,6 +34,8 @@ namespace POSApp.ViewModels
     using System.Windows.Documents;
     using System.Net.NetworkInformation;
     using System.IO.Packaging;
+    using ViewModelBase = POSApp.ViewModelBase;
+    using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
     [Export(typeof(ReceiptPopupViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
@@ -754,6 +755,9 @@ namespace POSApp.ViewModels
                     MessageBox.Show(ex.Message);
                 }
             }
+        }
+        public void OnImportsSatisfied()
+        {
         }
     }
 }

@@ -8,9 +8,9 @@ using RestSharp;
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Sales;
 using POSApp.DialogWindows;
-using Punchh.Bbpos;
 
 namespace POSApp.ViewModels
 {
@@ -82,7 +82,7 @@ namespace POSApp.ViewModels
                     RefundedOrders = new ObservableCollection<OrderRefundItem>(refundOrderResponseBody.Record.Order.OrderRefunds);
                     TeeBookingsList = new ObservableCollection<TeeBooking>(refundOrderResponseBody.Record.Order.TeeBookings);
                     EventItems = new ObservableCollection<OrderLineItem>(refundOrderResponseBody.Record.Order.OrderLineItems);
-                    MembershipPayments = new ObservableCollection<MembershipPayments>(refundOrderResponseBody.Record.Order.MembershipPayments);
+                    MembershipPayments = new ObservableCollection<MembershipPayment>(refundOrderResponseBody.Record.Order.MembershipPayments);
                     TeegroupBookings = new ObservableCollection<TeeGroupBookingCheckin>(refundOrderResponseBody.Record.Order.TeeGroupBookingCheckins);
                     MenuItemsCollection = new ObservableCollection<RefundOrderDetails>();
                     // These collect tee bookings, group check-ins, events and membership payments

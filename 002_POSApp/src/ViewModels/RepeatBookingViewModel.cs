@@ -4,8 +4,6 @@ using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Utils;
-using POSApp.Utils.Helpers;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -17,7 +15,6 @@ using Telerik.Windows.Controls;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using Customer = POSApp.Data.DataModels.Customer;
-using static POSApp.Common.Constants;
 using static POSApp.Common.Enums;
 
 namespace POSApp.ViewModels

@@ -1,6 +1,5 @@
 using log4net;
 using POSApp.Common;
-using POSApp.Controls.TwoWayTreeView;
 using POSApp.Models;
 using POSApp.Views;
 using RestSharp;

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using Newtonsoft.Json;
-using POSApp.Common.Constants;
 using System.Windows.Controls;
 using POSApp.Common;
 using POSApp.Data.DataModels.Settings;

@@ -1,15 +1,8 @@
 using POSApp.Common;
-using POSApp.Common.Extensions;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.Messages;
 using POSApp.Data.Repository;
-using POSApp.DataModel;
-using POSApp.Helpers;
-using POSApp.Messages;
 using POSApp.Models;
-using POSApp.Settings;
-using POSApp.Theme;
 using POSApp.Views;
 using RestSharp;
 using System;

@@ -14,19 +14,13 @@ namespace POSApp.ViewModels
     using Newtonsoft.Json;
     using POSApp.Data.DataModels;
     using POSApp.Data.DataModels.Settings;
-    using POSApp.DialogUtility;
-    using POSApp.Helpers;
     using POSApp.Models;
-    using POSApp.Static;
-    using POSApp.Static.Helper;
     using POSApp.Views;
     using RestSharp;
 
     #endregion
 
-    [Export(typeof(ReserveTeeViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : POSApp.ViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Private Methods
         

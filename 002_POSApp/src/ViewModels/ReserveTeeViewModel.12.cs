@@ -14,8 +14,6 @@ using static Telerik.Windows.Controls.CollectionExtensions;
 namespace POSApp.ViewModels
 {
     // ====================================================================================================================================
-    [Export(typeof(ReserveTeeViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
         // ================================================================================================================================

@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Interface;
-using POSApp.Managers;
 using RestSharp;
 using Telerik.Windows.Controls;
 

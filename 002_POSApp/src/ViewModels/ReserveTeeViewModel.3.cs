@@ -6,10 +6,6 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Request;
-using POSApp.Services;
-using POSApp.Utils;
-using POSApp.ViewModels.Commands;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
 

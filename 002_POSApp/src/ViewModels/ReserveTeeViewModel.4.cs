@@ -1,20 +1,13 @@
-using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.SimpleChildWindow;
 using Microsoft.Practices.Prism.Events;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
 using Newtonsoft.Json;
 using PdfSharp.Drawing;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Messages;
 using POSApp.Models;
-using POSApp.Utils;
 using POSApp.Views;
 using PusherClient;
 using RestSharp;
-using Rh.DateRange.Picker.Control.ViewModel;
-using SpiceLogicWPFHtmlEditor;
 using Telerik.Windows.Controls;
 using System;
 using System.Collections.Concurrent;
@@ -37,8 +30,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Data;
-using AppointmentsCollection = Telerik.Windows.Controls.ScheduleView.AppointmentsCollection;
 
 
 namespace POSApp.ViewModels

@@ -1,14 +1,10 @@
 #region Namespaces
 
-using VELTEVEX.PrinterAPI.CSharp.PrintFlow;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Ado;
-using POSApp.Data.DataModels.OtherLibraryModel;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
-using POSApp.Printing;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Views;
-using POSApp.Views.Messaging.Messages;
 using RestSharp;
 using System;
 using System.Collections.Concurrent;

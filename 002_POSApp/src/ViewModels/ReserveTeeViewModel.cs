@@ -2,7 +2,6 @@
 
 using System;
 using Telerik.Windows.Controls;
-using POSApp.Commands;
 using System.Windows.Input;
 using System.ComponentModel.Composition;
 using System.Collections.ObjectModel;
@@ -13,69 +12,34 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Telerik.Windows.Controls.ScheduleView;
 using System.Windows;
-using POSApp.HelperClass;
-using DateRangePickerLibrary;
-using POSApp.Library;
-using POSApp.Library.Tripleseat.Api;
-using POSApp.Library.Tripleseat.Model.Responses;
 using POSApp.Data.DataModels;
-using POSApp.Commands.DataAccess;
 using Microsoft.Reporting.WinForms;
-using POSApp.Helpers;
 using POSApp.Views;
 using System.Windows.Threading;
 using POSApp.Data.DataModels.CRM;
 using System.Windows.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using POSLink;
-using POSApp.Data.DataAccessLayer;
 using System.Windows.Media.Media3D;
 using POSApp.Data.DataModels.Settings;
 using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using POSApp.Library.Tripleseat.Model;
-using Telerik.Windows.Controls.ScheduleView.Commands;
-using POSApp.Library.Tripleseat.Model.Enumerations;
 using System.Windows.Controls.Primitives;
-using MtClientAppEST3Lib;
-using Telerik.Windows.Documents.Fixed.Model.ColorSpaces;
-using Telerik.Windows.Documents.Flow.Model;
-using POSApp.Report;
 using Xceed.Wpf.Toolkit.Primitives;
 using POSApp.Data.DataModels.Report;
-using CreditCard = POSApp.Data.DataModels.CreditCard;
-using Telerik.Windows.Data;
 using System.Drawing.Printing;
-using POSApp.Data.Utilities;
-using Telerik.Windows.Documents.Fixed.Text;
 using ZXing;
-using POSApp.Data.DataModels.Pusher;
-using static POSApp.ViewModels.RegisterViewModel;
-using Column = Telerik.Windows.Controls.ScheduleView.Column;
-using POSApp.Data.DataModels.Teesheet;
-using POSApp.Data.DataModels.Restaurant;
-using POSApp.Commands.DataAccess.Interface;
 using MahApps.Metro.Controls;
 using System.Collections.Concurrent;
-using POSApp.Converters;
-using POSApp.Data.Common;
 using Newtonsoft.Json.Serialization;
-using POSApp.Data.DataModels.Tripleseat;
 using System.Windows.Media.Effects;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography;
-using POSApp.Data.DataModels.Authentication;
 using System.Windows.Documents;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
-using Telerik.Windows.Controls.Chart;
 using MahApps.Metro.SimpleChildWindow;
-using Telerik.Windows.Controls.DataVisualization;
-using POSApp.Data.DataModels.MarketingCounts;
-using POSApp.Library.Tripleseat.Api.Enumerations;
-using POSApp.Data.DataModels.TeeTimeImportExport;
 using VerticalAlignment = System.Windows.VerticalAlignment;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using System.Windows.Forms;
@@ -1100,8 +1064,6 @@ namespace POSApp.ViewModels
 
             private POSApp.Data.DataModels.TeeGroupBooking teeGroupBooking;
 
-        public delegate void GlobalViewLoadEventHandler();
-
         public GlobalViewLoadEventHandler GlobalViewLoadEvent;
 
         private ObservableCollection<POSApp.Data.DataModels.Settings.RACKRate> rackratemapList;
@@ -1122,5 +1084,21 @@ namespace POSApp.ViewModels
         bool distributionEngin9HoleChecked;
         bool distributionEnginCartChecked;
         bool distributionEnginWalkChecked;
+
+        /// <summary>
+        /// Wires the commands of the tee sheet to their handlers once MEF has set the imports.
+        /// </summary>
+        public void OnImportsSatisfied()
+        {
+            ShotGunBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunBookingHandler);
+            BookMultipleSlotsCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(BookMultipleSlotsHandler);
+            CancelMultipleBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(CancelMultipleBooking);
+            UpdateNumOfgolferCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(UpdateNumOfGolfer);
+            SelectedGroup1PricePlanCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnSelectedGroup1PricePlan);
+            SelectedGroup2PricePlanCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnSelectedGroup2PricePlan);
+            SelectedGroup3PricePlanCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnSelectedGroup3PricePlan);
+            SelectedGroup4PricePlanCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnSelectedGroup4PricePlan);
+            RefreshRateMapCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(GetRateMap);
+        }
     }
 }

@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using POSApp.Data.Repository;
 using POSApp.Models;
 using POSApp.ViewModels.Report;
-using POSApp.ViewModels.Retail;
-using POSApp.Views.Retail;
 using RestSharp;
 using System;
 using System.Collections.ObjectModel;

@@ -1,6 +1,7 @@
 using Microsoft.Practices.Prism.Commands;
 using POSApp.DialogWindows;
 using POSApp.Models;
+using static POSApp.Models.JournalEntry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -13,6 +14,8 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using POSApp.Data.DataModels.Settings;
+using ChartOfAccounts = POSApp.Models.JournalEntry.ChartOfAccounts;
+using SpecificEntityJournalEntry = POSApp.Models.JournalEntry.SpecificEntityJournalEntry;
 
 namespace POSApp.ViewModels
 {
@@ -916,8 +919,8 @@ namespace POSApp.ViewModels
         #region Entry Posting Implementation
 
         // implement entry--> debit field
-        ChartOfAccount isSelectedDebit;
-        public ChartOfAccount IsSelectedDebit
+        ChartOfAccounts isSelectedDebit;
+        public ChartOfAccounts IsSelectedDebit
         {
             get
             {

@@ -14,16 +14,10 @@ using DayOfWeek = System.DayOfWeek;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls.ScheduleView;
 using POSApp.Common;
-using POSApp.Views.POSUserControl.Starter;
-using POSApp.Views.POSUserControl.CartUserControl;
-using POSApp.Views.POSUserControl.ReservationsUserControl;
 using Telerik.Windows.Controls;
-using POSApp.Types;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Events;
-using POSApp.Common.Repositories;
 using System.Windows.Controls;
-using POSApp.PrismExtension;
 
 namespace POSApp.ViewModels
 {

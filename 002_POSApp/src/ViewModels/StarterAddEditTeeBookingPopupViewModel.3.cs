@@ -2,25 +2,19 @@ namespace POSApp.ViewModels
 {
     #region Namespaces
 
-    using Appearance;
     using Common;
     using Data;
     using Data.DataModels;
-    using DataModel;
-    using Messages;
-    using Messages.ReserveTeeTime;
     using Microsoft.Practices.Prism.Events;
     using Newtonsoft.Json;
     using POSApp.Config;
     using RestSharp;
-    using Services;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using Telerik.Windows.Controls.DataVisualization;
     using Telerik.Windows.Controls.ScheduleView;
     using System.Windows;
     using System.Printing;

@@ -1,6 +1,5 @@
 using MahApps.Metro.Controls;
 using POSApp.Data.DataModels;
-using POSApp.ViewModels.StarterViewModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -8,35 +7,12 @@ using System.Data.SqlClient;
 using System.Linq;
 using log4net;
 using System.Threading.Tasks;
-using POSApp.Controllers;
-using POSApp.Infra.Common;
-using POSApp.DataRepository;
 using Telerik.Windows.Controls;
-using POSApp.Enums;
 using System.Windows;
 using Telerik.Windows.Controls.ScheduleView;
 using System.Globalization;
-using POSApp.Utilities;
-using POSApp.Utilities.DTO;
-using POSApp.Utilities.Enum;
-using Telerik.Windows.Controls.ContainerPanels;
-using POSApp.Utilities.Controllers;
 using Newtonsoft.Json;
-using POSApp.Modules;
-using POSApp.PrintController;
-using POSApp.Views.HomeLandingFeature;
-using POSApp.Views.Settings.CoursesAndProducts;
-using POSApp.Services;
-using MemoryCache = POSApp.Common.Cache.MemoryCache;
 using System.Windows.Media.Animation;
-using POSApp.ViewModels.AddEditCustomerViewModels;
-using POSApp.Controls.Web.GolfNow.Booking.Response;
-using POSApp.ViewModels.AddEditCustomerViewModels.DTO;
-using POSApp.Controllers.GolfNowBooking;
-using POSApp.Controllers.Common;
-using POSApp.ViewModels.CampgroundView;
-using POSApp.Common.Constants;
-using POSApp.Utilities.Constants;
 
 namespace POSApp.ViewModels
 {

@@ -3,8 +3,6 @@ using Microsoft.Practices.Prism.Events;
 using MTLIB;
 using POSApp.Data.DataModels;
 using POSApp.DialogWindows.Customers;
-using POSApp.Notification;
-using POSApp.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -8,7 +8,6 @@ using POSApp.DialogWindows;
 using POSApp.DialogWindows.Members;
 using POSApp.Events;
 using POSApp.Notations;
-using POSApp.Region_Manager.Model;
 using POSApp.ViewModels.Settings;
 using RestSharp;
 using System;
@@ -22,6 +21,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Telerik.Windows.Controls;
+using POSApp.Data.DataModels.CRM;
 using Calender = System.Windows.Controls.Calendar;
 
 namespace POSApp.ViewModels

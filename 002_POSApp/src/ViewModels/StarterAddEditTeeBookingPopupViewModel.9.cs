@@ -8,8 +8,6 @@ using Microsoft.Practices.Prism;
 using Newtonsoft.Json;
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Security;
-using POSApp.Utility;
 using POSApp.Views;
 
 namespace POSApp.ViewModels

@@ -1,5 +1,3 @@
-using POSApp.Commands;
-using POSApp.MessageBrokerService;
 using POSApp.ViewModels;
 using POSApp.Views;
 using System.Windows;

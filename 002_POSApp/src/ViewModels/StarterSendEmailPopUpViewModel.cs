@@ -1,6 +1,7 @@
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;

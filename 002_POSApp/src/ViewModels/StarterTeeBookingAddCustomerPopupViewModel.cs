@@ -5,7 +5,6 @@ using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
 using POSApp.Events;
-using POSApp.Helpers;
 using POSApp.Models;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Commands;

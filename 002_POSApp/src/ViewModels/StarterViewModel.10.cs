@@ -1,14 +1,12 @@
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Common.POS;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Members;
 using POSApp.Events;
 using POSApp.Models;
-using POSApp.Models.Starter;
 using POSApp.Notations;
 using RestSharp;
 using System;

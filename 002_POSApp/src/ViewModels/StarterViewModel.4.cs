@@ -1,17 +1,11 @@
 using log4net;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Web.WebView2.Wpf;
 using MvvmValidation;
 using Newtonsoft.Json;
 using POSApp;
-using POSApp.ApplicationModules.Dialog;
-using POSApp.ApplicationModules.Helper;
 using POSApp.ApplicationModules.Logging;
-using POSApp.Commands;
-using POSApp.CustomControl.WebView;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Printing;
 using POSApp.Models;
 using POSApp.Views;
 using System;

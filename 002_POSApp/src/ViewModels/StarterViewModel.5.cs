@@ -1,5 +1,4 @@
 using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Prism.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -7,18 +6,11 @@ using System.Linq;
 using System.Windows;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Data;
-using POSApp.Data.DependencyResolution;
 using POSApp.Data.DataModels;
-using POSApp.Data.Events.BoundedContext;
-using POSApp.Messages;
 using POSApp.Views;
 using POSApp.ViewModels;
-using POSApp.UserControls;
-using MahApps.Metro.Controls.Dialogs;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Controls.ScheduleView.Reminders;
-using Telerik.Windows.Data;
 
 using System.Diagnostics.CodeAnalysis;
 using MahApps.Metro.Controls;

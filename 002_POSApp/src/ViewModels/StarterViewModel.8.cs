@@ -3,16 +3,9 @@ namespace POSApp.ViewModels
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
     using POSApp.ApplicationModules.Logging;
-    using POSApp.ApplicationModules.Menu;
     using POSApp.Data.DataModels;
-    using POSApp.Data.RestClient;
-    using POSApp.Data.ServerCommunication;
     using POSApp.Notations;
-    using POSApp.Services;
-    using POSApp.Utilies;
     using Telerik.Windows.Controls;
-    using POSApp.Common.Views.UserControls;
-    using POSApp.ViewModels.UserControlViewModels;
     using RestSharp;
     using System;
     using System.Windows;
@@ -24,12 +17,8 @@ namespace POSApp.ViewModels
     using System.Linq;
     using System.Globalization;
     using System.Text;
-    using POSApp.Local;
-    using DatePicker = Rh.DateRange.Picker.Enums.DatePicker;
-    using POSApp.ApplicationModules.TeeBooking;
-    using POSApp.ViewModels.ClassModels;
 
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : POSApp.ViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// The payment icon is hidden while payment status is blank or pending.

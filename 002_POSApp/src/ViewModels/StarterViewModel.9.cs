@@ -8,13 +8,10 @@ using POSApp.Views;
 using Microsoft.Practices.Prism.Commands;
 using RestSharp;
 using Newtonsoft.Json;
-using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 using System.Windows.Controls;
 using System.Windows;
 using System.Globalization;
 using POSApp.Data.DataModels;
-using POSApp.Helper;
-using POSApp.AlertDialogHelperData;
 using Telerik.Windows.Controls;
 
 namespace POSApp.ViewModels

@@ -9,34 +9,19 @@ using System.Net;
 using MahApps.Metro.Controls;
 using POSApp.Behaviours;
 using POSApp.Common;
-using POSApp.Common.Enums;
-using POSApp.Common.ViewModel;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Billing;
-using POSApp.Data.DataModels.Commerce;
-using POSApp.Data.DataModels.Inventory;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.View.Reports.Views;
-using POSApp.Views.TeeSheet;
 using System.Threading;
-using Telerik.Windows.Controls.Calendar;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using Telerik.Windows.Controls.ScheduleView;
 using RestSharp;
-using POSApp.Data.DataModels.Shared;
-using Telerik.Windows.Data;
-using POSApp.HubSyncHelpers;
 using Newtonsoft.Json;
 using System.Data;
 using Telerik.Windows.Controls;
-using static POSApp.Common.Constants;
 using Timer = System.Threading.Timer;
 using System.Net.NetworkInformation;
-using AppointmentDragStartingEventArgs = Telerik.Windows.Controls.ScheduleView.AppointmentDragStartingEventArgs;
-using POSApp.View.Sales.Views;
 
 #endregion
 
@@ -532,5 +517,38 @@ namespace POSApp.ViewModels
 
         }
 
+        public System.Windows.Input.ICommand ViewLoadedCommand { get; set; }
+        public System.Windows.Input.ICommand AllTeeBookingCommand { get; set; }
+        public System.Windows.Input.ICommand CheckedInCommand { get; set; }
+        public System.Windows.Input.ICommand ReservedCommand { get; set; }
+        public System.Windows.Input.ICommand NoShowCommand { get; set; }
+        public System.Windows.Input.ICommand RaincheckCommand { get; set; }
+        public System.Windows.Input.ICommand CanceledCommand { get; set; }
+        public System.Windows.Input.ICommand PlayerNameCommand { get; set; }
+        public System.Windows.Input.ICommand CheckUncheckCommand { get; set; }
+        public System.Windows.Input.ICommand BookMultipleSlotsCommand { get; set; }
+        public System.Windows.Input.ICommand AddToListCommand { get; set; }
+        public System.Windows.Input.ICommand ExportToExcelCommand { get; set; }
+        public System.Windows.Input.ICommand ExportToPdfCommad { get; set; }
+
+        /// <summary>
+        /// Wires the commands of the starter sheet to their handlers once MEF has set the imports.
+        /// </summary>
+        public void OnImportsSatisfied()
+        {
+            ViewLoadedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(ViewLoaded);
+            AllTeeBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(AllTeeBookingCommandHandler);
+            CheckedInCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(CheckedInCommandHandler);
+            ReservedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(ReservedCommandHandler);
+            NoShowCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(NoShowCommandHandler);
+            RaincheckCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(RaincheckCommandHandler);
+            CanceledCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(CanceledCommandHandler);
+            PlayerNameCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(SearchPalyerTeeBookings);
+            CheckUncheckCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnCheckUncheckBooking);
+            BookMultipleSlotsCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(BookMultipleSlotsHandler);
+            AddToListCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(AddToList);
+            ExportToExcelCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(TeeBookingExportToExcel);
+            ExportToPdfCommad = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnExportToPdfTeeSheet);
+        }
     }
 }

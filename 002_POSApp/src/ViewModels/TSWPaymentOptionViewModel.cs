@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;
-using POSApp.Data.Service;
-using POSApp.Model;
-using POSLink.CAPI;
 using RestSharp;
 using System;
 using System.ComponentModel.Composition;

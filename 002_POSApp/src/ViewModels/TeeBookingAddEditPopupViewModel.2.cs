@@ -6,8 +6,6 @@ using POSApp.Config;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Helper;
-using POSApp.PelneToModel;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -11,14 +11,11 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using POSApp.Data;
-using POSApp.Data.CommonMessages;
 using POSApp.Data.DataModels;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Input;
 using Telerik.Windows.Controls.ScheduleView;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
-using Microsoft.Practices.Prism.Logging;
 using System.Data;
 using System.Windows.Controls;
 

@@ -513,5 +513,9 @@ namespace POSApp.ViewModels
 
         }
         #endregion
+
+        public void OnImportsSatisfied()
+        {
+        }
     }
 }

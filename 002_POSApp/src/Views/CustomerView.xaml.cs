@@ -19,6 +19,7 @@ using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using POSApp.Views.Reports;
 
 namespace POSApp.Views
 {

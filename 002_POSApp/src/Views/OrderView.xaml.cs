@@ -18,7 +18,7 @@ namespace POSApp.Views
     /// Interaction logic for OrderView.xaml
     /// </summary>
     [Export]
-    public partial class OrderView : System.Windows.Controls.UserControl, IPartImportsSatisfiedNotification
+    public partial class OrderView : System.Windows.Controls.UserControl, IPartImportsSatisfiedNotification, IBaseOrderView
     {
         [Import]
         public IEventAggregator EventAggregator { get; set; }

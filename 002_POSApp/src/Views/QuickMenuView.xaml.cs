@@ -9,6 +9,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
+using Telerik.Windows;
 
 namespace POSApp.Views
 {

@@ -1,8 +1,6 @@
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
-using POSApp.App.Exceptions;
 using POSApp.Common;
-using POSApp.Data.DataConstants;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
@@ -11,7 +9,6 @@ using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.Models;
-using POSApp.Service;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Settings;
 using RestSharp;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Net;
-using POSApp.Views.Golf;
 using POSApp.DialogWindows;
 using Telerik.Windows.Controls.ScheduleView;
 using log4net;

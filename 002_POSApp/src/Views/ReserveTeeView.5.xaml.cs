@@ -1,9 +1,7 @@
 using POSApp.Data;
 using POSApp.Models;
-using POSApp.Services;
 using POSApp.ViewModels;
 using POSApp.Views;
-using POSApp.Views.Notifications;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
 using System;
@@ -15,14 +13,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Telerik.Windows.Controls.Navigation;
-using POSApp.Helpers;
-using POSApp.Data.Responses;
-using Utilities;
 using DataTable = System.Data.DataTable;
 using POSApp.Data.DataModels;
-using POSApp.Utilities;
-using POSApp.Data.DataModels.FnB;
 
 namespace POSApp.Views
 {

@@ -10,15 +10,14 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Telerik.Windows.Controls;
+using Telerik.Windows;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.ViewModels;
 using POSApp.Data.DataModels.Settings;
 using System.Windows.Controls.Primitives;
 using POSApp.DialogWindows;
-using POSApp.ViewModels.DropDowns;
 using POSApp.Data.DataModels;
-using POSApp.Models.CCRM;
 using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.Views

@@ -1,13 +1,6 @@
 using MahApps.Metro.SimpleChildWindow;
 using Newtonsoft.Json;
-using POSApp.Models.App;
-using POSApp.Models.Enums;
-using POSApp.Models.Events;
-using POSApp.Models.Tee;
-using POSApp.Utils;
 using POSApp.ViewModels;
-using POSApp.ViewModels.Profile;
-using POSApp.ViewModels.Reserve;
 using POSApp.Views.PopUpViews;
 using RestSharp.Extensions;
 using System.ComponentModel.Composition;

@@ -1,14 +1,9 @@
 using Microsoft.Practices.Prism.Events;
-using MtLib.Helpers;
-using POSApp.Constants;
-using POSApp.Constants.Enum;
 using POSApp.Controls;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
-using POSApp.EventAggregatorMessages.Enum;
-using POSApp.EventAggregatorMessages.Message;
 using POSApp.Models;
 using POSApp.ViewModels;
 using RestSharp;

@@ -1,19 +1,13 @@
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.SimpleChildWindow;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions;
 using Microsoft.Practices.Prism.Regions;
-using POSApp.ApiHelper;
 using POSApp.Common;
 using POSApp.DialogWindows;
 using POSApp.Events;
-using POSApp.Services;
-using POSApp.Services.Printer;
 using POSApp.ViewModels;
 using POSApp.Data.Repository;
-using POSApp.POSDeviceMGT;
-using POSApp.POSEFTDevice;
 using System;
 using System.Linq;
 using System.Windows;
@@ -32,20 +26,10 @@ using System.Windows.Media.Animation;
 using System.Windows.Media;
 using System.Windows.Threading;
 using POSApp.Notations;
-using POSApp.Views.Modules.GolfOuting;
-using POSApp.Views.Modules.GolfLeague;
-using POSApp.Data.DataModels.Marketing.MarketingEmailTemplateModel;
-using POSApp.Data.DataModels.Marketing;
-using POSApp.Services.Logger;
 using System.IO;
-using POSApp.HardwareManagement;
-using POSApp.Data.Models;
 using PusherClient;
 using Rh.DateRange.Picker;
 using POSApp.Data;
-using POSApp.Commands;
-using MigraDoc.DocumentObjectModel;
-using Telerik.Windows.Data;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Shapes;
 using Path = System.IO.Path;
@@ -53,9 +37,6 @@ using System.Windows.Markup;
 using Color = System.Drawing.Color;
 using System.Drawing;
 using Point = System.Drawing.Point;
-using Telerik.Windows.Controls.Navigation;
-using POSApp.Data.POS;
-using POSApp.POSLink;
 using MailMessage = System.Net.Mail.MailMessage;
 using Image = System.Drawing.Image;
 using Application = System.Windows.Application;
@@ -68,6 +49,34 @@ namespace POSApp.Views
     /// </summary>
     public partial class ReserveTeeView : UserControl, IPartImportsSatisfiedNotification
     {
+        [ImportingConstructor]
+        public ReserveTeeView(ReserveTeeViewModel reserveTeeViewModel, IEventAggregator eventAggregator)
+        {
+            InitializeComponent();
+            viewModel = reserveTeeViewModel;
+            EventAggregator = eventAggregator;
+            DataContext = viewModel;
+        }
+
+        /// <summary>
+        /// The view draws the heat map and rate map and scrolls to the current time when its view
+        /// model reports that data is loaded.
+        /// </summary>
+        public void OnImportsSatisfied()
+        {
+            viewModel.LoadEvent += LoadData;
+            viewModel.UpdateDataEvent += UpdateData;
+            viewModel.LoadRateEvent += LoadRateData;
+            viewModel.UpdateRateDataEvent += UpdateRateData;
+            viewModel.HideUnhideRateMapEvent += HideUnhideRateMap;
+            viewModel.LoadComplete += ReserveTeeView_LoadComplete;
+        }
+
+        private void ReserveTeeView_LoadComplete()
+        {
+            scheduleView.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => { IsFinished = false; }));
+        }
+
         /// <summary>
         /// Booking-to-order actions run behind the PIN check when one is required.
         /// </summary>

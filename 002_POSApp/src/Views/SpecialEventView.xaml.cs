@@ -19,6 +19,15 @@ namespace POSApp.Views
         /// The imported view model lives only in DataContext. The getter returns null when
         /// DataContext holds another type.
         /// </summary>
+        private void SpecialEventView_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (viewModel != null && rdBtn1.IsChecked != true)
+            {
+                rdBtn1.IsChecked = true;
+                viewModel.ViewLoadedCommand.Execute("Views.EventManager.BanquetManagerView");
+            }
+        }
+
         [Import]
         public SpecialEventViewModel viewModel
         {

@@ -1,5 +1,4 @@
 using POSApp.DialogWindows;
-using POSApp.Utilities;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows;

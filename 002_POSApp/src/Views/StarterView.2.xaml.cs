@@ -1,12 +1,6 @@
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using POSApp.Data.DataModels;
 using POSApp.Events;
-using POSApp.Helpers;
-using POSApp.Management;
-using POSApp.Messages;
-using POSApp.Model;
-using POSApp.Utils;
 using POSApp.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -20,10 +14,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
+using Telerik.Windows;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Controls.TreeList;
-using WinSparkle.DotNet;
 
 namespace POSApp.Views
 {

@@ -3,16 +3,10 @@ using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.Subscriptions;
 using POSApp.DialogWindows;
-using POSApp.DialogWindows.Membership;
-using POSApp.DialogWindows.Restaurant;
 using POSApp.DialogWindows.SpecialEvent;
-using POSApp.Traceability;
-using POSApp.Utils.Constant;
 using POSApp.ViewModels;
 using POSApp.ViewModels.EventManager;
-using POSApp.Views.EventTabs;
 using Rh.DateRange.Picker;
 using System;
 using System.Collections.Generic;
@@ -33,6 +27,25 @@ namespace POSApp.Views
 {
     public partial class StarterView
     {
+        [Import]
+        public IEventAggregator EventAggregator { get; set; }
+
+        [Import]
+        public StarterViewModel viewModel
+        {
+            get { return DataContext as StarterViewModel; }
+            set { DataContext = value; }
+        }
+
+        public StarterView()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+        }
+
         #region keyboardDoubleclick Functionality
         private void scheduleView_KeyEnterBack(object sender, KeyEventArgs e)
         {

@@ -5,6 +5,7 @@ namespace POSApp.Data.DataModels.EventManager
     public class BanquetEventResponse: BaseResponseBodyWithPagingSupport
     {
         public BanquetEventList Record { get; set; }
+        public int Page { get; set; }
     }
     /// <summary>
     /// Public field; Newtonsoft.Json fills it as it would a property.

@@ -1,6 +1,11 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels.EventManager
 {
     public class Category
     {
+        public long ID { get; set; }
+        public string Name { get; set; }
+        public List<Product> Products { get; set; }
     }
 }

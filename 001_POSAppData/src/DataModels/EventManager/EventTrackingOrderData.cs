@@ -1,6 +1,10 @@
+using System;
+
 namespace POSApp.Data.DataModels.EventManager
 {
     public class EventTrackingOrderData
     {
+        public long OrderId { get; set; }
+        public DateTime? PaidAt { get; set; }
     }
 }

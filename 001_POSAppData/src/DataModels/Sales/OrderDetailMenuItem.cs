@@ -1,6 +1,24 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels.Sales
 {
     public class OrderDetailMenuItem
     {
+        public long ID { get; set; }
+        public string Title { get; set; }
+        public string ItemType { get; set; }
+        public OrderedItem Item { get; set; }
+        public int Quantity { get; set; }
+        public double UnitPrice { get; set; }
+        public decimal? UnitListPrice { get; set; }
+        public decimal Amount { get; set; }
+        public decimal DiscountAmount { get; set; }
+        public decimal TaxAmount { get; set; }
+        public decimal ServiceCharge { get; set; }
+        public long? LoyaltyPoint { get; set; }
+        public long? RefundedOrderLineItemId { get; set; }
+        public List<OrderMenuOptionDetail> OrderMenuOptionDetail { get; set; }
+        public List<OrderMenuOptionDetailCategory> OrderMenuOptionDetailCategories { get; set; }
+        public List<ComboOrderDetailmenuItem> ComboOrderDetails { get; set; }
     }
 }

@@ -2,5 +2,7 @@ namespace POSApp.Data.DataModels.Sales
 {
     public class OrderRefundLineItem
     {
+        public long? OrderLineItemId { get; set; }
+        public int Quantity { get; set; }
     }
 }

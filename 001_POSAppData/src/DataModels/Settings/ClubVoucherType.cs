@@ -2,5 +2,23 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class ClubVoucherType
     {
+        public bool AvailableForPOSSale { get; set; }
+        public bool AvailableForPOSSaleForSpecificRoles { get; set; }
+        public bool AvailableOnline { get; set; }
+        private ClubVoucherType _backup;
+        public void Backup() { _backup = (ClubVoucherType)MemberwiseClone(); }
+        public void Reset() { if (_backup == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backup)); } }
+        public long ClubId { get; set; }
+        public long? ExpirationIncomeChartOfAccountId { get; set; }
+        public long Id { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
+        public bool IsShow { get; set; }
+        public long? LiabilityChartOfAccountId { get; set; }
+        public string Name { get; set; }
+        public ClubVoucherTypeChartOfAccounts SelectedChartOfAccount { get; set; }
+        public ClubVoucherTypeChartOfAccounts SelectedChartOfAccountForExpiration { get; set; }
+        public string VoucherType { get; set; }
     }
 }

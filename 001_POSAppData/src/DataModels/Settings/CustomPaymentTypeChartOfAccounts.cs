@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class CustomPaymentTypeChartOfAccounts
     {
+        public long Id { get; set; }
     }
 }

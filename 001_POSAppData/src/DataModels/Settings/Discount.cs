@@ -1,6 +1,20 @@
+using System;
+
 namespace POSApp.Data.DataModels.Settings
 {
     public class Discount
     {
+        public int ClubId { get; set; }
+        public DateTime CreatedAt { get; set; }
+        public bool IsDiscountRuleEnabled { get; set; }
+        public void EnbaleDiscountRule() { IsDiscountRuleEnabled = true; }
+        public bool IsViewEditEnabled { get; set; }
+        public void EnbaleViewEdit() { IsViewEditEnabled = true; }
+        public int? Id { get; set; }
+        public string Title { get; set; }
+        public DateTime UpdatedAt { get; set; }
+        public decimal? ValueAmount { get; set; }
+        public decimal? ValuePercentage { get; set; }
+        public string ValueType { get; set; }
     }
 }

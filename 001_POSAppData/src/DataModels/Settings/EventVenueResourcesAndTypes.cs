@@ -1,6 +1,11 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels.Settings
 {
     public class EventVenueResourcesAndTypes
     {
+        public long ID { get; set; }
+        public string Title { get; set; }
+        public List<EventVenue> EventVenueResources { get; set; }
     }
 }

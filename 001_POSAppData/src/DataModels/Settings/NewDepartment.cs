@@ -4,5 +4,6 @@ namespace POSApp.Data.DataModels.Settings
     {
         public string Name { get; set; }
         public string Icon { get; set; }
+        public long? CourseMenuId { get; set; }
     }
 }

@@ -2,5 +2,7 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class ReservationResourceType
     {
+        public long? ID { get; set; }
+        public string UserCanSelectResourcesInOnlineReservations { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using POSApp.Events;
-using POSApp.Utilities;
 using POSApp.ViewModels;
 using POSApp.ViewModels.CRM;
 using POSApp.Views.CRM;

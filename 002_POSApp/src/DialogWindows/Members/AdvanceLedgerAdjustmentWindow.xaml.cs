@@ -5,17 +5,9 @@ using System.Windows;
 namespace POSApp.DialogWindows.Members
 {
     using Microsoft.Practices.Prism.Events;
-    using POSApp.Annotations;
     using POSApp.Controls;
-    using POSApp.Controls.SubControls;
-    using POSApp.Data.DataAccess.Helpers;
     using POSApp.Data.DataModels;
-    using POSApp.Data.DataModels.Control;
     using POSApp.Data.DataModels.Settings;
-    using POSApp.Data.DataModels.Sync;
-    using POSApp.Data.DataService.Members;
-    using POSApp.Helpers;
-    using POSApp.LogUploader;
     using POSApp.ViewModels;
     using POSApp.ViewModels.Members;
     using System;

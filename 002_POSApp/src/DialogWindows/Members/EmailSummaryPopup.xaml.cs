@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.ViewModels;
 using POSApp.ViewModels.Members;
 
 namespace POSApp.DialogWindows.Members

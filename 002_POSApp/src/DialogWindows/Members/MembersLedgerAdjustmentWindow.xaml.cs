@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.EventAggregatorModels.Members;
 
 namespace POSApp.DialogWindows.Members
 {

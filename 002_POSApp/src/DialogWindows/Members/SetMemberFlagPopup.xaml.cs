@@ -3,8 +3,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Subclasses;
-using POSApp.Utility;
 
 namespace POSApp.DialogWindows.Members
 {

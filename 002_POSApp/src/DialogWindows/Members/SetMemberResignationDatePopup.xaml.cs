@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.ComponentModel.Composition;
-using POSApp.Helper;
 using POSApp.ViewModels;
 using POSApp.Data.DataModels.Settings;
 

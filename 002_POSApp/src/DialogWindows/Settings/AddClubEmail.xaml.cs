@@ -7,6 +7,7 @@ using System.Windows.Input;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Events;
+using POSApp.Data.DataModels;
 namespace POSApp.DialogWindows.Settings
 {
     /// <summary>

@@ -3,13 +3,9 @@ using System.Windows.Controls;
 using POSApp.Data.DataModels;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.DataModels.Settings.Category;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Primitives;
 using System.ComponentModel.Composition;
-using POSApp.Data.DataModels.Settings.Department;
-using POSApp.Data.DataModels.Settings.SubDepartment;
-using POSApp.Data.DataModels.Settings.Product;
 using System.Windows.Media;
 
 namespace POSApp.DialogWindows.Settings

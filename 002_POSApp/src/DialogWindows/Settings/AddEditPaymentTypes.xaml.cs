@@ -1,4 +1,3 @@
-using POSApp.Commands;
 using POSApp.Models;
 using POSApp.ViewModels.Settings;
 using System;
@@ -11,19 +10,13 @@ using System.Windows.Controls.Primitives;
 using Microsoft.Practices.Prism.Events;
 
 using System.Windows.Threading;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using POSApp.Data.DataModels;
 
 using MahApps.Metro.Controls;
 using MahApps.Metro;
-using Microsoft.Practices.Prism.Logging;
-using POSApp.Data.DataModels.Money;
 using Telerik.Windows.Controls;
 using Xceed.Wpf.Toolkit;
-using POSApp.Data.DataModels.Dockets;
-using POSApp.Data.DataModels.Rosters;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.PaymentProviders;
 
 namespace POSApp.DialogWindows.Settings
 {

@@ -10,9 +10,9 @@ namespace POSApp.DialogWindows.Settings
     /// </summary>
     public partial class EditReservationResourceType : Window
     {
-        ReservationResourceViewModel reservationResourceViewModel;
+        ReservationResourceTypeViewModel reservationResourceViewModel;
         ReservationResourceType reservationResourceType;
-        public EditReservationResourceType(ReservationResourceViewModel reservationResourceModel, ReservationResourceType reservationResourceType)
+        public EditReservationResourceType(ReservationResourceTypeViewModel reservationResourceModel, ReservationResourceType reservationResourceType)
         {
             this.reservationResourceViewModel = reservationResourceModel;
             this.reservationResourceType = reservationResourceType;

@@ -1,4 +1,3 @@
-using MVVM;
 using POSApp.ViewModels.Settings;
 using System.Data;
 using System.Windows;

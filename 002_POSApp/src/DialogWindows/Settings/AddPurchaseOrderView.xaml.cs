@@ -9,7 +9,6 @@ using POSApp.Data.DataModels.Settings.PurchaseOrders;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Input;
 using Xceed.Wpf.Toolkit;
-using POSApp.DialogWindows.Cards;
 
 namespace POSApp.DialogWindows.Settings
 {

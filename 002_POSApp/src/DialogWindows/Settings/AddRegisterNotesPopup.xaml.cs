@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using POSApp.Models;
-using POSApp.Models.Core;
 using Telerik.Windows.Controls;
 using POSApp.ViewModels.Settings;
 

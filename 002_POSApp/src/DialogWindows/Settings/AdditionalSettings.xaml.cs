@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
-using POSApp.ViewModels.TeeSheetModule;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using MVVM;
 using POSApp.ViewModels.Settings;
 using System;
 using System.ComponentModel.Composition;

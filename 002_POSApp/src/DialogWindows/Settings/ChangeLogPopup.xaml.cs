@@ -1,4 +1,3 @@
-using Microsoft.Shared.Controls;
 using POSApp.ViewModels.Settings;
 using System.Windows;
 using System.Windows.Controls;

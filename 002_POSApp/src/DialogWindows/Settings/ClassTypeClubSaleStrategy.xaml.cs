@@ -7,8 +7,6 @@ using System.ComponentModel.Composition;
 using POSApp.ViewModels.Settings;
 using POSApp.Data.DataModels.Settings;
 using System.Diagnostics;
-using POSApp.Utils;
-using POSApp.Utils.Logs;
 
 namespace POSApp.DialogWindows.Settings
 {

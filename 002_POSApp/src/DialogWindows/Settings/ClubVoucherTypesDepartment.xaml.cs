@@ -1,4 +1,3 @@
-using POSApp.Commands;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
@@ -9,19 +8,12 @@ using System.Windows.Controls.Primitives;
 using Microsoft.Practices.Prism.Events;
 
 using System.Windows.Threading;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using POSApp.Data.DataModels;
 
-using Microsoft.Practices.Prism.Logging;
 using POSApp.Properties;
-using POSApp.Partners.DataModels;
-using POSApp.Partners;
 using POSApp.Data;
 using POSApp.ViewModels;
-using POSApp.Data.DataModels.Chefs;
-using POSApp.Data.DataModels.DigitalMenu;
 using System.Drawing.Printing;
-using POSApp.Data.DataModels.MealPass;
 using Telerik.Windows.Controls;
 
 namespace POSApp.DialogWindows.Settings

@@ -42,9 +42,9 @@ namespace POSApp.DialogWindows.Settings
             {
                 // Only rows with a barcode and a quantity that is empty or not negative are
                 // selected.
-                if (!string.IsNullOrWhiteSpace((viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).Barcode) && ((viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).PurchaseQuantity >= 0 || (viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).PurchaseQuantity == null))
+                if (!string.IsNullOrWhiteSpace((viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).Barcode) && ((viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).PurchaseQuantity >= 0 || (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).PurchaseQuantity == null))
                 {
-                    (viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).IsCheckedCheckBox = true;
+                    (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).IsCheckedCheckBox = true;
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace POSApp.DialogWindows.Settings
                     // Rows are cleared only while viewModel.uncheck is 0; selecting all sets it
                     // back to 0.
                     if (viewModel.uncheck == 0)
-                        (viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).IsCheckedCheckBox = false;
+                        (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).IsCheckedCheckBox = false;
                 }
             }
             else
@@ -72,9 +72,9 @@ namespace POSApp.DialogWindows.Settings
             int flag3 = 0;
             for (int i = 0; i < viewModel.PurchaseOrderReceiveItems.Count; i++)
             {
-                if (flag3 == 0 && (viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).IsCheckedCheckBox == false)
+                if (flag3 == 0 && (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).IsCheckedCheckBox == false)
                 {
-                    if (!string.IsNullOrWhiteSpace((viewModel.PurchaseOrderReceiveItems[i] as PurchaseInvoiceItem).Barcode))
+                    if (!string.IsNullOrWhiteSpace((viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).Barcode))
                         flag3 = 1;
                 }
             }

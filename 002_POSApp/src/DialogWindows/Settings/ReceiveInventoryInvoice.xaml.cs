@@ -166,7 +166,7 @@ namespace POSApp.DialogWindows.Settings
                 decimal shippingCostAdded = 0M;
                 // Lines with zero, negative or empty quantity get no share, which also keeps
                 // totalQuantity above zero inside the loop.
-                List<PurchaseInvoiceItem> items = viewModel.PurchaseInvoiceItems.Where(p => (p.PurchaseQuantity ?? 0) > 0).ToList();
+                List<PurchaseOrderInvoiceItem> items = viewModel.PurchaseInvoiceItems.Where(p => (p.PurchaseQuantity ?? 0) > 0).ToList();
                 var c = items.Count;
                 long totalQuantity = items.Sum(p => p.PurchaseQuantity ?? 0);
 
@@ -194,7 +194,7 @@ namespace POSApp.DialogWindows.Settings
             // shipping share.
             foreach (var obj in viewModel.PurchaseInvoiceItems)
             {
-                obj.CalculateTotals();
+                obj.Calculate_PO_Totals();
             }
 
             // Sum over nullable values skips nulls, so empty quantities count as zero.

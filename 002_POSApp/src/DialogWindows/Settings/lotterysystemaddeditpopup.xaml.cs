@@ -1,5 +1,3 @@
-using POSApp.Interfaces;
-using POSApp.Commands;
 using POSApp.Data;
 using POSApp.Models;
 using POSApp.ViewModels;
@@ -10,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using System.Windows.Threading;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using POSApp.Data.DataModels;
 
 using Microsoft.Practices.Prism.Events;
@@ -18,10 +15,8 @@ using log4net;
 using log4net.Repository.Hierarchy;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
-using POSApp.Data.DataModels.OnlineOrdering;
 using Telerik.Windows.Controls;
 using Xceed.Wpf.Toolkit;
-using POSApp.Data.DataModels.Money;
 
 namespace POSApp.DialogWindows.Settings
 {

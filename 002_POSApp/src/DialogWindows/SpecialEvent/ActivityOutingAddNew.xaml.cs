@@ -1,11 +1,9 @@
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using POSApp.AppConstant;
 using POSApp.Common;
 using POSApp.Controls;
 using POSApp.Data;
-using POSApp.Data.Constants;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
@@ -37,7 +35,6 @@ using Telerik.Windows.Controls.ScheduleView;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Media.Imaging;
-using Telerik.Windows.Data;
 
 namespace POSApp.DialogWindows.SpecialEvent
 {

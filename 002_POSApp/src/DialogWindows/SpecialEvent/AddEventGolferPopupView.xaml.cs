@@ -1,9 +1,7 @@
-using POSApp.Helpers;
 using POSApp.Models;
 
 using Microsoft.Practices.Prism.Events;
 
-using MTCL;
 using POSApp.Data.DataModels.EventManager;
 using System.ComponentModel.Composition;
 using System.Windows;

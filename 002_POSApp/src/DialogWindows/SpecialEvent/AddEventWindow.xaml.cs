@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Newtonsoft.Json;
-using POSApp.Service;
 using RestSharp;
 
 namespace POSApp.DialogWindows.SpecialEvent

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.ViewModels;
 using POSApp.Models;
 using System.Windows;
 using System.Windows.Controls;

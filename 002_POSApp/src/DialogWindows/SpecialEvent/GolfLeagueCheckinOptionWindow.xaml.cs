@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels;
-using POSApp.Utils;
 using POSApp.ViewModels.EventManager;
 using System;
 using System.Collections.Generic;

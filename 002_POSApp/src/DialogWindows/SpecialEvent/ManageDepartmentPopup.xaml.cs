@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.CoreModels;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.EventManager;

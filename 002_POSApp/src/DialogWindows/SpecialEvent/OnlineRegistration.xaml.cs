@@ -16,8 +16,6 @@ namespace POSApp.DialogWindows.SpecialEvent
     using POSApp.Data.DataModels;
     using POSApp.Data.DataModels.EventManager;
     using POSApp.Data.Repository;
-    using POSApp.DialogWindows.ContractServices;
-    using POSApp.DialogWindows.EventManager;
     using RestSharp;
     using Telerik.Windows.Controls;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using MigraDoc.DocumentObjectModel;
 using POSApp.Controls;
-using POSApp.DialogWindows.ContractServices;
 using POSApp.ViewModels;
 using POSApp.Models;
 using Telerik.Windows.Controls.Map;
@@ -19,7 +18,6 @@ using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels;
 using POSApp.Common;
-using POSApp.Data.DataModels.Service;
 
 
 namespace POSApp.DialogWindows.SpecialEvent

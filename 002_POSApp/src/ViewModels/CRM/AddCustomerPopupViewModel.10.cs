@@ -2,12 +2,10 @@ using System;
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Windows;
-using Examples.Flyout;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 #if PublishAsWebServices
 #else
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 #endif
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
@@ -19,29 +17,14 @@ using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
 using RestSharp;
 using MvvmValidation;
-using POSApp.Views.POS;
 using Telerik.Windows.Controls;
-using CustomerClassIds = POSApp.Common.CustomerClassIds;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.ViewModels.POS;
 using POSApp.ViewModels.Settings;
 using POSApp.Views.CRM;
-using POSApp.Views.Membership;
-using POSApp.Views.Tee_Sheet;
-using POSApp.Common.Tools;
 using static POSApp.Data.DataModels.ChatData;
-using POSApp.Helpers;
-using POSApp.Views.Chat;
 using POSApp.Data.DataModels.Member;
 using static POSApp.Data.DataModels.MembershipRecurringBilling;
-using POSApp.Data.DataModels.ModualGroup;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Views.ClubGlobal;
-using POSApp.Views.ModuleSetting;
-using POSApp.Views.BuddyPunch;
-using SpiceLogic.Core.Helpers;
-using POSApp.Views.Setting;
-using POSApp.Views.StoreInformation;
 
 namespace POSApp.ViewModels.CRM
 {

@@ -4,7 +4,6 @@ using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.DataModels.Spreedly;
 using POSApp.DialogWindows.Members;
-using POSApp.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -20,7 +19,6 @@ namespace POSApp.ViewModels.CRM
         /// <summary>
         /// The Cards tab starts disabled until something sets this true.
         /// </summary>
-        private bool _isCardsTabEnabled = false;
         public bool IsCardsTabEnabled
         {
             get { return _isCardsTabEnabled; }
@@ -340,7 +338,6 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        bool isSendBtnEnable;
         public bool IsSendBtnEnable
         {
             get { return isSendBtnEnable; }
@@ -786,7 +783,6 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        string aPIUserTokenValue;
         public string APIUserTokenValue
         {
             get { return aPIUserTokenValue; }
@@ -797,7 +793,6 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        string pOSVersionValue;
         public string POSVersionValue
         {
             get { return pOSVersionValue; }
@@ -808,7 +803,6 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        bool addNewCardEnabled;
         public bool AddNewCardEnabled
         {
             get { return addNewCardEnabled; }
@@ -1261,7 +1255,6 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        string selectedDebitOrCreditOption;
         public string SelectedDebitOrCreditOption
         {
             get { return selectedDebitOrCreditOption; }

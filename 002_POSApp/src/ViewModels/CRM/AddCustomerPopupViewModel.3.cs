@@ -4,9 +4,7 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
-using POSApp.Helpers;
 using POSApp.Models;
-using POSApp.Presentation;
 using Microsoft.Practices.Prism;
 
 using System;
@@ -131,12 +129,6 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        private int discountHistoryPageSize;
-        private int loyaltyHistoryPageSize;
-        private int? purchaseHistoryCurrentPage;
-        private int? loyaltyHistoryCurrentPage;
-        private int? purchaseHistoryTotalPages;
-        private int? loyaltyHistoryTotalPages;
 
         public int PurchaseHistoryPageSize
         {

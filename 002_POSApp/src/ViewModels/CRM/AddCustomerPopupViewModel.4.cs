@@ -1,21 +1,13 @@
 using MahApps.Metro.Controls;
 using Microsoft.Practices.Prism;
-using Microsoft.Practices.Prism.Mvvm;
 using MvvmValidation;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Member;
-using POSApp.Data.DataModels.Setting;
-using POSApp.Data.DataModels.Sqlite;
 using POSApp.Data.Repository;
-using POSApp.Data.Repository.SignalR;
 using POSApp.DialogWindows;
-using POSApp.DialogWindows.HouseAccounts;
 using POSApp.DialogWindows.Members;
-using POSApp.DialogWindows.ReportDialogs;
-using POSApp.DialogWindows.Setting;
-using POSApp.Helper;
 using POSApp.ViewModels.Settings;
 using System;
 using System.Collections.Generic;
@@ -32,7 +24,6 @@ using System.Windows.Input;
 using Telerik.Windows.Controls;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
-using Panel = Northwoods.GoWPF.Panel;
 using Application = System.Windows.Application;
 
 namespace POSApp.ViewModels.CRM

@@ -3,10 +3,7 @@ using System.Windows;
 using System.ComponentModel.Composition;
 using POSApp.Models;
 using MahApps.Metro.SimpleChildWindow;
-using POSApp.CustomEvents;
 using log4net;
-using POSApp.Helpers;
-using POSApp.Permissions;
 
 namespace POSApp.ViewModels.CRM
 {

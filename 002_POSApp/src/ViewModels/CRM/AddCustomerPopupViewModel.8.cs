@@ -18,9 +18,7 @@ using System.Net;
 using System.Net.Http;
 using log4net;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Staff;
 using POSApp.Data.DataModels.CRM;
-using POSApp.Data.DataModels.Member.MembershipFlag;
 
 namespace POSApp.ViewModels.CRM
 {
@@ -312,7 +310,7 @@ namespace POSApp.ViewModels.CRM
             {
                 ID = 0,
                 CustomerID = CustomerProfileDetails.ID > 0 ? Convert.ToInt64(CustomerProfileDetails.ID) : 0,
-                CourseMembershipID = CustomerProfileDetails.CourseMemberShip != null ? CustomerProfileDetails.CourseMemberShip.ID : null,
+                CourseMembershipID = CustomerProfileDetails.CourseMemberShip != null ? CustomerProfileDetails.CourseMemberShip.Id : null,
                 FlagTypeID = SelectedFlagType != null ? SelectedFlagType.ID : 0,
                 FlagNote = FlagNote,
                 Status = FlagStatus ? "Active" : "InActive",

@@ -1,19 +1,11 @@
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Services;
-using POSApp.DialogWindows.Authorization;
-using POSApp.DialogWindows.Carts;
-using POSApp.DialogWindows.Common;
 using POSApp.DialogWindows.Customers;
-using POSApp.MVVM;
-using POSApp.Services;
 using POSApp.Views;
-using POSApp.Views.BackOffice;
 using System.Collections.ObjectModel;
 using POSApp.Data;
 
-using Telerik.Windows.Controls.Diagram.Extensions;
 using System;
 using System.Collections.Generic;
 
@@ -25,7 +17,6 @@ using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Events;
 using System.Windows;
 using DataModels = POSApp.Data.DataModels;
-using POSService = POSApp.Services;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Threading;
@@ -34,37 +25,17 @@ using System.Net.Http;
 using System.ServiceModel;
 using System.ServiceModel.Security;
 using POSApp.Common;
-using POSApp.Views.Settings.Courses;
 using System.ServiceModel.Channels;
-using POSApp.DialogWindows.EventManager;
 using System.Media;
 using System.Collections.ObjectModel;
-using POSApp.Classes;
-using POSApp.Config.Resources;
-using POSApp.DialogWindows.POS.GroceryCheckout;
 using POSApp.ViewModels.Settings;
-using POSApp.DialogWindows.Cart;
 using POSApp.Views.CRM;
-using POSApp.Views.POS.Hospitality;
-using static MvvmValidation.Validation;
-using POSApp.DialogWindows.Member;
 using POSApp.DialogWindows.Settings;
 using POSApp.ViewModels;
-using POSApp.DialogWindows.Golf;
 using POSApp.DialogWindows;
-using POSApp.DialogWindows.BackOffice;
-using TicketCenter.Assets.Configuration;
-using POSApp.Service;
-using POSApp.Utility;
 using PusherClient;
 using POSApp.Views.Reports;
-using POSApp.Reports;
 using POSApp.Data.DataModels.CRM;
-using POSApp.Data.DataModels.Golf;
-using POSApp.Service;
-using POSApp.Service;
-using POSApp.Services;
-using Telerik.Windows.Controls.Schedule;
 using System.Web;
 using System.Web.UI;
 using System;
@@ -72,28 +43,16 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows;
 using System.Net.Mail;
-using POSApp.Data.DataModels.Logic;
 using System.Drawing.Imaging;
-using POSApp.Data.DataModels.Enums;
-using Northwoods.GoWPF;
 using RestSharp;
 using POSApp.DialogWindows.Settings;
-using POSApp.Data.DataModels.Events;
 using POSApp.DialogWindows.CRM;
 using System.Drawing.Printing;
-using POSApp.Utility;
 using System.Windows.Controls;
-using POSApp.Class;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using POSApp.Views.POS;
-using POSApp.Views.POS.Golf;
-using POSApp.Models.Authorizenet.AddNewCreditCardData;
-using POSApp.Models.Authorizenet.ProcessPayment.ProcessTransactionData;
 using POSApp.Data.DataModels.CRM;
 
-using POSApp.Views.POS.Golf;
-using POSApp.Data.Services.GolfData;
 
 namespace POSApp.ViewModels.CRM
 {
@@ -195,10 +154,6 @@ namespace POSApp.ViewModels.CRM
         /// History pages are 1-based and fetched 100 rows at a time. For example, 250 rows give 3
         /// pages, with 50 rows on the last one.
         /// </summary>
-        public int paymenthistoryurrentPage = 1;
-        int paymentHistorypagesize = 100;
-        string entityType = "GF_MembershipPayment";
-        private int paymentHistoryPageSize = 100;
 
         public int purchasehistorycurrentpage = 1;
         int purchasehistorypagesize = 100;

@@ -1,7 +1,6 @@
 	using Microsoft.Practices.Prism;
 	using Microsoft.Practices.Prism.Commands;
 	using Microsoft.Practices.Prism.Events;
-	using Microsoft.Practices.Prism.ViewModel;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Linq;
 	using POSApp.Common;

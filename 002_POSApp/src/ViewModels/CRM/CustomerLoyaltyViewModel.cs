@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.CRM.CustomerImportExport;
+using static POSApp.Data.DataModels.CRM.CustomerImportExport;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;

@@ -1,5 +1,4 @@
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.CollectionExtensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Microsoft.Win32;
@@ -11,7 +10,6 @@ using static POSApp.Data.DataModels.MembershipRecurringBilling;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
-using POSApp.DialogWindows.Memberships;
 using POSApp.Models;
 using POSApp.ViewModels.Settings;
 using RestSharp;
@@ -197,8 +195,8 @@ namespace POSApp.ViewModels.CRM
             set { customerImage = value; RaisePropertyChanged("CustomerImage"); }
         }
 
-        private POSApp.Data.DataModels.CRM.GF_Address customerAddressDetails;
-        public POSApp.Data.DataModels.CRM.GF_Address CustomerAddressDetails
+        private POSApp.Data.DataModels.CRM.Address customerAddressDetails;
+        public POSApp.Data.DataModels.CRM.Address CustomerAddressDetails
         {
             get { return customerAddressDetails; }
             set { customerAddressDetails = value; RaisePropertyChanged("CustomerAddressDetails"); }
@@ -318,8 +316,8 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        private ObservableCollection<POSApp.Data.DataModels.CRM.TeeBookingGroupMember> teeBookingGroupMemberList;
-        public ObservableCollection<POSApp.Data.DataModels.CRM.TeeBookingGroupMember> TeeBookingGroupMemberList
+        private ObservableCollection<POSApp.Data.DataModels.TeeBookingGroupMember> teeBookingGroupMemberList;
+        public ObservableCollection<POSApp.Data.DataModels.TeeBookingGroupMember> TeeBookingGroupMemberList
         {
             get { return teeBookingGroupMemberList; }
             set { teeBookingGroupMemberList = value; RaisePropertyChanged("TeeBookingGroupMemberList"); }

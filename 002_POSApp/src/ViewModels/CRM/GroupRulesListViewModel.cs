@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
 using POSApp.Models;

@@ -4,7 +4,6 @@ using POSApp.Behaviours;
 using POSApp.Common;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
-using POSApp.DataProvider;
 using POSApp.Views.CRM;
 using System;
 using System.Collections.Generic;

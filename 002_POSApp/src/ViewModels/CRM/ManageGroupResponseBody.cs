@@ -8,6 +8,6 @@ namespace POSApp.ViewModels.CRM
     /// </summary>
     public class ManageGroupResponseBody
     {
-        public ObservableCollection<Group> record { get; set; }
+        public ObservableCollection<CustomersGroup> record { get; set; }
     }
 }

@@ -5,23 +5,11 @@ using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.ReportsModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.DataGatewayConnection;
-using POSApp.ExceptionLogs;
-using POSApp.Misc;
-using POSApp.Services;
-using POSApp.Util;
-using POSApp.ViewModels.Main;
 using POSApp.ViewModels.Settings;
 using POSApp.Views;
 using POSApp.Views.EventManager;
-using POSApp.Views.OnSale;
 using POSApp.Views.Settings;
-using POSApp.Views.UserControls;
-using POSApp_Cordinator;
-using POSLink.AppSetup;
-using POSLink.POSLinkAdmin;
 using PusherClient;
 using RestSharp;
 using System;
@@ -34,9 +22,7 @@ using System.Web.Script.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 
-using POSApp.Views.ActivicityOuting;
-using POSApp.Data.DataModels.ActivityOuting;
-using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 
 
 namespace POSApp.ViewModels.EventManager
@@ -271,7 +257,7 @@ namespace POSApp.ViewModels.EventManager
                 RaisePropertyChanged("CourseDetails");
             }
         }
-        public EventBanquetProfile FunctionSheetBanquetProfile
+        public GF_EventBanquetProfile FunctionSheetBanquetProfile
         {
             get { return functionSheetBanquetProfile; }
             set

@@ -16,8 +16,6 @@ using Newtonsoft.Json;
 using POSApp.Common;
 using System.ComponentModel.Composition;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Reservations;
-using POSApp.ViewModels.TeeSheet;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels;
 

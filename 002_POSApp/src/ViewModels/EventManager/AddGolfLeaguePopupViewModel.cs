@@ -6,30 +6,22 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 
-using POSApp.Commands;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.GolfLeagueCheckinsResponse;
+using static POSApp.Data.DataModels.GolfLeagueCheckinsResponse;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.SpecialEvent;
-using POSApp.Services;
 using POSApp.Views;
 
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Events;
 
-using POSApp.Utilities.Events;
-using POSApp.Model;
-using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Utilities;
-using POSApp.Model.CRM;
 
-using POSApp.ViewModels.Finance;
-using POSApp.ViewModels.CRM.CustomerPopup;
 using Telerik.Windows.Controls;
 
 namespace POSApp.ViewModels.EventManager

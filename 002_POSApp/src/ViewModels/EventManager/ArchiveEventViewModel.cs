@@ -9,8 +9,6 @@ using POSApp.Models;
 using POSApp.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using POSApp.Constants;
-using POSApp.Data.DataModels.UserManagement;
 using POSApp.Data.Repository;
 using POSApp.Views.Settings;
 using RestSharp;
@@ -21,13 +19,10 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Linq;
-using POSApp.Constants.EventManager;
 using System.Windows;
 using Xceed.Wpf.Toolkit;
 using System.Net;
 using Telerik.Windows.Controls.ScheduleView;
-using POSApp.DialogWindows.Users;
-using POSApp.DialogWindows.Authentication;
 
 namespace POSApp.ViewModels.EventManager
 {

@@ -1,8 +1,6 @@
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.EventOnline;
-using POSApp.Data.DataModels.PH;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.SpecialEvent;
 using Microsoft.Practices.ServiceLocation;

@@ -11,7 +11,6 @@ namespace POSApp.ViewModels.EventManager
     using POSApp.Data.DataModels.Settings;
     using POSApp.Data.Repository;
     using POSApp.DialogWindows.SpecialEvent;
-    using POSApp.DialogWindows.Tee_time.BanquetAppointment;
     using POSApp.Events;
     using RestSharp;
     using System;

@@ -1,3 +1,4 @@
+using Microsoft.Practices.Prism.Events;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,6 +13,110 @@ namespace POSApp.ViewModels.EventManager
 {
     public partial class BanquetAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
+        private String _BanquetManagerPopupTitle;
+        private Int32 _currentPage;
+        private string _selectedPath;
+        private Int32 _totalPages;
+        private ObservableCollection<EventAddOn> addOnProductsList;
+        private List<Data.DataModels.EventManager.EventProductsClass> addOnsProductList;
+        private String bEO_NO;
+        private Decimal balance;
+        private ObservableCollection<BanquetAmenities> banquetAmenities;
+        private Nullable<DateTime> booking_Date;
+        private ObservableCollection<Category> category;
+        private String commentForCommunication;
+        private ObservableCollection<EventMessages> communicationList;
+        private Clubhouse courseDetails;
+        private ObservableCollection<GF_Customer> customerList;
+        private System.Windows.Visibility deleteInstructionVisibility;
+        private String depEventType;
+        private ObservableCollection<Department> department;
+        private String departmentName;
+        private ObservableCollection<DepartmentToInstructions> departmentToInstructions;
+        private List<DepartmentsInstruction> departmentsInstruction;
+        private Int32 displaySequence;
+        private Int32 displaySequenceAddOns;
+        private GF_EventBanquetProfile editBanquetProfile;
+        private GF_Customer editCustomer1;
+        private GF_Customer editCustomer2;
+        private ObservableCollection<GF_Customer> editCustomerList;
+        private ObservableCollection<AddOnTypeProducts> eventAddOnProductsList;
+        private ObservableCollection<EventProductsClass> eventAddOnsProducts;
+        private Decimal eventAmount;
+        private ObservableCollection<EventAttachment> eventAttachmentList;
+        private ObservableCollection<EventInstructions> eventInstructionList;
+        private ObservableCollection<EventLedgerData> eventLedgerList;
+        private ObservableCollection<MealTypeProducts> eventMenuList;
+        private List<EventProducts> eventProductList;
+        private ObservableCollection<InventoryProducts> eventProducts;
+        private ObservableCollection<EventProductsClass> eventProductsList;
+        private ObservableCollection<EventTransaction> eventTransactionsList;
+        private BanquetEvent eventobj;
+        private ObservableCollection<AddOnTypeProducts> functionSheetAddOns;
+        private GF_EventBanquetProfile functionSheetBanquetProfile;
+        private ObservableCollection<EventProductsClass> functionSheetBreakfastCollection;
+        private ObservableCollection<UserModel> functionSheetCustomer;
+        private ObservableCollection<EventProductsClass> functionSheetDinnerCollection;
+        private EventDetail functionSheetEventDetail;
+        private ObservableCollection<EventInstructions> functionSheetInstructionsList;
+        private ObservableCollection<EventProductsClass> functionSheetLunchCollection;
+        private ObservableCollection<MealTypeProducts> functionSheetMeals;
+        private ObservableCollection<EventProductsClass> functionSheetMenuItemList;
+        private ObservableCollection<EventProductsClass> functionSheetMenus;
+        private UserModel functionSheetSingleCustomer;
+        private ObservableCollection<String> gratuityApplicable;
+        private ObservableCollection<String> gratuityApplicableAddOns;
+        private String instruction;
+        private Boolean isAttachmentSelected;
+        private Boolean isCheckedSelected;
+        private Boolean isCommunicationSelected;
+        private Boolean isEditModeOn;
+        private Boolean isEditModeOnAddOns;
+        private Boolean isFunctionSheetSelected;
+        private Boolean isLedgerSelected;
+        private Boolean isPaymentSelected;
+        private ObservableCollection<Category> manuCategory;
+        private ObservableCollection<String> mealType;
+        private String mealTypeProductsDetails;
+        private ObservableCollection<Department> menuDepartment;
+        private ObservableCollection<MenuItem> menuItems1;
+        private ObservableCollection<MenuItem> menuItems2;
+        private ObservableCollection<MenuItem> menuItems3;
+        private ObservableCollection<Data.DataModels.EventManager.Product> menuProduct;
+        private ObservableCollection<MealTypeProducts> menuProductsList;
+        private ObservableCollection<SubDepartment> menuSubDepartment;
+        private POSApp.Data.DataModels.OrderLineItem orderLineItemObj;
+        private ObservableCollection<Data.DataModels.EventManager.Product> product;
+        private Int64? quantity;
+        private Int64? quantityAddOns;
+        private String remarks;
+        private String remarksAddOns;
+        private String selectedAddOnMealType;
+        private Category selectedAddOnsCategory;
+        private Department selectedAddOnsDepartment;
+        private EventProductsClass selectedAddOnsEventProduct;
+        private Data.DataModels.EventManager.Product selectedAddOnsProduct;
+        private SubDepartment selectedAddOnsSubDepartment;
+        private EventTimeLineDetails selectedAddOnsTimelineItem;
+        private DepartmentsInstruction selectedDepartmentInstruction;
+        private EventProducts selectedEventProduct;
+        private String selectedGratuityApplicable;
+        private String selectedGratuityApplicableAddOns;
+        private String selectedMealType;
+        private Category selectedMenuCategory;
+        private Department selectedMenuDepartment;
+        private Data.DataModels.EventManager.Product selectedMenuProduct;
+        private SubDepartment selectedMenuSubDepartment;
+        private EventTimeLineDetails selectedTimelineItem;
+        private Decimal? sellingPrice;
+        private Decimal? sellingPriceAddOns;
+        private ObservableCollection<SubDepartment> subDepartment;
+        private ObservableCollection<EventTimeLineDetails> timelineItem;
+        private Decimal? total;
+        private Decimal? totalAddOns;
+        private Decimal? totalCost;
+        private Decimal? totalCostAddOns;
+
         /// <summary>
         /// The numbered menu item lists back separate item groups on the screen. Each setter
         /// replaces the whole collection and raises a change notification.
@@ -808,7 +913,7 @@ namespace POSApp.ViewModels.EventManager
                 RaisePropertyChanged("CourseDetails");
             }
         }
-        public EventBanquetProfile FunctionSheetBanquetProfile
+        public GF_EventBanquetProfile FunctionSheetBanquetProfile
         {
             get { return functionSheetBanquetProfile; }
             set
@@ -1029,6 +1134,15 @@ namespace POSApp.ViewModels.EventManager
                 balance = value;
                 RaisePropertyChanged("Balance");
             }
+        }
+        [Import]
+        public IEventAggregator EventAggregator { get; set; }
+
+        /// <summary>
+        /// Called by MEF once imports are set.
+        /// </summary>
+        public void OnImportsSatisfied()
+        {
         }
     }
 }

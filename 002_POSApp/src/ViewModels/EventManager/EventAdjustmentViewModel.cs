@@ -14,11 +14,8 @@ using System.Windows.Controls;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
 using System.Collections.ObjectModel;
-using POSApp.Data.DataModels.GolfCourses;
 using POSApp.Config;
-using POSApp.Data.DataPersist;
 using System.Net;
-using POSApp.Common.ReceiptBuilderCA.Models;
 using POSApp.Data.DataModels.Settings;
 
 namespace POSApp.ViewModels.EventManager

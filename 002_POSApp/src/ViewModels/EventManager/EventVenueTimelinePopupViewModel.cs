@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.DialogWindows.SpecialEvent;
-using POSApp.Helpers;
 using POSApp.Data.Repository;
 using RestSharp;
 using System;

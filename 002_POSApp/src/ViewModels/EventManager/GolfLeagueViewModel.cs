@@ -6,7 +6,7 @@ using POSApp.Behaviours;
 using POSApp.Common;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.ViewModels.Report;

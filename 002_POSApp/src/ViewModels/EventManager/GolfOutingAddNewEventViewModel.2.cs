@@ -2,16 +2,11 @@ using log4net;
 using MahApps.Metro.SimpleChildWindow;
 using MvvmValidation;
 using POSApp.Common;
-using POSApp.Data.Contracts.Services.IntegrationService;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
-using POSApp.Data.DataModels.DynamicsAX;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Modules.POSMain.EventManager.Views;
-using POSApp.Utility;
 using POSApp.ViewModels.CRM;
-using POSApp.Views.POSMain.CRM;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -21,7 +16,6 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
-using Settings = POSApp.Data.DataModels.Settings.Settings;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -279,7 +273,7 @@ namespace POSApp.ViewModels.EventManager
             get { return courseDetails; }
             set { courseDetails = value; RaisePropertyChanged("CourseDetails"); }
         }
-        public EventBanquetProfile FunctionSheetBanquetProfile {
+        public GF_EventBanquetProfile FunctionSheetBanquetProfile {
             get { return functionSheetBanquetProfile; }
             set { functionSheetBanquetProfile = value; RaisePropertyChanged("FunctionSheetBanquetProfile"); }
         }

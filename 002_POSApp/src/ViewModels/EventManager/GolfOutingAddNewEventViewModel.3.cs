@@ -1,11 +1,8 @@
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.Request;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.ViewModels.Golf;
-using SpiceLogicWPFHtmlEditor;
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;

@@ -1,6 +1,6 @@
 using POSApp.Common;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 using POSApp.Data.Repository;
 using Newtonsoft.Json.Linq;
 using System;

@@ -5,33 +5,21 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Net;
 using Microsoft.Practices.Prism;
-using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
-using POSApp.Common.Constants.EventManager;
-using POSApp.Constants;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.ItemMaster;
-using POSApp.Data.DataModels.MenuModuleEditor;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Entities.EventManager;
-using POSApp.Interfaces;
 using POSApp.Models;
-using POSApp.Utils;
 using POSApp.Views;
-using POSApp.Views.DialogWindows.EventManager;
-using POSApp.Views.DialogWindows.EventManager.AddOnModal;
-using POSApp.Views.DialogWindows.EventManager.Silent;
 using POSLink;
 using PusherClient;
 using RestSharp;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Controls.TimeBar;
 
 namespace POSApp.ViewModels.EventManager
 {

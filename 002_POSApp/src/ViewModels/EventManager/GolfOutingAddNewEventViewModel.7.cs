@@ -12,17 +12,10 @@ using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Helpers;
-using POSApp.Tools;
 using RestSharp;
 using POSApp.Common;
-using POSApp.Windows.Views.EventManager;
 using POSApp.Events;
-using POSApp.Windows.ViewModels.Miscellaneous;
-using POSApp.Windows.Views.Miscellaneous;
 using System.Linq;
-using POSApp.Tools.DataPagination;
-using POSApp.Data.DataModels.ScheduleManagement;
 using Microsoft.Practices.Prism;
 
 

@@ -1,8 +1,6 @@
 namespace POSApp.ViewModels.EventManager
 {
     using POSApp.Common;
-    using POSApp.Common.Constants;
-    using POSApp.Data.DataModels.Admin;
     using POSApp.Data.DataModels.CRM;
     using POSApp.Data.DataModels.EventManager;
     using POSApp.Data.DataModels.Settings;
@@ -22,10 +20,9 @@ namespace POSApp.ViewModels.EventManager
     using System.Windows;
     using Telerik.Windows.Controls;
     using POSApp.ViewModels.Settings;
-    using Telerik.Windows.Input;
     using POSApp.Data.DataModels;
 
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : POSApp.ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Loads the course membership for one customer at the current resource and stores it on

@@ -1,14 +1,12 @@
 namespace POSApp.ViewModels.EventManager
 {
     using System.ComponentModel.Composition;
-    using POSApp.Common.Constants;
     using POSApp.Data.DataModels.Settings;
     using POSApp.Data.DataModels.EventManager;
     using System.ComponentModel;
     using POSApp.Common;
     using Newtonsoft.Json.Linq;
     using Newtonsoft.Json;
-    using static MahApps.Metro.Controls.NumericUpDown;
 
     /// <summary>
     /// Golfer and cart counts and per-unit prices for an outing, with change notification so bound

@@ -1,13 +1,8 @@
-using POSApp.Data.DataModels.POS;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Helpers;
-using POSApp.ViewModels.TeeBookings;
 using POSApp.Views.EventManager;
-using Rh.DateClock;
 using System.IO;
 using System.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Scheduler;
 
 namespace POSApp.ViewModels.EventManager
 {

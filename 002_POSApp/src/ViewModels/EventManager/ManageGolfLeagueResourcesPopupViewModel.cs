@@ -20,13 +20,8 @@ using Newtonsoft.Json.Linq;
 
 using RestSharp;
 
-using POSApp.Modules.Club;
-using POSApp.ViewModels.Common;
-using POSApp.ViewModels.MemberManagement;
-using POSApp.ViewModels.ResourceManagement;
 using System.Reflection;
 using POSApp.Events;
-using POSApp.Helpers;
 
 namespace POSApp.ViewModels.EventManager
 {

@@ -7,7 +7,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Views.Eventmanager;
 using RestSharp;
 using System;
 using System.Collections.Generic;

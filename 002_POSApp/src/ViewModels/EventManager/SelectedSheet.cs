@@ -1,6 +1,5 @@
 namespace POSApp.ViewModels.EventManager
 {
-    using POSApp.Common.Constants;
     using MvvmValidation;
     using POSApp.Data.DataModels;
     using POSApp.Data.DataModels.EventManager;

@@ -4,11 +4,9 @@ using System.Windows;
 using System.Collections.Generic;
 using System;
 using POSApp.Data.DataModels.Settings;
-using Microsoft.Exchange.WebServices.Data;
 using System.Linq;
 using System.Collections.ObjectModel;
 using POSApp.Data.DataModels;
-using POSApp.Data.Repository.EventManager;
 using PdfSharp.Pdf;
 using MigraDoc.RtfRendering;
 using PdfSharp.Drawing;
@@ -17,39 +15,22 @@ using MigraDoc.DocumentObjectModel.Tables;
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Shapes;
 using TheArtOfDev.HtmlRenderer.PdfSharp;
-using POSApp.Themes;
 using Telerik.Windows.Controls;
 using POSApp.Extensions;
 using System.Printing;
 using System.Windows.Documents;
-using POSApp.View;
-using POSApp.DIServices;
-using POSApp.DIContracts;
 using System.Web;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.ComponentModel.Design;
-using POSApp.DataModels.OpenPos.PostBackModel.Response;
 using Microsoft.Win32;
-using POSApp.DataModels.TELDARAApiCalls;
 using PusherClient;
-using POSApp.DataModels;
-using POSApp.Data.DataModels.EventManager.DailyEventAgenda;
 using System.Windows.Input;
-using POSApp.Commands;
-using POSApp.Constants;
-using POSApp.TELDARAApiCalls.TELDARAServices.EventManager;
-using POSApp.TELDARAApiCalls.TELDARAServices.EventManager.Contracts;
-using POSCalendarExtension;
 using System.Windows.Controls;
 using POSApp.Views.EventManager;
-using POSApp.TELDARAServices;
-using Syncfusion.UI.Xaml.Schedule;
-using POSApp.ViewModels.TerminalManagement;
 using FileHelpers;
 using System.Windows.Media.Animation;
 using POSApp.Views.Settings;
-using POSApp.ViewModels.POSnReports;
 
 
 namespace POSApp.ViewModels.EventManager
@@ -1063,7 +1044,7 @@ namespace POSApp.ViewModels.EventManager
             }
         }
 
-        public EventBanquetProfile FunctionSheetBanquetProfile
+        public GF_EventBanquetProfile FunctionSheetBanquetProfile
         {
             get { return functionSheetBanquetProfile; }
             set

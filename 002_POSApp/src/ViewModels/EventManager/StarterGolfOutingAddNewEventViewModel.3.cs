@@ -1,5 +1,4 @@
 using POSApp.Common;
-using POSApp.Common.Base;
 using POSApp.Config;
 
 using POSApp.Data.DataModels;
@@ -14,27 +13,15 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Collections.Generic;
-using POSApp.Schedule;
-using POSApp.DialogWindows.ScheduleView;
-using Telerik.Windows.Data;
-using POSApp.Threading;
-using POSApp.Windows.AdvancedScheduler.ViewModel;
 
-using POSApp.Views.Outing;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.DialogWindows.Customers;
 using System.Linq.Expressions;
-using POSApp.Managers;
-using POSApp.ViewModels.ScheduleView;
-using POSApp.Commands;
 using System.Resources;
-using POSApp.Messages;
 using System.Windows.Resources;
 
-using POSApp.Common.Base.ValidationRules;
 using System.Dynamic;
 using static POSApp.Data.DataModels.Customer;
-using static POSApp.Data.DataModels.CustomerData;
 using POSApp.DialogWindows;
 using System.IO;
 using System.Net;
@@ -45,49 +32,22 @@ using System.Windows.Controls;
 
 
 using System.Xml.Linq;
-using POSApp.DialogWindows.TeeSheetOptions;
 
-using POSApp.ViewModels.ServiceViewModel;
-using OutingAppMessage = POSApp.Data.DataModels.EventManager.OutingAppRequestedResponseBody;
-using POSApp.DialogWindows.ActivitySchedule;
 using Newtonsoft.Json;
-using POSApp.Data.DataModels.EventManager.ViewModel;
-using POSApp.Data.DataModels.JsonResult;
 
 using System.Data;
 using System.Diagnostics;
-using POSApp.DialogWindows.MembershipPayment;
-using POSApp.Data.DataModels.MemberShipPackage;
 using POSLink;
-using POSApp.Data.DataModels.Booking;
-using POSApp.Data.DataModels.HouseAccounts;
 using System.Windows.Threading;
-using POSApp.Windows.AdvancedScheduler;
-using POSApp.DialogWindows.GuestBlockPopup;
-using POSApp.DialogWindows.SubMemberShipPayment;
-using POSApp.Views.SpecialEvents;
-using POSApp.Behaviors;
-using POSApp.Windows.Membership;
 using System.Timers;
-using POSApp.Data.DataModels.RestaurantPOS;
-using POSApp.DialogWindows.Payment;
-using OutingApp.ViewModels;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using POSApp.Utils;
 using System.Web;
-using POSApp.ViewModels.ExternalPaymentModel;
-using POSApp.Templates.LabelTemplate;
-using POSApp.Templates;
-using POSApp.Templates.Restaurant;
-using UIAutomationClient;
 using System.Diagnostics.Eventing.Reader;
 using Newtonsoft.Json.Linq;
 using log4net;
 using System.Net.Sockets;
-using POSApp.Windows.Messaging;
 using AuthorizeNet.Api.Controllers.Bases;
-using CashPaymentPopUp = POSApp.Windows.Common.CashPaymentPopUp;
 
 
 namespace POSApp.ViewModels.EventManager

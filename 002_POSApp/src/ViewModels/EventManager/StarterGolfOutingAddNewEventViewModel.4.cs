@@ -9,17 +9,15 @@ using POSApp.Models;
 using POSApp.Data.DataModels.Settings;
 using System.Collections.ObjectModel;
 using POSApp.Data.DataModels;
-using POSUsbDevice;
 using System.Printing;
 using System.Windows.Markup;
-using POSApp.Attributes;
 using POSApp.Data.DataModels.EventManager;
 using RestSharp;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.Repository;
 using System.Net;
 using Newtonsoft.Json;
-using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 using FileHelpers;
 
 namespace POSApp.ViewModels.EventManager

@@ -10,30 +10,20 @@ using System.ComponentModel.Composition;
 using MvvmValidation;
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Data.Core;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.ACH;
-using POSApp.Data.DataModels.UploadUtility;
 using POSApp.Data.Repository;
-using POSApp.Data.RestSharp;
-using POSApp.Data.Services;
 using POSApp.Events;
 using POSApp.Properties;
 using RestSharp;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
-using POSApp.ViewModels.Merchant;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.Admin;
-using POSApp.Data.DataModels.Payment;
-using Telerik.Windows.Controls.ScheduleView.Desktop;
 using POSApp.Data.DataModels.CRM;
 using Microsoft.Practices.Prism;
 using Newtonsoft.Json.Linq;
-using DateRangePickerView.Helpers;
 
 namespace POSApp.ViewModels.EventManager
 {

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using RestSharp;
@@ -909,7 +909,7 @@ namespace POSApp.ViewModels.EventManager
 
         private Clubhouse courseDetails;
 
-        private EventBanquetProfile functionSheetBanquetProfile;
+        private GF_EventBanquetProfile functionSheetBanquetProfile;
 
         private EventDetail functionSheetEventDetail;
 

@@ -19,13 +19,9 @@ namespace POSApp.ViewModels.EventManager
     using Newtonsoft.Json;
     using POSApp.Data.DataModels.CRM;
     using RestSharp;
-    using POSApp.Views.CRM.SelectCustomerForBookingPopupView;
-    using POSApp.Views.CRM.NewCustomerPopupView;
-    using POSApp.Lib.Controls;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
-    using POSApp.Data.DataModels.TeeSheet;
+    using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Media.Converters;

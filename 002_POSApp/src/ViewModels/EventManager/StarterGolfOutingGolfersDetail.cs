@@ -4,27 +4,19 @@ using System.ComponentModel.Composition;
 using MvvmValidation;
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Data.Core;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
-using POSApp.Data.RestSharp;
-using POSApp.Data.Services;
 using POSApp.Events;
 using POSApp.Properties;
 using RestSharp;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
 using Newtonsoft.Json;
-using POSApp.ViewModels.ScheduleAppointment;
-using POSApp.Events.RTDEvents;
 using System.Linq.Expressions;
 using Newtonsoft.Json.Linq;
-using DateRangePickerView.Helpers;
 using System.ComponentModel;
-using POSApp.Data.DataModels.Admin;
 using POSApp.Data.DataModels.CRM;
 using System.Runtime.Versioning;
-using POSApp.Data.DataModels.POS;
 
 namespace POSApp.ViewModels.EventManager
 {

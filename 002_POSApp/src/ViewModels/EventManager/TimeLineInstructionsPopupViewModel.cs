@@ -19,7 +19,6 @@ using Newtonsoft.Json;
 using POSApp.Data.Repository;
 using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Helpers;
 
 using Newtonsoft.Json.Linq;
 

@@ -26,7 +26,6 @@ namespace POSApp.ViewModels.Members
 
     using DialogWindows.Members;
 
-    using General.ViewModels;
 
     using Handler;
 

@@ -4,16 +4,12 @@ using POSApp.Data.DataModels;
 using System;
 using System.Collections.Generic;
 using RestSharp;
-using POSApp.Views.Common;
 using System.Windows;
 using POSApp.Models;
 using Telerik.Windows.Controls;
-using POSApp.Models.DataModels;
 using MvvmValidation;
-using Telerik.Windows.Controls.Navigation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Telerik.Windows.Data;
 using Microsoft.Win32;
 using System.Windows.Media.Media3D;
 

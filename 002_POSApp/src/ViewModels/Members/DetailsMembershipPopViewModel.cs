@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Consumer;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;

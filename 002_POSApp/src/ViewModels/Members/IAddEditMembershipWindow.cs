@@ -4,8 +4,6 @@ using POSApp.ViewModels.Members;
 using POSApp.ViewModels.Settings;
 using POSApp.Views.Settings;
 using POSApp.Data;
-using POSApp.ViewModels.POS;
-using POSApp.ViewModels.PackageSlab;
 using System.Windows;
 
 namespace POSApp.ViewModels.Members

@@ -1,5 +1,4 @@
 using POSApp.Common;
-using POSApp.Data.Communication;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Members;

@@ -15,8 +15,6 @@ using POSApp.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Models;
-using POSApp.Models.Custom;
-using POSApp.Data.DataModels.Chart;
 using System.Windows;
 
 namespace POSApp.ViewModels.Members

@@ -2,12 +2,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Data.Utility;
-using POSApp.Services;
-using POSApp.ViewModels.CloseOutReconciliation;
-using POSApp.ViewModels.Login;
-using POSApp.ViewModels.Popup;
-using POSApp.Views.CloseOutReconciliation;
 using POSApp.Views.Members;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
@@ -20,14 +14,12 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using POSApp.Services.LoggerService;
 using POSApp.Models;
 
 using System.Dynamic;
 using POSApp.Views;
 using Microsoft.Win32;
 using System.Printing;
-using POSApp.Data.JSon;
 using System.Windows.Controls;
 
 namespace POSApp.ViewModels.Members

@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.MefExtensions.Attributes;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
@@ -12,7 +11,6 @@ using POSApp.Data;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Members;
 using POSApp.Events;
-using POSApp.Views.Members.Modals;
 using POSApp.Views.Settings;
 using RestSharp;
 using System;

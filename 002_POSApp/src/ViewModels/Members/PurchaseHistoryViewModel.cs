@@ -30,8 +30,6 @@ using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 
-using static POSApp.ViewModels.Sales.RecentOrderViewModel;
-using CustomerOrderExcelData = POSApp.Data.DataModels.Sales.CustomerOrderExcelData;
 using Task = System.Threading.Tasks.Task;
 
 namespace POSApp.ViewModels.Members

@@ -26,6 +26,7 @@ namespace POSApp.ViewModels.POSTS
     using System.Windows.Input;
     using System.Windows.Media.Imaging;
     using System.Text;
+    using POSApp.Data.DataModels.POSTS;
 
 
     /// <summary>

@@ -5,7 +5,6 @@ using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data;
-using POSApp.Data.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.RequestBody;
 using POSApp.Data.DataModels.Sales;

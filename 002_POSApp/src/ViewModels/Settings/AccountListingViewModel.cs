@@ -5,17 +5,10 @@ using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data;
-using POSApp.Data.DataModels.POSDataModels;
-using POSApp.Data.DataModels.Printer;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Models;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.SupportSystem;
 using POSApp.Views;
-using POSApp.Views.CommonControls;
-using POSApp.Views.Printer;
-using POSApp.Views.Sales;
 using POSApp.Views.Settings;
 using System;
 using System.Collections.Generic;
@@ -26,10 +19,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.NoteEditor;
 using Microsoft.Win32;
 using System.Net;
-using POSLink.Semi.Model;
 #endregion
 
 namespace POSApp.ViewModels.Settings

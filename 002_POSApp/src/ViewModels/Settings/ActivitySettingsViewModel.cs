@@ -6,7 +6,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.ViewModels;
-using POSApp.ViewModels.POS;
 using POSApp.Views.Settings;
 using RestSharp;
 using System;

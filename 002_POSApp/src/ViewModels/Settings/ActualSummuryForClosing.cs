@@ -1,17 +1,10 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Practices.Prism.PubSubEvents;
 using Microsoft.Practices.ServiceLocation;
 using MvvmValidation;
-using POSApp.Business;
-using POSApp.Business.ModelBusiness;
-using POSApp.Business.ModelBusiness.Settings;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Models;
-using POSApp.Services;
-using POSApp.Views.Dialogs;
 
 namespace POSApp.ViewModels.Settings
 {

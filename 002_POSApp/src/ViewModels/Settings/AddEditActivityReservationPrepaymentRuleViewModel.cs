@@ -5,7 +5,6 @@ using POSApp.Data.Repository;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using RestSharp;

@@ -7,19 +7,9 @@ using POSApp.DialogWindows.Settings;
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.DataModels.Customers;
-using POSApp.DataModels.Members;
-using POSApp.DataModels.Tournaments;
-using POSApp.Entities;
-using POSApp.Models.Customers;
-using POSApp.Models.FNB;
-using POSApp.Models.Members;
-using POSApp.Models.POS;
-using POSApp.ViewModels.Customers;
 using POSApp.ViewModels.Members;
 using POSApp.ViewModels.Settings;
 using POSApp.Views;
-using POSApp.Views.NetworkSubscription;
 using Telerik.Windows.Controls;
 using RestSharp;
 using System;
@@ -29,6 +19,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -6,24 +6,16 @@ using System.Net.Http;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
-using POSApp.View.Login;
 using POSApp.Data;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using POSApp.View.Account;
 using POSApp.Data.DataModels;
-using MahApps.Metro.Controls.Dialogs;
-using Billing.Views;
-using POSApp.View;
 using RestSharp;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.IO.Packaging;
 using System.Windows.Xps.Packaging;
-using POSApp.Utilities;
-using POSApp.Utilities.ViewUtility;
-using POSApp.View.Settings;
-using POSApp.Data.DataModels.Custom_Routing;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 using POSApp.Common;
 using System.Windows;
 using System.ComponentModel.Composition;
-using POSApp.Views.Club;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -32,6 +32,7 @@ using POSApp.ViewModels.Report;
 using ZXing.Presentation;
 using System.Text;
 using System.Net.Mail;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

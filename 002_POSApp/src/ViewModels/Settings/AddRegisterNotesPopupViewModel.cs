@@ -11,6 +11,7 @@ using POSApp.DialogWindows.Settings;
 
 using System.Net;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -4,7 +4,6 @@ using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
 using POSApp.DialogWindows.Settings;
-using POSApp.Utility.Response;
 using RestSharp;
 using System;
 using System.Net;

@@ -5,8 +5,6 @@ using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Tee;
-using POSApp.Data.Impl.EventAggregator;
 using POSApp.Data.Repository;
 using Rh.DateRange.Picker;
 using RestSharp;

@@ -13,6 +13,7 @@ using System.Windows;
 using System.Windows.Input;
 using POSApp.Common;
 using Newtonsoft.Json;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

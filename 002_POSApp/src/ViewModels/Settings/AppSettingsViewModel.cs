@@ -10,9 +10,9 @@ using Microsoft.Practices.ServiceLocation;
 using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Utility.Response;
 using RestSharp;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

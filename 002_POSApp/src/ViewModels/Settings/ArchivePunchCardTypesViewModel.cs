@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using MvvmValidation;
 using POSApp.Common;
-using POSApp.Data.DataModels.CRM.CustomerImportExport;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
@@ -25,6 +24,8 @@ using Telerik.Windows.Controls;
 using System.Collections.ObjectModel;
 using Microsoft.Practices.Prism;
 using POSApp.DialogWindows.CRM;
+using ResponseStatus = RestSharp.ResponseStatus;
+using CustomerImport = POSApp.Data.DataModels.CRM.CustomerImportExport.CustomerImport;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -161,7 +161,7 @@ namespace POSApp.ViewModels.Settings
 
     private void LoadInfo()
     {
-      Data.DataModels.BasysAccount basysAccount = ApplicationData.Instance.SelectedCourse.BasysAccount;
+      Data.DataModels.Settings.BasysAccount basysAccount = ApplicationData.Instance.SelectedCourse.BasysAccount;
       // With no stored account the fields keep their current values, which are empty on a new
       // instance.
       if (basysAccount == null)

@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Infrastructure.BasicHttp;
 using POSApp.Data.Repository;
 using System;
 using System.Net;

@@ -13,6 +13,7 @@ using Newtonsoft.Json.Linq;
 using POSApp.DialogWindows.Settings;
 using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

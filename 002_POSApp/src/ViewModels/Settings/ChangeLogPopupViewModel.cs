@@ -5,8 +5,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.Notifications;
-using POSApp.UserControls.Settings;
 using POSApp.Views.Settings;
 using RestSharp;
 using System;

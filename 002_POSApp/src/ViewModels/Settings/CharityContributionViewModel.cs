@@ -20,7 +20,7 @@ namespace POSApp.ViewModels.Settings
 	/// flag.
 	/// </summary>
 	[Export(typeof(CharityContributionViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
-	public class CharityContributionViewModel : ViewModel, IPartImportsSatisfiedNotification
+	public class CharityContributionViewModel : ViewModelBase, IPartImportsSatisfiedNotification
 	{
 		private System.Collections.ObjectModel.ObservableCollection<CharityContribution> charityContributionList;
 

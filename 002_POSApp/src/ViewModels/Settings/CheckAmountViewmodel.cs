@@ -3,8 +3,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.DialogWindows.POS;
-using POSApp.Views.POS;
 using Newtonsoft.Json;
 using POSApp.Common;
 using RestSharp;

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
-using POSApp.Commands;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;

@@ -1,6 +1,5 @@
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Retail;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using Microsoft.Practices.Prism;
@@ -9,7 +8,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
-using POSApp.Commands;
 using RestSharp;
 using System;
 using System.Collections.Generic;

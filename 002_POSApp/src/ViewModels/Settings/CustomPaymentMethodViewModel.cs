@@ -24,7 +24,7 @@ namespace POSApp.ViewModels.Settings
     /// </summary>
     [Export(typeof(CustomPaymentMethodViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CustomPaymentMethodViewModel : ViewModel, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
+    public class CustomPaymentMethodViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
         public CustomPaymentMethodViewModel()
         {

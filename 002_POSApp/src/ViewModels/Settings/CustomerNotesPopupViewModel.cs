@@ -15,8 +15,6 @@ using POSApp.Extensions;
 using POSApp.Data;
 using POSApp.Data.Repository;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.ChargesList;
-using POSApp.Data.DataModels.CourseAssignment;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels.CRM;
 namespace POSApp.ViewModels.Settings

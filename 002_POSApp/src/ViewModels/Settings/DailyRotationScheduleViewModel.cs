@@ -1,6 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using System;
@@ -14,18 +13,10 @@ using System.Windows.Input;
 using Newtonsoft.Json;
 using RestSharp;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.ECommerce;
 using POSApp.Common;
-using POSApp.Data.DataModels.Locker;
-using POSApp.Data.DataModels.Lookup;
 using POSApp.Data.DataModels.Member;
-using POSApp.Data.DataModels.Package;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.TeeSheet;
-using POSApp.Data.DataModels.TeeSheetSetting;
 using POSApp.Data.Repository;
-using POSApp.Data.WebAPIs;
-using POSApp.Infrastructure;
 using POSApp.ViewModels.Settings;
 using System.Windows.Forms;
 

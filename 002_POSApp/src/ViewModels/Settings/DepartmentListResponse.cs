@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.Transaction;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

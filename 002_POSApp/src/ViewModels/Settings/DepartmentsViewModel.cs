@@ -7,7 +7,6 @@ using Telerik.Windows.Controls;
 using POSApp.Common;
 using POSApp.DialogWindows.Settings;
 using POSApp.Data;
-using POSApp.ElementModel;
 using POSApp.ViewModels.Report;
 using Microsoft.Practices.Prism.Commands;
 using POSApp.Data.DataModels.Settings;
@@ -17,12 +16,12 @@ using POSApp.Data.Repository;
 using Newtonsoft.Json;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
-using EditColumnApp.WPF;
 using Telerik.Windows.Controls.GridView;
 using Newtonsoft.Json.Converters;
 using MessageBox = System.Windows.Forms.MessageBox;
 using System.Web.Script.Serialization;
 using POSApp.Data.DataModels;
+using ResponseStatus = RestSharp.ResponseStatus;
 
 namespace POSApp.ViewModels.Settings
 {

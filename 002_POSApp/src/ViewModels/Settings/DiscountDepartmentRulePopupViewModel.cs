@@ -4,21 +4,10 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.BIReport;
-using POSApp.Data.DataModels.Configs;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.Golfer;
-using POSApp.Data.DataModels.ManageTabModel.ReceiveNowItem;
-using POSApp.Data.DataModels.RestaurantModel;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.DialogWindows.EventManagement;
 using POSApp.DialogWindows.Settings;
-using POSApp.Proxy;
-using POSApp.Resources.Validations;
-using POSApp.ViewModels.General;
-using POSApp.ViewModels.References;
-using POSApp.Views.EventManagement;
 using POSApp.Views.Settings;
 using RestSharp;
 using System;
@@ -29,7 +18,6 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using static POSApp.ViewModels.RefundViewModel;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.DataModels.PosMenu.CategoryDiscounts;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using RestSharp;
@@ -20,6 +19,7 @@ using System.Collections.ObjectModel;
 using MahApps.Metro.Controls;
 using Telerik.Windows.Controls;
 using System.Net;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -5,12 +5,8 @@ using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
-using POSApp.Common.Helpers;
 using POSApp.DialogWindows.Settings;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Employee;
-using POSApp.Data.DataModels.Reporting;
-using POSApp.Data.DataView;
 using POSApp.Data.Repository;
 using POSApp.Events;
 using POSApp.Views;
@@ -23,8 +19,6 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Data.DataModels.ClubStats;
-using POSApp.ViewModels.TeeSheet;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -1,13 +1,10 @@
 using Microsoft.Practices.Prism.Events;
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Data.DataModels.Bookings;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Impl.EventAggregator;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Settings;
-using POSApp.RepoImpl.Printer;
 using RestSharp;
 using System;
 using System.Collections.ObjectModel;

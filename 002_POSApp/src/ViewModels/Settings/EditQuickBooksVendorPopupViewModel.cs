@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Input;
 using POSApp.Data.DataModels;
 using Newtonsoft.Json;
+using POSApp.Models;
 
 namespace POSApp.ViewModels.Settings
 {

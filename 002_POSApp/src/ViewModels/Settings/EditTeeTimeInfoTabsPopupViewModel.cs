@@ -12,11 +12,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using POSApp.Reports.ViewModels.Golfers;
 using MahApps.Metro.SimpleChildWindow;
 using Newtonsoft.Json;
 using System.Net;
 using System.Windows.Threading;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -20,9 +20,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Diagnostics;
-using static POSApp.Common.Utility;
 using System.Net;
-using POSApp.Messages;
 using System.Collections.ObjectModel;
 
 namespace POSApp.ViewModels.Settings

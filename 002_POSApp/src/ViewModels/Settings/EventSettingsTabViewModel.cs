@@ -1,4 +1,3 @@
-using MahApps.Metro.Controls.Dialogs;
 
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;

@@ -2,25 +2,16 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Common;
-using POSApp.Controls.Toast;
-using POSApp.Core;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Club;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Data.ViewModels;
 using POSApp.Events;
-using POSApp.ServiceProxies;
 using POSApp.Views;
 using RestSharp;
 
-using POSApp.Controls.Main;
-using POSApp.Controls.Sales;
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
-using POSApp.ServiceProxies;
 using POSApp.Views;
-using POSApp.Views.Clubs;
 using POSApp.Views.Settings;
 using System;
 using System.Collections.ObjectModel;
@@ -36,15 +27,14 @@ using Microsoft.Practices.Prism.Events;
 using POSApp.Data.Repository;
 using POSApp.Events;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Core;
 using POSApp.ViewModels.Report;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using POSApp.Data.ViewModels;
 using POSApp.Common;
 using System.Net;
 using POSApp.Data.DataModels;
 using System.Net.Http;
+using EventVenueType = POSApp.Data.DataModels.Settings.EventVenueType;
 
 namespace POSApp.ViewModels.Settings
 {

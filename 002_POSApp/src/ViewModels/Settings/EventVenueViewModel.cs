@@ -6,11 +6,7 @@ using Microsoft.Practices.Prism.Commands;
 using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Prism.Mvvm;
 using System.Collections.ObjectModel;
-using POSApp.Data.ViewModels;
-using static POSApp.Data.Security.SecurityRoles;
-using POSApp.Data.DataModels.SecurityManagement;
 using System.Windows;
 using RestSharp;
 using Microsoft.Practices.Prism.Events;
@@ -24,6 +20,7 @@ using System.Net;
 using POSApp.Data.Repository;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Events;
+using ResponseStatus = RestSharp.ResponseStatus;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -13,7 +13,6 @@ using POSApp.Extensions;
 using POSApp.Models;
 using POSApp.ViewModels.Settings;
 using POSApp.Views;
-using POSApp.Views.PaymentProcessor;
 using RestSharp;
 using System;
 using System.Collections.ObjectModel;

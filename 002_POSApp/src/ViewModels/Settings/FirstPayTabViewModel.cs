@@ -1,17 +1,13 @@
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Core.CMBase;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Settings.Tax;
 using POSApp.Data.Repository;
 using POSApp.ViewModels;
-using POSApp.Views.Admin;
 using POSApp.Views.Reports;
 using RestSharp;
 using System;
@@ -19,10 +15,9 @@ using System.Net;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Common.Constant;
 using POSApp.Data;
-using ShellViewModel = POSApp.Core.CMBase.ShellViewModel;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

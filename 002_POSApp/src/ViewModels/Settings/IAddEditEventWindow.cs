@@ -1,9 +1,7 @@
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Helpers;
 using POSApp.ViewModels.EventManager;
 using POSApp.ViewModels.Members;
-using POSApp.ViewModels.Regions.Settings;
 using POSApp.Views.Members;
 using POSApp.Views.Settings;
 using Xceed.Wpf.Toolkit;
@@ -13,8 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls.GridView;
 using System.Printing;
-using Telerik.Windows.Media.Imaging;
-using POSApp.Views.Tournaments.Settings;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -12,10 +12,8 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Data.DataModels.Payments;
 using System.Collections.ObjectModel;
 using System;
-using POSApp.Data.DataModels.Taxes;
 
 namespace POSApp.ViewModels.Settings
 {

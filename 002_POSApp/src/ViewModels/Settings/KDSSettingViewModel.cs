@@ -7,7 +7,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Data.Repository.DataManagers;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -16,7 +15,6 @@ using System.Windows;
 using System.Windows.Input;
 using Newtonsoft.Json.Linq;
 using System.Collections.ObjectModel;
-using POSApp.Data.DataModels.Authentication;
 using System.Net;
 
 namespace POSApp.ViewModels.Settings

@@ -1,25 +1,18 @@
 using System.ComponentModel.Composition;
-using POSApp.Data.DataModels.ECommerce;
-using POSApp.Common.Dispatcher;
-using POSApp.Common.Events;
 using POSApp.Data.Repository;
 using System;
 using System.Windows;
 using System.Windows.Input;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Inventory;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Messages.Login;
-using POSApp.Messages.Report;
 using POSApp.Common;
 using Newtonsoft.Json;
 using Microsoft.Practices.Prism.Commands;
-using POSApp.Commands;
 using RestSharp;
 using System.Net;
 using Telerik.Windows.Controls;
 using Colors = System.Drawing.Color;
-using Microsoft.Practices.Prism.ViewModel;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>

@@ -17,6 +17,7 @@ using POSApp.Data.DataModels.Settings;
 using POSApp.Events;
 using POSApp.Extensions;
 using POSApp.Common;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

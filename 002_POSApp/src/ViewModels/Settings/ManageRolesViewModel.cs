@@ -562,7 +562,7 @@ namespace POSApp.ViewModels.Settings
                         this.ShowViewRolesComponents();
                     }
                 }
-                else if (xx.ResponseStatus == ResponseStatus.Aborted)
+                else if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                 {
                     this.ShowViewComponents();
                     this.ShowViewRolesComponents();

@@ -214,7 +214,7 @@ namespace POSApp.ViewModels.Settings
                             }
 
                         }));
-                    } else if (xx.ResponseStatus == ResponseStatus.Aborted)
+                    } else if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                     {
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {

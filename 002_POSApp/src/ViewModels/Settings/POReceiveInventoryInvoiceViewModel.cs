@@ -32,6 +32,7 @@ using ZXing;
 using FileHelpers;
 using Telerik.Windows.Controls;
 using POSApp.Helpers;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {
@@ -636,12 +637,12 @@ namespace POSApp.ViewModels.Settings
             }
         }
 
-        private ObservableCollection<PurchaseOrderReceivedItem> purchaseOrderReceiveItems;
+        private ObservableCollection<PurchaseOrderInvoiceItem> purchaseOrderReceiveItems;
         /// <summary>
         /// Gets or sets PurchaseOrderReceiveItems.
         /// </summary>
 
-        public ObservableCollection<PurchaseOrderReceivedItem> PurchaseOrderReceiveItems
+        public ObservableCollection<PurchaseOrderInvoiceItem> PurchaseOrderReceiveItems
         {
             get
             {
@@ -935,7 +936,7 @@ namespace POSApp.ViewModels.Settings
             decimal tempDecimal = 0.0M;
             SubTotal = tempDecimal;
 
-            PurchaseOrderReceiveItems = new ObservableCollection<PurchaseOrderReceivedItem>();
+            PurchaseOrderReceiveItems = new ObservableCollection<PurchaseOrderInvoiceItem>();
 
             ReceiveDate = DateTime.Today;
             SelectedItem = null;
@@ -1096,7 +1097,7 @@ namespace POSApp.ViewModels.Settings
                 IsAddItemEnabled = true;
                 return;
             }
-            PurchaseOrderReceiveItems.Add(new PurchaseOrderReceivedItem
+            PurchaseOrderReceiveItems.Add(new PurchaseOrderInvoiceItem
             {
                 VendorItemId = ((long)SavedInventoryProduct.ID).ToString(),
                 CourseFoodItemDetailId = SavedInventoryProduct.ID,
@@ -1384,7 +1385,7 @@ namespace POSApp.ViewModels.Settings
                 }
                 // Searched items get no received quantity or unit cost, so they are skipped on
                 // save until both are entered.
-                PurchaseOrderReceiveItems.Add(new PurchaseOrderReceivedItem
+                PurchaseOrderReceiveItems.Add(new PurchaseOrderInvoiceItem
                 {
                     VendorItemId = ((long)SelectedItem.ID).ToString(),
                     CourseFoodItemDetailId = SelectedItem.ID,
@@ -1417,9 +1418,9 @@ namespace POSApp.ViewModels.Settings
 
         public void OnDeleteItem(object obj)
         {
-            // A parameter that is not a PurchaseOrderReceivedItem becomes null, and Remove then
+            // A parameter that is not a PurchaseOrderInvoiceItem becomes null, and Remove then
             // finds nothing.
-            var s = obj as PurchaseOrderReceivedItem;
+            var s = obj as PurchaseOrderInvoiceItem;
             PurchaseOrderReceiveItems.Remove(s);
             poreceiveInventoryInvoice.CalculateTotals();
         }
@@ -1860,7 +1861,7 @@ namespace POSApp.ViewModels.Settings
                                         var remainingQuantity = poReceivedItem.PurchaseOrderQantity - poReceivedItem.PurchaseOrderAlreadyReceivedQuantity;
                                         if (!(remainingQuantity <= 0))
                                         {
-                                            PurchaseOrderReceiveItems.Add(new PurchaseOrderReceivedItem
+                                            PurchaseOrderReceiveItems.Add(new PurchaseOrderInvoiceItem
                                             {
                                                 VendorItemId = ((long)item.ID).ToString(),
                                                 CourseFoodItemDetailId = item.ID,

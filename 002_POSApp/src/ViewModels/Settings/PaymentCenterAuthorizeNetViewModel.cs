@@ -17,6 +17,7 @@ using System;
 using Telerik.Windows.Controls;
 using System.Windows.Threading;
 using POSApp.Common;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

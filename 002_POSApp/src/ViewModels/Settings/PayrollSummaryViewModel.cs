@@ -16,6 +16,7 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Behaviours;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -28,7 +28,7 @@ namespace POSApp.ViewModels.Settings
     /// </summary>
     [Export(typeof(PrintTabViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class PrintTabViewModel : ViewModel, IPartImportsSatisfiedNotification
+    public class PrintTabViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
         private ObservableCollection<PrintTab> printerTabList;
         public ObservableCollection<PrintTab> PrinterTabList

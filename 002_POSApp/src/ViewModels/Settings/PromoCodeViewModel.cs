@@ -17,6 +17,7 @@ using POSApp.Data.Repository;
 using POSApp.Views.Settings;
 using RestSharp;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

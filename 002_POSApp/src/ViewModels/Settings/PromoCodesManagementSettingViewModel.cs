@@ -128,7 +128,7 @@ namespace POSApp.ViewModels.Settings
                             }
                         }));
                     }
-                    else if (response.ResponseStatus == ResponseStatus.Aborted)
+                    else if (response.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                     {
                         // Handle cancellation
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>

@@ -98,7 +98,7 @@ namespace POSApp.ViewModels.Settings
                             SpinnerVisibility = Visibility.Collapsed;
                         }));
                     }
-                    else if (xx.ResponseStatus == ResponseStatus.Aborted)
+                    else if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                     {
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {

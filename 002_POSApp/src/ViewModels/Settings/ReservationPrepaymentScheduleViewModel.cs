@@ -95,7 +95,7 @@ namespace POSApp.ViewModels.Settings
                     }
                     else
                     {
-                        if (response.ResponseStatus == ResponseStatus.Aborted)
+                        if (response.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                         {
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {

@@ -112,7 +112,7 @@ namespace POSApp.ViewModels.Settings
                         }
                         // An aborted request is not an error to the user; only the spinner and
                         // components are restored.
-                        if (xx.ResponseStatus == ResponseStatus.Aborted)
+                        if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                         {
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
@@ -259,7 +259,7 @@ namespace POSApp.ViewModels.Settings
                            // Unreachable, since the check above it is always true.
                            this.SpinnerVisibility = Visibility.Collapsed;
                        }
-                       else if (xx.ResponseStatus == ResponseStatus.Aborted)
+                       else if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                        {
                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                            {

@@ -66,6 +66,7 @@ namespace POSApp.ViewModels.Settings
         /// <summary>
         /// The collection starts empty rather than null, so Add can insert before the first load.
         /// </summary>
+        [ImportingConstructor]
         public ReservationResourceTypeViewModel(IEventAggregator eventAggregator)
         {
             this.eventAggregator = eventAggregator;

@@ -23,6 +23,7 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using MessageBox = System.Windows.Forms.MessageBox;
 using MessageBoxButton = System.Windows.Forms.MessageBoxButtons;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 
 namespace POSApp.ViewModels.Settings

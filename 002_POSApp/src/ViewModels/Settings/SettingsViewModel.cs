@@ -70,7 +70,7 @@ namespace POSApp.ViewModels.Settings
             SelectedSection = Sections.FirstOrDefault();
             // In the CC25 environment the section is shown under a different label; the match
             // needs the exact text, including the double space.
-            if (CommonFunctions.GetEnvironment() == "CC25")
+            if (Data.DataModels.Helpers.CommonFunctions.GetEnvironment() == "CC25")
             {
                 foreach (var sec in Sections)
                 {

@@ -18,6 +18,7 @@ using System.Windows;
 using System.Net;
 using POSApp.Data.Repository;
 using Newtonsoft.Json;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.Settings
 {

@@ -19,6 +19,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Application = System.Windows.Application;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 
 namespace POSApp.ViewModels.Settings

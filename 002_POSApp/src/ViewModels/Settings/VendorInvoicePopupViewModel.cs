@@ -108,7 +108,7 @@ namespace POSApp.ViewModels.Settings
         private void LoadVendorReceipt()
         {
             // A selected course with its Club must already be set before the popup loads.
-            Record course = ApplicationData.Instance.SelectedCourse;            
+            Data.DataModels.Record course = ApplicationData.Instance.SelectedCourse;            
             this.CourseAddress = course.Club.Address;
             this.CourseName = course.Club.ClubName;
             // The catch covers only exceptions thrown while the request is being issued, not those
@@ -144,7 +144,7 @@ namespace POSApp.ViewModels.Settings
                                 VendorReceipts.CalculateTotals();
                                 VendorReceipts.ReceiptTotal = VendorReceipts.Total;
                                 int i = 0;
-                                foreach (PurchaseInvoiceItem item in VendorReceipts.Items)
+                                foreach (PurchaseOrderInvoiceItem item in VendorReceipts.Items)
                                 {
                                     // Serial numbers are 1-based in list order, so three items get
                                     // 1, 2 and 3.

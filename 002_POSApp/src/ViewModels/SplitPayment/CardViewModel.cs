@@ -1,4 +1,3 @@
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Commands;
 using log4net;
 using MTLIB;
@@ -7,9 +6,6 @@ using POSApp.Common;
 using POSApp.DialogWindows;
 using POSApp.Models;
 using POSApp.Notations;
-using POSApp.View;
-using POSApp.View.Payment.CardSwipe;
-using POSApp.View.Payment.PaymentSuccess;
 using POSApp.ViewModels.Payment;
 using System;
 using System.Collections.Generic;
@@ -21,9 +17,6 @@ using AuthorizeNet.Api.Contracts.V1;
 using POSApp.Data.DataModels;
 using AuthorizeNet.Api.Controllers;
 using AuthorizeNet.Api.Controllers.Bases;
-using POSApp.Common.Managers;
-using POSApp.View.POSOrderSearchView;
-using POSApp.ValidationRules;
 using MvvmValidation;
 using System.Windows.Input;
 using System.Windows;
@@ -31,6 +24,7 @@ using System.Security.Cryptography;
 using Newtonsoft.Json;
 using System.Windows.Controls;
 
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace POSApp.ViewModels.SplitPayment
 {
     /// <summary>

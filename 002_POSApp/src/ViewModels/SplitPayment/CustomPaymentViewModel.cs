@@ -7,7 +7,6 @@ using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.RequestBody;
-using POSApp.StaticClasses;
 using Microsoft.Practices.Prism.Commands;
 using System.ComponentModel.Composition;
 using POSApp.ViewModels.Payment;

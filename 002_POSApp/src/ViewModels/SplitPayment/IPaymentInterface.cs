@@ -1,8 +1,6 @@
 using POSApp.Data;
-using POSApp.Data.DataModels.Members;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
-using POSApp.ViewModels.Members.AssociateMembers.Voucher;
 using System;
 
 namespace POSApp.ViewModels.SplitPayment

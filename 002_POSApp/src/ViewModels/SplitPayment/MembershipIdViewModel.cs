@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Common;
-using POSApp.Common.Event;
 using POSApp.Config;
 using POSApp.DataAccessHelper;
 using POSApp.DialogWindows;

@@ -1,13 +1,10 @@
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Clubs;
 using POSApp.Data.DataModels.Report;
-using POSApp.Data.DataModels.Reservations;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.Views.Reports;

@@ -410,7 +410,7 @@ namespace POSApp.ViewModels.Vouchers
             EditCreditVoucherPopup window = new EditCreditVoucherPopup(voucher as Voucher) { Owner = Application.Current.MainWindow };
             window.ShowDialog();
             var result = window.Result;
-            if (result == EditCreditVoucherPopup.ResultCode.Success)
+            if (result == System.Windows.MessageBoxResult.OK)
             {
                 OnClearSearch();
             }

@@ -3,23 +3,17 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
-using POSApp.CustomControls;
 using POSApp.DialogWindows;
 using POSApp.Views.Reports;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Data;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Managers;
-using POSApp.Model;
 using POSApp.ViewModels.Report;
-using POSApp.Views.Vouchers;
-using POSApp.Views.Windows;
 using RestSharp;
 using System;
 using System.Net;
@@ -48,8 +42,8 @@ namespace POSApp.ViewModels.Vouchers
     public class ArchiveRaincheckVouchersViewModel : DataGridViewModelBase
     {
         #region Declaration
-        private ObservableCollection<DataModels.Voucher> _vouchers;
-        private ObservableCollection<DataModels.Voucher> _tempvouchers;
+        private ObservableCollection<Data.DataModels.Voucher> _vouchers;
+        private ObservableCollection<Data.DataModels.Voucher> _tempvouchers;
         private DateTime _startDate;
         private DateTime _endDate;
         private string fromDate;
@@ -90,7 +84,7 @@ namespace POSApp.ViewModels.Vouchers
         #endregion
 
         #region Properties
-        public ObservableCollection<DataModels.Voucher> VouchersList
+        public ObservableCollection<Data.DataModels.Voucher> VouchersList
         {
             get { return _vouchers; }
             set
@@ -412,7 +406,7 @@ namespace POSApp.ViewModels.Vouchers
 
         public void OnOpenStatus()
         {
-            List<DataModels.Voucher> result = VouchersList.Where(x => x.Status == "Open").ToList();
+            List<Data.DataModels.Voucher> result = VouchersList.Where(x => x.Status == "Open").ToList();
         }
 
         protected override void OnClearSearch()
@@ -528,7 +522,7 @@ namespace POSApp.ViewModels.Vouchers
 
         private void OnUnArchiveVoucher(object voucher)
         {
-            DataModels.Voucher _voucher = voucher as DataModels.Voucher;
+            Data.DataModels.Voucher _voucher = voucher as Data.DataModels.Voucher;
             // The unarchive request is sent only after the user confirms with Yes.
             if (MessageBox.Show("Confirm UnArchive?", "UnArchive", MessageBoxButton.YesNo, MessageBoxImage.Question) ==
                 MessageBoxResult.Yes)

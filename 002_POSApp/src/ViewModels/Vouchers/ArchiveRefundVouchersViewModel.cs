@@ -5,12 +5,10 @@ using POSApp.Behaviours;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Discount;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
-using POSApp.ViewModels.Helpers;
 using POSApp.ViewModels.Report;
 using POSApp.Views.Settings;
 using RestSharp;
@@ -547,7 +545,7 @@ namespace POSApp.ViewModels.Vouchers
             createCreditVoucherPopup.ShowDialog();
             // The list is reloaded only when the popup reports a successful save. A cancelled edit
             // leaves the grid as it is.
-            if (createCreditVoucherPopup.Result == CreditVoucherPopup.Reason.REFUND_VOUCHER_SUCCESS)
+            if (createCreditVoucherPopup.Result == System.Windows.MessageBoxResult.OK)
             {
                 OnClearSearch();
             }

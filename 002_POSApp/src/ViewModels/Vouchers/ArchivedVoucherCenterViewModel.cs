@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Views.Controls;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Input;

@@ -11,7 +11,6 @@ using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
-using POSApp.Enums;
 using POSApp.Models;
 using POSApp.Views.Reports;
 using RestSharp;
@@ -801,7 +800,7 @@ namespace POSApp.ViewModels.Vouchers
             window.ShowDialog();
             // The list is reloaded from page 1 only when the popup reports an update. Any other
             // result leaves the current rows as they are.
-            if (window.Result == POSApp.Enums.CreditVoucherActionEnum.Update)
+            if (window.Result == System.Windows.MessageBoxResult.OK)
             {
                 OnClearSearch();
             }

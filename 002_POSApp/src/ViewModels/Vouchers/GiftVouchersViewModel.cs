@@ -21,12 +21,10 @@ using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Extensions;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.Events;
 using POSApp.Handler;
-using POSApp.Helpers;
 using POSApp.Models;
 
 using static Telerik.Windows.Controls.CollectionExtensions;
@@ -847,7 +845,7 @@ namespace POSApp.ViewModels.Vouchers
 
             // The list is reloaded from page 1 only when the edit window reports Success.
             // Cancelled edits leave the list as it is.
-            if (viewVoucherPopUp.Result == Controls.CustomWindow.ResultEnum.Success)
+            if (viewVoucherPopUp.Result == System.Windows.MessageBoxResult.OK)
             {
                 OnClearSearch();
             }

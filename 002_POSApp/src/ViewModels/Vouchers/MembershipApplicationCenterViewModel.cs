@@ -4,12 +4,9 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
-using POSApp.Helpers;
 using System.Windows;
-using POSApp.Services;
 using POSApp.Data.Repository;
 using Newtonsoft.Json;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace POSApp.ViewModels.Vouchers
 {

@@ -16,7 +16,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using Newtonsoft.Json;
 using POSApp.Views.VoucherSection;
-using POSApp.Helpers;
 using POSApp.DialogWindows;
 using POSApp.Models;
 using RestSharp;

@@ -3,27 +3,17 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
-using POSApp.Model;
 using System.ComponentModel.Composition;
 using System.IO.Compression;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.ReportServiceProxy;
 using POSApp.Views.VoucherSection;
-using POSApp.Views.GiftCardSection;
-using POSApp.Views.TransactionSection;
 using POSApp.Data;
-using POSApp.Model.ParametersModel;
-using POSApp.Service;
 using Telerik.Windows.Controls;
 using POSLink;
-using POSApp.View.CredentialsSection;
-using POSApp.Views.ExportSection;
-using POSApp.Views.DiningSection;
 using POSApp.Common;
 
 using MvvmValidation;
-using POSApp.ViewModels.TransactionSection;
 
 namespace POSApp.ViewModels.Vouchers
 {

@@ -7,20 +7,13 @@ using Newtonsoft.Json.Linq;
 using POSApp.Behaviours;
 using POSApp.Common;
 using POSApp.Config;
-using POSApp.Constants.WritePermissionAccess;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Webhook;
 using POSApp.Data.Repository;
-using POSApp.Data.ViewQuery.WebRequest;
-using POSApp.Data.ViewQuery.WebResponse;
 using POSApp.DialogWindows;
 using POSApp.Handler;
-using POSApp.LoggingService;
 using POSApp.Models;
-using POSApp.Popups;
-using POSApp.Settings;
 using POSApp.Views.Reports;
 using POSLink;
 using RestSharp;
@@ -746,7 +739,7 @@ namespace POSApp.ViewModels.Vouchers
             EditCreditVoucherPopup popup = new EditCreditVoucherPopup(voucher as Voucher);
             popup.Owner = Application.Current.MainWindow;
             popup.ShowDialog();
-            if (popup.Result == FormResult.Updated)
+            if (popup.Result == System.Windows.MessageBoxResult.OK)
                 OnClearSearch();
         }
 

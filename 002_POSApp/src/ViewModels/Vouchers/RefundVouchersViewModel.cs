@@ -17,9 +17,7 @@ namespace POSApp.ViewModels.Vouchers
 
     using global::FileHelpers;
 
-    using Helper;
 
-    using Infrastructure;
 
     using iTextSharp.text;
     using iTextSharp.text.pdf;
@@ -29,7 +27,6 @@ namespace POSApp.ViewModels.Vouchers
     using Microsoft.Practices.ServiceLocation;
     using Microsoft.Win32;
 
-    using Models.Constants;
 
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

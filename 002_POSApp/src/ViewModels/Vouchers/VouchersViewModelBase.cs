@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Office.Interop.Excel;
 using POSApp.Common;
 using POSApp.DialogWindows;
-using POSApp.ViewModels.AccountingViewModels;
 using POSApp.Views;
 using System;
 using System.Collections.Generic;

@@ -39,7 +39,7 @@ namespace POSApp.Views.CRM
             }
         }
 
-        private void ddlClassType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ddlClassType_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             // Every selection change makes the view model reapply the assigned class.
             viewModel.AssignedClassHandler();

@@ -1,11 +1,9 @@
-using POSApp.Business;
 using POSApp.ViewModels.CRM;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Utility;
 
 namespace POSApp.Views.CRM
 {

@@ -1,4 +1,3 @@
-using POSApp.Business;
 using POSApp.ViewModels.CRM;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -6,7 +5,6 @@ using System.Windows.Automation;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Utility;
 
 namespace POSApp.Views.CRM
 {

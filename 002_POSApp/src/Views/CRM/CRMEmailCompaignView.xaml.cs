@@ -20,7 +20,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RestSharp;
-using Telerik.Windows.Controls.Navigation;
 using POSApp.Behaviours;
 using POSApp.Config;
 using POSApp.Data;

@@ -1,5 +1,4 @@
 using POSApp.Controls;
-using POSApp.Utils;
 using POSApp.ViewModels.CRM;
 using System.ComponentModel.Composition;
 using System.Windows;

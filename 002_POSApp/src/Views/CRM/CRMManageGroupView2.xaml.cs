@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels.CRM;
-using POSApp.Utils;
 using POSApp.ViewModels.CRM;
 using System.ComponentModel.Composition;
 using System.Linq;

@@ -1,4 +1,3 @@
-using POSApp.Utils;
 using POSApp.ViewModels.CRM;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -13,8 +13,6 @@ using System.Windows.Input;
 using Telerik.Windows.Controls.GridView;
 using MessageBox = System.Windows.MessageBox;
 using Telerik.Windows.Controls;
-using POSApp.Views.Membership;
-using POSApp.Views.POS;
 using POSApp.ViewModels;
 
 namespace POSApp.Views.CRM

@@ -7,13 +7,12 @@ namespace POSApp.Views.CRM
     using POSApp.Common;
     using POSApp.Data.DataModels;
     using POSApp.Data.DataModels.CRM;
+    using Customer = POSApp.Data.DataModels.CRM.Customer;
     using POSApp.Data.Repository;
     using POSApp.DialogWindows;
     using POSApp.Events;
     using POSApp.Models;
-    using POSApp.Models.Enums;
     using POSApp.ViewModels;
-    using POSApp.ViewModels.DateFilterOptions;
     using POSApp.Views;
     using System;
     using System.Collections.Generic;
@@ -24,10 +23,8 @@ namespace POSApp.Views.CRM
     using Newtonsoft.Json;
     using System.Reflection;
     using System.Windows.Forms;
-    using Row = POSApp.Data.DataModels.Reporting.Row;
     using POSApp.Data.DataModels.Sales;
     using System.Net;
-    using POSApp.Data.DataModels.Archive;
     using System.Windows.Input;
     using System.Windows.Threading;
     using Newtonsoft.Json.Linq;

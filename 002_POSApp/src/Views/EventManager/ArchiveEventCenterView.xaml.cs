@@ -1,13 +1,9 @@
 namespace POSApp.Views.EventManager
 {
     using POSApp.Controls;
-    using POSApp.Data.Entities.EventManager;
-    using POSApp.Helpers;
     using System.Windows;
     using System.Windows.Controls;
     using System.ComponentModel.Composition;
-    using POSApp.Data.Common;
-    using POSApp.Commands;
     using POSApp.ViewModels.EventManager;
 
     /// <summary>

@@ -1,12 +1,6 @@
 namespace POSApp.Views.EventManager
 {
-    using POSApp.Commands;
     using POSApp.Controls;
-    using POSApp.Data.Entities;
-    using POSApp.Data.Entities.EventCenter;
-    using POSApp.Helpers;
-    using POSApp.service;
-    using POSApp.View;
     using POSApp.ViewModels.EventManager;
     using Microsoft.Practices.Prism.Events;
     using System.ComponentModel;

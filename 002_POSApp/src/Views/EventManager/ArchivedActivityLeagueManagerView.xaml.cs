@@ -5,12 +5,8 @@ namespace POSApp.Views.EventManager
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using POSApp.Controls;
-    using POSApp.Data.Entities.EventManager;
     using POSApp.ViewModels.EventManager;
-    using POSApp.Helpers;
     using Telerik.Windows.Controls;
-    using POSApp.Data.Entities;
-    using POSApp.Commands;
     using Telerik.Windows.Controls.GridView;
 
     /// <summary>

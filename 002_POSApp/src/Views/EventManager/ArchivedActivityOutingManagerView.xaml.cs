@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using System.Windows;
-using POSApp.Views.SalesManager;
 using POSApp.Controls;
 using System.ComponentModel.Composition;
 using POSApp.ViewModels.EventManager;

@@ -3,10 +3,7 @@ namespace POSApp.Views.EventManager
     using System.ComponentModel.Composition;
     using System.Windows;
     using System.Windows.Controls;
-    using POSApp.Commands;
     using POSApp.Controls;
-    using POSApp.Data.Entities.EventManager;
-    using POSApp.Helpers;
     using POSApp.ViewModels.EventManager;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Controls.GridView;

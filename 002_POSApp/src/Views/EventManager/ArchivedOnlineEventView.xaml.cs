@@ -1,5 +1,4 @@
 using POSApp.Controls;
-using POSApp.Model;
 using POSApp.ViewModels;
 using POSApp.ViewModels.EventManager;
 using Rh.DateRange.Picker;

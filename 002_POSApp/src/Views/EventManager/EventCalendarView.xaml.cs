@@ -15,17 +15,12 @@ using POSApp.Views.Settings;
 using System.Net;
 using Newtonsoft.Json;
 using POSApp.Data.Repository;
-using Telerik.Windows.Data;
-using MahApps.Metro.Controls.Dialogs;
 using System.Linq;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Utility;
-using POSApp.Services;
 using Telerik.Windows;
 using System.Windows.Threading;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.SpecialEvent;
-using POSApp.Utility.InAppNotificationLibrary.Model;
 using System.IO;
 
 namespace POSApp.Views.EventManager

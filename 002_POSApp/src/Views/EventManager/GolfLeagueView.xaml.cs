@@ -1,13 +1,11 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Controls.GridViewHierarchy;
 using POSApp.ViewModels;
 using POSApp.ViewModels.EventManager;
 using POSApp.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using POSApp.Model;
 using System.Windows.Media.Animation;
 
 namespace POSApp.Views.EventManager

@@ -5,7 +5,6 @@ using POSApp.ViewModels;
 using Telerik.Windows.Controls;
 using POSApp.Controls;
 using Telerik.Windows.Controls.GridView;
-using POSApp.Model;
 using POSApp.ViewModels.EventManager;
 using FileHelpers;
 using System.Windows.Threading;

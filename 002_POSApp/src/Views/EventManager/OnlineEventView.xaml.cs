@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Navigation;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Utility;
 
 namespace POSApp.Views.EventManager
 {

@@ -1,5 +1,4 @@
 using POSApp.ViewModels;
-using POSApp.ViewModels.Base;
 using POSApp.ViewModels.Members;
 using log4net;
 using System.ComponentModel.Composition;

@@ -4,7 +4,6 @@ using System.Windows.Automation.Provider;
 using POSApp.Controls;
 using POSApp.Data;
 using POSApp.ViewModels.Members;
-using POSApp.VisualTree;
 using POSApp.Extensions;
 using Telerik.Windows.Controls;
 using System.ComponentModel.Composition;

@@ -7,7 +7,6 @@ using Telerik.Windows.Controls.GridView;
 using POSApp.Controls;
 using POSApp.Data;
 using POSApp.ViewModels.Members;
-using POSApp.VisualTree;
 using POSApp.Extensions;
 
 namespace POSApp.Views.Members

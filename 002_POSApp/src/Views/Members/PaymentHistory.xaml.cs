@@ -5,12 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using POSApp.ViewModels.Members;
-using POSApp.VisualTree;
 using POSApp.Extensions;
 using Microsoft.Practices.Prism.MefExtensions;
 using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Prism.Mvvm;
-using POSApp.UserControls;
 
 namespace POSApp.Views.Members
 {

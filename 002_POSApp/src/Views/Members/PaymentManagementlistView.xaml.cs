@@ -1,4 +1,3 @@
-using POSApp.VisualTree;
 using POSApp.Extensions;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using POSApp.Data;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.ViewModelWrappers.Settings;
 using Telerik.Windows.Controls;
 using POSApp.ViewModels.Settings;
 

@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.DragDrop;
-using Telerik.Windows.Controls.TreeListView;
 
 namespace POSApp.Views.Settings
 {

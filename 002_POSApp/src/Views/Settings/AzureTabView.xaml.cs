@@ -4,8 +4,6 @@ using System.ComponentModel.Composition;
 using POSApp.ViewModels.Settings;
 using POSApp.Config;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Diagnostics;
-using POSApp.Data.Common;
 using System.Windows;
 /// <summary> 
 /// Description: Ability to Connect to Azure PMS

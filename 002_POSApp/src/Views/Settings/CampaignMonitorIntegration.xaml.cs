@@ -1,11 +1,8 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using POSApp.AppData;
-using POSApp.ViewModels.Dialog;
 using POSApp.ViewModels.Settings;
 using Telerik.Windows.Controls;
-using POSApp.Views.Navigation;
 
 namespace POSApp.Views.Settings
 {

@@ -1,6 +1,5 @@
 using Microsoft.Practices.Prism.Events;
 using POSApp.Common;
-using POSApp.Diagnostics;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using POSApp.Data.Common;
-using POSApp.Diagnostics;
 using POSApp.ViewModels.Settings;
 namespace POSApp.Views.Settings
 {

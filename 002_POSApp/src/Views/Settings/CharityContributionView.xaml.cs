@@ -1,5 +1,3 @@
-using Microsoft.Practices.Prism.Logging;
-using POSApp.Common.ExceptionHandling;
 using POSApp.ViewModels.Settings;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,14 +1,9 @@
 using Newtonsoft.Json;
-using POSApp.Commands;
 using POSApp.Data.DataModels;
-using POSApp.Data.Models;
-using POSApp.HelperClasses;
-using POSApp.Utils.Common;
 using POSApp.ViewModels.Settings;
 using RestSharp;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using POSApp.Common.Interface;
 using Telerik.Windows.Controls;
 
 namespace POSApp.Views.Settings

@@ -1,5 +1,4 @@
 using POSApp.ViewModels.Settings;
-using POSApp.ViewModels.SubscriptionMemberships;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;

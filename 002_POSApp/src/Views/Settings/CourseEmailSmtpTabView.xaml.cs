@@ -1,7 +1,6 @@
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using POSApp.Common.Interface;
 
 namespace POSApp.Views.Settings
 {

@@ -3,8 +3,6 @@ using POSApp.Data.DataModels;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using POSApp.Logging;
-using POSApp.Common.Interface;
 using System.Windows;
 
 namespace POSApp.Views.Settings

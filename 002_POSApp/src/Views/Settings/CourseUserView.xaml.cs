@@ -1,16 +1,11 @@
 using Microsoft.Win32;
 using POSApp.Data.DataModels;
-using POSApp.HelperClasses;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.Localization;
-using Telerik.Windows.Data;
-using POSApp.Common.Interface;
-using POSApp.Logging;
 using POSApp.Controls;
 
 namespace POSApp.Views.Settings

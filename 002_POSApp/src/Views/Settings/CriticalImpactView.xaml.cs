@@ -2,11 +2,9 @@ using FileHelpers;
 using log4net;
 using Microsoft.Practices.Prism.Events;
 using POSApp.ViewModels.Settings;
-using POSApp.Views.ProUserCredential;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using Utility = POSApp.Views.Core.Utility;
 
 namespace POSApp.Views.Settings
 {

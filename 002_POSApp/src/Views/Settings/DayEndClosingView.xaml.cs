@@ -1,4 +1,3 @@
-using POSApp.HelperClasses;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;

@@ -2,17 +2,12 @@ using Microsoft.Practices.Prism.Events;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using POSApp.Data.Common;
-using POSApp.Diagnostics;
 using POSApp.Config;
-using POSApp.Messages;
 using POSApp.Views;
 using POSApp.ViewModels;
-using POSApp.Common.Config;
 using POSApp.Models;
 using POSApp.ViewModels.Settings;
 using POSApp.Data.DataModels.Settings;
-using POSApp.ViewModels.NonEntityViewModels;
 using POSApp.Views.Settings;
 
 /// <summary>

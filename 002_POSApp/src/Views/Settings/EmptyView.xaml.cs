@@ -1,15 +1,8 @@
-using POSApp.Commands;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.EventManagement;
-using POSApp.Data.Models.EventManagement;
-using POSApp.HelperClasses;
-using POSApp.Logging;
-using POSApp.Utils.Common;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using POSApp.Common.Interface;
 using Telerik.Windows.Controls;
 
 namespace POSApp.Views.Settings

@@ -1,11 +1,8 @@
-using POSApp.Commands;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
-using POSApp.HelperClasses;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using POSApp.Common.Interface;
 using POSApp.Common;
 
 namespace POSApp.Views.Settings

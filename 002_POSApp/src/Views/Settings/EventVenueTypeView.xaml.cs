@@ -1,11 +1,8 @@
-using MTData.Settings;
 using POSApp.ViewModels.Settings;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using Telerik.Windows.Controls;
-using Microsoft.Practices.Prism.Logging;
-using POSApp.Common.ExceptionHandling;
 
 namespace POSApp.Views.Settings
 {

@@ -1,4 +1,3 @@
-using POSApp.Shell;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;

@@ -16,13 +16,11 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Data.XChargeModels;
 using POSApp.ViewModels.Settings;
 using RestSharp;
 using POSApp.Data;
 using System.Collections.ObjectModel;
 using WebSocketSharp;
-using POSApp.Views.Reservation;
 
 namespace POSApp.Views.Settings
 {

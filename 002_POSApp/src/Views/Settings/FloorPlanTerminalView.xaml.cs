@@ -4,7 +4,6 @@ using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.Views.Club_Configuration;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -21,7 +21,6 @@ using Northwoods.GoXam;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using Northwoods.GoXam.Tool;
-using Northwoods.GoXam.Layout;
 using Northwoods.GoXam.Model;
 using System.Windows.Threading;
 using System.Printing;

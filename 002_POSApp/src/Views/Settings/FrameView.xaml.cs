@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using POSApp.Config;
 using POSApp.Data;
-using POSApp.Data.Contracts;
 using POSApp.ViewModels.Settings;
 using Telerik.Windows.Controls;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using POSApp.ViewModels.Settings;
-using POSApp.ViewModels.Sales;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls;
 using POSApp.Properties;

@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using POSApp.Common.Logging;
-using POSApp.Common.Logging.Configuration;
 using POSApp.ViewModels.Settings;
 
 namespace POSApp.Views.Settings

@@ -1,10 +1,5 @@
-using POSApp.API;
-using POSApp.API.Models;
-using POSApp.Common.Logging;
-using POSApp.Common.Logging.Configuration;
 using POSApp.Controls;
 using POSApp.Data.DataModels;
-using POSApp.Views.GridView;
 using POSApp.ViewModels.Settings;
 using System.ComponentModel.Composition;
 using System.Windows;

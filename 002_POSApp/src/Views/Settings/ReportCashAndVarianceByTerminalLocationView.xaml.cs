@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using POSApp.ViewModels;
+using POSApp.ViewModels.Report;
 
 namespace POSApp.Views.Settings;
 
@@ -20,9 +21,9 @@ public partial class ReportCashAndVarianceByTerminalLocationView : UserControl
     /// only once composition has run.
     /// </summary>
     [Import]
-    public ReportCashAndVarianceByTerminalLocationViewModel viewModel
+    public TerminalVarianceReportViewModel viewModel
     {
-        get { return DataContext as ReportCashAndVarianceByTerminalLocationViewModel; }
+        get { return DataContext as TerminalVarianceReportViewModel; }
         set { this.DataContext = value; }
     }
 }

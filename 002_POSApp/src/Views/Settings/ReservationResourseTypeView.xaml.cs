@@ -25,9 +25,9 @@ public partial class ReservationResourseTypeView : UserControl
     /// MEF assigns this after the constructor runs, and it replaces the DataContext.
     /// </summary>
     [Import]
-    public ReservationResourceViewModel viewModel
+    public ReservationResourceTypeViewModel viewModel
     {
-        get { return DataContext as ReservationResourceViewModel; }
+        get { return DataContext as ReservationResourceTypeViewModel; }
         set { DataContext = value; }
     }
 

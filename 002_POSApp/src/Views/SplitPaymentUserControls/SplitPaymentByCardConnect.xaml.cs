@@ -6,13 +6,11 @@ using System.Windows.Input;
 using MTSCRANET;
 using System.Text.RegularExpressions;
 using System.ComponentModel.Composition;
-using POSApp.Utilities.Converters;
 using System.Web;
 using System.Printing;
 using System.Windows.Threading;
 using POSApp.ViewModels.SplitPayment;
 using SelectionMode = System.Windows.Controls.SelectionMode;
-using ControlType = POSApp.ViewModels.SplitPayment.ControlType;
 
 namespace POSApp.Views.SplitPaymentUserControls
 {

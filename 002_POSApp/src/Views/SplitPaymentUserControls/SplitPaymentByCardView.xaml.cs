@@ -1,6 +1,4 @@
 using POSApp.Models;
-using POSApp.Utilities;
-using POSApp.Utilities.Converters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using POSApp.AppData;
 
 namespace POSApp.Views.SplitPaymentUserControls
 {

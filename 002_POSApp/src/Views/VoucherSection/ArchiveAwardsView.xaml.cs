@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using POSApp.Controls;
-using POSApp.Views.Vouchers;
 using POSApp.ViewModels;
 
 namespace POSApp.Views.VoucherSection

@@ -1,5 +1,4 @@
 using POSApp.Controls;
-using POSApp.Helpers;
 using POSApp.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -1,12 +1,10 @@
 using POSApp.Controls;
-using POSApp.Helpers;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Vouchers;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Telerik.Windows.Data;
 
 namespace POSApp.Views.VoucherSection
 {

@@ -4,10 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using POSApp.ViewModels.Vouchers;
 using POSApp.Controls;
-using POSApp.Views.TransactionSection;
-using Telerik.Windows.Data;
 using Telerik.Windows.Controls.GridView;
-using POSApp.Data.Models.Settings;
 using Xceed.Wpf.Toolkit;
 
 namespace POSApp.Views.VoucherSection

@@ -1,7 +1,6 @@
 using POSApp.ViewModels;
 using POSApp.Controls;
 using System.ComponentModel.Composition;
-using POSApp.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

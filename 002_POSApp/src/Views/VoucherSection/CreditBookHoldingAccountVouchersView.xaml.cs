@@ -1,11 +1,8 @@
 using POSApp.Controls;
-using POSApp.Utilities;
 using POSApp.ViewModels.Vouchers;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using POSApp.ViewModels.Settings;
-using POSApp.Controls.Event_Args;
-using UIControls;
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Media;

@@ -2,10 +2,8 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using POSApp.ViewModels;
-using POSApp.ViewModels.Utilities;
 using POSApp.ViewModels.Vouchers;
 using POSApp.ViewModels.Settings;
-using POSApp.ViewModels.CouponPromotionSurvey;
 using Telerik.Windows.Controls;
 
 namespace POSApp.Views.VoucherSection

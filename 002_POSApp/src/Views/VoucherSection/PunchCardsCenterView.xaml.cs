@@ -6,7 +6,6 @@ namespace POSApp.Views.VoucherSection
     using System.ComponentModel.Composition;
     using Telerik.Windows.Controls;
     using Microsoft.Win32;
-    using POSApp.Services;
     using Microsoft.Practices.Prism;
 
     /// <summary>

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.CRM
+{
+    public class CustomerProfileResponseBody : BaseResponseBody
+    {
+        public CustomerProfileRecord Record { get; set; }
+    }
+}

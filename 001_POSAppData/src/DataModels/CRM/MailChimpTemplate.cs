@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.CRM
+{
+    public class MailChimpTemplate
+    {
+    }
+}

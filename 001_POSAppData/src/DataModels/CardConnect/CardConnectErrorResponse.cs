@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.CardConnect
+{
+    public class CardConnectErrorResponse
+    {
+        public List<CardConnectErrorDetails> errors { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class Combo
+    {
+        public long ID { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace POSApp.Data.DataModels
+{
+    /// <summary>
+    /// The event payment an order line item carries: a deposit, a payment or a finalization of
+    /// an event.
+    /// </summary>
+    public class EventItem
+    {
+        public long Id { get; set; }
+        public long CourseEventId { get; set; }
+        public long? EventGolferID { get; set; }
+        public string PaymentType { get; set; }
+        public decimal? Amount { get; set; }
+        public bool IsTaxExempt { get; set; }
+        public DateTime? FinalizationDate { get; set; }
+    }
+}

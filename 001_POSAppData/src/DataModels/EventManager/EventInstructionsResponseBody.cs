@@ -1,0 +1,12 @@
+namespace POSApp.Data.DataModels.EventManager
+{
+    public class EventInstructionsResponseBody : BaseResponseBody
+    {
+        public EventInstructionsData Record { get; set; }
+    }
+
+    public class EventInstructionsData
+    {
+        public EventInstruction Instruction { get; set; }
+    }
+}

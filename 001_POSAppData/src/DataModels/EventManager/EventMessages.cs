@@ -1,0 +1,14 @@
+using System;
+
+namespace POSApp.Data.DataModels.EventManager
+{
+    public class EventMessages
+    {
+        public long AdminUserId { get; set; }
+        public DateTime? CreatedAt { get; set; }
+        /// <summary>
+        /// Set on the client for messages written by the logged-in user.
+        /// </summary>
+        public bool IsUserLoginId { get; set; }
+    }
+}

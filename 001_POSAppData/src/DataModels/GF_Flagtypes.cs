@@ -1,0 +1,8 @@
+namespace POSApp.Data.DataModels
+{
+    public class GF_Flagtypes
+    {
+        public long ID { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,6 +1,0 @@
-namespace POSApp.Data.DataModels.LightSpeed
-{
-    public class LightSpeedIntegration
-    {
-    }
-}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.LightSpeed
+{
+    public class LsSalesResponse
+    {
+        public List<LsSale> Record { get; set; }
+
+        public int Status { get; set; }
+
+        public string Message { get; set; }
+    }
+}

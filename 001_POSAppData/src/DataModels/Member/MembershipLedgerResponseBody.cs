@@ -1,0 +1,8 @@
+namespace POSApp.Data.DataModels.Member
+{
+    public class MembershipLedgerResponseBody : BaseResponseBodyWithPagingSupport
+    {
+        public MembershipLedgerRecord Record { get; set; }
+        public int Page { get; set; }
+    }
+}

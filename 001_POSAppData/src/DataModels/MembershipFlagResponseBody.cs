@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels
+{
+    public class MembershipFlagResponseBody : BaseResponseBody
+    {
+        public List<GF_CustomerMembershipFlag> Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class MenuComboItem
+    {
+        public long ID { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace POSApp.Data.DataModels.POSTS
+{
+    public class PostsListResponse
+    {
+        public PostsList Record { get; set; }
+
+        public int Status { get; set; }
+
+        public string Message { get; set; }
+    }
+}

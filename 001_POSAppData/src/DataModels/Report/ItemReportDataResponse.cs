@@ -1,0 +1,11 @@
+namespace POSApp.Data.DataModels.Report
+{
+    public class ItemReportDataResponse
+    {
+        public ItemReportData Record { get; set; }
+
+        public int Status { get; set; }
+
+        public string Message { get; set; }
+    }
+}

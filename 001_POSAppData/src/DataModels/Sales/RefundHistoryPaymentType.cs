@@ -1,0 +1,9 @@
+namespace POSApp.Data.DataModels.Sales
+{
+    public enum RefundHistoryPaymentType
+    {
+        Cash,
+        CreditCard,
+        BankCheck
+    }
+}

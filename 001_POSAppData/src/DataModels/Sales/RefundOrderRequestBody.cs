@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.Sales
+{
+    public class RefundOrderRequestBody
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class AddVendorResponseBody : BaseResponseBody
+    {
+        public AddVendorRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class BTSubMerchantIdUpdateResponse : BaseResponseBody
+    {
+        public BTSubMerchnatIdAccount Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CharityContributionChartOfAccounts
+    {
+        public long Id { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CharityContributionResponse : BaseResponseBody
+    {
+        public CharityContributionRecord Record { get; set; }
+    }
+}

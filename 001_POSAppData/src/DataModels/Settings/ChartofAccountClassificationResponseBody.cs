@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class ChartofAccountClassificationResponseBody : BaseResponseBody
+    {
+        public ChartofAccountClassificationRecord Record { get; set; }
+    }
+}

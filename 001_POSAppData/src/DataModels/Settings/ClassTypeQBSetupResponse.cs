@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class ClassTypeQBSetupResponse : BaseResponseBody
+    {
+        public ClassTypeClub Record { get; set; }
+    }
+}

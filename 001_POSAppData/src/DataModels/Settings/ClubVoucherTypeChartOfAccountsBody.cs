@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class ClubVoucherTypeChartOfAccountsBody : BaseResponseBody
+    {
+        public ClubVoucherTypeChartOfAccountsRecord Record { get; set; }
+    }
+}

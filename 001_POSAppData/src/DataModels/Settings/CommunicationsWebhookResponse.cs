@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CommunicationsWebhookResponse : BaseResponseBody
+    {
+        public CommunicationsWebhook Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CriticalImpactResponceBody : BaseResponseBody
+    {
+        public CriticalImpact Record { get; set; }
+    }
+}

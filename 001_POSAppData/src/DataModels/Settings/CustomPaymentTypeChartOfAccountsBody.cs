@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CustomPaymentTypeChartOfAccountsBody : BaseResponseBody
+    {
+        public CustomPaymentTypeChartOfAccountsRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CustomPaymentTypeResponse : BaseResponseBody
+    {
+        public CustomPaymentTypeRecord Record { get; set; }
+    }
+}

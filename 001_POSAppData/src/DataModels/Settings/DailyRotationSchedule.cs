@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class DailyRotationSchedule
+    {
+        private DailyRotationSchedule _backup;
+        public void Backup() { _backup = (DailyRotationSchedule)MemberwiseClone(); }
+        public void Reset() { if (_backup == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backup)); } }
+        public long? ClubId { get; set; }
+        public long? CourseID { get; set; }
+        public int DayOfWeek { get; set; }
+        public string Daytextofweek { get; set; }
+        public string FirstTee { get; set; }
+        public int ID { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
+        public List<string> ListFirstTee { get; set; }
+        public string NineteenthTee { get; set; }
+        public string SelectedFirstTee { get; set; }
+        public string SelectedNineteenthTee { get; set; }
+        public string SelectedTenTee { get; set; }
+        public string TenthTee { get; set; }
+    }
+}

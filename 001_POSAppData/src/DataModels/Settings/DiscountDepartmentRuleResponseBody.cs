@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class DiscountDepartmentRuleResponseBody : BaseResponseBody
+    {
+        public DiscountDepartmentRuleRecordBody Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class DiscountPriceRangeRecord
+    {
+        public PriceRange DiscountPriceRange { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class DiscountResponseBody : BaseResponseBody
+    {
+        public DiscountRecordBody Record { get; set; }
+    }
+}

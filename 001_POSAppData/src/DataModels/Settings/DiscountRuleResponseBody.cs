@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class DiscountRuleResponseBody : BaseResponseBody
+    {
+        public DiscountRuleRecordBody Record { get; set; }
+    }
+}

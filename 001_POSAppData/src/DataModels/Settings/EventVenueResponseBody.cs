@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class EventVenueResponseBody : BaseResponseBody
+    {
+        public EventVenueRecord Record { get; set; }
+    }
+}

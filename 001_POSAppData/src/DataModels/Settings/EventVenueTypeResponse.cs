@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class EventVenueTypeResponse : BaseResponseBody
+    {
+        public EventVenueTypeRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class IFrameBannerListData : BaseResponseBody
+    {
+        public IFrameBanners Record { get; set; }
+    }
+}

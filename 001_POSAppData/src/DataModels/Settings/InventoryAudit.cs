@@ -1,0 +1,8 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class InventoryAudit
+    {
+        public long? Id { get; set; }
+        public string Title { get; set; }
+    }
+}

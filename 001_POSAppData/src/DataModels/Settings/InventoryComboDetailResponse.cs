@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class InventoryComboDetailResponse : BaseResponseBody
+    {
+        public InventoryComboDetailRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class LightSpeedResponse : BaseResponseBody
+    {
+        public LightSpeedRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class MinimumLedger
+    {
+        public long? OrderID { get; set; }
+    }
+}

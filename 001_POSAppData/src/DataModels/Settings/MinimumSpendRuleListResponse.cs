@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class MinimumSpendRuleListResponse : BaseResponseBody
+    {
+        public List<MinimumSpendRule> Record { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class PunchCardTypeListResponseBody : BaseResponseBody
+    {
+        public int? Page { get; set; }
+        public List<PunchCardTypeDTO> Record { get; set; }
+        public int? TotalPages { get; set; }
+    }
+}

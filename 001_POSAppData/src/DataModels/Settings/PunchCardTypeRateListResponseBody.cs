@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class PunchCardTypeRateListResponseBody : BaseResponseBody
+    {
+        public List<PunchCardTypeRate> Record { get; set; }
+    }
+}

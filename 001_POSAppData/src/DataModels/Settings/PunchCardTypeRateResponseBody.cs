@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class PunchCardTypeRateResponseBody : BaseResponseBody
+    {
+        public PunchCardTypeRateRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class PunchCardTypeRateUsageStrategyListResponseBody : BaseResponseBody
+    {
+        public List<PunchCardTypeRateUsageStrategy> Record { get; set; }
+    }
+}

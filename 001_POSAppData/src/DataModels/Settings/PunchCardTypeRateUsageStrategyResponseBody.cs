@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class PunchCardTypeRateUsageStrategyResponseBody : BaseResponseBody
+    {
+        public PunchCardTypeRateRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class PunchCardTypeResponseBody : BaseResponseBody
+    {
+        public PunchCardTypeDTO Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class RACKRateResponse : BaseResponseBody
+    {
+        public RACKRateRecord Record { get; set; }
+    }
+}

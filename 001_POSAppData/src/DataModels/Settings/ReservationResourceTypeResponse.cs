@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class ReservationResourceTypeResponse : BaseResponseBody
+    {
+        public ReservationResourceTypeRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class RoleDepartmentResponse : BaseResponseBody
+    {
+        public List<RoleDepartments> Record { get; set; }
+    }
+}

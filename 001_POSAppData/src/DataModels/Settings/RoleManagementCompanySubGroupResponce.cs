@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class RoleManagementCompanySubGroupResponce : BaseResponseBody
+    {
+        public RoleManagementCompanySubGroupRecord Record { get; set; }
+    }
+}

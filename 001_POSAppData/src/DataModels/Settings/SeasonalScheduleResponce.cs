@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class SeasonalScheduleResponce : BaseResponseBody
+    {
+        public List<SeasonalSchedule> Record { get; set; }
+    }
+}

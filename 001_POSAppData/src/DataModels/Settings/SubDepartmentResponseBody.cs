@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class SubDepartmentResponseBody : BaseResponseBody
+    {
+        public SubDepartmentRecord Record { get; set; }
+    }
+}

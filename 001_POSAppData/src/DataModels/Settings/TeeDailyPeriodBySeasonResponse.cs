@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class TeeDailyPeriodBySeasonResponse : BaseResponseBody
+    {
+        public TeeDailyPeriodBySeason Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class TerminalResponseBody : BaseResponseBody
+    {
+        public TerminalRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class UpdateSeasonalScheduleResponce : BaseResponseBody
+    {
+        public SeasonalSchedule Record { get; set; }
+    }
+}

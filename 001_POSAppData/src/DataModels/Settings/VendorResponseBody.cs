@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class VendorResponseBody : BaseResponseBody
+    {
+        public VendorRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class VoucherTypeManagementCompanySubGroupResponce : BaseResponseBody
+    {
+        public VoucherTypeManagementCompanySubGroupRecord Record { get; set; }
+    }
+}

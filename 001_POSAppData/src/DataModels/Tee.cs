@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class Tee
+    {
+        public Teebox Teebox { get; set; }
+    }
+}

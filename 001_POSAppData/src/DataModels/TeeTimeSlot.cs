@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class TeeTimeSlot
+    {
+        public Tee Tee { get; set; }
+    }
+}

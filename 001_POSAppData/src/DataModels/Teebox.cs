@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class Teebox
+    {
+        public int? TeeboxId { get; set; }
+    }
+}

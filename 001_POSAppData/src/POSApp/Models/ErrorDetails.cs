@@ -1,0 +1,8 @@
+namespace POSApp.Models
+{
+    public class ErrorDetails
+    {
+        public string key { get; set; }
+        public string message { get; set; }
+    }
+}

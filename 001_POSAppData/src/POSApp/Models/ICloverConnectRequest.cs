@@ -1,0 +1,6 @@
+namespace POSApp.Models
+{
+    public interface ICloverConnectRequest
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp
+{
+    public enum CommonClubsForGiftCards
+    {
+        No, Yes
+    }
+}

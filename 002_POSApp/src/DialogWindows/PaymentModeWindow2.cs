@@ -1,0 +1,23 @@
+using POSApp.Data.DataModels.Settings;
+using System.Windows;
+
+namespace POSApp.DialogWindows
+{
+    /// <summary>
+    /// The payment mode chosen for an order and the receipts to print with it.
+    /// </summary>
+    public class PaymentModeWindow2 : Window
+    {
+        public PaymentDialogResult Result;
+
+        public bool ShouldPrintReciept;
+
+        public bool ShouldPrintMerchantReceipt;
+
+        public bool ShouldPrintCustomerReceipt;
+
+        public CustomPaymentTypes SelectedCustomPaymentType;
+
+        public CharityContribution SelectedCharityContribution;
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace POSApp.DialogWindows.Settings
+{
+    public partial class PunchCardTypeAddEditPopupView : Window
+    {
+    }
+}

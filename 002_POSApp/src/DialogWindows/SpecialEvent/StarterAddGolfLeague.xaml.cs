@@ -1,0 +1,31 @@
+using Microsoft.Practices.Prism.Events;
+using POSApp.Data.DataModels.EventManager;
+using POSApp.ViewModels.EventManager;
+using System;
+using System.Windows;
+
+namespace POSApp.DialogWindows.SpecialEvent
+{
+    /// <summary>
+    /// Adds or edits a golf league from the starter screen through StarterAddGolfLeaguePopupViewModel.
+    /// </summary>
+    public partial class StarterAddGolfLeague : Window
+    {
+        public StarterAddGolfLeague(BanquetEvent eventobj, IEventAggregator eventAggregator)
+        {
+            InitializeComponent();
+            viewModel = new StarterAddGolfLeaguePopupViewModel(eventobj, this, eventAggregator);
+        }
+
+        public StarterAddGolfLeaguePopupViewModel viewModel
+        {
+            get { return DataContext as StarterAddGolfLeaguePopupViewModel; }
+            set { DataContext = value; }
+        }
+
+        private void CloseBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}

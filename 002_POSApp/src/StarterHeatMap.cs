@@ -1,0 +1,7 @@
+namespace POSApp
+{
+    public enum StarterHeatMap
+    {
+        Hide, Show
+    }
+}

@@ -1,0 +1,37 @@
+using Microsoft.Practices.Prism.Events;
+using POSApp.Data.DataModels.EventManager;
+using System.ComponentModel.Composition;
+
+namespace POSApp.ViewModels
+{
+    /// <summary>
+    /// Backs the league check-in popup of one event: the event, the tee booking date and the
+    /// schedule the check-ins are for, and whether a checkbox change came from select-all or from
+    /// the event.
+    /// </summary>
+    [Export(typeof(ActivityLeagueCheckinPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class ActivityLeagueCheckinPopupViewModel : ViewModelBase
+    {
+        public BanquetEvent Event { get; set; }
+
+        public IEventAggregator EventAggregator { get; set; }
+
+        public string TeeBookingDate { get; set; }
+
+        public long? EventScheduleId { get; set; }
+
+        public bool IsFromSelectAll { get; set; }
+
+        public bool IsFromEvent { get; set; }
+
+        public ActivityLeagueCheckinPopupViewModel()
+        {
+        }
+
+        public ActivityLeagueCheckinPopupViewModel(BanquetEvent eventobj)
+        {
+            Event = eventobj;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace POSApp.ViewModels.EventManager
+{
+    public class CalendarEvent
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Microsoft.Practices.Prism.Events;
+using POSApp.Data.DataModels.Settings;
+using POSApp.DialogWindows.Members;
+
+namespace POSApp.ViewModels.Members
+{
+    /// <summary>
+    /// Ledger adjustment for the advance ledger window; same adjustment as MembershipLedgerAdjustmentViewModel.
+    /// </summary>
+    public class AdvanceMembershipLedgerAdjustmentViewModel : MembershipLedgerAdjustmentViewModel
+    {
+        public AdvanceMembershipLedgerAdjustmentViewModel(AdvanceLedgerAdjustmentWindow window, IEventAggregator eventAggregator, Membership membership)
+            : base(window, eventAggregator, membership)
+        {
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Windows.Input;
+using POSApp.DialogWindows.Members;
+
+namespace POSApp.ViewModels.Members
+{
+    /// <summary>
+    /// The members ledger adjustment window of the membership tools: the same member list, search and
+    /// selection as MultipleMembersLedgerAdjustmentViewModel, with the header check box selecting or
+    /// clearing every loaded member.
+    /// </summary>
+    public class MembersLedgerAdjustmentViewModel : MultipleMembersLedgerAdjustmentViewModel
+    {
+        public MembersLedgerAdjustmentViewModel(MembersLedgerAdjustmentWindow membersLedgerAdjustmentWindow)
+            : base(null)
+        {
+            SelectedAllMemberCommand = SelectAllCommand;
+            UnSelectedAllMemberCommand = ClearSelectionCommand;
+            OnViewLoaded();
+        }
+
+        public ICommand SelectedAllMemberCommand { get; set; }
+        public ICommand UnSelectedAllMemberCommand { get; set; }
+    }
+}

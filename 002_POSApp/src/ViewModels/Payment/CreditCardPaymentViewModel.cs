@@ -1,0 +1,6 @@
+namespace POSApp.ViewModels.Payment
+{
+    public class CreditCardPaymentViewModel : ViewModelBase
+    {
+    }
+}

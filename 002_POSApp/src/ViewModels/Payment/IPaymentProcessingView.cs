@@ -1,0 +1,6 @@
+namespace POSApp.ViewModels.Payment
+{
+    public interface IPaymentProcessingView
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace POSApp.ViewModels.Payment
+{
+    public class SalesandPaymentView : UserControl
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace POSApp.ViewModels
+{
+    public class PrinterSettingViewModel : ViewModelBase
+    {
+    }
+}

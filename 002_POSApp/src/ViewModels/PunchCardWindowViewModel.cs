@@ -1,0 +1,10 @@
+using System.ComponentModel.Composition;
+
+namespace POSApp.ViewModels
+{
+    [Export(typeof(PunchCardWindowViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class PunchCardWindowViewModel : ViewModelBase
+    {
+    }
+}

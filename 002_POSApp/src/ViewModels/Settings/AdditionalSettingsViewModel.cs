@@ -1,0 +1,9 @@
+using System.ComponentModel.Composition;
+
+namespace POSApp.ViewModels.Settings
+{
+    [Export(typeof(AdditionalSettingsViewModel))]
+    public class AdditionalSettingsViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.Composition;
+
+namespace POSApp.ViewModels.Settings
+{
+    [Export(typeof(EditInventoryItemPopupViewModel))]
+    public class EditInventoryItemPopupViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace POSApp.Views
+{
+    public partial class DependentBlocksPopup : Window
+    {
+    }
+}
