@@ -7,6 +7,9 @@ using Newtonsoft.Json;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
+using POSApp.Printing;
+using POSApp.Services;
+using POSApp.Services.Interfaces.Data;
 using POSApp.ViewModels;
 using POSApp.Views;
 
@@ -54,6 +57,7 @@ namespace POSApp
         #region Terminal
         public Terminal Terminal { get; set; }
         public Terminal CurrentTerminal { get; set; }
+        public TerminalConfig Config { get; set; } = new TerminalConfig();
         public int? TerminalId { get; set; }
         public int? TerminalLocationId { get; set; }
         public int SelectedTerminalId { get; set; }
@@ -101,6 +105,7 @@ namespace POSApp
         #region Course
         public Data.DataModels.Record SelectedCourse { get; set; }
         public Course Course { get; set; }
+        public CourseVariable CourseVariable { get; set; }
         public Course ManagementCompanyCourseSelected { get; set; }
         public ManagementCompany ManagementCompany { get; set; }
         public AppSettingsInfo Settings { get; set; }
@@ -399,6 +404,17 @@ namespace POSApp
                 || (m.SubModules != null && m.SubModules.Any(s => s.Name == name && s.AccessFlag)));
         }
         #endregion
+
+        /// <summary>
+        /// The terminal's data service; InitServices makes it anew once the terminal's database
+        /// connection has changed.
+        /// </summary>
+        public IDataService Service { get; private set; } = new DataService();
+
+        public void InitServices()
+        {
+            Service = new DataService();
+        }
 
         /// <summary>
         /// The courses of the logged-in management company, read from local storage.

@@ -12,8 +12,6 @@ using Telerik.Windows.Controls;
 
 namespace POSApp
 {
-    [Export(typeof(LoginViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class LoginViewModel : ViewModelBase, IPartImportsSatisfiedNotification, INotifyDataErrorInfo
     {
 

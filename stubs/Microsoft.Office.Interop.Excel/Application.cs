@@ -23,5 +23,9 @@ namespace Microsoft.Office.Interop.Excel
         public bool Visible { get; set; }
 
         public bool DisplayAlerts { get; set; }
+
+        public void Quit()
+        {
+        }
     }
 }

@@ -2,5 +2,12 @@ namespace POSApp.Data.DataModels
 {
     public class Customer
     {
+        public long CustomerId { get; set; }
+        public long GolferId { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Email { get; set; }
+        public string MobileNo { get; set; }
+        public string Gender { get; set; }
     }
 }

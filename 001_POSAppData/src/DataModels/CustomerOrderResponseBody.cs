@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels
 {
-    public class CustomerOrderResponseBody : BaseResponseBody
+    public class CustomerOrderResponseBody : BaseResponseBodyWithPagingSupport
     {
+        public List<CustomerOrder> Record { get; set; }
+        public int Page { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace POSApp.Data.DataModels
@@ -11,5 +12,6 @@ namespace POSApp.Data.DataModels
         /// </summary>
         public long? PrimaryOrderId { get; set; }
         public ObservableCollection<Tip> Tips { get; set; }
+        public List<PaymentDetails> PaymentList { get; set; }
     }
 }

@@ -143,6 +143,19 @@ namespace POSApp.Data.DataModels
         }
 
         public decimal? totalCost;
+        public decimal? TotalCost
+        {
+            get { return totalCost; }
+            set
+            {
+                totalCost = value;
+                NotifyPropertyChanged("TotalCost");
+            }
+        }
+        public decimal? OtherCost { get; set; }
+        public string Description { get; set; }
+        public long? OnHandQuantity { get; set; }
+        public decimal? OnHandCost { get; set; }
         public decimal? productCost;
         public decimal? ProductCost
         {

@@ -11,7 +11,7 @@ namespace POSApp.ViewModels
     /// answer.
     /// </summary>
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    [Export(typeof(ReserveTeeViewModel))]
+    [Export(typeof(CancelBookingCOnfirmationPopUpViewModel))]
     public class CancelBookingCOnfirmationPopUpViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
         // Commands

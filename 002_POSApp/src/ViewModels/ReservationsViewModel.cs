@@ -227,6 +227,7 @@ namespace POSApp.ViewModels
                 var response = JsonConvert.DeserializeObject<RootObject>(x.Content);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    ApplicationData.Instance.TeeBookingsOnDateResponse = response;
                     var record = response?.Record;
                     if (record?.TeeTimeInterval?.Interval != null)
                     {

@@ -37,6 +37,11 @@ namespace POSApp.Views
         public void OnImportsSatisfied()
         {
         }
+
+        private void POSView_Loaded(object sender, RoutedEventArgs e)
+        {
+            viewModel?.ViewLoadedCommand.Execute(null);
+        }
         private void EditCustomer_MenuItem_Click(object sender, RoutedEventArgs e)
         {
             POSOrder order = (sender as MenuItem).Tag as POSOrder;

@@ -31,6 +31,11 @@ namespace POSApp.Views
 
         }
 
+        private void QuickMenuView_Loaded(object sender, RoutedEventArgs e)
+        {
+            viewModel?.ViewLoadedCommand.Execute(null);
+        }
+
         private void MenuItem_Click(object sender, RadRoutedEventArgs e)
         {
             QuickMenuViewModel quickMenuViewModel = this.DataContext as QuickMenuViewModel;

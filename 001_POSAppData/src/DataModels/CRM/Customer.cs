@@ -23,8 +23,21 @@ namespace POSApp.Data.DataModels.CRM
     public class CustomerData
     {
         public System.Collections.ObjectModel.ObservableCollection<Customer> Customers { get; set; }
+        public int? CustomerId { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Email { get; set; }
+        public string MobileNo { get; set; }
+        public string Address { get; set; }
+        public CustomerCourseMemberShip CourseMemberShip { get; set; }
     }
     public class Customer
     {
+        public long? CustomerId { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Email { get; set; }
+        public string MobileNo { get; set; }
+        public bool IsSelected { get; set; }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using POSApp.Data.DataModels.Settings;
+
 namespace POSApp.Data.DataModels.CRM
 {
     /// <summary>
@@ -5,6 +8,14 @@ namespace POSApp.Data.DataModels.CRM
     /// </summary>
     public class CustomerImportExport : BaseResponseBody
     {
+        public CustomerImportRecord Record { get; set; }
+
+        public class CustomerImportRecord
+        {
+            public List<CustomerImport> Success { get; set; }
+            public List<FailedToUpload> Failure { get; set; }
+        }
+
         public class CustomerImport
         {
         }

@@ -1,6 +1,8 @@
 namespace POSApp.Data.DataModels.CRM
 {
-    public class CustomerPlayingHistoryResponseBody : BaseResponseBody
+    public class CustomerPlayingHistoryResponseBody : BaseResponseBodyWithPagingSupport
     {
+        public CustomerPlayingHistoryRecord Record { get; set; }
+        public int Page { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.CRM
 {
     public class CustomersGroupMemberResponseBody : BaseResponseBody
     {
+        public CustomersGroupMemberRecord Record { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.CRM
 {
     public class CustomersGroupResponseBody : BaseResponseBody
     {
+        public CustomersGroupRecord Record { get; set; }
     }
 }

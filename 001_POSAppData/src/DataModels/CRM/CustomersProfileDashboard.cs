@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.CRM
 {
     public class CustomersProfileDashboard
     {
+        public string ProjectedRounds { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.CRM
 {
     public class MailChimpHtmlResponseBody : BaseResponseBody
     {
+        public MailChimpHtml Record { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.CRM
 {
     public class MembershipGroupSitterResponseBody : BaseResponseBody
     {
+        public MembershipGroupSitterRecord Record { get; set; }
     }
 }

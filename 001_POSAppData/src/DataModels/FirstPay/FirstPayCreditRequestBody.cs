@@ -35,5 +35,7 @@ namespace POSApp.Data.DataModels.FirstPay
         public string CreditOrDebit { get; set; }
         public string creditCardToken { get; set; }
         public string cardType { get; set; }
+        public string merchantKey { get; set; }
+        public string processorId { get; set; }
     }
 }

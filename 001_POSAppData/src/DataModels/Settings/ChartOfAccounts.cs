@@ -14,6 +14,7 @@ namespace POSApp.Data.DataModels.Settings
         public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
         public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
         public long Id { get; set; }
+        public string Name { get; set; }
         public bool IsReadOnlyModeRow { get; set; }
     }
 }

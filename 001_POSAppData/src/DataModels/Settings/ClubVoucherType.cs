@@ -20,5 +20,6 @@ namespace POSApp.Data.DataModels.Settings
         public ClubVoucherTypeChartOfAccounts SelectedChartOfAccount { get; set; }
         public ClubVoucherTypeChartOfAccounts SelectedChartOfAccountForExpiration { get; set; }
         public string VoucherType { get; set; }
+        public VoucherTypeExpirationStrategy VoucherTypeExpirationStrategy { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class EditRackRateScheduleResponse
+    public class EditRackRateScheduleResponse : BaseResponseBody
     {
     }
 }

@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class MembershipsAutoPaySettingResponseBody : BaseResponseBody
     {
+        public MembershipAutoPaySettingRecord Record { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class SaveDiscountResoponseBody
+    public class SaveDiscountResoponseBody : BaseResponseBody
     {
     }
 }

@@ -8,5 +8,7 @@ namespace POSApp.Data.DataModels.Settings
         public long? Id { get; set; }
         public List<Terminal> Terminals { get; set; }
         public string Title { get; set; }
+        public string DefaultMerchantReceiptPrintBehaviour { get; set; }
+        public string DefaultCustomerReceiptPrintBehaviour { get; set; }
     }
 }

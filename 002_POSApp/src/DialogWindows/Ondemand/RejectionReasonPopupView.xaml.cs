@@ -1,6 +1,7 @@
 using POSApp.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
+using POSApp.Data.DataModels.OnDemand;
 namespace POSApp.DialogWindows.Ondemand
 {
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Settings;
 using POSApp.Data.DataModels.Settings.PurchaseOrders;

@@ -3,6 +3,7 @@ using POSApp.Models;
 using Microsoft.Practices.Prism.Events;
 
 using POSApp.Data.DataModels.EventManager;
+using POSApp.ViewModels.EventManager;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;

@@ -17,6 +17,7 @@ using POSApp.Views;
 using POSApp.Views.CRM;
 using POSLink;
 using RestSharp;
+using DataFormat = RestSharp.DataFormat;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

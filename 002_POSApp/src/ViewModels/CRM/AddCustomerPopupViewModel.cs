@@ -13,6 +13,7 @@ using System;
 
 using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Events;
 using System.Windows;

@@ -15,6 +15,7 @@ using POSApp.DialogWindows;
 using POSApp.DialogWindows.Customers;
 using POSApp.ViewModels.Report;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

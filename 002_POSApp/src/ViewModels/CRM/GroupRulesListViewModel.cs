@@ -5,6 +5,7 @@ using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
 using POSApp.Models;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Windows;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using POSApp.DialogWindows;
 using POSApp.Data;
 using Newtonsoft.Json.Linq;

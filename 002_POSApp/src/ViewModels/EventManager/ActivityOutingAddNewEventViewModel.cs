@@ -1,5 +1,9 @@
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Prism.Commands;
+using System.Collections.Generic;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Collections.ObjectModel;
@@ -1090,6 +1094,45 @@ namespace POSApp.ViewModels.EventManager
             }));
         }
         #endregion
+        public ActivityOutingAddNewEventViewModel(ActivityOutingAddNewEventWindow activityOutingAddNewEventWindow, BanquetEvent eventobj, IEventAggregator eventAggregator)
+        {
+            this.activityOutingAddNewEventWindow = activityOutingAddNewEventWindow;
+            this.EventAggregator = eventAggregator;
+            this.Eventobj = eventobj;
+            if (eventAggregator != null)
+            {
+                this.OnImportsSatisfied();
+            }
+            InitCommand();
+        }
+
+        /// <summary>
+        /// Creates the commands the window binds to.
+        /// </summary>
+        private void InitCommand()
+        {
+            SaveGolfOutingEventDetailsCommand = new DelegateCommand(OnSaveGolfOutingEventDetails);
+            SaveGolflerDetailCommand = new DelegateCommand(OnSaveGolflerDetail);
+            EditGolflerDetailCommand = new DelegateCommand(OnEditGolflerDetail);
+            DeleteGolflerDetailCommand = new DelegateCommand(OnDeleteGolflerDetail);
+            TextChangedCommand = new DelegateCommand(OnTextChanged);
+            AddToSheetCommand = new DelegateCommand(OnAddToSheet);
+            EditEventItemCommand = new DelegateCommand<object>(OnEditEventItem);
+            DeleteEventItemCommand = new DelegateCommand<object>(OnDeleteEventItem);
+            OpenManageDepartmentCommand = new DelegateCommand(OpenManageDepartment);
+            AddNewDepartmentCommand = new DelegateCommand(OnAddNewDepartment);
+            RemoveDepartmentCommand = new DelegateCommand(OnRemoveDepartment);
+            UpdateGolfOutingEventDetailsCommand = new DelegateCommand(OnUpdateGolfOutingEventDetails);
+            SubmitCommand = new DelegateCommand(OnSubmit);
+            ViewCustomerProfileCommand = new DelegateCommand<object>(ViewCustomerProfile);
+            CheckedHolesSelectionCommand = new DelegateCommand(CheckedHolesSelection);
+            SaveEventTimeLineCommand = new DelegateCommand<object>(OnSaveEventTimeLine);
+            InstructionTimeLineCommand = new DelegateCommand<object>(OnInstructionTimeLine);
+            VenueTimeLineCommand = new DelegateCommand<object>(OnVenueTimeLine);
+            DownloadBEOCommand = new DelegateCommand(OnDownloadBEO);
+            LoadEventOrderTrackingCommand = new DelegateCommand(LoadEventOrderTracking);
+            CheckedEventTrackingSelectionCommand = new DelegateCommand<EventTrackingTerminalLocation>(CheckedEventTrackingSelection);
+        }
     }
 
     #endregion

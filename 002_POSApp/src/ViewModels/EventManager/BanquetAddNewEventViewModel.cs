@@ -1144,5 +1144,15 @@ namespace POSApp.ViewModels.EventManager
         public void OnImportsSatisfied()
         {
         }
+
+        public BanquetAddNewEventViewModel(BanquetEvent eventobj, IEventAggregator eventAggregator)
+        {
+            this.EventAggregator = eventAggregator;
+            this.Eventobj = eventobj;
+            if (eventAggregator != null)
+            {
+                this.OnImportsSatisfied();
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@
 
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels;
@@ -933,5 +934,53 @@ namespace POSApp.ViewModels.EventManager
         }
 
         
+        public GolfOutingAddNewEventViewModel(BanquetEvent eventobj, IEventAggregator eventAggregator)
+        {
+            this.EventAggregator = eventAggregator;
+            this.Eventobj = eventobj;
+            if (eventAggregator != null)
+            {
+                this.OnImportsSatisfied();
+            }
+            InitCommand();
+        }
+
+        /// <summary>
+        /// Creates the commands the window binds to.
+        /// </summary>
+        private void InitCommand()
+        {
+            LoadEventOrderTrackingCommand = new DelegateCommand(LoadEventOrderTracking);
+            CheckedEventTrackingSelectionCommand = new DelegateCommand<EventTrackingTerminalLocation>(CheckedEventTrackingSelection);
+            SaveFunctionSheetCommand = new DelegateCommand<object>(OnSaveFunctionSheet);
+            TextChangedCommand = new DelegateCommand(OnTextChanged);
+            AddToSheetCommand = new DelegateCommand(OnAddToSheet);
+            EditEventItemCommand = new DelegateCommand<object>(OnEditEventItem);
+            DeleteEventItemCommand = new DelegateCommand<object>(OnDeleteEventItem);
+            AddToSheetAddOnsCommand = new DelegateCommand(OnAddToSheetAddOns);
+            AddAttachmentCommand = new DelegateCommand(OnAddAttachment);
+            SaveInstructionCommand = new DelegateCommand(OnSaveInstruction);
+            AddCommentCommand = new DelegateCommand(OnAddComment);
+            DownloadFunctionSheetCommand = new DelegateCommand(OnDownloadFunctionSheet);
+            DeleteAttachmentCommand = new DelegateCommand<object>(OnDeleteAttachment);
+            DownloadAttachmentCommand = new DelegateCommand<object>(OnDownloadAttachment);
+            EventPaymentCommand = new DelegateCommand(OnEventPayment);
+            FinalPaymentCommand = new DelegateCommand(OnFinalPayment);
+            SubmitCommand = new DelegateCommand(OnSubmit);
+            SaveGolflerCommand = new DelegateCommand(OnSaveGolfler);
+            EditEventScheduleCommand = new DelegateCommand<GolfLeagueScheduleData>(OnEditEventSchedule);
+            SaveEventScheduleCommand = new DelegateCommand<object>(OnSaveEventSchedule);
+            CancelEventScheduleCommand = new DelegateCommand<GolfLeagueScheduleData>(OnCancelEventSchedule);
+            AddEventVenueScheduleCommand = new DelegateCommand(AddEventVenueSchedule);
+            SaveEventVenueScheduleCommand = new DelegateCommand<object>(OnSaveEventVenueSchedule);
+            CancelEventVenueScheduleCommand = new DelegateCommand<EventVenueScheduleData>(OnCancelEventVenueSchedule);
+            EditEventVenueScheduleCommand = new DelegateCommand<EventVenueScheduleData>(OnEditEventVenueSchedule);
+            DeleteEventVenueScheduleCommand = new DelegateCommand<EventVenueScheduleData>(OnDeleteEventVenueSchedule);
+            CloseEventCommand = new DelegateCommand(OnCloseEvent);
+            PostRevenueCommand = new DelegateCommand(OnPostRevenue);
+            ReOpenEventCommand = new DelegateCommand(ReOpenEvent);
+            OpenManageGolfOutingResourcesCommand = new DelegateCommand<GolfLeagueScheduleData>(OpenManageGolfOutingResources);
+            InstructionGolfTimeLineCommand = new DelegateCommand<object>(OnInstructionGolfTimeLine);
+        }
     }
 }

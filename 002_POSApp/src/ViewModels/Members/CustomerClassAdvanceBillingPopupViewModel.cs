@@ -15,6 +15,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using static POSApp.Data.DataModels.MembershipRecurringBilling;
 using POSApp.Data.DataModels.Settings;
 

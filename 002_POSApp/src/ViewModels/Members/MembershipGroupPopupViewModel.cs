@@ -11,6 +11,7 @@ using RestSharp;
 using System.Net;
 using Telerik.Windows.Controls;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using POSApp.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -23,6 +23,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using ds = POSApp.Data.Repository.POSDataAccess;
 
 namespace POSApp.ViewModels.Members

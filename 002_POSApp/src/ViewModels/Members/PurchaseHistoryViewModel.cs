@@ -15,6 +15,7 @@ using POSApp.DialogWindows;
 using POSApp.Events;
 using POSApp.Models;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -29,6 +30,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 using Task = System.Threading.Tasks.Task;
 

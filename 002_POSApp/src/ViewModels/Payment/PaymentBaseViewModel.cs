@@ -23,6 +23,13 @@ using Newtonsoft.Json.Linq;
 using QRCoder;
 
 using System.Timers;
+using System;
+using System.Linq;
+using POSApp.Common;
+using POSApp.Config;
+using POSApp.DataAccessHelper;
+using POSApp.Data.DataModels.RequestBody;
+using POSApp.Data.DataModels.Spreedly;
 
 namespace POSApp.ViewModels.Payment
 {
@@ -30,7 +37,7 @@ namespace POSApp.ViewModels.Payment
     /// Shared payment state for order screens: gateway view models, the selected method and the
     /// current order lines.
     /// </summary>
-    public class PaymentBaseViewModel : ViewModelBase
+    public class PaymentBaseViewModel : PaymentBaseViewModelV1
     {
         public CreditCardPaymentViewModel _creditCardPaymentViewModel { get; set; }
 
@@ -97,5 +104,104 @@ namespace POSApp.ViewModels.Payment
 
 
 
+
+        #region Split payment steps
+
+        private bool paymentReady = true;
+        /// <summary>
+        /// False while a payment of this tender is on its way; BeginPayment and EndPayment
+        /// switch it so a second payment cannot start meanwhile.
+        /// </summary>
+        public bool PaymentReady
+        {
+            get { return paymentReady; }
+            set
+            {
+                paymentReady = value;
+                RaisePropertyChanged("PaymentReady");
+            }
+        }
+
+        public void BeginPayment()
+        {
+            PaymentReady = false;
+        }
+
+        public void EndPayment()
+        {
+            PaymentReady = true;
+        }
+
+        public PaymentRequestBody SetPaymentMethodsBeforeComplete(PaymentMethodEnum paymentType, decimal amount, CustomerWalletDetails customerWalletDetails = null)
+        {
+            return SetPaymentMethodsBeforeCompleteV1(paymentType, amount, customerWalletDetails);
+        }
+
+        public PaymentRequestBody SetPaymentMethodsAfterComplete(object split = null, decimal amount = 0, string status = null, PaymentMethodEnum paymentMethod = default(PaymentMethodEnum), FirstPayAccount firstPayAccount = null, CardConnectAccount cardConnectAccount = null, CloverConnectAccount cloverConnectAccount = null, CustomerWalletDetails customerWalletDetails = null)
+        {
+            return SetPaymentMethodsAfterCompleteV1(split, amount, status, paymentMethod, firstPayAccount, cardConnectAccount, cloverConnectAccount, customerWalletDetails);
+        }
+
+        public void InitiatePaymentBeforeComplete(PaymentRequestBody paymentRequestBody, Action<OrderPaymentResponseBody> Callback)
+        {
+            var paymentAccess = new OrderDataAccess();
+            paymentAccess.SavePayment(RestConfig.InitiatePayment, paymentRequestBody, Callback);
+        }
+
+        public void UpdatePaymentAfterComplete(PaymentRequestBody paymentRequestBody, Action<OrderPaymentResponseBody> Callback)
+        {
+            var paymentAccess = new OrderDataAccess();
+            paymentAccess.UpdatePayment(RestConfig.UpdatePayment, paymentRequestBody, Callback);
+        }
+
+        public void UpdatePaymentDetailsOnPOS(OrderPaymentResponseBody paymentDetail)
+        {
+            _ = UpdatePaymentDetailsOnPOSV1(paymentDetail);
+        }
+
+        /// <summary>
+        /// Used after a payment is removed: the response also carries the order's tips, which are
+        /// merged the same way.
+        /// </summary>
+        public void UpdatePaymentDetailsOnPOSWithTip(OrderPaymentResponseBody paymentDetail)
+        {
+            _ = UpdatePaymentDetailsOnPOSV1(paymentDetail);
+        }
+
+        /// <summary>
+        /// Default completion of an UpdatePaymentAfterComplete call: the stored payment is merged
+        /// into the order, a failure is shown, and the tender is ready for the next payment.
+        /// </summary>
+        public void PaymentCompleteEventRaised(OrderPaymentResponseBody paymentResponse)
+        {
+            if (paymentResponse != null && paymentResponse.Status == 1 && paymentResponse.Record != null)
+            {
+                UpdatePaymentDetailsOnPOS(paymentResponse);
+            }
+            else
+            {
+                HandleResponseMessage(string.IsNullOrEmpty(paymentResponse?.Message) ? "Empty response received from server." : paymentResponse.Message, paymentResponse);
+            }
+            EndPayment();
+        }
+
+        /// <summary>
+        /// The payment of the order with this id, as recorded in POSOrder.PaymentList; null when
+        /// there is none.
+        /// </summary>
+        public PaymentDetails GetPaymentDetailsForId(long paymentId)
+        {
+            return POSOrder?.PaymentList?.FirstOrDefault(x => x.PaymentId == paymentId);
+        }
+
+        protected void HandleResponseMessage(string message, OrderPaymentResponseBody paymentResponse)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                System.Windows.MessageBox.Show(message, "Payment", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }));
+        }
+
+        #endregion
     }
 }

@@ -5,7 +5,7 @@ using POSApp.Behaviours;
 using POSApp.Command;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
-using POSApp.Models.JournalEntry;
+using static POSApp.Models.JournalEntry;
 using POSApp.Views;
 using RestSharp;
 using System;

@@ -12,7 +12,7 @@ using POSApp.Behaviours;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.Models.JournalEntry;
+using static POSApp.Models.JournalEntry;
 using POSApp.Views.Common;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls;

@@ -33,7 +33,7 @@ using POSApp.Data.DataModels.CRM.Customer;
 using POSApp.Data.Repository;
 using framework.rest.api.CRMApi;
 using POSApp.DialogWindows.FNB;
-using POSApp.Data.DataModels.CRM.CustomerImportExport;
+using static POSApp.Data.DataModels.CRM.CustomerImportExport;
 using POSApp.Data.DataModels.Settings;
 
 namespace POSApp.ViewModels.Report

@@ -13,6 +13,7 @@ using POSApp.Models;
 using log4net;
 using System.Security.Cryptography;
 using System.Collections.Generic;
+using POSApp.Common;
 
 namespace POSApp.ViewModels.Settings
 {

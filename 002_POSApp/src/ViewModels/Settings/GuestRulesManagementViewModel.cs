@@ -1508,7 +1508,7 @@ namespace POSApp.ViewModels.Settings
         /// This is sent with every load, save, export and import, so the screen only works with
         /// guest rates.
         /// </summary>
-        private bool isGuestRate = true;
+        protected bool isGuestRate = true;
 
         private bool _isGuestRateImport = default(bool);
 

@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
+using CustomerImport = POSApp.Data.DataModels.CRM.CustomerImportExport.CustomerImport;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Settings;

@@ -1,9 +1,16 @@
-using System.ComponentModel.Composition;
+using Microsoft.Practices.Prism.Events;
 
 namespace POSApp.ViewModels.Settings
 {
-    [Export(typeof(RuleManagementViewModel))]
-    public class RuleManagementViewModel : ViewModelBase
+    /// <summary>
+    /// The class rate management screen: the guest rate screen's logic with isGuestRate off, so
+    /// loads, saves, exports and imports work on class rates.
+    /// </summary>
+    public class RuleManagementViewModel : GuestRulesManagementViewModel
     {
+        public RuleManagementViewModel(IEventAggregator eventAggregator) : base(eventAggregator)
+        {
+            isGuestRate = false;
+        }
     }
 }

@@ -23,6 +23,7 @@ namespace POSApp.ViewModels.SplitPayment
         public event EventHandler BeforeAddCC;
         public event EventHandler AfterAddCC;
         public event EventHandler CancelAddCC;
+        public event Action<OrderPaymentResponseBody, decimal?> AddTipandSignAfterPayment;
         #region Bind Property  
 
         public ICommand AddCashForCloverConnectCommand { get; set; }

@@ -253,7 +253,7 @@ namespace POSApp.ViewModels.SplitPayment
                 // Returns without EndPayment or adding the row when no course is selected.
                 if (selectedCourse == null)
                     return;
-                PaymentRequestBody paymentMethodsAfterComplete = this.SetPaymentMethodsAfterComplete((object)next, this.Amt.Value, CommonConstants.PaymentMethodStatus.Success, PaymentMethodEnum.MembershipPayment, new decimal?(), new decimal?(), new long?(), new decimal?());
+                PaymentRequestBody paymentMethodsAfterComplete = this.SetPaymentMethodsAfterComplete((object)next, this.Amt.Value, CommonConstants.PaymentMethodStatus.Success, PaymentMethodEnum.MembershipPayment, null, null, null, null);
                 paymentMethodsAfterComplete.CourseID = selectedCourse.Club.ClubId;
                 this.UpdatePaymentAfterComplete(paymentMethodsAfterComplete, new Action<OrderPaymentResponseBody>(this.PaymentCompleteEventRaised));
                 // Queued to the dispatcher because the reply may arrive off the UI thread, and

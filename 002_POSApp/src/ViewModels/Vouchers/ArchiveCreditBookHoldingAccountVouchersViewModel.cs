@@ -19,6 +19,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System.Data;
 using POSApp.Data.Repository;
 using Microsoft.Practices.ServiceLocation;

@@ -21,6 +21,7 @@ using POSApp.Behaviours;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.ViewModels.Report;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System.Data;
 
 

@@ -6,6 +6,7 @@ using POSApp.Behaviours;
 using POSApp.DialogWindows;
 using POSApp.Views.Reports;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Telerik.Windows.Controls.GridView;
 using POSApp.Common;
 using POSApp.Config;

@@ -1,4 +1,4 @@
-namespace POSApp
+namespace POSApp.Printing
 {
     /// <summary>
     /// A printer connection of a print group; Printerconnection_Id is the id the service sends,

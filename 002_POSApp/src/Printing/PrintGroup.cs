@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 
-namespace POSApp
+namespace POSApp.Printing
 {
     /// <summary>
     /// A named group of receipts or labels (for example "Terminal" or "RESERVATION LABEL") with

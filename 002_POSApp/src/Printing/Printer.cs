@@ -1,4 +1,4 @@
-namespace POSApp
+namespace POSApp.Printing
 {
     public class Printer
     {

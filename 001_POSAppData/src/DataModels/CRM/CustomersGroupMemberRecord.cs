@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.CRM
+{
+    public class CustomersGroupMemberRecord
+    {
+        public List<CustomersGroupMember> CustomersGroupMembers { get; set; }
+    }
+}

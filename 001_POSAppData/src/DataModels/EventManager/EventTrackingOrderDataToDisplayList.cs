@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.EventManager
+{
+    public class EventTrackingOrderDataToDisplayList
+    {
+    }
+}

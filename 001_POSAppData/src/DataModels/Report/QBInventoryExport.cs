@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.Report
+{
+    public class QBInventoryExport
+    {
+    }
+}

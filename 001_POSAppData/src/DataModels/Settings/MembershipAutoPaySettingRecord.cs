@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class MembershipAutoPaySettingRecord
+    {
+        public MembershipAutoPaySetting MembershipAutoPaySetting { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace POSApp.Common
+{
+    /// <summary>
+    /// The Status value of a successful POS API reply, for comparison with a reply's int Status.
+    /// </summary>
+    public static class Status
+    {
+        public const int Successful = 1;
+    }
+}
