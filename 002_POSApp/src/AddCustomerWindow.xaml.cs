@@ -1,7 +1,5 @@
 using MahApps.Metro.SimpleChildWindow;
 using Newtonsoft.Json.Linq;
-using POSApp.Cloud.ClientLibrary;
-using POSApp.Cloud.ClientLibrary.ServiceCall;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Models;

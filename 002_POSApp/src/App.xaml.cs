@@ -5,7 +5,6 @@ using Microsoft.Shell;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Config;
 using POSApp.Handler;
-using POSApp.View;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -15,10 +14,6 @@ using System.Windows.Threading;
 using POSApp.Data.DataModels;
 using Microsoft.Win32;
 using WinSparkleDotNet;
-using POSApp.ApplicationModules.Customer.ViewModels;
-using POSApp.ApplicationModules.POS.ViewModels;
-using POSApp.ApplicationModules.CRM.ViewModels;
-using POSApp.Messages;
 using Microsoft.HockeyApp;
 
 namespace POSApp

@@ -59,7 +59,7 @@ namespace POSApp
         public Terminal CurrentTerminal { get; set; }
         public TerminalConfig Config { get; set; } = new TerminalConfig();
         public int? TerminalId { get; set; }
-        public int? TerminalLocationId { get; set; }
+        public long? TerminalLocationId { get; set; }
         public int SelectedTerminalId { get; set; }
         public List<TerminalLocation> TerminalLocations { get; set; } = new List<TerminalLocation>();
         public long? SelectedPointOfSaleLocationId { get; set; }
@@ -165,6 +165,7 @@ namespace POSApp
         public StarterView StarterView { get; set; }
         public RegisterFloorPlanView RegisterFloorPlanView { get; set; }
         public ReservationsView ReservationsView { get; set; }
+        public LotterySheetView LotterySheetView1 { get; set; }
         #endregion
 
         #region Register orders

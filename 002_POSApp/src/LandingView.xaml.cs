@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.Regions;
 
 
@@ -66,6 +65,7 @@ namespace POSApp
         public LandingView()
         {
             InitializeComponent();
+            Loaded += (sender, e) => viewModel?.ViewLoadedCommand.Execute(null);
         }
         [Import]
         public LandingViewModel viewModel

@@ -1,6 +1,7 @@
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Events;
+using POSApp.Printing;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,7 +57,7 @@ namespace POSApp
 
             // Locations without terminals are dropped from the list shown, while _allLocations
             // keeps every location.
-            TerminalLocations = locations.Where(t => t.Terminals.Any()).ToObservableCollectionExt();
+            TerminalLocations = locations.Where(t => t.Terminals.Any()).ToList();
             _allLocations = locations.ToList();
         }
         private void GetCourseUsers()
@@ -65,7 +66,7 @@ namespace POSApp
 
             // Users without a PIN or marked inactive are excluded before the split; a user whose
             // Caddie flag is null ends up in neither list.
-            users = users.Where(u => u.Pin != null && u.Active).ToObservableCollectionExt();
+            users = users.Where(u => u.Pin != null && u.Active == "Yes").ToObservableCollectionExt();
             Cashiers = users.Where(u => u.Caddie == false).ToObservableCollectionExt();
             Caddies = users.Where(u => u.Caddie == true).ToObservableCollectionExt();
         }

@@ -181,8 +181,8 @@ namespace POSApp
         private void UpdatePin(string param, bool append = true)
         {
             // The logo background is reapplied to whichever panel is visible on each keypress.
-            if (Lockscreen.Admittance.Visibility == Visibility.Visible) Lockscreen.bgAdmittance.Background = ImageFromBuffer((Application.Current.FindResource("Logo_Large") as ImageSource));
-            else  Lockscreen.bgBackground.Background = ImageFromBuffer((Application.Current.FindResource("Logo_Large") as ImageSource));
+            if (Lockscreen.Admittance.Visibility == Visibility.Visible) Lockscreen.bgAdmittance.Background = new ImageBrush(ImageFromBuffer((Application.Current.FindResource("Logo_Large") as ImageSource)));
+            else  Lockscreen.bgBackground.Background = new ImageBrush(ImageFromBuffer((Application.Current.FindResource("Logo_Large") as ImageSource)));
 
             if (append)
             {

@@ -21,6 +21,28 @@ namespace POSApp
             return new ObservableCollectionExt<T>(source);
         }
 
+        /// <summary>
+        /// Null or text that is not a number gives 0.
+        /// </summary>
+        public static int ToInt(this object value)
+        {
+            if (value == null)
+                return 0;
+            int result;
+            return int.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), out result) ? result : 0;
+        }
+
+        public static ImageBrush ToImageBrush(this string imagePath)
+        {
+            var image = new System.Windows.Media.Imaging.BitmapImage();
+            image.BeginInit();
+            image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+            image.UriSource = new Uri(Path.GetFullPath(imagePath));
+            image.EndInit();
+            image.Freeze();
+            return new ImageBrush(image);
+        }
+
         public static DateTime? ConvertToDate(this string dateValue, string format = "")
         {
             if (string.IsNullOrEmpty(dateValue))

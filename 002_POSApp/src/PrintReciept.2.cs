@@ -1,10 +1,5 @@
-using MSCR.Devices.USB;
-using POSApp.AppViews.Sales;
 using POSApp.Common;
-using POSApp.Common.Utilities;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.GiftCards;
-using POSApp.Networking.Http;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,11 +14,7 @@ using POSApp.Data.DataModels.Settings;
 using PdfiumViewer;
 using iTextSharp.text;
 using Microsoft.Reporting.WinForms;
-using POSApp.AppModules.OnlineOrders.Utilities;
-using POSApp.Data.DataModels.Inventory;
 using iTextSharp.text.pdf;
-using POSApp.Data.DataModels.Tenants;
-using MSCR.Devices.Printer.CommandList;
 using System.Windows.Controls.Primitives;
 using POSApp.Data;
 

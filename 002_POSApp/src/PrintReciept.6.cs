@@ -8,34 +8,12 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Threading;
 
-using POSApp.ApplicationModules.Caching;
-using POSApp.ApplicationModules.Communications;
-using POSApp.ApplicationModules.Communications.RestApi.Calling;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Handlers.Sales;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Request;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Response;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Response.Admins;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Response.Bookings;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Response.Memberships;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Response.Sales;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Pos.Response.StoreCreditOperation;
-using POSApp.ApplicationModules.Communications.RestApi.Runnable.Shared.Restful.Authentication;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Booking;
-using POSApp.Data.DataModels.Finance;
-using POSApp.Data.DataModels.Kiosk;
-using POSApp.Data.DataModels.Memberships;
 using POSApp.Data.DataModels.Sales;
-using POSApp.Data.DataModels.Sales.CustomerScreen;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.EntityStores.Settings;
-using POSApp.Data.EntityStores.Staffs;
 using POSApp.Models;
-using POSApp.Stores.Shared;
-using POSApp.Stores.Sync;
 using POSApp.ViewModels;
-using POSApp.Views.Dialogs.Memberships;
 
 using static log4net.Appender.RollingFileAppender;
 

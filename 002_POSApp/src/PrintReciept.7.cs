@@ -1,25 +1,8 @@
 using POSApp.Common;
 using POSApp.Data;
-using POSApp.Data.CommandModels;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Menu;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Staffs;
-using POSApp.Data.RestApiService;
-using POSApp.Data.Services;
-using POSApp.Data.ViewModels;
-using POSApp.Helper;
-using POSApp.NET.CommonServices;
-using POSApp.Framework;
-using POSApp.View.AdminView;
-using POSApp.NET.Common;
-using POSApp.NET.Common.Helper;
-using POSApp.NET.Helper;
-using POSApp.NET.POSApplication;
-using AppViewModel.MessageModels;
-using OpentService.WebSocket;
-using POSApp.AppViewModel;
 using PdfSharp.Drawing;
 using PdfSharp.Drawing.Layout;
 using PdfSharp.Pdf;
@@ -30,12 +13,8 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Documents;
-using POSApp.Data.ViewModels.Delivery;
-using POSApp.Data.DataModels.Delivery;
 using System.Resources;
 using POSApp.Extensions;
-using POSApp.NET.POSApplication.ToastModel;
-using POSApp.Data.DataModels.Stations;
 
 namespace POSApp
 {

@@ -2,7 +2,6 @@ using AuthorizeNet;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.ApplicationModules.Logging;
-using POSApp.ApplicationModules.Popup;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Helpers;
@@ -17,7 +16,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using static POSApp.Data.DataModels.Common;
 
 namespace POSApp
 {

@@ -206,7 +206,7 @@ namespace POSApp
             // The on-demand events are bound only when on-demand is enabled and the on-demand
             // section is not shown on this terminal.
             if (Convert.ToBoolean(ApplicationData.Instance.Settings.EnableOnDemand)) {
-                if(ApplicationData.Instance.ShowOnDemandSection == false)
+                if(ApplicationData.Instance.ShowOnDemandSection == System.Windows.Visibility.Collapsed)
                 {
                     course.Bind("refresh_on_demand", (dynamic data) =>
                     {
@@ -218,7 +218,7 @@ namespace POSApp
 
             if (Convert.ToBoolean(ApplicationData.Instance.Settings.EnableOnDemand))
             {
-                if (ApplicationData.Instance.ShowOnDemandSection == false)
+                if (ApplicationData.Instance.ShowOnDemandSection == System.Windows.Visibility.Collapsed)
                 {
                     course.Bind("new_on_demand_order", (dynamic data) =>
                     {

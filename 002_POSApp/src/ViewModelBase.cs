@@ -17,6 +17,24 @@ namespace POSApp
 {
     public abstract class ViewModelBase : Bindable
     {
+        /// <summary>
+        /// Raises PropertyChanged for the property the expression names, e.g. () => Time.
+        /// </summary>
+        protected void OnPropertyChanged(System.Linq.Expressions.Expression<Func<object>> property)
+        {
+            var body = property.Body is System.Linq.Expressions.UnaryExpression convert ? convert.Operand : property.Body;
+            RaisePropertyChanged(((System.Linq.Expressions.MemberExpression)body).Member.Name);
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged for the property the typed expression names, e.g.
+        /// () => TotalCash.
+        /// </summary>
+        protected void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+        {
+            RaisePropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+        }
+
         enum ObsoletedSubmodules
         {
             Tee_Time_Info,
@@ -67,7 +85,7 @@ namespace POSApp
         /// The response parameter is never read. Only a fixed telemetry event is sent, and the user
         /// sees a generic message when alertUser is set.
         /// </summary>
-        protected void HandleUnprocessableResponseErrorMessage(bool alertUser, IRestResponse response = null)
+        protected void HandleUnprocessableResponseErrorMessage(bool alertUser = true, IRestResponse response = null)
         {
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {

@@ -9,8 +9,9 @@ namespace Microsoft.Practices.Prism
     {
         /// <summary>
         /// Adds the items one at a time, so an ObservableCollection raises a change for each item.
+        /// Returns the collection, as Prism's does.
         /// </summary>
-        public static void AddRange<T>(this Collection<T> collection, IEnumerable<T> items)
+        public static Collection<T> AddRange<T>(this Collection<T> collection, IEnumerable<T> items)
         {
             if (collection == null)
                 throw new ArgumentNullException(nameof(collection));
@@ -18,6 +19,7 @@ namespace Microsoft.Practices.Prism
                 throw new ArgumentNullException(nameof(items));
             foreach (T item in items)
                 collection.Add(item);
+            return collection;
         }
     }
 }

@@ -27,7 +27,20 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public class RadExpander : Expander { }
+    /// <summary>An expander whose Expanded event carries RadRoutedEventArgs.</summary>
+    public class RadExpander : Expander
+    {
+        public static new readonly RoutedEvent ExpandedEvent = EventManager.RegisterRoutedEvent(
+            nameof(Expanded), RoutingStrategy.Bubble, typeof(Telerik.Windows.RadRoutedEventHandler), typeof(RadExpander));
+
+        public new event Telerik.Windows.RadRoutedEventHandler Expanded { add => AddHandler(ExpandedEvent, value); remove => RemoveHandler(ExpandedEvent, value); }
+
+        protected override void OnExpanded()
+        {
+            base.OnExpanded();
+            RaiseEvent(new Telerik.Windows.RadRoutedEventArgs(ExpandedEvent, this));
+        }
+    }
 
     public class RadTransitionControl : ContentControl { }
 

@@ -219,7 +219,17 @@ namespace Telerik.Windows.Controls
 
     public class RadDatePicker : RadDateTimePicker { }
 
-    public class RadCalendar : Calendar { }
+    /// <summary>A calendar that raises SelectionChanged when its selected dates change.</summary>
+    public class RadCalendar : Calendar
+    {
+        public event SelectionChangedEventHandler SelectionChanged;
+
+        protected override void OnSelectedDatesChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectedDatesChanged(e);
+            SelectionChanged?.Invoke(this, e);
+        }
+    }
 
     public class RadColorPicker : ComboBox { }
 }

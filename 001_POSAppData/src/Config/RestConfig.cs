@@ -1193,6 +1193,8 @@ namespace POSApp.Config
         public const string SendCampaignData = "SendCampaignData";
         public const string UpdateCustomer = "UpdateCustomer";
         public const string EventDetails = "EventDetails";
+        public const string GetAttachmentEvent = "GetAttachmentEvent";
+        public const string DeleteAttachmentEvent = "DeleteAttachmentEvent";
         public const string GetActivityReservationPrepaymentRules = "GetActivityReservationPrepaymentRules";
         public const string SaveActivityReservationPrepaymentRule = "SaveActivityReservationPrepaymentRule";
         public const string DeleteActivityReservationPrepaymentRule = "DeleteActivityReservationPrepaymentRule";
@@ -1216,5 +1218,20 @@ namespace POSApp.Config
         public const string DeleteSeasonSetting = "DeleteSeasonSetting";
         public const string GetLoyaltyExpirationStrategy = "GetLoyaltyExpirationStrategy";
         public const string SaveLoyaltyExpirationStrategy = "SaveLoyaltyExpirationStrategy";
+        public const string SaveInventoryItem = "SaveInventoryItem";
+        public const string GetJournalEntries = "GetJournalEntries";
+        public const string GetQuickBooksSyncDetails = "GetQuickBooksSyncDetails";
+        public const string GetBatchSync = "GetBatchSync";
+        public const string GetBatchSyncItems = "GetBatchSyncItems";
+        public const string GetLastSyncDetails = "GetLastSyncDetails";
+        public const string GetQBOnlineTransactions = "GetQBOnlineTransactions";
+        public const string SyncWithQBOnline = "SyncWithQBOnline";
+        public const string PostSyncDetails = "PostSyncDetails";
+        public const string PutSyncDetails = "PutSyncDetails";
+        public const string SendRequestToJcmAccounting = "SendRequestToJcmAccounting";
+        public const string MultiRefundPayment = "MultiRefundPayment";
+        public const string ReversePayment = "ReversePayment";
+        public const string SearchMultipleCreditVoucherListData = "SearchMultipleCreditVoucherListData";
+        public const string SelectedVoucherTypeExpirationStrategy = "SelectedVoucherTypeExpirationStrategy";
     }
 }

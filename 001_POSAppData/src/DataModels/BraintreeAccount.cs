@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels
 {
     public class BraintreeAccount
     {
+        public string BTSubMerchantId { get; set; }
     }
 }

@@ -2,5 +2,11 @@ namespace POSApp.Data.DataModels
 {
     public class CashPayout
     {
+        public long? Id { get; set; }
+        public string RecipientFirstName { get; set; }
+        public string RecipientLastName { get; set; }
+        public decimal? Amount { get; set; }
+        public string Notes { get; set; }
+        public string Type { get; set; }
     }
 }

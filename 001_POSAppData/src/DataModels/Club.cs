@@ -6,5 +6,8 @@ namespace POSApp.Data.DataModels
     {
         public long ClubId { get; set; }
         public List<Course> Courses { get; set; }
+        public string ClubName { get; set; }
+        public string TimeZoneId { get; set; }
+        public string Address { get; set; }
     }
 }

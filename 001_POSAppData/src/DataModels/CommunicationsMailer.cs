@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System;
 using System.Collections.Generic;
 
@@ -50,6 +51,7 @@ namespace POSApp.Data.DataModels
             set { SetPropertyValue(value); }
         }     
          
+        public bool UseInCCMembershipEmails { get; set; }
     }
     /// <summary>
     /// Wrapper returning a single mailer.

@@ -2,5 +2,8 @@ namespace POSApp.Data.DataModels
 {
     public class Course
     {
+        public string COURSE_NAME { get; set; }
+        public string ID { get; set; }
+        public string CourseNumber { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace POSApp.Data.DataModels
 {
     public class CustomerOrder
     {
-        public long ID { get; set; }
+        public long? ID { get; set; }
         public long? OrderId { get; set; }
         public string OrderDate { get; set; }
         public string CustomerId { get; set; }

@@ -7,5 +7,6 @@ namespace POSApp.Data.DataModels
         public long Id { get; set; }
         public bool HasCommonGiftCards { get; set; }
         public List<Club> Clubs { get; set; }
+        public long HQClubId { get; set; }
     }
 }

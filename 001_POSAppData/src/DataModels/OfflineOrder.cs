@@ -8,5 +8,15 @@ namespace POSApp.Data.DataModels
     public class OfflineOrder
     {
         public List<POSOrder> Orders { get; set; }
+        public int? TerminalId { get; set; }
+
+        /// <summary>
+        /// Starts an empty store of open orders for the terminal.
+        /// </summary>
+        public void LoadNewOffline(Settings.Terminal terminal)
+        {
+            TerminalId = terminal?.Id;
+            Orders = new List<POSOrder>();
+        }
     }
 }

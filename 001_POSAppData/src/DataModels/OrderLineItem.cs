@@ -2,5 +2,16 @@ namespace POSApp.Data.DataModels
 {
     public class OrderLineItem
     {
+        public long Id { get; set; }
+        public string Title { get; set; }
+        public string ItemType { get; set; }
+        public int Quantity { get; set; }
+        public decimal CostPrice { get; set; }
+        public decimal UnitListPrice { get; set; }
+        public decimal UnitPrice { get; set; }
+        public decimal DiscountAmount { get; set; }
+        public decimal Amount { get; set; }
+        public decimal TaxAmount { get; set; }
+        public EventItem Item { get; set; }
     }
 }

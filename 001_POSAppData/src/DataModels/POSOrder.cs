@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace POSApp.Data.DataModels
 {
@@ -13,5 +14,117 @@ namespace POSApp.Data.DataModels
         public long? PrimaryOrderId { get; set; }
         public ObservableCollection<Tip> Tips { get; set; }
         public List<PaymentDetails> PaymentList { get; set; }
+
+        public Customer Customer { get; set; }
+        public long? CustomerId { get; set; }
+        public long? GolferID { get; set; }
+        public string MemberShipID { get; set; }
+        public string MembershipId { get; set; }
+        public string CustomerName { get; set; }
+        public string TabName { get; set; }
+        public string TableNumber { get; set; }
+        public long? ParentId { get; set; }
+        public int PositionInRegisterTabs { get; set; }
+        public bool IsChecked { get; set; }
+        public bool IsCompleted { get; set; }
+        public bool IsDeleted { get; set; }
+        public string PreparationInstructions { get; set; }
+        public string PaymentType { get; set; }
+        /// <summary>
+        /// "None" or "All": whether tax, and service charge, are waived on the order.
+        /// </summary>
+        public string TaxExempt { get; set; }
+        public string TaxExemptReason { get; set; }
+        public string ServiceChargeExempt { get; set; }
+        public decimal Discount { get; set; }
+        public decimal CalculatedDiscount { get; set; }
+        public string DiscountType { get; set; }
+        public Settings.Discount SelectedDiscount { get; set; }
+        public string PromoCodesV2 { get; set; }
+        public long? PromoCodesV2Id { get; set; }
+        public decimal? GrandTotal { get; set; }
+        public decimal? TotalPaid { get; set; }
+        public decimal PendingAmount { get; set; }
+        public decimal OrderTip { get; set; }
+        public decimal? WUHandlingFee { get; set; }
+        public decimal? CreditReceivedAmount { get; set; }
+        public decimal? DepositFeeAmount { get; set; }
+        public long? TrackWithEventId { get; set; }
+        public string CreditBookHoldingAccountVoucherNumber { get; set; }
+        public long? CreditBookHoldingAccountVoucherId { get; set; }
+        public bool IsCreditBookHoldingAccountPayment { get; set; }
+        public bool IsCreditBookDistributionPayment { get; set; }
+        public bool ISQuickPayFromTeeSheet { get; set; }
+        public bool ISCashChargeNowPayment { get; set; }
+        public bool ISGolfLeaguePrintRainCheck { get; set; }
+        public bool TriggersFollowupCheckinOrder { get; set; }
+        public bool IsFollowupLeagueCheckinAfterEventDepositOrder { get; set; }
+        public bool IsUserIntenseTopaywithEventDeposit { get; set; }
+        public bool hasWalletForOrder { get; set; }
+        public bool isSelectedManualCardWithoutConvenienceFees { get; set; }
+        public bool isSelectedCardConnectDebitCreditWithoutConvenienceFees { get; set; }
+        public bool isSelectedCloverConnectDebitCreditWithoutConvenienceFees { get; set; }
+        public bool isSelectedFirstPayDebitCreditWithoutConvenienceFees { get; set; }
+        public bool isSelectedPOSLinkPaxsDebitCreditWithoutConvenienceFees { get; set; }
+        public bool isSelectedSoundPaymentsDebitCreditWithoutConvenienceFees { get; set; }
+        public OrderType OrderType { get; set; }
+        public DiningTable DiningTable { get; set; }
+        public DiningAreaTable DiningAreaTable { get; set; }
+        public ReservedMembershipDetail ReservedMembershipDetail { get; set; }
+        public CreateOrderResponseBody CreateOrderResponseBody { get; set; }
+        public List<OrderCourseUser> OrderCourseUsers { get; set; } = new List<OrderCourseUser>();
+        public ObservableCollection<POSApp.Models.OrderDetails> Items { get; set; } = new ObservableCollection<POSApp.Models.OrderDetails>();
+        public ObservableCollection<Register.OrderSeats> OrderSeats { get; set; } = new ObservableCollection<Register.OrderSeats>();
+        public ObservableCollection<TeeBooking> TeeBookings { get; set; } = new ObservableCollection<TeeBooking>();
+        public List<TeeGroupBookingCheckin> TeeGroupBookingCheckins { get; set; } = new List<TeeGroupBookingCheckin>();
+        public List<OrderLineItem> OrderLineItems { get; set; } = new List<OrderLineItem>();
+        public List<Sales.OrderDetailMenuItem> OrderDetailMenuItems { get; set; }
+        public List<POSApp.Models.ComboOrderDetail> Combos { get; set; }
+        public List<Voucher> CreditVouchers { get; set; } = new List<Voucher>();
+        public List<VoucherDeposit> VoucherDeposits { get; set; } = new List<VoucherDeposit>();
+        public List<Member.MembershipPayment> MembershipIds { get; set; } = new List<Member.MembershipPayment>();
+        public List<PunchCard> PunchCards { get; set; } = new List<PunchCard>();
+        public List<PrepaidDeposit> PrepaidDeposits { get; set; }
+        public List<Sales.PaymentMethods2> PaymentMethods2 { get; set; }
+        public List<CompleteTransaction> CompleteTransactionList { get; set; }
+        public List<OrderServiceCharge> OrderServiceCharges { get; set; }
+        public List<OrderShippingCharge> OrderShippingCharges { get; set; }
+        public List<POSApp.Models.OrderLineItemTax> OrderLineItemTaxes { get; set; }
+        public List<OrderTax> OrderTaxes { get; set; }
+        public List<BookingDetail> BookingDetails { get; set; }
+
+        /// <summary>
+        /// Display values of the register tab: the order number, the customer (or tab name) and
+        /// the first employee on the order.
+        /// </summary>
+        public string VisibleID => ID > 0 ? ID.ToString() : string.Empty;
+
+        public string VisibleCustomerName
+        {
+            get
+            {
+                if (Customer != null && (!string.IsNullOrWhiteSpace(Customer.FirstName) || !string.IsNullOrWhiteSpace(Customer.LastName)))
+                {
+                    return Customer.FirstName + " " + Customer.LastName;
+                }
+                if (!string.IsNullOrWhiteSpace(TabName))
+                {
+                    return TabName;
+                }
+                return !string.IsNullOrWhiteSpace(CustomerName) ? CustomerName : "Anonymous Guest";
+            }
+        }
+
+        public string VisibleEmployeeName => OrderCourseUsers?.FirstOrDefault()?.UserName ?? string.Empty;
+
+        /// <summary>
+        /// Values of the discount type drop-down.
+        /// </summary>
+        public static class DiscountTypeValues
+        {
+            public const string Select = "Select Type";
+            public const string Percentage = "Percentage";
+            public const string Dollar = "Dollar";
+        }
     }
 }

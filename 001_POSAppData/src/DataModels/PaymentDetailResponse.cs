@@ -7,7 +7,7 @@ namespace POSApp.Data.DataModels
     {
         public long Id { get; set; }
         public long OrderId { get; set; }
-        public int? SequenceNumber { get; set; }
+        public int SequenceNumber { get; set; }
         public string Status { get; set; }
         public string Type { get; set; }
         public decimal Amount { get; set; }

@@ -19,5 +19,9 @@ namespace POSApp.Data.DataModels
         public long? ReservationResourceTypeId { get; set; }
         public long? ReservationRateOverrideRuleId { get; set; }
         public Settings.TaxGroup TaxGroup { get; set; }
+        public int? Id { get; set; }
+        public int? RACKRateId { get; set; }
+        public int? PricingPlanId { get; set; }
+        public bool IsPunchCardRate { get; set; }
     }
 }

@@ -127,6 +127,8 @@ namespace POSApp.Data.DataModels
         }
 
         public string TeeTimeDetailsForDisplayPurops { get;set; }
+        public string TeeBookingFrontSlotsDate { get; set; }
+        public string TeeBookingBackSlotsDate { get; set; }
     }
     public class CancelledBy
     {

@@ -169,5 +169,7 @@ namespace POSApp.Data.DataModels
             get { return reservationRateOverrideRuleId; }
             set { reservationRateOverrideRuleId = value; NotifyPropertyChanged("ReservationRateOverrideRuleId"); }
         }
+        public TeeBooking TeeBooking { get; set; }
+        public string PricingPlanTitle { get; set; }
     }
 }

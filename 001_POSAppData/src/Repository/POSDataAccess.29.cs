@@ -130,7 +130,7 @@ namespace POSApp.Data.Repository
 		/// TerminalId and TerminalLocationId are nullable so the list can be asked for without
 		/// narrowing it to a terminal or location.
 		/// </summary>
-		public static RestRequestAsyncHandle GetPaymentTypesList( long clubId, int? TerminalId, int? TerminalLocationId, Action<IRestResponse> callback)
+		public static RestRequestAsyncHandle GetPaymentTypesList( long clubId, int? TerminalId, long? TerminalLocationId, Action<IRestResponse> callback)
 		{
 			RestClient client = new RestClient(POSApp.Config.RestConfig.EndPoint);
 			IRestRequest request = new RestRequest(POSApp.Config.RestConfig.GetPaymentTypesList, Method.GET);

@@ -271,5 +271,40 @@ namespace POSApp.Data.Repository
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
             client.ExecuteAsync(request, callback);
         }
+
+        public static void SaveInventoryItem(object body, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.SaveInventoryItem, Method.POST);
+            request.AddParameter("application/json", Newtonsoft.Json.JsonConvert.SerializeObject(body), ParameterType.RequestBody);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            client.ExecuteAsync(request, callback);
+        }
+
+        public static void GetJournalEntries(long clubId, int page, int pageSize, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.GetJournalEntries, Method.GET);
+            request.AddParameter("ClubId", clubId);
+            request.AddParameter("Page", page);
+            request.AddParameter("PageSize", pageSize);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            client.ExecuteAsync(request, callback);
+        }
+
+        public static void GetQuickBooksSyncDetails(object body, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.GetQuickBooksSyncDetails, Method.POST);
+            request.AddParameter("application/json", Newtonsoft.Json.JsonConvert.SerializeObject(body), ParameterType.RequestBody);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            client.ExecuteAsync(request, callback);
+        }
     }
 }

@@ -76,7 +76,7 @@ namespace POSApp.App_Code
             string user = ApplicationData.Instance.CurrentUser.UserName;
             // Evaluated before the try block, so a missing selected course or club throws here
             // rather than inside the build.
-            int? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             string companyCode = ApplicationData.Instance.Settings.SynergyCompanyCode;
             List<AccountDistribution> distributionList = new List<AccountDistribution>();
             JcmJournalEntry returnedJournal;

@@ -1,11 +1,5 @@
 using Microsoft.Practices.Prism.Events;
-using POSApp.Commands;
-using POSApp.Data.DataModels.Hardware;
-using POSApp.Data.Entities.Billing;
 using POSApp.Models;
-using POSApp.Models.Common;
-using POSApp.UserControls;
-using POSApp.Views.AddReservation;
 
 namespace POSApp.ApplicationModules
 {

@@ -13,7 +13,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
 using POSApp.Models;
-using Telerik.Windows.Data;
 using Newtonsoft.Json;
 using System.Configuration;
 using System.Windows.Forms;

@@ -6,13 +6,13 @@ using System.Reflection;
 
 namespace POSApp.Behaviours
 {
-  public class ListToDatatableConvertUtility
+  public static class ListToDatatableConvertUtility
   {
     /// <summary>
     /// Builds one column per public property of T, named after the property, and one row per item
     /// in list order. An empty list still yields the columns with no rows.
     /// </summary>
-    public static DataTable ConvertToDataTable<T>(IList<T> data)
+    public static DataTable ConvertToDataTable<T>(this IList<T> data)
     {
       PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(typeof (T));
       DataTable dataTable = new DataTable("DataTableName");

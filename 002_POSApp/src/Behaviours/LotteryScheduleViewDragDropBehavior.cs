@@ -3,8 +3,6 @@ using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Models;
-using POSApp.Reports;
-using POSApp.ViewModels.BookingDashBoard;
 using POSApp.ViewModels.Settings;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
@@ -20,10 +18,6 @@ using Telerik.Windows.Controls.GridView;
 using Microsoft.Practices.Prism;
 using System.Collections.Generic;
 using POSApp.Events;
-using POSApp.SocketIO.Client;
-using POSApp.BookingDashBoard;
-using POSApp.ViewModels.Settings.SettingsUpdate;
-using POSApp.ViewModels.Checkin;
 using POSApp.Data.Repository;
 using Newtonsoft.Json.Linq;
 using POSApp.ViewModels;
@@ -31,13 +25,9 @@ using System.Net;
 using System.Globalization;
 using Button = System.Windows.Controls.Button;
 using CheckBox = System.Windows.Controls.CheckBox;
-using AccountProperties = POSApp.Data.DataModels.AccountProperties;
 using Environment = System.Environment;
 using TextBox = System.Windows.Controls.TextBox;
-using POSApp.ViewModels.Controls;
-using POSApp.UserControls;
 using System.Windows.Controls;
-using POSApp.Enums;
 
 namespace POSApp.Behaviours
 {
@@ -58,7 +48,7 @@ namespace POSApp.Behaviours
             return base.CanDrop(state);
         }
 
-        public RootObject LotteryRequestsResponse { get; set; }
+        public POSApp.Data.DataModels.RootObject LotteryRequestsResponse { get; set; }
 
         public override void Drop(DragDropState state)
         {

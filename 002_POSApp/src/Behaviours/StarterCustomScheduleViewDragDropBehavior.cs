@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using Telerik.Windows.Controls.ScheduleView;
 using POSApp.ViewModels;
 using POSApp.Data.DataModels;
-using POSApp.Data.Logger;
 using Telerik.Windows.Controls;
 using POSApp.Data.Repository;
 using System.Windows.Threading;
@@ -21,7 +20,6 @@ using System.Collections;
 using RestSharp;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.EnumHelper.Enums;
 using System.Net;
 
 namespace POSApp.Behaviours

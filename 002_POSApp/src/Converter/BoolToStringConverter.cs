@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
-using POSApp.ViewModels.Navigation;
 
 namespace POSApp.Converter
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
-using POSApp.ViewModels.Navigation;
 using POSApp.ViewModels;
 using System.Collections.ObjectModel;
 using POSApp.Data.DataModels.Sales;

@@ -1,5 +1,4 @@
 using POSApp.Data.DataModels.Settings;
-using POSApp.Supervisor.Iface;
 using PusherClient;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using POSApp.ViewHelpers;
 using POSApp.Data.Repository;
 using POSApp.Data.DataModels;
-using POSApp.EventAggregatorModel;
 using RestSharp;
 using POSApp.Config;
 using System.Windows.Markup.Localizer;
@@ -12,8 +10,6 @@ using System.Net;
 using POSApp.Data.DataModels.Spreedly;
 using POSApp.Data.DataModels.RequestBody;
 using POSApp.Data.DataModels.Member;
-using POSApp.Data.DataModels.Query;
-using POSApp.Data.DataModels.RemoteReportInfo;
 
 namespace POSApp.DataAccessHelper
 {

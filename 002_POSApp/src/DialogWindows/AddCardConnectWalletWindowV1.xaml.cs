@@ -956,7 +956,7 @@ namespace POSApp.DialogWindows
                    
                     lblInsertSwipeTapOnReaderMessage.Text = "";
 
-                    POSApp.Models.AuthResponse objcctoken = lResponsecustom.paymentResponse;
+                    POSApp.Models.CCAuthResponse objcctoken = lResponsecustom.paymentResponse;
                     String month = "";
                     String year = "";
                     String username = "";

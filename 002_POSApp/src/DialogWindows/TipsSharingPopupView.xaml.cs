@@ -801,6 +801,14 @@ namespace POSApp.DialogWindows
         #endregion
         #region "Grid Data Methods"
         /// <summary>
+        /// An unauthorized reply logs the user out through the view model.
+        /// </summary>
+        private void LogoutonUnAuthorizedAccess()
+        {
+            viewModel.OnUnAuthorizedAccess();
+        }
+
+        /// <summary>
         /// Finds a Child of a given item in the visual tree. 
         /// </summary>
         /// <param name="parent">A direct parent of the queried item.</param>

@@ -11,7 +11,6 @@ namespace POSApp.Events
     using System.Collections.ObjectModel;
     using Data.DataModels.Settings;
     using POSApp.Data.DataModels.EventManager;
-    using POSApp.Data.DataModels.CustomerTierConfig;
 
 
     /// <summary>

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using POSApp.Data.DataModels.Spreedly;
-using POSApp.Utils;
 
 namespace POSApp.Handler
 {

@@ -8,10 +8,7 @@ using Newtonsoft.Json.Linq;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
 using POSApp.Data.Repository;
-using POSApp.Message_Events;
 using POSApp.Models;
-using POSApp.Printers;
-using POSApp.Service;
 using POSApp.Views;
 using RestSharp;
 

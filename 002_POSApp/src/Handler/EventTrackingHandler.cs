@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using POSApp.Common;
 using POSApp.DialogWindows;
-using POSApp.Enums;
 using POSApp.ViewModels;
 
 namespace POSApp.Handler

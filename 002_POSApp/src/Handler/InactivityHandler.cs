@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using POSApp.Common;
 using POSApp.DialogWindows;
-using POSApp.Enums;
 using POSApp.Views;
 
 namespace POSApp.Handler

@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.Courses;
 using System;
 using System.Collections.Generic;
 

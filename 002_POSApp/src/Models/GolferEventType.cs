@@ -1,4 +1,3 @@
-using POSApp.ViewModels.AdminPOS.FrontDesk;
 
 namespace POSApp.Models
 {

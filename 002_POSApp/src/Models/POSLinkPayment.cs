@@ -1,9 +1,7 @@
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Payment;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.DataExportUtility;
 using WebSocket4Net;
 
 namespace POSApp.Models

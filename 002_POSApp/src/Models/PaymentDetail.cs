@@ -1,4 +1,3 @@
-using POSApp.Enums;
 
 namespace POSApp.Models
 {

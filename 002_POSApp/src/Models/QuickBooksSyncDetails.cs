@@ -4,10 +4,6 @@ using System.Collections.Generic;
 
 namespace POSApp.Models
 {
-    public class QuickBooksAccountRecord
-    {
-        public QuickBooksAccount QuickBooksAccount { get; set; }
-    }
     /// <summary>
     /// One accounting sync run for a club: the period it covers, when it ran, who ran it and
     /// whether it succeeded.

@@ -1,4 +1,4 @@
-using POSApp.Data.DataModels.Payment;
+using POSApp.ViewModels;
 
 namespace POSApp.Models
 {

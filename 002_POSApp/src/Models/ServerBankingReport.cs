@@ -1,5 +1,3 @@
-using POSApp.Data.DataModels.ManageServersResponse;
-using POSApp.ViewModel.Base;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using POSApp.Data.DataModels;
-using POSApp.ViewModels.AdminPOS.FrontDesk;
 using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.Models

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
+using POSApp.Printing;
 using POSApp.Data.Repository;
 using POSApp.Services.Interfaces.Data;
 
@@ -19,7 +20,7 @@ namespace POSApp.Services
     {
         public Task<Course> GetCourseAsync(int courseId)
         {
-            return Task.Run(() => GetCourses()?.FirstOrDefault(c => c.ID == courseId));
+            return Task.Run(() => GetCourses()?.FirstOrDefault(c => c.ID == courseId.ToString()));
         }
 
         public Task<CourseVariable> GetCourseVariablesAsync(int? courseId)

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using POSApp.Common;
 
 namespace POSApp.ViewModels
 {

@@ -18,6 +18,8 @@ using System.Net;
 using System.Linq;
 using Microsoft.Win32;
 using POSApp.Common;
+using ResponseStatus = RestSharp.ResponseStatus;
+using CommonFunctions = POSApp.Data.DataModels.Helpers.CommonFunctions;
 
 namespace POSApp.ViewModels
 {

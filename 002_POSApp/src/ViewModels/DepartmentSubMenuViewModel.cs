@@ -68,7 +68,7 @@ namespace POSApp.ViewModels
                 var department = Categories.Single(x => x.IsChecked);
                 category.Category = department;
                 EventAggregator.GetEvent<CategorySelectedEvent>().Publish(category);
-                int? categoryId = Categories.Single(x => x.IsChecked)?.Id;
+                long? categoryId = Categories.Single(x => x.IsChecked)?.ID;
                 // A missing setting converts to 0, and no category id is 0 in practice only if ids
                 // start above it.
                 var rackId = Convert.ToInt32(ApplicationData.Instance.Settings.RackRateInventoryCategory?.ToString());

@@ -17,6 +17,7 @@ using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
 
 using Newtonsoft.Json;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels
 {

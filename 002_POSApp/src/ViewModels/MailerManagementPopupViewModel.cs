@@ -13,6 +13,7 @@ using System.Net;
 using Telerik.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels
 {

@@ -31,6 +31,8 @@ namespace POSApp.ViewModels
     using System.Windows;
     using System.Windows.Input;
     using Telerik.Windows.Controls;
+    using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+    using ResponseStatus = RestSharp.ResponseStatus;
 
     /// <summary>
     /// MEF creates a new instance for each import (NonShared), so every view that imports this view

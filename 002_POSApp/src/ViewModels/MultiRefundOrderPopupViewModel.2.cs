@@ -5,6 +5,7 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
+using POSApp.Models;
 using RestSharp;
 using System;
 using System.Collections.ObjectModel;

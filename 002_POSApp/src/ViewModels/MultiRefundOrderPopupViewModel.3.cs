@@ -206,7 +206,7 @@ namespace POSApp.ViewModels
                 {
                     // Only member tee-booking options priced below their list price are restored.
                     // Other options keep their current price.
-                    if (item.MenuOptionName == "Tee Booking Member" && item.UnitPrice < item.MenuOptionPrice)
+                    if (item.MenuOptionName == "Tee Booking Member" && item.UnitPrice < Convert.ToDecimal(item.MenuOptionPrice))
                     {
                         item.UnitPrice = Convert.ToDecimal(item.MenuOptionPrice);
 

@@ -4,6 +4,7 @@ using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
+using POSApp.Models;
 using System;
 using System.Windows;
 using System.Windows.Controls;

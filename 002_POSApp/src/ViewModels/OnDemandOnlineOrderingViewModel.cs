@@ -48,6 +48,8 @@ namespace POSApp.ViewModels
 {
     using Behaviours;
     using System.Threading.Tasks;
+    using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+    using ResponseStatus = RestSharp.ResponseStatus;
 
     [Export(typeof(OnDemandOnlineOrderingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]

@@ -24,6 +24,7 @@ using MahApps.Metro.Controls;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
 using log4net;
+using POSApp.Views;
 
 namespace POSApp.ViewModels
 {

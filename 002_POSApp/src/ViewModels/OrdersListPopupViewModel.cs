@@ -23,6 +23,7 @@ using System.Windows;
 using POSApp.Data;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Documents;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels
 {

@@ -280,7 +280,7 @@ namespace POSApp.ViewModels
                     Name = g.Key,
                     DisplayName = this.GetDepartmentName(g.Key),
                     Icon = g.First().Icon,
-                    Categories = g.Select(x => new Category { Id = x.CategoryID, Name = x.CategoryName }).ToList(),
+                    Categories = g.Select(x => new Category { ID = x.CategoryID, Name = x.CategoryName }).ToList(),
                 }).ToList();
 
 
@@ -565,7 +565,7 @@ namespace POSApp.ViewModels
                 ordersVm.SetAndSwitchLockScreenUser2(aSelectedUser);
             }
 
-            var customerWindow = new SelectCustomerDialog(null, null, EventAggregator);
+            var customerWindow = new SelectCustomerForOrderSeatDialog(null, null, EventAggregator);
             customerWindow.Owner = Application.Current.MainWindow;
             // The PIN user is copied into a CourseUser so the dialog can preselect them for tips;
             // Convert.ToInt32 throws if the ID is above Int32 range.
@@ -835,11 +835,11 @@ namespace POSApp.ViewModels
                 employeeIdsInOrder = order.OrderCourseUsers.Select(x => x.AdminUserId.GetValueOrDefault()).ToList();
             }
 
-            var view = new SelectCustomerDialog(order.Customer, order, EventAggregator);
+            var view = new SelectCustomerForOrderSeatDialog(order.Customer, order, EventAggregator);
             view.textTableNo.Text = order.TableNumber;
             view.textTabName.Text = order.TabName;
             view.ShowDialog();
-            if (view.isDonePressed)
+            if (view.IsDonePressed)
             {
                 Customer editedCustomer = view.Customer;
 

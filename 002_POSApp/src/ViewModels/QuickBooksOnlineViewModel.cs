@@ -17,6 +17,7 @@ using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
 using Microsoft.Practices.Prism;
 using JournalEntrySetupViewModel = POSApp.ViewModels.Settings.JournalEntrySetupViewModel;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels
 {

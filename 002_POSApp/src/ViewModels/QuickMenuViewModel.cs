@@ -28,6 +28,7 @@ namespace POSApp.ViewModels
 
     using ResponseStatus = RestSharp.ResponseStatus;
     using System.Net;
+    using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
     /// <summary>
     /// View model for the quick-access menu. It shows only items with IsQuickMenu set, grouped by

@@ -6,6 +6,7 @@ namespace POSApp.ViewModels
     using POSApp.Data.DataModels.Sales;
     using POSApp.Data.DataModels.Settings;
     using POSApp.Data.Repository;
+    using POSApp.Models;
     using POSApp.Events;
     using System;
 

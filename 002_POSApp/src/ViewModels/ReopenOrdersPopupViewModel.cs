@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using POSApp.Models;
 
 namespace POSApp.ViewModels
 {

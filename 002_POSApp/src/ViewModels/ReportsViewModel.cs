@@ -15,6 +15,7 @@ using System.Reflection;
 using System.Windows.Input;
 using POSApp.ViewModels;
 using Newtonsoft.Json;
+using CommonFunctions = POSApp.Data.DataModels.Helpers.CommonFunctions;
 
 namespace POSApp.ViewModels
 {

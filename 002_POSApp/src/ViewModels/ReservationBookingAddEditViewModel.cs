@@ -103,6 +103,10 @@ namespace POSApp.ViewModels
         /// </summary>
         public bool IsTeeBookingBusy { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
         public double TotalAmount { get => GetPropertyValue<double>(); set => SetPropertyValue(value); }
+        /// <summary>
+        /// The tee sheet's player validation rules.
+        /// </summary>
+        public POSApp.ViewModels.Settings.TeeSheetSettingsViewModel TeeSheetSettings { get => GetPropertyValue<POSApp.ViewModels.Settings.TeeSheetSettingsViewModel>(); set => SetPropertyValue(value); }
 
         public PlayerDetail SelectedPlayer { get => GetPropertyValue<PlayerDetail>(); set => SetPropertyValue(value); }
         public ObservableCollection<PlayerDetail> PlayerList { get => GetPropertyValue<ObservableCollection<PlayerDetail>>(); set => SetPropertyValue(value); }

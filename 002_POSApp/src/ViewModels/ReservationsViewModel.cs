@@ -350,6 +350,78 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// Checks the booking of the appointment in.
+        /// </summary>
+        public void InitiateCheckinTeeBookingToPOSOrder(ResevationAppt appointment)
+        {
+            ChangeTeeBookingStatus(appointment, POSApp.Notations.TeeBookingStatus.CheckedIn);
+        }
+
+        /// <summary>
+        /// Checks the booking of the appointment in at once.
+        /// </summary>
+        public void InitiateQuickCheckinTeeBookingToPOSOrder(ResevationAppt appointment)
+        {
+            ChangeTeeBookingStatus(appointment, POSApp.Notations.TeeBookingStatus.CheckedIn);
+        }
+
+        /// <summary>
+        /// Puts a checked-in booking back to reserved.
+        /// </summary>
+        public void InitiateUnCheckinTeeBookingToPOSOrder(ResevationAppt appointment)
+        {
+            ChangeTeeBookingStatus(appointment, POSApp.Notations.TeeBookingStatus.Reserved);
+        }
+
+        private void ChangeTeeBookingStatus(ResevationAppt appointment, string status)
+        {
+            var booking = appointment == null ? null : GetTeeBooking(appointment.ID);
+            if (booking == null)
+            {
+                return;
+            }
+            IsBusy = true;
+            POSDataAccess.EditTeeBookings(new { id = booking.Id, courseId = booking.CourseId, status, isVirtual = booking.IsVirtual, teeDate = booking.TeeDate }, x => AfterChange(x));
+        }
+
+        public void SendTeeBookingEmail(ResevationAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), x => AfterSend(x));
+        }
+
+        public void SendTeeBookingText(ResevationAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendTextAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), x => AfterSend(x));
+        }
+
+        public void SendTeeBookingTextAndEmail(ResevationAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendTextAndEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), x => AfterSend(x));
+        }
+
+        /// <summary>
+        /// Tells the user what the server answered to a confirmation sent again.
+        /// </summary>
+        private void AfterSend(IRestResponse response)
+        {
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            if (response.StatusCode != HttpStatusCode.OK)
+            {
+                HandleUnprocessableResponseErrorMessage(true, response);
+                return;
+            }
+            var result = JsonConvert.DeserializeObject<BaseResponseBody>(response.Content);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => RadWindow.Alert(result?.Message ?? string.Empty)));
+        }
+
+        /// <summary>
         /// Opens the block dialog with a new block of blockType over the selected slot.
         /// </summary>
         public void InitiateBlockSlots()

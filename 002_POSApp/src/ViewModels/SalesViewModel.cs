@@ -46,6 +46,7 @@ using System.Web.Configuration;
 using FileHelpers;
 using ZXing.Common;
 using Newtonsoft.Json.Linq;
+using ResponseStatus = RestSharp.ResponseStatus;
 
 namespace POSApp.ViewModels
 { 

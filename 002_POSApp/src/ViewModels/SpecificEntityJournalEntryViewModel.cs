@@ -16,6 +16,7 @@ using System.Windows.Navigation;
 using POSApp.Data.DataModels.Settings;
 using ChartOfAccounts = POSApp.Models.JournalEntry.ChartOfAccounts;
 using SpecificEntityJournalEntry = POSApp.Models.JournalEntry.SpecificEntityJournalEntry;
+using JournalEntry = POSApp.Models.JournalEntry;
 
 namespace POSApp.ViewModels
 {

@@ -31,6 +31,74 @@ namespace POSApp.ViewModels
 {
     public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
+        #region Backing fields
+        private MultiBookingPlayers _SelectedMultiBookingPlayers;
+        private bool isDataLoaded;
+        private bool? includesCartGroupPrice1;
+        private bool isMoreThanOneCheckIn;
+        private bool enableTextConfirmation;
+        private bool _isBookingCopied;
+        private bool? includesCartGroupPrice2;
+        private bool? includesCartGroupPrice3;
+        private bool? includesCartGroupPrice4;
+        private bool _IsOnly9Hole;
+        private bool _IsBlockTeeSlotOpen;
+        private bool _Is9holespecialblockSlotOpen;
+        private bool _Is18holespecialblockSlotOpen;
+        private bool isBookMultipleSlotsOpen;
+        private bool is9hole;
+        private bool is18hole;
+        private string _ReasonForBlocking;
+        private string _Dnote;
+        private string _Note;
+        private Slot _SelectedSlot;
+        private Slot _SelectedSlotBack;
+        private Slot _SelectedSlotMiddle;
+        private ObservableCollection<Slot> _SpecialSlots;
+        private ObservableCollection<Slot> _SpecialSlotsBack;
+        private ObservableCollection<Slot> _SpecialSlotsMiddle;
+        private int zValueReadOnly;
+        private bool isBusy;
+        private double minTimeRulerExtent;
+        private double maxTimeRulerExtent;
+        private string searchString;
+        private DateTime selectedDate;
+        private TimeSpan startTime;
+        private TimeSpan endTime;
+        private FixedTickProvider interval;
+        private TimeSpan _TimeInterval;
+        private TimeSpan _selectedStartTime;
+        private TimeSpan _SelectedENdTime;
+        private int _NumberOfGolflers;
+        private TeeGroupBookingPricingOption defaultTeeGroupBookingPricingOption;
+        private TeeGroupBookingPricingOption optionalTeeGroupBookingPricingOption;
+        private ObservableCollection<starterCustomAppt> appointments;
+        private starterCustomAppt selectedAppointment;
+        private ObservableCollection<starterCustomAppt> selectedAppointments;
+        private ObservableCollection<starterCustomAppt> tempappointments;
+        private ObservableCollection<starterCustomAppt> tempbackappointments;
+        private ObservableCollection<starterCustomAppt> appointmentsBack;
+        private ObservableCollection<starterCustomAppt> appointmentsMiddle;
+        private List<starterCustomAppt> frontTeeBookings;
+        private List<starterCustomAppt> backTeeBookings;
+        private List<starterCustomAppt> middleTeeBookings;
+        private string totalPlayers;
+        private string checkedIn;
+        private string reserved;
+        private string noShow;
+        private string raincheck;
+        private string canceled;
+        private bool isAllTeeBookingChecked;
+        private string _BusyContent;
+        private System.Windows.Visibility _ErangeButtonVisibility;
+        private System.Windows.Visibility _FrontAppointmentVisibility;
+        private System.Windows.Visibility _BackAppointmentVisibility;
+        private System.Windows.Visibility _MiddleAppointmentVisibility;
+        private string _TeesheetResources;
+        private bool showBlockSlot;
+        private bool _IsBlockSlotEnabled;
+        #endregion
+
         public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
         public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
         public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using log4net;
 using Microsoft.Practices.Prism.Commands;
-using POSApp.Commands;
 using POSApp.Data.DataModels.Helpers;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
@@ -596,7 +595,7 @@ namespace POSApp.ViewModels
             // highlight matches the screen that opens.
             TopMenuSelectionToken = EventAggregator.GetEvent<TopMenuSelectEvent>().Subscribe((tab) =>
             {
-                if (tab == TopMenuTab.POSView)
+                if (tab == TopMenuTab.POS)
                 {
                     IsPOSViewTabSelected = true;
                     MenuSelected("Views.POSView");

@@ -18,6 +18,8 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using ResponseStatus = RestSharp.ResponseStatus;
 
 namespace POSApp.ViewModels
 {

@@ -44,6 +44,11 @@ namespace POSApp.Views
             printDialog.PrintVisual(grdPanel, "");
         }
 
+        private void OnDemndView_Loaded(object sender, RoutedEventArgs e)
+        {
+            viewModel?.RefreshCommand.Execute(null);
+        }
+
         private void HomeButton_Click(object sender, RoutedEventArgs e)
         {
             radMap.Center = viewModel.CenterLocation;

@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
+using POSApp.Data.DataModels.Register;
 
 namespace POSApp.Views
 {

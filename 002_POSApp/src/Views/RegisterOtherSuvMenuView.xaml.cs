@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Helpers;
+using CommonFunctions = POSApp.Data.DataModels.Helpers.CommonFunctions;
 
 namespace POSApp.Views
 {

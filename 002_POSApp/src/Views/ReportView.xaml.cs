@@ -22,5 +22,15 @@ namespace POSApp.Views
         {
             
         }
+
+        private void ReportView_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            viewModel?.ViewLoadedCommand.Execute(null);
+        }
+
+        private void Sections_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            viewModel?.SectionChangedCommand.Execute(null);
+        }
     }
 }

@@ -12,6 +12,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
@@ -667,5 +668,269 @@ namespace POSApp.Views
             // Modal, so this handler returns only after the window is closed.
             repeatBlockedSlot.ShowDialog();
         }
+
+        #region Booking dialogs and schedule handlers
+
+        /// <summary>
+        /// The booking dialog of the tee sheet's booking menu (edit, customer search, remove).
+        /// </summary>
+        private EditAppointmentDialogViewModel editAppointmentDialogVm;
+
+        /// <summary>
+        /// Opens the add booking dialog for the given time on the given hole group (1 front,
+        /// 2 back, 3 middle) and reloads the tee sheet after it closes.
+        /// </summary>
+        private void ShowAddTeeBookingDialog(ReserveTeeViewModel reserveTeeViewModel, DateTime startTime, DateTime endTime, int holeGroup)
+        {
+            var intervals = new System.Collections.ObjectModel.ObservableCollection<TeeTimeInterval>();
+            if (reserveTeeViewModel.TeeTimeInterval != null)
+            {
+                intervals.Add(reserveTeeViewModel.TeeTimeInterval);
+            }
+            Window dialog;
+            if (reserveTeeViewModel.IsNewAddEditTeeBookingPopupEnable)
+            {
+                dialog = new TeeBookingAddEditPopupWindow("ReserveTeeView", reserveTeeViewModel.RegionManager, reserveTeeViewModel.ServiceLocator, EventAggregator, holeGroup, startTime, endTime, intervals, reserveTeeViewModel.TeeRotationSchedule, reserveTeeViewModel);
+            }
+            else
+            {
+                dialog = new AddEditTeeBookingPopupView("ReserveTeeView", reserveTeeViewModel.RegionManager, reserveTeeViewModel.ServiceLocator, EventAggregator, holeGroup, startTime, endTime, intervals, reserveTeeViewModel.TeeRotationSchedule, reserveTeeViewModel);
+            }
+            dialog.Owner = Application.Current.MainWindow;
+            dialog.ShowDialog();
+        }
+
+        /// <summary>
+        /// Opens the edit booking dialog for the appointment selected on the schedule view.
+        /// </summary>
+        private void ShowEditTeeBookingDialog(RadScheduleView scheduleView, ReserveTeeViewModel reserveTeeViewModel, int holeGroup)
+        {
+            var appointment = scheduleView.SelectedAppointment as customAppt;
+            if (appointment == null)
+            {
+                return;
+            }
+            var intervals = new System.Collections.ObjectModel.ObservableCollection<TeeTimeInterval>();
+            if (reserveTeeViewModel.TeeTimeInterval != null)
+            {
+                intervals.Add(reserveTeeViewModel.TeeTimeInterval);
+            }
+            Window dialog;
+            if (reserveTeeViewModel.IsNewAddEditTeeBookingPopupEnable)
+            {
+                dialog = new TeeBookingAddEditPopupWindow("ReserveTeeView", reserveTeeViewModel.RegionManager, reserveTeeViewModel.ServiceLocator, EventAggregator, holeGroup, appointment, intervals, reserveTeeViewModel);
+            }
+            else
+            {
+                dialog = new AddEditTeeBookingPopupView("ReserveTeeView", reserveTeeViewModel.RegionManager, reserveTeeViewModel.ServiceLocator, EventAggregator, holeGroup, appointment, intervals, reserveTeeViewModel);
+            }
+            dialog.Owner = Application.Current.MainWindow;
+            dialog.ShowDialog();
+        }
+
+        /// <summary>
+        /// A double click opens the booking under the mouse, or a new booking on the selected slot.
+        /// </summary>
+        private void OpenBookingOnSchedule(object sender, int holeGroup)
+        {
+            var schedule = sender as RadScheduleView;
+            if (schedule == null || viewModel == null)
+            {
+                return;
+            }
+            if (schedule.SelectedAppointment is customAppt appointment && appointment.ID > 0)
+            {
+                ShowEditTeeBookingDialog(schedule, viewModel, holeGroup);
+            }
+            else if (schedule.SelectedSlot != null)
+            {
+                ShowAddTeeBookingDialog(viewModel, schedule.SelectedSlot.Start, schedule.SelectedSlot.End, holeGroup);
+            }
+            EditAppointmentDialogViewModel.isDirty = false;
+        }
+
+        private void scheduleView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            OpenBookingOnSchedule(sender, 1);
+        }
+
+        private void ScheduleView1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            OpenBookingOnSchedule(sender, 2);
+        }
+
+        private void ScheduleView2_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            OpenBookingOnSchedule(sender, 3);
+        }
+
+        /// <summary>
+        /// Enter on a schedule view adds a booking on its selected slot.
+        /// </summary>
+        private void AddBookingOnEnter(object sender, KeyEventArgs e, int holeGroup)
+        {
+            if (e.Key != Key.Enter)
+            {
+                return;
+            }
+            var schedule = sender as RadScheduleView;
+            if (schedule?.SelectedSlot != null && e.RoutedEvent == Keyboard.KeyUpEvent)
+            {
+                ShowAddTeeBookingDialog(viewModel, schedule.SelectedSlot.Start, schedule.SelectedSlot.End, holeGroup);
+                EditAppointmentDialogViewModel.isDirty = false;
+            }
+            e.Handled = true;
+        }
+
+        private void scheduleView_KeyEnterFront(object sender, KeyEventArgs e)
+        {
+            AddBookingOnEnter(sender, e, 1);
+        }
+
+        private void scheduleView_KeyEnterBack(object sender, KeyEventArgs e)
+        {
+            AddBookingOnEnter(sender, e, 2);
+        }
+
+        private void scheduleView_KeyEnterMiddle(object sender, KeyEventArgs e)
+        {
+            AddBookingOnEnter(sender, e, 3);
+        }
+
+        /// <summary>
+        /// Delete on a schedule view deletes the booking, as the Delete menu item does.
+        /// </summary>
+        private void scheduleView_AppointmentDeleted(object sender, AppointmentDeletedEventArgs e)
+        {
+            if (e.Appointment is customAppt appointment)
+            {
+                viewModel.DeleteTeeBooking(appointment);
+            }
+        }
+
+        /// <summary>
+        /// Enter in the player list of the booking dialog takes the first customer found.
+        /// </summary>
+        private void lstBox_KeyEnterBack(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return && editAppointmentDialogVm?.SelectedPlayer != null)
+            {
+                var customer = editAppointmentDialogVm.SelectedPlayer.CustomerItems?.FirstOrDefault();
+                if (customer != null)
+                {
+                    editAppointmentDialogVm.SelectedPlayer.Search = null;
+                }
+                editAppointmentDialogVm.SelectedPlayer.SelectedCustomer = customer;
+                editAppointmentDialogVm.GetCustomerPrice(editAppointmentDialogVm.SelectedPlayer);
+            }
+        }
+
+        private void Middle_GolfOuting_Event_MenuItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            Slot slot = viewModel.SelectedSlotMiddle;
+            addGolfOutingEventPopup = new AddGolfOutingEventPopup();
+            addGolfOutingEventPopup.viewModel = new AddGolfOutingEventPopupViewModel(EventAggregator);
+            addGolfOutingEventPopup.viewModel.EventStartDate = Convert.ToDateTime(slot.Start.ToString("yyyy-MM-dd"));
+            addGolfOutingEventPopup.viewModel.EventEndDate = Convert.ToDateTime(slot.End.ToString("yyyy-MM-dd"));
+            addGolfOutingEventPopup.viewModel.EventStartTime = slot.Start.TimeOfDay;
+            addGolfOutingEventPopup.viewModel.EventEndTime = slot.End.TimeOfDay;
+            addGolfOutingEventPopup.DataContext = addGolfOutingEventPopup.viewModel;
+            addGolfOutingEventPopup.viewModel.AfterAdd += AddEventPopupViewModel_AfterAdd3;
+            addGolfOutingEventPopup.Owner = Application.Current.MainWindow;
+            addGolfOutingEventPopup.ShowDialog();
+        }
+
+        private void Middle_GolfLeague_Event_MenuItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            Slot slot = viewModel.SelectedSlotMiddle;
+            addgolfleague = new AddGolfLeague(null, EventAggregator);
+            addgolfleague.viewModel.IsOtherTabsEnable = false;
+            addgolfleague.viewModel.EventStartDate = Convert.ToDateTime(slot.Start.ToString("yyyy-MM-dd"));
+            addgolfleague.viewModel.EventDay = slot.Start.DayOfWeek;
+            switch (addgolfleague.viewModel.EventDay)
+            {
+                case DayOfWeek.Sunday: addgolfleague.viewModel.IsCheckedSunday = true; break;
+                case DayOfWeek.Monday: addgolfleague.viewModel.IsCheckedMonday = true; break;
+                case DayOfWeek.Tuesday: addgolfleague.viewModel.IsCheckedTuesday = true; break;
+                case DayOfWeek.Wednesday: addgolfleague.viewModel.IsCheckedWednesday = true; break;
+                case DayOfWeek.Thursday: addgolfleague.viewModel.IsCheckedThursday = true; break;
+                case DayOfWeek.Friday: addgolfleague.viewModel.IsCheckedFriday = true; break;
+                case DayOfWeek.Saturday: addgolfleague.viewModel.IsCheckedSaturday = true; break;
+            }
+            addgolfleague.viewModel.EventEndDate = Convert.ToDateTime(slot.End.ToString("yyyy-MM-dd"));
+            addgolfleague.viewModel.EventStartTime = slot.Start.TimeOfDay;
+            addgolfleague.viewModel.EventEndTime = slot.End.TimeOfDay;
+            addgolfleague.DataContext = addgolfleague.viewModel;
+            addgolfleague.AfterAdd += AddEventPopupViewModel_AfterAdd4;
+            addgolfleague.Owner = Application.Current.MainWindow;
+            addgolfleague.ShowDialog();
+        }
+
+        /// <summary>
+        /// A double click on the rate map goes to the slot of the clicked cell, as a click does.
+        /// </summary>
+        private void RateMapDataGridView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            RateMapDataGridView_MouseLeftButtonUp(sender, e);
+        }
+
+        private void btnPreviousC_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SelectedDistributionEnginDate = viewModel.SelectedDistributionEnginDate.AddDays(-1);
+            dtDistribution.SelectedDate = viewModel.SelectedDistributionEnginDate;
+            viewModel.OnLoadDistributionEngin();
+        }
+
+        private void btnNextC_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SelectedDistributionEnginDate = viewModel.SelectedDistributionEnginDate.AddDays(1);
+            dtDistribution.SelectedDate = viewModel.SelectedDistributionEnginDate;
+            viewModel.OnLoadDistributionEngin();
+        }
+
+        /// <summary>
+        /// The channel menu offers only what the selected cells allow: fee details and a new
+        /// override when cells are selected, the override details when one carries an override.
+        /// </summary>
+        private void RadContextMenu_Opening_1(object sender, RadRoutedEventArgs e)
+        {
+            bool anySelected = viewModel.SelectedDistributionEngineSheetCell != null && viewModel.SelectedDistributionEngineSheetCell.Any();
+            ViewFeeDetails.IsEnabled = anySelected;
+            CreateOverrideRate.IsEnabled = anySelected;
+            CreateBlock.IsEnabled = anySelected;
+            ViewOverrideDetails.IsEnabled = anySelected && viewModel.SelectedDistributionEngineSheetCell.Any(a => a.OverrideRuleId != null);
+        }
+
+        /// <summary>
+        /// Blocks the selected channel cells' tee times on the tee sheet.
+        /// </summary>
+        private void CreateBlockRadMenuItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            var times = viewModel.SelectedStartTimeDistributionEngineSheetCell;
+            if (times == null || !times.Any())
+            {
+                return;
+            }
+            var interval = viewModel.DistributionTeeBookingData?.TeeTimeInterval?.Interval ?? 0;
+            var date = viewModel.SelectedDistributionEnginDate.Date;
+            viewModel.SelectedSlot = new Slot(date + Convert.ToDateTime(times.FirstOrDefault().Name).TimeOfDay, date + Convert.ToDateTime(times.LastOrDefault().Name).TimeOfDay.Add(TimeSpan.FromMinutes(interval)));
+            Front_Blocks_Holes_Click(new RadMenuItem { Tag = "NoOnline" }, e);
+        }
+
+        /// <summary>
+        /// Shows the rack rate or class rule that prices the selected cells, when it is one.
+        /// </summary>
+        private void FeeDetailsRadMenuItem_Click(object sender, RadRoutedEventArgs e)
+        {
+            var cells = viewModel.SelectedDistributionEngineSheetCell;
+            var rackRateIds = cells.Select(a => a.RackrateId).ToList();
+            var rackRates = viewModel.DistributionRackRate.Where(a => rackRateIds.Contains(a.ID)).ToList();
+            var classRuleIds = cells.Select(a => a.ClassRuleId).ToList();
+            var classRules = viewModel.DistributionClassRule.Where(a => classRuleIds.Contains(a.ID)).ToList();
+            string details = string.Join(Environment.NewLine, rackRates.Select(r => r.ToString()).Concat(classRules.Select(c => c.ToString())));
+            RadWindow.Alert(string.IsNullOrEmpty(details) ? "No fee details." : details);
+        }
+
+        #endregion
     }
 }

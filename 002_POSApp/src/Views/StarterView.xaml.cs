@@ -40,6 +40,7 @@ namespace POSApp.Views
         public StarterView()
         {
             InitializeComponent();
+            ConnectEvents();
         }
 
         public void OnImportsSatisfied()

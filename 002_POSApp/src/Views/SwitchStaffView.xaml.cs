@@ -25,6 +25,11 @@ namespace POSApp.Views
             set { this.DataContext = value; }
         }
 
+        private void SwitchStaffView_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            viewModel?.ViewLoadedCommand.Execute(null);
+        }
+
         public void OnImportsSatisfied()
         {
         }

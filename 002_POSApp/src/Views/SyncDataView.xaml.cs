@@ -25,6 +25,11 @@ namespace POSApp.Views
             set { this.DataContext = value; }
         }
 
+        private void SyncDataView_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            viewModel?.ViewLoadedCommand.Execute(null);
+        }
+
         public void OnImportsSatisfied()
         {
         }

@@ -15,6 +15,7 @@ namespace POSApp.Views
         public TopMenuView()
         {
             InitializeComponent();
+            Loaded += (sender, e) => viewModel?.ViewLoadedCommand.Execute(null);
             // The handler is attached to a shared singleton and never removed, so this view stays
             // referenced for the life of that manager.
             BackgroundTaskManager.Instance.NewOrderStatusEvent += OnDemandEventRaised; 

@@ -6,7 +6,7 @@ namespace POSApp.Data.DataModels.CRM
         public string Address { get; set; }
         public string BillingDay { get; set; }
         public decimal? ChargeAccountLimit { get; set; }
-        public long ClubId { get; set; }
+        public long? ClubId { get; set; }
         public long? CourseId { get; set; }
         public DateTime? CreatedDate { get; set; }
         public decimal CurrentBalance { get; set; }
@@ -20,7 +20,7 @@ namespace POSApp.Data.DataModels.CRM
         public long Id { get; set; }
         public string InvoiceDay { get; set; }
         public string LastName { get; set; }
-        public string MembershipGroup { get; set; }
+        public MembershipGroup MembershipGroup { get; set; }
         public long? MembershipGroupId { get; set; }
         public string MembershipGroupRole { get; set; }
         public string MembershipId { get; set; }

@@ -2,6 +2,6 @@ namespace POSApp.Data.DataModels.CRM
 {
     public class MembershipGroupSitterRecord
     {
-        public MembershipGroupSitter MembershipGroupSitter { get; set; }
+        public POSApp.Data.DataModels.MembershipGroupSitter MembershipGroupSitter { get; set; }
     }
 }

@@ -38,6 +38,10 @@ namespace POSApp.Data.DataModels.EventManager
         public string Remark { get { return this.remark; } set { this.remark = value; this.RaisePropertyChanged("Remark"); } }
 
         public string Type { get; set; }
+        /// <summary>
+        /// The event type as the tee sheet and archive screens read it ("GolfOuting", "GolfLeague", ...).
+        /// </summary>
+        public string FenvoriaEventType { get; set; }
 
         public string Status { get; set; }
         public string ConfirmationStatus { get; set; }

@@ -7,5 +7,6 @@ namespace POSApp.Data.DataModels.EventManager
         public long ID { get; set; }
         public string Name { get; set; }
         public List<Product> Products { get; set; }
+        public bool IsChecked { get; set; }
     }
 }

@@ -1,3 +1,6 @@
+using POSApp.Data.DataModels.Settings;
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels.EventManager
 {
     public class EventInstructionsResponseBody : BaseResponseBody
@@ -8,5 +11,6 @@ namespace POSApp.Data.DataModels.EventManager
     public class EventInstructionsData
     {
         public EventInstruction Instruction { get; set; }
+        public List<EventTypeDepartment> EventTypeDepartments { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace POSApp.Data.DataModels.EventManager
         public long Id { get; set; }
         public long ClubId { get; set; }
         public long EventId { get; set; }
-        public long TerminalLocationId { get; set; }
+        public long? TerminalLocationId { get; set; }
         public TerminalLocation TerminalLocation { get; set; }
 
         public bool IsSelected

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels.EventManager
@@ -15,5 +16,8 @@ namespace POSApp.Data.DataModels.EventManager
         public decimal RemainAmount { get; set; }
         public decimal Applied { get; set; }
         public decimal Liability { get; set; }
+        public bool RevenuePosted { get; set; }
+        public DateTime? FinalPaymentDate { get; set; }
+        public bool IsEventFinalize { get; set; }
     }
 }

@@ -37,5 +37,6 @@ namespace POSApp.Data.DataModels.FirstPay
         public string cardType { get; set; }
         public string merchantKey { get; set; }
         public string processorId { get; set; }
+        public string verification_value { get; set; }
     }
 }

@@ -31,5 +31,15 @@ namespace POSApp.Data.DataModels.Helpers
             return new DateTime(year, month, day);
 
         }
+
+        /// <summary>
+        /// The environment the program runs against: the one saved at login, else the configured
+        /// SelectedEnvironment.
+        /// </summary>
+        public static string GetEnvironment()
+        {
+            string saved = POSApp.Data.Repository.DataAccess.GetSavedEnvironmentIntoDb();
+            return string.IsNullOrEmpty(saved) ? POSApp.Config.RestConfig.SelectedEnvironment : saved;
+        }
     }
 }

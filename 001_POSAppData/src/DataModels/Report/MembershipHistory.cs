@@ -12,6 +12,7 @@ namespace POSApp.Data.DataModels.Report
         /// Contains membership orders and event payments.
         /// </summary>
         public Records Record { get; set; }
+        public int Page { get; set; }
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels.Sales
@@ -16,5 +17,19 @@ namespace POSApp.Data.DataModels.Sales
         public List<OrderCourseUser> OrderCourseUsers { get; set; }
         public List<OrderTips> OrderTips { get; set; }
         public List<PaymentMethods2> PaymentMethods2 { get; set; }
+        public DateTime? OrderDate { get; set; }
+        public DateTime? PaidAt { get; set; }
+        public string PaymentStatus { get; set; }
+        public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
+        public List<OrderLineItem> OrderLineItems { get; set; }
+        public List<OrderRefundItem> OrderRefunds { get; set; }
+        public List<TeeBooking> TeeBookings { get; set; }
+        public List<TeeGroupBookingCheckin> TeeGroupBookingCheckins { get; set; }
+        public List<Member.MembershipPayment> MembershipPayments { get; set; }
+        public List<PaymentMethods> PaymentMethods { get; set; }
+        public List<TeeBookingDeposit> TeeBookingDeposits { get; set; }
+        public decimal? Subtotal { get; set; }
+        public decimal? TaxAmount { get; set; }
+        public decimal? GrandTotal { get; set; }
     }
 }

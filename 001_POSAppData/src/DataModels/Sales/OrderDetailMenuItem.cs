@@ -10,7 +10,7 @@ namespace POSApp.Data.DataModels.Sales
         public OrderedItem Item { get; set; }
         public int Quantity { get; set; }
         public double UnitPrice { get; set; }
-        public decimal? UnitListPrice { get; set; }
+        public double UnitListPrice { get; set; }
         public decimal Amount { get; set; }
         public decimal DiscountAmount { get; set; }
         public decimal TaxAmount { get; set; }
@@ -20,5 +20,6 @@ namespace POSApp.Data.DataModels.Sales
         public List<OrderMenuOptionDetail> OrderMenuOptionDetail { get; set; }
         public List<OrderMenuOptionDetailCategory> OrderMenuOptionDetailCategories { get; set; }
         public List<ComboOrderDetailmenuItem> ComboOrderDetails { get; set; }
+        public string MenuItemName { get; set; }
     }
 }

@@ -7,9 +7,9 @@ namespace POSApp.Data.DataModels.Sales
         public long ID { get; set; }
         public string MenuOptionName { get; set; }
         public double MenuOptionPrice { get; set; }
-        public decimal UnitPrice { get; set; }
+        public decimal? UnitPrice { get; set; }
         public decimal UnitDiscount { get; set; }
-        public decimal TotalMenuOptionPrice { get; set; }
+        public decimal? TotalMenuOptionPrice { get; set; }
         public decimal IntendedRefundAmount { get; set; }
         public decimal Tax { get; set; }
         public decimal ServiceCharge { get; set; }

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace POSApp.Data.DataModels.Settings
 {
     public class AdditionalListRecord
     {
-        public List<AdditionalTerminalLocation> AdditionalTerminalLocations { get; set; }
+        public ObservableCollection<AdditionalTerminalLocation> AdditionalTerminalLocations { get; set; }
         public List<TerminalLocationsWithAdditionalData> TerminalLocations { get; set; }
     }
 }

@@ -5,5 +5,6 @@ namespace POSApp.Data.DataModels.Settings
         public long? AdditionalTerminalLocationId { get; set; }
         public long? ClubId { get; set; }
         public int TerminalLocationId { get; set; }
+        public long Id { get; set; }
     }
 }

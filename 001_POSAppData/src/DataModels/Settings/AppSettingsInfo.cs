@@ -1,7 +1,18 @@
+using System;
+
 namespace POSApp.Data.DataModels.Settings
 {
     public class AppSettingsInfo
     {
+        public string CustomerReceiptFooterText { get; set; }
+        public bool IsTextMessagingEnabled { get; set; }
+        public string PrintCartAgreementReceiptText { get; set; }
+        public string PrintVoucherBalanceReceiptAfterUsage { get; set; }
+        public string ReceiptModifierSettings { get; set; }
+        public string ShowDiscountsOnReceipt { get; set; }
+        public string SynergyCompanyCode { get; set; }
+        public string TerminalSpecificCloverConnectIntegration { get; set; }
+        public string EnableOnDemand { get; set; }
         public string ActivitiesDurationAvailableOnline { get; set; }
         public int CourseId { get; set; }
         public string CourseTimeZone { get; set; }
@@ -23,5 +34,53 @@ namespace POSApp.Data.DataModels.Settings
         public string TeeBookingTermsandConditions { get; set; }
         public string TimeZone { get; set; }
         public int UserId { get; set; }
+        public bool AllowDateSpecificEventLedgerAdjustments { get; set; }
+        public string AllowDateSpecificLedgerAdjustments { get; set; }
+        public bool AllowDebitPinEntry { get; set; }
+        public string CardDetailsRequiredforPartiallyPaidActivityBookings { get; set; }
+        public string CourseIdentifiers { get; set; }
+        public string DayEndClosingTime { get; set; }
+        public string DayEndClosingWindow { get; set; }
+        public string DefaultDepartmentForEventMenu { get; set; }
+        public decimal? DefaultReservationsMinimumOnlineDuePercentage { get; set; }
+        public bool DisableNonMemberAccessOnCustomerPortal { get; set; }
+        public string OnlineActivitiesCancellationWindow { get; set; }
+        public string RackRateInventoryCategory { get; set; }
+        public bool ShowCashCollectedWhileClosing { get; set; }
+        public bool TerminalSpecificCardConnectIntegration { get; set; }
+        public bool TerminalSpecificFirstAmericanIntegration { get; set; }
+
+        /// <summary>
+        /// Sets the property named like the setting to the setting's value; false when there is
+        /// no such property or the value does not fit it.
+        /// </summary>
+        public bool Update(Setting setting)
+        {
+            var property = setting == null ? null : GetType().GetProperty(setting.Name ?? string.Empty);
+            if (property == null || !property.CanWrite)
+                return false;
+            try
+            {
+                var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                object value = setting.Value == null ? null
+                    : type == typeof(object) ? setting.Value
+                    : Convert.ChangeType(setting.Value, type, System.Globalization.CultureInfo.InvariantCulture);
+                property.SetValue(this, value);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+        public string AssociateEmpToOrders { get; set; }
+        public string RequireChartofAccountforMembership { get; set; }
+        public string EnableTaxableMembershipProcessingFee { get; set; }
+        public string VoucherDeletionBehaviour { get; set; }
+        public string IsFirstName { get; set; }
+        public string IsLastName { get; set; }
+        public string IsAddress { get; set; }
+        public string IsEmailId { get; set; }
+        public string IsMobileNo { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace POSApp.Data.DataModels.Settings
         public void ResetOracleExtension() { if (_backupOracleExtension == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backupOracleExtension)); } }
         public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
         public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
-        public long Id { get; set; }
+        public long? Id { get; set; }
         public string Name { get; set; }
         public bool IsReadOnlyModeRow { get; set; }
     }

@@ -21,5 +21,6 @@ namespace POSApp.Data.DataModels.Settings
         public ClubVoucherTypeChartOfAccounts SelectedChartOfAccountForExpiration { get; set; }
         public string VoucherType { get; set; }
         public VoucherTypeExpirationStrategy VoucherTypeExpirationStrategy { get; set; }
+        public bool ActiveForRole { get; set; }
     }
 }

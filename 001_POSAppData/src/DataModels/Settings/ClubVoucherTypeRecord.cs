@@ -1,9 +1,10 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace POSApp.Data.DataModels.Settings
 {
     public class ClubVoucherTypeRecord
     {
-        public List<ClubVoucherType> ClubVoucherTypes { get; set; }
+        public ObservableCollection<ClubVoucherType> ClubVoucherTypes { get; set; }
     }
 }

@@ -677,6 +677,11 @@ namespace POSApp.Data.DataModels.Settings
         }
 
         public string ExternalPayrollEmployeeId { get; set; }
+        public string Pin { get; set; }
+        public bool? Caddie { get; set; }
+        public int? DepartmentId { get; set; }
+        public bool? Fp_Call_Center { get; set; }
+        public bool? GroupUserPrivilegeEnabled { get; set; }
         public LSEntity LSEntity { get; set; }
     }
 

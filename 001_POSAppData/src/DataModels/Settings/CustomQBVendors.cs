@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class CustomQBVendors
     {
+        public long Id { get; set; }
     }
 }

@@ -15,6 +15,9 @@ namespace POSApp.Data.DataModels.Settings
         public string Title { get; set; }
         public long? DepartmentId { get; set; }
         public decimal? Amount { get; set; }
+        public string ClassTypeName { get; set; }
+        public decimal? SpendAmount { get; set; }
+        public decimal? RemainingAmount { get; set; }
         public string SelectedFrequency { get; set; }
         public DateTime? FromDate { get; set; }
         public DateTime? ToDate { get; set; }

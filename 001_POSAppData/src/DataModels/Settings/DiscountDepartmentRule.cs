@@ -9,10 +9,10 @@ namespace POSApp.Data.DataModels.Settings
         public DateTime CreatedAt { get; set; }
         public long DepartmentId { get; set; }
         public long DiscountId { get; set; }
-        public long? Id { get; set; }
+        public int Id { get; set; }
         public bool IsReadOnlyModeRow { get; set; }
-        public InventoryDepartment SelectedDepartment { get; set; }
-        public InventorySubDepartment SelectedSubDepartment { get; set; }
+        public POSApp.Data.DataModels.EventManager.ManageDepartment SelectedDepartment { get; set; }
+        public POSApp.Data.DataModels.EventManager.SubDepartment SelectedSubDepartment { get; set; }
         public long? SubDepartmentId { get; set; }
         public DateTime UpdatedAt { get; set; }
         public decimal? ValueAmount { get; set; }

@@ -4,7 +4,7 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class EventVenueResourcesAndTypes
     {
-        public long ID { get; set; }
+        public long Id { get; set; }
         public string Title { get; set; }
         public List<EventVenue> EventVenueResources { get; set; }
     }

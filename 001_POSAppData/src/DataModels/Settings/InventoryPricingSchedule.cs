@@ -1,6 +1,6 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class InventoryPricingSchedule
+    public class InventoryPricingSchedule : BaseResponseBody
     {
         public InventoryPricingScheduleRecord Record { get; set; }
     }

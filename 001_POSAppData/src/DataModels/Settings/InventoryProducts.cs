@@ -41,5 +41,9 @@ namespace POSApp.Data.DataModels.Settings
         public string ServiceCharge { get; set; }
         public string SubDepartmentName { get; set; }
         public string Vendor { get; set; }
+        public string FullName { get; set; }
+        public bool IsEditable { get; set; }
+        public TaxGroup TaxGroup { get; set; }
+        public TaxGroup ServiceChargeTaxGroup { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 namespace POSApp.Data.DataModels.Settings
 {
     public class Membership
@@ -11,5 +12,15 @@ namespace POSApp.Data.DataModels.Settings
         public string MemberShipId { get; set; }
         public string Password { get; set; }
         public string UserId { get; set; }
+        public long? CustomerId { get; set; }
+        public long? MembershipGroupId { get; set; }
+        public string MembershipGroupRole { get; set; }
+        public string Status { get; set; }
+        public string CreatedDate { get; set; }
+        public decimal Balance { get; set; }
+        public DateTime? LastInvoiceDate { get; set; }
+        public decimal? LastInvoicedAmount { get; set; }
+        public DateTime? LastPaymentDate { get; set; }
+        public decimal? LastPaymentAmount { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace POSApp.Data.DataModels.Settings
     public class PromoCodeInfo
     {
         public long? CourseID { get; set; }
-        public string Discount { get; set; }
+        public decimal? Discount { get; set; }
         public string DiscountType { get; set; }
         public DateTime? ExpiryDate { get; set; }
         public long ID { get; set; }
@@ -14,8 +14,9 @@ namespace POSApp.Data.DataModels.Settings
         public string PromoCode { get; set; }
         public string PromoTitle { get; set; }
         public string PromoType { get; set; }
-        public string ReferenceID { get; set; }
+        public long? ReferenceID { get; set; }
         public string ReferenceType { get; set; }
         public string UserId { get; set; }
+        public string Item { get; set; }
     }
 }

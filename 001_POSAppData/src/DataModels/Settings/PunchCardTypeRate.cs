@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels.Settings
 {
     public class PunchCardTypeRate
@@ -16,6 +18,9 @@ namespace POSApp.Data.DataModels.Settings
         public long? RackRateID { get; set; }
         public int Rate { get; set; }
         public ClassRuleInfo SelectedClassRateItem { get; set; }
-        public ClassRuleInfo SelectedRackRateItem { get; set; }
+        public RACKRate SelectedRackRateItem { get; set; }
+        public List<ReservationResourceType> ReservationResourcesTypes { get; set; }
+        public ReservationResourceType SelectReservationResourceType { get; set; }
+        public long? PunchCardTypeRateUsageStrategyId { get; set; }
     }
 }

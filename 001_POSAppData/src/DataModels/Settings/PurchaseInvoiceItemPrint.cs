@@ -13,7 +13,7 @@ namespace POSApp.Data.DataModels.Settings
         public string BarcodeType { get; set; }
         public decimal? SellingPrice { get; set; }
         public int ReceivedQunatity { get; set; }
-        public int TotalQuantity { get; set; }
+        public long TotalQuantity { get; set; }
         public System.Drawing.Bitmap BitImage { get; set; }
     }
 }

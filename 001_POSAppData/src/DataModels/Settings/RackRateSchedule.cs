@@ -4,8 +4,8 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class RackRateSchedule
     {
-        public string EndDay { get; set; }
-        public string EndMonth { get; set; }
+        public int? EndDay { get; set; }
+        public int? EndMonth { get; set; }
         public TimeSpan EndTime { get; set; }
         public bool Friday { get; set; }
         public long ID { get; set; }
@@ -13,8 +13,8 @@ namespace POSApp.Data.DataModels.Settings
         public long RackRateId { get; set; }
         public decimal Rate { get; set; }
         public bool Saturday { get; set; }
-        public string StartDay { get; set; }
-        public string StartMonth { get; set; }
+        public int? StartDay { get; set; }
+        public int? StartMonth { get; set; }
         public TimeSpan StartTime { get; set; }
         public bool Sunday { get; set; }
         public bool Thursday { get; set; }

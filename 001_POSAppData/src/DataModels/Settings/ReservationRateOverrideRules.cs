@@ -10,7 +10,7 @@ namespace POSApp.Data.DataModels.Settings
         public DateTime EndDate { get; set; }
         public TimeSpan EndTime { get; set; }
         public int ID { get; set; }
-        public bool PreventFurtherOverrideFromOtherProviders { get; set; }
+        public bool? PreventFurtherOverrideFromOtherProviders { get; set; }
         public string ProviderIdentifier { get; set; }
         public string ProviderName { get; set; }
         public long? RackRateId { get; set; }

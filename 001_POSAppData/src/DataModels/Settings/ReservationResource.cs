@@ -5,5 +5,7 @@ namespace POSApp.Data.DataModels.Settings
         public long ID { get; set; }
         public long TypeId { get; set; }
         public string Title { get; set; }
+        public bool IsSelected { get; set; }
+        public bool IsSelectedInEmail { get; set; }
     }
 }

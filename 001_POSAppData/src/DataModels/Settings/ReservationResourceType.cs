@@ -1,8 +1,15 @@
+using System;
 namespace POSApp.Data.DataModels.Settings
 {
     public class ReservationResourceType
     {
-        public long? ID { get; set; }
-        public string UserCanSelectResourcesInOnlineReservations { get; set; }
+        public long ID { get; set; }
+        public bool UserCanSelectResourcesInOnlineReservations { get; set; }
+        public string Title { get; set; }
+        public long? ClubId { get; set; }
+        public DateTime? CreatedAt { get; set; }
+        public DateTime? UpdatedAt { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
+        public ReservationResourceType CloneReservationResourceType { get; set; }
     }
 }

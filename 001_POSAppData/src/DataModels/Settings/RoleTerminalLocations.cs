@@ -11,7 +11,7 @@ namespace POSApp.Data.DataModels.Settings
         public long Id { get; set; }
         public long RoleId { get; set; }
         public long? ClubId { get; set; }
-        public long TerminalLocationId { get; set; }
+        public long? TerminalLocationId { get; set; }
         public DateTime? CreatedAt { get; set; }
         [JsonIgnore]
         public bool IsReadOnlyModeRow { get; set; } = true;

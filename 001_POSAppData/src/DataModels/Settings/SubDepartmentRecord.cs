@@ -4,7 +4,7 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class SubDepartmentRecord
     {
-        public List<InventoryDepartment> Departments { get; set; }
-        public List<InventorySubDepartment> SubDepartments { get; set; }
+        public List<POSApp.Data.DataModels.EventManager.Department> Departments { get; set; }
+        public List<POSApp.Data.DataModels.EventManager.SubDepartment> SubDepartments { get; set; }
     }
 }

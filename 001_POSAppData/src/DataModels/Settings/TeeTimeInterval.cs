@@ -1,3 +1,5 @@
+using System;
+
 namespace POSApp.Data.DataModels.Settings
 {
     public class TeeTimeInterval
@@ -6,5 +8,7 @@ namespace POSApp.Data.DataModels.Settings
         /// Minutes between two tee times.
         /// </summary>
         public int? Interval { get; set; }
+        public TimeSpan? StartTime { get; set; }
+        public TimeSpan? EndTime { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace POSApp.Data.DataModels.Settings
     {
         public Address Address { get; set; }
         public string Email { get; set; }
-        public long? Id { get; set; }
+        public long Id { get; set; }
         public string Phone { get; set; }
         public string Title { get; set; }
     }

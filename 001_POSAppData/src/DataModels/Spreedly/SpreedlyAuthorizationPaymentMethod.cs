@@ -2,5 +2,7 @@ namespace POSApp.Data.DataModels.Spreedly
 {
     public class SpreedlyAuthorizationPaymentMethod
     {
+        public string card_type { get; set; }
+        public string full_name { get; set; }
     }
 }

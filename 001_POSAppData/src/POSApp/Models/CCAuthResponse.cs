@@ -20,6 +20,7 @@ namespace POSApp.Models
         public string resptext { get; set; }
         public string retref { get; set; }
         public string token { get; set; }
+        public string name { get; set; }
     }
 
     public class binInfo

@@ -13,5 +13,6 @@ namespace POSApp.Models
         public string Message { get; set; }
         public bool IsSuccess { get; set; }
         public HttpStatusCode? StatusCode { get; set; }
+        public CCReadTipResponse tipResponse { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace POSApp.DialogWindows.SpecialEvent
         public BanquetAddNewEventWindow(BanquetEvent eventobj, IEventAggregator eventAggregator)
         {
             InitializeComponent();
-            viewModel = new BanquetAddNewEventViewModel(eventobj, eventAggregator);
+            viewModel = new BanquetAddNewEventViewModel(this, eventobj, eventAggregator);
         }
 
         public BanquetAddNewEventViewModel viewModel

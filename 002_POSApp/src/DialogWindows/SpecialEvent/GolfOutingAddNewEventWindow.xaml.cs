@@ -13,7 +13,7 @@ namespace POSApp.DialogWindows.SpecialEvent
         public GolfOutingAddNewEventWindow(BanquetEvent eventobj, IEventAggregator eventAggregator)
         {
             InitializeComponent();
-            viewModel = new GolfOutingAddNewEventViewModel(eventobj, eventAggregator);
+            viewModel = new GolfOutingAddNewEventViewModel(this, eventobj, eventAggregator);
         }
 
         public GolfOutingAddNewEventViewModel viewModel

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using MigraDoc.DocumentObjectModel;
 using POSApp.Controls;
 using POSApp.ViewModels;
 using POSApp.Models;

@@ -493,7 +493,7 @@ namespace POSApp.ViewModels.CRM
                     paymentcontrol.MembershipAmount.IsEnabled = true;
 
                     paymentcontrol.ShowDialog();
-                    if (paymentcontrol.Result == DialogResultType.Pay)
+                    if (paymentcontrol.Result == CreditVoucherPopup.Ok)
                     {
                         MembershipPaymentEvent membershipPaymentEvent = new MembershipPaymentEvent();
                         membershipPaymentEvent.Customer = new GF_Customer();
@@ -706,7 +706,7 @@ namespace POSApp.ViewModels.CRM
                     paymentcontrol.MembershipAmount.IsEnabled = false;
                 }
                 paymentcontrol.ShowDialog();
-                if (paymentcontrol.Result == DialogResultType.Pay)
+                if (paymentcontrol.Result == CreditVoucherPopup.Ok)
                 {
                     MembershipPaymentEvent membershipPaymentEvent = new MembershipPaymentEvent();
                     membershipPaymentEvent.Customer = new GF_Customer();

@@ -459,7 +459,7 @@ namespace POSApp.ViewModels.CRM
             PlayingHistoryFilterCommand = new DelegateCommand(PlayingHistoryFilter);
             PlayingHistoryClearSearchCommand = new DelegateCommand(PlayingHistoryClearSearch);
             PlayingHistoryExcelExportAllCommand = new DelegateCommand(PlayingHistoryExcelExportAll);
-            PlayingHistoryTeeBookingGroupMemberList = new ObservableCollection<POSApp.Data.DataModels.CRM.TeeBookingGroupMember>();
+            PlayingHistoryTeeBookingGroupMemberList = new ObservableCollection<POSApp.Data.DataModels.TeeBookingGroupMember>();
             PlayingHistoryStartDate = null;
             PlayingHistoryEndDate = null;
             PlayingHistorySearchTerm = null;
@@ -475,10 +475,10 @@ namespace POSApp.ViewModels.CRM
             #endregion
             #region DiscountTab
             AddCustomerDiscountRuleCommand = new DelegateCommand(AddCustomerDiscountRule);
-            EditCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerDiscountRule>(EditCustomerDiscountRule);
-            SaveCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerDiscountRule>(SaveCustomerDiscountRule);
-            CancelCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerDiscountRule>(CancelCustomerDiscountRule);
-            DeleteCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerDiscountRule>(DeleteCustomerDiscountRule);
+            EditCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.CustomerDiscountRule>(EditCustomerDiscountRule);
+            SaveCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.CustomerDiscountRule>(SaveCustomerDiscountRule);
+            CancelCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.CustomerDiscountRule>(CancelCustomerDiscountRule);
+            DeleteCustomerDiscountRuleCommand = new DelegateCommand<POSApp.Data.DataModels.CustomerDiscountRule>(DeleteCustomerDiscountRule);
             EditMinimumSpendRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerMinimumSpendRule>(Edit);
             SaveMinimumSpendRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerMinimumSpendRule>(Save);
             CancelMinimumSpendRuleCommand = new DelegateCommand<POSApp.Data.DataModels.Settings.CustomerMinimumSpendRule>(Cancel);

@@ -10,13 +10,16 @@ using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using POSApp.Behaviours;
 using POSApp.Common;
 using POSApp.Config;
+using POSApp.Models;
 using POSApp.Data;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
 using POSApp.ViewModels.Report;
+using POSApp.Views.CRM;
 
 namespace POSApp.ViewModels.CRM
 {
@@ -32,6 +35,7 @@ namespace POSApp.ViewModels.CRM
         public ICommand DeleteCommand { get; set; }
         public ICommand BulkImportCommand { get; set; }
         public ICommand GHINBulkImportCommand { get; set; }
+        public ICommand ExcelExportCommand { get; set; }
 
         [ImportingConstructor]
         public CRMCustomerViewModel()
@@ -42,6 +46,7 @@ namespace POSApp.ViewModels.CRM
             DeleteCommand = new DelegateCommand<object>(OnDelete);
             BulkImportCommand = new DelegateCommand(() => OnBulkImport(false));
             GHINBulkImportCommand = new DelegateCommand(() => OnBulkImport(true));
+            ExcelExportCommand = new DelegateCommand(OnExcelExport);
         }
 
         public override void OnViewEdit(object obj)
@@ -206,6 +211,25 @@ namespace POSApp.ViewModels.CRM
                 POSDataAccess.CustomersGHINBulkImport(clubId, dialog.FileName, RestConfig.APIUserTokenValue, RestConfig.POSVersionValue, data, callback);
             else
                 POSDataAccess.CustomersBulkImport(clubId, dialog.FileName, RestConfig.APIUserTokenValue, RestConfig.POSVersionValue, data, callback);
+        }
+    
+        /// <summary>
+        /// Exports the loaded customers to Excel, one CustomerForExcel row each.
+        /// </summary>
+        public void OnExcelExport()
+        {
+            var rows = (DataSource ?? new ObservableCollection<object>()).OfType<CourseCustomer>().Select(c => new CustomerForExcel
+            {
+                CustomerId = c.CustomerId?.ToString(),
+                GolferId = c.GolferId.ToString(),
+                FirstName = c.FirstName,
+                LastName = c.LastName,
+                Email = c.Email,
+                Gender = c.Gender,
+                MobileNo = c.MobileNo,
+                CreatedOn = c.CreatedAt?.ToString("dd MMM yyyy"),
+            }).ToList();
+            ExcelUtility.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(rows), "Customers", "Customers", "Customers", string.Empty, string.Empty);
         }
     }
 }

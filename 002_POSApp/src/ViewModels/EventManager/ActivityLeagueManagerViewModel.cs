@@ -12,6 +12,7 @@ using POSApp.Data.Repository;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.ViewModels.Report;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

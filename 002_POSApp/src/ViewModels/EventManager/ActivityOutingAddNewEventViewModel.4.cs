@@ -35,14 +35,12 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using MigraDoc.DocumentObjectModel;
 using POSApp.Data.DataModels.Settings;
 using POSApp.DialogWindows.Customers;
 using POSApp.DialogWindows.Settings;
 using POSApp.Views.Reports;
 using Brushes = System.Windows.Media.Brushes;
 using Color = System.Windows.Media.Color;
-using CustomerType = POSApp.Data.DataModels.Customer.CustomerType;
 using Telerik.Windows.Controls.GridView;
 using System.Runtime.Remoting.Lifetime;
 

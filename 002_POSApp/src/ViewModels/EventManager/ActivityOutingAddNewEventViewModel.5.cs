@@ -1,6 +1,4 @@
 using Microsoft.Reporting.WinForms;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;

@@ -2,6 +2,7 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.Commands;
 using System.Collections.Generic;
+using System.Linq;
 using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.ServiceLocation;
@@ -1133,6 +1134,959 @@ namespace POSApp.ViewModels.EventManager
             LoadEventOrderTrackingCommand = new DelegateCommand(LoadEventOrderTracking);
             CheckedEventTrackingSelectionCommand = new DelegateCommand<EventTrackingTerminalLocation>(CheckedEventTrackingSelection);
         }
+
+        private EventProductsClass SelectedMenuItem;
+
+        private EventProductsClass SelectedEvent;
+
+        private long instructionId;
+        public long InstructionId
+        {
+            get { return instructionId; }
+            set { instructionId = value; RaisePropertyChanged("InstructionId"); }
+        }
+
+        private List<string> selectedHoleGroupTempString;
+
+        private ObservableCollection<ReservationResource> reservationResources;
+        public ObservableCollection<ReservationResource> ReservationResources
+        {
+            get { return reservationResources; }
+            set { reservationResources = value; RaisePropertyChanged("ReservationResources"); }
+        }
+
+        private ReservationResourceType selectedReservationResourceType;
+        public ReservationResourceType SelectedReservationResourceType
+        {
+            get { return selectedReservationResourceType; }
+            set { selectedReservationResourceType = value; RaisePropertyChanged("SelectedReservationResourceType"); }
+        }
+
+        private ReservationResource selectedReservationResource;
+        public ReservationResource SelectedReservationResource
+        {
+            get { return selectedReservationResource; }
+            set { selectedReservationResource = value; RaisePropertyChanged("SelectedReservationResource"); }
+        }
+
+        private ObservableCollection<EventTrackingOrderData> orderTrackingList;
+        public ObservableCollection<EventTrackingOrderData> OrderTrackingList
+        {
+            get { return orderTrackingList; }
+            set { orderTrackingList = value; RaisePropertyChanged("OrderTrackingList"); }
+        }
+
+        private decimal totalEventTrackingAmount;
+        public decimal TotalEventTrackingAmount
+        {
+            get { return totalEventTrackingAmount; }
+            set { totalEventTrackingAmount = value; RaisePropertyChanged("TotalEventTrackingAmount"); }
+        }
+
+        /// <summary>
+        /// Loads the event's add-on products and departments, and recalculates the subtotals and
+        /// totals on the client.
+        /// </summary>
+        public void AddOnsListPopulate()
+        {
+            IsBusy = true;
+            POSDataAccess.GetAddOnsList(new { EventId = Eventobj.ID, EventType = "AddOn" }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    EventAddOnsResponseBody EventAddOnssResponseBody = JsonConvert.DeserializeObject<EventAddOnsResponseBody>(xx.Content);
+                    EventAddOnProductsList = new ObservableCollection<AddOnTypeProducts>(EventAddOnssResponseBody.Record.AddOn.Products);
+                    foreach (AddOnTypeProducts addonTypeProduct in EventAddOnProductsList)
+                    {
+                        foreach (var product in addonTypeProduct.Products)
+                        {
+                            decimal? UnitPrice = product.UnitPrice;
+                            long? Quantity = product.Quantity;
+                            // A null quantity keeps the subtotal null, because decimal? arithmetic
+                            // propagates null rather than treating it as 0.
+                            decimal? quantity = Quantity == null ? default(decimal?) : Quantity.GetValueOrDefault();
+                            product.SubTotal = UnitPrice * quantity;
+                        }
+                    }
+                    MenuDepartment = new ObservableCollection<Department>(EventAddOnssResponseBody.Record.AddOn.Departments);
+                    SelectedMenuDepartment = MenuDepartment.FirstOrDefault();
+                    EventProductsList = new ObservableCollection<EventProductsClass>();
+                    foreach (AddOnTypeProducts addonTypeProduct in EventAddOnProductsList)
+                    {
+                        // The group total sums the per-item totals sent by the server, and Sum
+                        // skips null values.
+                        addonTypeProduct.Total = addonTypeProduct.Products.Sum(x => x.Total);
+                        if (EventProductsList == null)
+                        {
+                            EventProductsList = addonTypeProduct.Products;
+                        }
+                        else
+                        {
+                            EventProductsList.AddRange(addonTypeProduct.Products);
+                        }
+                    }
+
+                    decimal? total = EventAddOnProductsList.Sum(x => x.Total);
+                    decimal gratuityTax = EventAddOnssResponseBody.Record.AddOn.GratuityTax;
+                    // The grand total adds the gratuity tax but not the gratuity amount. For
+                    // example, groups of 200 and 50 with a gratuity tax of 3.60 give 253.60.
+                    total = total + gratuityTax;//calculating total with gratuity
+
+                    Total = total;
+                    GratuityAmountForAddOnProduct = EventAddOnssResponseBody.Record.AddOn.GratuityAmount;
+                    GratuityTaxForAddOnProduct = EventAddOnssResponseBody.Record.AddOn.GratuityTax;
+                    Department = new ObservableCollection<Department>(EventAddOnssResponseBody.Record.AddOn.Departments);
+                    TimelineItem = EventTimeLine;
+                    IsBusy = false;
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Something went wrong");
+                    IsBusy = false;
+                }
+            });
+
+            // These lines run as soon as the request is issued, before its response arrives, so
+            // the search is reset without waiting for the reload.
+            SelectedSearchedAddOnsMenuItem = null;
+            ListOfSearchItem = null;
+            OnSearch();
+        }
+
+        /// <summary>
+        /// Fetches the event's function sheet and rebuilds the meal, instruction, add-on, course
+        /// and customer properties from one response. IsBusy is cleared only on the OK path.
+        /// </summary>
+        private void LoadFunctionSheet()
+        {
+            IsBusy = true;
+            POSDataAccess.GetFunctionSheetList(new
+            {
+                EventId = Eventobj.ID
+            }, (xx) =>
+            {
+                // A 401 ends the session and returns before the body is read. Any other non-OK
+                // status only shows a generic message.
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    // The response callback may not run on the UI thread. Bound collections are
+                    // therefore replaced on the dispatcher.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            FunctionSheetResponseBody response = JsonConvert.DeserializeObject<FunctionSheetResponseBody>(xx.Content);
+                            FunctionSheetMeals = new ObservableCollection<MealTypeProducts>(response.Record.Details.Menu.Meals);
+                            FunctionSheetMenus = new ObservableCollection<EventProductsClass>();
+                            // Meals are sorted by their MealType text. "Lunch" and "Dinner" must
+                            // match exactly, including case. Every other value, including an empty
+                            // or unknown type, goes to the breakfast collection.
+                            foreach (MealTypeProducts item in FunctionSheetMeals)
+                            {
+                                if (item.MealType == "Lunch")
+                                {
+                                    // On the first match the collection is the meal's own Products
+                                    // list. Later meals of the same type are appended to it.
+                                    if (FunctionSheetLunchCollection == null)
+                                    {
+                                        FunctionSheetLunchCollection = item.Products;
+                                    }
+                                    else
+                                    {
+                                        FunctionSheetLunchCollection.AddRange(item.Products);
+                                    }
+                                }
+                                else if (item.MealType == "Dinner")
+                                {
+                                    if (FunctionSheetDinnerCollection == null)
+                                    {
+                                        FunctionSheetDinnerCollection = item.Products;
+                                    }
+                                    else
+                                    {
+                                        FunctionSheetDinnerCollection.AddRange(item.Products);
+                                    }
+                                }
+                                else
+                                {
+                                    if (FunctionSheetBreakfastCollection == null)
+                                    {
+                                        FunctionSheetBreakfastCollection = item.Products;
+                                    }
+                                    else
+                                    {
+                                        FunctionSheetBreakfastCollection.AddRange(item.Products);
+                                    }
+                                }
+                            }
+
+
+
+                            // This second pass sets each meal's Total to the sum of its product
+                            // totals. Example: products of 40 and 25 give a meal Total of 65. It
+                            // also gathers every product into one menu list.
+                            foreach (MealTypeProducts item in FunctionSheetMeals)
+                            {
+                                item.Total = item.Products.Sum(x => x.Total);
+                                if (FunctionSheetMenus == null)
+                                {
+                                    FunctionSheetMenus = item.Products;
+                                }
+                                else
+                                {
+                                    FunctionSheetMenus.AddRange(item.Products);
+                                }
+                            }
+
+                            // The menu section is shown only when at least one product was
+                            // gathered across all meals.
+                            if (FunctionSheetMenus != null & FunctionSheetMenus.Count != 0)
+                            {
+                                MenuVisibility = true;
+                            }
+                            else
+                            {
+                                MenuVisibility = false;
+                            }
+
+                            // Flat instruction rows are grouped below by Department. Each
+                            // department appears once and keeps its instructions in response
+                            // order.
+                            FunctionSheetInstructionsList = new ObservableCollection<EventInstructions>(
+                                response.Record.Details.Instruction.EventInstructions);
+
+                            if (FunctionSheetInstructionsList != null && FunctionSheetInstructionsList.Count != 0)
+                            {
+                                InstructionVisibility = true;
+                                DepartmentToInstructions = new ObservableCollection<DepartmentToInstructions>();
+                                foreach (var item in FunctionSheetInstructionsList)
+                                {
+                                    // A new group is created the first time a department is seen.
+                                    if (!DepartmentToInstructions.Any(p => p.Department == item.Department))
+                                    {
+                                        DepartmentToInstructions dph = new DepartmentToInstructions();
+                                        dph.Instructions = new List<Instruction>();
+                                        dph.Department = item.Department;
+
+                                        dph.Instructions.Add(new Instruction()
+                                        {
+                                            Name = item.Instructions
+                                        });
+
+                                        DepartmentToInstructions.Add(dph);
+                                    }
+                                    else
+                                    {
+                                        // Later rows for a department already seen are appended to
+                                        // that group. Departments are compared by exact string
+                                        // equality.
+                                        var dessragdrDeptToInstruction = DepartmentToInstructions.Where(p => p.Department == item.Department).FirstOrDefault();
+                                        dessragdrDeptToInstruction.Instructions.Add(new Instruction()
+                                        {
+                                            Name = item.Instructions
+
+                                        });
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                InstructionVisibility = false;
+                            }
+
+                            // The add-on section is hidden when the response has no add-on
+                            // products.
+                            FunctionSheetAddOns = new ObservableCollection<AddOnTypeProducts>(
+                                response.Record.Details.AddOn.Products);
+                            if (FunctionSheetAddOns != null && FunctionSheetAddOns.Count != 0)
+                            {
+                                AddOnsVisibility = true;
+                            }
+                            else
+                            {
+                                AddOnsVisibility = false;
+                            }
+
+                            CourseDetails = response.Record.Course;
+                            FunctionSheetBanquetProfile = response.Record.Details.EventBanquetProfile;
+                            FunctionSheetEventDetail = response.Record.Details;
+                            FunctionSheetCustomer = new ObservableCollection<UserModel>(
+                                response.Record.Details.Customers);
+
+                            // Only the first customer is exposed as the single customer. This is
+                            // null when the list is empty.
+                            FunctionSheetSingleCustomer = FunctionSheetCustomer.FirstOrDefault();
+                            IsBusy = false;
+                        }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        /// <summary>
+        /// Rebuilds the department list and marks each department that already has non-empty
+        /// instruction text, using a case-insensitive name match.
+        /// </summary>
+        public void InstructionListPopulate()
+        {
+            IsBusy = true;
+            POSDataAccess.GetEventInstructionList(new { EventId = Eventobj.ID }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    EventInstructionsResponseBody EventInstructionsResponseBody = JsonConvert.DeserializeObject<EventInstructionsResponseBody>(xx.Content);
+                    EventInstructionList = new ObservableCollection<EventInstructions>(EventInstructionsResponseBody.Record.Instruction.EventInstructions);
+                    var DepartmentList = EventInstructionsResponseBody.Record.Instruction.Departments;
+                    EventTypeDepartments = new ObservableCollection<EventTypeDepartment>(EventInstructionsResponseBody.Record.EventTypeDepartments);
+                    List<DepartmentsInstruction> list = new List<DepartmentsInstruction>();
+                    foreach (var department in DepartmentList)
+                    {
+                        // A department whose instruction record exists but is empty still shows as
+                        // having no instructions.
+                        var hasIns = EventInstructionList.Any(ins => string.Equals(ins.Department, department, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(ins.Instructions));
+                        list.Add(new DepartmentsInstruction
+                        {
+                            DeprtmentName = department,
+                            HasInstructions = hasIns ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed
+                        });
+                    }
+
+                    DepartmentsInstruction = list;
+
+                    IsBusy = false;
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                }
+            });
+        }
+
+        private void LoadPayments()
+        {
+            // The callback may run off the UI thread, so every bound property below is set inside
+            // Dispatcher.BeginInvoke rather than directly here.
+            POSDataAccess.GetEventTransactionsDetails(Eventobj.ID, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                // Any other non-401 status shows the raw transport error and leaves the balances and
+                // list as they were.
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+
+                    Application.Current.Dispatcher.BeginInvoke(() =>
+                    {
+                        var eventDetailModel = JsonConvert.DeserializeObject<EventTransactionResponseBody>(xx.Content);
+                        // A record with no transaction list clears the grid but keeps the previous
+                        // balance figures and button states.
+                        if (eventDetailModel.Record.EventTransactions != null)
+                        {
+                            Balance = eventDetailModel.Record.TotalAmount;
+                            DepositedBalance = eventDetailModel.Record.DepositedAmount;
+                            Applied = eventDetailModel.Record.Applied;
+                            Liability = eventDetailModel.Record.Liability;
+                            RemainBalance = eventDetailModel.Record.RemainAmount;
+                            FinalPaymentDate = eventDetailModel.Record.FinalPaymentDate;
+                            IsEventFinalize = eventDetailModel.Record.IsEventFinalize;
+                            // All three action flags are cleared first so each reload derives them
+                            // only from the server state. The flow is: post revenue while not
+                            // finalized and not yet posted, close once posted with nothing left owing,
+                            // and reopen once finalized and posted.
+                            PostRevenueEnable = false;
+                            CloseEventEnable = false;
+                            ReOpenEventEnable = false;
+                            if (!eventDetailModel.Record.RevenuePosted && !IsEventFinalize)
+                            {
+                                PostRevenueEnable = true;
+                            }
+                            // Closing needs an exact zero remaining balance. For example, 0.01 left
+                            // owing keeps Close disabled even after revenue is posted.
+                            if (eventDetailModel.Record.RevenuePosted && !IsEventFinalize && RemainBalance == 0)
+                            {
+                                CloseEventEnable = true;
+                            }
+                            if (IsEventFinalize && eventDetailModel.Record.RevenuePosted)
+                            {
+                                ReOpenEventEnable = true;
+                            }
+                            // TimeZone.ToLocalTime treats values whose Kind is not Local as UTC, so
+                            // the server times are shown in terminal local time.
+                            eventDetailModel.Record.EventTransactions.ForEach(e =>
+                            {
+                                e.CreatedAt = TimeZone.CurrentTimeZone.ToLocalTime(e.CreatedAt);
+                                e.UpdatedAt = TimeZone.CurrentTimeZone.ToLocalTime(e.UpdatedAt);
+                            });
+                            EventTransactionsList = new ObservableCollection<EventTransaction>(eventDetailModel.Record.EventTransactions);
+
+                        }
+                        else
+                        {
+                            EventTransactionsList = new ObservableCollection<EventTransaction>();
+                        }
+                    }, null);
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show(xx.ErrorMessage);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Replaces the venue schedule list with a new collection. Each record is added through
+        /// AddEventVenueSchedule.
+        /// </summary>
+        private void LoadEventVenueSchedule()
+        {
+            POSDataAccess.GetEventVenueSchedule(Eventobj.ID, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        EventVenueScheduleResponseBody response = JsonConvert.DeserializeObject<EventVenueScheduleResponseBody>(xx.Content);
+                        if (response.Status == 1 && response.Record.EventVenueSchedules != null)
+                        {
+                            EventVenueSchedulesList = new ObservableCollection<EventVenueScheduleData>();
+                            response.Record.EventVenueSchedules.ToList().ToList().ForEach(AddReadOnlyEventVenueSchedule);
+                        }
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show(xx.ErrorMessage);
+                }
+
+            });
+        }
+
+        
+                void LoadEventLedgers()
+                {
+                    POSDataAccess.GetEventLedgerDetails(Eventobj.ID, (System.Action<RestSharp.IRestResponse>)(xx =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            this.LogoutonUnAuthorizedAccess();
+                        }
+                        else if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                var response = JsonConvert.DeserializeObject<EventLedgerResponseBody>(xx.Content);
+                                if (response.Record != null)
+                                {
+                                    // A ledger entry without PaidAt is shown with the current time. Each
+                                    // value is treated as UTC and converted to the machine's local zone.
+                                    response.Record.ForEach(e => e.PaidAt = TimeZone.CurrentTimeZone.ToLocalTime(e.PaidAt ?? DateTime.UtcNow));
+                                    // The whole collection is replaced rather than cleared, so the bound
+                                    // grid receives a single property change.
+                                    EventLedgerList = new ObservableCollection<EventLedgerData>(response.Record);
+                                }
+                                else
+                                    EventLedgerList = new ObservableCollection<EventLedgerData>();
+                            }));
+                        }
+                        else
+                            this.HandleResponseMessage(xx.ErrorMessage);
+                    }));
+                }
+
+        /// <summary>
+        /// Replaces the whole attachment list with the server copy. A null deserialized body keeps the
+        /// current list.
+        /// </summary>
+        public void LoadAttachmentsCollection()
+        {
+            try
+            {
+                if (Eventobj != null)
+                {
+                    // Only runs when an event is loaded. Without one, nothing is requested and IsBusy
+                    // is left unchanged.
+                    IsBusy = true;
+                    POSDataAccess.GetAttachmentEvent(Eventobj.ID, xx =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            IsBusy = false;
+                            return;
+                        }
+
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            var responseBody = JsonConvert.DeserializeObject<EventAttachmentResponceBody>(xx.Content);
+                            if (responseBody != null)
+                            {
+                                EventAttachmentList = new ObservableCollection<EventAttachment>(responseBody.Record);
+                            }
+                            IsBusy = false;
+                        }
+                        else
+                        {
+                            System.Windows.MessageBox.Show("Something went wrong");
+                        }
+                    });
+                }
+            }
+            catch (Exception e)
+            {
+                System.Windows.MessageBox.Show(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Loads the page given by CurrentPage, 10 messages per page. An empty list is replaced;
+        /// otherwise the page is appended, which is how scrolling for more works.
+        /// </summary>
+        public void CommunicationListPopulate()
+        {
+            IsBusy = true;
+            var Id = Eventobj.ID;
+            var Pagenumber = CurrentPage;
+            var Pagesize = 10;
+            POSDataAccess.GetEventCommunicationList(Id, Pagenumber, Pagesize, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    // IsBusy stays set after a 401, because the logout path takes over the screen.
+                    return;
+                }
+
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    var CustomerdataList = JsonConvert.DeserializeObject<CommunicationResponseBody>(xx.Content);
+                    Application.Current.Dispatcher.BeginInvoke(() =>
+                    {
+                        IsBusy = false;
+                        if (CommunicationList == null || CommunicationList.Count == 0)
+                        {
+                            // A new collection is created instead of appending, because the list may
+                            // be null before the first load.
+                            CommunicationList = new ObservableCollection<EventMessages>(CustomerdataList.Record.Communications);
+                        }
+                        else
+                        {
+                            CommunicationList.AddRange(CustomerdataList.Record.Communications);
+                        }
+                        var userLoginId = DataAccess.GetLoggedInUser().Id;
+                        // The message author is compared with the logged-in user id as text, because
+                        // AdminUserId is converted with ToString.
+                        CommunicationList.Where(x => userLoginId == x.AdminUserId.ToString()).ToList().ForEach(x => x.IsUserLoginId = true);
+                        // Only the current user's messages are converted to local time. Messages from
+                        // other users keep the time they came with.
+                        CommunicationList.Where(x => userLoginId == x.AdminUserId.ToString()).ToList().ForEach(x => x.CreatedAt = TimeZone.CurrentTimeZone.ToLocalTime(Convert.ToDateTime(x.CreatedAt)));
+                    });
+                    // This is set outside the dispatcher, so it may be updated before the page is
+                    // shown.
+                    TotalPages = CustomerdataList.TotalPages;
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Something went wrong");
+                }
+
+            });
+        }
+
+        public void EventAdjustment_AfterSave(object sender, EventArgs e)
+        {
+            LoadEventLedgers();
+        }
+
+        public void Reset()
+        {
+            DepartmentName = string.Empty;
+            Instruction = string.Empty;
+        }
+
+        /// <summary>
+        /// Same flow as the add-on load, but over meal groups. It writes the same shared Total,
+        /// MenuDepartment and EventProductsList properties, so whichever load finishes last wins.
+        /// </summary>
+        public void MenuListPopulate()
+        {
+            IsBusy = true;
+            POSDataAccess.GetMenuList(new { EventId = Eventobj.ID, EventType = "Menu" }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    EventMenuResponseBody EventMenuResponseBody = JsonConvert.DeserializeObject<EventMenuResponseBody>(xx.Content);
+                    MenuProductsList = new ObservableCollection<MealTypeProducts>(EventMenuResponseBody.Record.Menu.Meals);
+                    foreach (MealTypeProducts menuTypeProduct in MenuProductsList)
+                    {
+                        foreach (var product in menuTypeProduct.Products)
+                        {
+                            decimal? UnitPrice = product.UnitPrice;
+                            long? Quantity = product.Quantity;
+                            decimal? quantity = Quantity == null ? default(decimal?) : Quantity.GetValueOrDefault();
+                            product.SubTotal = UnitPrice * quantity;
+                        }
+                    }
+                    MenuDepartment = new ObservableCollection<Department>(EventMenuResponseBody.Record.Menu.Departments);
+                    SelectedMenuDepartment = MenuDepartment.FirstOrDefault();
+                    EventProductsList = new ObservableCollection<EventProductsClass>();
+                    foreach (MealTypeProducts menuTypeProduct in MenuProductsList)
+                    {
+                        menuTypeProduct.Total = menuTypeProduct.Products.Sum(x => x.Total);
+                        if (EventProductsList == null)
+                        {
+                            EventProductsList = menuTypeProduct.Products;
+                        }
+                        else
+                        {
+                            EventProductsList.AddRange(menuTypeProduct.Products);
+                        }
+                    }
+
+                    // As with add-ons, the grand total includes the gratuity tax only.
+                    decimal? total = MenuProductsList.Sum(x => x.Total);
+                    decimal gratuityTax = EventMenuResponseBody.Record.Menu.GratuityTax;
+                    total = total + gratuityTax;//calculating total with gratuity
+
+                    Total = total;
+                    GratuityAmountForMenuProduct = EventMenuResponseBody.Record.Menu.GratuityAmount;
+                    GratuityTaxForMenuProduct = EventMenuResponseBody.Record.Menu.GratuityTax;
+                    TimelineItem = EventTimeLine;
+                    IsBusy = false;
+                }
+                else
+                {
+                    // On a failed load IsBusy is left set.
+                    System.Windows.MessageBox.Show("Something went wrong");
+                }
+            });
+            SelectedSearchedMenuItem = null;
+            ListOfSearchItem = null;
+            OnSearch();
+        }
+
+        /// <summary>
+        /// Loads saved rows for Eventobj.ID; when none exist the screen shows Save, and otherwise
+        /// it shows Edit.
+        /// </summary>
+        void LoadGolfLeagueGolfersDetails()
+        {
+            // A blank object is set first so bindings have something to show while the request is
+            // pending and when no record comes back.
+            GolfLeagueGolfer = new GolferDetailRootObject();
+            POSDataAccess.GetGolfLeagueGolfersDetail(Eventobj.ID, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else
+                {
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            var resultBody = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfLeagueGolfersDetailResponseBody>(xx.Content);
+                            // A null Record means nothing has been saved for this event yet.
+                            if (resultBody.Record == null)
+                            {
+                                IsSaveVisible = Visibility.Visible;
+                                IsEditVisible = Visibility.Collapsed;
+                                Newtonsoft.Json.Linq.JObject jResult = Newtonsoft.Json.Linq.JObject.Parse(xx.Content);
+                                var status = long.Parse(jResult.SelectToken("Status").Value<Newtonsoft.Json.Linq.JValue>().ToString());
+                                var Message = jResult.SelectToken("Message").Value<Newtonsoft.Json.Linq.JValue>().ToString();
+                            }
+                            else
+                            {
+                                GolfLeagueGolfer = resultBody.Record.GolfLeagueGolfersDetail;
+                                GolfleagueFeeTypesList = new ObservableCollection<GolfleagueFeeType>(GolfLeagueGolfer.GolfleagueFeeTypes);
+
+                                // SeqNo is renumbered from 1 in list order, so the numbers on
+                                // screen follow the row order rather than any stored value.
+                                var counter = 1;
+                                foreach (var obj in GolfleagueFeeTypesList)
+                                {
+                                    obj.SeqNo = counter;
+
+                                    counter++;
+                                }
+                                GolfLeagueGolfer.GolfersPerWeek = GolfleagueFeeTypesList.Sum(x => x.TotalGolfers);
+                                // The fee-type count is set from the loaded rows so later grow and
+                                // shrink steps start from the real number of rows.
+                                TypeOfGolfers = GolfleagueFeeTypesList.Count();
+                                IsEditVisible = Visibility.Visible;
+                                IsSaveVisible = Visibility.Collapsed;
+                            }
+                        }), null);
+                    }
+                    else
+                    {
+                        MessageBox.Show("Something went wrong");
+                    }
+                }
+            });
+        }
+
+        void OnViewLoadEventTimeLine()
+        {
+            // The list is replaced with an empty one first, so the grid is blank while the request
+            // is in flight and stays blank if it fails.
+            EventTimeLine = new ObservableCollection<EventTimeLineDetails>();
+
+            IsBusy = true;
+            POSDataAccess.GetEventTimeLine(eventobj.ID, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    this.LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    // The callback may run off the UI thread, so the collection and dialogs are
+                    // touched through the dispatcher.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        BanquetEventTimeLinesResponseBody response = JsonConvert.DeserializeObject<BanquetEventTimeLinesResponseBody>(xx.Content);
+                        if (response != null)
+                        {
+                            // A response without a Record is treated as a server-side failure and
+                            // its message is shown; the old list is not restored.
+                            if (response.Record != null)
+                            {
+                                EventTimeLine = response?.Record?.EventTimeLineDetailsList;
+                            }
+                            else
+                                MessageBox.Show(response.Message);
+                        }
+                        // IsBusy is cleared only on the OK path; the Unauthorized and error paths
+                        // leave it as it is.
+                        IsBusy = false;
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        private ObservableCollection<EventTimeLineDetails> eventTimeLine;
+        public ObservableCollection<EventTimeLineDetails> EventTimeLine
+        {
+            get { return eventTimeLine; }
+            set { eventTimeLine = value; RaisePropertyChanged("EventTimeLine"); }
+        }
+
+        /// <summary>
+        /// Loads the outing's tee schedules. It leaves the list untouched when Status is not 1 or
+        /// no schedule is returned.
+        /// </summary>
+        private void LoadSchedules()
+        {
+            POSDataAccess.GetGolfOutingManagerSchedule(Eventobj.ID, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        GolfLeagueScheduleResponseBody response = JsonConvert.DeserializeObject<GolfLeagueScheduleResponseBody>(xx.Content);
+                        if (response.Status == 1 && response.Record.GolfLeagueSchedule != null)
+                        {
+                            ObservableCollection<GolfLeagueScheduleData> golfOutingSchedules = new ObservableCollection<GolfLeagueScheduleData>();
+                            golfOutingSchedules.AddRange(response.Record.GolfLeagueSchedule);
+                            foreach (var schedule in golfOutingSchedules)
+                            {
+                                // The stored hole group is a TeeSheetResource key. For display it
+                                // is swapped for the matching value in lower case. If no key
+                                // matches, FirstOrDefault yields a default pair with a null Value,
+                                // so the original text is kept. Keys are compared without regard
+                                // to case.
+                                schedule.HoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() ==
+                                schedule.HoleGroup.ToLower())
+                                    ?.FirstOrDefault().Value?.ToLower() ?? schedule.HoleGroup;
+
+                                // ResourceSpecific is not a TeeSheetResource key, so it passes
+                                // through unchanged and is matched literally here.
+                                if (schedule.HoleGroup == "ResourceSpecific")
+                                    schedule.IsSpecificResources = false;
+                            }
+                            SchedulesList = golfOutingSchedules;
+                        }
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show(xx.ErrorMessage);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Recomputes the total from quantity times price. For example, 4 at 12.50 gives 50.00. A
+        /// quantity of 0 forces the total to 0. A null quantity is not equal to 0, so it goes down
+        /// the first branch and yields 0 as well.
+        /// </summary>
+        public void OnTextAddOnsChanged()
+        {
+            if (QuantityAddOns != 0)
+            {
+                TotalCostAddOns = (QuantityAddOns ?? 0) * (SellingPriceAddOns ?? 0);
+            }
+            else
+            {
+                TotalCostAddOns = Convert.ToDecimal(0);
+                QuantityAddOns = 0;
+            }
+        }
+
+        
+                void AddEventVenueSchedule()
+                {
+                    // At most one unsaved row (Id 0) may exist at a time. Pressing add again while a new
+                    // row is still pending does nothing, so a second blank row never stacks on top of it.
+                    if (EventVenueSchedulesList.Where(x => x.Id == 0).ToList().Count == 0)
+                    {
+                        var eventVenueData = new EventVenueScheduleData();
+                        eventVenueData.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                        eventVenueData.IsArchived = false;
+                        eventVenueData.IsReadOnlyModeRow = false;
+                        // The Value calls require that the event already has a start date and an end date.
+                        // Otherwise they throw.
+                        eventVenueData.StartDate = Eventobj.StartDate.Value;
+                        eventVenueData.StartTime = Eventobj.StartTime;
+                        eventVenueData.EndDate = Eventobj.EndDate.Value;
+                        eventVenueData.EndTime = Eventobj.EndTime;
+                        // Insert at index 0 so the new editable row appears above the existing schedules.
+                        EventVenueSchedulesList.Insert(0, eventVenueData);
+                    }
+                }
+
+        public void LoadFloorPlanTemplist()
+        {
+            IsBusy = true;            
+            var prmts = new
+            {
+                ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId
+            };
+            // The request uses the club from DataAccess.GetClub(), not the selected course's club
+            // held in prmts.
+            POSApp.Data.Repository.POSDataAccess.GetFloorPlanTemplateList(DataAccess.GetClub().ClubId, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        var res = JsonConvert.DeserializeObject<FloorPlanTemplateResponseBody>(xx.Content);
+
+                            // A null record leaves IsBusy set and keeps the previous list.
+                            if (res.Record != null)
+                        {
+                            FloorPlanTemplateCount = new ObservableCollection<FloorPlanTemplate>(res.Record);
+                            IsBusy = false;
+                        }
+                    }));
+                    return;
+
+                }
+                else
+                {
+                    // Any status other than OK or Unauthorized is reported through the shared
+                    // handler.
+                    HandleUnprocessableResponseErrorMessage(true);
+                    return;
+                }
+            });
+
+           
+        }
+
+        private string membershipId;
+        public string MembershipId
+        {
+            get { return membershipId; }
+            set { membershipId = value; RaisePropertyChanged("MembershipId"); }
+        }
+
+        
+                void AddReadOnlyEventVenueSchedule(EventVenueScheduleData venue)
+                {
+                    // Build a display copy rather than reusing the server object. Its venue type, venue
+                    // and timeline selections are resolved against the lists currently loaded.
+                    var eventVenueData = new EventVenueScheduleData();
+                    eventVenueData.Id = venue.Id;
+                    eventVenueData.ClubId = venue.ClubId;
+                    eventVenueData.VenueId = venue.VenueId;
+                    eventVenueData.VenueTitle = venue.VenueTitle;
+                    eventVenueData.VenueTypeId = venue.VenueTypeId;
+                    eventVenueData.CustomerId = venue.CustomerId;
+                    eventVenueData.EventId = venue.EventId;
+                    eventVenueData.EventTimelineId = venue.EventTimelineId;
+                    eventVenueData.IsArchived = venue.IsArchived;
+                    eventVenueData.Notes = venue.Notes;
+                    eventVenueData.IsReadOnlyModeRow = true;
+                    // If the venue types are not loaded, both selections become null, because the
+                    // null-conditional stops the lookup.
+                    eventVenueData.SelectEventVenueType = EventVenueResourcesAndTypesList?.Where(x => x.Id == venue.VenueTypeId).FirstOrDefault();
+                    // The venue is searched only within its own venue type's resources. A VenueId that
+                    // belongs to another type resolves to null.
+                    eventVenueData.SelectEventVenue = EventVenueResourcesAndTypesList?.FirstOrDefault(x => x.Id == venue.VenueTypeId)?.EventVenueResources?.FirstOrDefault(x => x.Id == venue.VenueId);
+                    eventVenueData.SelectEventTimeline = EventTimeLine.Where(x => x.Id == venue.EventTimelineId).FirstOrDefault();
+                    eventVenueData.StartDate = venue.StartDateTime.Date;
+                    eventVenueData.StartTime = venue.StartDateTime.TimeOfDay;
+                    eventVenueData.EndDate = venue.EndDateTime.Date;
+                    eventVenueData.EndTime = venue.EndDateTime.TimeOfDay;
+                    eventVenueData.StartDateTime = venue.StartDateTime;
+                    eventVenueData.EndDateTime = venue.EndDateTime;
+                    eventVenueData.SetUpMinutes = venue.SetUpMinutes;
+                    eventVenueData.TearDownMinutes = venue.TearDownMinutes;
+                    // Read-only rows are appended, while new editable rows go to the top.
+                    EventVenueSchedulesList.Add(eventVenueData);
+                }
     }
 
     #endregion

@@ -18,6 +18,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Net;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using POSApp.ViewModels.Report;
 using POSApp.Behaviours;
 

@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using MvvmValidation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -20,6 +21,7 @@ using POSApp.DialogWindows.Settings;
 using POSApp.ViewModels.Report;
 using POSApp.Views.Settings;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using Telerik.Windows.Controls;
 
 namespace POSApp.ViewModels.EventManager

@@ -2,6 +2,7 @@ namespace POSApp.ViewModels.EventManager
 {
     using Microsoft.Practices.Prism;
     using Microsoft.Practices.Prism.Events;
+    using Newtonsoft.Json.Linq;
     using MvvmValidation;
     using Newtonsoft.Json;
     using POSApp.Common;

@@ -1,4 +1,12 @@
+using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Events;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Common;
+using POSApp.Data.DataModels;
+using POSApp.Data.Repository;
+using POSApp.DialogWindows.SpecialEvent;
+using System.Net;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -1135,6 +1143,11 @@ namespace POSApp.ViewModels.EventManager
                 RaisePropertyChanged("Balance");
             }
         }
+        private POSApp.DialogWindows.SpecialEvent.BanquetAddNewEventWindow banquetAddNewEventWindow;
+        private ObservableCollection<EventTimeLineDetails> eventTimeLine;
+        public static string savedXML;
+        private POSApp.DialogWindows.SpecialEvent.EventVenueTimelinePopup eventVenueTimelinePopup;
+
         [Import]
         public IEventAggregator EventAggregator { get; set; }
 
@@ -1145,14 +1158,535 @@ namespace POSApp.ViewModels.EventManager
         {
         }
 
-        public BanquetAddNewEventViewModel(BanquetEvent eventobj, IEventAggregator eventAggregator)
+        public BanquetAddNewEventViewModel(BanquetAddNewEventWindow banquetAddNewEventWindow, BanquetEvent eventobj, IEventAggregator eventAggregator)
         {
+            this.banquetAddNewEventWindow = banquetAddNewEventWindow;
             this.EventAggregator = eventAggregator;
             this.Eventobj = eventobj;
             if (eventAggregator != null)
             {
                 this.OnImportsSatisfied();
             }
+        }
+
+        public ObservableCollection<EventTimeLineDetails> EventTimeLine
+        {
+            get { return eventTimeLine; }
+            set { eventTimeLine = value; RaisePropertyChanged("EventTimeLine"); }
+        }
+
+        private bool isBusy;
+        public bool IsBusy
+        {
+            get { return isBusy; }
+            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
+        }
+
+        private ObservableCollection<EventVenueResourcesAndTypes> eventVenueResourcesAndTypesList;
+        public ObservableCollection<EventVenueResourcesAndTypes> EventVenueResourcesAndTypesList
+        {
+            get { return eventVenueResourcesAndTypesList; }
+            set { eventVenueResourcesAndTypesList = value; RaisePropertyChanged("EventVenueResourcesAndTypesList"); }
+        }
+
+        private ObservableCollection<EventVenueScheduleData> eventVenueSchedulesList;
+        public ObservableCollection<EventVenueScheduleData> EventVenueSchedulesList
+        {
+            get { return eventVenueSchedulesList; }
+            set { eventVenueSchedulesList = value; RaisePropertyChanged("EventVenueSchedulesList"); }
+        }
+
+        private POSApp.Data.DataModels.Settings.InventoryProducts selectedSearchedAddOnsMenuItem;
+        public POSApp.Data.DataModels.Settings.InventoryProducts SelectedSearchedAddOnsMenuItem
+        {
+            get { return selectedSearchedAddOnsMenuItem; }
+            set { selectedSearchedAddOnsMenuItem = value; RaisePropertyChanged("SelectedSearchedAddOnsMenuItem"); }
+        }
+
+        private POSApp.Data.DataModels.Settings.InventoryProducts selectedSearchedMenuItem;
+        public POSApp.Data.DataModels.Settings.InventoryProducts SelectedSearchedMenuItem
+        {
+            get { return selectedSearchedMenuItem; }
+            set { selectedSearchedMenuItem = value; RaisePropertyChanged("SelectedSearchedMenuItem"); }
+        }
+
+        private ObservableCollection<POSApp.Data.DataModels.Settings.EventTypeDepartment> eventTypeDepartments;
+        public ObservableCollection<POSApp.Data.DataModels.Settings.EventTypeDepartment> EventTypeDepartments
+        {
+            get { return eventTypeDepartments; }
+            set { eventTypeDepartments = value; RaisePropertyChanged("EventTypeDepartments"); }
+        }
+
+        public void EventAdjustment_AfterSave(object sender, EventArgs e)
+        {
+            LoadEventLedgers();
+        }
+
+        /// <summary>
+        /// Replaces the whole attachment list with the server copy. A null deserialized body keeps the
+        /// current list.
+        /// </summary>
+        public void LoadAttachmentsCollection()
+        {
+            try
+            {
+                if (Eventobj != null)
+                {
+                    // Only runs when an event is loaded. Without one, nothing is requested and IsBusy
+                    // is left unchanged.
+                    IsBusy = true;
+                    POSDataAccess.GetAttachmentEvent(Eventobj.ID, xx =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            IsBusy = false;
+                            return;
+                        }
+
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            var responseBody = JsonConvert.DeserializeObject<EventAttachmentResponceBody>(xx.Content);
+                            if (responseBody != null)
+                            {
+                                EventAttachmentList = new ObservableCollection<EventAttachment>(responseBody.Record);
+                            }
+                            IsBusy = false;
+                        }
+                        else
+                        {
+                            System.Windows.MessageBox.Show("Something went wrong");
+                        }
+                    });
+                }
+            }
+            catch (Exception e)
+            {
+                System.Windows.MessageBox.Show(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Loads the page given by CurrentPage, 10 messages per page. An empty list is replaced;
+        /// otherwise the page is appended, which is how scrolling for more works.
+        /// </summary>
+        public void CommunicationListPopulate()
+        {
+            IsBusy = true;
+            var Id = Eventobj.ID;
+            var Pagenumber = CurrentPage;
+            var Pagesize = 10;
+            POSDataAccess.GetEventCommunicationList(Id, Pagenumber, Pagesize, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    // IsBusy stays set after a 401, because the logout path takes over the screen.
+                    return;
+                }
+
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    var CustomerdataList = JsonConvert.DeserializeObject<CommunicationResponseBody>(xx.Content);
+                    Application.Current.Dispatcher.BeginInvoke(() =>
+                    {
+                        IsBusy = false;
+                        if (CommunicationList == null || CommunicationList.Count == 0)
+                        {
+                            // A new collection is created instead of appending, because the list may
+                            // be null before the first load.
+                            CommunicationList = new ObservableCollection<EventMessages>(CustomerdataList.Record.Communications);
+                        }
+                        else
+                        {
+                            CommunicationList.AddRange(CustomerdataList.Record.Communications);
+                        }
+                        var userLoginId = DataAccess.GetLoggedInUser().Id;
+                        // The message author is compared with the logged-in user id as text, because
+                        // AdminUserId is converted with ToString.
+                        CommunicationList.Where(x => userLoginId == x.AdminUserId.ToString()).ToList().ForEach(x => x.IsUserLoginId = true);
+                        // Only the current user's messages are converted to local time. Messages from
+                        // other users keep the time they came with.
+                        CommunicationList.Where(x => userLoginId == x.AdminUserId.ToString()).ToList().ForEach(x => x.CreatedAt = TimeZone.CurrentTimeZone.ToLocalTime(Convert.ToDateTime(x.CreatedAt)));
+                    });
+                    // This is set outside the dispatcher, so it may be updated before the page is
+                    // shown.
+                    TotalPages = CustomerdataList.TotalPages;
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Something went wrong");
+                }
+
+            });
+        }
+
+        /// <summary>
+        /// Fetches the event's function sheet and rebuilds the meal, instruction, add-on, course
+        /// and customer properties from one response. IsBusy is cleared only on the OK path.
+        /// </summary>
+        private void LoadFunctionSheet()
+        {
+            IsBusy = true;
+            POSDataAccess.GetFunctionSheetList(new
+            {
+                EventId = Eventobj.ID
+            }, (xx) =>
+            {
+                // A 401 ends the session and returns before the body is read. Any other non-OK
+                // status only shows a generic message.
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    // The response callback may not run on the UI thread. Bound collections are
+                    // therefore replaced on the dispatcher.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            FunctionSheetResponseBody response = JsonConvert.DeserializeObject<FunctionSheetResponseBody>(xx.Content);
+                            FunctionSheetMeals = new ObservableCollection<MealTypeProducts>(response.Record.Details.Menu.Meals);
+                            FunctionSheetMenus = new ObservableCollection<EventProductsClass>();
+                            // Meals are sorted by their MealType text. "Lunch" and "Dinner" must
+                            // match exactly, including case. Every other value, including an empty
+                            // or unknown type, goes to the breakfast collection.
+                            foreach (MealTypeProducts item in FunctionSheetMeals)
+                            {
+                                if (item.MealType == "Lunch")
+                                {
+                                    // On the first match the collection is the meal's own Products
+                                    // list. Later meals of the same type are appended to it.
+                                    if (FunctionSheetLunchCollection == null)
+                                    {
+                                        FunctionSheetLunchCollection = item.Products;
+                                    }
+                                    else
+                                    {
+                                        FunctionSheetLunchCollection.AddRange(item.Products);
+                                    }
+                                }
+                                else if (item.MealType == "Dinner")
+                                {
+                                    if (FunctionSheetDinnerCollection == null)
+                                    {
+                                        FunctionSheetDinnerCollection = item.Products;
+                                    }
+                                    else
+                                    {
+                                        FunctionSheetDinnerCollection.AddRange(item.Products);
+                                    }
+                                }
+                                else
+                                {
+                                    if (FunctionSheetBreakfastCollection == null)
+                                    {
+                                        FunctionSheetBreakfastCollection = item.Products;
+                                    }
+                                    else
+                                    {
+                                        FunctionSheetBreakfastCollection.AddRange(item.Products);
+                                    }
+                                }
+                            }
+
+
+
+                            // This second pass sets each meal's Total to the sum of its product
+                            // totals. Example: products of 40 and 25 give a meal Total of 65. It
+                            // also gathers every product into one menu list.
+                            foreach (MealTypeProducts item in FunctionSheetMeals)
+                            {
+                                item.Total = item.Products.Sum(x => x.Total);
+                                if (FunctionSheetMenus == null)
+                                {
+                                    FunctionSheetMenus = item.Products;
+                                }
+                                else
+                                {
+                                    FunctionSheetMenus.AddRange(item.Products);
+                                }
+                            }
+
+                            // The menu section is shown only when at least one product was
+                            // gathered across all meals.
+                            if (FunctionSheetMenus != null & FunctionSheetMenus.Count != 0)
+                            {
+                                MenuVisibility = true;
+                            }
+                            else
+                            {
+                                MenuVisibility = false;
+                            }
+
+                            // Flat instruction rows are grouped below by Department. Each
+                            // department appears once and keeps its instructions in response
+                            // order.
+                            FunctionSheetInstructionsList = new ObservableCollection<EventInstructions>(
+                                response.Record.Details.Instruction.EventInstructions);
+
+                            if (FunctionSheetInstructionsList != null && FunctionSheetInstructionsList.Count != 0)
+                            {
+                                InstructionVisibility = true;
+                                DepartmentToInstructions = new ObservableCollection<DepartmentToInstructions>();
+                                foreach (var item in FunctionSheetInstructionsList)
+                                {
+                                    // A new group is created the first time a department is seen.
+                                    if (!DepartmentToInstructions.Any(p => p.Department == item.Department))
+                                    {
+                                        DepartmentToInstructions dph = new DepartmentToInstructions();
+                                        dph.Instructions = new List<Instruction>();
+                                        dph.Department = item.Department;
+
+                                        dph.Instructions.Add(new Instruction()
+                                        {
+                                            Name = item.Instructions
+                                        });
+
+                                        DepartmentToInstructions.Add(dph);
+                                    }
+                                    else
+                                    {
+                                        // Later rows for a department already seen are appended to
+                                        // that group. Departments are compared by exact string
+                                        // equality.
+                                        var dessragdrDeptToInstruction = DepartmentToInstructions.Where(p => p.Department == item.Department).FirstOrDefault();
+                                        dessragdrDeptToInstruction.Instructions.Add(new Instruction()
+                                        {
+                                            Name = item.Instructions
+
+                                        });
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                InstructionVisibility = false;
+                            }
+
+                            // The add-on section is hidden when the response has no add-on
+                            // products.
+                            FunctionSheetAddOns = new ObservableCollection<AddOnTypeProducts>(
+                                response.Record.Details.AddOn.Products);
+                            if (FunctionSheetAddOns != null && FunctionSheetAddOns.Count != 0)
+                            {
+                                AddOnsVisibility = true;
+                            }
+                            else
+                            {
+                                AddOnsVisibility = false;
+                            }
+
+                            CourseDetails = response.Record.Course;
+                            FunctionSheetBanquetProfile = response.Record.Details.EventBanquetProfile;
+                            FunctionSheetEventDetail = response.Record.Details;
+                            FunctionSheetCustomer = new ObservableCollection<UserModel>(
+                                response.Record.Details.Customers);
+
+                            // Only the first customer is exposed as the single customer. This is
+                            // null when the list is empty.
+                            FunctionSheetSingleCustomer = FunctionSheetCustomer.FirstOrDefault();
+                            IsBusy = false;
+                        }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        private void LoadPayments()
+        {
+            // The callback may run off the UI thread, so every bound property below is set inside
+            // Dispatcher.BeginInvoke rather than directly here.
+            POSDataAccess.GetEventTransactionsDetails(Eventobj.ID, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                // Any other non-401 status shows the raw transport error and leaves the balances and
+                // list as they were.
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+
+                    Application.Current.Dispatcher.BeginInvoke(() =>
+                    {
+                        var eventDetailModel = JsonConvert.DeserializeObject<EventTransactionResponseBody>(xx.Content);
+                        // A record with no transaction list clears the grid but keeps the previous
+                        // balance figures and button states.
+                        if (eventDetailModel.Record.EventTransactions != null)
+                        {
+                            Balance = eventDetailModel.Record.TotalAmount;
+                            DepositedBalance = eventDetailModel.Record.DepositedAmount;
+                            Applied = eventDetailModel.Record.Applied;
+                            Liability = eventDetailModel.Record.Liability;
+                            RemainBalance = eventDetailModel.Record.RemainAmount;
+                            FinalPaymentDate = eventDetailModel.Record.FinalPaymentDate;
+                            IsEventFinalize = eventDetailModel.Record.IsEventFinalize;
+                            // All three action flags are cleared first so each reload derives them
+                            // only from the server state. The flow is: post revenue while not
+                            // finalized and not yet posted, close once posted with nothing left owing,
+                            // and reopen once finalized and posted.
+                            PostRevenueEnable = false;
+                            CloseEventEnable = false;
+                            ReOpenEventEnable = false;
+                            if (!eventDetailModel.Record.RevenuePosted && !IsEventFinalize)
+                            {
+                                PostRevenueEnable = true;
+                            }
+                            // Closing needs an exact zero remaining balance. For example, 0.01 left
+                            // owing keeps Close disabled even after revenue is posted.
+                            if (eventDetailModel.Record.RevenuePosted && !IsEventFinalize && RemainBalance == 0)
+                            {
+                                CloseEventEnable = true;
+                            }
+                            if (IsEventFinalize && eventDetailModel.Record.RevenuePosted)
+                            {
+                                ReOpenEventEnable = true;
+                            }
+                            // TimeZone.ToLocalTime treats values whose Kind is not Local as UTC, so
+                            // the server times are shown in terminal local time.
+                            eventDetailModel.Record.EventTransactions.ForEach(e =>
+                            {
+                                e.CreatedAt = TimeZone.CurrentTimeZone.ToLocalTime(e.CreatedAt);
+                                e.UpdatedAt = TimeZone.CurrentTimeZone.ToLocalTime(e.UpdatedAt);
+                            });
+                            EventTransactionsList = new ObservableCollection<EventTransaction>(eventDetailModel.Record.EventTransactions);
+
+                        }
+                        else
+                        {
+                            EventTransactionsList = new ObservableCollection<EventTransaction>();
+                        }
+                    }, null);
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show(xx.ErrorMessage);
+                }
+            });
+        }
+
+        
+                void LoadEventLedgers()
+                {
+                    POSDataAccess.GetEventLedgerDetails(Eventobj.ID, (System.Action<RestSharp.IRestResponse>)(xx =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            this.LogoutonUnAuthorizedAccess();
+                        }
+                        else if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                var response = JsonConvert.DeserializeObject<EventLedgerResponseBody>(xx.Content);
+                                if (response.Record != null)
+                                {
+                                    // A ledger entry without PaidAt is shown with the current time. Each
+                                    // value is treated as UTC and converted to the machine's local zone.
+                                    response.Record.ForEach(e => e.PaidAt = TimeZone.CurrentTimeZone.ToLocalTime(e.PaidAt ?? DateTime.UtcNow));
+                                    // The whole collection is replaced rather than cleared, so the bound
+                                    // grid receives a single property change.
+                                    EventLedgerList = new ObservableCollection<EventLedgerData>(response.Record);
+                                }
+                                else
+                                    EventLedgerList = new ObservableCollection<EventLedgerData>();
+                            }));
+                        }
+                        else
+                            this.HandleResponseMessage(xx.ErrorMessage);
+                    }));
+                }
+
+        private bool menuVisibility;
+        public bool MenuVisibility
+        {
+            get { return menuVisibility; }
+            set { menuVisibility = value; RaisePropertyChanged("MenuVisibility"); }
+        }
+
+        private bool instructionVisibility;
+        public bool InstructionVisibility
+        {
+            get { return instructionVisibility; }
+            set { instructionVisibility = value; RaisePropertyChanged("InstructionVisibility"); }
+        }
+
+        private bool addOnsVisibility;
+        public bool AddOnsVisibility
+        {
+            get { return addOnsVisibility; }
+            set { addOnsVisibility = value; RaisePropertyChanged("AddOnsVisibility"); }
+        }
+
+        private decimal depositedBalance;
+        public decimal DepositedBalance
+        {
+            get { return depositedBalance; }
+            set { depositedBalance = value; RaisePropertyChanged("DepositedBalance"); }
+        }
+
+        private decimal applied;
+        public decimal Applied
+        {
+            get { return applied; }
+            set { applied = value; RaisePropertyChanged("Applied"); }
+        }
+
+        private decimal liability;
+        public decimal Liability
+        {
+            get { return liability; }
+            set { liability = value; RaisePropertyChanged("Liability"); }
+        }
+
+        private decimal remainBalance;
+        public decimal RemainBalance
+        {
+            get { return remainBalance; }
+            set { remainBalance = value; RaisePropertyChanged("RemainBalance"); }
+        }
+
+        private DateTime? finalPaymentDate;
+        public DateTime? FinalPaymentDate
+        {
+            get { return finalPaymentDate; }
+            set { finalPaymentDate = value; RaisePropertyChanged("FinalPaymentDate"); }
+        }
+
+        private bool isEventFinalize;
+        public bool IsEventFinalize
+        {
+            get { return isEventFinalize; }
+            set { isEventFinalize = value; RaisePropertyChanged("IsEventFinalize"); }
+        }
+
+        private bool postRevenueEnable;
+        public bool PostRevenueEnable
+        {
+            get { return postRevenueEnable; }
+            set { postRevenueEnable = value; RaisePropertyChanged("PostRevenueEnable"); }
+        }
+
+        private bool closeEventEnable;
+        public bool CloseEventEnable
+        {
+            get { return closeEventEnable; }
+            set { closeEventEnable = value; RaisePropertyChanged("CloseEventEnable"); }
+        }
+
+        private bool reOpenEventEnable;
+        public bool ReOpenEventEnable
+        {
+            get { return reOpenEventEnable; }
+            set { reOpenEventEnable = value; RaisePropertyChanged("ReOpenEventEnable"); }
         }
     }
 }

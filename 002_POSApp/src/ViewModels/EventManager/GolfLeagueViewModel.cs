@@ -12,6 +12,7 @@ using POSApp.DialogWindows.SpecialEvent;
 using POSApp.ViewModels.Report;
 using POSApp.Views;
 using RestSharp;
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

@@ -6,6 +6,8 @@ using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.CRM;
+using POSApp.DialogWindows.SpecialEvent;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
@@ -934,8 +936,9 @@ namespace POSApp.ViewModels.EventManager
         }
 
         
-        public GolfOutingAddNewEventViewModel(BanquetEvent eventobj, IEventAggregator eventAggregator)
+        public GolfOutingAddNewEventViewModel(GolfOutingAddNewEventWindow golfOutingAddNewEventWindow, BanquetEvent eventobj, IEventAggregator eventAggregator)
         {
+            this.golfOutingAddNewEventWindow = golfOutingAddNewEventWindow;
             this.EventAggregator = eventAggregator;
             this.Eventobj = eventobj;
             if (eventAggregator != null)
@@ -981,6 +984,272 @@ namespace POSApp.ViewModels.EventManager
             ReOpenEventCommand = new DelegateCommand(ReOpenEvent);
             OpenManageGolfOutingResourcesCommand = new DelegateCommand<GolfLeagueScheduleData>(OpenManageGolfOutingResources);
             InstructionGolfTimeLineCommand = new DelegateCommand<object>(OnInstructionGolfTimeLine);
+        }
+
+        private string customerName1;
+        public string CustomerName1
+        {
+            get { return customerName1; }
+            set { customerName1 = value; RaisePropertyChanged("CustomerName1"); }
+        }
+
+        private string email1;
+        public string Email1
+        {
+            get { return email1; }
+            set { email1 = value; RaisePropertyChanged("Email1"); }
+        }
+
+        private string mobileNo1;
+        public string MobileNo1
+        {
+            get { return mobileNo1; }
+            set { mobileNo1 = value; RaisePropertyChanged("MobileNo1"); }
+        }
+
+        private string customerName2;
+        public string CustomerName2
+        {
+            get { return customerName2; }
+            set { customerName2 = value; RaisePropertyChanged("CustomerName2"); }
+        }
+
+        private string email2;
+        public string Email2
+        {
+            get { return email2; }
+            set { email2 = value; RaisePropertyChanged("Email2"); }
+        }
+
+        private string mobileNo2;
+        public string MobileNo2
+        {
+            get { return mobileNo2; }
+            set { mobileNo2 = value; RaisePropertyChanged("MobileNo2"); }
+        }
+
+        private bool isDirty;
+
+        private EventProductsClass SelectedMenuItem;
+
+        private EventProductsClass SelectedEvent;
+
+        private string registrationLocation;
+        public string RegistrationLocation
+        {
+            get { return registrationLocation; }
+            set { registrationLocation = value; RaisePropertyChanged("RegistrationLocation"); }
+        }
+
+        private decimal? registrationAmount;
+        public decimal? RegistrationAmount
+        {
+            get { return registrationAmount; }
+            set { registrationAmount = value; RaisePropertyChanged("RegistrationAmount"); }
+        }
+
+        private string prizeLocation;
+        public string PrizeLocation
+        {
+            get { return prizeLocation; }
+            set { prizeLocation = value; RaisePropertyChanged("PrizeLocation"); }
+        }
+
+        private decimal? prizeAmount;
+        public decimal? PrizeAmount
+        {
+            get { return prizeAmount; }
+            set { prizeAmount = value; RaisePropertyChanged("PrizeAmount"); }
+        }
+
+        private string breakFastLocation;
+        public string BreakFastLocation
+        {
+            get { return breakFastLocation; }
+            set { breakFastLocation = value; RaisePropertyChanged("BreakFastLocation"); }
+        }
+
+        private decimal? breakFastAmount;
+        public decimal? BreakFastAmount
+        {
+            get { return breakFastAmount; }
+            set { breakFastAmount = value; RaisePropertyChanged("BreakFastAmount"); }
+        }
+
+        private string lunchLocation;
+        public string LunchLocation
+        {
+            get { return lunchLocation; }
+            set { lunchLocation = value; RaisePropertyChanged("LunchLocation"); }
+        }
+
+        private decimal? lunchAmount;
+        public decimal? LunchAmount
+        {
+            get { return lunchAmount; }
+            set { lunchAmount = value; RaisePropertyChanged("LunchAmount"); }
+        }
+
+        private string dinnerLocation;
+        public string DinnerLocation
+        {
+            get { return dinnerLocation; }
+            set { dinnerLocation = value; RaisePropertyChanged("DinnerLocation"); }
+        }
+
+        private decimal? dinnerAmount;
+        public decimal? DinnerAmount
+        {
+            get { return dinnerAmount; }
+            set { dinnerAmount = value; RaisePropertyChanged("DinnerAmount"); }
+        }
+
+        private string selectedTaxExemptMenu;
+        public string SelectedTaxExemptMenu
+        {
+            get { return selectedTaxExemptMenu; }
+            set { selectedTaxExemptMenu = value; RaisePropertyChanged("SelectedTaxExemptMenu"); }
+        }
+
+        private int displaySequence;
+        public int DisplaySequence
+        {
+            get { return displaySequence; }
+            set { displaySequence = value; RaisePropertyChanged("DisplaySequence"); }
+        }
+
+        private bool isBusy;
+        public bool IsBusy
+        {
+            get { return isBusy; }
+            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
+        }
+
+        private bool isMenuSelected;
+        public bool IsMenuSelected
+        {
+            get { return isMenuSelected; }
+            set { isMenuSelected = value; RaisePropertyChanged("IsMenuSelected"); }
+        }
+
+        private string bEO_NO;
+        public string BEO_NO
+        {
+            get { return bEO_NO; }
+            set { bEO_NO = value; RaisePropertyChanged("BEO_NO"); }
+        }
+
+        private string selectedTaxExemptAddOns;
+        public string SelectedTaxExemptAddOns
+        {
+            get { return selectedTaxExemptAddOns; }
+            set { selectedTaxExemptAddOns = value; RaisePropertyChanged("SelectedTaxExemptAddOns"); }
+        }
+
+        private bool isSaveEnable;
+        public bool IsSaveEnable
+        {
+            get { return isSaveEnable; }
+            set { isSaveEnable = value; RaisePropertyChanged("IsSaveEnable"); }
+        }
+
+        private EventTimeLineDetails selectedAddOnsTimelineItem;
+        public EventTimeLineDetails SelectedAddOnsTimelineItem
+        {
+            get { return selectedAddOnsTimelineItem; }
+            set { selectedAddOnsTimelineItem = value; RaisePropertyChanged("SelectedAddOnsTimelineItem"); }
+        }
+
+        private int displaySequenceAddOns;
+        public int DisplaySequenceAddOns
+        {
+            get { return displaySequenceAddOns; }
+            set { displaySequenceAddOns = value; RaisePropertyChanged("DisplaySequenceAddOns"); }
+        }
+
+        private bool isInstructionSaveEnable;
+        public bool IsInstructionSaveEnable
+        {
+            get { return isInstructionSaveEnable; }
+            set { isInstructionSaveEnable = value; RaisePropertyChanged("IsInstructionSaveEnable"); }
+        }
+
+        public string DepartmentName
+        {
+            get { return departmentName; }
+            set { departmentName = value; RaisePropertyChanged("DepartmentName"); }
+        }
+
+        private bool postRevenueEnable;
+        public bool PostRevenueEnable
+        {
+            get { return postRevenueEnable; }
+            set { postRevenueEnable = value; RaisePropertyChanged("PostRevenueEnable"); }
+        }
+
+        private bool closeEventEnable;
+        public bool CloseEventEnable
+        {
+            get { return closeEventEnable; }
+            set { closeEventEnable = value; RaisePropertyChanged("CloseEventEnable"); }
+        }
+
+        private bool reOpenEventEnable;
+        public bool ReOpenEventEnable
+        {
+            get { return reOpenEventEnable; }
+            set { reOpenEventEnable = value; RaisePropertyChanged("ReOpenEventEnable"); }
+        }
+
+        private GolfOutingAddNewEventWindow golfOutingAddNewEventWindow;
+        private string departmentName;
+        public static string savedXML;
+        private POSApp.DialogWindows.SpecialEvent.TimeLineInstructionsPopup timeLineInstructionsPopup;
+
+        private bool isSendEnable;
+        public bool IsSendEnable
+        {
+            get { return isSendEnable; }
+            set { isSendEnable = value; RaisePropertyChanged("IsSendEnable"); }
+        }
+
+        private bool menuVisibility;
+        public bool MenuVisibility
+        {
+            get { return menuVisibility; }
+            set { menuVisibility = value; RaisePropertyChanged("MenuVisibility"); }
+        }
+
+        private bool instructionVisibility;
+        public bool InstructionVisibility
+        {
+            get { return instructionVisibility; }
+            set { instructionVisibility = value; RaisePropertyChanged("InstructionVisibility"); }
+        }
+
+        private bool addOnsVisibility;
+        public bool AddOnsVisibility
+        {
+            get { return addOnsVisibility; }
+            set { addOnsVisibility = value; RaisePropertyChanged("AddOnsVisibility"); }
+        }
+
+        private Microsoft.Practices.Prism.Events.SubscriptionToken UpdateCustomerSubscribeToken;
+
+        private TeeSheetCourseResourceResponce teeSheetCourseResourceResponce;
+
+        [Import]
+        public IEventAggregator EventAggregator { get; set; }
+
+        private POSApp.DialogWindows.EventAdjustmentDialogWindow eventAdjustmentWindow;
+
+        private EditAppointmentDialogViewModel editAppointmentDialogVm;
+
+        private ObservableCollection<EventTimeLineDetails> golfEventTimeLine;
+        public ObservableCollection<EventTimeLineDetails> GolfEventTimeLine
+        {
+            get { return golfEventTimeLine; }
+            set { golfEventTimeLine = value; RaisePropertyChanged("GolfEventTimeLine"); }
         }
     }
 }

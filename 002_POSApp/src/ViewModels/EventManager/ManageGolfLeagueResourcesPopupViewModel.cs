@@ -163,7 +163,7 @@ namespace POSApp.ViewModels.EventManager
         {
             ApplicationData.Instance.ReservationResourceTypes = new List<Data.DataModels.Settings.ReservationResourceType>();
             IsBusy = true;
-            POSDataAccess.GetResourceType(DataAccess.GetClub().ClubId, async (xx =>
+            POSDataAccess.GetResourceType(DataAccess.GetClub().ClubId, (async xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                 {
@@ -278,7 +278,7 @@ namespace POSApp.ViewModels.EventManager
         {
             ApplicationData.Instance.ReservationResources = new List<Data.DataModels.Settings.ReservationResource>();
             IsBusy = true;
-            POSDataAccess.GetResource(DataAccess.GetClub().ClubId, async (xx =>
+            POSDataAccess.GetResource(DataAccess.GetClub().ClubId, (async xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                 {

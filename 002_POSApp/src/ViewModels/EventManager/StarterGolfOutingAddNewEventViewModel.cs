@@ -1,8 +1,10 @@
+using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.EventManager;
@@ -13,6 +15,7 @@ using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Runtime.CompilerServices;
@@ -1112,5 +1115,745 @@ namespace POSApp.ViewModels.EventManager
         public ICommand DeleteAttachmentCommand { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// Same flow as the add-on load, but over meal groups. It writes the same shared Total,
+        /// MenuDepartment and EventProductsList properties, so whichever load finishes last wins.
+        /// </summary>
+        public void MenuListPopulate()
+        {
+            IsBusy = true;
+            POSDataAccess.GetMenuList(new { EventId = Eventobj.ID, EventType = "Menu" }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    EventMenuResponseBody EventMenuResponseBody = JsonConvert.DeserializeObject<EventMenuResponseBody>(xx.Content);
+                    MenuProductsList = new ObservableCollection<MealTypeProducts>(EventMenuResponseBody.Record.Menu.Meals);
+                    foreach (MealTypeProducts menuTypeProduct in MenuProductsList)
+                    {
+                        foreach (var product in menuTypeProduct.Products)
+                        {
+                            decimal? UnitPrice = product.UnitPrice;
+                            long? Quantity = product.Quantity;
+                            decimal? quantity = Quantity == null ? default(decimal?) : Quantity.GetValueOrDefault();
+                            product.SubTotal = UnitPrice * quantity;
+                        }
+                    }
+                    MenuDepartment = new ObservableCollection<Department>(EventMenuResponseBody.Record.Menu.Departments);
+                    SelectedMenuDepartment = MenuDepartment.FirstOrDefault();
+                    EventProductsList = new ObservableCollection<EventProductsClass>();
+                    foreach (MealTypeProducts menuTypeProduct in MenuProductsList)
+                    {
+                        menuTypeProduct.Total = menuTypeProduct.Products.Sum(x => x.Total);
+                        if (EventProductsList == null)
+                        {
+                            EventProductsList = menuTypeProduct.Products;
+                        }
+                        else
+                        {
+                            EventProductsList.AddRange(menuTypeProduct.Products);
+                        }
+                    }
+
+                    // As with add-ons, the grand total includes the gratuity tax only.
+                    decimal? total = MenuProductsList.Sum(x => x.Total);
+                    decimal gratuityTax = EventMenuResponseBody.Record.Menu.GratuityTax;
+                    total = total + gratuityTax;//calculating total with gratuity
+
+                    Total = total;
+                    GratuityAmountForMenuProduct = EventMenuResponseBody.Record.Menu.GratuityAmount;
+                    GratuityTaxForMenuProduct = EventMenuResponseBody.Record.Menu.GratuityTax;
+                    TimelineItem = GolfEventTimeLine;
+                    IsBusy = false;
+                }
+                else
+                {
+                    // On a failed load IsBusy is left set.
+                    System.Windows.MessageBox.Show("Something went wrong");
+                }
+            });
+            SelectedSearchedMenuItem = null;
+            ListOfSearchItem = null;
+            OnSearch();
+        }
+
+        /// <summary>
+        /// Loads saved rows for Eventobj.ID; when none exist the screen shows Save, and otherwise
+        /// it shows Edit.
+        /// </summary>
+        void LoadGolfLeagueGolfersDetails()
+        {
+            // A blank object is set first so bindings have something to show while the request is
+            // pending and when no record comes back.
+            GolfLeagueGolfer = new GolferDetailRootObject();
+            POSDataAccess.GetGolfLeagueGolfersDetail(Eventobj.ID, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else
+                {
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            var resultBody = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfLeagueGolfersDetailResponseBody>(xx.Content);
+                            // A null Record means nothing has been saved for this event yet.
+                            if (resultBody.Record == null)
+                            {
+                                IsSaveVisible = Visibility.Visible;
+                                IsEditVisible = Visibility.Collapsed;
+                                Newtonsoft.Json.Linq.JObject jResult = Newtonsoft.Json.Linq.JObject.Parse(xx.Content);
+                                var status = long.Parse(jResult.SelectToken("Status").Value<Newtonsoft.Json.Linq.JValue>().ToString());
+                                var Message = jResult.SelectToken("Message").Value<Newtonsoft.Json.Linq.JValue>().ToString();
+                            }
+                            else
+                            {
+                                GolfLeagueGolfer = resultBody.Record.GolfLeagueGolfersDetail;
+                                GolfleagueFeeTypesList = new ObservableCollection<GolfleagueFeeType>(GolfLeagueGolfer.GolfleagueFeeTypes);
+
+                                // SeqNo is renumbered from 1 in list order, so the numbers on
+                                // screen follow the row order rather than any stored value.
+                                var counter = 1;
+                                foreach (var obj in GolfleagueFeeTypesList)
+                                {
+                                    obj.SeqNo = counter;
+
+                                    counter++;
+                                }
+                                GolfLeagueGolfer.GolfersPerWeek = GolfleagueFeeTypesList.Sum(x => x.TotalGolfers);
+                                // The fee-type count is set from the loaded rows so later grow and
+                                // shrink steps start from the real number of rows.
+                                TypeOfGolfers = GolfleagueFeeTypesList.Count();
+                                IsEditVisible = Visibility.Visible;
+                                IsSaveVisible = Visibility.Collapsed;
+                            }
+                        }), null);
+                    }
+                    else
+                    {
+                        MessageBox.Show("Something went wrong");
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Loads the event's add-on products and departments, and recalculates the subtotals and
+        /// totals on the client.
+        /// </summary>
+        public void AddOnsListPopulate()
+        {
+            IsBusy = true;
+            POSDataAccess.GetAddOnsList(new { EventId = Eventobj.ID, EventType = "AddOn" }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    EventAddOnsResponseBody EventAddOnssResponseBody = JsonConvert.DeserializeObject<EventAddOnsResponseBody>(xx.Content);
+                    EventAddOnProductsList = new ObservableCollection<AddOnTypeProducts>(EventAddOnssResponseBody.Record.AddOn.Products);
+                    foreach (AddOnTypeProducts addonTypeProduct in EventAddOnProductsList)
+                    {
+                        foreach (var product in addonTypeProduct.Products)
+                        {
+                            decimal? UnitPrice = product.UnitPrice;
+                            long? Quantity = product.Quantity;
+                            // A null quantity keeps the subtotal null, because decimal? arithmetic
+                            // propagates null rather than treating it as 0.
+                            decimal? quantity = Quantity == null ? default(decimal?) : Quantity.GetValueOrDefault();
+                            product.SubTotal = UnitPrice * quantity;
+                        }
+                    }
+                    MenuDepartment = new ObservableCollection<Department>(EventAddOnssResponseBody.Record.AddOn.Departments);
+                    SelectedMenuDepartment = MenuDepartment.FirstOrDefault();
+                    EventProductsList = new ObservableCollection<EventProductsClass>();
+                    foreach (AddOnTypeProducts addonTypeProduct in EventAddOnProductsList)
+                    {
+                        // The group total sums the per-item totals sent by the server, and Sum
+                        // skips null values.
+                        addonTypeProduct.Total = addonTypeProduct.Products.Sum(x => x.Total);
+                        if (EventProductsList == null)
+                        {
+                            EventProductsList = addonTypeProduct.Products;
+                        }
+                        else
+                        {
+                            EventProductsList.AddRange(addonTypeProduct.Products);
+                        }
+                    }
+
+                    decimal? total = EventAddOnProductsList.Sum(x => x.Total);
+                    decimal gratuityTax = EventAddOnssResponseBody.Record.AddOn.GratuityTax;
+                    // The grand total adds the gratuity tax but not the gratuity amount. For
+                    // example, groups of 200 and 50 with a gratuity tax of 3.60 give 253.60.
+                    total = total + gratuityTax;//calculating total with gratuity
+
+                    Total = total;
+                    GratuityAmountForAddOnProduct = EventAddOnssResponseBody.Record.AddOn.GratuityAmount;
+                    GratuityTaxForAddOnProduct = EventAddOnssResponseBody.Record.AddOn.GratuityTax;
+                    Department = new ObservableCollection<Department>(EventAddOnssResponseBody.Record.AddOn.Departments);
+                    TimelineItem = GolfEventTimeLine;
+                    IsBusy = false;
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Something went wrong");
+                    IsBusy = false;
+                }
+            });
+
+            // These lines run as soon as the request is issued, before its response arrives, so
+            // the search is reset without waiting for the reload.
+            SelectedSearchedAddOnsMenuItem = null;
+            ListOfSearchItem = null;
+            OnSearch();
+        }
+
+        public void OnAddToSheetAddOns()
+        {
+            IsBusy = true;
+            decimal? tax = 0;
+            if (SelectedAddOnsProduct != null  && SelectedAddOnsCategory != null && SelectedAddOnsSubDepartment != null && SelectedAddOnsDepartment != null)
+            {
+
+                var FoodItem = ApplicationData.Instance.SelectedCourse.Menus
+                                                    .SelectMany(menu => menu.SubCategory)
+                                                    .SelectMany(subCategory => subCategory.MenuItems)
+                                                    .Where(menuItem => menuItem.CourseFoodItemDetailID == SelectedAddOnsProduct.ID)
+                                                    .FirstOrDefault();
+
+                // A combo item is taxed from the tax groups of its components, not from the group
+                // of the selected product.
+                if (FoodItem.ComboInventoryDetails != null && FoodItem.ComboInventoryDetails.Count > 0)
+                {
+                    foreach (var item in FoodItem.ComboInventoryDetails)
+                    {
+                        decimal tax1 = 0;
+                        if(item.TaxGroup != null)
+                        {
+                            foreach (var gf_tax in item.TaxGroup.Taxes)
+                            {
+                                // Tax is rounded to cents per unit before it is multiplied by
+                                // quantity, so rounding happens once per unit. For example, a
+                                // 10.05 price at 7% gives 0.7035, which rounds to 0.70; times 3
+                                // units that is 2.10. Here ?? binds looser than *, so a null
+                                // percentage or a null quantity makes the whole term 0.
+                                tax1 = tax1 + (Math.Round((item.SellingPrice * gf_tax.Percentage ?? 0) / 100, 2, MidpointRounding.AwayFromZero) * QuantityAddOns ?? 0);
+
+                            }
+                        }
+                        
+                        // Components with no tax group add nothing to the total.
+                        tax = tax + tax1;
+                    }
+                }
+                else
+                {
+                    if (SelectedAddOnsProduct.TaxGroup != null && SelectedAddOnsProduct.TaxGroup.Count() > 0)
+                    {
+                        foreach (var gf_tax in SelectedAddOnsProduct.TaxGroup.FirstOrDefault().Taxes)
+                        {
+                            // Only the first tax group of the product counts, and each of its
+                            // taxes is rounded per unit the same way as the combo branch.
+                            tax = tax + (Math.Round((SellingPriceAddOns ?? 0) * (gf_tax.Percentage ?? 0) / 100, 2, MidpointRounding.AwayFromZero) * QuantityAddOns ?? 0);
+                        }
+                    }
+                    
+                }
+
+                AddOnsProductList = new List<EventProductsClass>();
+                SelectedAddOnsEventProduct = new EventProductsClass();
+                SelectedAddOnsEventProduct.EventId = SelectedEvent != null ? SelectedEvent.EventId : 0;
+                SelectedAddOnsEventProduct.Id = SelectedEvent != null ? SelectedEvent.Id : 0;
+                SelectedAddOnsEventProduct.MealType = SelectedAddOnMealType;
+                SelectedAddOnsEventProduct.ProductId = SelectedAddOnsProduct.ID;
+                SelectedAddOnsEventProduct.CostPrice = SelectedAddOnsProduct.CostPrice;
+                SelectedAddOnsEventProduct.UnitListPrice = SelectedAddOnsProduct.UnitListPrice;
+                SelectedAddOnsEventProduct.UnitPrice = SellingPriceAddOns;
+                SelectedAddOnsEventProduct.Quantity = QuantityAddOns;
+                SelectedAddOnsEventProduct.DiscountAmount = SelectedAddOnsProduct.DiscountedFloorPrice;
+                SelectedAddOnsEventProduct.TimelineItem = SelectedAddOnsTimelineItem?.Title;
+                SelectedAddOnsEventProduct.EventTimelineId = SelectedAddOnsTimelineItem?.Id;
+                // A tax-exempt choice made on the item overrides the event default. Otherwise the
+                // item takes its value from the event's IsTaxExempt flag.
+                if(SelectedTaxExemptAddOns != null)
+                {
+                    SelectedAddOnsEventProduct.TaxExempt = SelectedTaxExemptAddOns;
+                }
+                else
+                {
+                    SelectedAddOnsEventProduct.TaxExempt = Eventobj.IsTaxExempt == true ? "Yes" : "No";
+                }
+                
+                // Both branches zero the tax whenever the item is marked "Yes". The event-wide
+                // flag on its own never exempts an item that was explicitly marked "No".
+                if(Eventobj.IsTaxExempt && SelectedAddOnsEventProduct.TaxExempt == "Yes")
+                {
+                    tax = 0;
+                    SelectedAddOnsEventProduct.TaxAmount = 0;
+                }
+                else if(SelectedAddOnsEventProduct.TaxExempt == "Yes")
+                {
+                    tax = 0;
+                    SelectedAddOnsEventProduct.TaxAmount = 0;
+                }
+                else
+                {
+                    SelectedAddOnsEventProduct.TaxAmount = tax;
+                }
+
+                
+                // The subtotal is taken from the edited total-cost field as it stands, not
+                // recomputed from price times quantity. It therefore keeps any total the user
+                // typed directly.
+                SelectedAddOnsEventProduct.SubTotal = TotalCostAddOns;
+                // The total adds only tax, which is already zero when the item is exempt. Gratuity
+                // is not included per item.
+                SelectedAddOnsEventProduct.Total = SelectedAddOnsEventProduct.SubTotal + tax;
+                SelectedAddOnsEventProduct.PreparationInstructions = RemarksAddOns;
+                SelectedAddOnsEventProduct.DisplaySequence = DisplaySequenceAddOns;
+                SelectedAddOnsEventProduct.ProductType = "AddOn";
+                SelectedAddOnsEventProduct.GratuityApplicable = SelectedGratuityApplicableAddOns;
+                AddOnsProductList.Add(SelectedAddOnsEventProduct);
+                var obj = new { EventID = Eventobj.ID, Products = AddOnsProductList };
+                // The rate check runs after the product is built, so an invalid rate stops the
+                // request but keeps the built object in AddOnsProductList.
+                if (IsValidInputForAddonRate == false)
+                {
+                    System.Windows.MessageBox.Show("Please enter valid rate");
+                    IsBusy = false;
+                    return;
+                }
+                else
+                {
+                    POSDataAccess.EditItemSheetAddOnEvent(obj, (xx) =>
+                    {
+                        // On Unauthorized the callback returns without clearing IsBusy and without
+                        // resetting the search selection.
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            return;
+                        }
+
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            // Parsing and UI state changes are marshalled onto the UI dispatcher
+                            // before they touch bound properties.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                IsBusy = false;
+                                var response = JObject.Parse(xx.Content);
+                                // A Status value of 1 means the server accepted the item. Any
+                                // other value shows the server's message instead.
+                                var status = long.Parse(response.SelectToken("Status").Value<JValue>().ToString());
+                                var message = response.SelectToken("Message").Value<JValue>().ToString();
+                                // The list is reloaded and the form is cleared whether or not the
+                                // server status was successful.
+                                RefreshAddOns();
+                                if (status == 1)
+                                {
+                                    if (IsEditModeOnAddOns == false)
+                                    {
+                                        AlertManager.ShowAlert("New Item Added in AddOns Successfully",
+                                            duration: 2000);
+                                    }
+                                    else
+                                    {
+                                        // Leaving edit mode also replaces SelectedEvent with an
+                                        // empty product, so the next add is sent with EventId and
+                                        // Id of 0.
+                                        IsEditModeOnAddOns = false;
+                                        SelectedEvent = new EventProductsClass();
+                                        AlertManager.ShowAlert("Item updated in AddOns Successfully",
+                                        duration: 2000);
+                                    }
+                                }
+                                else
+                                {
+                                    IsBusy = false;
+                                    HandleResponseMessage(message, null);
+                                }
+                            }));
+                        }
+                        else
+                        {
+                            IsBusy = false;
+                            RefreshAddOns();
+                            System.Windows.MessageBox.Show("Something went wrong");
+                            IsEditModeOnAddOns = false;
+                        }
+                        // This line runs inside the callback before the dispatched block, so it
+                        // clears the search selection ahead of the UI update.
+                        SelectedSearchedAddOnsMenuItem = null;
+                    });
+                }
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Please select all the fields");
+                IsBusy = false;
+            }
+        }
+
+        /// <summary>
+        /// Recomputes the total from quantity times price. For example, 4 at 12.50 gives 50.00. A
+        /// quantity of 0 forces the total to 0. A null quantity is not equal to 0, so it goes down
+        /// the first branch and yields 0 as well.
+        /// </summary>
+        public void OnTextAddOnsChanged()
+        {
+            if (QuantityAddOns != 0)
+            {
+                TotalCostAddOns = (QuantityAddOns ?? 0) * (SellingPriceAddOns ?? 0);
+            }
+            else
+            {
+                TotalCostAddOns = Convert.ToDecimal(0);
+                QuantityAddOns = 0;
+            }
+        }
+
+        /// <summary>
+        /// Works the other way round: the unit price is derived from a typed total. For example, a
+        /// total of 100 over 3 units gives a price of 33.333... with no rounding. The zero check
+        /// avoids dividing by zero.
+        /// </summary>
+        public void OnTextTextChangedTotalCostAddOnsChanged()
+        {
+            if (QuantityAddOns.GetValueOrDefault() != 0)
+            {
+                SellingPriceAddOns = TotalCostAddOns.GetValueOrDefault() / (decimal)QuantityAddOns.GetValueOrDefault();
+            }
+            else
+            {
+                TotalCostAddOns = Convert.ToDecimal(0);
+                QuantityAddOns = 0;
+            }
+        }
+
+        /// <summary>
+        /// Checks the first fee-row list and sends both lists together in one request; the save
+        /// button is turned off for the whole call and turned back on at every exit path.
+        /// </summary>
+        void OnSaveGolfler()
+        {
+            IsSaveEnable = false;
+            if (TypeOfGolfers == null || TypeOfGolfers == 0)
+            {
+                MessageBox.Show("Please enter 'Number of Fee Types'");
+                if (GolfleagueFeeTypesList != null && GolfleagueFeeTypesList.Count > 0)
+                    TypeOfGolfers = GolfleagueFeeTypesList.Count;
+                else TypeOfGolfers = 0;
+                IsSaveEnable = true;
+                return;
+            }
+            if (GolfleagueFeeTypesList != null)
+            {
+                foreach (var obj in GolfleagueFeeTypesList)
+                {
+                    // Checks stop at the first row with a problem, so only one message appears per
+                    // save attempt.
+                    if (string.IsNullOrEmpty(obj.Title))
+                    {
+                        MessageBox.Show("Fee Type field is required!");
+                        IsSaveEnable = true;
+                        return;
+                    }
+                    else if (obj.TotalGolfers == null || obj.TotalGolfers == 0)
+                    {
+                        MessageBox.Show("Number of golfers field is required!");
+                        IsSaveEnable = true;
+                        return;
+                    }
+                    else if (obj.PricePerGolfer == null)
+                    {
+                        MessageBox.Show("Price per golfer field is required!");
+                        IsSaveEnable = true;
+                        return;
+                    }
+                }
+
+                // The saved list always carries both row sets; a list that is not loaded on screen
+                // falls back to the copy held in GolfLeagueGolfer so a save from one version does
+                // not drop the other version's rows.
+                List<GolfleagueFeeType> listfeetype = new List<GolfleagueFeeType>();
+                if (GolfleagueFeeTypesList != null)
+                    listfeetype.AddRange(GolfleagueFeeTypesList);
+                else if (GolfLeagueGolfer != null && GolfLeagueGolfer.GolfleagueFeeTypes != null)
+                    listfeetype.AddRange(GolfLeagueGolfer.GolfleagueFeeTypes);
+
+                if (GolfleagueFeeTypesList_v2 != null)
+                    listfeetype.AddRange(GolfleagueFeeTypesList_v2);
+                else if (GolfLeagueGolfer != null && GolfLeagueGolfer.GolfleagueFeeTypes_V2 != null)
+                    listfeetype.AddRange(GolfLeagueGolfer.GolfleagueFeeTypes_V2);
+
+                var objGolferdetail = new
+                {
+                    BanquetEventId = Eventobj.ID,
+                    Remarks = GolfLeagueGolfer?.Remarks,
+                    List_GolfLeague_GolfersFeeType = listfeetype
+                };
+
+                IsBusy = true;
+                POSDataAccess.AddEditGolfLeagueGolfersDetail(objGolferdetail, (xx) =>
+                {
+                    // An unauthorized reply logs the user out and re-enables save but leaves
+                    // IsBusy as it was set before the call.
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        IsSaveEnable = true;
+                        return;
+                    }
+                    else
+                    {
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            // The reply is handled on the UI dispatcher because it changes bound
+                            // properties and shows alerts.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                Newtonsoft.Json.Linq.JObject jResult = Newtonsoft.Json.Linq.JObject.Parse(xx.Content);
+                                // The reply body is expected to carry Status and Message; Status 1
+                                // means the save was accepted, and the message is shown whatever
+                                // the status is.
+                                var status = long.Parse(jResult.SelectToken("Status").Value<Newtonsoft.Json.Linq.JValue>().ToString());
+                                var Message = jResult.SelectToken("Message").Value<Newtonsoft.Json.Linq.JValue>().ToString();
+                                POSApp.Common.AlertManager.ShowAlert(Message, null, 2000);
+                                if (status == 1)
+                                {
+                                    var resultBody = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfLeagueGolfersDetailResponseBody>(xx.Content);
+                                    GolfLeagueGolfer = resultBody.Record.GolfLeagueGolfersDetail;
+                                    // GolfersPerWeek is rebuilt from the returned rows rather than
+                                    // kept from the screen, so it matches what the server stored.
+                                    GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfleagueFeeTypes.Sum(x => x.TotalGolfers);
+
+                                    if (AfterEditGolferDetails != null)
+                                        AfterEditGolferDetails(resultBody.Record.GolfLeagueGolfersDetail, null);
+                                }
+                                IsSaveEnable = true;
+                                IsBusy = false;
+                            }), null);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                            IsSaveEnable = true;
+                            IsBusy = false;
+                        }
+                    }
+                });
+            }
+        }
+
+        private void OnClear(object obj)
+        {
+            var selectedobj = obj as GolfleagueFeeType;
+
+            // Rows are matched by Id, so rows added locally that share a default Id match the
+            // first one found, not necessarily the row that was clicked.
+            var item = GolfleagueFeeTypesList.Where(x => x.Id == selectedobj.Id).FirstOrDefault();
+            if (item is object)
+            {
+                decimal? getPricePerGolfer = default;
+                decimal? getTotalLeagueFee = default;
+                // A row with a null price or golfer count gives a null product, and subtracting
+                // null sets TotalLeagueFee to null.
+                getPricePerGolfer = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek) * item.PricePerGolfer;
+
+                getTotalLeagueFee = getPricePerGolfer * (decimal?)(item.TotalGolfers);
+                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - getTotalLeagueFee;
+            }
+            // Runs even when no matching row is found, and a null TotalGolfers makes
+            // GolfersPerWeek null.
+            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
+
+            selectedobj.Title = null;
+            selectedobj.TotalGolfers = null;
+            selectedobj.PricePerGolfer = null;
+            selectedobj.IncludeCart = false;
+            selectedobj.TotalCarts = null;
+            selectedobj.PricePerCart = null;
+            // Rates and class rules are cleared along with the selections so a blank row carries
+            // no pricing.
+            selectedobj.TaxExempt = false;
+            selectedobj.RackRateId = null;
+            selectedobj.ClassRuleId = null;
+            selectedobj.SelectedRackLeagueRates = null;
+            selectedobj.SelectedClassRateItem = null;
+
+        }
+
+        private long instructionId;
+        public long InstructionId
+        {
+            get { return instructionId; }
+            set { instructionId = value; RaisePropertyChanged("InstructionId"); }
+        }
+
+        public decimal? GratuityAmountForMenuProduct
+        {
+            get { return gratuityAmountForMenuProduct; }
+            set { gratuityAmountForMenuProduct = value; RaisePropertyChanged("GratuityAmountForMenuProduct"); }
+        }
+
+        private decimal gratuityTaxForMenuProduct;
+        public decimal GratuityTaxForMenuProduct
+        {
+            get { return gratuityTaxForMenuProduct; }
+            set { gratuityTaxForMenuProduct = value; RaisePropertyChanged("GratuityTaxForMenuProduct"); }
+        }
+
+        private ObservableCollection<EventTimeLineDetails> timelineItem;
+        public ObservableCollection<EventTimeLineDetails> TimelineItem
+        {
+            get { return timelineItem; }
+            set { timelineItem = value; RaisePropertyChanged("TimelineItem"); }
+        }
+
+        private ObservableCollection<EventTimeLineDetails> golfEventTimeLine;
+        public ObservableCollection<EventTimeLineDetails> GolfEventTimeLine
+        {
+            get { return golfEventTimeLine; }
+            set { golfEventTimeLine = value; RaisePropertyChanged("GolfEventTimeLine"); }
+        }
+
+        public decimal? GratuityAmountForAddOnProduct
+        {
+            get { return gratuityAmountForAddOnProduct; }
+            set { gratuityAmountForAddOnProduct = value; RaisePropertyChanged("GratuityAmountForAddOnProduct"); }
+        }
+
+        private decimal gratuityTaxForAddOnProduct;
+        public decimal GratuityTaxForAddOnProduct
+        {
+            get { return gratuityTaxForAddOnProduct; }
+            set { gratuityTaxForAddOnProduct = value; RaisePropertyChanged("GratuityTaxForAddOnProduct"); }
+        }
+
+        private EventTimeLineDetails selectedAddOnsTimelineItem;
+        public EventTimeLineDetails SelectedAddOnsTimelineItem
+        {
+            get { return selectedAddOnsTimelineItem; }
+            set { selectedAddOnsTimelineItem = value; RaisePropertyChanged("SelectedAddOnsTimelineItem"); }
+        }
+
+        private string selectedTaxExemptAddOns;
+        public string SelectedTaxExemptAddOns
+        {
+            get { return selectedTaxExemptAddOns; }
+            set { selectedTaxExemptAddOns = value; RaisePropertyChanged("SelectedTaxExemptAddOns"); }
+        }
+
+        private int displaySequenceAddOns;
+        public int DisplaySequenceAddOns
+        {
+            get { return displaySequenceAddOns; }
+            set { displaySequenceAddOns = value; RaisePropertyChanged("DisplaySequenceAddOns"); }
+        }
+
+        private ObservableCollection<POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse.GolfleagueFeeType> golfleagueFeeTypesList_v2;
+        public ObservableCollection<POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse.GolfleagueFeeType> GolfleagueFeeTypesList_v2
+        {
+            get { return golfleagueFeeTypesList_v2; }
+            set { golfleagueFeeTypesList_v2 = value; RaisePropertyChanged("GolfleagueFeeTypesList_v2"); }
+        }
+
+        /// <summary>
+        /// The reload is asynchronous, so the form fields are cleared before the new list arrives.
+        /// This also clears the tax-exempt choice on the menu form.
+        /// </summary>
+        public void RefreshAddOns()
+        {
+            AddOnsListPopulate();
+            SelectedAddOnsDepartment = null;
+            SelectedAddOnsSubDepartment = null;
+            SelectedAddOnsCategory = null;
+            SelectedAddOnsProduct = null;
+            SellingPriceAddOns = default(decimal?);
+            QuantityAddOns = 0;
+            TotalCostAddOns = default(decimal?);
+            RemarksAddOns = string.Empty;
+            SelectedGratuityApplicableAddOns = null;
+            SelectedSearchedAddOnsMenuItem = null;
+            SelectedAddOnMealType = null;
+            SelectedAddOnsTimelineItem = null;
+            DisplaySequenceAddOns = 0;
+            SelectedTaxExemptAddOns = null;
+            SelectedTaxExemptMenu = null;
+        }
+
+        /// <summary>
+        /// Loads an add-on line into the add-on entry fields for editing, matching its saved
+        /// department, sub-department, category and item names back to the lists.
+        /// </summary>
+        public void OnEditAddOnsEventItem(object itemevent)
+        {
+            IsEditModeOnAddOns = true;
+            SelectedAddOnsEventProduct = itemevent as EventProductsClass;
+            SelectedAddOnsDepartment = Department.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Department);
+            SelectedAddOnsSubDepartment = SubDepartment.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.SubDepartment);
+            SelectedAddOnsCategory = Category.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Category);
+            SelectedAddOnsProduct = Product.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Item);
+            QuantityAddOns = SelectedAddOnsEventProduct.Quantity;
+            TotalCostAddOns = SelectedAddOnsEventProduct.SubTotal;
+            SelectedAddOnMealType = SelectedAddOnsEventProduct.MealType;
+            SelectedGratuityApplicableAddOns = SelectedAddOnsEventProduct.GratuityApplicable;
+            SellingPriceAddOns = SelectedAddOnsEventProduct.UnitPrice;
+            RemarksAddOns = SelectedAddOnsEventProduct.PreparationInstructions;
+        }
+
+        /// <summary>
+        /// Deletes an add-on line after confirmation and reloads the add-ons.
+        /// </summary>
+        private void OnDeleteAddOnsEventItem(object obj)
+        {
+            var data = obj as EventProductsClass;
+            if (MessageBox.Show("Do you want delete item?", "Fenvoria", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) != MessageBoxResult.Yes)
+                return;
+            POSDataAccess.DeleteItemFromAddOnsEventList(new { itemId = data.Id }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        RefreshAddOns();
+                        IsEditModeOnAddOns = false;
+                        AlertManager.ShowAlert("Item deleted successfully", null, 2000);
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        private string selectedTaxExemptMenu;
+        public string SelectedTaxExemptMenu
+        {
+            get { return selectedTaxExemptMenu; }
+            set { selectedTaxExemptMenu = value; RaisePropertyChanged("SelectedTaxExemptMenu"); }
+        }
     }
 }

@@ -117,9 +117,9 @@ namespace POSApp.ViewModels.EventManager
         /// <summary>
         /// Only the name setters mark the form dirty. Other properties here do not.
         /// </summary>
-        public string FirstName { get => _FirstName; set { _FirstName = value; RaisePropertyChanged(nameof(FirstName)); this.isDirty = true; } }
+        public string FirstName { get => _FirstName; set { _FirstName = value; RaisePropertyChanged(nameof(FirstName)); isDirty = true; } }
 
-        public string LastName { get => _LastName; set { _LastName = value; RaisePropertyChanged(nameof(LastName)); this.isDirty = true; } }
+        public string LastName { get => _LastName; set { _LastName = value; RaisePropertyChanged(nameof(LastName)); isDirty = true; } }
 
         public int? Sequence1
         {

@@ -331,7 +331,7 @@ namespace POSApp.ViewModels.Members
             try
             {
                 long customerClassTypeId = CustomerClassType.ID.GetValueOrDefault();
-                int clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                long clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                 POSDataAccess.GetCustomerClassTypeBillingScheduleData(customerClassTypeId, async (xx) =>
                 {
                     // An unauthorized reply logs the user out and stops. Replies that are neither
@@ -667,7 +667,7 @@ namespace POSApp.ViewModels.Members
                 RadWindow.Alert("Discount value should not be more than 100 ");
                 return;
             }
-            int clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            long clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             #endregion
 
             // The fee and schedule match is checked only when the loaded schedule has rows. With

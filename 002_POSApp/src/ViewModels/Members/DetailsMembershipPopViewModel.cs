@@ -97,7 +97,7 @@ namespace POSApp.ViewModels.Members
 
         private void LoadInfo(POSApp.Data.DataModels.Settings.Membership membership)
         {
-            if (this.window.Mode != FormMode.Add)
+            if (this.window.Mode != WindowMode.Add)
             {
                 this.FirstName = window.Membership.FirstName;
                 this.LastName = window.Membership.LastName;

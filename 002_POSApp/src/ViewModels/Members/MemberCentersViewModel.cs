@@ -108,7 +108,7 @@ namespace POSApp.ViewModels.Members
         {
             // prm.ToString() throws when the parameter is null, so every tab must bind a
             // CommandParameter.
-            DoNavigateToView(prm.ToString(), RegionManager, ServiceLocator, Enums.RegionEnums.MemberCenter.ToString());
+            DoNavigateToView(prm.ToString(), RegionManager, ServiceLocator, RegionEnums.MemberCenter.ToString());
             // The tab is recorded after navigation so that ViewLoaded can restore the highlight
             // when the view is shown again.
             LastSelectedTab = prm.ToString();
@@ -125,7 +125,7 @@ namespace POSApp.ViewModels.Members
             // tab the user last chose instead of jumping back to the parameter.
             if (!IsViewLoaded)
             {
-                DoNavigateToView(prm.ToString(), RegionManager, ServiceLocator, Enums.RegionEnums.MemberCenter.ToString());
+                DoNavigateToView(prm.ToString(), RegionManager, ServiceLocator, RegionEnums.MemberCenter.ToString());
                 IsViewLoaded = true;
                 LastSelectedTab = prm.ToString();
             }

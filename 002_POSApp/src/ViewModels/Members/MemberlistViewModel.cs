@@ -3,10 +3,17 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Net;
+using System.IO;
 using System.Windows;
+using System.Windows.Input;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
+using POSApp.Behaviours;
+using POSApp.Common;
+using POSApp.Config;
+using POSApp.Data.DataModels.CRM;
+using POSApp.Views.Members;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
@@ -26,6 +33,59 @@ namespace POSApp.ViewModels.Members
         {
             this.isPaged = true;
             this.ViewEditCommand = new DelegateCommand<object>(this.OnViewEdit);
+            ExcelExportCommand = new DelegateCommand(OnExcelExport);
+            BulkImportCommand = new DelegateCommand(OnBulkImport);
+        }
+
+        public ICommand ExcelExportCommand { get; set; }
+        public ICommand BulkImportCommand { get; set; }
+
+        /// <summary>
+        /// Exports the loaded members to Excel, one CustomerForExcel row each.
+        /// </summary>
+        public void OnExcelExport()
+        {
+            var rows = (DataSource ?? new ObservableCollection<object>()).OfType<Membership>().Select(m => new CustomerForExcel
+            {
+                CustomerId = m.CustomerId?.ToString(),
+                FirstName = m.FirstName,
+                LastName = m.LastName,
+                Email = m.Email,
+            }).ToList();
+            ExcelUtility.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(rows), "Members", "Members", "Members", string.Empty, string.Empty);
+        }
+
+        /// <summary>
+        /// Imports customers (members included) from a tab-separated file.
+        /// </summary>
+        public void OnBulkImport()
+        {
+            var dialog = new Microsoft.Win32.OpenFileDialog();
+            dialog.DefaultExt = ".tsv";
+            if (dialog.ShowDialog() != true)
+                return;
+            byte[] data = File.ReadAllBytes(dialog.FileName);
+            POSDataAccess.CustomersBulkImport(ApplicationData.Instance.SelectedCourse.Club.ClubId, dialog.FileName, RestConfig.APIUserTokenValue, RestConfig.POSVersionValue, data, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        var response = JsonConvert.DeserializeObject<CustomerImportExport>(xx.Content);
+                        AlertManager.ShowAlert(response.Status == 1 ? "File uploaded successfully!" : response.Message);
+                        LoadFirstPageWithCurrentParams();
+                    }
+                    else
+                    {
+                        HandleResponseMessage("Something went wrong");
+                    }
+                }));
+            });
         }
 
         public override void OnViewEdit(object obj)

@@ -917,7 +917,7 @@ namespace POSApp.ViewModels.Members
             popup.vm.MembershipIdObj.MembershipId = membership.MemberShipId;
             popup.MembershipId.IsEnabled = false;
             popup.ShowDialog();
-            if (popup.Result == MessageBoxResult.OK)
+            if (popup.Result == CreditVoucherPopup.Ok)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {

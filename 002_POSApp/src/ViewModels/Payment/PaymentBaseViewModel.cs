@@ -132,9 +132,9 @@ namespace POSApp.ViewModels.Payment
             PaymentReady = true;
         }
 
-        public PaymentRequestBody SetPaymentMethodsBeforeComplete(PaymentMethodEnum paymentType, decimal amount, CustomerWalletDetails customerWalletDetails = null)
+        public PaymentRequestBody SetPaymentMethodsBeforeComplete(PaymentMethodEnum paymentMethod, decimal amount, CustomerWalletDetails customerWalletDetails = null)
         {
-            return SetPaymentMethodsBeforeCompleteV1(paymentType, amount, customerWalletDetails);
+            return SetPaymentMethodsBeforeCompleteV1(paymentMethod, amount, customerWalletDetails);
         }
 
         public PaymentRequestBody SetPaymentMethodsAfterComplete(object split = null, decimal amount = 0, string status = null, PaymentMethodEnum paymentMethod = default(PaymentMethodEnum), FirstPayAccount firstPayAccount = null, CardConnectAccount cardConnectAccount = null, CloverConnectAccount cloverConnectAccount = null, CustomerWalletDetails customerWalletDetails = null)
@@ -154,9 +154,9 @@ namespace POSApp.ViewModels.Payment
             paymentAccess.UpdatePayment(RestConfig.UpdatePayment, paymentRequestBody, Callback);
         }
 
-        public void UpdatePaymentDetailsOnPOS(OrderPaymentResponseBody paymentDetail)
+        public void UpdatePaymentDetailsOnPOS(OrderPaymentResponseBody paymentResponse)
         {
-            _ = UpdatePaymentDetailsOnPOSV1(paymentDetail);
+            _ = UpdatePaymentDetailsOnPOSV1(paymentResponse);
         }
 
         /// <summary>

@@ -251,7 +251,7 @@ namespace POSApp.ViewModels.Payment
         /// sequence, set by UpdatePaymentDetailsOnPOSV1, or this throws a NullReferenceException.
         /// POSOrder, SelectedCourse and CurrentUser must also be non-null.
         /// </summary>
-        public PaymentRequestBody SetPaymentMethodsAfterCompleteV1(object response, decimal AmountPaid, string paymentStatus, PaymentMethodEnum paymentType, FirstPayAccount firstPayAccount, CardConnectAccount cardConnect, CloverConnectAccount CloverConnect, CustomerWalletDetails customerWalletDetails = null)
+        public PaymentRequestBody SetPaymentMethodsAfterCompleteV1(object response, decimal AmountPaid, string paymentStatus, PaymentMethodEnum paymentType, FirstPayAccount firstPayAccount, CardConnectAccount cardConnect, CloverConnectAccount CloverConnect = null, CustomerWalletDetails customerWalletDetails = null)
         {
             var paymentMethod = new PaymentRequestBody();
             ApplicationLogger.Info("SetPaymentMethodsAfterCompleteV1 : Order ID - " + POSOrder?.ID);

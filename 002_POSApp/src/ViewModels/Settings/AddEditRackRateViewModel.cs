@@ -1,8 +1,8 @@
-using System.ComponentModel.Composition;
-
 namespace POSApp.ViewModels.Settings
 {
-    [Export(typeof(AddEditRackRateViewModel))]
+    /// <summary>
+    /// Contract under which the rate selection and channel partner popups are exported.
+    /// </summary>
     public class AddEditRackRateViewModel : ViewModelBase
     {
     }

@@ -329,7 +329,7 @@ namespace POSApp.ViewModels.Settings
             // Archived types are fetched so the request matches the settings call, then filtered
             // out below; a stored rule that points at an archived type will not show it as
             // selected.
-            POSDataAccess.GetClassTypeSettings(ApplicationData.Instance.SelectedCourse.ID, IncludeArchived: true, xx =>
+            POSDataAccess.GetClassTypeSettings(ApplicationData.Instance.SelectedCourse.ID, true, xx =>
             {
                 try
                 {

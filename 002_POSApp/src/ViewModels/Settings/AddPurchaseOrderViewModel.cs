@@ -956,7 +956,7 @@ namespace POSApp.ViewModels.Settings
                     InStockQuantity = item.InStockQuantity,
                     TotalQuantity = item.TotalQuantity,
                     ProductCost = item.ProductCost,
-                    UnitCost = item.unitCost,
+                    UnitCost = item.UnitCost,
                     CurrentUnitCost = Items?.FirstOrDefault(i => i.ID == item.CourseFoodItemDetailId)?.PurchasePrice,
                     SellingPrice = Items?.FirstOrDefault(i => i.ID == item.CourseFoodItemDetailId)?.SellingPrice ?? 0, // Fetch from Items
                     NewCost = item.NewCost,

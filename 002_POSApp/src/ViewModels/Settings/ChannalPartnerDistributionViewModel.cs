@@ -90,12 +90,12 @@ namespace POSApp.ViewModels.Settings
         /// </summary>
         private void SavePartner(ChannelPartnerCourseAvailability obj)
         {
-            POSDataAccess.UpdateChannelPartnerCourseDistribution(new rx<int, List<CourseAvailabilityList>>(ApplicationData.Instance.SelectedCourse.ID, new List<CourseAvailabilityList>() { 
+            POSDataAccess.UpdateChannelPartnerCourseDistribution(new { CourseId = ApplicationData.Instance.SelectedCourse.ID, CourseAvailabilityList = new List<CourseAvailabilityList>() { 
                 new CourseAvailabilityList() {
                   Availability = obj.Availability,
                   Partner = obj.Partner
                 }
-            }), (xx =>
+            } }, (xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {

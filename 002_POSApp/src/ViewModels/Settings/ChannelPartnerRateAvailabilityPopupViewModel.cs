@@ -109,13 +109,13 @@ namespace POSApp.ViewModels.Settings
         /// </summary>
         private void SavePartner(ChannelPartnerRateAvailability obj)
         {
-            POSDataAccess.UpdatePartner(new ry<long,long,List<AvailabilityList>>(rackRateId, classRuleId,new List<AvailabilityList>()
+            POSDataAccess.UpdatePartner(new { RackRateId = rackRateId, ClassRuleId = classRuleId, AvailabilityList = new List<AvailabilityList>()
             { new AvailabilityList()
                 {
                     Availability = obj.Availability,
                     Partner = obj.Partner
                 }
-            }), (xx =>
+            } }, (xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {

@@ -102,7 +102,7 @@ namespace POSApp.ViewModels.Settings
             RoleId = SelectedUserRoles.ID;
 
             // Both lookups use the same request: the selected club's id paired with the role's id.
-            var value = new sl<long, long>(ApplicationData.Instance.SelectedCourse.Club.ClubId, SelectedUserRoles.ID);
+            var value = new { ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, RoleId = SelectedUserRoles.ID };
             POSDataAccess.GetClubVoucherTypeForRole(
                 value,
                   (xx) =>
@@ -180,7 +180,7 @@ namespace POSApp.ViewModels.Settings
                                      Description = item.Description,
                                      PunchCardRates = item.PunchCardRates,
                                      TotalAmount = item.TotalAmount,
-                                     IsActive = item.isActive,
+                                     IsActive = item.IsActive,
                                      IsShow = false,
                                      IsReadOnlyModeRow = true
                                  };
@@ -211,7 +211,7 @@ namespace POSApp.ViewModels.Settings
             {
                 // Sends the voucher id, the role id, the row's IsActive value as bound when the
                 // command runs, and the club id, in that order.
-                var objRequest = new sn<long, long, bool, long>(voucher.Id, SelectedUserRoles.ID, voucher.IsActive, clubId);
+                var objRequest = new { VoucherTypeId = voucher.Id, RoleId = SelectedUserRoles.ID, IsActive = voucher.IsActive, ClubId = clubId };
                 POSDataAccess.UpdateClubVouchertypeRoleActive(
                     objRequest,
                       (xx) =>
@@ -244,7 +244,7 @@ namespace POSApp.ViewModels.Settings
             if (punchCardTypes != null)
             {
                 // Field order matches the voucher request: type id, role id, IsActive, club id.
-                var objRequest = new so<long, long, bool, long>(punchCardTypes.Id, SelectedUserRoles.ID, punchCardTypes.IsActive, clubId);
+                var objRequest = new { PunchCardTypeId = punchCardTypes.Id, RoleId = SelectedUserRoles.ID, IsActive = punchCardTypes.IsActive, ClubId = clubId };
                 POSDataAccess.UpdatePunchCardTypeRoleActive(
                     objRequest,
                       (xx) =>

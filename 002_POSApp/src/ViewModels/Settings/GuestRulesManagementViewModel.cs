@@ -410,7 +410,7 @@ namespace POSApp.ViewModels.Settings
             var currentUserId = ApplicationData.Instance.CurrentUser.Id;
             DataAccess.GetCourseInformationWithTerminalId(courseId, currentUserId, terminalId, (xx) =>
             {
-                var rootObject = JsonConvert.DeserializeObject<RootObject>(xx.Content);
+                var rootObject = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(xx.Content);
                 if (rootObject.Status == 1)
                 {
                     ApplicationData.Instance.SelectedCourse.Menus = rootObject.Record.Menus;

@@ -655,7 +655,7 @@ namespace POSApp.ViewModels.Settings
             {
                 // The order of this projection sets the order and headers of the spreadsheet
                 // columns.
-                var listDataSource = ListToDatatableConvertUtility.ConvertToDataTable(DataSource.Select(x => new
+                var listDataSource = ListToDatatableConvertUtility.ConvertToDataTable(DataSource.Cast<InventoryProducts>().Select(x => new
                 {
                     Department = x.Department,
                     SubDepartment = x.SubDepartmentName,
@@ -716,6 +716,14 @@ namespace POSApp.ViewModels.Settings
         /// Only archived items are requested. The filters come from the API fields set in
         /// GenerateAPIParams.
         /// </summary>
+        /// <summary>
+        /// This screen lists archived items; the inventory management screen lists the others.
+        /// </summary>
+        protected virtual bool IsArchivedList
+        {
+            get { return true; }
+        }
+
         public override void ExecuteDataLoad()
         {
             SpinnerVisibility = Visibility.Visible;
@@ -726,7 +734,7 @@ namespace POSApp.ViewModels.Settings
                 departmentId = APISubDepartmentID,
                 subDepartmentId = APICategoryID,
                 searchString = APISearchText,
-                isArchived = true
+                isArchived = IsArchivedList
             };
             // Keeping the handle lets a newer load cancel this one. A cancelled request ends in
             // the Aborted branch below.
@@ -760,7 +768,7 @@ namespace POSApp.ViewModels.Settings
                         {
                             inventoryCount.Add(new InventoryDepartmentCount {
                                 Key = department.Name,
-                                Value = DataSource.Where(x => x.Department == department.Name).Count()
+                                Value = DataSource.Cast<InventoryProducts>().Where(x => x.Department == department.Name).Count()
                             });
                         }
                         InventoryDepartmentCount = new ObservableCollection<InventoryDepartmentCount>(inventoryCount);

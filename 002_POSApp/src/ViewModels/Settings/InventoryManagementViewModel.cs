@@ -2,8 +2,17 @@ using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.Settings
 {
+    /// <summary>
+    /// The inventory management screen: the archived inventory screen's grid, filters and item
+    /// dialogs, loading the items that are not archived.
+    /// </summary>
     [Export(typeof(InventoryManagementViewModel))]
-    public class InventoryManagementViewModel : ViewModelBase
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class InventoryManagementViewModel : InventoryArchivedViewModel
     {
+        protected override bool IsArchivedList
+        {
+            get { return false; }
+        }
     }
 }

@@ -133,7 +133,7 @@ namespace POSApp.ViewModels.SplitPayment
             this.AfterAdd((object) this.TotalAmount, (EventArgs) null);
             return;
           }
-          this.HandleResponseMessage("Amount cannot be greater than pending amount.", (string[]) null);
+          this.HandleResponseMessage("Amount cannot be greater than pending amount.", (OrderPaymentResponseBody) null);
           return;
         }
       }

@@ -10,5 +10,6 @@ namespace POSApp.ViewModels.SplitPayment
 		public string Name { get; set; }
 		public bool IsChecked { get; set; }
 		public string CustomPaymentIdentifier { get; set; }
+		public bool IsVisible { get; set; }
 	}
 }

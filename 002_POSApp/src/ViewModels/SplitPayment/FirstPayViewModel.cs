@@ -264,7 +264,7 @@ namespace POSApp.ViewModels.SplitPayment
 
             POSOrder = ApplicationData.Instance.GetPosOrderFromIndex();
 
-            var paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.CreditCard, Amount.Value);
+            var paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FirstPayPayment, Amount.Value);
 
             // Marks the request fee-free when the convenience fee setting is off for the selected
             // card type, credit or debit.
@@ -320,7 +320,7 @@ namespace POSApp.ViewModels.SplitPayment
 
             MessageFromFirstPayEventRaised("Authorizing Transaction...", null);
 
-            var paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.CreditCard, paymentByCard.Amount.GetValueOrDefault());
+            var paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FirstPayPayment, paymentByCard.Amount.GetValueOrDefault());
 
 
             if ((!Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) && IsFirstPayCreditPayment) ||
@@ -968,7 +968,7 @@ namespace POSApp.ViewModels.SplitPayment
             BeginPayment();
 
             POSOrder = ApplicationData.Instance.GetPosOrderFromIndex();
-            var paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.CreditCard, Amount.Value);
+            var paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FirstPayPayment, Amount.Value);
 
             // Both no-fee flags are set because a swipe is charged through the manual-card
             // processor path.

@@ -300,7 +300,7 @@ namespace POSApp.ViewModels.SplitPayment
                         this.POSOrder = ApplicationData.Instance.GetPosOrderFromIndex();
                         PaymentMethodEnum paymentMethod = PaymentMethodEnum.MembershipPayment;
                         amt = this.Amt;
-                        PaymentRequestBody paymentMethodsBeforeComplete = this.SetPaymentMethodsBeforeComplete((object)paymentMethod, amt.Value, null);
+                        PaymentRequestBody paymentMethodsBeforeComplete = this.SetPaymentMethodsBeforeComplete(paymentMethod, amt.Value, null);
                         paymentMethodsBeforeComplete.MemberShipID = this.Id;
                         this.InitiatePaymentBeforeComplete(paymentMethodsBeforeComplete, new Action<OrderPaymentResponseBody>(this.StartPaymentEventRaised));
                         return;

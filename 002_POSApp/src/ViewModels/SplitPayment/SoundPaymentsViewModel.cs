@@ -251,7 +251,7 @@ namespace POSApp.ViewModels.SplitPayment
 
                         POSOrder = ApplicationData.Instance.GetPosOrderFromIndex();
                         MessageFromSoundPaymentsEventRaised("Authorizing Transaction...");
-                        PaymentRequestBody paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FistPayPayment, paymentByCard.Amount.GetValueOrDefault());
+                        PaymentRequestBody paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FirstPayPayment, paymentByCard.Amount.GetValueOrDefault());
 
                         if ((!Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) && IsSoundPayCreditPayment)
                             || (!Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard) && IsSoundPayDebitPayment))
@@ -916,7 +916,7 @@ namespace POSApp.ViewModels.SplitPayment
 
                     BeginPayment();
                     POSOrder = ApplicationData.Instance.GetPosOrderFromIndex();
-                    PaymentRequestBody paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FistPayPayment, Amount.Value);
+                    PaymentRequestBody paymentRequestBody = SetPaymentMethodsBeforeComplete(PaymentMethodEnum.FirstPayPayment, Amount.Value);
 
                     if ((!Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) && IsSoundPayCreditPayment)
                         || (!Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard) && IsSoundPayDebitPayment))

@@ -485,7 +485,7 @@ namespace POSApp.ViewModels.Vouchers
             form.ShowDialog();
             // The list is reloaded from page one only when the popup reports success. Cancelling
             // leaves the current page and search as they are.
-            if (form.Result == DialogResult.Success) OnClearSearch();
+            if (form.Result == System.Windows.MessageBoxResult.OK) OnClearSearch();
         }
 
         private void OnUnArchiveVoucher(object voucher)

@@ -370,7 +370,7 @@ namespace POSApp.ViewModels.Vouchers
             popup.ShowDialog();
             // The list is reloaded from page 1 only when the popup closes with OK. Cancelling
             // leaves the current page and search untouched.
-            if (popup.Result == DialogResult.OK)
+            if (popup.Result == System.Windows.MessageBoxResult.OK)
             {
                 OnClearSearch();
             }

@@ -96,7 +96,7 @@ namespace POSApp.ViewModels.Vouchers
         /// other value, including null or empty, goes through manager override. A source of
         /// "Punchcard" deletes a punch card; any other source, including null, deletes a voucher.
         /// </summary>
-        protected void HandleRemoveVourcherIntention(object prm, string source)
+        protected void HandleRemoveVourcherIntention(object prm, string source = null)
         {
             var SettingsModel = ApplicationData.Instance.Settings;
 

@@ -7,7 +7,7 @@ namespace POSApp.Views.CRM
     using POSApp.Common;
     using POSApp.Data.DataModels;
     using POSApp.Data.DataModels.CRM;
-    using Customer = POSApp.Data.DataModels.CRM.Customer;
+    using Customer = POSApp.Data.DataModels.Customer;
     using POSApp.Data.Repository;
     using POSApp.DialogWindows;
     using POSApp.Events;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels.Settings.PurchaseOrders
 {
     public class PurchaseOrder
@@ -10,5 +13,13 @@ namespace POSApp.Data.DataModels.Settings.PurchaseOrders
         /// </summary>
         public string RefName { get; set; }
         public string Store { get; set; }
+        public string Comment { get; set; }
+        public DateTime? ExpectedShippingDate { get; set; }
+        public string InvoiceNumber { get; set; }
+        public List<PurchaseOrderItem> Items { get; set; }
+        public DateTime? PODate { get; set; }
+        public string PONotificationEmails { get; set; }
+        public string Status { get; set; }
+        public decimal? Subtotal { get; set; }
     }
 }

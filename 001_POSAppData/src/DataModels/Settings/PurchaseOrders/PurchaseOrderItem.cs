@@ -6,7 +6,7 @@ namespace POSApp.Data.DataModels.Settings.PurchaseOrders
         public string BarcodeType { get; set; }
         public void CalculateTotals() { ProductCost = PurchaseQuantity * UnitCost; }
         public int CourseFoodItemDetailId { get; set; }
-        public string CurrentUnitCost { get; set; }
+        public decimal? CurrentUnitCost { get; set; }
         public long Id { get; set; }
         public long? InStockQuantity { get; set; }
         public bool IsCheckedCheckBox { get; set; }

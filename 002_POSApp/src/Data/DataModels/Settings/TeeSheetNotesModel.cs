@@ -1,4 +1,3 @@
-using POSApp.Data.DataModels.Settings.ExtendedDailyHours;
 using System;
 using System.Collections.Generic;
 

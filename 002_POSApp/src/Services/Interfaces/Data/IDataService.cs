@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
+using POSApp.Printing;
 
 namespace POSApp.Services.Interfaces.Data
 {

@@ -8,6 +8,14 @@ namespace POSApp.ViewModels.Settings.SharpPDFLabel
     public abstract class Label
     {
         public double _Width;
+
+        /// <summary>
+        /// The label width in points (1/72 inch), as the PDF layout measures it.
+        /// </summary>
+        public float Width
+        {
+            get { return (float)(_Width * 72 / 25.4); }
+        }
         public double _Height;
         public double _HorizontalGapWidth;
         public double _VerticalGapHeight;

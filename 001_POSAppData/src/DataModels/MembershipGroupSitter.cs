@@ -1,6 +1,6 @@
 using System;
 
-namespace POSApp.Data.DataModels.CRM
+namespace POSApp.Data.DataModels
 {
     /// <summary>
     /// A sitter (carer) registered on a membership group.

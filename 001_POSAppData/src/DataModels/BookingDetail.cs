@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class BookingDetail
+    {
+        public PlayerReference PlayerReference { get; set; }
+    }
+}

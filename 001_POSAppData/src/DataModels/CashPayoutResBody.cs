@@ -1,0 +1,10 @@
+namespace POSApp.Data.DataModels
+{
+    /// <summary>
+    /// Answer to saving a cash payout; Record is the payout as saved.
+    /// </summary>
+    public class CashPayoutResBody : BaseResponseBody
+    {
+        public CashPayout Record { get; set; }
+    }
+}

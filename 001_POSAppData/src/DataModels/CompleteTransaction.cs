@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class CompleteTransaction
+    {
+        public decimal PaymentAmount { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class DiningTable
+    {
+        public decimal SumPaymentReceived { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class Invitee
+    {
+        public string DisplayName { get; set; }
+    }
+}

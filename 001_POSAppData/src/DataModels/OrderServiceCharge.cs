@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class OrderServiceCharge
+    {
+        public decimal? ServiceCharge { get; set; }
+    }
+}

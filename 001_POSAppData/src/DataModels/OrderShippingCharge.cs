@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class OrderShippingCharge
+    {
+        public decimal? ShippingCharge { get; set; }
+    }
+}

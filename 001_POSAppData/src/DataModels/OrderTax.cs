@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class OrderTax
+    {
+        public decimal? TaxAmount { get; set; }
+    }
+}

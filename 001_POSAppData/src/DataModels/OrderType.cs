@@ -1,0 +1,10 @@
+namespace POSApp.Data.DataModels
+{
+    /// <summary>
+    /// The kind of order; ReceiptCode "TO" marks take-out.
+    /// </summary>
+    public class OrderType
+    {
+        public string ReceiptCode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class PlayerReference
+    {
+        public Invitee Invitee { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class ReservedMembershipDetail
+    {
+        public long? MemberID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class AddLocationResponseBody : BaseResponseBody
+    {
+        public TerminalLocation Record { get; set; }
+    }
+}

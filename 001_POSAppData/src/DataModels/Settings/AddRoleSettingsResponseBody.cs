@@ -1,0 +1,6 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class AddRoleSettingsResponseBody : BaseResponseBody
+    {
+    }
+}

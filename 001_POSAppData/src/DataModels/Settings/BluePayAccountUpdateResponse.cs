@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class BluePayAccountUpdateResponse : BaseResponseBody
+    {
+        public BluePayAccount Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class CustomQBVendorsBody : BaseResponseBody
+    {
+        public CustomQBVendorsRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace POSApp.Data.DataModels.Settings
+{
+    public class InventoryAuditProductListResponse : BaseResponseBody
+    {
+        public List<InventoryAuditCount> Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class MinimumSpendRuleWithCustomerResponse : BaseResponseBody
+    {
+        public MinimumSpenRuleWithCustomer Record { get; set; }
+    }
+}

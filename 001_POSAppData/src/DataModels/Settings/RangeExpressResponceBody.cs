@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class RangeExpressResponceBody : BaseResponseBody
+    {
+        public RangeExpressRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class SelectPiResponseBody : BaseResponseBody
+    {
+        public SelectPiRecord Record { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class SubAccountMembershipsListingResponseBody : BaseResponseBody
+    {
+        public SubAccountMembershipsRecord Record { get; set; }
+    }
+}

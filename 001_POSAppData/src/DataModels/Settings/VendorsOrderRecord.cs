@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Settings
+{
+    public class VendorsOrderRecord
+    {
+        public PurchaseOrderInvoice PurchaseOrderDetail { get; set; }
+    }
+}

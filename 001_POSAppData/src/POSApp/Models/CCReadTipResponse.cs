@@ -1,0 +1,7 @@
+namespace POSApp.Models
+{
+    public class CCReadTipResponse
+    {
+        public string tip { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Models
+{
+    public class QuickBooksAccountRecord
+    {
+        public QuickBooksAccount QuickBooksAccount { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using POSApp.Data.DataModels;
+
+namespace POSApp.Models
+{
+    public class PayrollSummaryResponseold : BaseResponseBody
+    {
+        public LogListOfAllsummary Record { get; set; }
+    }
+}

@@ -1,0 +1,267 @@
+using Microsoft.Practices.Prism.Commands;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Member;
+using POSApp.Data.DataModels.Settings;
+using POSApp.DialogWindows;
+using POSApp.DialogWindows.Members;
+using POSApp.Models;
+using POSApp.ViewModels.Payment;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Windows.Input;
+
+namespace POSApp.ViewModels
+{
+    /// <summary>
+    /// The state of the register's order panel: the lines of the selected order by kind, the
+    /// discount, the totals, the open payment windows, and the commands of the panel's buttons.
+    /// </summary>
+    public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
+    {
+        #region Order lines
+
+        public ObservableCollection<OrderDetails> MenuCollection { get; set; } = new ObservableCollection<OrderDetails>();
+
+        public ObservableCollection<TeeBooking> TeeBookings { get; set; } = new ObservableCollection<TeeBooking>();
+
+        public ObservableCollection<TeeGroupBookingCheckin> TeeGroupBookingCheckins { get; set; } = new ObservableCollection<TeeGroupBookingCheckin>();
+
+        public ObservableCollection<MembershipPayment> MembershipIds { get; set; } = new ObservableCollection<MembershipPayment>();
+
+        public ObservableCollection<PunchCard> PunchCards { get; set; } = new ObservableCollection<PunchCard>();
+
+        /// <summary>
+        /// The order request being placed.
+        /// </summary>
+        public CreateOrderRequestBody Order { get; set; }
+
+        public List<string> MembershipsIds { get; set; }
+
+        public int ItemQuantityAlreadyPresentBeforeTextChange { get; set; }
+
+        #endregion
+
+        #region Discount and exemptions
+
+        public Discount SelectedDiscount
+        {
+            get { return GetPropertyValue<Discount>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public string DiscountType
+        {
+            get { return GetPropertyValue<string>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal Discount
+        {
+            get { return GetPropertyValue<decimal>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal CalculatedDiscount
+        {
+            get { return GetPropertyValue<decimal>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public ObservableCollection<Discount> DiscountList
+        {
+            get { return GetPropertyValue<ObservableCollection<Discount>>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public List<string> ItemDiscountPercentList { get; set; }
+
+        public string SelectedDiscoutToBeApplied { get; set; }
+
+        public bool IsApplyDiscountFromDropDown { get; set; }
+
+        public bool IsDiscountTextBoxEnabled
+        {
+            get { return GetPropertyValue<bool>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        /// <summary>
+        /// "None", "Partial" or "All".
+        /// </summary>
+        public string TaxExempt
+        {
+            get { return GetPropertyValue<string>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public string ServiceChargeExempt
+        {
+            get { return GetPropertyValue<string>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public bool? DiscountabilitySettingVisibility { get; set; }
+
+        public bool? TaxExemptVisibility { get; set; }
+
+        #endregion
+
+        #region Totals
+
+        public decimal? CalculateSubTotal
+        {
+            get { return GetPropertyValue<decimal?>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal? CalculateTax
+        {
+            get { return GetPropertyValue<decimal?>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal? CalculateSCharge
+        {
+            get { return GetPropertyValue<decimal?>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal? CalculateShippingTotal
+        {
+            get { return GetPropertyValue<decimal?>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal? CalculateTotal
+        {
+            get { return GetPropertyValue<decimal?>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public decimal? CalculateTotalWithoutServiceCharge { get; set; }
+
+        public decimal? CalculateTotalPaymentReceived { get; set; }
+
+        public decimal? CalculateTotalDueAmount { get; set; }
+
+        public decimal? CalculateRemainingDue { get; set; }
+
+        public decimal TotalNetAmount { get; set; }
+
+        public decimal DefaultTotalAmount { get; set; }
+
+        public bool? ReloadRegisterApplied { get; set; }
+
+        #endregion
+
+        #region Payment state
+
+        public bool IsBusy
+        {
+            get { return GetPropertyValue<bool>(); }
+            set { SetPropertyValue(value); }
+        }
+
+        public bool DividePayVisible { get; set; }
+
+        public bool IsTipReceipt { get; set; }
+
+        public bool Open { get; set; }
+
+        public bool IsshouldPrintReceipt { get; set; }
+
+        public bool IsshouldPrintMarchantReceipt { get; set; }
+
+        public bool IsshouldPrintCustomerReceipt { get; set; }
+
+        public bool IsSplitPayment { get; set; }
+
+        public bool IsCreditPaymentReceived { get; set; }
+
+        public bool IsAutoConversion { get; set; }
+
+        public bool Is1pxWindowOpen { get; set; }
+
+        public int? InvoiceId { get; set; }
+
+        public string MemberShipID { get; set; }
+
+        public string MemberShipAmount { get; set; }
+
+        public long? LocationId { get; set; }
+
+        public string VoucherNumber { get; set; }
+
+        public decimal? RemainingVoucherBalance { get; set; }
+
+        public Voucher VoucherSelectedByUser { get; set; }
+
+        public PaymentModeWindow paymentModeWindow;
+
+        public SplitPaymentModeWindow splitPaymentModeWindow;
+
+        public CreditVoucherModeWindow voucherModeWindow;
+
+        public CustomerWalletModeWindow customerWalletModeWindow;
+
+        public DivideAndPayWindow divideAndPayWindow;
+
+        public MembershipFlagAlertPopup objMembershipFlagAlertPopup;
+
+        public CustomerFlagAlertPopup objCustomerFlagAlertPopup;
+
+        public ReopenOrdersPopupView2 reopenOrdersPopupView2;
+
+        public GolfLeagueCheckinPopupViewModel golfLeagueCheckinPopupViewModel;
+
+        public ActivityLeagueCheckinPopupViewModel activityLeagueCheckinPopupViewModel;
+
+        public EventManager.GolfLeagueCheckinOptionViewModel golfLeagueCheckinOptionViewModel;
+
+        #endregion
+
+        #region Commands of the order panel
+
+        private ICommand payCommand;
+        public ICommand PayCommand => payCommand ?? (payCommand = new DelegateCommand(() => LaunchPaymentMethodOptionsWindow(false)));
+
+        private ICommand splitPayCommand;
+        public ICommand SplitPayCommand => splitPayCommand ?? (splitPayCommand = new DelegateCommand(() => SplitPay("Register")));
+
+        private ICommand dividePayCommand;
+        public ICommand DividePayCommand => dividePayCommand ?? (dividePayCommand = new DelegateCommand(OpenDivideAndPay));
+
+        private ICommand saveCommand;
+        public ICommand SaveCommand => saveCommand ?? (saveCommand = new DelegateCommand(SaveOrderIntention));
+
+        private ICommand sendCommand;
+        public ICommand SendCommand => sendCommand ?? (sendCommand = new DelegateCommand(() => SendTabToKichen(POSOrder)));
+
+        private ICommand cancelCommand;
+        public ICommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand<object>(PromptPinCheckForCancel));
+
+        private ICommand openCommand;
+        public ICommand OpenCommand => openCommand ?? (openCommand = new DelegateCommand<object>(OpenRegisterAction));
+
+        #endregion
+
+        /// <summary>
+        /// Recomputes the subtotal, tax and total of the selected order.
+        /// </summary>
+        public void UpdateTotal()
+        {
+            CalculateSubTotalTax();
+        }
+
+        /// <summary>
+        /// Opens the divide-and-pay window for what is still due on the order.
+        /// </summary>
+        private void OpenDivideAndPay()
+        {
+            divideAndPayWindow = new DivideAndPayWindow(POSOrder, PendingAmount, ApplicationData.Instance.SelectedPOSOrderIndex, EventAggregator);
+            divideAndPayWindow.Owner = System.Windows.Application.Current.MainWindow;
+            divideAndPayWindow.ShowDialog();
+        }
+    }
+}
