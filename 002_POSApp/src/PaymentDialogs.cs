@@ -64,7 +64,8 @@ namespace POSApp
         CloverConnectWithoutConvenienceFee,
         TSWPayOption,
         EventId,
-        FennotraChorum
+        FennotraChorum,
+        Undefined
     }
 
     /// <summary>

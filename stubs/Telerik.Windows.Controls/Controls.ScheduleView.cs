@@ -290,7 +290,7 @@ namespace Telerik.Windows.Controls
 namespace Telerik.Windows.Controls.ScheduleView
 {
     /// <summary>A span of time.</summary>
-    public class DateSpan
+    public class DateSpan : Telerik.Windows.Controls.ViewModelBase
     {
         public DateSpan() { }
 

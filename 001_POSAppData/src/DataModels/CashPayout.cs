@@ -1,3 +1,4 @@
+using System;
 namespace POSApp.Data.DataModels
 {
     public class CashPayout
@@ -8,5 +9,6 @@ namespace POSApp.Data.DataModels
         public decimal? Amount { get; set; }
         public string Notes { get; set; }
         public string Type { get; set; }
+        public DateTime? CreatedAt { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 namespace POSApp.Data.DataModels
 {
     public class OrderDetailPreperation
@@ -6,5 +7,8 @@ namespace POSApp.Data.DataModels
         public string ItemName { get; set; }
         public string KDSSetting { get; set; }
         public string PreparationInstructions { get; set; }
+        public long OrderDetailId { get; set; }
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? CreatedAt { get; set; }
     }
 }

@@ -98,7 +98,7 @@ namespace POSApp.Behaviours
                 TeeBookingId = appointment.TeeBookingId,
                 TeeDate = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.ID == appointment.ID).Select(x => x.TeeBooking.FirstOrDefault().TeeDate).FirstOrDefault(),
             };
-            POSDataAccess.EditTeeBookingV2(body, onCompletion: delegate (IRestResponse response)
+            POSDataAccess.EditTeeBookingV2(body, null, null, callback: delegate (IRestResponse response)
             {
                 try
                 {

@@ -17,7 +17,7 @@ namespace POSApp.Converter
         {
             var status = values[0] != null ? (string)values[0] : "";
             var date = values[1] != null ? (DateTime)values[1] : default(DateTime);
-            var appt = (Settings.lotteryAppt)values[2];
+            var appt = (POSApp.ViewModels.Settings.lotteryAppt)values[2];
 
             // Only requested and awarded get a brush; other statuses return null so the default
             // background stays. The date and appointment are read but do not affect the result.

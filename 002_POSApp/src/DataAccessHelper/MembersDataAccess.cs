@@ -49,7 +49,7 @@ namespace POSApp.DataAccessHelper
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
 
-                            CustomerCardWalletResponse customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardWalletResponse>.DesearlizeResponse(result);
+                            CustomerCardWalletResponse customerCardWalletResponse = DataAccessUtility<CustomerCardWalletResponse>.DesearlizeResponse(result);
                             callback?.Invoke(customerCardWalletResponse);
                         }
                         else
@@ -89,7 +89,7 @@ namespace POSApp.DataAccessHelper
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
 
-                            CustomerCardWalletResponse customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardWalletResponse>.DesearlizeResponse(result);
+                            CustomerCardWalletResponse customerCardWalletResponse = DataAccessUtility<CustomerCardWalletResponse>.DesearlizeResponse(result);
                             callback?.Invoke(customerCardWalletResponse);
                         }
                         else
@@ -132,7 +132,7 @@ namespace POSApp.DataAccessHelper
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
 
-                            CustomerCardWalletResponse customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardWalletResponse>.DesearlizeResponse(result);
+                            CustomerCardWalletResponse customerCardWalletResponse = DataAccessUtility<CustomerCardWalletResponse>.DesearlizeResponse(result);
                             callback?.Invoke(customerCardWalletResponse);
                         }
                         else
@@ -171,7 +171,7 @@ namespace POSApp.DataAccessHelper
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
 
-                            CustomerCardDetailResponsebody customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
+                            CustomerCardDetailResponsebody customerCardWalletResponse = DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
                             customerCardResponseCallback?.Invoke(customerCardWalletResponse);
                         }
                         else
@@ -207,7 +207,7 @@ namespace POSApp.DataAccessHelper
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
 
-                            CustomerCardDetailResponsebody customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
+                            CustomerCardDetailResponsebody customerCardWalletResponse = DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
                             customerCardResponseCallback?.Invoke(customerCardWalletResponse);
                         }
                         else
@@ -242,7 +242,7 @@ namespace POSApp.DataAccessHelper
                     {
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
-                            CustomerCardDetailResponsebody customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
+                            CustomerCardDetailResponsebody customerCardWalletResponse = DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
                             customerCardResponseCallback?.Invoke(customerCardWalletResponse);
                         }
                         else
@@ -278,7 +278,7 @@ namespace POSApp.DataAccessHelper
                     {
                         if (result.StatusCode == HttpStatusCode.OK)
                         {
-                            CustomerCardDetailResponsebody customerCardWalletResponse = Helpers.DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
+                            CustomerCardDetailResponsebody customerCardWalletResponse = DataAccessUtility<CustomerCardDetailResponsebody>.DesearlizeResponse(result);
                             customerCardResponseCallback?.Invoke(customerCardWalletResponse);
                         }
                         else

@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 
 namespace POSApp.Extensions
 {
@@ -38,6 +40,50 @@ namespace POSApp.Extensions
             CurrentIndentLevel = currentIndent;
             IndentSpaces = options.IndentSpaces;
             OmitNullProperties = options.OmitNullProperties;
+        }
+    }
+
+    public static class ExceptionExtensions
+    {
+        public static string ToDetailedString(this Exception exception)
+        {
+            return ToDetailedString(exception, ExceptionOptions.Default);
+        }
+
+        /// <summary>
+        /// The exception's type and each public property as "Name: value" lines, the inner
+        /// exception indented one level deeper.
+        /// </summary>
+        public static string ToDetailedString(this Exception exception, ExceptionOptions options)
+        {
+            if (exception == null)
+                return string.Empty;
+            var builder = new StringBuilder();
+            builder.AppendLine(options.Indent + "Type: " + exception.GetType().FullName);
+            foreach (PropertyInfo property in exception.GetType().GetProperties().OrderBy(p => p.Name))
+            {
+                if (property.GetIndexParameters().Length > 0)
+                    continue;
+                object value = property.GetValue(exception, null);
+                if (value == null && options.OmitNullProperties)
+                    continue;
+                if (value is Exception inner)
+                {
+                    builder.AppendLine(options.Indent + property.Name + ":");
+                    builder.Append(inner.ToDetailedString(new ExceptionOptions(options, options.CurrentIndentLevel + 1)));
+                }
+                else if (value is System.Collections.IDictionary dictionary)
+                {
+                    if (dictionary.Count == 0 && options.OmitNullProperties)
+                        continue;
+                    builder.AppendLine(options.Indent + property.Name + ": " + JsonConvert.SerializeObject(dictionary));
+                }
+                else
+                {
+                    builder.AppendLine(options.Indent + property.Name + ": " + value);
+                }
+            }
+            return builder.ToString();
         }
     }
 

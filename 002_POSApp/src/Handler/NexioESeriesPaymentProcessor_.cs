@@ -36,7 +36,7 @@ namespace POSApp.Handler
             {
                 // The payment id is sent twice, once in the URL path and once as the
                 // "paymentmethodid" parameter.
-                var request = POSApp.Data.Repository.Utility.CreateSecureRequest(RestConfig.VerifyPaymentStatus + "/" + paymentId.ToString(), Method.Get, null);
+                var request = POSApp.Data.Repository.Utility.CreateSecureRequest(RestConfig.VerifyPaymentStatus + "/" + paymentId.ToString(), Method.GET, null);
 
                 request.AddParameter("paymentmethodid", paymentId);
                 var getStatusResponse = POSApp.Data.Repository.Utility.SendRequestAsync<ObjectResponseBody>(request);

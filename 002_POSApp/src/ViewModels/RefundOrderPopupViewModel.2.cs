@@ -87,7 +87,7 @@ namespace POSApp.ViewModels
                     MenuItemsCollection = new ObservableCollection<RefundOrderDetails>();
                     // These collect tee bookings, group check-ins, events and membership payments
                     // so each can be built as its own refund row after the scan.
-                    List<object> teeBookingsIds = new List<object>();
+                    List<long?> teeBookingsIds = new List<long?>();
                     var teeGroupBookings = new List<OrderDetailMenuItem>();
                     var eventItems = new List<OrderDetailMenuItem>();
                     var membershipPayments = new List<OrderDetailMenuItem>();
@@ -240,7 +240,7 @@ namespace POSApp.ViewModels
                                     Tax = OrderedItems.Where(x => x.Item.TeeBookingId == id).Sum(x => x.TaxAmount),
                                     ServiceCharge = OrderedItems.Where(x => x.Item.TeeBookingId == id).Sum(x => x.ServiceCharge),
                                     Quantity = OrderedItems.Where(x => x.Item.TeeBookingId == id).FirstOrDefault().Quantity,
-                                    OrderMenuOptionDetails = OrderedItems.Where(x => x.Item.TeeBookingId == id).Select(GetOrderMenuOptions).ToList()//To get teebooking item Modifier option details
+                                    OrderMenuOptionDetails = OrderedItems.Where(x => x.Item.TeeBookingId == id).Select(orderedeet).ToList()//To get teebooking item Modifier option details
                                 };
                                 // The same lines are gathered again here to total loyalty points
                                 // for the booking.
@@ -616,7 +616,7 @@ namespace POSApp.ViewModels
                             // the first two.
                             if (MenuItemsCollection.Count > 0)
                             {
-                                var menuItem = MenuItemsCollection.Where(x => x.MenuItemId == item.ItemId).FirstOrDefault();
+                                var menuItem = MenuItemsCollection.Where(x => x.MenuItemId == item.MenuItemId).FirstOrDefault();
                                 if (menuItem != null)
                                 {
                                     var orderedItems = menuItem.OrderItem;

@@ -51,6 +51,407 @@ namespace POSApp.ViewModels
     [Export(typeof(ReserveTeeViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
+        #region Schedule state
+        private Visibility sendConfirmationTextVisibility;
+        private bool isDownloadEnable;
+        private bool autoSelectCheckBox;
+        private bool turnAutoSelectCheckBox;
+        public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
+        public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
+        public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }
+        public bool IsMoreThanOneCheckIn
+        {
+            get { return isMoreThanOneCheckIn; }
+            // IsRepeatable is derived from this value, so its change is raised here too.
+            set
+            {
+                isMoreThanOneCheckIn = value;
+                RaisePropertyChanged("IsMoreThanOneCheckIn");
+                RaisePropertyChanged("IsRepeatable");
+            }
+        }
+        /// <summary>
+        /// Repeat is allowed only when at most one booking is selected.
+        /// </summary>
+        public bool IsRepeatable
+        {
+            get
+            {
+                return !IsMoreThanOneCheckIn;
+            }
+        }
+        public bool IsBlockTeeSlotOpen
+        {
+            get { return _IsBlockTeeSlotOpen; }
+            set
+            {
+                _IsBlockTeeSlotOpen = value;
+                RaisePropertyChanged("IsBlockTeeSlotOpen");
+
+            }
+        }
+        public bool IsBookMultipleSlotsOpen
+        {
+            get
+            {
+                return isBookMultipleSlotsOpen;
+            }
+            set
+            {
+                isBookMultipleSlotsOpen = value;
+                RaisePropertyChanged("IsBookMultipleSlotsOpen");
+            }
+        }
+
+
+        public bool Is18hole
+        {
+            get { return is18hole; }
+            set
+            {
+                is18hole = value;
+                RaisePropertyChanged("Is18hole");
+            }
+        }
+        public string Dnote
+        {
+            get { return _Dnote; }
+            set
+            {
+                _Dnote = value;
+                RaisePropertyChanged("Dnote");
+            }
+        }
+        public string Note
+        {
+            get { return _Note; }
+            set
+            {
+                _Note = value;
+                RaisePropertyChanged("Note");
+            }
+        }
+        public Slot SelectedSlot
+        {
+            get { return _SelectedSlot; }
+            set
+            {
+                _SelectedSlot = value;
+                RaisePropertyChanged("SelectedSlot");
+            }
+        }
+
+        private long TeeGroupBookingId { get; set; }
+        private bool IsTeeGroupBookingPopupForEdit { get; set; }
+        public Slot SelectedSlotBack
+        {
+            get { return _SelectedSlotBack; }
+            set
+            {
+                _SelectedSlotBack = value;
+                RaisePropertyChanged("SelectedSlotBack");
+            }
+        }
+
+        public Slot SelectedSlotMiddle
+        {
+            get { return _SelectedSlotMiddle; }
+            set
+            {
+                _SelectedSlotMiddle = value;
+                RaisePropertyChanged("SelectedSlotMiddle");
+            }
+        }
+
+        public ObservableCollection<Slot> SpecialSlots
+        {
+            get { return _SpecialSlots; }
+            set
+            {
+                _SpecialSlots = value;
+                RaisePropertyChanged("SpecialSlots");
+            }
+        }
+        public ObservableCollection<Slot> SpecialSlotsBack
+        {
+            get { return _SpecialSlotsBack; }
+            set
+            {
+                _SpecialSlotsBack = value;
+                RaisePropertyChanged("SpecialSlotsBack");
+            }
+        }
+        public ObservableCollection<Slot> SpecialSlotsMiddle
+        {
+            get { return _SpecialSlotsMiddle; }
+            set
+            {
+                _SpecialSlotsMiddle = value;
+                RaisePropertyChanged("SpecialSlotsMiddle");
+            }
+        }
+        public int NumberOfSlots { get; set; }
+
+        public bool IsBusy
+        {
+            get
+            {
+                return isBusy;
+            }
+            set
+            {
+                isBusy = value;
+                RaisePropertyChanged("IsBusy");
+            }
+        }
+        public DateTime SelectedDate
+        {
+            get
+            {
+                return selectedDate;
+            }
+            set
+            {
+                // Dates on or before 1 Jan 2001 are ignored, and the date stays as it was.
+                if (value > Convert.ToDateTime("01/01/2001"))
+                {
+                    // The date reloads when it changes, or when data has not yet loaded, so
+                    // setting the same date again still runs the first load.
+                    if (value != selectedDate || !isDataLoaded)
+                    {
+                        selectedDate = value;
+                        RaisePropertyChanged("SelectedDate");
+                        // GetData is queued on the dispatcher rather than run inline, so it runs
+                        // after the setter returns and bindings have seen the new date.
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            GetData();
+                        }));
+                    }
+                }
+            }
+        }
+        public TimeSpan StartTime
+        {
+            get
+            {
+                return startTime;
+            }
+            set
+            {
+                startTime = value;
+                RaisePropertyChanged("StartTime");
+            }
+        }
+        public TimeSpan EndTime
+        {
+            get
+            {
+                return endTime;
+            }
+            set
+            {
+                endTime = value;
+                RaisePropertyChanged("EndTime");
+            }
+        }
+        public FixedTickProvider Interval
+        {
+            get
+            {
+                return interval;
+            }
+            set
+            {
+                interval = value;
+                RaisePropertyChanged("Interval");
+            }
+        }
+
+        public TimeSpan TimeInterval
+        {
+            get { return _TimeInterval; }
+            set
+            {
+                _TimeInterval = value;
+                RaisePropertyChanged("TimeInterval");
+            }
+        }
+
+        public TimeSpan SelectedStartTime
+        {
+            get { return _selectedStartTime; }
+            set
+            {
+                _selectedStartTime = value;
+                RaisePropertyChanged("SelectedStartTime");
+            }
+        }
+        public TimeSpan SelectedEndTime
+        {
+            get { return _SelectedENdTime; }
+            set
+            {
+                _SelectedENdTime = value;
+                RaisePropertyChanged("SelectedEndTime");
+            }
+        }
+
+        public int NumberOfGolflers
+        {
+            get { return _NumberOfGolflers; }
+            set
+            {
+                _NumberOfGolflers = value;
+                RaisePropertyChanged("NumberOfGolflers");
+            }
+        }
+
+        public ObservableCollection<customAppt> Appointments
+        {
+            get { return appointments; }
+            set
+            {
+                appointments = value;
+                RaisePropertyChanged("Appointments");
+            }
+        }
+
+        /// <summary>
+        /// Setting a booking marks it checked and adds it to SelectedAppointments. A null value
+        /// changes nothing but still raises the change.
+        /// </summary>
+        public customAppt SelectedAppointment
+        {
+            get { return selectedAppointment; }
+            set
+            {
+                if (value != null)
+                {
+                    // A booking that is already checked is not added again, so the same booking is
+                    // not listed twice in SelectedAppointments.
+                    if (selectedAppointment != value)
+                    {
+                        selectedAppointment = value;
+                        if (!SelectedAppointment.IsChecked)
+                        {
+                            SelectedAppointment.IsChecked = true;
+                            SelectedAppointments.Add(SelectedAppointment);
+                            // One selected booking clears IsMoreThanOneCheckIn; two or more set
+                            // it, which disables IsRepeatable.
+                            if (SelectedAppointments.Count == 1)
+                            {
+                                IsMoreThanOneCheckIn = false;
+                            }
+                            else
+                            {
+                                IsMoreThanOneCheckIn = true;
+                            }
+                        }
+                    }
+                }
+                RaisePropertyChanged("SelectedAppointment");
+            }
+        }
+
+        public ObservableCollection<customAppt> SelectedAppointments
+        {
+            get { return selectedAppointments; }
+            set
+            {
+                selectedAppointments = value;
+                RaisePropertyChanged("SelectedAppointments");
+            }
+        }
+
+        public ObservableCollection<customAppt> AppointmentsBack
+        {
+            get { return appointmentsBack; }
+            set
+            {
+                appointmentsBack = value;
+                RaisePropertyChanged("AppointmentsBack");
+            }
+        }
+
+        public ObservableCollection<customAppt> AppointmentsMiddle
+        {
+            get { return appointmentsMiddle; }
+            set
+            {
+                appointmentsMiddle = value;
+                RaisePropertyChanged("AppointmentsMiddle");
+            }
+        }
+
+        public List<customAppt> BackTeeBookings
+        {
+            get { return backTeeBookings; }
+            set { backTeeBookings = value; }
+        }
+
+        public List<customAppt> MiddleTeeBookings
+        {
+            get { return middleTeeBookings; }
+            set { middleTeeBookings = value; }
+        }
+        public POSApp.Data.DataModels.Settings.TeeTimeInterval TeeTimeInterval { get; set; }
+        public System.Windows.Visibility FrontAppointmentVisibility
+        {
+            get
+            {
+                return _FrontAppointmentVisibility;
+            }
+            set
+            {
+                _FrontAppointmentVisibility = value;
+                RaisePropertyChanged("FrontAppointmentVisibility");
+            }
+        }
+        public System.Windows.Visibility BackAppointmentVisibility
+        {
+            get { return _BackAppointmentVisibility; }
+            set
+            {
+                _BackAppointmentVisibility = value;
+                RaisePropertyChanged("BackAppointmentVisibility");
+            }
+        }
+
+        public System.Windows.Visibility MiddleAppointmentVisibility
+        {
+            get { return _MiddleAppointmentVisibility; }
+            set
+            {
+                _MiddleAppointmentVisibility = value;
+                RaisePropertyChanged("MiddleAppointmentVisibility");
+            }
+        }
+
+
+
+        public string TeesheetResources
+        {
+            get { return _TeesheetResources; }
+            set
+            {
+                _TeesheetResources = value;
+                RaisePropertyChanged("TeesheetResources");
+            }
+        }
+
+
+        public bool ShowBlockSlot
+        {
+            get { return showBlockSlot; }
+            set
+            {
+                showBlockSlot = value;
+                RaisePropertyChanged("ShowBlockSlot");
+            }
+        }
+        #endregion
+
         public long slotId = 0;
         private EditAppointmentDialogViewModel editAppointmentDialogVm;
         private bool _IsSelectedTeeSheetTab;

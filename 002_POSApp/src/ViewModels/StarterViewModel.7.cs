@@ -97,6 +97,236 @@ namespace POSApp.ViewModels
         private string _TeesheetResources;
         private bool showBlockSlot;
         private bool _IsBlockSlotEnabled;
+        private bool isDownloadEnable;
+        private bool IsViewLoaded;
+        public String blockType = "";
+        private String _WindowTitile;
+        private bool canCreateBookingsInPast = false;
+        private ObservableCollection<HeatMapTeeBookingData> heatMapTeebookingSlots = new ObservableCollection<HeatMapTeeBookingData>();
+        private int _maxGolfersPerSlot;
+
+        public string WindowTitile
+        {
+            get { return _WindowTitile; }
+            set
+            {
+                _WindowTitile = value;
+                RaisePropertyChanged("WindowTitile");
+
+            }
+        }
+
+        public bool CanCreateBookingsInPast
+        {
+            get { return canCreateBookingsInPast; }
+            set
+            {
+                canCreateBookingsInPast = value;
+                RaisePropertyChanged("CanCreateBookingsInPast");
+            }
+        }
+
+        public ObservableCollection<HeatMapTeeBookingData> HeatMapTeebookingSlots
+        {
+            get { return heatMapTeebookingSlots; }
+            // A null value is ignored here as well, so the heat map keeps its last collection.
+            set { if (value != null) { heatMapTeebookingSlots = value; RaisePropertyChanged("HeatMapTeebookingSlots"); } }
+        }
+
+        public int MaxGolfersPerSlot
+        {
+            get { return _maxGolfersPerSlot; }
+            set
+            {
+                _maxGolfersPerSlot = value;
+                RaisePropertyChanged("MaxGolfersPerSlot");
+            }
+        }
+        /// <summary>
+        /// These events carry StarterLoadEventArgs to whoever subscribes. Nothing is raised in the code
+        /// shown here.
+        /// </summary>
+        public event EventHandler<POSApp.Views.StarterLoadEventArgs> LoadEvent;
+        public event EventHandler<POSApp.Views.StarterLoadEventArgs> UpdateDataEvent;
+        public Visibility ManageBlocks { get; set; }
+
+        [Import]
+        public Microsoft.Practices.Prism.Events.IEventAggregator EventAggregator { get; set; }
+
+        private Nullable<long> customerId = null;
+
+        public Nullable<long> CustomerId
+        {
+            get { return customerId; }
+            set
+            {
+                customerId = value;
+                RaisePropertyChanged("CustomerId");
+            }
+        }
+
+        /// <summary>
+        /// The getter and setter use the same key string. It must match the property name or the
+        /// value will be stored under another key.
+        /// </summary>
+        public int NoOfHolesSelected
+        {
+            get { return GetPropertyValue<int>("NoOfHolesSelected"); }
+            set { SetPropertyValue<int>(value, "NoOfHolesSelected"); }
+        }
+
+
+        public PriceInfo SelectGroup1PricePlan
+        {
+            get { return GetPropertyValue<PriceInfo>("SelectGroup1PricePlan"); }
+            set { SetPropertyValue<PriceInfo>(value, "SelectGroup1PricePlan"); }
+        }
+
+        public PriceInfo SelectGroup2PricePlan
+        {
+            get { return GetPropertyValue<PriceInfo>("SelectGroup2PricePlan"); }
+            set { SetPropertyValue<PriceInfo>(value, "SelectGroup2PricePlan"); }
+        }
+
+        public ObservableCollection<PriceInfo> Group2PricePlan
+        {
+            get { return GetPropertyValue<ObservableCollection<PriceInfo>>("Group2PricePlan"); }
+            set { SetPropertyValue<ObservableCollection<PriceInfo>>(value, "Group2PricePlan"); }
+        }
+
+
+
+        private TeeGroupBookingPricingOption optionalSelectedTeeGroupBookingPricingOption;
+
+        public TeeGroupBookingPricingOption OptionalSelectedTeeGroupBookingPricingOption
+        {
+            get
+            {
+                return optionalSelectedTeeGroupBookingPricingOption;
+            }
+            set
+            {
+                optionalSelectedTeeGroupBookingPricingOption = value;
+                RaisePropertyChanged("OptionalSelectedTeeGroupBookingPricingOption");
+            }
+        }
+
+        public bool IsDownloadEnable
+        {
+            get { return isDownloadEnable; }
+            set 
+            { 
+                isDownloadEnable = value;
+                RaisePropertyChanged("IsDownloadEnable");
+            }
+        }
+
+        private bool isCheckedFront;
+
+        public bool IsCheckedFront
+        {
+            get
+            {
+                return isCheckedFront;
+            }
+            set
+            {
+                isCheckedFront = value;
+                RaisePropertyChanged("IsCheckedFront");
+            }
+        }
+
+        private bool isCheckedMiddle;
+        public bool IsCheckedMiddle
+        {
+            get
+            {
+                return isCheckedMiddle;
+            }
+            set
+            {
+                isCheckedMiddle = value;
+                RaisePropertyChanged("IsCheckedMiddle");
+            }
+        }
+
+        private bool isCheckedBack;
+        public bool IsCheckedBack
+        {
+            get
+            {
+                return isCheckedBack;
+            }
+            set
+            {
+                isCheckedBack = value;
+                RaisePropertyChanged("IsCheckedBack");
+            }
+        }
+
+        /// <summary>
+        /// The Front, Middle and Back titles start collapsed and stay hidden until set to another
+        /// value.
+        /// </summary>
+        private System.Windows.Visibility _CheckBoxFrontTitleVisibility = Visibility.Collapsed;
+        public System.Windows.Visibility CheckBoxFrontTitleVisibility
+        {
+            get { return _CheckBoxFrontTitleVisibility; }
+            set
+            {
+                _CheckBoxFrontTitleVisibility = value;
+                RaisePropertyChanged("CheckBoxFrontTitleVisibility");
+
+            }
+        }
+
+        private System.Windows.Visibility _CheckBoxMiddleTitleVisibility = Visibility.Collapsed;
+        public System.Windows.Visibility CheckBoxMiddleTitleVisibility
+        {
+            get { return _CheckBoxMiddleTitleVisibility; }
+            set
+            {
+                _CheckBoxMiddleTitleVisibility = value;
+                RaisePropertyChanged("CheckBoxMiddleTitleVisibility");
+
+            }
+        }
+
+        private System.Windows.Visibility _CheckBoxBackTitleVisibility = Visibility.Collapsed;
+        public System.Windows.Visibility CheckBoxBackTitleVisibility
+        {
+            get { return _CheckBoxBackTitleVisibility; }
+            set
+            {
+                _CheckBoxBackTitleVisibility = value;
+                RaisePropertyChanged("CheckBoxBackTitleVisibility");
+
+            }
+        }
+
+        public string FrontTitle
+        {
+            get { return GetPropertyValue<string>("FrontTitle"); }
+            set { SetPropertyValue<string>(value, "FrontTitle"); }
+        }
+
+        public string MiddleTitle
+        {
+            get { return GetPropertyValue<string>("MiddleTitle"); }
+            set { SetPropertyValue<string>(value, "MiddleTitle"); }
+        }
+        public string BackTitle
+        {
+            get { return GetPropertyValue<string>("BackTitle"); }
+            set { SetPropertyValue<string>(value, "BackTitle"); }
+        }
+
+        private string previousSetting;
+
+
+
+
+            private POSApp.Data.DataModels.TeeGroupBooking teeGroupBooking;
         #endregion
 
         public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }

@@ -24,6 +24,7 @@ namespace POSApp.Data.DataModels.CRM
     {
         public System.Collections.ObjectModel.ObservableCollection<Customer> Customers { get; set; }
         public int? CustomerId { get; set; }
+        public long? GolferID { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string Email { get; set; }

@@ -20,6 +20,24 @@ namespace POSApp.Data.DataModels.EventManager
     /// </summary>
     public class GolfLeagueScheduleData : Bindable, INotifyPropertyChanged
     {
+        public GolfLeagueScheduleData()
+        {
+        }
+
+        /// <summary>
+        /// The fields a schedule update sends.
+        /// </summary>
+        public GolfLeagueScheduleData(long id, string holeGroup, bool isActive, long eventId, DateTime? date, TimeSpan? startTime, TimeSpan? endTime)
+        {
+            ID = id;
+            HoleGroup = holeGroup;
+            IsActive = isActive;
+            EventId = eventId;
+            Date = date;
+            StartTime = startTime;
+            EndTime = endTime;
+        }
+
         private long iD;        
         public long ID { get { return this.iD; } set { this.iD = value; this.RaisePropertyChanged("ID"); } }
 

@@ -17,5 +17,6 @@ namespace POSApp.Data.DataModels.Sales
         public int Holes { get; set; }
         public List<int> NoOfHolesToReturn { get; set; }
         public int SelectedNoOfHolesToReturn { get; set; }
+        public long? CourseFoodItemOptionCategoryId { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace POSApp.Data.DataModels.Sales
         public int Quantity { get; set; }
         public decimal Amount { get; set; }
         public List<OrderMenuOptionDetail> OrderMenuOptionDetail { get; set; }
+        public string CheckinType { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace POSApp.Data.DataModels.Sales
         public long? TeeBookingId { get; set; }
         public string PaymentType { get; set; }
         public long? LoyaltyPoints { get; set; }
+        public string VoucherType { get; set; }
     }
 }

@@ -82,5 +82,24 @@ namespace POSApp.Data.DataModels.Settings
         public string IsAddress { get; set; }
         public string IsEmailId { get; set; }
         public string IsMobileNo { get; set; }
+        public string AllowMobileCheckIn { get; set; }
+        public string CurrentOnlineOrderingAvailability { get; set; }
+        public decimal? DefaultTeeTimeTax { get; set; }
+        public string EnableCOGSJournalEntry { get; set; }
+        public string EnableOnDemandSound { get; set; }
+        public string EnableSeparateJournalEntrySetupbyTerminalLocation { get; set; }
+        public string EnableSynergyAccounting { get; set; }
+        public string LotterySettingEnabled { get; set; }
+        public string OnDemandOrdering { get; set; }
+        public string PickUpOnDemandOrdering { get; set; }
+        public string ShowMemberPricesonInventoryLabels { get; set; }
+        public string SynergyCompanyName { get; set; }
+        public string SynergySubledgerCode { get; set; }
+        public string Front { get; set; }
+        public string Middle { get; set; }
+        public string Back { get; set; }
+        public string TeeSheetResource { get; set; }
+        public string RequireEmployeesToClockInBeforeOrderCreation { get; set; }
+        public string RequireChartofAccountforEventAdjustment { get; set; }
     }
 }

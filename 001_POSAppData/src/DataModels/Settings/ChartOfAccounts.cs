@@ -3,14 +3,51 @@ namespace POSApp.Data.DataModels.Settings
     public class ChartOfAccounts
     {
         private ChartOfAccounts _backup;
-        public void Backup() { _backup = (ChartOfAccounts)MemberwiseClone(); }
-        public void Reset() { if (_backup == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backup)); } }
-        private ChartOfAccounts _backupGreatPlainsExtension;
-        public void BackupGreatPlainsExtension() { _backupGreatPlainsExtension = (ChartOfAccounts)MemberwiseClone(); }
-        public void ResetGreatPlainsExtension() { if (_backupGreatPlainsExtension == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backupGreatPlainsExtension)); } }
-        private ChartOfAccounts _backupOracleExtension;
-        public void BackupOracleExtension() { _backupOracleExtension = (ChartOfAccounts)MemberwiseClone(); }
-        public void ResetOracleExtension() { if (_backupOracleExtension == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backupOracleExtension)); } }
+        public void Backup()
+        {
+            _backup = (ChartOfAccounts)MemberwiseClone();
+        }
+        /// <summary>
+        /// Puts back every property value saved by the last Backup call.
+        /// </summary>
+        public void Reset()
+        {
+            if (_backup == null)
+            {
+                return;
+            }
+            foreach (var property in GetType().GetProperties())
+            {
+                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
+                {
+                    property.SetValue(this, property.GetValue(_backup));
+                }
+            }
+        }
+        private ChartOfAccountsGreatPlainsExtension _backupGreatPlainsExtension;
+        /// <summary>
+        /// Keeps a copy of the Great Plains extension so that ResetGreatPlainsExtension can undo edits to it.
+        /// </summary>
+        public void BackupGreatPlainsExtension()
+        {
+            _backupGreatPlainsExtension = ChartOfAccountsGreatPlainsExtension == null ? null : new ChartOfAccountsGreatPlainsExtension { Id = ChartOfAccountsGreatPlainsExtension.Id, ClubId = ChartOfAccountsGreatPlainsExtension.ClubId, UnitCode = ChartOfAccountsGreatPlainsExtension.UnitCode };
+        }
+        public void ResetGreatPlainsExtension()
+        {
+            ChartOfAccountsGreatPlainsExtension = _backupGreatPlainsExtension;
+        }
+        private ChartOfAccountsOracleExtension _backupOracleExtension;
+        /// <summary>
+        /// Keeps a copy of the Oracle extension so that ResetOracleExtension can undo edits to it.
+        /// </summary>
+        public void BackupOracleExtension()
+        {
+            _backupOracleExtension = ChartOfAccountsOracleExtension == null ? null : new ChartOfAccountsOracleExtension { Id = ChartOfAccountsOracleExtension.Id, ClubId = ChartOfAccountsOracleExtension.ClubId, Dept = ChartOfAccountsOracleExtension.Dept, Div = ChartOfAccountsOracleExtension.Div, Func = ChartOfAccountsOracleExtension.Func, Fund = ChartOfAccountsOracleExtension.Fund, Future = ChartOfAccountsOracleExtension.Future, Natura = ChartOfAccountsOracleExtension.Natura, Project = ChartOfAccountsOracleExtension.Project };
+        }
+        public void ResetOracleExtension()
+        {
+            ChartOfAccountsOracleExtension = _backupOracleExtension;
+        }
         public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
         public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
         public long? Id { get; set; }

@@ -3,8 +3,27 @@ namespace POSApp.Data.DataModels.Settings
     public class CustomPaymentTypes
     {
         private CustomPaymentTypes _backup;
-        public void Backup() { _backup = (CustomPaymentTypes)MemberwiseClone(); }
-        public void Reset() { if (_backup == null) return; foreach (var p in GetType().GetProperties()) { if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(this, p.GetValue(_backup)); } }
+        public void Backup()
+        {
+            _backup = (CustomPaymentTypes)MemberwiseClone();
+        }
+        /// <summary>
+        /// Puts back every property value saved by the last Backup call.
+        /// </summary>
+        public void Reset()
+        {
+            if (_backup == null)
+            {
+                return;
+            }
+            foreach (var property in GetType().GetProperties())
+            {
+                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
+                {
+                    property.SetValue(this, property.GetValue(_backup));
+                }
+            }
+        }
         public long ClubId { get; set; }
         public long? DebitChartOfAccountId { get; set; }
         public long Id { get; set; }

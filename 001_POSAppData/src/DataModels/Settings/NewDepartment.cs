@@ -10,7 +10,7 @@ namespace POSApp.Data.DataModels.Settings
     /// </summary>
     public class NewDepartment : Bindable
     {
-        public long Id { get; set; }
+        public int Id { get; set; }
         public string Name { get; set; }
         public string Icon { get; set; }
         public long? IconId { get; set; }

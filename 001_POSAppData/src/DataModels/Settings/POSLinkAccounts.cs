@@ -20,5 +20,6 @@ namespace POSApp.Data.DataModels.Settings
         public string DesiIP { get; set; }
         public string PORT { get; set; }
         public bool LogOnOff { get; set; }
+        public long Id { get; set; }
     }
 }

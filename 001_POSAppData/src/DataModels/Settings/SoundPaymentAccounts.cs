@@ -16,5 +16,6 @@ namespace POSApp.Data.DataModels.Settings
         public bool UseSwipe { get; set; }
         public DateTime? CreatedAt { get; set; }
         public DateTime? UpdatedAt { get; set; }
+        public long Id { get; set; }
     }
 }

@@ -28,5 +28,6 @@ namespace POSApp.Data.DataModels.Settings
         public TerminalLocation TerminalLocation { get; set; }
         public bool? EnableSignatureAndTipAfterPayment { get; set; }
         public bool? ShowsDesktopNotification { get; set; }
+        public bool? RequiresPinOnAddEditPay { get; set; }
     }
 }

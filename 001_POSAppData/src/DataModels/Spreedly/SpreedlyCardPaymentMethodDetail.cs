@@ -18,5 +18,6 @@ namespace POSApp.Data.DataModels.Spreedly
         public string card_type { get; set; }
         public int month { get; set; }
         public int year { get; set; }
+        public string CreditOrDebit { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace POSApp.Data.DataModels.Spreedly
         public string month { get; set; }
         public string year { get; set; }
         public string verification_value { get; set; }
+        public string CreditOrDebit { get; set; }
     }
 }

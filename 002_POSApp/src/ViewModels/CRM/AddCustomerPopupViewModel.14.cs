@@ -147,7 +147,24 @@ namespace POSApp.ViewModels.CRM
                     if (response?.Record?.Customer == null)
                         return;
                     CustomerProfileDetails = response.Record.Customer;
-                    Customer = JsonConvert.DeserializeObject<AddCustomerModel>(JsonConvert.SerializeObject(CustomerProfileDetails));
+                    Customer = new AddCustomerModel
+                    {
+                        ID = CustomerProfileDetails.ID,
+                        FirstName = CustomerProfileDetails.FirstName,
+                        LastName = CustomerProfileDetails.LastName,
+                        Email = CustomerProfileDetails.Email,
+                        MobileNo = CustomerProfileDetails.MobileNo,
+                        Gender = CustomerProfileDetails.Gender,
+                        DateOfBirth = CustomerProfileDetails.DateOfBirth,
+                        ClubId = CustomerProfileDetails.ClubId,
+                        CourseId = CustomerProfileDetails.CourseId,
+                        MembershipId = CustomerProfileDetails.MembershipId,
+                        CourseMembershipId = CustomerProfileDetails.CourseMembershipId,
+                        Image = CustomerProfileDetails.Image,
+                        Notes = CustomerProfileDetails.Notes,
+                        Address = CustomerProfileDetails.Address?.GetFullAddress(),
+                    };
+                    CustomerMonitor = new AddCustomerModel { FirstName = Customer.FirstName, LastName = Customer.LastName, Email = Customer.Email, MobileNo = Customer.MobileNo };
                     Address = CustomerProfileDetails.Address ?? new Address();
                     IsMale = CustomerProfileDetails.Gender?.Trim() == "M";
                     IsFemale = CustomerProfileDetails.Gender?.Trim() == "F";

@@ -1,4 +1,5 @@
 using System;
+using POSApp.Data.DataModels.CRM;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -150,7 +150,7 @@ namespace POSApp.ViewModels.EventManager
             {
                 // Finds the course menu entry that matches the selected product by its food item
                 // detail ID. The first match found across all menus is used.
-                MenuItem allMenuItems = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(menu =>
+                POSApp.Models.MenuItem allMenuItems = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(menu =>
                 menu.SubCategory.SelectMany(subCategory => subCategory.MenuItems.Where(menuItem => menuItem.CourseFoodItemDetailID == SelectedMenuProduct.ID))).FirstOrDefault();
 
                 if (allMenuItems.ComboInventoryDetails != null && allMenuItems.ComboInventoryDetails.Count > 0)

@@ -172,7 +172,7 @@ namespace POSApp.ViewModels.EventManager
 		private void GetEventTrackingTerminalLocationList(List<TerminalLocation> terminalLocationsList)
 		{
 			long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-			long? eventId = Eventobj.ID;
+			long eventId = Eventobj.ID;
 
 			IsBusy = true;
 

@@ -789,7 +789,7 @@ namespace POSApp.ViewModels.EventManager
         /// Replaces the list with exactly two entries, first contact then second, even when a slot
         /// is empty.
         /// </summary>
-        private object LoadCustomers()
+        private ObservableCollection<GF_Customer> LoadCustomers()
         {
             CustomerList.Clear();
             CustomerList.Add(new GF_Customer

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using POSApp.Data.DataModels.CRM;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data;

@@ -536,7 +536,7 @@ namespace POSApp.ViewModels.EventManager
                         }
                         fileStream.Close();
                         string extension = Path.GetExtension(selectedFilePath);
-                        Record selectedRecord = ApplicationData.Instance.SelectedCourse;
+                        POSApp.Data.DataModels.Record selectedRecord = ApplicationData.Instance.SelectedCourse;
                         // Without a selected course there is no club id to upload under, so the
                         // upload is silently dropped.
                         if (selectedRecord == null)

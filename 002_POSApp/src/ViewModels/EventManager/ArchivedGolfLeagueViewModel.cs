@@ -351,7 +351,7 @@ namespace POSApp.ViewModels.EventManager
             {
                 // Only rows already loaded into the grid can be matched by event ID. Events on
                 // pages not yet fetched are left as they are.
-                var data = DataSource.Where(x => x.ID == response.EventId).FirstOrDefault();
+                var data = DataSource.OfType<BanquetEvent>().Where(x => x.ID == response.EventId).FirstOrDefault();
 
 
                 if (data!=null)

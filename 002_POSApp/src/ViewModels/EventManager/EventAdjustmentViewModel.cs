@@ -363,7 +363,7 @@ namespace POSApp.ViewModels.EventManager
 
             };
 
-            string courseId = ApplicationData.Instance.SelectedCourse.ID;
+            string courseId = ApplicationData.Instance.SelectedCourse.ID.ToString();
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.EventAdjustment, Method.POST);
             var jsonToSend = JsonConvert.SerializeObject(clientRequest);

@@ -1,4 +1,5 @@
 using POSApp.Common;
+using POSApp.Data.DataModels.CRM;
 using POSApp.Config;
 
 using POSApp.Data.DataModels;

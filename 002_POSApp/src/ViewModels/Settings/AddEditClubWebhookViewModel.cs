@@ -216,7 +216,7 @@ namespace POSApp.ViewModels.Settings
                                 var Record = response.Record;
                                 IsAllDataLoaded = true;
                                 AddClubWebhookView.Close();
-                                AlertManager.ShowAlert(response.Message, delayTimeInMiliSeconds: 2000);
+                                AlertManager.ShowAlert(response.Message, duration: 2000);
                             }
 
                         }

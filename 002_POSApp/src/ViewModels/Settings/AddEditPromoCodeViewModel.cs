@@ -488,7 +488,7 @@ namespace POSApp.ViewModels.Settings
                     }
                     else
                     {
-                        HandleUnprocessableResponseErrorMessage(isErrorCodeOnly: true, responseErrorMessage: null);
+                        HandleUnprocessableResponseErrorMessage(alertUser: true, response: null);
                     }
 
                     if (response == null)

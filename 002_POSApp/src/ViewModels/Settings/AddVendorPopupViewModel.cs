@@ -262,7 +262,7 @@ namespace POSApp.ViewModels.Settings
                                 {
                                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                     {
-                                        AlertManager.ShowAlert(response.Message, autoClose: 2000);
+                                        AlertManager.ShowAlert(response.Message, duration: 2000);
                                         if (AfterAddVendor != null)
                                         {
                                             AfterAddVendor(null, null);
@@ -362,7 +362,7 @@ namespace POSApp.ViewModels.Settings
                                 {
                                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                     {
-                                        AlertManager.ShowAlert(response.Message, autoClose: 2000);
+                                        AlertManager.ShowAlert(response.Message, duration: 2000);
                                         if (AfterAddVendor != null)
                                         {
                                             AfterAddVendor(null, null);

@@ -159,7 +159,7 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
-                    HandleUnprocessableResponseErrorMessage(hasUserMessage: true);
+                    HandleUnprocessableResponseErrorMessage(alertUser: true);
                 }
             });
         }
@@ -378,7 +378,7 @@ namespace POSApp.ViewModels.Settings
                 else
                 {
                     // When the log check fails, nothing is deleted.
-                    HandleUnprocessableResponseErrorMessage(hasUserMessage: true);
+                    HandleUnprocessableResponseErrorMessage(alertUser: true);
                 }
             });
         }

@@ -8,7 +8,6 @@ using POSApp.DialogWindows.Settings;
 using POSApp.Models;
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel.Composition;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
@@ -20,7 +19,6 @@ namespace POSApp.ViewModels.Settings
     /// rule with the rate kind of the screen it came from; IsRateSaved tells the caller whether
     /// to reload.
     /// </summary>
-    [Export(typeof(ClassRateAddEditViewModel))]
     public class ClassRateAddEditViewModel : ViewModelBase
     {
         private readonly ClassRateAddEditView view;

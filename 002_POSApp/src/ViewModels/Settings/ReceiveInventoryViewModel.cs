@@ -1086,7 +1086,7 @@ namespace POSApp.ViewModels.Settings
                                     // The first page is shown in reverse of the server's order.
                                     // Later pages appended by LoadNextVendors keep the server's
                                     // order.
-                                    Vendors = new ObservableCollection<POSApp.Data.DataModels.Settings.Vendor>(content.Record.Vendors.Reverse());
+                                    Vendors = new ObservableCollection<POSApp.Data.DataModels.Settings.Vendor>(Enumerable.Reverse(content.Record.Vendors));
                                 }
                                 else
                                 {

@@ -247,7 +247,7 @@ namespace POSApp.ViewModels.Settings
                         strhighestprice = Convert.ToString(DiscountPriceRange.HigestPrice);
                         strlowestprice = Convert.ToString(DiscountPriceRange.LowestPrice);
 
-                        if (Convert.ToBoolean(POSApp.Config.ApplicationData.Instance.Settings.ShowMemberPricesonInventoryLabels.ToString()))
+                        if (Convert.ToBoolean(POSApp.ApplicationData.Instance.Settings.ShowMemberPricesonInventoryLabels.ToString()))
                         {
                             // When the selling price equals both ends of the range, no member
                             // price is shown, because it would only repeat the normal price.
@@ -289,7 +289,7 @@ namespace POSApp.ViewModels.Settings
                     para1.Alignment = Element.ALIGN_CENTER;
                     // Step 8: Adding more chunk                   
                     //item name
-                    Font f1 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 10, Font.BOLD, BaseColor.BLACK);
+                    Font f1 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 10, Font.BOLD, BaseColor.Black);
                     Chunk c2 = new Chunk(FullName, f1);
                     para1.Add(c2);
                     Itemprintlist.Add(para1);
@@ -300,7 +300,7 @@ namespace POSApp.ViewModels.Settings
                     paraS.SetLeading(4f, 0);
                     // Step 5: Setting the allignment
                     paraS.Alignment = 1;
-                    Font fontSpace = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 4, Font.BOLD, BaseColor.BLACK);
+                    Font fontSpace = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 4, Font.BOLD, BaseColor.Black);
                     Chunk cs = new Chunk(" ", fontSpace);
                     paraS.Add(cs);
                     Itemprintlist.Add(paraS);
@@ -331,7 +331,7 @@ namespace POSApp.ViewModels.Settings
                     // Step 5: Setting the allignment
                     para.Alignment = Element.ALIGN_CENTER;
                     // Step 8: Adding more chunk
-                    Font f2 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 9, Font.NORMAL, BaseColor.BLACK);
+                    Font f2 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 9, Font.NORMAL, BaseColor.Black);
                     if (MemberPrice != string.Empty)
                     {
                         Chunk chunk1 = new Chunk(" " + MemberPrice, f2);
@@ -341,16 +341,16 @@ namespace POSApp.ViewModels.Settings
                     // edge, while the member price stays on the left of the same line.
                     Chunk c = new Chunk(new VerticalPositionMark());
                     para.Add(c);
-                    Font f3 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 6, Font.BOLD, BaseColor.BLACK);
+                    Font f3 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 6, Font.BOLD, BaseColor.Black);
                     Chunk chunk3 = new Chunk("  $ ", f3);
                     // The raised, smaller "$" and the cents sit beside the large whole-dollar
                     // figure, like a shelf price tag.
                     chunk3.SetTextRise(4f);
                     para.Add(chunk3);
-                    Font f4 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 12, Font.BOLD, BaseColor.BLACK);
+                    Font f4 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 12, Font.BOLD, BaseColor.Black);
                     Chunk chunk = new Chunk(BeforePrice, f4);   
                     para.Add(chunk);
-                    Font f5 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 6, Font.BOLD, BaseColor.BLACK);
+                    Font f5 = FontFactory.GetFont("proxima-nova-alt", "Cp1250", true, 6, Font.BOLD, BaseColor.Black);
                     Chunk chunk2 = new Chunk(" " + AfterPrice, f5);
                     chunk2.SetUnderline(0.5f, 3f);
                     chunk2.SetTextRise(4f);

@@ -130,6 +130,16 @@ namespace POSApp.ViewModels.Settings
             AddRegisterNotes.Close();
         }
 
+        /// <summary>
+        /// The grid's selected note; Select opens it for editing.
+        /// </summary>
+        public RegisterNote SelectedNote { get; set; }
+
+        public void Select()
+        {
+            EditNote(SelectedNote);
+        }
+
         private void EditNote(object noteObj)
         {
             AddRegisterNotesPopup AddRegisterNotes = new AddRegisterNotesPopup((noteObj as RegisterNote), RefreshEvent)
@@ -183,6 +193,20 @@ namespace POSApp.ViewModels.Settings
                 });
             }
 
+        }
+
+        /// <summary>
+        /// Reloads the first page with the current search text.
+        /// </summary>
+        public void Refresh()
+        {
+            LoadFirstPageWithCurrentParams();
+        }
+
+        public void Search(string searchText)
+        {
+            SearchText = searchText;
+            PopulateRecords();
         }
 
         public void Refresh(object sender, EventArgs e)

@@ -106,11 +106,11 @@ namespace POSApp.ViewModels.Settings
 
         private void DeleteTerminal(Terminal terminal)
         {
-            if (terminal?.Id == null)
+            if (terminal == null)
                 return;
             if (MessageBox.Show("Do you want to delete terminal '" + terminal.Title + "' ?", "Confirm Delete", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) != MessageBoxResult.Yes)
                 return;
-            POSDataAccess.DeleteTerminal(terminal.Id.Value, x =>
+            POSDataAccess.DeleteTerminal(Convert.ToInt32(terminal.Id), x =>
             {
                 if (x.StatusCode == HttpStatusCode.Unauthorized)
                 {

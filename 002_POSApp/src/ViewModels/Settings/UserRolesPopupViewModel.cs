@@ -86,7 +86,7 @@ namespace POSApp.ViewModels.Settings
         private void ExecuteDataLoad(int subDepartmentId)
         {
             POSDataAccess.GetActiveRolesforSubDept(ApplicationData.Instance.SelectedCourse.Club.ClubId, subDepartmentId,
-              action: (xx) =>
+              callback: (xx) =>
               {
                   if (xx.StatusCode == HttpStatusCode.Unauthorized)
                   {
@@ -135,7 +135,7 @@ namespace POSApp.ViewModels.Settings
                             CourseMenuId = SubDepartment.CourseMenuId
                 }).ToList();
                 POSDataAccess.SaveSubDepartmentRoleActive(ClubId,list,
-                 action: (xx) =>
+                 callback: (xx) =>
                  {
                      if (xx.StatusCode == HttpStatusCode.Unauthorized)
                      {

@@ -4,7 +4,10 @@ namespace POSApp.Data.DataModels.Settings.PurchaseOrders
     {
         public string Barcode { get; set; }
         public string BarcodeType { get; set; }
-        public void CalculateTotals() { ProductCost = PurchaseQuantity * UnitCost; }
+        public void CalculateTotals()
+        {
+            ProductCost = PurchaseQuantity * UnitCost;
+        }
         public int CourseFoodItemDetailId { get; set; }
         public decimal? CurrentUnitCost { get; set; }
         public long Id { get; set; }

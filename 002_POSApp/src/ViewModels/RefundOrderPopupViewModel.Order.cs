@@ -420,6 +420,19 @@ namespace POSApp.ViewModels
             Totalrefund = RefundAmount + RefundTax + RefundServiceCharge;
         }
 
+
+        /// <summary>
+        /// The hole counts that can be returned for a booking: 0 to 18 for an 18-hole booking,
+        /// 0 to 9 otherwise.
+        /// </summary>
+        public List<int> FillDropDown(int holeIs18)
+        {
+            var noOfHoles = new List<int>();
+            for (int i = 0; i <= (holeIs18 == 18 ? 18 : 9); i++)
+                noOfHoles.Add(i);
+            return noOfHoles;
+        }
+
         #endregion
     }
 }

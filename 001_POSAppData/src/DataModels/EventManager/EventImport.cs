@@ -1,6 +1,0 @@
-namespace POSApp.Data.DataModels.EventManager
-{
-    public class EventImport
-    {
-    }
-}
