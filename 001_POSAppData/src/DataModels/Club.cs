@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels
@@ -9,5 +10,17 @@ namespace POSApp.Data.DataModels
         public string ClubName { get; set; }
         public string TimeZoneId { get; set; }
         public string Address { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Country { get; set; }
+        public string Phone { get; set; }
+
+        /// <summary>
+        /// Address, city, state and country joined by commas, leaving out the empty parts.
+        /// </summary>
+        public string FullAddrress()
+        {
+            return string.Join(", ", new[] { Address, City, State, Country }.Where(part => !string.IsNullOrWhiteSpace(part)));
+        }
     }
 }

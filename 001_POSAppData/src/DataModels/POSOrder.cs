@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace POSApp.Data.DataModels
 {
@@ -125,6 +126,75 @@ namespace POSApp.Data.DataModels
             public const string Select = "Select Type";
             public const string Percentage = "Percentage";
             public const string Dollar = "Dollar";
+        }
+            /// <summary>
+        /// The request that saves the order as it stands, before any payment.
+        /// </summary>
+        public CreateOrderRequestBody CreateOrderRequestForInitialSave()
+        {
+            var request = CreateOrderRequest();
+            request.IsCompleted = false;
+            return request;
+        }
+
+        public CreateOrderRequestBody CreateOrderRequest()
+        {
+            return new CreateOrderRequestBody
+            {
+                ID = ID,
+                CustomerId = Customer?.CustomerId ?? CustomerId,
+                GolferID = Customer?.GolferId ?? GolferID,
+                Customer = Customer,
+                IsCompleted = IsCompleted,
+                PaymentMethods2 = PaymentMethods2
+            };
+        }
+
+        /// <summary>
+        /// Saves the order on the server and takes the ID the server gives it.
+        /// </summary>
+        public Task<CreateOrderResponseBody> SaveForIdAsync(CreateOrderRequestBody request)
+        {
+            var completion = new TaskCompletionSource<CreateOrderResponseBody>();
+            Repository.DataAccess.SubmitPosOrderAPI1(request, response =>
+            {
+                CreateOrderResponseBody body = null;
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                {
+                    body = Newtonsoft.Json.JsonConvert.DeserializeObject<CreateOrderResponseBody>(response.Content);
+                    if (body?.Record != null)
+                    {
+                        UpdateWithResponse(body.Record);
+                    }
+                }
+                completion.SetResult(body);
+            });
+            return completion.Task;
+        }
+
+        /// <summary>
+        /// Takes over what the server saved: the order ID, its customer ids, completion and
+        /// payments.
+        /// </summary>
+        public void UpdateWithResponse(CreateOrderRequestBody record)
+        {
+            if (record == null)
+            {
+                return;
+            }
+            ID = record.ID;
+            CustomerId = record.CustomerId;
+            GolferID = record.GolferID;
+            IsCompleted = record.IsCompleted;
+            PaymentMethods2 = record.PaymentMethods2;
+        }
+
+        /// <summary>
+        /// An order without a customer, or with a customer that has no id, is anonymous.
+        /// </summary>
+        public bool IsOrderAnonymous()
+        {
+            return Customer == null || (Customer.CustomerId <= 0 && Customer.GolferId <= 0);
         }
     }
 }

@@ -7,6 +7,7 @@ using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.Models;
 using System;
+using POSApp.Common;
 using System.Collections.Generic;
 using System.Net;
 using System.Windows;
@@ -385,11 +386,11 @@ namespace POSApp.DataAccessHelper
                 Info("OnUpdatefailedVoidPayment - INIT");
 
 
-                if (paymentRequestBody.PaymentType == (int)InnerEnums.PaymentMethodType.POSlink)
+                if (paymentRequestBody.PaymentType == (int)PaymentMethodEnum.POSLinkPayments)
                 {
                     Info("OnUpdatefailedVoidPayment - POSlink");
                 }
-                else if (paymentRequestBody.PaymentType == (int)InnerEnums.PaymentMethodType.CardConnect)
+                else if (paymentRequestBody.PaymentType == (int)PaymentMethodEnum.CardConnectPayment)
                 {
                     Info("OnUpdatefailedVoidPayment - Card Connect");
                     // The reversal needs the retref and merchid from the processor's original auth
@@ -436,7 +437,7 @@ namespace POSApp.DataAccessHelper
 
 
                 }
-                else if (paymentRequestBody.PaymentType == (int)InnerEnums.PaymentMethodType.CloverConnect)
+                else if (paymentRequestBody.PaymentType == (int)PaymentMethodEnum.CloverConnectPayment)
                 {
                     Info("OnUpdatefailedVoidPayment - Clover Connect");
                     CloverConnectAuthResponse ccAuthResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<CloverConnectAuthResponse>(paymentRequestBody.CloverConnectJsonResponse);

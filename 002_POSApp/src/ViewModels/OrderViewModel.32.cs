@@ -6,10 +6,14 @@ using POSApp.DialogWindows;
 using POSApp.DialogWindows.Members;
 using POSApp.Models;
 using POSApp.ViewModels.Payment;
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
+using System.Threading.Tasks;
 using System.Windows.Input;
+using Customer = POSApp.Data.DataModels.Customer;
+using POSApp.Extensions;
 
 namespace POSApp.ViewModels
 {
@@ -245,6 +249,90 @@ namespace POSApp.ViewModels
         public ICommand OpenCommand => openCommand ?? (openCommand = new DelegateCommand<object>(OpenRegisterAction));
 
         #endregion
+
+        /// <summary>
+        /// Shows the register's selected order: the selected seat of the table when there is one,
+        /// else the selected tab.
+        /// </summary>
+        public void RefreshSelectedOrder()
+        {
+            var data = ApplicationData.Instance;
+            POSOrder selectedOrder = null;
+            if (data.SelectedSeatIndex >= 0 && data.SelectedSeatIndex < data.SeatOrders.Count)
+            {
+                selectedOrder = data.SeatOrders[data.SelectedSeatIndex];
+            }
+            else if (data.SelectedPOSOrderIndex >= 0 && data.SelectedPOSOrderIndex < data.POSOrders.Count)
+            {
+                selectedOrder = data.POSOrders[data.SelectedPOSOrderIndex];
+            }
+            LoadOrder(selectedOrder);
+        }
+
+        /// <summary>
+        /// Fills the panel's line lists, exemptions and discount from the order and recomputes
+        /// the totals. The lists are refilled rather than replaced, so bindings keep them.
+        /// </summary>
+        private void LoadOrder(POSOrder order)
+        {
+            POSOrder = order;
+            MenuCollection.Clear();
+            TeeBookings.Clear();
+            TeeGroupBookingCheckins.Clear();
+            MembershipIds.Clear();
+            PunchCards.Clear();
+            if (order != null)
+            {
+                order.Items?.ForEach(MenuCollection.Add);
+                order.TeeBookings?.ForEach(TeeBookings.Add);
+                order.TeeGroupBookingCheckins?.ForEach(TeeGroupBookingCheckins.Add);
+                order.MembershipIds?.ForEach(MembershipIds.Add);
+                order.PunchCards?.ForEach(PunchCards.Add);
+                TaxExempt = order.TaxExempt;
+                ServiceChargeExempt = order.ServiceChargeExempt;
+                Discount = order.Discount;
+                DiscountType = order.DiscountType;
+            }
+            UpdateTotal();
+        }
+
+        /// <summary>
+        /// Builds a new order for the customer, with its employees, tab name and table, and saves
+        /// it so it has an ID. The order is not put on the register; the caller adds it.
+        /// </summary>
+        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber)
+        {
+            var result = new GenericReturnResult();
+            var order = POSViewModel.CreateNewOrder(customer);
+            order.CourseID = ApplicationData.Instance.SelectedCourse.ID;
+            order.OrderCourseUsers = orderCourseUsers != null ? new List<OrderCourseUser>(orderCourseUsers) : new List<OrderCourseUser>();
+            order.TabName = tabName;
+            order.TableNumber = tableNumber;
+            try
+            {
+                var response = await order.SaveForIdAsync(order.CreateOrderRequestForInitialSave());
+                result.Status = response != null && response.Status == 1;
+                if (!result.Status)
+                {
+                    result.Errors.Add(new ErrorWithException { ErrorMessage = response?.Message ?? "The order could not be saved." });
+                }
+            }
+            catch (Exception ex)
+            {
+                result.Errors.Add(new ErrorWithException { ErrorMessage = ex.Message, Exception = ex });
+            }
+            result.ReturnObject = order;
+            return result;
+        }
+
+        /// <summary>
+        /// Same as CreateNewOrderWithoutAdding2, returning the order whether or not it saved.
+        /// </summary>
+        public async Task<POSOrder> CreateNewOrderWithoutAdding(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber)
+        {
+            var result = await CreateNewOrderWithoutAdding2(customer, orderCourseUsers, tabName, tableNumber);
+            return (POSOrder)result.ReturnObject;
+        }
 
         /// <summary>
         /// Recomputes the subtotal, tax and total of the selected order.

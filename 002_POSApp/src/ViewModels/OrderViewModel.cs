@@ -12,8 +12,17 @@ namespace POSApp.ViewModels
 {
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
+        /// <summary>
+        /// The order panel follows the register's selection: POSViewModel publishes the selected
+        /// order and the panel shows it.
+        /// </summary>
         public void OnImportsSatisfied()
         {
+            if (EventAggregator == null)
+            {
+                EventAggregator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Microsoft.Practices.Prism.Events.IEventAggregator>();
+            }
+            EventAggregator.GetEvent<POSApp.Events.POSOrderSelectedEvent>().Subscribe(LoadOrder);
         }
 
         public async void MoveToExistingOrder(POSOrder targetOrder, OrderDetails orderDetail)

@@ -671,6 +671,51 @@ namespace POSApp.Views
 
         #region Booking dialogs and schedule handlers
 
+        private POSApp.DialogWindows.SpecialEvent.AddGolfLeague addgolfleague;
+        private POSApp.DialogWindows.SpecialEvent.AddGolfOutingEventPopup addGolfOutingEventPopup;
+        private POSApp.DialogWindows.SpecialEvent.GolfOutingAddNewEventWindow golfOutingAddNewEventWindow;
+        private GolfLeagueCheckinPopup chekinpopup;
+        private bool _IsFinished = true;
+
+        /// <summary>
+        /// Runs the action at once, or, when the terminal requires a PIN to add, edit or pay, after
+        /// a valid PIN has been entered; the PIN's user becomes the current PIN lock user.
+        /// </summary>
+        private void ExecuteWithPinIfRequired(Action action)
+        {
+            if (ApplicationData.Instance.CurrentTerminal?.RequiresPinOnAddEditPay != true)
+            {
+                action();
+                return;
+            }
+            var pinPopup = new AdminUserPinPopup();
+            pinPopup.Owner = Application.Current.MainWindow;
+            pinPopup.Login.Click += (s, args) =>
+            {
+                pinPopup.Login.IsEnabled = false;
+                POSDataAccess.GetUniqueIdentificationPin2(ApplicationData.Instance.SelectedCourse.Club.ClubId, pinPopup.Pin, response =>
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        var apiResponse = JsonConvert.DeserializeObject<UniquePinModel2>(response.Content);
+                        if (apiResponse != null && apiResponse.Status == 1 && apiResponse.record.Valid && apiResponse.record.User != null)
+                        {
+                            ApplicationData.Instance.CurrentPinLockUser = apiResponse.record.User;
+                            pinPopup.Close();
+                            action();
+                        }
+                        else
+                        {
+                            pinPopup.Login.IsEnabled = true;
+                            MessageBox.Show(apiResponse?.Message ?? "Invalid PIN", "Fairway Desk", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            pinPopup.ClearBtn_Click(null, null);
+                        }
+                    }));
+                });
+            };
+            pinPopup.ShowDialog();
+        }
+
         /// <summary>
         /// The booking dialog of the tee sheet's booking menu (edit, customer search, remove).
         /// </summary>

@@ -47,6 +47,219 @@ namespace POSApp.Views
         {
         }
 
+        #region Handlers of the starter sheet
+            
+        /// <summary>
+        /// The null check guards against AfterAdd firing when no outing popup was opened from this
+        /// view.
+        /// </summary>
+        public void AddEventPopupViewModel_AfterAdd3(object sender, EventArgs e)
+        {
+            if (addGolfOutingEventPopup != null)
+            {
+                addGolfOutingEventPopup.Close();
+                viewModel.GetData();
+            }
+        }
+      
+        
+       
+        public void AddEventPopupViewModel_AfterAdd4(object sender, EventArgs e)
+        {
+            if (starterAddgolfleague != null)
+            {
+                starterAddgolfleague.Close();
+                viewModel.GetData();
+            }
+        }
+
+        private void BookMultipleSlotsClose_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.IsBookMultipleSlotsOpen = false;
+            BookMultipleSlotsDialog.Close();
+        }
+
+        private void NumberOfGolflerTextBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            // At five characters every key is blocked, including Backspace; only the mouse can
+            // edit the field further.
+            if(NumberOfGolflerTextBox.Text.Length == 5)
+            {
+                e.Handled = true;
+                return;
+            }
+
+            handleForNonNumericKey(e);            
+
+        }
+
+        private void GroupPrice1TextBox_KeyDown(object sender, KeyEventArgs e)
+        {
+
+            handleKeyPressedForDecimalNumberInput(sender, e);
+        }
+
+        private void GroupPrice2TextBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            handleKeyPressedForDecimalNumberInput(sender, e);
+        }
+
+        private void lstBox_LoadingRow(object sender, DataGridRowEventArgs e)
+        {
+           
+        }
+
+        private void ScheduleView1_AppointmentSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// Cancels Telerik's built-in appointment dialog so only the screen's own booking dialogs
+        /// appear. The same applies to the other two schedule views.
+        /// </summary>
+        private void scheduleView_ShowDialog(object sender, Telerik.Windows.Controls.ShowDialogEventArgs e)
+        {
+            if (e.DialogViewModel is AppointmentDialogViewModel)
+            {
+                e.Cancel = true;
+            }
+        }
+
+        private void scheduleView1_ShowDialog(object sender, Telerik.Windows.Controls.ShowDialogEventArgs e)
+        {
+            if (e.DialogViewModel is AppointmentDialogViewModel)
+            {
+                e.Cancel = true;
+            }
+        }
+
+        private void scheduleView2_ShowDialog(object sender, Telerik.Windows.Controls.ShowDialogEventArgs e)
+        {
+            if (e.DialogViewModel is AppointmentDialogViewModel)
+            {
+                e.Cancel = true;
+            }
+        }
+
+        private void ButtonCurrentDate_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SelectedDate = DateTime.Today;
+        }
+
+
+        private void ButtonSaturday_Click(object sender, RoutedEventArgs e)
+        {
+            DateTime dater = DateTime.Today.AddDays(DayOfWeek.Saturday - DateTime.Today.DayOfWeek);
+            viewModel.SelectedDate = dater;
+        }
+
+        /// <summary>
+        /// Moves to the coming Sunday: on a Monday (1), 7 - 1 = 6 days ahead. On a Sunday it stays
+        /// on today.
+        /// </summary>
+        private void ButtonSunday_Click(object sender, RoutedEventArgs e)
+        {
+            DayOfWeek dayOfWeek = DateTime.Now.DayOfWeek;
+            int day = (int)dayOfWeek;
+
+            if (day != 0)
+            {
+                DateTime nextdayOfWeek = DateTime.Now.AddDays(7 - day);
+                // Time of day is dropped so SelectedDate is a pure date.
+                DateTime newDate = nextdayOfWeek.Date;
+                viewModel.SelectedDate = newDate;
+            }
+            else
+            {
+                viewModel.SelectedDate = DateTime.Today;
+            }
+        }
+
+        private void ButtonTomorrow_Click(object sender, RoutedEventArgs e)
+        {
+            // DateTime.Now keeps the current time of day, unlike the Sunday and Saturday buttons,
+            // which select a date only.
+            DateTime newDate = DateTime.Now.AddDays(1);
+            viewModel.SelectedDate = newDate;
+        }
+
+        /// <summary>
+        /// The open flag is cleared before closing the dialog.
+        /// </summary>
+        private void blockBookingClose_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.IsBlockTeeSlotOpen = false;
+            blockDialog.Close();
+        }
+
+
+        private POSApp.DialogWindows.SpecialEvent.StarterAddGolfLeague starterAddgolfleague;
+        private POSApp.DialogWindows.SpecialEvent.AddGolfOutingEventPopup addGolfOutingEventPopup;
+
+        /// <summary>
+        /// Opens the starter's add booking dialog for the given time on the given number of tee
+        /// resources.
+        /// </summary>
+        private void ShowAddTeeBookingDialog(StarterViewModel starterViewModel, DateTime startTime, DateTime endTime, int holeGroup)
+        {
+            var intervals = new System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.TeeTimeInterval>();
+            if (starterViewModel.TeeTimeInterval != null)
+            {
+                intervals.Add(starterViewModel.TeeTimeInterval);
+            }
+            var dialog = new StarterAddEditTeeBookingPopupView("StarterView", null, null, EventAggregator, holeGroup, startTime, endTime, intervals, starterViewModel);
+            dialog.Owner = Application.Current.MainWindow;
+            dialog.ShowDialog();
+        }
+
+        /// <summary>
+        /// Opens the starter's edit booking dialog for the appointment selected on the schedule view.
+        /// </summary>
+        private void ShowEditTeeBookingDialog(RadScheduleView scheduleView, StarterViewModel starterViewModel, int holeGroup)
+        {
+            var appointment = scheduleView.SelectedAppointment as starterCustomAppt;
+            if (appointment == null)
+            {
+                return;
+            }
+            var intervals = new System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.TeeTimeInterval>();
+            if (starterViewModel.TeeTimeInterval != null)
+            {
+                intervals.Add(starterViewModel.TeeTimeInterval);
+            }
+            var dialog = new StarterAddEditTeeBookingPopupView("StarterView", null, null, EventAggregator, holeGroup, appointment, intervals, starterViewModel);
+            dialog.Owner = Application.Current.MainWindow;
+            dialog.ShowDialog();
+        }
+
+        private void scheduleView_KeyEnterMiddle(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter && sender is RadScheduleView scheduleView && scheduleView.DataContext is StarterViewModel starterViewModel
+                && starterViewModel.Interval != null && scheduleView.SelectedSlot != null)
+            {
+                ShowAddTeeBookingDialog(starterViewModel, scheduleView.SelectedSlot.Start, scheduleView.SelectedSlot.End, 3);
+                StarterEditAppointmentDialogViewModel.isDirty = false;
+            }
+            if (e is not null)
+            {
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// Delete on a schedule view deletes the booking, as the Delete menu item does.
+        /// </summary>
+        private void scheduleView_AppointmentDeleted(object sender, AppointmentDeletedEventArgs e)
+        {
+            if (e.Appointment is starterCustomAppt appointment)
+            {
+                viewModel.CancelTeeBookingToPOSOrder(appointment);
+            }
+        }
+        private StarterEditAppointmentDialogViewModel starterEditAppointmentDialogVm;
+        #endregion
+
         #region keyboardDoubleclick Functionality
         private void scheduleView_KeyEnterBack(object sender, KeyEventArgs e)
         {

@@ -31,5 +31,7 @@ namespace POSApp.Data.DataModels.Sales
         public decimal? Subtotal { get; set; }
         public decimal? TaxAmount { get; set; }
         public decimal? GrandTotal { get; set; }
+        public long? CustomerId { get; set; }
+        public long? GolferID { get; set; }
     }
 }

@@ -2,6 +2,13 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class CharityContribution
     {
+        public long ClubId { get; set; }
+        public long? CreditChartOfAccountId { get; set; }
+        public long Id { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
+        public string Name { get; set; }
+        public CharityContributionChartOfAccounts SelectedChartOfAccount { get; set; }
         private CharityContribution _backup;
         public void Backup()
         {
@@ -24,12 +31,5 @@ namespace POSApp.Data.DataModels.Settings
                 }
             }
         }
-        public long ClubId { get; set; }
-        public long? CreditChartOfAccountId { get; set; }
-        public long Id { get; set; }
-        public bool IsDeleted { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
-        public string Name { get; set; }
-        public CharityContributionChartOfAccounts SelectedChartOfAccount { get; set; }
     }
 }

@@ -2,6 +2,11 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class ChartOfAccounts
     {
+        public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
+        public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
+        public long? Id { get; set; }
+        public string Name { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
         private ChartOfAccounts _backup;
         public void Backup()
         {
@@ -48,10 +53,5 @@ namespace POSApp.Data.DataModels.Settings
         {
             ChartOfAccountsOracleExtension = _backupOracleExtension;
         }
-        public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
-        public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
-        public long? Id { get; set; }
-        public string Name { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
     }
 }

@@ -2,6 +2,13 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class CustomPaymentTypes
     {
+        public long ClubId { get; set; }
+        public long? DebitChartOfAccountId { get; set; }
+        public long Id { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
+        public string Name { get; set; }
+        public CustomPaymentTypeChartOfAccounts SelectedChartOfAccount { get; set; }
         private CustomPaymentTypes _backup;
         public void Backup()
         {
@@ -24,12 +31,5 @@ namespace POSApp.Data.DataModels.Settings
                 }
             }
         }
-        public long ClubId { get; set; }
-        public long? DebitChartOfAccountId { get; set; }
-        public long Id { get; set; }
-        public bool IsDeleted { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
-        public string Name { get; set; }
-        public CustomPaymentTypeChartOfAccounts SelectedChartOfAccount { get; set; }
     }
 }

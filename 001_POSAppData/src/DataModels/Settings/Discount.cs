@@ -7,20 +7,20 @@ namespace POSApp.Data.DataModels.Settings
         public int ClubId { get; set; }
         public DateTime CreatedAt { get; set; }
         public bool IsDiscountRuleEnabled { get; set; }
-        public void EnbaleDiscountRule()
-        {
-            IsDiscountRuleEnabled = true;
-        }
         public bool IsViewEditEnabled { get; set; }
-        public void EnbaleViewEdit()
-        {
-            IsViewEditEnabled = true;
-        }
         public int? Id { get; set; }
         public string Title { get; set; }
         public DateTime UpdatedAt { get; set; }
         public decimal? ValueAmount { get; set; }
         public decimal? ValuePercentage { get; set; }
         public string ValueType { get; set; }
+        public void EnbaleDiscountRule()
+        {
+            IsDiscountRuleEnabled = true;
+        }
+        public void EnbaleViewEdit()
+        {
+            IsViewEditEnabled = true;
+        }
     }
 }

@@ -2,6 +2,14 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class PunchCardTypeRateUsageStrategy
     {
+        public long? ClubId { get; set; }
+        public int CourseId { get; set; }
+        public string CourseName { get; set; }
+        public long Id { get; set; }
+        public bool IsReadOnlyModeRow { get; set; }
+        public long PunchCardTypeId { get; set; }
+        public int Quantity { get; set; }
+        public int? Rate { get; set; }
         private PunchCardTypeRateUsageStrategy _backup;
         public void Backup()
         {
@@ -24,13 +32,5 @@ namespace POSApp.Data.DataModels.Settings
                 }
             }
         }
-        public long? ClubId { get; set; }
-        public int CourseId { get; set; }
-        public string CourseName { get; set; }
-        public long Id { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
-        public long PunchCardTypeId { get; set; }
-        public int Quantity { get; set; }
-        public int? Rate { get; set; }
     }
 }

@@ -42,11 +42,6 @@ namespace POSApp.ViewModels.Members {
         }
     }
 
-    public class PaymentTypeList {
-        public string Id { get; set; }
-        public string PaymentType { get; set; }
-
-    }
     public class CustomerOrderExcelData {
         public long? OrderID { get; set; }
         public string OrderDate { get; set; }

@@ -11,10 +11,12 @@ using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using RestSharp;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
@@ -322,6 +324,33 @@ namespace POSApp.ViewModels.Report
 			{
 				_ExcelUtility.Abort();
 				_ExcelUtility = null;
+			}
+		}
+
+		/// <summary>
+		/// Shows the rows of a report call's answer: rows picks them out of the deserialized body. A 401
+		/// ends the session; an aborted call keeps the view as it is.
+		/// </summary>
+		protected void ShowRows<TResponse>(IRestResponse response, Func<TResponse, IEnumerable<object>> rows)
+		{
+			if (response.StatusCode == HttpStatusCode.Unauthorized)
+			{
+				LogoutonUnAuthorizedAccess();
+				return;
+			}
+			SpinnerVisibility = Visibility.Collapsed;
+			if (response.StatusCode == HttpStatusCode.OK)
+			{
+				DataSource = new ObservableCollection<object>(rows(JsonConvert.DeserializeObject<TResponse>(response.Content)) ?? Enumerable.Empty<object>());
+				ShowViewComponents();
+			}
+			else if (response.ResponseStatus == RestSharp.ResponseStatus.Aborted)
+			{
+				ShowViewComponents();
+			}
+			else
+			{
+				HandleUnprocessableResponseErrorMessage(true, response);
 			}
 		}
 

@@ -212,7 +212,7 @@ namespace POSApp.ViewModels.Settings
                     Order = "Descending";
                 }
                 // create record for calling api to search
-                CurrentDataLoadRequestHandle = POSDataAccess.SearchPunchCardTypesTask(this.SearchText, ApplicationData.Instance.SelectedCourse.Club.ClubId, this.pageToLoad, this.pageSize, includeInActive: false, xx =>
+                CurrentDataLoadRequestHandle = POSDataAccess.SearchPunchCardTypesTask(this.SearchText, ApplicationData.Instance.SelectedCourse.Club.ClubId, this.pageToLoad, this.pageSize, isDeleted: false, xx =>
                 {
                     if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
@@ -250,7 +250,7 @@ namespace POSApp.ViewModels.Settings
                     }
                     // An aborted request, for example one superseded by a newer search, just
                     // restores the view and shows no error.
-                    if (xx.ResponseStatus == ResponseStatus.Aborted)
+                    if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
                     {
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {

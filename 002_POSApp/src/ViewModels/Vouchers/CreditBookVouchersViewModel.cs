@@ -544,7 +544,7 @@ namespace POSApp.ViewModels.Vouchers
                             // result popup.
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                var response = JsonConvert.DeserializeObject<DataModels.Report.CreditVoucherImportResponseBody>(xx.Content);
+                                var response = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherImportResponseBody>(xx.Content);
                                 if (response.Status)
                                 {
                                     SuccessRecords = new ObservableCollection<Voucher>(response.Record.Success);
@@ -702,7 +702,7 @@ namespace POSApp.ViewModels.Vouchers
                 }
                 else if (xx.StatusCode == HttpStatusCode.OK)
                 {
-                    var responseBody = JsonConvert.DeserializeObject<DataModels.Report.CreditVoucherResponseBody>(xx.Content);
+                    var responseBody = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherResponseBody>(xx.Content);
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsBusy = false;
@@ -792,7 +792,7 @@ namespace POSApp.ViewModels.Vouchers
             var tokenSource = new System.Threading.CancellationTokenSource();
             var resp = await restClient.ExecuteTaskAsync(request, tokenSource.Token);
             var responseContent = resp.Content;
-            var response = JsonConvert.DeserializeObject<DataModels.Report.CreditVoucherResponseBody>(responseContent);
+            var response = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherResponseBody>(responseContent);
             if (response.Status == 1)
             {
                 // The collection and page properties are updated on the UI thread because the grid
@@ -871,7 +871,7 @@ namespace POSApp.ViewModels.Vouchers
                     }
                     else if (xx.StatusCode == HttpStatusCode.OK)
                     {
-                        DataModels.Report.CreditVoucherResponseBody ti = JsonConvert.DeserializeObject<DataModels.Report.CreditVoucherResponseBody>(xx.Content);
+                        Data.DataModels.Report.CreditVoucherResponseBody ti = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherResponseBody>(xx.Content);
                         collection.AddRange(ti.Record.ToList());
                         GenerateReportWithData(collection);
                         IsBusy = false;
@@ -906,7 +906,7 @@ namespace POSApp.ViewModels.Vouchers
                     var collection = new ObservableCollection<Voucher>();
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
-                        DataModels.Report.CreditVoucherResponseBody ti = JsonConvert.DeserializeObject<DataModels.Report.CreditVoucherResponseBody>(xx.Content);
+                        Data.DataModels.Report.CreditVoucherResponseBody ti = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherResponseBody>(xx.Content);
                         collection.AddRange(ti.Record);
                         GenerateReportWithData(collection);
                         IsBusy = false;

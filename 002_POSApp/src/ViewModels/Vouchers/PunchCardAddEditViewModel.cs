@@ -20,6 +20,7 @@ using POSApp.Views.VoucherSection;
 using POSApp.DialogWindows.Customers;
 using System.Collections.ObjectModel;
 using POSApp.Data.DataModels.Settings;
+using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Helpers;
 using System.Threading.Tasks;
 using System.Threading;

@@ -7,6 +7,7 @@ namespace POSApp.Views.CRM
     using POSApp.Common;
     using POSApp.Data.DataModels;
     using POSApp.Data.DataModels.CRM;
+    using Response = POSApp.Models.Response;
     using Customer = POSApp.Data.DataModels.Customer;
     using POSApp.Data.Repository;
     using POSApp.DialogWindows;

@@ -4,10 +4,6 @@ namespace POSApp.Data.DataModels.Settings.PurchaseOrders
     {
         public string Barcode { get; set; }
         public string BarcodeType { get; set; }
-        public void CalculateTotals()
-        {
-            ProductCost = PurchaseQuantity * UnitCost;
-        }
         public int CourseFoodItemDetailId { get; set; }
         public decimal? CurrentUnitCost { get; set; }
         public long Id { get; set; }
@@ -23,5 +19,9 @@ namespace POSApp.Data.DataModels.Settings.PurchaseOrders
         public string Title { get; set; }
         public long? TotalQuantity { get; set; }
         public decimal? UnitCost { get; set; }
+        public void CalculateTotals()
+        {
+            ProductCost = PurchaseQuantity * UnitCost;
+        }
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace POSApp.Data.DataModels
+namespace POSApp.Data.DataModels.Report
 {
     public class CreditVoucherResponseBody : BaseResponseBodyWithPagingSupport
     {
