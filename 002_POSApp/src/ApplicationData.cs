@@ -58,6 +58,8 @@ namespace POSApp
         public Terminal Terminal { get; set; }
         public Terminal CurrentTerminal { get; set; }
         public TerminalConfig Config { get; set; } = new TerminalConfig();
+        public SiteInfo CurrentSite { get; set; }
+        public TokenInfo Token { get; set; }
         public int? TerminalId { get; set; }
         public long? TerminalLocationId { get; set; }
         public int SelectedTerminalId { get; set; }

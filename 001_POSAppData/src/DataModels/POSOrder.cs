@@ -190,6 +190,19 @@ namespace POSApp.Data.DataModels
         }
 
         /// <summary>
+        /// Takes over the order ID and payments of an order as the server returned it.
+        /// </summary>
+        public void UpdateWithResponse(Sales.OrderDetail order)
+        {
+            if (order == null)
+            {
+                return;
+            }
+            ID = order.ID;
+            PaymentMethods2 = order.PaymentMethods2;
+        }
+
+        /// <summary>
         /// An order without a customer, or with a customer that has no id, is anonymous.
         /// </summary>
         public bool IsOrderAnonymous()

@@ -1,23 +1,13 @@
 using POSApp.Data.DataModels.Settings;
-using System.Windows;
 
 namespace POSApp.DialogWindows
 {
     /// <summary>
-    /// The payment mode chosen for an order and the receipts to print with it.
+    /// The payment mode window of the register, which also carries the charity the customer
+    /// chose to give to.
     /// </summary>
-    public class PaymentModeWindow2 : Window
+    public class PaymentModeWindow2 : PaymentModeWindow
     {
-        public PaymentDialogResult Result;
-
-        public bool ShouldPrintReciept;
-
-        public bool ShouldPrintMerchantReceipt;
-
-        public bool ShouldPrintCustomerReceipt;
-
-        public CustomPaymentTypes SelectedCustomPaymentType;
-
         public CharityContribution SelectedCharityContribution;
     }
 }

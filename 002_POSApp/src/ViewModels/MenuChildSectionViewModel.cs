@@ -305,7 +305,7 @@ namespace POSApp.ViewModels
 
         void PublishMenuSelectedEvent(object prm)
         {
-            ApplicationData.Instance.OrderViewModel.UpsertOrderWithItem(prm);
+            ApplicationData.Instance.OrderViewModel.OpenRegisterAction(prm);
         }
 
         void MenuSelected(object prm)

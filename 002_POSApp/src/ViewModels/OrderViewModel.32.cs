@@ -9,11 +9,13 @@ using POSApp.ViewModels.Payment;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Customer = POSApp.Data.DataModels.Customer;
 using POSApp.Extensions;
+using POSApp.PrintReceipt;
 
 namespace POSApp.ViewModels
 {
@@ -332,6 +334,50 @@ namespace POSApp.ViewModels
         {
             var result = await CreateNewOrderWithoutAdding2(customer, orderCourseUsers, tabName, tableNumber);
             return (POSOrder)result.ReturnObject;
+        }
+
+        /// <summary>
+        /// Asks how the selected order is paid and carries out that payment. With
+        /// openPaymentScreen the register is shown first.
+        /// </summary>
+        public void LaunchPaymentMethodOptionsWindow(bool openPaymentScreen)
+        {
+            if (openPaymentScreen)
+            {
+                EventAggregator?.GetEvent<POSApp.Events.TopMenuSelectEvent>().Publish(TopMenuTab.POSView);
+            }
+            var window = new PaymentModeWindow2 { Owner = System.Windows.Application.Current.MainWindow };
+            window.ShowDialog();
+            if (window.Result != PaymentDialogResult.Cancel)
+            {
+                SelectPaymentMethodWindow(null, window, AlreadyAppliedPayments, ApplicationData.Instance.SelectedPOSOrderIndex);
+            }
+        }
+
+        /// <summary>
+        /// Prints the kitchen and bar copies of one tab.
+        /// </summary>
+        public void SendTabToKichen(POSOrder order)
+        {
+            if (order == null)
+            {
+                return;
+            }
+            new PrintKitchenAndBarReceipt4().PrintKitchenCopyMultiple(order, new List<POSOrder> { order });
+        }
+
+        /// <summary>
+        /// Prints the kitchen and bar copies of a table: the order and each of its seats.
+        /// </summary>
+        public void SendWholeTableToKitchen(POSOrder order)
+        {
+            if (order == null)
+            {
+                return;
+            }
+            var orders = new List<POSOrder> { order };
+            orders.AddRange(ApplicationData.Instance.AllPOSOrders.Where(x => x.PrimaryOrderId != null && x.PrimaryOrderId == order.ID));
+            new PrintKitchenAndBarReceipt4().PrintKitchenCopyMultiple(order, orders);
         }
 
         /// <summary>

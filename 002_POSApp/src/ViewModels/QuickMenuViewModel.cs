@@ -206,7 +206,7 @@ namespace POSApp.ViewModels
         }
         private void ItemSelected(object prm)
         {
-            ApplicationData.Instance.OrderViewModel.UpsertOrderWithItem(prm);
+            ApplicationData.Instance.OrderViewModel.OpenRegisterAction(prm);
         }
 
         /// <summary>

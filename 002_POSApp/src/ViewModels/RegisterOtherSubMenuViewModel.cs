@@ -75,7 +75,7 @@ namespace POSApp.ViewModels
 
         private void AddToOrder(object prm)
         {
-            ApplicationData.Instance.OrderViewModel.UpsertOrderWithItem(prm);
+            ApplicationData.Instance.OrderViewModel.OpenRegisterAction(prm);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace POSApp.Views
                         {
                             // When customerId is null, this matches only a player whose CustomerId
                             // is also null.
-                            StarterPlayerDetail playerDetail = starterEditAppointmentDialogVm.PlayerList.Where(x => x.CustomerId == customerId).FirstOrDefault();
+                            PlayerDetail playerDetail = starterEditAppointmentDialogVm.PlayerList.Where(x => x.CustomerId == customerId).FirstOrDefault();
                             if (playerDetail != null)
                             {
                                 // The player's customer list can hold several entries, and only

@@ -16,5 +16,6 @@ namespace POSApp.Data.DataModels.Settings
         public bool IsReadOnlyModeRow { get; set; }
         public TerminalLocation CloneTerminalLocation { get; set; }
         public long? TerminalLocationId { get; set; }
+        public List<TipSuggestion> TipSuggestions { get; set; }
     }
 }

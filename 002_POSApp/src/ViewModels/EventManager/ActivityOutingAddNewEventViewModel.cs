@@ -38,6 +38,12 @@ using WebSocketSharp;
 using WebSocketSharp.Server;
 using Point = System.Windows.Point;
 using System.Net.NetworkInformation;
+using POSApp.Common;
+using POSApp.Models;
+using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using DialogResult = System.Windows.Forms.DialogResult;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -1133,6 +1139,29 @@ namespace POSApp.ViewModels.EventManager
             DownloadBEOCommand = new DelegateCommand(OnDownloadBEO);
             LoadEventOrderTrackingCommand = new DelegateCommand(LoadEventOrderTracking);
             CheckedEventTrackingSelectionCommand = new DelegateCommand<EventTrackingTerminalLocation>(CheckedEventTrackingSelection);
+            SaveFunctionSheetCommand = new DelegateCommand<object>(OnSaveFunctionSheet);
+            AddToSheetAddOnsCommand = new DelegateCommand(OnAddToSheetAddOns);
+            AddAttachmentCommand = new DelegateCommand(OnAddAttachment);
+            SaveInstructionCommand = new DelegateCommand(OnSaveInstruction);
+            AddCommentCommand = new DelegateCommand(OnAddComment);
+            DownloadFunctionSheetCommand = new DelegateCommand(OnDownloadFunctionSheet);
+            DeleteAttachmentCommand = new DelegateCommand<object>(OnDeleteAttachment);
+            DownloadAttachmentCommand = new DelegateCommand<object>(OnDownloadAttachment);
+            EventPaymentCommand = new DelegateCommand(OnEventPayment);
+            FinalPaymentCommand = new DelegateCommand(OnFinalPayment);
+            SaveGolflerCommand = new DelegateCommand(OnSaveGolfler);
+            EditEventScheduleCommand = new DelegateCommand<GolfLeagueScheduleData>(OnEditEventSchedule);
+            SaveEventScheduleCommand = new DelegateCommand<object>(OnSaveEventSchedule);
+            CancelEventScheduleCommand = new DelegateCommand<GolfLeagueScheduleData>(OnCancelEventSchedule);
+            AddEventVenueScheduleCommand = new DelegateCommand(AddEventVenueSchedule);
+            SaveEventVenueScheduleCommand = new DelegateCommand<object>(OnSaveEventVenueSchedule);
+            CancelEventVenueScheduleCommand = new DelegateCommand<EventVenueScheduleData>(OnCancelEventVenueSchedule);
+            EditEventVenueScheduleCommand = new DelegateCommand<EventVenueScheduleData>(OnEditEventVenueSchedule);
+            DeleteEventVenueScheduleCommand = new DelegateCommand<EventVenueScheduleData>(OnDeleteEventVenueSchedule);
+            CloseEventCommand = new DelegateCommand(OnCloseEvent);
+            PostRevenueCommand = new DelegateCommand(OnPostRevenue);
+            ReOpenEventCommand = new DelegateCommand(ReOpenEvent);
+            ViewLoadEventTimeLineCommand = new DelegateCommand(OnViewLoadEventTimeLine);
         }
 
         private EventProductsClass SelectedMenuItem;
@@ -2087,6 +2116,1272 @@ namespace POSApp.ViewModels.EventManager
                     // Read-only rows are appended, while new editable rows go to the top.
                     EventVenueSchedulesList.Add(eventVenueData);
                 }
+
+        private void OnSaveFunctionSheet(object obj)
+        {
+        }
+
+        public void OnAddToSheetAddOns()
+        {
+            IsBusy = true;
+            decimal? tax = 0;
+            if (SelectedAddOnsProduct != null  && SelectedAddOnsCategory != null && SelectedAddOnsSubDepartment != null && SelectedAddOnsDepartment != null)
+            {
+
+                var FoodItem = ApplicationData.Instance.SelectedCourse.Menus
+                                                    .SelectMany(menu => menu.SubCategory)
+                                                    .SelectMany(subCategory => subCategory.MenuItems)
+                                                    .Where(menuItem => menuItem.CourseFoodItemDetailID == SelectedAddOnsProduct.ID)
+                                                    .FirstOrDefault();
+
+                // A combo item is taxed from the tax groups of its components, not from the group
+                // of the selected product.
+                if (FoodItem.ComboInventoryDetails != null && FoodItem.ComboInventoryDetails.Count > 0)
+                {
+                    foreach (var item in FoodItem.ComboInventoryDetails)
+                    {
+                        decimal tax1 = 0;
+                        if(item.TaxGroup != null)
+                        {
+                            foreach (var gf_tax in item.TaxGroup.Taxes)
+                            {
+                                // Tax is rounded to cents per unit before it is multiplied by
+                                // quantity, so rounding happens once per unit. For example, a
+                                // 10.05 price at 7% gives 0.7035, which rounds to 0.70; times 3
+                                // units that is 2.10. Here ?? binds looser than *, so a null
+                                // percentage or a null quantity makes the whole term 0.
+                                tax1 = tax1 + (Math.Round((item.SellingPrice * gf_tax.Percentage ?? 0) / 100, 2, MidpointRounding.AwayFromZero) * QuantityAddOns ?? 0);
+
+                            }
+                        }
+                        
+                        // Components with no tax group add nothing to the total.
+                        tax = tax + tax1;
+                    }
+                }
+                else
+                {
+                    if (SelectedAddOnsProduct.TaxGroup != null && SelectedAddOnsProduct.TaxGroup.Count() > 0)
+                    {
+                        foreach (var gf_tax in SelectedAddOnsProduct.TaxGroup.FirstOrDefault().Taxes)
+                        {
+                            // Only the first tax group of the product counts, and each of its
+                            // taxes is rounded per unit the same way as the combo branch.
+                            tax = tax + (Math.Round((SellingPriceAddOns ?? 0) * (gf_tax.Percentage ?? 0) / 100, 2, MidpointRounding.AwayFromZero) * QuantityAddOns ?? 0);
+                        }
+                    }
+                    
+                }
+
+                AddOnsProductList = new List<EventProductsClass>();
+                SelectedAddOnsEventProduct = new EventProductsClass();
+                SelectedAddOnsEventProduct.EventId = SelectedEvent != null ? SelectedEvent.EventId : 0;
+                SelectedAddOnsEventProduct.Id = SelectedEvent != null ? SelectedEvent.Id : 0;
+                SelectedAddOnsEventProduct.MealType = SelectedAddOnMealType;
+                SelectedAddOnsEventProduct.ProductId = SelectedAddOnsProduct.ID;
+                SelectedAddOnsEventProduct.CostPrice = SelectedAddOnsProduct.CostPrice;
+                SelectedAddOnsEventProduct.UnitListPrice = SelectedAddOnsProduct.UnitListPrice;
+                SelectedAddOnsEventProduct.UnitPrice = SellingPriceAddOns;
+                SelectedAddOnsEventProduct.Quantity = QuantityAddOns;
+                SelectedAddOnsEventProduct.DiscountAmount = SelectedAddOnsProduct.DiscountedFloorPrice;
+                SelectedAddOnsEventProduct.TimelineItem = SelectedAddOnsTimelineItem?.Title;
+                SelectedAddOnsEventProduct.EventTimelineId = SelectedAddOnsTimelineItem?.Id;
+                // A tax-exempt choice made on the item overrides the event default. Otherwise the
+                // item takes its value from the event's IsTaxExempt flag.
+                if(SelectedTaxExemptAddOns != null)
+                {
+                    SelectedAddOnsEventProduct.TaxExempt = SelectedTaxExemptAddOns;
+                }
+                else
+                {
+                    SelectedAddOnsEventProduct.TaxExempt = Eventobj.IsTaxExempt == true ? "Yes" : "No";
+                }
+                
+                // Both branches zero the tax whenever the item is marked "Yes". The event-wide
+                // flag on its own never exempts an item that was explicitly marked "No".
+                if(Eventobj.IsTaxExempt && SelectedAddOnsEventProduct.TaxExempt == "Yes")
+                {
+                    tax = 0;
+                    SelectedAddOnsEventProduct.TaxAmount = 0;
+                }
+                else if(SelectedAddOnsEventProduct.TaxExempt == "Yes")
+                {
+                    tax = 0;
+                    SelectedAddOnsEventProduct.TaxAmount = 0;
+                }
+                else
+                {
+                    SelectedAddOnsEventProduct.TaxAmount = tax;
+                }
+
+                
+                // The subtotal is taken from the edited total-cost field as it stands, not
+                // recomputed from price times quantity. It therefore keeps any total the user
+                // typed directly.
+                SelectedAddOnsEventProduct.SubTotal = TotalCostAddOns;
+                // The total adds only tax, which is already zero when the item is exempt. Gratuity
+                // is not included per item.
+                SelectedAddOnsEventProduct.Total = SelectedAddOnsEventProduct.SubTotal + tax;
+                SelectedAddOnsEventProduct.PreparationInstructions = RemarksAddOns;
+                SelectedAddOnsEventProduct.DisplaySequence = DisplaySequenceAddOns;
+                SelectedAddOnsEventProduct.ProductType = "AddOn";
+                SelectedAddOnsEventProduct.GratuityApplicable = SelectedGratuityApplicableAddOns;
+                AddOnsProductList.Add(SelectedAddOnsEventProduct);
+                var obj = new { EventID = Eventobj.ID, Products = AddOnsProductList };
+                // The rate check runs after the product is built, so an invalid rate stops the
+                // request but keeps the built object in AddOnsProductList.
+                if (IsValidInputForAddonRate == false)
+                {
+                    System.Windows.MessageBox.Show("Please enter valid rate");
+                    IsBusy = false;
+                    return;
+                }
+                else
+                {
+                    POSDataAccess.EditItemSheetAddOnEvent(obj, (xx) =>
+                    {
+                        // On Unauthorized the callback returns without clearing IsBusy and without
+                        // resetting the search selection.
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            return;
+                        }
+
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            // Parsing and UI state changes are marshalled onto the UI dispatcher
+                            // before they touch bound properties.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                IsBusy = false;
+                                var response = JObject.Parse(xx.Content);
+                                // A Status value of 1 means the server accepted the item. Any
+                                // other value shows the server's message instead.
+                                var status = long.Parse(response.SelectToken("Status").Value<JValue>().ToString());
+                                var message = response.SelectToken("Message").Value<JValue>().ToString();
+                                // The list is reloaded and the form is cleared whether or not the
+                                // server status was successful.
+                                RefreshAddOns();
+                                if (status == 1)
+                                {
+                                    if (IsEditModeOnAddOns == false)
+                                    {
+                                        AlertManager.ShowAlert("New Item Added in AddOns Successfully",
+                                            duration: 2000);
+                                    }
+                                    else
+                                    {
+                                        // Leaving edit mode also replaces SelectedEvent with an
+                                        // empty product, so the next add is sent with EventId and
+                                        // Id of 0.
+                                        IsEditModeOnAddOns = false;
+                                        SelectedEvent = new EventProductsClass();
+                                        AlertManager.ShowAlert("Item updated in AddOns Successfully",
+                                        duration: 2000);
+                                    }
+                                }
+                                else
+                                {
+                                    IsBusy = false;
+                                    HandleResponseMessage(message, null);
+                                }
+                            }));
+                        }
+                        else
+                        {
+                            IsBusy = false;
+                            RefreshAddOns();
+                            System.Windows.MessageBox.Show("Something went wrong");
+                            IsEditModeOnAddOns = false;
+                        }
+                        // This line runs inside the callback before the dispatched block, so it
+                        // clears the search selection ahead of the UI update.
+                        SelectedSearchedAddOnsMenuItem = null;
+                    });
+                }
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Please select all the fields");
+                IsBusy = false;
+            }
+        }
+
+        private void OnAddAttachment()
+        {
+            var openFileDialog = new OpenFileDialog();
+            if (openFileDialog.ShowDialog() == true)
+            {
+                var filename = openFileDialog.FileName;
+                SelectedPath = filename;
+                try
+                {
+                    // The whole file is read into memory before the size check. On the accepted path
+                    // the same buffer is uploaded.
+                    var _filestream = System.IO.File.OpenRead(filename);
+                    byte[] _data = new byte[_filestream.Length];
+                    _filestream.Read(_data, 0, Convert.ToInt32(_filestream.Length));
+                    var FileSize = CommonFunctions.ConvertToMegaBytes(Convert.ToInt64(_filestream.Length));
+                    var MaxFileSize = CommonFunctions.ConvertTokiloBytes(Convert.ToInt64(ApplicationData.Instance.MaxAllowedContentLength));
+
+                    if (FileSize > MaxFileSize)
+                    {
+                        _filestream.Close();
+                        System.Windows.MessageBox.Show($"File size must {MaxFileSize} MB or below ");
+                        return;
+                    }
+
+                    _filestream.Close();
+                    // The extension, for example ".pdf", is sent as the content type, and SafeFileName
+                    // gives the name without its folder.
+                    string ContentType = System.IO.Path.GetExtension(filename);
+                    var course = ApplicationData.Instance.SelectedCourse;
+                    // With no selected course, the upload stops silently after the file has already
+                    // been read.
+                    if (course == null)
+                    {
+                        return;
+                    }
+                    if (Eventobj != null)
+                    {
+                        IsBusy = true;
+                        POSDataAccess.AddEventAttachment(course.Club.ClubId, Eventobj.ID, Eventobj.FenvoriaEventType, _data,
+                            ContentType, openFileDialog.SafeFileName, xx =>
+                            {
+                                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                                {
+                                    LogoutonUnAuthorizedAccess();
+                                    return;
+                                }
+
+                                if (xx.StatusCode == HttpStatusCode.OK)
+                                {
+
+
+                                    Application.Current.Dispatcher.BeginInvoke(() =>
+                                    {
+                                        var CreatedObj = JsonConvert.DeserializeObject<RootObject>(xx.Content);
+                                        if (CreatedObj != null)
+                                        {
+                                            // The list is refreshed from the server instead of adding
+                                            // the new item locally, so server-assigned ids and URLs
+                                            // are shown.
+                                            LoadAttachmentsCollection();
+                                            SelectedPath = string.Empty;
+                                            IsBusy = false;
+                                            AlertManager.ShowAlert(CreatedObj.Message);
+                                        }
+                                    }, null);
+                                }
+                                else
+                                {
+                                    System.Windows.MessageBox.Show("Something went wrong");
+                                }
+                            });
+                    }
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.MessageBox.Show(ex.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Saves one instruction per department. Department names are trimmed and compared
+        /// case-insensitively. A new department is sent with InstructionID 0; an existing one is
+        /// sent with its stored Id so the server updates it.
+        /// </summary>
+        void OnSaveInstruction()
+        {
+            // The save button stays disabled until every path below re-enables it, which prevents
+            // double submits.
+            IsInstructionSaveEnable = false;
+            IsBusy = true;
+            if (string.IsNullOrEmpty(DepartmentName))
+            {
+                HandleResponseMessage("Please enter Department Name", null);
+                IsBusy = false;
+                IsInstructionSaveEnable = true;
+                return;
+            }
+            else
+            {
+                // The department check uses IsNullOrEmpty, but the instruction check also rejects
+                // whitespace-only text.
+                if (string.IsNullOrWhiteSpace(Instruction))
+                {
+                    HandleResponseMessage("Please enter Instruction", null);
+                    IsBusy = false;
+                    IsInstructionSaveEnable = true;
+                    return;
+                }
+                var departmentName = (!string.IsNullOrEmpty(DepartmentName)) ? DepartmentName.Trim() : null;
+                if (EventInstructionList.Where(a => a.Department.Equals(departmentName, StringComparison.OrdinalIgnoreCase)).Count() == 0)
+                {
+                    POSDataAccess.AddEventInstructionData(new { InstructionID = 0, EventId = Eventobj.ID, Department = departmentName, Instructions = Instruction.Trim() }, (xx) =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            return;
+                        }
+
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                var obj = JObject.Parse(xx.Content);
+                                var status = long.Parse(obj.SelectToken("Status").Value<JValue>().ToString());
+                                var message = obj.SelectToken("Message").Value<JValue>().ToString();
+                                AlertManager.ShowAlert(message, null, 2000);
+                                IsBusy = false;
+                                LoadFunctionSheet();
+                                IsInstructionSaveEnable = true;
+                            }));
+                        }
+                        else
+                        {
+                            HandleResponseMessage("Something went wrong", null);
+                            IsInstructionSaveEnable = true;
+                        }
+                        // The list reload and input reset run on every non-401 response, ahead of
+                        // the dispatched block, so they happen even when the save failed.
+                        InstructionListPopulate();
+                        Reset();
+                        IsInstructionSaveEnable = true;
+                    });
+                }
+                else
+                {
+                    // The Id is looked up by the selected department's name, not the typed one. If
+                    // names repeat, the last match wins. If nothing matches, the previous
+                    // InstructionId is reused.
+                    foreach (var x in FunctionSheetInstructionsList)
+                    {
+                        if (x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase))
+                        {
+                            InstructionId = x.Id;
+                        }
+                    }
+                    POSDataAccess.AddEventInstructionData(new { InstructionID = InstructionId, EventId = Eventobj.ID, Department = departmentName, Instructions = Instruction.Trim() }, (xx) =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            return;
+                        }
+
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                var obj = JObject.Parse(xx.Content);
+                                var status = long.Parse(obj.SelectToken("Status").Value<JValue>().ToString());
+                                var message = obj.SelectToken("Message").Value<JValue>().ToString();
+                                HandleResponseMessage(message, null);
+                                IsBusy = false;
+                                IsInstructionSaveEnable = true;
+                            }));
+                        }
+                        else
+                        {
+                            HandleResponseMessage("Something went wrong", null);
+                            IsInstructionSaveEnable = true;
+                        }
+                        InstructionListPopulate();
+                        Reset();
+                        IsInstructionSaveEnable = true;
+                    });
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sending is disabled first to block a second click while the request is in flight. Every exit
+        /// path below turns it back on.
+        /// </summary>
+        public void OnAddComment()
+        {
+            IsSendEnable = false;
+            if (string.IsNullOrWhiteSpace(CommentForCommunication))
+            {
+                System.Windows.MessageBox.Show("Please enter your comment");
+                IsSendEnable = true;
+                return;
+            }
+            IsBusy = true;
+            var data = DataAccess.GetLoggedInUser();
+            // The comment is trimmed before sending, and whitespace-only input is rejected above.
+            POSDataAccess.AddCommunicationMessageData(new dm<long, string, string>(Eventobj.ID, data.Id, CommentForCommunication.Trim()), xx =>
+            {
+                IsBusy = false;
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    IsSendEnable = true;
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(() =>
+                    {
+                        // Resets to page 1 and clears the list so the populate call rebuilds the
+                        // thread from the newest page, including the new message. Otherwise it would
+                        // append to the pages already loaded.
+                        CurrentPage = 1;
+                        CommunicationList = new ObservableCollection<EventMessages>();
+                        CommunicationListPopulate();
+                        IsSendEnable = true;
+                        CommentForCommunication = string.Empty;
+                    }, null);
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Something went wrong");
+                    IsSendEnable = true;
+                }
+            });
+        }
+
+        private void OnDownloadFunctionSheet()
+        {
+        }
+
+        private void OnDeleteAttachment(object obj)
+        {
+            // An attachment with id 0 has not been saved on the server, so there is nothing to delete.
+            long id = (obj as EventAttachment).Id;
+            if (id != 0)
+            {
+                long clubid = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                var result = System.Windows.MessageBox.Show("Are you sure?", "Delete Confirmation", MessageBoxButton.YesNo);
+                if (result == MessageBoxResult.Yes)
+                {
+                    try
+                    {
+                        IsBusy = true;
+                        POSDataAccess.DeleteAttachmentEvent(id, clubid, xx =>
+                        {
+                            if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                            {
+                                LogoutonUnAuthorizedAccess();
+                                isBusy = false;
+                                return;
+                            }
+                            if (xx.StatusCode == HttpStatusCode.OK)
+                            {
+                                var jsonObject = JObject.Parse(xx.Content);
+                                if (jsonObject != null)
+                                {
+                                    var id = Int64.Parse(jsonObject.SelectToken("Status").Value<JValue>().ToString());
+                                    var message = jsonObject.SelectToken("Message").Value<JValue>().ToString();
+
+
+                                    // The list is reloaded so the deleted row disappears only after
+                                    // the server confirms the delete.
+                                    Application.Current.Dispatcher.BeginInvoke(() =>
+                                    {
+                                        LoadAttachmentsCollection();
+                                        AlertManager.ShowAlert(message);
+                                        IsBusy = false;
+                                    }, null);
+                                }
+                            }
+                            else
+                            {
+                                System.Windows.MessageBox.Show("Something went wrong");
+                            }
+                        });
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Windows.MessageBox.Show(ex.Message);
+                    }
+                }
+            }
+        }
+
+        private void OnDownloadAttachment(object obj)
+        {
+            if (obj is EventAttachment eventAttachment)
+            {
+                // Without a URL there is nothing to fetch, so the save dialog is never shown.
+                if (string.IsNullOrEmpty(eventAttachment.URL))
+                {
+                    HandleResponseMessage("Download not Successful...!", null);
+                    return;
+                }
+                WebClient webClient = new WebClient();
+                Uri uri = new Uri(eventAttachment.URL);
+
+                using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+                {
+                    saveFileDialog.FileName = eventAttachment.FileName;
+                    // DefaultExt receives the stored ContentType, which for uploads from this screen
+                    // is the file extension.
+                    saveFileDialog.DefaultExt = eventAttachment.ContentType;
+                    saveFileDialog.Filter = "All Files|*.*";
+                    saveFileDialog.FilterIndex = 1;
+
+                    if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        try
+                        {
+                            IsBusy = true;
+                            int counter = 1;
+                            string originalPath = saveFileDialog.FileName;
+                            string directory = System.IO.Path.GetDirectoryName(originalPath);
+                            string filenameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(originalPath);
+                            string extension = System.IO.Path.GetExtension(originalPath);
+
+                            string path = originalPath;
+                            // Picks the first free name next to the chosen one. For example, if
+                            // report.pdf and report(1).pdf exist, the file is saved as report(2).pdf.
+                            // The counter resets per download.
+                            while (System.IO.File.Exists(path))
+                            {
+                                string tempFileName = string.Format("{0}({1})", filenameWithoutExtension, counter++);
+                                path = System.IO.Path.Combine(directory, tempFileName + extension);
+                            }
+                            // DownloadFileAsync returns as soon as the transfer starts.
+                            webClient.DownloadFileAsync(uri, path);
+                            IsBusy = false;
+                            Application.Current.Dispatcher.BeginInvoke(() =>
+                            {
+                                AlertManager.ShowAlert("File Downloaded Successfully ...!");
+                            }, null);
+                        }
+                        catch (Exception ex)
+                        {
+                            System.Windows.MessageBox.Show(ex.Message);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes an open deposit of the typed amount. The event is not charged here; the line item is
+        /// handed to the POS screen, which completes the sale.
+        /// </summary>
+        private void OnEventPayment()
+        {
+            // This rejects zero and negative amounts; the "> 0" test alone already covers the "!= 0"
+            // test.
+            if (EventAmount != 0 & EventAmount > 0)
+            {
+                OrderLineItemObj = new OrderLineItem();
+                OrderLineItemObj.Id = 0;
+                OrderLineItemObj.Title = Eventobj.Title;
+                // The "GF_EventTransaction" item type and the zero tax and discount mark this line as
+                // an event payment rather than a stock item.
+                OrderLineItemObj.ItemType = "GF_EventTransaction";
+                OrderLineItemObj.Quantity = 1;
+                OrderLineItemObj.CostPrice = EventAmount;
+                OrderLineItemObj.UnitListPrice = EventAmount;
+                OrderLineItemObj.UnitPrice = EventAmount;
+                OrderLineItemObj.DiscountAmount = 0;
+                OrderLineItemObj.Amount = EventAmount;
+                OrderLineItemObj.TaxAmount = 0;
+                OrderLineItemObj.Item = new EventItem()
+                {
+                    Id = 0,
+                    CourseEventId = eventobj.ID,
+                    PaymentType = "Deposite",
+                    Amount = EventAmount,
+                    IsTaxExempt = eventobj.IsTaxExempt
+                };
+
+                var paymentEvent = EventAggregator.GetEvent<GolfEventPayment>();
+                // Customer is set on the event object before Publish so the subscriber can read it
+                // when it handles the line item. Only the first customer of the event is used, or null
+                // if there are none.
+                paymentEvent.Customer = eventobj.Customers.FirstOrDefault();
+                paymentEvent.Publish(OrderLineItemObj);
+                // Switches to the POS tab before this window closes, so the published line item lands
+                // in the active order.
+                EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
+                // Runs before Close, while the window and its bindings still exist.
+                AfterEdit(null, null);
+                activityOutingAddNewEventWindow.Close();
+            }
+            else
+            {
+                System.Windows.Forms.MessageBox.Show("Please enter amount");
+            }
+        }
+
+        /// <summary>
+        /// Charges the whole remaining balance in one line item and carries the selected finalization
+        /// date, which the deposit path does not send.
+        /// </summary>
+        private void OnFinalPayment()
+        {
+            // The order of checks matters. An already finalized event with nothing owing gets the
+            // "already finalize" message instead of the generic zero-balance one.
+            if (IsEventFinalize && RemainBalance == 0)
+            {
+                HandleResponseMessage("This event is already finalize.");
+                return;
+            }
+
+            if (RemainBalance == 0)
+            {
+                HandleResponseMessage("Outstanding balance should be greater than $ 0");
+                return;
+            }
+
+            string paymentType = "Deposite";
+
+            // A negative remaining balance returns without any message.
+            if (RemainBalance < 0)
+                return;
+
+            OrderLineItemObj = new OrderLineItem();
+            OrderLineItemObj.Id = 0;
+            OrderLineItemObj.Title = Eventobj.Title;
+            OrderLineItemObj.ItemType = "GF_EventTransaction";
+            OrderLineItemObj.Quantity = 1;
+            OrderLineItemObj.CostPrice = RemainBalance;
+            OrderLineItemObj.UnitListPrice = RemainBalance;
+            OrderLineItemObj.UnitPrice = RemainBalance;
+            OrderLineItemObj.DiscountAmount = 0;
+            OrderLineItemObj.Amount = RemainBalance;
+            OrderLineItemObj.TaxAmount = 0;
+            OrderLineItemObj.Item = new EventItem()
+            {
+                Id = 0,
+                CourseEventId = eventobj.ID,
+                PaymentType = paymentType,
+                Amount = RemainBalance,
+                FinalizationDate = SelectedFinalizationDate,
+                IsTaxExempt = eventobj.IsTaxExempt
+            };
+
+            var paymentEvent = EventAggregator.GetEvent<GolfEventPayment>();
+            paymentEvent.Customer = eventobj.Customers.FirstOrDefault();
+            paymentEvent.Publish(OrderLineItemObj);
+            EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
+            AfterEdit(null, null);
+            activityOutingAddNewEventWindow.Close();
+        }
+
+        /// <summary>
+        /// Checks the first fee-row list and sends both lists together in one request; the save
+        /// button is turned off for the whole call and turned back on at every exit path.
+        /// </summary>
+        void OnSaveGolfler()
+        {
+            IsSaveEnable = false;
+            if (TypeOfGolfers == null || TypeOfGolfers == 0)
+            {
+                MessageBox.Show("Please enter 'Number of Fee Types'");
+                if (GolfleagueFeeTypesList != null && GolfleagueFeeTypesList.Count > 0)
+                    TypeOfGolfers = GolfleagueFeeTypesList.Count;
+                else TypeOfGolfers = 0;
+                IsSaveEnable = true;
+                return;
+            }
+            if (GolfleagueFeeTypesList != null)
+            {
+                foreach (var obj in GolfleagueFeeTypesList)
+                {
+                    // Checks stop at the first row with a problem, so only one message appears per
+                    // save attempt.
+                    if (string.IsNullOrEmpty(obj.Title))
+                    {
+                        MessageBox.Show("Fee Type field is required!");
+                        IsSaveEnable = true;
+                        return;
+                    }
+                    else if (obj.TotalGolfers == null || obj.TotalGolfers == 0)
+                    {
+                        MessageBox.Show("Number of golfers field is required!");
+                        IsSaveEnable = true;
+                        return;
+                    }
+                    else if (obj.PricePerGolfer == null)
+                    {
+                        MessageBox.Show("Price per golfer field is required!");
+                        IsSaveEnable = true;
+                        return;
+                    }
+                }
+
+                // The saved list always carries both row sets; a list that is not loaded on screen
+                // falls back to the copy held in GolfLeagueGolfer so a save from one version does
+                // not drop the other version's rows.
+                List<GolfleagueFeeType> listfeetype = new List<GolfleagueFeeType>();
+                if (GolfleagueFeeTypesList != null)
+                    listfeetype.AddRange(GolfleagueFeeTypesList);
+                else if (GolfLeagueGolfer != null && GolfLeagueGolfer.GolfleagueFeeTypes != null)
+                    listfeetype.AddRange(GolfLeagueGolfer.GolfleagueFeeTypes);
+
+                if (GolfleagueFeeTypesList_v2 != null)
+                    listfeetype.AddRange(GolfleagueFeeTypesList_v2);
+                else if (GolfLeagueGolfer != null && GolfLeagueGolfer.GolfleagueFeeTypes_V2 != null)
+                    listfeetype.AddRange(GolfLeagueGolfer.GolfleagueFeeTypes_V2);
+
+                var objGolferdetail = new
+                {
+                    BanquetEventId = Eventobj.ID,
+                    Remarks = GolfLeagueGolfer?.Remarks,
+                    List_GolfLeague_GolfersFeeType = listfeetype
+                };
+
+                IsBusy = true;
+                POSDataAccess.AddEditGolfLeagueGolfersDetail(objGolferdetail, (xx) =>
+                {
+                    // An unauthorized reply logs the user out and re-enables save but leaves
+                    // IsBusy as it was set before the call.
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        IsSaveEnable = true;
+                        return;
+                    }
+                    else
+                    {
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            // The reply is handled on the UI dispatcher because it changes bound
+                            // properties and shows alerts.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                Newtonsoft.Json.Linq.JObject jResult = Newtonsoft.Json.Linq.JObject.Parse(xx.Content);
+                                // The reply body is expected to carry Status and Message; Status 1
+                                // means the save was accepted, and the message is shown whatever
+                                // the status is.
+                                var status = long.Parse(jResult.SelectToken("Status").Value<Newtonsoft.Json.Linq.JValue>().ToString());
+                                var Message = jResult.SelectToken("Message").Value<Newtonsoft.Json.Linq.JValue>().ToString();
+                                POSApp.Common.AlertManager.ShowAlert(Message, null, 2000);
+                                if (status == 1)
+                                {
+                                    var resultBody = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfLeagueGolfersDetailResponseBody>(xx.Content);
+                                    GolfLeagueGolfer = resultBody.Record.GolfLeagueGolfersDetail;
+                                    // GolfersPerWeek is rebuilt from the returned rows rather than
+                                    // kept from the screen, so it matches what the server stored.
+                                    GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfleagueFeeTypes.Sum(x => x.TotalGolfers);
+
+                                    if (AfterEditGolferDetails != null)
+                                        AfterEditGolferDetails(resultBody.Record.GolfLeagueGolfersDetail, null);
+                                }
+                                IsSaveEnable = true;
+                                IsBusy = false;
+                            }), null);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                            IsSaveEnable = true;
+                            IsBusy = false;
+                        }
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// Puts a row into edit mode. A snapshot is taken first so that Cancel can restore the row.
+        /// </summary>
+        private void OnEditEventSchedule(GolfLeagueScheduleData golfOutingSchedule)
+        {
+            // Only these seven fields are captured. Any other field edited on the row is not
+            // restored by Cancel.
+            golfOutingSchedule.CloneLeagueScheduleType = new GolfLeagueScheduleData
+            {
+                ID = golfOutingSchedule.ID,
+                Date = golfOutingSchedule.Date,
+                HoleGroup = golfOutingSchedule.HoleGroup,
+                IsActive = golfOutingSchedule.IsActive,
+                EventId = golfOutingSchedule.EventId,
+                StartTime = golfOutingSchedule.StartTime,
+                EndTime = golfOutingSchedule.EndTime
+            };
+
+            // Edit mode works with resource keys, but display mode shows lower-cased values. The
+            // hole group is matched against either form, ignoring case, and turned back into a
+            // lower-cased key. If nothing matches, the text is left as it is.
+            if (golfOutingSchedule.HoleGroup != "ResourceSpecific")
+                golfOutingSchedule.HoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Value.ToLower() == golfOutingSchedule.HoleGroup.ToLower() || x.Key.ToLower() == golfOutingSchedule.HoleGroup.ToLower()).FirstOrDefault().Key?.ToLower() ?? golfOutingSchedule.HoleGroup; ;
+
+            golfOutingSchedule.IsReadOnlyModeRow = false;
+        }
+
+        /// <summary>
+        /// Sends one schedule row to the service. The object must be a GolfLeagueScheduleData.
+        /// </summary>
+        private void OnSaveEventSchedule(object obj)
+        {
+            var OutingScheduleobj = obj as GolfLeagueScheduleData;
+
+
+            var para = new
+            {
+                OutingScheduleobj.ID,
+                HoleGroup = OutingScheduleobj.HoleGroup,
+                IsActive = OutingScheduleobj.IsActive,
+                EventId = OutingScheduleobj.EventId,
+                Date = OutingScheduleobj.Date,
+                StartTime = OutingScheduleobj.StartTime,
+                EndTime = OutingScheduleobj.EndTime
+            };
+
+            IsBusy = true;
+            POSDataAccess.UpdateGolfOutingSchedule(para, (xx) =>
+            {
+                IsBusy = false;
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        GolfLeagueScheduleResponseBody response = JsonConvert.DeserializeObject<GolfLeagueScheduleResponseBody>(xx.Content);
+                        // On success the whole schedule is reloaded from the server instead of
+                        // trusting the local row.
+                        if (response != null && response.Status == 1)
+                        {
+                            AlertManager.ShowAlert("Add Successfully");
+                            OutingScheduleobj.IsReadOnlyModeRow = true;
+                            LoadSchedules();
+                        }
+                        else
+                        {
+                            AlertManager.ShowAlert(response.Message);
+                        }
+                    }));
+                }
+                else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else
+                {
+                    IsBusy = false;
+                    MessageBox.Show("Server Error");
+                }
+            });
+        }
+
+        /// <summary>
+        /// Rows with no server ID (zero or less) have never been saved, so Cancel removes them.
+        /// Saved rows get their snapshot fields back.
+        /// </summary>
+        private void OnCancelEventSchedule(GolfLeagueScheduleData OutingSchedule)
+        {
+            if (OutingSchedule.ID <= 0)
+            {
+                SchedulesList.Remove(OutingSchedule);
+            }
+            else
+            {
+                OutingSchedule.ID = OutingSchedule.CloneLeagueScheduleType.ID;
+                OutingSchedule.Date = OutingSchedule.CloneLeagueScheduleType.Date;
+                // The restored hole group is the text captured at edit time, which is the display
+                // form.
+                OutingSchedule.HoleGroup = OutingSchedule.CloneLeagueScheduleType.HoleGroup;
+                OutingSchedule.IsActive = OutingSchedule.CloneLeagueScheduleType.IsActive;
+                OutingSchedule.EventId = OutingSchedule.CloneLeagueScheduleType.EventId;
+                OutingSchedule.StartTime = OutingSchedule.CloneLeagueScheduleType.StartTime;
+                OutingSchedule.EndTime = OutingSchedule.CloneLeagueScheduleType.EndTime;
+            }
+
+            OutingSchedule.IsReadOnlyModeRow = true;
+        }
+
+        /// <summary>
+        /// Validates and saves one venue booking. The venue and all four date and time parts are
+        /// required before any request is sent.
+        /// </summary>
+        public void OnSaveEventVenueSchedule(object obj)
+        {
+            var EventVenueScheduleobj = obj as EventVenueScheduleData;
+
+
+            if (EventVenueScheduleobj.SelectEventVenue == null)
+            {
+                AlertManager.ShowAlert("Please Select Event Venue ");
+                return;
+            }
+            if (EventVenueScheduleobj.StartDate == null || EventVenueScheduleobj.StartTime == null ||
+               EventVenueScheduleobj.EndDate == null || EventVenueScheduleobj.EndTime == null)
+            {
+                AlertManager.ShowAlert("Please Select StartDateTime and EndDateTime ");
+                return;
+            }
+
+
+            // The date part and the time part are joined as text and parsed again, both using the
+            // current culture. Example: 5/3/2024 with 14:30 becomes 5/3/2024 14:30.
+            var StartDateTime = Convert.ToDateTime(Convert.ToDateTime(EventVenueScheduleobj.StartDate).ToShortDateString()
+                + " " + EventVenueScheduleobj.StartTime.ToString());
+            var EndDateTime = Convert.ToDateTime(Convert.ToDateTime(EventVenueScheduleobj.EndDate).ToShortDateString()
+                + " " + EventVenueScheduleobj.EndTime.ToString());
+
+
+            // An end equal to the start is rejected as well. Example: 10:00 to 10:00 on the same
+            // day fails.
+            if (DateTime.Compare(StartDateTime, EndDateTime) >= 0)
+            {
+                AlertManager.ShowAlert("End Date of venue should be after start Date of venue !");
+                return;
+            }
+
+
+            // ClubId comes from the selected course's club, not from the row. A missing timeline
+            // sends null.
+            var data = new
+            {
+                EventVenueScheduleobj.Id,
+                EventId = Eventobj.ID,
+                ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                VenueId = EventVenueScheduleobj.SelectEventVenue.Id,
+                StartDateTime = StartDateTime,
+                EndDateTime = EndDateTime,
+                Notes = EventVenueScheduleobj.Notes,
+                EventTimelineId = EventVenueScheduleobj.SelectEventTimeline?.Id,
+                SetUpMinutes = EventVenueScheduleobj.SetUpMinutes,
+                TearDownMinutes = EventVenueScheduleobj.TearDownMinutes,
+            };
+
+
+
+            IsBusy = true;
+            POSDataAccess.AddVenueCenter(data, (xx) =>
+            {
+                IsBusy = false;
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        VenueCenterResponseBody response = JsonConvert.DeserializeObject<VenueCenterResponseBody>(xx.Content);
+                        if (response.Status == 1)
+                        {
+                            AlertManager.ShowAlert("Success");
+                        }
+                        else
+                        {
+                            AlertManager.ShowAlert(response.Message);
+                        }
+                        // The row leaves edit mode and the list is reloaded even when Status
+                        // reports failure, so the grid shows what the server holds.
+                        EventVenueScheduleobj.IsReadOnlyModeRow = true;
+                        LoadEventVenueSchedule();
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show(xx.ErrorMessage);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Unsaved rows (Id zero or less) are removed from the list. Saved rows are restored field
+        /// by field from the backup.
+        /// </summary>
+        public void OnCancelEventVenueSchedule(EventVenueScheduleData eventVenueScheduleData)
+        {
+
+            if (eventVenueScheduleData.Id <= 0)
+            {
+                EventVenueSchedulesList.Remove(eventVenueScheduleData);
+            }
+            else
+            {
+
+                eventVenueScheduleData.Id = eventVenueScheduleData.EventVenueScheduleDataBackup.Id;
+                eventVenueScheduleData.ClubId = eventVenueScheduleData.EventVenueScheduleDataBackup.ClubId;
+                eventVenueScheduleData.CustomerId = eventVenueScheduleData.EventVenueScheduleDataBackup.CustomerId;
+                eventVenueScheduleData.SelectEventTimeline = eventVenueScheduleData.EventVenueScheduleDataBackup.SelectEventTimeline;
+                eventVenueScheduleData.SelectEventVenueType = eventVenueScheduleData.EventVenueScheduleDataBackup.SelectEventVenueType;
+                eventVenueScheduleData.SelectEventVenue = eventVenueScheduleData.EventVenueScheduleDataBackup.SelectEventVenue;
+                eventVenueScheduleData.Notes = eventVenueScheduleData.EventVenueScheduleDataBackup.Notes;
+
+                // The combined date-time and its separate date and time parts are all restored, so
+                // the three stay consistent with each other.
+                eventVenueScheduleData.StartDateTime = eventVenueScheduleData.EventVenueScheduleDataBackup.StartDateTime;
+                eventVenueScheduleData.StartDate = eventVenueScheduleData.EventVenueScheduleDataBackup.StartDate;
+                eventVenueScheduleData.StartTime = eventVenueScheduleData.EventVenueScheduleDataBackup.StartTime;
+
+                eventVenueScheduleData.EndDateTime = eventVenueScheduleData.EventVenueScheduleDataBackup.EndDateTime;
+                eventVenueScheduleData.EndDate = eventVenueScheduleData.EventVenueScheduleDataBackup.EndDate;
+                eventVenueScheduleData.EndTime = eventVenueScheduleData.EventVenueScheduleDataBackup.EndTime;
+
+                eventVenueScheduleData.SetUpMinutes = eventVenueScheduleData.EventVenueScheduleDataBackup.SetUpMinutes;
+                eventVenueScheduleData.TearDownMinutes = eventVenueScheduleData.EventVenueScheduleDataBackup.TearDownMinutes;
+
+
+                eventVenueScheduleData.EventId = eventVenueScheduleData.EventVenueScheduleDataBackup.EventId;
+                eventVenueScheduleData.EventTimelineId = eventVenueScheduleData.EventVenueScheduleDataBackup.EventTimelineId;
+
+                eventVenueScheduleData.VenueId = eventVenueScheduleData.EventVenueScheduleDataBackup.VenueId;
+                eventVenueScheduleData.VenueTypeId = eventVenueScheduleData.EventVenueScheduleDataBackup.VenueTypeId;
+                eventVenueScheduleData.VenueTitle = eventVenueScheduleData.EventVenueScheduleDataBackup.VenueTitle;
+            }
+            eventVenueScheduleData.IsReadOnlyModeRow = true;
+        }
+
+        void OnEditEventVenueSchedule(EventVenueScheduleData eventVenueScheduleData)
+        {
+            eventVenueScheduleData.IsReadOnlyModeRow = false;
+            // Snapshot the row's current values before it becomes editable, so an edit can be
+            // rolled back to them. The start and end are stored twice, as split date and time
+            // parts and as full DateTimes, so either form can be restored.
+            eventVenueScheduleData.EventVenueScheduleDataBackup = new EventVenueScheduleData();
+            eventVenueScheduleData.EventVenueScheduleDataBackup.Id = eventVenueScheduleData.Id;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.ClubId = eventVenueScheduleData.ClubId;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.CustomerId = eventVenueScheduleData.CustomerId;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.SelectEventTimeline = eventVenueScheduleData.SelectEventTimeline;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.SelectEventVenueType = eventVenueScheduleData.SelectEventVenueType;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.SelectEventVenue = eventVenueScheduleData.SelectEventVenue;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.Notes = eventVenueScheduleData.Notes;
+            // Date and TimeOfDay split one DateTime. For example, 14 Jun 09:30 gives the date 14
+            // Jun 00:00 and the time 09:30:00.
+            eventVenueScheduleData.EventVenueScheduleDataBackup.StartDate = eventVenueScheduleData.StartDateTime.Date;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.StartTime = eventVenueScheduleData.StartDateTime.TimeOfDay;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.EndDate = eventVenueScheduleData.EndDateTime.Date;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.EndTime = eventVenueScheduleData.EndDateTime.TimeOfDay;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.StartDateTime = eventVenueScheduleData.StartDateTime;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.EndDateTime = eventVenueScheduleData.EndDateTime;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.SetUpMinutes = eventVenueScheduleData.SetUpMinutes;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.TearDownMinutes = eventVenueScheduleData.TearDownMinutes;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.EventId = eventVenueScheduleData.EventId;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.EventTimelineId = eventVenueScheduleData.EventTimelineId;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.VenueId = eventVenueScheduleData.VenueId;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.VenueTypeId = eventVenueScheduleData.VenueTypeId;
+            eventVenueScheduleData.EventVenueScheduleDataBackup.VenueTitle = eventVenueScheduleData.VenueTitle;
+        }
+
+        public void OnDeleteEventVenueSchedule(EventVenueScheduleData eventVenueScheduleData)
+        {
+            if (eventVenueScheduleData == null)
+                return;
+            if (System.Windows.Forms.MessageBox.Show("Are you sure, you want to remove the Venue? ", "Delete Confirmation", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+            {
+                POSDataAccess.DeleteEventVenueSchedule(eventVenueScheduleData.Id, xx =>
+                {
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        var response = JsonConvert.DeserializeObject<ObjectResponseBody>(xx.Content);
+                        // The row is removed only when the server body reports Status 1. An HTTP
+                        // 200 with any other status leaves the list unchanged and shows no
+                        // message.
+                        if (response.Status != 1)
+                            return;
+                        // The REST callback is not guaranteed to run on the UI thread. The bound
+                        // ObservableCollection must be changed through the dispatcher.
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            EventVenueSchedulesList.Remove(eventVenueScheduleData);
+                            AlertManager.ShowAlert(response.Message, null, 2000);
+                        }));
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// If the setting requires it, the user must be clocked in before the close request is sent.
+        /// The lock-screen user is checked when present, otherwise the logged-in user.
+        /// </summary>
+        private async void OnCloseEvent()
+        {
+            if (Convert.ToBoolean(ApplicationData.Instance.Settings.RequireEmployeesToClockInBeforeOrderCreation))
+            {
+                var selUser = ApplicationData.Instance.LockScreenUser;
+                var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                selUser = selUser ?? ApplicationData.Instance.CurrentUser;
+
+                var _orderView = new OrderViewModel();
+
+                var userClockInKeyAssigned = await _orderView.CheckIfUserHasClockedIn(Convert.ToInt64(selUser.Id), courseId);
+                if (!userClockInKeyAssigned)
+                {
+                    AlertManager.ShowAlert("Please Clock In");
+                    return;
+                }
+            }
+            long id = eventobj.ID;
+            var result = System.Windows.MessageBox.Show("Are you sure, you want close event?", "Close Confirmation", MessageBoxButton.YesNo);
+            if (result == MessageBoxResult.Yes)
+            {
+                // IsBusy is cleared on 401 and after the reload on success.
+                IsBusy = true;
+                // Sends the finalization date and terminal id along with the event id.
+                POSDataAccess.CloseBanquetEvent(id, SelectedFinalizationDate, ApplicationData.Instance.CurrentTerminal.Id, xx =>
+                {
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        IsBusy = false;
+                        return;
+                    }
+
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        var jsonString = JObject.Parse(xx.Content);
+                        var id = Int64.Parse(jsonString.SelectToken("Status").Value<JValue>().ToString());
+                        var message = jsonString.SelectToken("Message").Value<JValue>().ToString();
+
+                        // The payments are reloaded after the server accepts the request, so the
+                        // Close, Post Revenue and Reopen buttons reflect the new server state.
+                        Application.Current.Dispatcher.BeginInvoke(() =>
+                        {
+                            LoadPayments();
+                            AlertManager.ShowAlert(message);
+                            IsBusy = false;
+                        }, null);
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Something went wrong");
+                    }
+                });
+            }
+
+        }
+
+        /// <summary>
+        /// Uses the same clock-in gate and confirmation flow as closing, but it calls the
+        /// revenue-posting endpoint and sends no date.
+        /// </summary>
+        private async void OnPostRevenue()
+        {
+            if (Convert.ToBoolean(ApplicationData.Instance.Settings.RequireEmployeesToClockInBeforeOrderCreation))
+            {
+                var selUser = ApplicationData.Instance.LockScreenUser;
+                var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                selUser = selUser ?? ApplicationData.Instance.CurrentUser;
+
+                var _orderView = new OrderViewModel();
+
+                var userClockInKeyAssigned = await _orderView.CheckIfUserHasClockedIn(Convert.ToInt64(selUser.Id), courseId);
+                if (!userClockInKeyAssigned)
+                {
+                    AlertManager.ShowAlert("Please Clock In");
+                    return;
+                }
+            }
+            long id = eventobj.ID;
+            var result = System.Windows.MessageBox.Show("Are you sure, you want post event revenue?", "Close Confirmation", MessageBoxButton.YesNo);
+            if (result == MessageBoxResult.Yes)
+            {
+                IsBusy = true;
+                POSDataAccess.PostEventRevenue(id, ApplicationData.Instance.CurrentTerminal.Id, xx =>
+                {
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        IsBusy = false;
+                        return;
+                    }
+
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        var jsonString = JObject.Parse(xx.Content);
+                        var id = Int64.Parse(jsonString.SelectToken("Status").Value<JValue>().ToString());
+                        var message = jsonString.SelectToken("Message").Value<JValue>().ToString();
+
+                        Application.Current.Dispatcher.BeginInvoke(() =>
+                        {
+                            LoadPayments();
+                            AlertManager.ShowAlert(message);
+                            IsBusy = false;
+                        }, null);
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Something went wrong");
+                    }
+                });
+            }
+
+        }
+
+        /// <summary>
+        /// Reopening has no clock-in gate and sends only the event id.
+        /// </summary>
+        private async void ReOpenEvent()
+        {
+
+            long id = eventobj.ID;
+            var result = System.Windows.MessageBox.Show("Are you sure, you want un-close event?", "Close Confirmation", MessageBoxButton.YesNo);
+            if (result == MessageBoxResult.Yes)
+            {
+                IsBusy = true;
+                POSDataAccess.ReOpenBanquetEvent(id, xx =>
+                {
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        IsBusy = false;
+                        return;
+                    }
+
+                    if (xx.StatusCode == HttpStatusCode.OK)
+                    {
+                        var jsonString = JObject.Parse(xx.Content);
+                        var id = Int64.Parse(jsonString.SelectToken("Status").Value<JValue>().ToString());
+                        var message = jsonString.SelectToken("Message").Value<JValue>().ToString();
+
+                        Application.Current.Dispatcher.BeginInvoke(() =>
+                        {
+                            LoadPayments();
+                            AlertManager.ShowAlert(message);
+                            IsBusy = false;
+                        }, null);
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Something went wrong");
+                    }
+                });
+            }
+
+        }
+
+        /// <summary>
+        /// The reload is asynchronous, so the form fields are cleared before the new list arrives.
+        /// This also clears the tax-exempt choice on the menu form.
+        /// </summary>
+        public void RefreshAddOns()
+        {
+            AddOnsListPopulate();
+            SelectedAddOnsDepartment = null;
+            SelectedAddOnsSubDepartment = null;
+            SelectedAddOnsCategory = null;
+            SelectedAddOnsProduct = null;
+            SellingPriceAddOns = default(decimal?);
+            QuantityAddOns = 0;
+            TotalCostAddOns = default(decimal?);
+            RemarksAddOns = string.Empty;
+            SelectedGratuityApplicableAddOns = null;
+            SelectedSearchedAddOnsMenuItem = null;
+            SelectedAddOnMealType = null;
+            SelectedAddOnsTimelineItem = null;
+            DisplaySequenceAddOns = 0;
+            SelectedTaxExemptAddOns = null;
+            SelectedTaxExemptMenu = null;
+        }
+
+        private GolfOutingAddNewEventWindow golfOutingAddNewEventWindow;
+
+        private ObservableCollection<POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse.GolfleagueFeeType> golfleagueFeeTypesList_v2;
+        public ObservableCollection<POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse.GolfleagueFeeType> GolfleagueFeeTypesList_v2
+        {
+            get { return golfleagueFeeTypesList_v2; }
+            set { golfleagueFeeTypesList_v2 = value; RaisePropertyChanged("GolfleagueFeeTypesList_v2"); }
+        }
     }
 
     #endregion
