@@ -128,7 +128,7 @@ namespace POSApp
                 // off leave two.
                 foreach (var paymentMethod in RecentPayments)
                 {
-                    var paymentGatewayName = CommonFunctions.GetPaymentMethod(paymentMethod.Type);
+                    var paymentGatewayName = POSApp.Models.CommonFunctions.GetPaymentMethod(paymentMethod.Type);
                     if (shouldPrintMerchantReceipt(paymentGatewayName))
                     {
                         paymentMethodsToPrintMerchantReceip.Add(paymentMethod);

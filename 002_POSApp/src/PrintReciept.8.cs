@@ -44,7 +44,7 @@ namespace POSApp
                 // later step works on this filtered set.
                 foreach (var x in RecentPayments)
                 {
-                    bool hasCloverConnectSuccess = shouldPrintMerchantReceipt(CommonFunctions.GetPaymentMethod(x.Type));
+                    bool hasCloverConnectSuccess = shouldPrintMerchantReceipt(POSApp.Models.CommonFunctions.GetPaymentMethod(x.Type));
                     if (hasCloverConnectSuccess)
                     {
                         filteredPayment.Add(x);

@@ -178,6 +178,9 @@ namespace Telerik.Windows.Controls
             return true;
         }
 
+        /// <summary>Scrolls to the appointment that starts nearest to the given time of the current date.</summary>
+        public void ScrollTimeRuler(TimeSpan timeOfDay, bool scrollToTop) => ScrollTimeRuler(CurrentDate.Date + timeOfDay, scrollToTop);
+
         /// <summary>Scrolls to the appointment that starts nearest to the given time.</summary>
         public void ScrollTimeRuler(DateTime dateTime, bool scrollToTop)
         {

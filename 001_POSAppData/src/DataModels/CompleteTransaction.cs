@@ -3,5 +3,9 @@ namespace POSApp.Data.DataModels
     public class CompleteTransaction
     {
         public decimal PaymentAmount { get; set; }
+
+        public decimal? CashReceived { get; set; }
+
+        public bool IsSplitPayment { get; set; }
     }
 }

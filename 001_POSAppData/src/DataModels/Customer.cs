@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels
 {
     public class Customer
@@ -9,5 +11,7 @@ namespace POSApp.Data.DataModels
         public string Email { get; set; }
         public string MobileNo { get; set; }
         public string Gender { get; set; }
+        public List<Spreedly.CustomerWalletDetails> CustomerWallets { get; set; }
+        public string MembershipId { get; set; }
     }
 }

@@ -3,6 +3,5 @@ namespace POSApp.Data.DataModels
     public class GF_Flagtypes
     {
         public long ID { get; set; }
-        public string Name { get; set; }
     }
 }

@@ -74,9 +74,9 @@ namespace POSApp.Data.DataModels
         public ReservedMembershipDetail ReservedMembershipDetail { get; set; }
         public CreateOrderResponseBody CreateOrderResponseBody { get; set; }
         public List<OrderCourseUser> OrderCourseUsers { get; set; } = new List<OrderCourseUser>();
-        public ObservableCollection<POSApp.Models.OrderDetails> Items { get; set; } = new ObservableCollection<POSApp.Models.OrderDetails>();
+        public List<POSApp.Models.OrderDetails> Items { get; set; } = new List<POSApp.Models.OrderDetails>();
         public ObservableCollection<Register.OrderSeats> OrderSeats { get; set; } = new ObservableCollection<Register.OrderSeats>();
-        public ObservableCollection<TeeBooking> TeeBookings { get; set; } = new ObservableCollection<TeeBooking>();
+        public List<TeeBooking> TeeBookings { get; set; } = new List<TeeBooking>();
         public List<TeeGroupBookingCheckin> TeeGroupBookingCheckins { get; set; } = new List<TeeGroupBookingCheckin>();
         public List<OrderLineItem> OrderLineItems { get; set; } = new List<OrderLineItem>();
         public List<Sales.OrderDetailMenuItem> OrderDetailMenuItems { get; set; }
@@ -208,6 +208,32 @@ namespace POSApp.Data.DataModels
         public bool IsOrderAnonymous()
         {
             return Customer == null || (Customer.CustomerId <= 0 && Customer.GolferId <= 0);
+        }
+        public decimal? SubTotal { get; set; }
+        public decimal? ServiceCharge { get; set; }
+        public decimal? Tax { get; set; }
+        public string AuthorizeNetTransactionId { get; set; }
+            /// <summary>
+        /// Saves the order and takes back what the server saved. The course and the KDS flag are
+        /// those of the register the order is saved from.
+        /// </summary>
+        public Task<CreateOrderResponseBody> SaveAndRefreshNG2Async(Record course, bool enableKDS)
+        {
+            return SaveForIdAsync(CreateOrderRequest());
+        }
+
+        /// <summary>
+        /// Saves several orders (a table and its seats) together; the answers come back in the
+        /// order of the list.
+        /// </summary>
+        public static Task<CreateOrderResponseBody[]> SaveAndRefreshMultipleNG2Async(List<POSOrder> orders, Record course, bool enableKDS)
+        {
+            return Task.WhenAll(orders.Select(o => o.SaveAndRefreshNG2Async(course, enableKDS)));
+        }
+
+        public static Task<CreateOrderResponseBody[]> SaveMultipleNGAsync(List<POSOrder> orders)
+        {
+            return Task.WhenAll(orders.Select(o => o.SaveForIdAsync(o.CreateOrderRequest())));
         }
     }
 }

@@ -1,3 +1,4 @@
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using MahApps.Metro.Controls;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
@@ -131,7 +132,7 @@ namespace POSApp.DialogWindows
                 {
                     if (customerPopUp.viewModel.IsGeneralSaveSuccess)
                     {
-                        Data.DataModels.CustomerData customer = new CustomerData();
+                        Data.DataModels.CRM.CustomerData customer = new CustomerData();
                         customer.LastName = customerPopUp.viewModel.Customer.LastName;
                         customer.FirstName = customerPopUp.viewModel.Customer.FirstName;
                         customer.Email = customerPopUp.viewModel.Customer.Email;

@@ -19,6 +19,20 @@ namespace POSApp.Models
     public class CommonFunctions
     {
         /// <summary>
+        /// The payment method whose API name (its Description, e.g. "cardconnect") is the given
+        /// payment type; null for a type the register does not know.
+        /// </summary>
+        public static POSApp.Common.PaymentMethodEnum? GetPaymentMethod(string paymentType)
+        {
+            foreach (POSApp.Common.PaymentMethodEnum method in Enum.GetValues(typeof(POSApp.Common.PaymentMethodEnum)))
+            {
+                if (POSApp.Common.EnumDetails.GetEnumDescription(method) == paymentType)
+                    return method;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// True if any virtual slot holds the booking. A missing response, record or slot list, or
         /// any exception, gives false.
         /// </summary>

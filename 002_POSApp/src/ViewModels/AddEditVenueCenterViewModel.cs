@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Microsoft.Practices.Prism.Commands;

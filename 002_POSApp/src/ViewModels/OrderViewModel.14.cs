@@ -171,7 +171,7 @@ namespace POSApp.ViewModels
         public void PromptPinCheckForRemoveOrder(POSOrder selectedOrder, bool intentionIsToArchivePermanently)
         {
             var pinview = new CustomerPinPopupView();
-            pinview.BtnSubmit.Click += (s, ewg) =>
+            pinview.EditSubmit.Click += (s, ewg) =>
             {
                 // Submit is disabled while the request is in flight so the PIN is not sent twice.
                 // Each failure path below enables it again.
@@ -265,7 +265,7 @@ namespace POSApp.ViewModels
                 ApplicationData.TimeStamp = DateTime.Now;
                 pinview.ShowInTaskbar = false;
                 ApplicationData.ApplicationAcceptsGenericKeys = false;
-                pinview.BtnSubmit.Click += (s, ewg) =>
+                pinview.EditSubmit.Click += (s, ewg) =>
                 {
                     pinview.EditSubmit.IsEnabled = false;
                     long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
@@ -352,7 +352,7 @@ namespace POSApp.ViewModels
                 ApplicationData.TimeStamp = DateTime.Now;
                 pinview.ShowInTaskbar = false;
                 ApplicationData.ApplicationAcceptsGenericKeys = false;
-                pinview.BtnSubmit.Click += (s, ewg) =>
+                pinview.EditSubmit.Click += (s, ewg) =>
                 {
                     pinview.EditSubmit.IsEnabled = false;
                     long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
@@ -453,7 +453,7 @@ namespace POSApp.ViewModels
                 ApplicationData.TimeStamp = DateTime.Now;
                 pinview.ShowInTaskbar = false;
                 ApplicationData.ApplicationAcceptsGenericKeys = false;
-                pinview.BtnSubmit.Click += (s, ewg) =>
+                pinview.EditSubmit.Click += (s, ewg) =>
                 {
                     pinview.EditSubmit.IsEnabled = false;
                     long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
@@ -531,7 +531,7 @@ namespace POSApp.ViewModels
         public void PromptPinCheckForMenuItemQuantityDecrease(OrderDetails menuItem, int intendedItemQuantity)
         {
             var pinview = new CustomerPinPopupView();
-            pinview.BtnSubmit.Click += (s, ewg) =>
+            pinview.EditSubmit.Click += (s, ewg) =>
             {
                 pinview.EditSubmit.IsEnabled = false;
                 long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;

@@ -1,6 +1,8 @@
 using Microsoft.Practices.Prism.Commands;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Member;
+using POSApp.Data.DataModels.Register;
+using POSApp.Data.DataModels.Sales;
 using POSApp.Data.DataModels.Settings;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Members;
@@ -45,6 +47,23 @@ namespace POSApp.ViewModels
         public List<string> MembershipsIds { get; set; }
 
         public int ItemQuantityAlreadyPresentBeforeTextChange { get; set; }
+
+        public List<CompleteTransaction> CompleteTransactionList { get; set; }
+
+        public DiscountPercentage discountPercentageOrder = new DiscountPercentage();
+
+        /// <summary>
+        /// Running values of one pricing pass over the lines: the loyalty points, the booking
+        /// totals and whether an item cannot earn loyalty or the lines need redrawing.
+        /// </summary>
+        public long? _loyaltyTotal;
+        public bool anyInvalidItemforLoyalty;
+        public bool shouldRefreshItems;
+        public double defaultTeeBookingPrice;
+        public decimal groupBookingCheckinsTotal;
+        public decimal? defaultTeeGroupBookingPrice;
+
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(OrderViewModel));
 
         #endregion
 
@@ -219,6 +238,8 @@ namespace POSApp.ViewModels
 
         public ReopenOrdersPopupView2 reopenOrdersPopupView2;
 
+        public SplitPaymentModeWindowViewModel SplitPaymentModeWindowViewModel { get; set; }
+
         public GolfLeagueCheckinPopupViewModel golfLeagueCheckinPopupViewModel;
 
         public ActivityLeagueCheckinPopupViewModel activityLeagueCheckinPopupViewModel;
@@ -246,9 +267,6 @@ namespace POSApp.ViewModels
 
         private ICommand cancelCommand;
         public ICommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand<object>(PromptPinCheckForCancel));
-
-        private ICommand openCommand;
-        public ICommand OpenCommand => openCommand ?? (openCommand = new DelegateCommand<object>(OpenRegisterAction));
 
         #endregion
 
@@ -301,8 +319,10 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Builds a new order for the customer, with its employees, tab name and table, and saves
         /// it so it has an ID. The order is not put on the register; the caller adds it.
+        /// isQuickTab marks an order opened by tapping an item with no tab open; it is built the
+        /// same way.
         /// </summary>
-        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber)
+        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber, bool isQuickTab = false)
         {
             var result = new GenericReturnResult();
             var order = POSViewModel.CreateNewOrder(customer);
@@ -344,13 +364,132 @@ namespace POSApp.ViewModels
         {
             if (openPaymentScreen)
             {
-                EventAggregator?.GetEvent<POSApp.Events.TopMenuSelectEvent>().Publish(TopMenuTab.POSView);
+                EventAggregator?.GetEvent<POSApp.Events.TopMenuSelectEvent>().Publish(TopMenuTab.POS);
             }
             var window = new PaymentModeWindow2 { Owner = System.Windows.Application.Current.MainWindow };
             window.ShowDialog();
             if (window.Result != PaymentDialogResult.Cancel)
             {
                 SelectPaymentMethodWindow(null, window, AlreadyAppliedPayments, ApplicationData.Instance.SelectedPOSOrderIndex);
+            }
+        }
+
+        /// <summary>
+        /// One payment of the given type (cash, custom, credit_voucher, membership_id, …) for
+        /// what is still due on the order, made at this terminal by the current user.
+        /// </summary>
+        public PaymentMethods2 CreatePaymentMethodForOrder3(string type)
+        {
+            return new PaymentMethods2
+            {
+                OrderId = POSOrder?.ID ?? 0,
+                Type = type,
+                CreatedDate = DateTime.UtcNow,
+                ModifyDate = DateTime.UtcNow,
+                Amount = PendingAmount,
+                TerminalID = ApplicationData.Instance.TerminalId,
+                CreatedBy = ApplicationData.Instance.CurrentUser.Id,
+                ModifyBy = ApplicationData.Instance.CurrentUser.Id
+            };
+        }
+
+        public List<PaymentMethods2> CreatePaymentMethodOrder(string type)
+        {
+            return new List<PaymentMethods2> { CreatePaymentMethodForOrder3(type) };
+        }
+
+        public void MoveToExistingOrder(POSOrder targetOrder, Voucher voucher) => MoveLineToExistingOrder(targetOrder, voucher, o => o.CreditVouchers);
+
+        public void MoveToExistingOrder(POSOrder targetOrder, MembershipPayment membershipPayment) => MoveLineToExistingOrder(targetOrder, membershipPayment, o => o.MembershipIds);
+
+        public void MoveToExistingOrder(POSOrder targetOrder, Tip tip) => MoveLineToExistingOrder(targetOrder, tip, o => o.Tips);
+
+        public void MoveToExistingOrder(POSOrder targetOrder, OrderLineItem orderLineItem) => MoveLineToExistingOrder(targetOrder, orderLineItem, o => o.OrderLineItems);
+
+        public void MoveToExistingOrder(POSOrder targetOrder, TeeBooking teeBooking) => MoveLineToExistingOrder(targetOrder, teeBooking, o => o.TeeBookings);
+
+        public void MoveToExistingOrder(POSOrder targetOrder, TeeGroupBookingCheckin teeGroupBookingCheckin) => MoveLineToExistingOrder(targetOrder, teeGroupBookingCheckin, o => o.TeeGroupBookingCheckins);
+
+        public void MoveToExistingOrder(POSOrder targetOrder, VoucherDeposit voucherDeposit) => MoveLineToExistingOrder(targetOrder, voucherDeposit, o => o.VoucherDeposits);
+
+        /// <summary>
+        /// Moves one line of the selected order to another open order, the same way
+        /// MoveToExistingOrder moves a menu item: the target becomes the selected order and is
+        /// saved.
+        /// </summary>
+        private async void MoveLineToExistingOrder<T>(POSOrder targetOrder, T line, Func<POSOrder, IList<T>> lines)
+        {
+            if (targetOrder == null || POSOrder == targetOrder)
+            {
+                return;
+            }
+            lines(POSOrder)?.Remove(line);
+            lines(targetOrder).Add(line);
+            POSOrder = targetOrder;
+            POSOrder.IsChecked = true;
+            UpdateTotal();
+            StartTransactionProcessing2();
+            await targetOrder.SaveAndRefreshNG2Async(ApplicationData.Instance.SelectedCourse, Convert.ToBoolean(ApplicationData.Instance.Settings.EnableKDS));
+            RefreshSelectedOrder();
+            TransactionProcessingFinished2();
+        }
+
+        /// <summary>
+        /// Right-click delete of a tab: asks for the PIN, then removes the order.
+        /// </summary>
+        public void DeleteOrderOnRightClick(POSOrder order)
+        {
+            PromptPinCheckForRemoveOrder(order, false);
+        }
+
+        /// <summary>
+        /// Right-click delete of an intended seat: the seat is taken off its table and the table
+        /// saved.
+        /// </summary>
+        public async void DeleteIntendedOrderSeatOnRightClick(OrderSeats orderSeat)
+        {
+            if (orderSeat == null || POSOrder?.OrderSeats == null || !POSOrder.OrderSeats.Remove(orderSeat))
+            {
+                return;
+            }
+            ApplicationData.Instance.SelectedIntendedOrderSeatIndex = -1;
+            await POSOrder.SaveAndRefreshNG2Async(ApplicationData.Instance.SelectedCourse, Convert.ToBoolean(ApplicationData.Instance.Settings.EnableKDS));
+            RefreshSelectedOrder();
+        }
+
+        /// <summary>
+        /// Lets the user pick the customer sitting at an intended seat.
+        /// </summary>
+        public void AddCustomerInIntendedOrderSeat(OrderSeats orderSeat)
+        {
+            if (orderSeat == null)
+            {
+                return;
+            }
+            var selectCustomer = new AddSelectCustomerPopupView(orderSeat.Customer, orderSeat, EventAggregator) { Owner = System.Windows.Application.Current.MainWindow };
+            selectCustomer.ShowDialog();
+            if (!selectCustomer.crossClickedToClose)
+            {
+                orderSeat.Customer = selectCustomer.Customer;
+                RefreshSelectedOrder();
+            }
+        }
+
+        /// <summary>
+        /// Renames an intended seat, keeping its customer.
+        /// </summary>
+        public void RenameIntendedOrderSeat(OrderSeats orderSeat)
+        {
+            if (orderSeat == null)
+            {
+                return;
+            }
+            var rename = new RenameTabTable(orderSeat.Customer, orderSeat.TabName) { Owner = System.Windows.Application.Current.MainWindow };
+            rename.ShowDialog();
+            if (!rename.crossClickedToClose)
+            {
+                orderSeat.TabName = rename.TabName;
+                RefreshSelectedOrder();
             }
         }
 

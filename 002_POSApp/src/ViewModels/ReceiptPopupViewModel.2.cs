@@ -511,7 +511,7 @@ namespace POSApp.ViewModels
                 this._TotalOrderRefundLineItem = Convert.ToInt32(0);
                 this._TotalAmountOrderRefundLineItem = 0;
                 this.RefundTaxAmount = 0;
-                var menuItemList = new List<POSApp.Data.DataModels.Sales.MenuItem>();
+                var menuItemList = new List<POSApp.Models.MenuItem>();
                 this.OrderRefundLineItems = new ObservableCollection<OrderRefundLineItem>();
 
                 POSDataAccess.GetOrderDetails2(OrderID.ToString(), (xx) =>

@@ -3,6 +3,7 @@ using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
+using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Models;
 using POSApp.Views;

@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;

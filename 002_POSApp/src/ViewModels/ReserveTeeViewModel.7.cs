@@ -1,5 +1,6 @@
 #region Namespaces
 
+using ResponseStatus = RestSharp.ResponseStatus;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels;

@@ -450,6 +450,326 @@ namespace POSApp.ViewModels
                 RaisePropertyChanged("ShowBlockSlot");
             }
         }
+        /// <summary>
+        /// CheckinTeeGroupBookingCheckinToPOSOrder
+        /// </summary>
+        /// <param name="groupPrice"></param>
+        public async void CheckinTeeGroupBookingCheckinToPOSOrder(TeeGroupBookingPricingOption groupPrice)
+        {
+            // A rack-rate option can be checked in only if the loaded Group2PricePlan has a plan
+            // with that RuleId and a ClassName. Otherwise the check-in stops before anything is
+            // added.
+            if (groupPrice.RackRateId != null)
+            {
+                if (Group2PricePlan?.FirstOrDefault(s => s.RuleId == groupPrice.RackRateId)?.ClassName == null)
+                {
+                    MessageBox.Show("Group Price not available");
+                    return;
+                }
+            }
+            // The group booking is found through its slots, by matching TeeGroupBookingId.
+            teeGroupBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookings.Where(x => x.TeeGroupBookingSlots.Where(y => y.TeeGroupBookingId == groupPrice.TeeGroupBookingId).Count() > 0).FirstOrDefault();
+            var Customer = new Customer
+            {
+
+            };
+            // Without a customer on the group booking, the check-in goes ahead with an empty
+            // Customer. GolferId is set to 0 because group customers carry no golfer id.
+            if (teeGroupBooking.Customer != null)
+            {
+                Customer.CustomerId = teeGroupBooking.Customer.ID;
+                Customer.Email = teeGroupBooking.Customer.Email;
+                Customer.FirstName = teeGroupBooking.Customer.FirstName;
+                Customer.LastName = teeGroupBooking.Customer.LastName;
+                Customer.MobileNo = teeGroupBooking.Customer.MobileNo;
+                Customer.GolferId = 0;
+                Customer.Gender = teeGroupBooking.Customer.Gender;
+            }
+            List<TeeGroupBookingCheckin> teeGroupBookingCheckins = new List<TeeGroupBookingCheckin>();
+            TeeGroupBookingCheckin teeGroupBookingCheckin = new TeeGroupBookingCheckin();
+            // Each call checks in a single player at the option's full price, with no discount
+            // applied.
+            teeGroupBookingCheckin.Players = 1;
+            teeGroupBookingCheckin.Total = (decimal)groupPrice.Price;
+            teeGroupBookingCheckin.TeeGroupBookingId = groupPrice.TeeGroupBookingId;
+            teeGroupBookingCheckin.TeeGroupBookingPricingOptionId = groupPrice.ID;
+            teeGroupBookingCheckin.IncludesCart = groupPrice.IncludesCart;
+            teeGroupBookingCheckin.RackRateId = groupPrice.RackRateId;
+            teeGroupBookingCheckin.CourseFoodItemId = groupPrice.CourseFoodItemId;
+            // This uses the ClassName decorated by TeeGroupBookingPricePlans, for example
+            // "Twilight - Ride - $45".
+            teeGroupBookingCheckin.SelectedGroupPricingPlans = groupPrice.RackRateId == null ? null : Group2PricePlan?.FirstOrDefault(s => s.RuleId == groupPrice.RackRateId)?.ClassName;
+            teeGroupBookingCheckin.SelectedDiscoutToBeApplied = "0";
+            teeGroupBookingCheckin.SelectedDiscoutToBeShown = "0%";
+            teeGroupBookingCheckin.Customer = teeGroupBooking.Customer;
+            teeGroupBookingCheckin.TeeGroupBooking = teeGroupBooking;
+            if (groupPrice.CourseFoodItemId != null && groupPrice.CourseFoodItemId > 0)
+            {
+                // A JSON round trip copies the pricing option into a PriceInfo by matching
+                // property names. Properties that PriceInfo does not have are dropped.
+                PriceInfo newgroupPrice = JsonConvert.DeserializeObject<PriceInfo>(JsonConvert.SerializeObject(groupPrice));
+                teeGroupBookingCheckin.TeeTimeInventory = ApplicationData.Instance.OrderViewModel.AddTeeTimeInventory2(Convert.ToInt64(groupPrice.CourseFoodItemId), teeGroupBookingCheckin.Players, newgroupPrice,groupPrice.Price, false);
+
+            }
+            else
+            {
+                // Options without a course food item add no inventory line.
+                teeGroupBookingCheckin.TeeTimeInventory = null;
+            }
+            teeGroupBookingCheckins.Add(teeGroupBookingCheckin);
+
+            ApplicationData.Instance.OrderViewModel.CheckinGroupReservation(Customer, teeGroupBookingCheckins);
+            // After the check-in, the screen switches to the POS tab so the order can be taken.
+            EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
+        }
+
+        /// <summary>
+        /// This wrapper lets event handlers start the price load without awaiting it.
+        /// </summary>
+        public async void GetGroupPircePlans(List<PriceInfo> teeGroupBookingCheckinsprice, int? hole, TimeSpan startTime, TimeSpan endTime, DateTime date, TeeGroupBookingPricingOption groupPriceSelected, long? rackRateId, long? teeGroupBookingId)
+        {
+            await TeeGroupBookingPricePlans(teeGroupBookingCheckinsprice, hole, startTime, endTime, date, groupPriceSelected, rackRateId, teeGroupBookingId);
+
+
+        }
+
+        /// <summary>
+        /// CancelTeeBookingToPOSOrder
+        /// </summary>
+        /// <param name="customAppt"></param>
+        public void CancelTeeBookingToPOSOrder(customAppt customAppt)
+        {
+            int id = customAppt.ID;
+
+            // The callback does nothing, so the screen is not refreshed from here after
+            // cancelling.
+            ChangeTeeBookingStatus(id, POSApp.Notations.TeeBookingStatus.Cancelled, (x) =>
+            {
+
+            });
+        }
+        private int HoleGroup { get; set; }
+        /// <summary>
+        /// The payment icon is hidden while payment status is blank or pending.
+        /// </summary>
+        public Visibility GetPaymentStatusVisibility(customAppt bkng)
+        {
+            Visibility visibility = Visibility.Collapsed;
+            if (string.IsNullOrWhiteSpace(bkng.PaymentStatus) || bkng.PaymentStatus == TeeBookingPaymentStatus.PENDING)
+            {
+                visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                visibility = Visibility.Visible;
+            }
+
+            return visibility;
+        }
+
+        /// <summary>
+        /// White when any member has a cart number, grey when a member's class name contains "Ride"
+        /// but no cart is assigned yet, otherwise transparent.
+        /// </summary>
+        public string GetCartColor(customAppt bkng)
+        {
+            var list = bkng.MemBerList;
+
+            // Assumes MemBerList is non-null; only GetCartVisibility checks for null.
+            if (!string.IsNullOrEmpty(list.Where(y => !string.IsNullOrEmpty(y.CartNumber)).Select(x => x.CartNumber).FirstOrDefault()))
+            {
+                return "#FFFFFF";
+            }
+            else if ((list.Where(y => y.ClassName.Contains("Ride")).Select(x => x).FirstOrDefault()) != null)
+            {
+                return "#808080";
+            }
+
+            return "Transparent";
+        }
+
+        public Visibility GetCartVisibility(customAppt bkng)
+        {
+            if (bkng.MemBerList == null)
+            {
+                return Visibility.Collapsed;
+            }
+            var list = bkng.MemBerList;
+            // The cart icon is hidden only when no member has a cart number and no member's class
+            // name contains "Ride".
+            if (list.Where(y => !string.IsNullOrEmpty(y.CartNumber)).Select(x => x.CartNumber).FirstOrDefault() == null && list.Where(y => y.ClassName.Contains("Ride")).Select(x => x).FirstOrDefault() == null)
+            {
+                return Visibility.Collapsed;
+            }
+            return Visibility.Visible;
+        }
+
+        public Visibility GetTeeTurnVisibility(customAppt bkng)
+        {
+            if (bkng.IsTeeTurn)
+            {
+                return Visibility.Visible;
+            }
+
+            return Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Only 9 and 18 map to the configured hole labels; 0, blank and any other count give an
+        /// empty string.
+        /// </summary>
+        public string GetTeeTurnHole(customAppt bkng)
+        {
+            if (bkng.Hole == null)
+            {
+                return string.Empty;
+            }
+
+            var holeNum = string.Empty;
+            var strHoleNum = bkng.Hole.ToString();
+            if (string.IsNullOrWhiteSpace(strHoleNum))
+            {
+                return string.Empty;
+            }
+
+            if (strHoleNum == "0")
+            {
+                return string.Empty;
+            }
+            if (strHoleNum == "9")
+            {
+                holeNum = ApplicationData.Instance.NineUiValue + " Holes";
+            }
+
+            if (strHoleNum == "18")
+            {
+                holeNum = ApplicationData.Instance.EighteenUiValue + " Holes";
+            }
+
+            return holeNum;
+        }
+
+        /// <summary>
+        /// Builds the text shown as "Last First, N Golfers". Any exception, including an empty
+        /// member list, yields an empty string.
+        /// </summary>
+        public string GetPlayersCountandName(customAppt bkng)
+        {
+            try
+            {
+                int count = bkng.MemBerList.Count();
+                string countText = count.ToString() + (count <= 1 ? " Golfers" : " Golfers");
+                var organizerMemeber = bkng.MemBerList.Where(member => member.IsOrganiser).FirstOrDefault();
+                var teeBookingSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots;
+                // An anonymous first member with a primary reservation is shown as a guest of the
+                // organiser of the slot that holds that reservation. If that organiser has no
+                // name, the class or rack is shown instead.
+                if (bkng.MemBerList.FirstOrDefault().IsAnonymous)
+                {
+                    if (bkng.PrimaryReservationId != null)
+                    {
+                        TeeBookingGroupMember memberGuest = null;
+                        // No break, so when several slots match, the organiser found in the last
+                        // match is the one used.
+                        foreach (var item in teeBookingSlot)
+                        {
+                            if (
+                               (item.TeeBooking.Where(x => x.Id == bkng.PrimaryReservationId)).FirstOrDefault() != null)
+                            {
+                                memberGuest = (item.TeeBookingGroupMember.Where(y => y.IsOrganiser)).FirstOrDefault();
+                            }
+                        }
+
+                        if (memberGuest != null && (memberGuest.LastName != null || memberGuest.FirstName != null))
+                        {
+                            return memberGuest != null ? "Guest of " + memberGuest.LastName + " " + memberGuest.FirstName + ", " + countText : null;
+                        }
+                        else
+                        {
+                            return !string.IsNullOrEmpty(organizerMemeber.ClassOrRack) ? organizerMemeber.ClassOrRack + "," + countText : string.Empty;
+                        }
+                    }
+                }
+
+                // Anonymous organisers are listed by class or rack. They get an empty string when
+                // neither is present.
+                if (organizerMemeber != null && organizerMemeber.IsAnonymous)
+                {
+                    return !string.IsNullOrEmpty(organizerMemeber.ClassOrRack) ? organizerMemeber.ClassOrRack + "," + countText : string.Empty;
+                }
+
+                return organizerMemeber != null ? organizerMemeber.LastName + " " + organizerMemeber.FirstName + ", " + countText : null;
+            }
+            catch (Exception)
+            {
+            }
+
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Builds the hover text one line per field. The name line is left out when the first
+        /// member is anonymous. Any exception is logged and an empty string is returned.
+        /// </summary>
+        public string GetSubjectText(customAppt bkng, TeeBookingSlot slotItem, List<TeeBookingSlot> existTeeTurnSlot)
+        {
+            try
+            {
+                StringBuilder subject = new StringBuilder();
+                string nameString = "";
+                for (int j = 0; j < slotItem.TeeBookingGroupMember.Count(); j++)
+                {
+                    if (nameString != "")
+                    {
+                        nameString = nameString + " " + slotItem.TeeBookingGroupMember[j].FirstName + " " + slotItem.TeeBookingGroupMember[j].LastName;
+                    }
+                    else
+                    {
+                        nameString = slotItem.TeeBookingGroupMember[j].FirstName + " " + slotItem.TeeBookingGroupMember[j].LastName;
+                    }
+                }
+
+                if (slotItem.TeeBookingGroupMember.Count > 0 && slotItem != null && slotItem.TeeBookingGroupMember?.First().IsAnonymous == false)
+                {
+                    subject.AppendLine("Name:" + nameString);
+                }
+                subject.AppendLine("Status: " + bkng.Status);
+                subject.AppendLine("Payment Status: " + bkng.PaymentStatus);
+                if (slotItem.TeeBooking.Count > 0)
+                {
+                    subject.AppendLine("Total:$" + slotItem.TeeBooking.FirstOrDefault().BookingTotal.ToString());
+                }
+
+                if (bkng.Notes != null)
+                {
+                    subject.AppendLine("Notes:" + bkng.Notes);
+                }
+
+                if (!string.IsNullOrWhiteSpace(bkng.CartNumber))
+                {
+                    subject.AppendLine("Cart Number:" + bkng.CartNumber);
+                }
+
+                if (bkng.IsTeeTurn)
+                {
+                    // Uses the last slot in the list, which is the earliest leg given the
+                    // descending order, to say where and when the turn time was blocked, for
+                    // example "(Blocked Turn Time from the FRONT at 07:30 AM)".
+                    var teeTurnWhiteSpacing = "(Blocked Turn Time from the " + existTeeTurnSlot.LastOrDefault().HoleGroup.ToUpper() +
+                        " at " + Convert.ToDateTime(existTeeTurnSlot.LastOrDefault().StartTime).ToString("hh:mm tt", CultureInfo.InvariantCulture) + ")";
+
+                    subject.AppendLine(teeTurnWhiteSpacing);
+                }
+
+                return subject.ToString();
+            }
+            catch (Exception ex)
+            {
+                ApplicationLogger.Error(ex);
+            }
+
+            return string.Empty;
+        }
         #endregion
 
         public long slotId = 0;

@@ -1,3 +1,4 @@
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using MTLIB;

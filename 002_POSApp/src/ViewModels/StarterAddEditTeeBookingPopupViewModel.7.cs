@@ -21,7 +21,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Telerik.Windows.Controls;
-using POSApp.Data.DataModels.CRM;
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using Calender = System.Windows.Controls.Calendar;
 
 namespace POSApp.ViewModels

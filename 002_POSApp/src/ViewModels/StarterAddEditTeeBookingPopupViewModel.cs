@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Telerik.Windows.Controls;
 using POSApp;
 using POSApp.Common;

@@ -1,7 +1,7 @@
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.CRM;
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using POSApp.Data.Repository;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;

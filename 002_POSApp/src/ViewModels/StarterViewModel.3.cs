@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using Microsoft.Office.Interop.Excel;
 using MvvmValidation;
 using Newtonsoft.Json;

@@ -1,5 +1,6 @@
 #region Using Directives
 
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

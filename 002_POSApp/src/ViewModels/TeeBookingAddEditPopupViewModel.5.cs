@@ -1,4 +1,5 @@
 #region Namespace
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using MvvmValidation;

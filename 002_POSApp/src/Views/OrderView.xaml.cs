@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
 using POSApp.Data.DataModels.Register;
+using MenuItem = System.Windows.Controls.MenuItem;
 
 namespace POSApp.Views
 {

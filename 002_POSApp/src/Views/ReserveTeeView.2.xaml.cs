@@ -1,3 +1,4 @@
+using MenuItem = System.Windows.Controls.MenuItem;
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;

@@ -1,3 +1,4 @@
+using MenuItem = System.Windows.Controls.MenuItem;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;

@@ -1,3 +1,5 @@
+using MenuItem = System.Windows.Controls.MenuItem;
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using Microsoft.Practices.Prism.Events;
 using POSApp.Controls;
 using POSApp.Data.DataModels;

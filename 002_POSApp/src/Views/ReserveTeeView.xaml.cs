@@ -873,8 +873,8 @@ namespace POSApp.Views
         private void Middle_GolfOuting_Event_MenuItem_Click(object sender, RadRoutedEventArgs e)
         {
             Slot slot = viewModel.SelectedSlotMiddle;
-            addGolfOutingEventPopup = new AddGolfOutingEventPopup();
-            addGolfOutingEventPopup.viewModel = new AddGolfOutingEventPopupViewModel(EventAggregator);
+            addGolfOutingEventPopup = new POSApp.DialogWindows.SpecialEvent.AddGolfOutingEventPopup();
+            addGolfOutingEventPopup.viewModel = new POSApp.ViewModels.EventManager.AddGolfOutingEventPopupViewModel(EventAggregator);
             addGolfOutingEventPopup.viewModel.EventStartDate = Convert.ToDateTime(slot.Start.ToString("yyyy-MM-dd"));
             addGolfOutingEventPopup.viewModel.EventEndDate = Convert.ToDateTime(slot.End.ToString("yyyy-MM-dd"));
             addGolfOutingEventPopup.viewModel.EventStartTime = slot.Start.TimeOfDay;
@@ -888,7 +888,7 @@ namespace POSApp.Views
         private void Middle_GolfLeague_Event_MenuItem_Click(object sender, RadRoutedEventArgs e)
         {
             Slot slot = viewModel.SelectedSlotMiddle;
-            addgolfleague = new AddGolfLeague(null, EventAggregator);
+            addgolfleague = new POSApp.DialogWindows.SpecialEvent.AddGolfLeague(null, EventAggregator);
             addgolfleague.viewModel.IsOtherTabsEnable = false;
             addgolfleague.viewModel.EventStartDate = Convert.ToDateTime(slot.Start.ToString("yyyy-MM-dd"));
             addgolfleague.viewModel.EventDay = slot.Start.DayOfWeek;

@@ -1,3 +1,4 @@
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 using MahApps.Metro.SimpleChildWindow;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;

@@ -6,7 +6,5 @@ namespace POSApp.Data.DataModels.CRM
     public class MailChimpTemplate
     {
         public long id { get; set; }
-        public string name { get; set; }
-        public string thumbnail { get; set; }
     }
 }

@@ -33,5 +33,9 @@ namespace POSApp.Data.DataModels.Sales
         public decimal? GrandTotal { get; set; }
         public long? CustomerId { get; set; }
         public long? GolferID { get; set; }
+        public double? DiscountAmt { get; set; }
+        public double? Tip { get; set; }
+        public Customer Customer { get; set; }
+        public Course Course { get; set; }
     }
 }

@@ -101,5 +101,25 @@ namespace POSApp.Data.DataModels.Settings
         public string TeeSheetResource { get; set; }
         public string RequireEmployeesToClockInBeforeOrderCreation { get; set; }
         public string RequireChartofAccountforEventAdjustment { get; set; }
+        public string ChargeConvenienceFee { get; set; }
+        public string ChargeConvenienceFeeOnDebitCard { get; set; }
+        public string PrintReceiptDefault { get; set; }
+        public string AllowPartialPaymentsforOrders { get; set; }
+        public string RestrictRefundsToOriginalPayment { get; set; }
+        public string MakeTeeTimeDepositNonRefundalbe { get; set; }
+        public string ShowNotesOnReceipts { get; set; }
+        public string FrontImplementation { get; set; }
+        public string BackImplementation { get; set; }
+        public string MiddleImplementation { get; set; }
+        public string TeeSheetResourceImplementation { get; set; }
+        public string BlockTurnTimes { get; set; }
+        public string CanCreateBookingsInPast { get; set; }
+        public string TeeTimesSqueeze { get; set; }
+        public string DefaultBlockTurnTime { get; set; }
+        public string DefaultHolesSelectionForCourse { get; set; }
+        public string DefaultSelectHoles { get; set; }
+        public string SendConfirmationTextByDefaultForPOSTeeTimeBookings { get; set; }
+        public string SendConfirmationEmailsByDefaultForPOSTeeTimeBookings { get; set; }
+        public string SendCancellationEmailDefault { get; set; }
     }
 }

@@ -184,6 +184,8 @@ namespace POSApp.ViewModels.CRM
                     IsEnablePayment = true;
                     LoadCustomerClasses();
                     LoadCustomerTags();
+                    LoadCustomerNotes();
+                    LoadCustomerEmail();
                     if (!string.IsNullOrEmpty(CustomerProfileDetails.MembershipId))
                     {
                         GetMembershipProfile();

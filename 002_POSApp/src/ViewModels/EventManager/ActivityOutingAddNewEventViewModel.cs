@@ -44,6 +44,9 @@ using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using POSApp.Config;
+using System.IO;
+using System.ComponentModel;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -1162,6 +1165,16 @@ namespace POSApp.ViewModels.EventManager
             PostRevenueCommand = new DelegateCommand(OnPostRevenue);
             ReOpenEventCommand = new DelegateCommand(ReOpenEvent);
             ViewLoadEventTimeLineCommand = new DelegateCommand(OnViewLoadEventTimeLine);
+            EditAddOnsEventItemCommand = new DelegateCommand<object>(OnEditAddOnsEventItem);
+            DeleteAddOnsEventItemCommand = new DelegateCommand<object>(OnDeleteAddOnsEventItem);
+            DownloadGolfOutingEventCommand = new DelegateCommand(OnDownloadGolfOutingEvent);
+            DeletedSecondCustomerCommand = new DelegateCommand(DeletedSecondCustomer);
+            ClearCommand = new DelegateCommand<object>(OnClear);
+            EmailGolfOutingEventInvoiceCommand = new DelegateCommand(EmailGolfOutingEventInvoice);
+            AddEventTimeLineCommand = new DelegateCommand(OnAddEventTimeLine);
+            EditEventTimeLineCommand = new DelegateCommand<EventTimeLineDetails>(OnEditEventTimeLine);
+            DeleteEventTimeLineCommand = new DelegateCommand<EventTimeLineDetails>(OnDeleteEventTimeLine);
+            CancelEventTimeLineCommand = new DelegateCommand<EventTimeLineDetails>(OnCancelEventTimeLine);
         }
 
         private EventProductsClass SelectedMenuItem;
@@ -3381,6 +3394,337 @@ namespace POSApp.ViewModels.EventManager
         {
             get { return golfleagueFeeTypesList_v2; }
             set { golfleagueFeeTypesList_v2 = value; RaisePropertyChanged("GolfleagueFeeTypesList_v2"); }
+        }
+
+        /// <summary>
+        /// Loads an add-on line into the add-on entry fields for editing, matching its saved
+        /// department, sub-department, category and item names back to the lists.
+        /// </summary>
+        public void OnEditAddOnsEventItem(object itemevent)
+        {
+            IsEditModeOnAddOns = true;
+            SelectedAddOnsEventProduct = itemevent as EventProductsClass;
+            SelectedAddOnsDepartment = Department.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Department);
+            SelectedAddOnsSubDepartment = SubDepartment.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.SubDepartment);
+            SelectedAddOnsCategory = Category.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Category);
+            SelectedAddOnsProduct = Product.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Item);
+            QuantityAddOns = SelectedAddOnsEventProduct.Quantity;
+            TotalCostAddOns = SelectedAddOnsEventProduct.SubTotal;
+            SelectedAddOnMealType = SelectedAddOnsEventProduct.MealType;
+            SelectedGratuityApplicableAddOns = SelectedAddOnsEventProduct.GratuityApplicable;
+            SellingPriceAddOns = SelectedAddOnsEventProduct.UnitPrice;
+            RemarksAddOns = SelectedAddOnsEventProduct.PreparationInstructions;
+        }
+
+        /// <summary>
+        /// Deletes an add-on line after confirmation and reloads the add-ons.
+        /// </summary>
+        private void OnDeleteAddOnsEventItem(object obj)
+        {
+            var data = obj as EventProductsClass;
+            if (MessageBox.Show("Do you want delete item?", "Fenvoria", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) != MessageBoxResult.Yes)
+                return;
+            POSDataAccess.DeleteItemFromAddOnsEventList(new { itemId = data.Id }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        RefreshAddOns();
+                        IsEditModeOnAddOns = false;
+                        AlertManager.ShowAlert("Item deleted successfully", null, 2000);
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        /// <summary>
+        /// The file name gets a ddMMyyhhmmss stamp so repeated downloads don't overwrite each
+        /// other. The hh format is 12-hour, so two downloads exactly twelve hours apart on the same
+        /// day produce the same name.
+        /// </summary>
+        private void OnDownloadGolfOutingEvent()
+        {
+            string pathDownload;
+            string url;
+            // Download is disabled until the completion handler runs, which keeps a second click
+            // from starting a parallel download.
+            IsDownloadEnable = false;
+            try
+            {
+                string UserName = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                pathDownload = Path.Combine(UserName, "Downloads");
+
+                pathDownload = pathDownload + "\\Event Function Sheet Download" + DateTime.Now.ToString("ddMMyyhhmmss") + ".pdf";
+                url = RestConfig.EndPoint + RestConfig.EventsdownloadFunctionSheet + "?id=" + Eventobj.ID.ToString();
+
+                IsBusy = true;
+                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                {
+
+                    // The API key, user token and POS version are sent as headers on this raw
+                    // WebClient call, just as the REST client requests send them.
+                    WebClient webClient = new WebClient { Headers = { { RestConfig.ApiKey, RestConfig.ApiKeyValue }, { RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue }, { RestConfig.POSVersionKey, RestConfig.POSVersionValue } } };
+                    // The handler runs whether the download succeeded, failed or was cancelled. It
+                    // always announces completion and opens the file path, then turns Download
+                    // back on.
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler((object sender, AsyncCompletedEventArgs e) =>
+                    {
+                        IsBusy = false;
+                        AlertManager.ShowAlert("download complete", null, 2000);
+                        System.Diagnostics.Process.Start(pathDownload);
+
+                        IsDownloadEnable = true;
+                        return;
+                    });
+
+
+                    webClient.DownloadFileAsync(new Uri(url), pathDownload);
+                }));
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Sends the invoice together with OnlinePaymentLink for the current event. Both Status
+        /// outcomes show the server's Message for two seconds and clear IsBusy. A 401 logs the user
+        /// out, and any other non-200 response goes to the shared error handler.
+        /// </summary>
+        private void EmailGolfOutingEventInvoice()
+        {
+            IsBusy = true;
+
+            POSDataAccess.EmailInvoice(Eventobj.ID, OnlinePaymentLink, response =>
+            {
+                if (response.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    JContainer Jdata = (JContainer)JsonConvert.DeserializeObject(response.Content);
+                    // Status is read as a JSON integer; the cast to long relies on Json.NET
+                    // storing whole numbers as Int64.
+                    long statusCode = (long)(((JValue)Jdata.SelectToken(@"Status")).Value);
+                    if (statusCode == 0)
+                    {
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                        {
+
+                            IsBusy = false;
+                            AlertManager.ShowAlert(((JValue)Jdata.SelectToken(@"Message")).ToString(), null, 2000);
+
+                        }));
+                    }
+                    else
+                    {
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                        {
+
+                            IsBusy = false;
+                            AlertManager.ShowAlert(((JValue)Jdata.SelectToken(@"Message")).ToString(), null, 2000);
+
+                        }));
+                    }
+                }
+                else
+                {
+                    HandleUnprocessableResponseErrorMessage(true, null);
+                }
+            }); 
+        }
+
+        
+                void OnAddEventTimeLine()
+                {
+                    // At most one unsaved row (Id 0) may exist at a time; a second Add while one is
+                    // pending does nothing.
+                    if (EventTimeLine.Where(x => x.Id == 0).ToList().Count == 0)
+                    {
+                        // The new row goes to the top and takes the event's own dates and times as
+                        // defaults, so the user only edits what differs.
+                        EventTimeLine.Insert(0, new EventTimeLineDetails
+                        {
+                            ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                            EventId = eventobj.ID,
+                            IsReadOnlyModeRow = false,
+                            StartDate = Eventobj.StartDate,
+                            EndDate = Eventobj.EndDate,
+                            StartTime = Eventobj.StartTime,
+                            EndTime = Eventobj.EndTime,
+                        });
+                    }
+                }
+
+        
+                void OnEditEventTimeLine(EventTimeLineDetails eventTimeLine)
+                {
+                    eventTimeLine.IsReadOnlyModeRow = false;
+                    // The copy holds just the fields Cancel restores; Description is copied but Cancel
+                    // does not put it back.
+                    eventTimeLine.EventTimeLineDetailsBackup = new EventTimeLineDetails()
+                    {
+                        Id = eventTimeLine.Id,
+                        ClubId = eventTimeLine.ClubId,
+                        EventId = eventTimeLine.EventId,
+                        Title = eventTimeLine.Title,
+                        StartDate = eventTimeLine.StartDate,
+                        EndDate = eventTimeLine.EndDate,
+                        Description = eventTimeLine.Description,
+                        StartTime = eventTimeLine.StartTime,
+                        EndTime = eventTimeLine.EndTime
+                    };
+                }
+
+        
+                void OnDeleteEventTimeLine(EventTimeLineDetails eventTimeLine)
+                {
+                    IsBusy = true;
+                    POSDataAccess.DeleteEventTimeLine((eventTimeLine.Id), (xx) =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            // IsBusy is cleared before logging out so the busy overlay does not stay over
+                            // the login flow.
+                            this.IsBusy = false;
+                            this.LogoutonUnAuthorizedAccess();
+                            return;
+                        }
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+        
+                                // Status and Message are read from the raw JSON; a missing token or a
+                                // non-numeric Status throws here on the UI thread.
+                                var ressponse = Newtonsoft.Json.Linq.JObject.Parse(xx.Content);
+                                long status = long.Parse(ressponse.SelectToken("Status").Value<Newtonsoft.Json.Linq.JValue>().ToString());
+                                string message = ressponse.SelectToken("Message").Value<Newtonsoft.Json.Linq.JValue>().ToString();
+        
+                                // Only Status 1 counts as success; any other value leaves the row in the
+                                // list and shows the server message.
+                                if (status == 1)
+                                {
+                                    EventTimeLine.Remove(eventTimeLine);
+                                    AlertManager.ShowAlert(message, null, 2000);
+                                    // Other screens listening for RefreshActivities are told to reload
+                                    // after a delete or save succeeds.
+                                    EventAggregator.GetEvent<RefreshActivities>().Publish(null);
+                                }
+                                else
+                                {
+                                    this.HandleResponseMessage(message);
+                                }
+                                IsBusy = false;
+                            }));
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
+                    });
+        
+                }
+
+        void OnCancelEventTimeLine(EventTimeLineDetails eventTimeLine)
+        {
+            if (eventTimeLine.Id > 0)
+            {
+                // An existing row restores every field from the copy taken in OnEditEventTimeLine,
+                // so that method must have run before Cancel on any row with Id above zero.
+                eventTimeLine.Id = eventTimeLine.EventTimeLineDetailsBackup.Id;
+                eventTimeLine.ClubId = eventTimeLine.EventTimeLineDetailsBackup.ClubId;
+                eventTimeLine.EventId = eventTimeLine.EventTimeLineDetailsBackup.EventId;
+                eventTimeLine.Title = eventTimeLine.EventTimeLineDetailsBackup.Title;
+                eventTimeLine.StartTime = eventTimeLine.EventTimeLineDetailsBackup.StartTime;
+                eventTimeLine.EndTime = eventTimeLine.EventTimeLineDetailsBackup.EndTime;
+                eventTimeLine.StartDate = eventTimeLine.EventTimeLineDetailsBackup.StartDate;
+                eventTimeLine.EndDate = eventTimeLine.EventTimeLineDetailsBackup.EndDate;
+            }
+            else
+            {
+                // A row with Id 0 was only inserted locally by OnAddEventTimeLine, so cancelling
+                // discards it instead of restoring it.
+                EventTimeLine.Remove(eventTimeLine);
+            }
+            // The row goes back to read-only whether its fields were restored or it was dropped;
+            // for a dropped row this only touches the detached object.
+            eventTimeLine.IsReadOnlyModeRow = true;
+            /*hack to refresh the row in ui*/
+            var timeLines = EventTimeLine.ToList();
+            // Clearing and re-adding the same items makes the grid rebuild every row, so restored
+            // values and the read-only state show up even where the row type does not raise change
+            // notices for them.
+            EventTimeLine.Clear();
+            EventTimeLine.AddRange<EventTimeLineDetails>(timeLines);
+        }
+
+        private void OnClear(object obj)
+        {
+            var selectedobj = obj as GolfleagueFeeType;
+
+            // Rows are matched by Id, so rows added locally that share a default Id match the
+            // first one found, not necessarily the row that was clicked.
+            var item = GolfleagueFeeTypesList.Where(x => x.Id == selectedobj.Id).FirstOrDefault();
+            if (item is object)
+            {
+                decimal? getPricePerGolfer = default;
+                decimal? getTotalLeagueFee = default;
+                // A row with a null price or golfer count gives a null product, and subtracting
+                // null sets TotalLeagueFee to null.
+                getPricePerGolfer = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek) * item.PricePerGolfer;
+
+                getTotalLeagueFee = getPricePerGolfer * (decimal?)(item.TotalGolfers);
+                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - getTotalLeagueFee;
+            }
+            // Runs even when no matching row is found, and a null TotalGolfers makes
+            // GolfersPerWeek null.
+            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
+
+            selectedobj.Title = null;
+            selectedobj.TotalGolfers = null;
+            selectedobj.PricePerGolfer = null;
+            selectedobj.IncludeCart = false;
+            selectedobj.TotalCarts = null;
+            selectedobj.PricePerCart = null;
+            // Rates and class rules are cleared along with the selections so a blank row carries
+            // no pricing.
+            selectedobj.TaxExempt = false;
+            selectedobj.RackRateId = null;
+            selectedobj.ClassRuleId = null;
+            selectedobj.SelectedRackLeagueRates = null;
+            selectedobj.SelectedClassRateItem = null;
+
+        }
+
+        /// <summary>
+        /// Only the second contact can be removed. FirstName and LastName are shared by both
+        /// contacts, so clearing them here also clears the values last set for the first contact.
+        /// </summary>
+        public void DeletedSecondCustomer()
+        {
+            this.CustomerId2 = null;
+            this.CustomerName2 = string.Empty;
+            this.FirstName = string.Empty;
+            this.LastName = string.Empty;
+            this.MobileNo2 = string.Empty;
+            this.Email2 = string.Empty;
+            this.Address2 = string.Empty;
+            this.Sequence2 = null;
+            Remarks2 = null;
         }
     }
 

@@ -1,10 +1,12 @@
 using Microsoft.Practices.Prism;
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
+using RestSharp;
 using POSApp.DialogWindows.SpecialEvent;
 using System.Net;
 using System;
@@ -1167,6 +1169,17 @@ namespace POSApp.ViewModels.EventManager
             {
                 this.OnImportsSatisfied();
             }
+            InitCommand();
+        }
+
+        /// <summary>
+        /// Creates the commands the window binds to.
+        /// </summary>
+        private void InitCommand()
+        {
+            OpenManageDepartmentCommand = new DelegateCommand(OnOpenManageDepartment);
+            AddNewDepartmentCommand = new DelegateCommand(OnAddNewDepartment);
+            RemoveDepartmentCommand = new DelegateCommand(OnRemoveDepartment);
         }
 
         public ObservableCollection<EventTimeLineDetails> EventTimeLine
@@ -1687,6 +1700,157 @@ namespace POSApp.ViewModels.EventManager
         {
             get { return reOpenEventEnable; }
             set { reOpenEventEnable = value; RaisePropertyChanged("ReOpenEventEnable"); }
+        }
+
+        /// <summary>
+        /// Id 0 marks the instruction as new; the department name is trimmed so later lookups by
+        /// name match.
+        /// </summary>
+        private void OnAddNewDepartment()
+        {
+            IsBusy = true;
+            var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            POSDataAccess.AddEventInstructionData(new { id = 0, eventId = Eventobj.ID, department = SelectedDepartmentInstruction.DeprtmentName.Trim(), Instructions = Instruction }, (IRestResponse xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+
+                    }));
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                }
+                // This reload runs for every status except Unauthorized, and it runs on the
+                // callback thread rather than through the Dispatcher.
+                InstructionListPopulate();
+            });
+        }
+
+        private void OnRemoveDepartment()
+        {
+
+
+            var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            // The record is found by department name (trimmed, case-insensitive) plus the exact
+            // instruction text. If nothing matches, FirstOrDefault yields 0 and that id is sent.
+            var id = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase) && x.Instructions == Instruction).Select(s => s.Id).FirstOrDefault();
+
+            var eventId = InstructionId;
+            // The list is reloaded and the inputs reset only on OK, and only on the UI thread.
+            POSDataAccess.DeleteInstruction(id, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        InstructionListPopulate();
+                        Reset();
+                    }));
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                }
+            });
+        }
+
+        /// <summary>
+        /// IsSuccess is checked only after the modal closes. AfterEdit also reloads instructions
+        /// during editing, so the list stays current while the popup is open.
+        /// </summary>
+        private void OnOpenManageDepartment()
+        {
+            ManageDepartmentPopup window = new ManageDepartmentPopup(Eventobj,null);
+            window.viewModel.AfterEdit += ViewModel_AfterEdit;
+            window.Owner = Application.Current.MainWindow;
+            window.ShowDialog();
+            if (window.viewModel.IsSuccess)
+            {
+                DepartmentName = string.Empty;
+            InstructionListPopulate();
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the department list and marks each department that already has non-empty
+        /// instruction text, using a case-insensitive name match.
+        /// </summary>
+        public void InstructionListPopulate()
+        {
+            IsBusy = true;
+            POSDataAccess.GetEventInstructionList(new { EventId = Eventobj.ID }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    EventInstructionsResponseBody EventInstructionsResponseBody = JsonConvert.DeserializeObject<EventInstructionsResponseBody>(xx.Content);
+                    EventInstructionList = new ObservableCollection<EventInstructions>(EventInstructionsResponseBody.Record.Instruction.EventInstructions);
+                    var DepartmentList = EventInstructionsResponseBody.Record.Instruction.Departments;
+                    EventTypeDepartments = new ObservableCollection<EventTypeDepartment>(EventInstructionsResponseBody.Record.EventTypeDepartments);
+                    List<DepartmentsInstruction> list = new List<DepartmentsInstruction>();
+                    foreach (var department in DepartmentList)
+                    {
+                        // A department whose instruction record exists but is empty still shows as
+                        // having no instructions.
+                        var hasIns = EventInstructionList.Any(ins => string.Equals(ins.Department, department, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(ins.Instructions));
+                        list.Add(new DepartmentsInstruction
+                        {
+                            DeprtmentName = department,
+                            HasInstructions = hasIns ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed
+                        });
+                    }
+
+                    DepartmentsInstruction = list;
+
+                    IsBusy = false;
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                }
+            });
+        }
+
+        public void Reset()
+        {
+            DepartmentName = string.Empty;
+            Instruction = string.Empty;
+        }
+
+        /// <summary>
+        /// Raised by the department dialog after each edit, so the list behind it stays current
+        /// while the dialog is still open.
+        /// </summary>
+        private void ViewModel_AfterEdit(object sender, EventArgs e)
+        {
+            InstructionListPopulate();
+        }
+
+        private long instructionId;
+        public long InstructionId
+        {
+            get { return instructionId; }
+            set { instructionId = value; RaisePropertyChanged("InstructionId"); }
         }
     }
 }

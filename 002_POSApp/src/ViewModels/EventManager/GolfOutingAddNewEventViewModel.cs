@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
+using POSApp.DialogWindows.Customers;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
@@ -38,6 +39,14 @@ using System.Net.Http;
 
 
 #endregion
+using POSApp.Common;
+using POSApp.Config;
+using System.Linq;
+using System.Diagnostics;
+using System.Net;
+using System.IO;
+using System.ComponentModel;
+using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -984,6 +993,24 @@ namespace POSApp.ViewModels.EventManager
             ReOpenEventCommand = new DelegateCommand(ReOpenEvent);
             OpenManageGolfOutingResourcesCommand = new DelegateCommand<GolfLeagueScheduleData>(OpenManageGolfOutingResources);
             InstructionGolfTimeLineCommand = new DelegateCommand<object>(OnInstructionGolfTimeLine);
+            SaveGolfOutingEventDetailsCommand = new DelegateCommand(OnSaveGolfOutingEventDetails);
+            SaveGolflerDetailCommand = new DelegateCommand(OnSaveGolflerDetail);
+            EditGolflerDetailCommand = new DelegateCommand(OnEditGolflerDetail);
+            DeleteGolflerDetailCommand = new DelegateCommand(OnDeleteGolflerDetail);
+            EditAddOnsEventItemCommand = new DelegateCommand<object>(OnEditAddOnsEventItem);
+            DeleteAddOnsEventItemCommand = new DelegateCommand<object>(OnDeleteAddOnsEventItem);
+            OpenManageDepartmentCommand = new DelegateCommand(OnOpenManageDepartment);
+            AddNewDepartmentCommand = new DelegateCommand(OnAddNewDepartment);
+            RemoveDepartmentCommand = new DelegateCommand(OnRemoveDepartment);
+            UpdateGolfOutingEventDetailsCommand = new DelegateCommand(OnUpdateGolfOutingEventDetails);
+            DownloadGolfOutingEventCommand = new DelegateCommand(OnDownloadGolfOutingEvent);
+            DeletedSecondCustomerCommand = new DelegateCommand(DeletedSecondCustomer);
+            ClearCommand = new DelegateCommand<object>(OnClear);
+            ViewCustomerProfileCommand = new DelegateCommand<object>(ViewCustomerProfile);
+            EmailGolfOutingEventInvoiceCommand = new DelegateCommand(EmailGolfOutingEventInvoice);
+            CheckedHolesSelectionCommand = new DelegateCommand(CheckedHolesSelection);
+            DownloadBEOCommand = new DelegateCommand(OnDownloadBEO);
+            VenueTimeLineCommand = new DelegateCommand<object>(OnVenueTimeLine);
         }
 
         private string customerName1;
@@ -1204,6 +1231,14 @@ namespace POSApp.ViewModels.EventManager
         private GolfOutingAddNewEventWindow golfOutingAddNewEventWindow;
         private string departmentName;
         public static string savedXML;
+        private decimal? gratuity;
+        private string eventVenue;
+        public string EventVenue
+        {
+            get { return eventVenue; }
+            set { eventVenue = value; RaisePropertyChanged("EventVenue"); }
+        }
+        public event EventHandler AfterEditOnTeeSheet;
         private POSApp.DialogWindows.SpecialEvent.TimeLineInstructionsPopup timeLineInstructionsPopup;
 
         private bool isSendEnable;
@@ -1250,6 +1285,951 @@ namespace POSApp.ViewModels.EventManager
         {
             get { return golfEventTimeLine; }
             set { golfEventTimeLine = value; RaisePropertyChanged("GolfEventTimeLine"); }
+        }
+
+        /// <summary>
+        /// Creates the event from the current form state. Customers are rebuilt through
+        /// LoadCustomers, and the guest block nests counts, deposit, balance and account manager.
+        /// </summary>
+        public void OnSaveGolfOutingEventDetails()
+        {
+            POSDataAccess.AddNewBanquetEvent(new
+            {
+                CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                Id = Eventobj.ID,
+                EventTitle = EventTitle,
+                StartDateTime = EventStartDate,
+                EndDateTime = EventEndDate,
+                EventStartTime = EventStartTime,
+                EventEndTime = EventEndTime,
+                EventType = EventType,
+                EventStatus = EventStatus,
+                ConfirmationStatus = confirmationstatus,
+                EventVenue = EventVenue,
+                Gratuity = Gratuity,
+
+                CustomerList = LoadCustomers(),
+                GuestDescription = new { PreliminaryGuestCount, FinalGuestCount, GuestCountVerified, GuestDescription = "", DepositAmount = DepositedAmount, BalanceAmount, AccountManager },
+                BEO = BEO
+            }, xx =>
+            {
+                // The busy flag is cleared only on OK, and the response is handled on the callback
+                // thread without the Dispatcher.
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    IsBusy = false;
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        return;
+                    }
+                    var contents = JObject.Parse(xx.Content);
+                    var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
+                    var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
+
+                    MessageBox.Show(logMessage);
+                    // AfterEdit fires only when the service reports status 1 and a listener is
+                    // attached.
+                    if (logCode == 1 && AfterEdit != null)
+                    {
+                        AfterEdit(null, null);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        /// <summary>
+        /// Creates the golfer details for the event. The payload keys must match the edit call,
+        /// since both map onto the same service model.
+        /// </summary>
+        void OnSaveGolflerDetail()
+        {
+            POSDataAccess.SaveGolfOutingGolfersDetail(new
+            {
+                eventId = Eventobj.ID,
+                totalGolfers = GolfOutingGolfer.TotalGolfers,
+                pricePerGolfer = GolfOutingGolfer.PricePerGolfer,
+                includeCart = GolfOutingGolfer.IncludeCart,
+                totalCarts = GolfOutingGolfer.TotalCarts,
+                pricePerCart = GolfOutingGolfer.PricePerCart,
+                gratuityAmountGolfer = GolfOutingGolfer.GratuityAmountGolfer,
+                remarks = GolfOutingGolfer.Remarks
+
+
+            }, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(xx.Content);
+                        var contents = JObject.Parse(xx.Content);
+                        var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
+                        var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
+
+                        AlertManager.ShowAlert(logMessage);
+
+                        IsBusy = false;
+
+
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        /// <summary>
+        /// Sends the whole golfer block for the event: counts, per-golfer and per-cart prices, cart
+        /// flag, gratuity and remarks. It has the same shape as the save call, and only the
+        /// endpoint differs.
+        /// </summary>
+        void OnEditGolflerDetail()
+        {
+            POSDataAccess.EditGolfOutingGolfersDetail(new
+            {
+                eventId = Eventobj.ID,
+                totalGolfers = GolfOutingGolfer.TotalGolfers,
+                pricePerGolfer = GolfOutingGolfer.PricePerGolfer,
+                includeCart = GolfOutingGolfer.IncludeCart,
+                totalCarts = GolfOutingGolfer.TotalCarts,
+                pricePerCart = GolfOutingGolfer.PricePerCart,
+                gratuityAmountGolfer = GolfOutingGolfer.GratuityAmountGolfer,
+                remarks = GolfOutingGolfer.Remarks
+
+
+            }, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        // Status and Message are read from the raw JSON; only the message is
+                        // shown, whatever the status.
+                        var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(xx.Content);
+                        var contents = JObject.Parse(xx.Content);
+                        var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
+                        var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
+
+                        AlertManager.ShowAlert(logMessage);
+
+
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        
+                void OnDeleteGolflerDetail()
+                {
+                    POSDataAccess.DeleteGolfOutingGolfersDetail(4, xx =>
+                    {
+                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            LogoutonUnAuthorizedAccess();
+                            return;
+                        }
+                        if (xx.StatusCode == HttpStatusCode.OK)
+                        {
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(xx.Content);
+                                var contents = JObject.Parse(xx.Content);
+                                var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
+                                var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
+                                MessageBox.Show(logMessage);
+        
+                                IsBusy = false;
+        
+        
+                            }));
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
+                    });
+                }
+
+        /// <summary>
+        /// Id 0 marks the instruction as new; the department name is trimmed so later lookups by
+        /// name match.
+        /// </summary>
+        private void OnAddNewDepartment()
+        {
+            IsBusy = true;
+            var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            POSDataAccess.AddEventInstructionData(new { id = 0, eventId = Eventobj.ID, department = SelectedDepartmentInstruction.DeprtmentName.Trim(), Instructions = Instruction }, (IRestResponse xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+
+                    }));
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                }
+                // This reload runs for every status except Unauthorized, and it runs on the
+                // callback thread rather than through the Dispatcher.
+                InstructionListPopulate();
+            });
+        }
+
+        private void OnRemoveDepartment()
+        {
+
+
+            var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            // The record is found by department name (trimmed, case-insensitive) plus the exact
+            // instruction text. If nothing matches, FirstOrDefault yields 0 and that id is sent.
+            var id = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase) && x.Instructions == Instruction).Select(s => s.Id).FirstOrDefault();
+
+            var eventId = InstructionId;
+            // The list is reloaded and the inputs reset only on OK, and only on the UI thread.
+            POSDataAccess.DeleteInstruction(id, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        InstructionListPopulate();
+                        Reset();
+                    }));
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Builds a comma-joined string of the selected hole-group keys. With "A" and "B" selected,
+        /// the loop yields "A,B," and the trailing comma is then removed, leaving "A,B". A key
+        /// already contained as text in the string is skipped.
+        /// </summary>
+        public void OnUpdateGolfOutingEventDetails()
+        {
+
+            var holeString = String.Empty;
+            foreach (var selectedresource in HoleGroupResources)
+            {
+                if (selectedresource.IsSelected)
+                {
+                    if (!holeString.Contains(selectedresource.Key))
+                        holeString += selectedresource.Key + ",";
+
+                }
+            }
+
+            // The trim runs only when something was selected; LastIndexOf on an empty string would
+            // give -1 and Remove would throw.
+            if (!string.IsNullOrEmpty(holeString))
+                holeString = holeString.Remove(holeString.LastIndexOf(','), 1);
+
+            // After syncing, the temporary list is replaced by a new list holding only "front",
+            // and that list is what goes out as HoleGroup.
+            CheckedHolesSelection();
+            selectedHoleGroupTempString = new List<string>();
+            selectedHoleGroupTempString.Add("front");
+
+            // Validation runs after the hole lists are rebuilt, so an invalid event still leaves
+            // the temporary list reset.
+            if (!isEventValid())
+                return;
+
+            // The club fetched here is read, but the payload takes CourseId from the selected
+            // course.
+            var club = DataAccess.GetClub();
+            var courseId = club.ClubId;
+
+            // Guarantees a non-null collection so the Where filter in the payload below cannot
+            // throw.
+            if (ReservationResources == null)
+                ReservationResources = new ObservableCollection<ReservationResource>();
+            
+            // Save stays disabled until a response arrives. On OK both branches re-enable it; on
+            // other statuses it stays disabled.
+            IsSaveEnable = false;
+            // Property names here become the JSON keys of the update request. ReservationType and
+            // ReservationResource are null when nothing is selected.
+            POSDataAccess.UpdateActivityOutingEvent(new
+            {
+                CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                Id = Eventobj.ID,
+                EventTitle = EventTitle,
+                StartDateTime = EventStartDate,
+                EndDateTime = EventEndDate,
+                EventStartTime = EventStartTime,
+                EventEndTime = EventEndTime,
+                EventType = EventType,
+                EventStatus = EventStatus,
+                ConfirmationStatus = ConfirmationStatus,
+                EventVenue = EventVenue,
+                Gratuity = Gratuity,
+
+                CustomerList = LoadCustomers(),
+                HoleGroup= selectedHoleGroupTempString,
+                GuestDescription = new { PreliminaryGuestCount, FinalGuestCount, GuestCountVerified, GuestDescription = "", DepositAmount = DepositedAmount, BalanceAmount, AccountManager },
+                HoleString = new { frontHoleGroupString = "front" },
+                Activities = LoadEventActivities(),
+                TaxExempt = TaxExempt,
+                BEO,
+                UseItemLevelServiceFee = UseItemLevelServiceFee,
+                ReservationType = SelectedReservationResourceType?.ID,
+                ReservationResource = SelectedReservationResource?.ID,
+                SelectedTypes = ReservationResources.Where(x=> x.IsSelected).ToList(),
+                TaxExemptReason = TaxExemptReason,
+            }, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        var contents = JObject.Parse(xx.Content);
+                        var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
+                        var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
+                        AlertManager.ShowAlert(logMessage);
+                        var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingEditResponseBody>(xx.Content);
+                        if (logCode == 1)
+                        {
+                            // The first listener receives the updated event from the response,
+                            // while the tee-sheet listener receives nulls.
+                            if (AfterEdit != null)
+                                AfterEdit(result.Record.Event, null);
+                            if (AfterEditOnTeeSheet != null)
+                                AfterEditOnTeeSheet(null, null);
+
+                            IsSaveEnable = true;
+                            // Refresh runs only after a successful update, once both listeners
+                            // have been notified.
+                            Refresh();
+                        }
+                        else
+                        {
+                            IsSaveEnable = true;
+                        }
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        public void ViewCustomerProfile(object obj)
+        {
+            // A null id stands for an anonymous customer, who has no profile to open.
+            if (CustomerId1 == null)//Anonymous Customer
+            {
+                MessageBox.Show("Anonymous customer.");
+            }
+            else
+            {
+                OpenCustomerProfilePopup(Convert.ToInt32(CustomerId1));
+
+            }
+        }
+
+        /// <summary>
+        /// Keeps the temporary key list in step with the hole-group checkboxes: selected keys are
+        /// added once, and unselected keys are removed. The order follows the order of selection,
+        /// not the order of the resources.
+        /// </summary>
+        private void CheckedHolesSelection()
+        {
+            foreach (var record in HoleGroupResources)
+            {
+                if (record.IsSelected)
+                {
+
+                    if (!selectedHoleGroupTempString.Contains(record.Key))
+                    {
+                        selectedHoleGroupTempString.Add(record.Key);
+                    }
+                }
+
+                if (!record.IsSelected)
+                {
+                    if (selectedHoleGroupTempString.Contains(record.Key))
+                    {
+                        selectedHoleGroupTempString.Remove(record.Key);
+                    }
+
+                }
+
+
+            }
+        }
+
+        
+                void OnDownloadBEO()
+                {
+                    // The download button stays disabled until the completion handler runs, which keeps a
+                    // second request from starting while one is in flight.
+                    IsDownloadEnable = false;
+                    try
+                    {
+                        string pathUser = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                        string pathDownload = Path.Combine(pathUser, "Downloads");
+                        // The file name is the Downloads folder, the fixed text "Event Function Sheet
+                        // Download", then day, month, two-digit year, hour, minute and second, then
+                        // ".pdf". The hour uses the 12-hour "hh" format, so 14:05:09 and 02:05:09 on the
+                        // same day both give "020509".
+                        pathDownload = pathDownload + @"\Event Function Sheet Download" + DateTime.Now.ToString("ddMMyyhhmmss") + ".pdf";
+                        // The event id goes in the query string as "?id=" followed by Eventobj.ID.
+                        var url = $"{RestConfig.EndPoint}{RestConfig.BEOdownloadFunctionSheet}" + $"?id={Eventobj.ID.ToString()}";
+                        IsBusy = true;
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            // The client is created on the UI thread, so DownloadFileCompleted is raised
+                            // back on it and can set bound properties directly.
+                            var client = new WebClient();
+                            // Sends the same API key, user token and version headers the REST calls use.
+                            client.Headers.Add(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+                            client.Headers.Add(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+                            client.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+                            // This handler runs once the transfer ends. It opens the saved file with
+                            // whatever program the shell associates with .pdf.
+                            client.DownloadFileCompleted += (sender, e) =>
+                            {
+                                IsBusy = false;
+                                AlertManager.ShowAlert("download complete");
+                                Process.Start(pathDownload);
+                                IsDownloadEnable = true;
+                            };
+                            client.DownloadFileAsync(new Uri(url), pathDownload);
+                        }));
+                    }
+                    catch (Exception ex)
+                    {
+        
+                    }
+                }
+
+        /// <summary>
+        /// Opens the venue timeline dialog for one row as a modal owned by the event window;
+        /// AfterSave on its view model triggers the same handler as other adjustments.
+        /// </summary>
+        public void OnVenueTimeLine(object obj)
+        {
+            EventTimeLineDetails model = obj as EventTimeLineDetails;
+
+            eventVenueTimelinePopup = new EventVenueTimelinePopup(EventAggregator,Eventobj, model);
+
+            eventVenueTimelinePopup.Owner = (Window)golfOutingAddNewEventWindow;
+            eventVenueTimelinePopup.viewModel.AfterSave += EventAdjustment_AfterSave;
+            eventVenueTimelinePopup.ShowDialog();
+        }
+
+        /// <summary>
+        /// Loads an add-on line into the add-on entry fields for editing, matching its saved
+        /// department, sub-department, category and item names back to the lists.
+        /// </summary>
+        public void OnEditAddOnsEventItem(object itemevent)
+        {
+            IsEditModeOnAddOns = true;
+            SelectedAddOnsEventProduct = itemevent as EventProductsClass;
+            SelectedAddOnsDepartment = Department.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Department);
+            SelectedAddOnsSubDepartment = SubDepartment.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.SubDepartment);
+            SelectedAddOnsCategory = Category.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Category);
+            SelectedAddOnsProduct = Product.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Item);
+            QuantityAddOns = SelectedAddOnsEventProduct.Quantity;
+            TotalCostAddOns = SelectedAddOnsEventProduct.SubTotal;
+            SelectedAddOnMealType = SelectedAddOnsEventProduct.MealType;
+            SelectedGratuityApplicableAddOns = SelectedAddOnsEventProduct.GratuityApplicable;
+            SellingPriceAddOns = SelectedAddOnsEventProduct.UnitPrice;
+            RemarksAddOns = SelectedAddOnsEventProduct.PreparationInstructions;
+        }
+
+        /// <summary>
+        /// Deletes an add-on line after confirmation and reloads the add-ons.
+        /// </summary>
+        private void OnDeleteAddOnsEventItem(object obj)
+        {
+            var data = obj as EventProductsClass;
+            if (MessageBox.Show("Do you want delete item?", "Fenvoria", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) != MessageBoxResult.Yes)
+                return;
+            POSDataAccess.DeleteItemFromAddOnsEventList(new { itemId = data.Id }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        RefreshAddOns();
+                        IsEditModeOnAddOns = false;
+                        AlertManager.ShowAlert("Item deleted successfully", null, 2000);
+                    }));
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
+            });
+        }
+
+        /// <summary>
+        /// IsSuccess is checked only after the modal closes. AfterEdit also reloads instructions
+        /// during editing, so the list stays current while the popup is open.
+        /// </summary>
+        private void OnOpenManageDepartment()
+        {
+            ManageDepartmentPopup window = new ManageDepartmentPopup(Eventobj,null);
+            window.viewModel.AfterEdit += ViewModel_AfterEdit;
+            window.Owner = Application.Current.MainWindow;
+            window.ShowDialog();
+            if (window.viewModel.IsSuccess)
+            {
+                DepartmentName = string.Empty;
+            InstructionListPopulate();
+            }
+        }
+
+        /// <summary>
+        /// The file name gets a ddMMyyhhmmss stamp so repeated downloads don't overwrite each
+        /// other. The hh format is 12-hour, so two downloads exactly twelve hours apart on the same
+        /// day produce the same name.
+        /// </summary>
+        private void OnDownloadGolfOutingEvent()
+        {
+            string pathDownload;
+            string url;
+            // Download is disabled until the completion handler runs, which keeps a second click
+            // from starting a parallel download.
+            IsDownloadEnable = false;
+            try
+            {
+                string UserName = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                pathDownload = Path.Combine(UserName, "Downloads");
+
+                pathDownload = pathDownload + "\\Event Function Sheet Download" + DateTime.Now.ToString("ddMMyyhhmmss") + ".pdf";
+                url = RestConfig.EndPoint + RestConfig.EventsdownloadFunctionSheet + "?id=" + Eventobj.ID.ToString();
+
+                IsBusy = true;
+                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                {
+
+                    // The API key, user token and POS version are sent as headers on this raw
+                    // WebClient call, just as the REST client requests send them.
+                    WebClient webClient = new WebClient { Headers = { { RestConfig.ApiKey, RestConfig.ApiKeyValue }, { RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue }, { RestConfig.POSVersionKey, RestConfig.POSVersionValue } } };
+                    // The handler runs whether the download succeeded, failed or was cancelled. It
+                    // always announces completion and opens the file path, then turns Download
+                    // back on.
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler((object sender, AsyncCompletedEventArgs e) =>
+                    {
+                        IsBusy = false;
+                        AlertManager.ShowAlert("download complete", null, 2000);
+                        System.Diagnostics.Process.Start(pathDownload);
+
+                        IsDownloadEnable = true;
+                        return;
+                    });
+
+
+                    webClient.DownloadFileAsync(new Uri(url), pathDownload);
+                }));
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Sends the invoice together with OnlinePaymentLink for the current event. Both Status
+        /// outcomes show the server's Message for two seconds and clear IsBusy. A 401 logs the user
+        /// out, and any other non-200 response goes to the shared error handler.
+        /// </summary>
+        private void EmailGolfOutingEventInvoice()
+        {
+            IsBusy = true;
+
+            POSDataAccess.EmailInvoice(Eventobj.ID, OnlinePaymentLink, response =>
+            {
+                if (response.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    JContainer Jdata = (JContainer)JsonConvert.DeserializeObject(response.Content);
+                    // Status is read as a JSON integer; the cast to long relies on Json.NET
+                    // storing whole numbers as Int64.
+                    long statusCode = (long)(((JValue)Jdata.SelectToken(@"Status")).Value);
+                    if (statusCode == 0)
+                    {
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                        {
+
+                            IsBusy = false;
+                            AlertManager.ShowAlert(((JValue)Jdata.SelectToken(@"Message")).ToString(), null, 2000);
+
+                        }));
+                    }
+                    else
+                    {
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                        {
+
+                            IsBusy = false;
+                            AlertManager.ShowAlert(((JValue)Jdata.SelectToken(@"Message")).ToString(), null, 2000);
+
+                        }));
+                    }
+                }
+                else
+                {
+                    HandleUnprocessableResponseErrorMessage(true, null);
+                }
+            }); 
+        }
+
+        private void OnClear(object obj)
+        {
+            var selectedobj = obj as GolfleagueFeeType;
+
+            // Rows are matched by Id, so rows added locally that share a default Id match the
+            // first one found, not necessarily the row that was clicked.
+            var item = GolfleagueFeeTypesList.Where(x => x.Id == selectedobj.Id).FirstOrDefault();
+            if (item is object)
+            {
+                decimal? getPricePerGolfer = default;
+                decimal? getTotalLeagueFee = default;
+                // A row with a null price or golfer count gives a null product, and subtracting
+                // null sets TotalLeagueFee to null.
+                getPricePerGolfer = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek) * item.PricePerGolfer;
+
+                getTotalLeagueFee = getPricePerGolfer * (decimal?)(item.TotalGolfers);
+                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - getTotalLeagueFee;
+            }
+            // Runs even when no matching row is found, and a null TotalGolfers makes
+            // GolfersPerWeek null.
+            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
+
+            selectedobj.Title = null;
+            selectedobj.TotalGolfers = null;
+            selectedobj.PricePerGolfer = null;
+            selectedobj.IncludeCart = false;
+            selectedobj.TotalCarts = null;
+            selectedobj.PricePerCart = null;
+            // Rates and class rules are cleared along with the selections so a blank row carries
+            // no pricing.
+            selectedobj.TaxExempt = false;
+            selectedobj.RackRateId = null;
+            selectedobj.ClassRuleId = null;
+            selectedobj.SelectedRackLeagueRates = null;
+            selectedobj.SelectedClassRateItem = null;
+
+        }
+
+        /// <summary>
+        /// Only the second contact can be removed. FirstName and LastName are shared by both
+        /// contacts, so clearing them here also clears the values last set for the first contact.
+        /// </summary>
+        public void DeletedSecondCustomer()
+        {
+            this.CustomerId2 = null;
+            this.CustomerName2 = string.Empty;
+            this.FirstName = string.Empty;
+            this.LastName = string.Empty;
+            this.MobileNo2 = string.Empty;
+            this.Email2 = string.Empty;
+            this.Address2 = string.Empty;
+            this.Sequence2 = null;
+            Remarks2 = null;
+        }
+
+        private string eventTitle;
+        public string EventTitle
+        {
+            get { return eventTitle; }
+            set { eventTitle = value; RaisePropertyChanged("EventTitle"); }
+        }
+
+        private DateTime? eventStartDate;
+        public DateTime? EventStartDate
+        {
+            get { return eventStartDate; }
+            set { eventStartDate = value; RaisePropertyChanged("EventStartDate"); }
+        }
+
+        private DateTime? eventEndDate;
+        public DateTime? EventEndDate
+        {
+            get { return eventEndDate; }
+            set { eventEndDate = value; RaisePropertyChanged("EventEndDate"); }
+        }
+
+        private TimeSpan? eventStartTime;
+        public TimeSpan? EventStartTime
+        {
+            get { return eventStartTime; }
+            set { eventStartTime = value; RaisePropertyChanged("EventStartTime"); }
+        }
+
+        private TimeSpan? eventEndTime;
+        public TimeSpan? EventEndTime
+        {
+            get { return eventEndTime; }
+            set { eventEndTime = value; RaisePropertyChanged("EventEndTime"); }
+        }
+
+        private string eventType;
+        public string EventType
+        {
+            get { return eventType; }
+            set { eventType = value; RaisePropertyChanged("EventType"); }
+        }
+
+        private string eventStatus;
+        public string EventStatus
+        {
+            get { return eventStatus; }
+            set { eventStatus = value; RaisePropertyChanged("EventStatus"); }
+        }
+
+        private string confirmationstatus;
+
+        public decimal? Gratuity
+        {
+            get { return gratuity; }
+            set { gratuity = value; RaisePropertyChanged("Gratuity"); }
+        }
+
+        private int? preliminaryGuestCount;
+        public int? PreliminaryGuestCount
+        {
+            get { return preliminaryGuestCount; }
+            set { preliminaryGuestCount = value; RaisePropertyChanged("PreliminaryGuestCount"); }
+        }
+
+        private int? finalGuestCount;
+        public int? FinalGuestCount
+        {
+            get { return finalGuestCount; }
+            set { finalGuestCount = value; RaisePropertyChanged("FinalGuestCount"); }
+        }
+
+        private bool? guestCountVerified;
+        public bool? GuestCountVerified
+        {
+            get { return guestCountVerified; }
+            set { guestCountVerified = value; RaisePropertyChanged("GuestCountVerified"); }
+        }
+
+        private decimal? depositedAmount;
+        public decimal? DepositedAmount
+        {
+            get { return depositedAmount; }
+            set { depositedAmount = value; RaisePropertyChanged("DepositedAmount"); }
+        }
+
+        private decimal? balanceAmount;
+        public decimal? BalanceAmount
+        {
+            get { return balanceAmount; }
+            set { balanceAmount = value; RaisePropertyChanged("BalanceAmount"); }
+        }
+
+        private string accountManager;
+        public string AccountManager
+        {
+            get { return accountManager; }
+            set { accountManager = value; RaisePropertyChanged("AccountManager"); }
+        }
+
+        private List<string> selectedHoleGroupTempString;
+
+        private ObservableCollection<ReservationResource> reservationResources;
+        public ObservableCollection<ReservationResource> ReservationResources
+        {
+            get { return reservationResources; }
+            set { reservationResources = value; RaisePropertyChanged("ReservationResources"); }
+        }
+
+        private string confirmationStatus;
+        public string ConfirmationStatus
+        {
+            get { return confirmationStatus; }
+            set { confirmationStatus = value; RaisePropertyChanged("ConfirmationStatus"); }
+        }
+
+        private bool taxExempt;
+        public bool TaxExempt
+        {
+            get { return taxExempt; }
+            set { taxExempt = value; RaisePropertyChanged("TaxExempt"); }
+        }
+
+        private ReservationResourceType selectedReservationResourceType;
+        public ReservationResourceType SelectedReservationResourceType
+        {
+            get { return selectedReservationResourceType; }
+            set { selectedReservationResourceType = value; RaisePropertyChanged("SelectedReservationResourceType"); }
+        }
+
+        private ReservationResource selectedReservationResource;
+        public ReservationResource SelectedReservationResource
+        {
+            get { return selectedReservationResource; }
+            set { selectedReservationResource = value; RaisePropertyChanged("SelectedReservationResource"); }
+        }
+
+        private bool isDownloadEnable;
+        public bool IsDownloadEnable
+        {
+            get { return isDownloadEnable; }
+            set { isDownloadEnable = value; RaisePropertyChanged("IsDownloadEnable"); }
+        }
+
+        private POSApp.DialogWindows.SpecialEvent.EventVenueTimelinePopup eventVenueTimelinePopup;
+
+        private string address2;
+        public string Address2
+        {
+            get { return address2; }
+            set { address2 = value; RaisePropertyChanged("Address2"); }
+        }
+
+        /// <summary>
+        /// Raised by the department dialog after each edit, so the list behind it stays current
+        /// while the dialog is still open.
+        /// </summary>
+        private void ViewModel_AfterEdit(object sender, EventArgs e)
+        {
+            InstructionListPopulate();
+        }
+
+        /// <summary>
+        /// Ids of zero or less open nothing. The fields are copied back only when the dialog was
+        /// closed (ShowDialog returns false) and its general save succeeded.
+        /// </summary>
+        void OpenCustomerProfilePopup(int customerId)
+        {
+            if (customerId > 0)
+            {
+
+                AddCustomerPopUp addCustomerWindow = new AddCustomerPopUp(Convert.ToInt64(customerId), EventAggregator);
+                addCustomerWindow.Owner = Application.Current.MainWindow;
+                if (addCustomerWindow.ShowDialog() == false && addCustomerWindow.viewModel.IsGeneralSaveSuccess)
+                {
+                    var model = new CustomerData();
+                    // The display name is first and last name joined by one space, e.g. "Ann" and
+                    // "Lee" give "Ann Lee".
+                    CustomerName1 = addCustomerWindow.viewModel.Customer.FirstName + " " + addCustomerWindow.viewModel.Customer.LastName;
+                    CustomerId1 = addCustomerWindow.viewModel.CustomerId;
+                    // FirstName and LastName are shared by both contacts, so whichever profile was
+                    // saved last decides their values.
+                    FirstName = addCustomerWindow.viewModel.Customer.FirstName;
+                    LastName = addCustomerWindow.viewModel.Customer.LastName;
+                    MobileNo1 = addCustomerWindow.viewModel.Customer.MobileNo;
+                    Email1 = addCustomerWindow.viewModel.Customer.Email;
+                    // The address is stored as one formatted string, because the customer payload
+                    // carries a single Address field.
+                    Address1 = addCustomerWindow.viewModel.Address.GetFullAddress().ToString();
+                    model.GolferID = 0;
+                    model.CustomerId = addCustomerWindow.viewModel.CustomerId;
+                    model.CourseMemberShip = addCustomerWindow.viewModel.CourseMemberShip;
+                }
+
+
+            }
+        }
+
+        /// <summary>
+        /// Always sends exactly two contacts, in order: first then second. Convert.ToInt32 turns a
+        /// null id into 0, so an anonymous contact goes out with ID 0.
+        /// </summary>
+        object LoadCustomers()
+        {
+            // The shared CustomerList is cleared and refilled on every call, and the same instance
+            // is returned, so anything bound to it sees the rebuilt entries.
+            CustomerList.Clear();
+            CustomerList.Add(new GF_Customer()
+            {
+                ID = Convert.ToInt32(CustomerId1),
+                FirstName = null,
+                LastName = null,
+                Email = Email1,
+                CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                MobileNo = MobileNo1,
+                Gender = null,
+                Address = Address1,
+                Name = CustomerName1,
+                Sequence = Sequence1,
+                Remark = Remarks1,
+            });
+
+            CustomerList.Add(new GF_Customer()
+            {
+                ID = Convert.ToInt32(CustomerId2),
+                FirstName = null,
+                LastName = null,
+                Email = Email2,
+                CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                MobileNo = MobileNo2,
+                Gender = null,
+                Address = Address2,
+                Name = CustomerName2,
+                Sequence = Sequence2,
+                Remark = Remarks2
+            });
+            return CustomerList;
+        }
+
+        private string address1;
+        public string Address1
+        {
+            get { return address1; }
+            set { address1 = value; RaisePropertyChanged("Address1"); }
         }
     }
 }

@@ -410,7 +410,7 @@ namespace POSApp.ViewModels.Members
                            }
                            else// If some other than unauthorized status code is been sent then show unprocessable error
                            {
-                               this.HandleUnprocessableResponseErrorMessage(showMessageInPopUp: true);
+                               this.HandleUnprocessableResponseErrorMessage(true);
                                return;
                            }
                        });
@@ -474,7 +474,7 @@ namespace POSApp.ViewModels.Members
                 }
                 else// If some other than unauthorized status code is been sent then show unprocessable error
                 {
-                    this.HandleUnprocessableResponseErrorMessage(showMessageInPopUp: true);
+                    this.HandleUnprocessableResponseErrorMessage(true);
                     return;
                 }
             }));
@@ -551,7 +551,7 @@ namespace POSApp.ViewModels.Members
                 }
                 else// If some other than unauthorized status code is been sent then show unprocessable error
                 {
-                    this.HandleUnprocessableResponseErrorMessage(showMessageInPopUp: true);
+                    this.HandleUnprocessableResponseErrorMessage(true);
                 }
 
 
@@ -723,7 +723,7 @@ namespace POSApp.ViewModels.Members
                     }
                     else// If some other than unauthorized status code is been sent then show unprocessable error
                     {
-                        this.HandleUnprocessableResponseErrorMessage(showMessageInPopUp: true);
+                        this.HandleUnprocessableResponseErrorMessage(true);
                     }
 
 
@@ -1007,7 +1007,7 @@ namespace POSApp.ViewModels.Members
                     }
                     else// If some other than unauthorized status code is been sent then show unprocessable error
                     {
-                        this.HandleUnprocessableResponseErrorMessage(showMessageInPopUp: true);
+                        this.HandleUnprocessableResponseErrorMessage(true);
                     }
 
 

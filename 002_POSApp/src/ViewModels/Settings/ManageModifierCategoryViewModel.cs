@@ -192,7 +192,7 @@ namespace POSApp.ViewModels.Settings
                    }
                    else
                    {
-                       HandleUnprocessableResponseErrorMessage(isShowErrorMessagForServerError: true);
+                       HandleUnprocessableResponseErrorMessage(alertUser: true);
                        IsBusy = false;
                    }
                });
@@ -367,7 +367,7 @@ namespace POSApp.ViewModels.Settings
                        }
                        else
                        {
-                           HandleUnprocessableResponseErrorMessage(isShowErrorMessagForServerError: true);
+                           HandleUnprocessableResponseErrorMessage(alertUser: true);
                        }
                    });
 

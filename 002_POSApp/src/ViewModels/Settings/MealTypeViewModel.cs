@@ -147,7 +147,7 @@ namespace POSApp.ViewModels.Settings
                             AlertManager.ShowAlert(response.Message);
                             return;
                          }
-                        AlertManager.ShowAlert(response.Message, statusBarTimeout: 2000);
+                        AlertManager.ShowAlert(response.Message, duration: 2000);
                         this.LoadFirstPageWithCurrentParams();
 
                     }

@@ -907,7 +907,7 @@ namespace POSApp.ViewModels.Settings
                              if (content.Status == (int)BaseResponseStatus.Success)
                              {
                                  IsTestTrue = true;
-                                 AlertManager.ShowAlert("File uploaded successfully!", timeout: 2000);
+                                 AlertManager.ShowAlert("File uploaded successfully!", duration: 2000);
                                  // A missing success or failure list is treated as empty with a
                                  // count of 0, so the result window always binds to non-null
                                  // collections.
@@ -1005,7 +1005,7 @@ namespace POSApp.ViewModels.Settings
                 {
                     IsBusy = false;
                     IsTestTrue = true;
-                    AlertManager.ShowAlert(string.Format("Export complete"), timeout: 2000);
+                    AlertManager.ShowAlert(string.Format("Export complete"), duration: 2000);
                     try
                     {
                         // The spreadsheet application is started hidden through COM, the
@@ -1912,7 +1912,7 @@ namespace POSApp.ViewModels.Settings
                             string message = res.SelectToken("Message").Value<JValue>().ToString();
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                AlertManager.ShowAlert(message, timeout: 2000);
+                                AlertManager.ShowAlert(message, duration: 2000);
                                 LoadVendors();
                                 IsBusy = false;
                             }));

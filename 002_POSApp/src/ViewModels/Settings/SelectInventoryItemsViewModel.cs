@@ -202,7 +202,7 @@ namespace POSApp.ViewModels.Settings
 				else
 				{
 					IsBusy = false;
-					HandleUnprocessableResponseErrorMessage(showPopUpMessage: true);
+					HandleUnprocessableResponseErrorMessage(alertUser: true);
 				}
 			});
 		}
@@ -258,7 +258,7 @@ namespace POSApp.ViewModels.Settings
 				}
 				else
 				{
-					HandleUnprocessableResponseErrorMessage(showPopUpMessage: true);
+					HandleUnprocessableResponseErrorMessage(alertUser: true);
 				}
 			});
 		}
@@ -378,7 +378,7 @@ namespace POSApp.ViewModels.Settings
 					}
 					else
 					{
-						HandleUnprocessableResponseErrorMessage(showPopUpMessage: true);
+						HandleUnprocessableResponseErrorMessage(alertUser: true);
 					}
 				});
 			}

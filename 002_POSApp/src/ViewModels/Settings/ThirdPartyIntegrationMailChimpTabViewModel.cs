@@ -185,7 +185,7 @@ namespace POSApp.ViewModels.Settings
           {
             // Expects the body to be a JSON object with a "Message" field; parsing throws if it is
             // missing.
-            AlertManager.ShowAlert(((JObject)JObject.Parse(xx.Content)).SelectToken("Message").Value<JValue>().ToString(), info: 2000);
+            AlertManager.ShowAlert(((JObject)JObject.Parse(xx.Content)).SelectToken("Message").Value<JValue>().ToString(), duration: 2000);
             IsSyncCustomersEnable = true;
           }));
         }
@@ -213,7 +213,7 @@ namespace POSApp.ViewModels.Settings
         {
           Application.Current.Dispatcher.BeginInvoke(new Action(() =>
           {
-            AlertManager.ShowAlert(((JObject)JObject.Parse(xx.Content)).SelectToken("Message").Value<JValue>().ToString(), info: 2000);
+            AlertManager.ShowAlert(((JObject)JObject.Parse(xx.Content)).SelectToken("Message").Value<JValue>().ToString(), duration: 2000);
 
             IsSyncCustomerGroupsEnable = true;
           }));
@@ -260,7 +260,7 @@ namespace POSApp.ViewModels.Settings
           {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-              AlertManager.ShowAlert(responseBody.Message, info: 2000);
+              AlertManager.ShowAlert(responseBody.Message, duration: 2000);
               IsSaveEnable = true;
             }));
 
