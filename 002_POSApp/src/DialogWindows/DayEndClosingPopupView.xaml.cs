@@ -4,6 +4,7 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
+using POSApp.Services;
 
 namespace POSApp.DialogWindows
 {

@@ -7,6 +7,7 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using POSApp.Services;
 
 namespace POSApp.DialogWindows
 {

@@ -6,6 +6,7 @@ using System.Windows;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Controls;
 using POSApp.Data.DataModels.EventManager;
+using POSApp.Helpers;
 
 namespace POSApp.DialogWindows
 {

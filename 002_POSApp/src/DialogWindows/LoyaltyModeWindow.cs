@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using POSApp.Services;
 
 namespace POSApp.DialogWindows
 {

@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
+using POSApp.Helpers;
 
 namespace POSApp.DialogWindows
 {

@@ -19,6 +19,7 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using log4net;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

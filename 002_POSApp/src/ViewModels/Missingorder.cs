@@ -9,6 +9,7 @@ using POSApp.Views;
 using RestSharp;
 using System.ComponentModel.Composition;
 using System.Windows;
+using POSApp.Data.DataModels.OnDemand;
 
 namespace POSApp.ViewModels
 {

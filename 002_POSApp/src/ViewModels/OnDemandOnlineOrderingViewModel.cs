@@ -50,6 +50,7 @@ namespace POSApp.ViewModels
     using System.Threading.Tasks;
     using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
     using ResponseStatus = RestSharp.ResponseStatus;
+    using POSApp.DialogWindows.Register;
 
     [Export(typeof(OnDemandOnlineOrderingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]

@@ -31,6 +31,7 @@ using System.Windows.Markup;
 using System.Net.NetworkInformation;
 using Telerik.Windows.Controls.ScheduleView;
 using Customer = POSApp.Data.DataModels.Customer;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

@@ -25,6 +25,8 @@ using System.Data.SqlClient;
 using Newtonsoft.Json;
 using log4net;
 using POSApp.Views;
+using POSApp.Data.DataModels.Register;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

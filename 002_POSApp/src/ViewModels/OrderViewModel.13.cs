@@ -31,6 +31,7 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
 using Xceed.Wpf.Toolkit;
+using POSApp.Printing;
 
 namespace POSApp.ViewModels
 {

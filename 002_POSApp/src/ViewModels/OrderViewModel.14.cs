@@ -15,6 +15,7 @@ using POSApp.Models;
 using POSApp.ViewModels.Payment;
 using POSApp.Views;
 using TeeBooking = POSApp.Data.DataModels.TeeBooking;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

@@ -36,6 +36,7 @@ using POSApp.Data;
 
 
 using Rh.DateRange.Picker;
+using POSApp.Printing;
 
 
 namespace POSApp.ViewModels

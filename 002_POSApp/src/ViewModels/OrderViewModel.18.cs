@@ -33,6 +33,7 @@ using POSApp.Events;
 using PusherClient;
 using System.Printing;
 using System.Threading;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

@@ -16,6 +16,8 @@ using System.Linq;
 using System.Printing;
 using System.Runtime.CompilerServices;
 using Telerik.Windows.Controls;
+using POSApp.Data.DataModels.Register;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

@@ -23,6 +23,8 @@ using POSApp.ViewModels.Payment;
 using POSApp.Views;
 using Telerik.Windows.Controls.GridView;
 using Xceed.Wpf.Toolkit.Primitives;
+using POSApp.Printing;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

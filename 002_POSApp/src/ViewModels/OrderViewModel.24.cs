@@ -18,6 +18,7 @@ using Settings = POSApp.Properties.Settings;
 using POSApp.Views;
 using POSApp.Data;
 using System.Net.NetworkInformation;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

@@ -9,6 +9,9 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
+using POSApp.Data.DataModels.Register;
+using POSApp.Helpers;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

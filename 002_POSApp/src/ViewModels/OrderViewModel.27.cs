@@ -18,6 +18,7 @@ using POSApp.Models;
 using POSApp.Notations;
 using POSApp.ViewModels.Payment;
 using Telerik.Windows.Controls;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

@@ -11,6 +11,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Telerik.Windows.Controls;
+using POSApp.Data.DataModels.Register;
+using POSApp.Helpers;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

@@ -17,6 +17,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
 using System.Windows;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

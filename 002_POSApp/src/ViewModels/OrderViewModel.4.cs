@@ -30,6 +30,7 @@ using System.Drawing.Printing;
 using System.Security.Policy;
 using MTLIB;
 using Customer = POSApp.Data.DataModels.Customer;
+using POSApp.Printing;
 
 namespace POSApp.ViewModels
 {

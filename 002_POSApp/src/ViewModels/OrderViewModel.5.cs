@@ -12,6 +12,7 @@ using System.Linq;
 using MessageBox = System.Windows.Forms.MessageBox;
 using POSApp.ViewModels.Payment;
 using POSApp.Config;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

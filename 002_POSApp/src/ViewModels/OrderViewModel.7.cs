@@ -17,6 +17,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using GolfLeagueCheckinOptionViewModel = POSApp.ViewModels.EventManager.GolfLeagueCheckinOptionViewModel;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

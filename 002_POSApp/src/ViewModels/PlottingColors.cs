@@ -1,6 +1,7 @@
 using POSApp.Data;
 using System.Windows;
 using System.Windows.Controls;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

@@ -1,5 +1,9 @@
 #region namespaces
 
+using System.Linq;
+using System.Text;
+using POSApp.Events;
+using MessageBox = System.Windows.MessageBox;
 using System;
 using Telerik.Windows.Controls;
 using System.Windows.Input;
@@ -469,7 +473,7 @@ namespace POSApp.ViewModels
             }
             // The group booking is found through its slots, by matching TeeGroupBookingId.
             teeGroupBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookings.Where(x => x.TeeGroupBookingSlots.Where(y => y.TeeGroupBookingId == groupPrice.TeeGroupBookingId).Count() > 0).FirstOrDefault();
-            var Customer = new Customer
+            var Customer = new POSApp.Data.DataModels.Customer
             {
 
             };

@@ -47,6 +47,7 @@ using FileHelpers;
 using ZXing.Common;
 using Newtonsoft.Json.Linq;
 using ResponseStatus = RestSharp.ResponseStatus;
+using POSApp.DialogWindows.Register;
 
 namespace POSApp.ViewModels
 { 

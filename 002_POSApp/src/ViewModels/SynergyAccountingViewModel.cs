@@ -3,6 +3,7 @@ using POSApp.Events;
 using POSApp.Models;
 using System.ComponentModel.Composition;
 using System.Windows;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

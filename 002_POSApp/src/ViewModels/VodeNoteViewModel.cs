@@ -5,6 +5,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using POSApp.DialogWindows;
 using POSApp.ViewModels;
+using POSApp.Services;
 
 namespace POSApp.ViewModels
 {

@@ -16,6 +16,8 @@ using System.Windows.Controls;
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using log4net;
+using POSApp.Services;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {

@@ -8,6 +8,9 @@ using System.Dynamic;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
+using POSApp.Data.DataModels.OnDemand;
+using POSApp.Helpers;
+using POSApp.Services;
 
 namespace POSApp.Views
 {

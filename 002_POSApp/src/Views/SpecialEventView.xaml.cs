@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using POSApp.Models;
 using POSApp.ViewModels;
 using POSApp.Extensions;
+using POSApp.Helpers;
 
 namespace POSApp.Views
 {

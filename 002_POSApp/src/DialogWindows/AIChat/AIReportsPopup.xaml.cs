@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
+using POSApp.Services;
 
 namespace POSApp.DialogWindows.AIChat
 {

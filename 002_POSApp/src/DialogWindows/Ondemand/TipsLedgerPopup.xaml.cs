@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Ondemand;
+using POSApp.Data.DataModels.OnDemand;
 
 namespace POSApp.DialogWindows.Ondemand
 {

@@ -12,6 +12,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using POSApp.Data.DataModels.POSTS;
 
 namespace POSApp.DialogWindows.Post
 {

@@ -19,6 +19,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Input;
 using Application = System.Windows.Application;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels.Ondemand
 {
