@@ -774,6 +774,201 @@ namespace POSApp.ViewModels
 
             return string.Empty;
         }
+        public ObservableCollection<POSApp.Data.DataModels.Settings.ClassRateSchedule> ClassRateScheduleDistributionEngineList
+        {
+            get { return classRateScheduleDistributionEngineList; }
+            set { classRateScheduleDistributionEngineList = value; RaisePropertyChanged("ClassRateScheduleDistributionEngineList"); }
+        }
+        public ObservableCollection<POSApp.Data.DataModels.Settings.ClassRateSchedule> ClassrateSchedulemapList
+        {
+            get { return classrateSchedulemapList; }
+            set { classrateSchedulemapList = value; RaisePropertyChanged("ClassrateSchedulemapList"); }
+        }
+        public bool DistributionEngin18HoleChecked
+        {
+            get { return distributionEngin18HoleChecked; }
+            set { distributionEngin18HoleChecked = value; RaisePropertyChanged("DistributionEngin18HoleChecked"); }
+        }
+        public bool DistributionEnginCartChecked
+        {
+            get { return distributionEnginCartChecked; }
+            set { distributionEnginCartChecked = value; RaisePropertyChanged("DistributionEnginCartChecked"); }
+        }
+        public bool DistributionEnginWalkChecked
+        {
+            get { return distributionEnginWalkChecked; }
+            set { distributionEnginWalkChecked = value; RaisePropertyChanged("DistributionEnginWalkChecked"); }
+        }
+        public string FirstBandFooter
+        {
+            get { return _FirstBandFooter; }
+            set { _FirstBandFooter = value; RaisePropertyChanged("FirstBandFooter"); }
+        }
+        public double FirstBandPrice
+        {
+            get { return _FirstBandPrice; }
+            set { _FirstBandPrice = value; RaisePropertyChanged("FirstBandPrice"); }
+        }
+        public string FourthBandFooter
+        {
+            get { return _FourthBandFooter; }
+            set { _FourthBandFooter = value; RaisePropertyChanged("FourthBandFooter"); }
+        }
+        public double FourthBandPrice
+        {
+            get { return _FourthBandPrice; }
+            set { _FourthBandPrice = value; RaisePropertyChanged("FourthBandPrice"); }
+        }
+        public double GrandTotalForMultiBooking
+        {
+            get { return _GrandTotalForMultiBooking; }
+            set { _GrandTotalForMultiBooking = value; RaisePropertyChanged("GrandTotalForMultiBooking"); }
+        }
+        public string GroupAHeader
+        {
+            get { return _GroupAHeader; }
+            set { _GroupAHeader = value; RaisePropertyChanged("GroupAHeader"); }
+        }
+        public string GroupCHeader
+        {
+            get { return _GroupCHeader; }
+            set { _GroupCHeader = value; RaisePropertyChanged("GroupCHeader"); }
+        }
+        public bool IsCheckinMultipleSlotsOpen
+        {
+            get { return _IsCheckinMultipleSlotsOpen; }
+            set { _IsCheckinMultipleSlotsOpen = value; RaisePropertyChanged("IsCheckinMultipleSlotsOpen"); }
+        }
+        public bool IsShotGunBookingDialogOpen
+        {
+            get { return isShotGunBookingDialogOpen; }
+            set { isShotGunBookingDialogOpen = value; RaisePropertyChanged("IsShotGunBookingDialogOpen"); }
+        }
+        public ObservableCollection<MultiBookingPlayers> MultiBookingPlayersList
+        {
+            get { return _MultiBookingPlayersList; }
+            set { _MultiBookingPlayersList = value; RaisePropertyChanged("MultiBookingPlayersList"); }
+        }
+        public Nullable<int> NumOfGolferForMultiBooking
+        {
+            get { return _NumOfGolferForMultiBooking; }
+            set { _NumOfGolferForMultiBooking = value; RaisePropertyChanged("NumOfGolferForMultiBooking"); }
+        }
+        public int NumberOfShotGunGolflers
+        {
+            get { return numberOfShotGunGolflers; }
+            set { numberOfShotGunGolflers = value; RaisePropertyChanged("NumberOfShotGunGolflers"); }
+        }
+        public ObservableCollection<POSApp.Data.DataModels.Settings.RackRateSchedule> RackRateScheduleDistributionEngineList
+        {
+            get { return rackRateScheduleDistributionEngineList; }
+            set { rackRateScheduleDistributionEngineList = value; RaisePropertyChanged("RackRateScheduleDistributionEngineList"); }
+        }
+        public ObservableCollection<POSApp.Data.DataModels.Settings.RackRateSchedule> RackrateSchedulemapList
+        {
+            get { return rackrateSchedulemapList; }
+            set { rackrateSchedulemapList = value; RaisePropertyChanged("RackrateSchedulemapList"); }
+        }
+        public ObservableCollection<POSApp.Data.DataModels.Settings.ReservationRateOverrideRules> ReservationOverrideClassRateList
+        {
+            get { return reservationOverrideClassRateList; }
+            set { reservationOverrideClassRateList = value; RaisePropertyChanged("ReservationOverrideClassRateList"); }
+        }
+        public ObservableCollection<POSApp.Data.DataModels.Settings.ReservationRateOverrideRules> ReservationOverrideRackRateList
+        {
+            get { return reservationOverrideRackRateList; }
+            set { reservationOverrideRackRateList = value; RaisePropertyChanged("ReservationOverrideRackRateList"); }
+        }
+        public string SecondBandFooter
+        {
+            get { return _SecondBandFooter; }
+            set { _SecondBandFooter = value; RaisePropertyChanged("SecondBandFooter"); }
+        }
+        public double SecondBandPrice
+        {
+            get { return _SecondBandPrice; }
+            set { _SecondBandPrice = value; RaisePropertyChanged("SecondBandPrice"); }
+        }
+        public DateTime SelectedDistributionEnginDate
+        {
+            get { return _SelectedDistributionEnginDate; }
+            set { _SelectedDistributionEnginDate = value; RaisePropertyChanged("SelectedDistributionEnginDate"); }
+        }
+        public string SelectedShotGunBookingHole
+        {
+            get { return selectedShotGunBookingHole; }
+            set { selectedShotGunBookingHole = value; RaisePropertyChanged("SelectedShotGunBookingHole"); }
+        }
+        public TimeSpan SelectedShotGunKickOffTime
+        {
+            get { return selectedShotGunKickOffTime; }
+            set { selectedShotGunKickOffTime = value; RaisePropertyChanged("SelectedShotGunKickOffTime"); }
+        }
+        public string SelectedTeeGroupBookingHole
+        {
+            get { return _SelectedTeeGroupBookingHole; }
+            set { _SelectedTeeGroupBookingHole = value; RaisePropertyChanged("SelectedTeeGroupBookingHole"); }
+        }
+        public string SelectedTurnTeeBookingHoleGroup
+        {
+            get { return _SelectedTurnTeeBookingHoleGroup; }
+            set { _SelectedTurnTeeBookingHoleGroup = value; RaisePropertyChanged("SelectedTurnTeeBookingHoleGroup"); }
+        }
+        public string SelectedTurnTeeShotGunBookingHoleGroup
+        {
+            get { return selectedTurnTeeShotGunBookingHoleGroup; }
+            set { selectedTurnTeeShotGunBookingHoleGroup = value; RaisePropertyChanged("SelectedTurnTeeShotGunBookingHoleGroup"); }
+        }
+        public TimeSpan ShotGunSelectedEndTime
+        {
+            get { return shotGunSelectedEndTime; }
+            set { shotGunSelectedEndTime = value; RaisePropertyChanged("ShotGunSelectedEndTime"); }
+        }
+        public TimeSpan ShotGunSelectedStartTime
+        {
+            get { return shotGunSelectedStartTime; }
+            set { shotGunSelectedStartTime = value; RaisePropertyChanged("ShotGunSelectedStartTime"); }
+        }
+        public string ShotGunTeeSheetDisplayName
+        {
+            get { return shotGunTeeSheetDisplayName; }
+            set { shotGunTeeSheetDisplayName = value; RaisePropertyChanged("ShotGunTeeSheetDisplayName"); }
+        }
+        public string ShotGunTurnSelectedEndTime
+        {
+            get { return shotGunTurnSelectedEndTime; }
+            set { shotGunTurnSelectedEndTime = value; RaisePropertyChanged("ShotGunTurnSelectedEndTime"); }
+        }
+        public string ShotGunTurnSelectedStartTime
+        {
+            get { return shotGunTurnSelectedStartTime; }
+            set { shotGunTurnSelectedStartTime = value; RaisePropertyChanged("ShotGunTurnSelectedStartTime"); }
+        }
+        public List<string> TeesheetResourcesList
+        {
+            get { return _TeesheetResourcesList; }
+            set { _TeesheetResourcesList = value; RaisePropertyChanged("TeesheetResourcesList"); }
+        }
+        public string ThirdBandFooter
+        {
+            get { return _ThirdBandFooter; }
+            set { _ThirdBandFooter = value; RaisePropertyChanged("ThirdBandFooter"); }
+        }
+        public double ThirdBandPrice
+        {
+            get { return _ThirdBandPrice; }
+            set { _ThirdBandPrice = value; RaisePropertyChanged("ThirdBandPrice"); }
+        }
+        public string TurnSelectedEndTime
+        {
+            get { return _TurnSelectedEndTime; }
+            set { _TurnSelectedEndTime = value; RaisePropertyChanged("TurnSelectedEndTime"); }
+        }
+        public string TurnSelectedStartTime
+        {
+            get { return _TurnSelectedStartTime; }
+            set { _TurnSelectedStartTime = value; RaisePropertyChanged("TurnSelectedStartTime"); }
+        }
         #endregion
 
         public long slotId = 0;
