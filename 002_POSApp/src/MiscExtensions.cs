@@ -136,7 +136,7 @@ namespace POSApp
         }
 
         // Check if file is being used
-        public static bool IsFileinUse(FileInfo file)
+        public static bool IsFileinUse(this FileInfo file)
         {
             FileStream stream = null;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Models;
@@ -28,6 +29,10 @@ namespace POSApp
         private readonly string pinItemName;
         private readonly string pinNumber;
         private readonly string pinKind;
+        private readonly bool isSelectPiPin;
+        private readonly Voucher creditVoucher;
+        private readonly PunchCard punchCard;
+        private readonly ReceiptPrinterType receiptPrinterType = new ReceiptPrinterType { LineWidth = 42 };
 
         /// <summary>
         /// Receipts of a whole order; its payments count as the recent ones.
@@ -43,12 +48,51 @@ namespace POSApp
         /// Receipts of the payments just taken on an order; a partial payment leaves the order
         /// open.
         /// </summary>
-        public PrintReciept(OrderDetail printData, List<PaymentMethods2> recentPayments, bool isIntendedAsAPartialPayment)
+        public PrintReciept(OrderDetail printData, List<PaymentMethods2> recentPayments, bool? isIntendedAsAPartialPayment)
         {
             this.printData = printData;
             if (recentPayments != null)
                 RecentPayments.AddRange(recentPayments);
-            this.isIntendedAsAPartialPayment = isIntendedAsAPartialPayment;
+            this.isIntendedAsAPartialPayment = isIntendedAsAPartialPayment == true;
+        }
+
+        /// <summary>
+        /// Receipts of the order record the server returned on saving; the record is read as the
+        /// order it describes.
+        /// </summary>
+        public PrintReciept(CreateOrderRequestBody orderRecord)
+            : this(ToOrderDetail(orderRecord))
+        {
+        }
+
+        public PrintReciept(CreateOrderRequestBody orderRecord, List<PaymentMethods2> recentPayments, bool? isIntendedAsAPartialPayment)
+            : this(ToOrderDetail(orderRecord), recentPayments, isIntendedAsAPartialPayment)
+        {
+        }
+
+        private static OrderDetail ToOrderDetail(CreateOrderRequestBody orderRecord)
+        {
+            return orderRecord == null ? null : JsonConvert.DeserializeObject<OrderDetail>(JsonConvert.SerializeObject(orderRecord));
+        }
+
+        /// <summary>
+        /// Prints the balance slip of a credit voucher.
+        /// </summary>
+        public PrintReciept(Voucher voucher)
+        {
+            creditVoucher = voucher;
+            if (creditVoucher != null)
+                PrintCreditVoucherPopupUIReceipt();
+        }
+
+        /// <summary>
+        /// Prints the slip of a punch card with its remaining rounds.
+        /// </summary>
+        public PrintReciept(PunchCard punchCard)
+        {
+            this.punchCard = punchCard;
+            if (this.punchCard != null)
+                PrintPunchCardReceipt();
         }
 
         /// <summary>
@@ -76,6 +120,16 @@ namespace POSApp
             pinItemName = itemName;
             pinNumber = pin;
             pinKind = kind;
+        }
+
+        /// <summary>
+        /// A Select Pi PIN slip (the flag tells it from the eRange slip of the same item).
+        /// </summary>
+        public PrintReciept(string itemName, string pin, bool isSelectPiPin)
+        {
+            pinItemName = itemName;
+            pinNumber = pin;
+            this.isSelectPiPin = isSelectPiPin;
         }
     }
 }

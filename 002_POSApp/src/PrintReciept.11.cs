@@ -156,8 +156,7 @@ namespace POSApp
             }
             line(title, bold);
             line("Sales No. #" + printData.ID, font);
-            if (printData.OrderDate.HasValue)
-                line(printData.OrderDate.Value.ToLocalTime().ToString("MM/dd/yyyy, h:mm tt"), font);
+            line(printData.OrderDate.ToLocalTime().ToString("MM/dd/yyyy, h:mm tt"), font);
             if (printData.Status == "V")
                 line("Void Order", bold);
             if (!compact && printData.ItemsOrdered != null)

@@ -642,7 +642,7 @@ namespace POSApp
                 height = 10;
                 // Multiplying by transactionAmount (-1) flips the sign, so an order discount of
                 // 5.00 prints as "$-5.00". A null product becomes 0.
-                decimal discount = transactionAmount * POSOrderData.Discount ?? 0;
+                decimal discount = transactionAmount * POSOrderData.Discount;
                 g.DrawString("Discount", italic, new SolidBrush(Color.Black), 10, y);
                 g.DrawString("$" + string.Format("{0:#,0.00}", discount), italic, new SolidBrush(Color.Black), 230, y);
                 yMargin = 10;

@@ -43,7 +43,7 @@ namespace POSApp
 					}
 					// A member's RACK rate takes precedence over the class rule when choosing the
 					// pricing plan.
-					int pricingPlanId = member.RACKRateId ?? member.ClassRuleId;
+					int? pricingPlanId = member.RACKRateId ?? member.ClassRuleId;
 					member.SelectedCustomerPricingPlans = member.CustomerPricingPlans.Where((PriceInfo b) => b.PricingPlanId == pricingPlanId).FirstOrDefault();
 					currentstartername = (string.IsNullOrEmpty(member.FirstName) ? string.Empty : member.FirstName) + " " + (string.IsNullOrEmpty(member.LastName) ? string.Empty : member.LastName);
 					currentstartername = currentstartername.Trim();

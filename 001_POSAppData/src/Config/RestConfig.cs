@@ -207,6 +207,16 @@ namespace POSApp.Config
         public const string CloneRole = "CloneRole";
         public const string CloseBanquetEvent = "CloseBanquetEvent";
         public const string CloverConnectSetting = "CloverConnectSetting";
+        public const string GetCloverPaymentTransactionList = "GetCloverPaymentTransactionList";
+        public const string GetCreditVoucherReportData = "GetCreditVoucherReportData";
+        public const string GetDrawerActionData = "GetDrawerActionData";
+        public const string GetMemberSpendingReportForMinimumV2 = "GetMemberSpendingReportForMinimumV2";
+        public const string MemberActivities = "MemberActivities";
+        public const string MembershipDetails = "MembershipDetails";
+        public const string MembershipTypeChange = "MembershipTypeChange";
+        public const string RefundCloverPayment = "RefundCloverPayment";
+        public const string VoidCloverPayment = "VoidCloverPayment";
+        public const string ExportCloverPaymentTransactions = "ExportCloverPaymentTransactions";
         public const string ClubVouchertypeRoleActive = "ClubVouchertypeRoleActive";
         public const string ComparativeSalesDetailByDepartmentData = "ComparativeSalesDetailByDepartmentData";
         public const string ConfigureRole = "ConfigureRole";
@@ -319,6 +329,7 @@ namespace POSApp.Config
         public const string DeleteMembership = "DeleteMembership";
         public const string DeleteMembershipClasses = "DeleteMembershipClasses";
         public const string DeleteMembershipFlag = "DeleteMembershipFlag";
+        public const string DeleteMembershipFlagsWithNotEnoughBalance = "DeleteMembershipFlagsWithNotEnoughBalance";
         public const string DeleteMembershipRecurringBillingItem = "DeleteMembershipRecurringBillingItem";
         public const string DeleteMinimumSpendRule = "DeleteMinimumSpendRule";
         public const string DeleteMobileAppBuilder = "DeleteMobileAppBuilder";
@@ -513,6 +524,7 @@ namespace POSApp.Config
         public const string GetCommunicationsEmail = "GetCommunicationsEmail";
         public const string GetCommunicationsEmailByMailerId = "GetCommunicationsEmailByMailerId";
         public const string GetCommunicationsWebhook = "GetCommunicationsWebhook";
+        public const string GetCorporateReconciliationReport = "GetCorporateReconciliationReport";
         public const string GetCountedProductsForInventoryAudit = "GetCountedProductsForInventoryAudit";
         public const string GetCreditVoucherListByCustomerId = "GetCreditVoucherListByCustomerId";
         public const string GetCreditVouchers = "GetCreditVouchers";
@@ -785,6 +797,7 @@ namespace POSApp.Config
         public const string GetVendorDetails = "GetVendorDetails";
         public const string GetVendorInvoiceDetails = "GetVendorInvoiceDetails";
         public const string GetVenueSchedule = "GetVenueSchedule";
+        public const string GetVoucherLedger = "GetVoucherLedger";
         public const string GetVoucherTypeDepartmentGetExistingList = "GetVoucherTypeDepartmentGetExistingList";
         public const string GetVoucherTypeDepartmentLoadList = "GetVoucherTypeDepartmentLoadList";
         public const string GetVoucherTypeManagementCompanySubGroupList = "GetVoucherTypeManagementCompanySubGroupList";

@@ -15,5 +15,22 @@ namespace POSApp.Data.DataModels
         public decimal InvoiceAmount { get; set; }
         public List<PaymentMethods2> PaymentMethods2 { get; set; }
         public List<PaymentMethods2> AlreadyAppliedPayments { get; set; }
+        public string PaymentType { get; set; }
+        public decimal GrandTotal { get; set; }
+        public decimal AmountPaid { get; set; }
+        public decimal CashReceived { get; set; }
+        public decimal DiscountAmt { get; set; }
+        public long? VoucherId { get; set; }
+        public string MemberShipID { get; set; }
+        public int? TerminalId { get; set; }
+        public long? CurrentPinLockAdminUserId { get; set; }
+        public string CardType { get; set; }
+        public string AuthorizeNetTransactionId { get; set; }
+        public string CustomPaymentIdentifier { get; set; }
+        public Settings.CustomPaymentTypes CustomPaymentTypes { get; set; }
+        public bool ISOrderCollectCardPayment { get; set; }
+        public List<OrderCourseUser> OrderCourseUsers { get; set; }
+        public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
+        public bool HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments { get; set; }
     }
 }

@@ -13,5 +13,10 @@ namespace POSApp.Data.DataModels
         public string Gender { get; set; }
         public List<Spreedly.CustomerWalletDetails> CustomerWallets { get; set; }
         public string MembershipId { get; set; }
+
+        public string Address { get; set; }
+        public List<CustomerDiscountRule> CustomerDiscountRule { get; set; } = new List<CustomerDiscountRule>();
+        public List<MultipleInventoryPricingSchedule> MultipleInventoryPricingSchedule { get; set; } = new List<MultipleInventoryPricingSchedule>();
+        public List<Voucher> CustomerCreditVouchers { get; set; }
     }
 }

@@ -235,5 +235,18 @@ namespace POSApp.Data.DataModels
         {
             return Task.WhenAll(orders.Select(o => o.SaveForIdAsync(o.CreateOrderRequest())));
         }
+
+        public bool TableManagementMenuVisible { get; set; }
+        public bool IsCheckedSeat { get; set; }
+            /// <summary>
+        /// Whether the order holds any line: items, tee bookings, check-ins, vouchers, memberships,
+        /// line items, deposits, punch cards or tips.
+        /// </summary>
+        public bool HasItems()
+        {
+            return (Items?.Count ?? 0) + (TeeBookings?.Count ?? 0) + (TeeGroupBookingCheckins?.Count ?? 0)
+                + (CreditVouchers?.Count ?? 0) + (MembershipIds?.Count ?? 0) + (OrderLineItems?.Count ?? 0)
+                + (VoucherDeposits?.Count ?? 0) + (PunchCards?.Count ?? 0) + (Tips?.Count ?? 0) > 0;
+        }
     }
 }

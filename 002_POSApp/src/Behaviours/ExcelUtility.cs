@@ -56,6 +56,39 @@ namespace POSApp.Behaviours
         }
 
         /// <summary>
+        /// A titled list: row 1 holds the report title and the number of rows, row 2 the column
+        /// headers, the data starts on row 3.
+        /// </summary>
+        public static bool WriteDataTableToExcel(DataTable dataTable, string worksheetName, string reportTitle, string countTitle)
+        {
+            var utility = new ExcelUtility();
+            try
+            {
+                Excel.Worksheet sheet = utility.OpenSheet(worksheetName);
+                sheet.Cells[1, 1] = reportTitle;
+                sheet.Cells[1, 2] = countTitle + " : " + dataTable.Rows.Count;
+                for (int j = 1; j <= dataTable.Columns.Count; j++)
+                {
+                    sheet.Cells[2, j] = dataTable.Columns[j - 1].ColumnName;
+                    sheet.Cells[2, j].Font.Bold = true;
+                }
+                int row = 3;
+                foreach (DataRow dataRow in dataTable.Rows)
+                {
+                    for (int j = 1; j <= dataTable.Columns.Count; j++)
+                        sheet.Cells[row, j] = dataRow[j - 1].ToString();
+                    row++;
+                }
+                return utility.Save(sheet, Path.Combine(DownloadsFolder, worksheetName.Replace(" ", string.Empty)));
+            }
+            catch (Exception)
+            {
+                utility.Abort();
+                return false;
+            }
+        }
+
+        /// <summary>
         /// One block per member: the member's name, then a row for each of the member's records,
         /// under a title row with the date and the number of records.
         /// </summary>

@@ -167,6 +167,24 @@ namespace POSApp.Common
             {
                 get { return "cancelled"; }
             }
+
+            public static string Void
+            {
+                get { return "void"; }
+            }
+        }
+
+        /// <summary>
+        /// Order types of an outlet area, compared by their number.
+        /// </summary>
+        public enum AreasPublicToken
+        {
+            Delivery = 1
+        }
+
+        public enum PayLaterType
+        {
+            Credit = 1
         }
 
         /// <summary>

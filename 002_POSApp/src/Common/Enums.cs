@@ -5,6 +5,13 @@ namespace POSApp.Common
 {
     public class Enums
     {
+        /// <summary>
+        /// The Status of a POS API answer.
+        /// </summary>
+        public enum APIResponseStatus
+        {
+            Success = 1
+        }
     }
 
     public class EnumDetails

@@ -304,5 +304,23 @@ namespace POSApp.DataAccessHelper
                 Message = response?.Content
             };
         }
+
+        /// <summary>
+        /// The gateway transaction made for an order id (the payment's transaction key).
+        /// </summary>
+        public CardConnectResponsecustom InquireByOrderid(CardConnectAccount account, string orderId)
+        {
+            var client = new RestClient(BaseUrl(account));
+            return ToResponse(client.Execute(GatewayRequest(account, "cardconnect/rest/inquireByOrderid/" + orderId + "/" + account?.MerchantId, Method.GET, null)));
+        }
+
+        /// <summary>
+        /// The gateway transaction with this retrieval reference.
+        /// </summary>
+        public CardConnectResponsecustom InquireByretref(CardConnectAccount account, string retref)
+        {
+            var client = new RestClient(BaseUrl(account));
+            return ToResponse(client.Execute(GatewayRequest(account, "cardconnect/rest/inquire/" + retref + "/" + account?.MerchantId, Method.GET, null)));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using POSApp.ApplicationModules.Logging;
+using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Models;
 using RestSharp;
@@ -208,5 +209,101 @@ namespace POSApp.DataAccessHelper
             var account = CommonFunctions.GetCloverConnectAccountForSale();
             return ToResponse(await ExecuteAsync(account, "connect/v1/payments?externalPaymentId=" + transactionKey, Method.GET, null), ReadPayment);
         }
+
+        /// <summary>
+        /// The terminal payment with the given Clover payment id.
+        /// </summary>
+        public async Task<CloverConnectResponsecustom> GetPaymentDetailsAsync(string paymentId)
+        {
+            var account = CommonFunctions.GetCloverConnectAccountForSale();
+            return ToResponse(await ExecuteAsync(account, "connect/v1/payments/" + paymentId, Method.GET, null), ReadPayment);
+        }
+
+        /// <summary>
+        /// A club API request carrying the usual headers; the club's server talks to Clover for
+        /// the merchant's payment history, refunds and voids.
+        /// </summary>
+        private static RestRequest ClubRequest(string resource, Method method)
+        {
+            var request = new RestRequest(resource, method);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            request.AddHeader("Content-Type", "application/json");
+            return request;
+        }
+
+        /// <summary>
+        /// One page of the merchant's Clover payments between the dates (yyyy-MM-dd), optionally
+        /// only those with the given external payment id. The reply is a CloverConnectResponsecustom.
+        /// </summary>
+        public static RestRequestAsyncHandle GetCloverPaymentTransactionList(long? terminalId, long clubId, string merchantId, string externalPaymentId, string startDate, string endDate, int page, int pageSize, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = ClubRequest(RestConfig.GetCloverPaymentTransactionList, Method.GET);
+            request.AddParameter("terminalId", terminalId);
+            request.AddParameter("clubId", clubId);
+            request.AddParameter("merchantId", merchantId);
+            request.AddParameter("externalPaymentId", externalPaymentId);
+            request.AddParameter("startDate", startDate);
+            request.AddParameter("endDate", endDate);
+            request.AddParameter("page", page);
+            request.AddParameter("pageSize", pageSize);
+            return client.ExecuteAsync(request, callback);
+        }
+
+        /// <summary>
+        /// Same query as GetCloverPaymentTransactionList, for the Excel export.
+        /// </summary>
+        public static RestRequestAsyncHandle ExportCloverPaymentTransactions(long? terminalId, long clubId, string merchantId, string externalPaymentId, string startDate, string endDate, int page, int pageSize, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = ClubRequest(RestConfig.ExportCloverPaymentTransactions, Method.GET);
+            request.AddParameter("terminalId", terminalId);
+            request.AddParameter("clubId", clubId);
+            request.AddParameter("merchantId", merchantId);
+            request.AddParameter("externalPaymentId", externalPaymentId);
+            request.AddParameter("startDate", startDate);
+            request.AddParameter("endDate", endDate);
+            request.AddParameter("page", page);
+            request.AddParameter("pageSize", pageSize);
+            return client.ExecuteAsync(request, callback);
+        }
+
+        /// <summary>
+        /// Refunds a Clover payment, in full or the given amount.
+        /// </summary>
+        public static RestRequestAsyncHandle RefundCloverPayment(long? terminalId, decimal amount, string merchantId, long clubId, string orderId, string paymentId, bool isFullRefund, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = ClubRequest(RestConfig.RefundCloverPayment, Method.POST);
+            request.AddParameter("application/json", JsonConvert.SerializeObject(new
+            {
+                TerminalId = terminalId,
+                Amount = amount,
+                MerchantId = merchantId,
+                ClubId = clubId,
+                OrderId = orderId,
+                PaymentId = paymentId,
+                FullRefund = isFullRefund
+            }), ParameterType.RequestBody);
+            return client.ExecuteAsync(request, callback);
+        }
+
+        public static RestRequestAsyncHandle VoidCloverPayment(long? terminalId, string merchantId, long clubId, string orderId, string paymentId, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = ClubRequest(RestConfig.VoidCloverPayment, Method.POST);
+            request.AddParameter("application/json", JsonConvert.SerializeObject(new
+            {
+                TerminalId = terminalId,
+                MerchantId = merchantId,
+                ClubId = clubId,
+                OrderId = orderId,
+                PaymentId = paymentId
+            }), ParameterType.RequestBody);
+            return client.ExecuteAsync(request, callback);
+        }
+
     }
 }

@@ -573,6 +573,11 @@ namespace POSApp.Models
             }
         }
 
+        public static int ConvertToInt(string value)
+        {
+            return Convert.ToInt32(value);
+        }
+
         public static DateTime GenerateDateFromYearandDay(int year, int month, int day)
         {
             return POSApp.Data.DataModels.Helpers.CommonFunctions.GenerateDateFromYearandDay(year, month, day);

@@ -28,6 +28,7 @@ namespace POSApp.Models
         public long? EventScheduleId { get; set; }
         public string HoleGroup { get; set; }        
         public string Description { get; set; }
+        public string FenvoriaEventType { get; set; }
         /// <summary>
         /// Holds the event-type name that GolferEventType.GetEnumType maps to Type; names outside
         /// its list map to BlockedSlot.

@@ -24,6 +24,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism;
+using Customer = POSApp.Data.DataModels.Customer;
 
 namespace POSApp.ViewModels
 {

@@ -33,6 +33,7 @@ namespace POSApp.ViewModels
     using Telerik.Windows.Controls;
     using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
     using ResponseStatus = RestSharp.ResponseStatus;
+    using Record = POSApp.Data.DataModels.Record;
 
     /// <summary>
     /// MEF creates a new instance for each import (NonShared), so every view that imports this view
@@ -786,7 +787,7 @@ namespace POSApp.ViewModels
             {
                 // Menus are replaced before the dispatcher call, so every other reader of
                 // SelectedCourse.Menus sees the new data.
-                RootObject record = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(xx.Content);
+                POSApp.Data.DataModels.RootObject record = Newtonsoft.Json.JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(xx.Content);
                 ApplicationData.Instance.SelectedCourse.Menus = record.Record.Menus;
                 await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -1127,7 +1128,7 @@ namespace POSApp.ViewModels
             restRequest.AddHeader("Content-Type", "application/json");
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             var intervalsResponse = await restClient.ExecuteTaskAsync(restRequest, cancellationTokenSource.Token);
-            var record = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(intervalsResponse.Content);
+            var record = Newtonsoft.Json.JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(intervalsResponse.Content);
             // A response without a Record is reported as an empty schedule, even when its Status
             // carries a message.
             if (record.Record != null)

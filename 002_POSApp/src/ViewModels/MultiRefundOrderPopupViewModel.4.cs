@@ -204,7 +204,7 @@ namespace POSApp.ViewModels
             TeeBookingOrderItem = new ObservableCollection<teeBookingItemDetails>();
             TeeGroupBookingOrderItem = new ObservableCollection<teeGroupBookingItemDetails>();
             UiInstructionIsEnabled = false;
-            POSDataAccess.OrderWithRefunds($"{OrderId.Value}", OnOrderWithRefundsLoaded);
+            GetRefundOrderDetails(OrderId.Value);
            
             return;
         }

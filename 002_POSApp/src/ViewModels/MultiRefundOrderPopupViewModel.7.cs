@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using POSApp;
 using POSApp.Data;
 using POSApp.Data.DataModels;
+using POSApp.Data.Repository;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Views;
@@ -35,24 +36,9 @@ namespace POSApp.ViewModels
         {
             if (ApplicationData.Instance != null && ApplicationData.Instance.Settings != null)
             {
-                // IsBusy stays true until one of the two callbacks clears it. Both the success and
-                // the failure callback reset it.
+                // IsBusy stays true until the callback clears it.
                 IsBusy = true;
-                DataManager.RequestManager.Instance.Sales.GetRefundOrderDetailsPOS(
-
-            new Data.DataModels.Requests.RefundOrderRequest
-            {
-                TerminalId = (ApplicationData.Instance.CurrentTerminal == null) ? 0 : ApplicationData.Instance.CurrentTerminal.Id,
-                WebApplicationBaseUrl = ApplicationData.Instance.Settings.WebApplicationBaseUrl,
-                ApplicationSecurityToken = ApplicationData.Instance.ApplicationSecurityToken,
-                ApplicationSecurityTokenSecret = ApplicationData.Instance.ApplicationSecurityTokenSecret,
-                RefLocationId = ApplicationData.Instance.SelectedPointOfSaleLocationId,
-                RefLocationTypeId = ApplicationData.Instance.SelectedPointOfSaleLocationTypeId,
-                TerminalType = GlobVars.TerminalType,
-                OrderId = id
-
-            }
-            , result =>
+                POSDataAccess.OrderWithRefunds(id.ToString(), result =>
              {
                  // Cleared before parsing, so a failed deserialization or a missing order does not
                  // leave the screen busy.
@@ -758,7 +744,7 @@ namespace POSApp.ViewModels
                          {
                              if (MenuItemsCollection.Count > 0)
                              {
-                                 var obj = MenuItemsCollection.Where(x => x.MenuItemId == item.ID).FirstOrDefault();
+                                 var obj = MenuItemsCollection.Where(x => x.MenuItemId == item.MenuItemId).FirstOrDefault();
                                  if (obj != null)
                                  {
                                      var itmDetails = obj.OrderItem;
@@ -785,7 +771,7 @@ namespace POSApp.ViewModels
                                          // The fractional remainder only marks a row whose own
                                          // quantity equals that fraction exactly. Otherwise
                                          // nothing is marked for it.
-                                         var matchingItem = itmDetails.FirstOrDefault(w => w.ItemId == item.ID && w.Quantity == fractionalQuantity);
+                                         var matchingItem = itmDetails.FirstOrDefault(w => w.ItemId == item.MenuItemId && w.Quantity == fractionalQuantity);
                                          if (matchingItem != null)
                                          {
                                              matchingItem.ItemStatus = "Returned";
@@ -811,16 +797,7 @@ namespace POSApp.ViewModels
                      // Costs are calculated last, after every item and returned mark is in place.
                      LoadCostDetails();
                  }
-             },
-
-            (exception, message) =>
-            {
-                // A failed request only clears the busy flag. The screen keeps its previous
-                // contents and shows no message.
-                this.IsBusy = false;
-            }
-
-           );
+             });
             }
         }
     }

@@ -19,6 +19,7 @@ using System.ComponentModel.Composition;
 using System.Dynamic;
 using System.Net;
 using System.Windows;
+using POSApp.ApplicationModules;
 
 namespace POSApp.ViewModels
 {

@@ -240,6 +240,31 @@ namespace POSApp.ViewModels
 
         public SplitPaymentModeWindowViewModel SplitPaymentModeWindowViewModel { get; set; }
 
+        /// <summary>
+        /// The screens a quick payment was started from, kept to hand the result back to them.
+        /// </summary>
+        public ReserveTeeViewModel reserveTeeViewModel;
+
+        public StarterViewModel starterViewModel;
+
+        public CRM.AddCustomerPopupViewModel addCustomerPopupViewModel;
+
+        public CourseUser SelectedUser { get; set; }
+
+        public long? OrderMasterId { get; set; }
+
+        public bool isFreeItem;
+
+        public bool isQuickCashPaymentButtonSelected;
+
+        /// <summary>
+        /// The range-dispenser items of the order still waiting for a pin, and the index of the
+        /// next one.
+        /// </summary>
+        public List<OrderDetails> ErangeMenuCollection { get; set; } = new List<OrderDetails>();
+
+        public int ERangePinCount { get; set; }
+
         public GolfLeagueCheckinPopupViewModel golfLeagueCheckinPopupViewModel;
 
         public ActivityLeagueCheckinPopupViewModel activityLeagueCheckinPopupViewModel;
@@ -491,6 +516,24 @@ namespace POSApp.ViewModels
                 orderSeat.TabName = rename.TabName;
                 RefreshSelectedOrder();
             }
+        }
+
+        /// <summary>
+        /// Applies a customer discount rule (a percentage) to one line, the way a percentage
+        /// discount is applied to any line.
+        /// </summary>
+        private void ApplyDiscountRuleToItem(decimal discountPercentage, OrderDetails item)
+        {
+            ApplyDiscountToTeeTimeInventory(item, discountPercentage);
+        }
+
+        /// <summary>
+        /// Puts a new order on the register and shows it.
+        /// </summary>
+        public void AddOrder(POSOrder order)
+        {
+            ApplicationData.Instance.AddOrder(order);
+            RefreshSelectedOrder();
         }
 
         /// <summary>

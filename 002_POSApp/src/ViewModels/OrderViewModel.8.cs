@@ -368,7 +368,7 @@ namespace POSApp.ViewModels
         /// surrounding try block, so a parse failure here propagates to the caller.
         /// </summary>
         public async void ChargeNowPayment(POSApp.ViewModels.CRM.AddCustomerPopupViewModel addCustomerPopupViewModel,
-            MembershipPaymentEvent membershipPayment, string MemberShipId, string MemberShipAmount, int? InvoiceId)
+            MembershipPaymentEvent membershipPayment, string MemberShipId, string MemberShipAmount, int? InvoiceId = null)
         {
             this.addCustomerPopupViewModel = addCustomerPopupViewModel;
             // A membership customer supplies its ID as the CustomerId. GolferId is always zero

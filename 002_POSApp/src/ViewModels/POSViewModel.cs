@@ -36,6 +36,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Customer = POSApp.Data.DataModels.Customer;
 using Record = POSApp.Data.DataModels.Record;
+using DataFormat = RestSharp.DataFormat;
 
 namespace POSApp.ViewModels
 {
@@ -358,7 +359,7 @@ namespace POSApp.ViewModels
 
             var cts = new System.Threading.CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, cts.Token);
-            RootObject courseDetails = JsonConvert.DeserializeObject<RootObject>(response.Content);
+            POSApp.Data.DataModels.RootObject courseDetails = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
             if (courseDetails != null)
             {
                 Department department = Departments.SingleOrDefault(x => x.IsChecked);

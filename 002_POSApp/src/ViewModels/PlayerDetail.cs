@@ -328,6 +328,7 @@ namespace POSApp.ViewModels
             set => SetPropertyValue(value);
         }
         public bool IsHistoryBooking { get; set; }
+        public string MemberType { get; set; }
 
         public int? ScrollIndex
         {

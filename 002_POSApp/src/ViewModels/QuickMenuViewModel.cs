@@ -29,6 +29,7 @@ namespace POSApp.ViewModels
     using ResponseStatus = RestSharp.ResponseStatus;
     using System.Net;
     using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+    using ViewModelBase = POSApp.ViewModelBase;
 
     /// <summary>
     /// View model for the quick-access menu. It shows only items with IsQuickMenu set, grouped by
@@ -448,7 +449,7 @@ namespace POSApp.ViewModels
                 loggedInUser, termimnalID,
                 async (xx) =>
                 {
-                    var wholeMenu = JsonConvert.DeserializeObject<RootObject>(xx.Content);
+                    var wholeMenu = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(xx.Content);
                     // The course's menus are replaced with the server's copy before the view is
                     // rebuilt.
                     ApplicationData.Instance.SelectedCourse.Menus = wholeMenu.Record.Menus;

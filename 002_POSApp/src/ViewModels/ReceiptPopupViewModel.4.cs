@@ -38,7 +38,7 @@ namespace POSApp.ViewModels
             {
                 // The call runs inside Task.Run, so this thread is never the UI thread. Every
                 // property set below is set from the worker thread.
-                var result = RestServices.GetOrderDetail("Order", _orderID);
+                var result = RestServices.GetOrderDetail("Order", OrderID);
 
                 if (result is not null && result.Content is not null)
                 {

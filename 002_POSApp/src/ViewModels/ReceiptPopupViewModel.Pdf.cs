@@ -75,29 +75,4 @@ namespace POSApp.ViewModels
             myProcess.Start();
         }
     }
-
-    public static class FileInfoExtensions
-    {
-        /// <summary>
-        /// True when the file exists and another process holds it open.
-        /// </summary>
-        public static bool IsFileinUse(this FileInfo file)
-        {
-            if (!file.Exists)
-            {
-                return false;
-            }
-            try
-            {
-                using (file.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None))
-                {
-                }
-                return false;
-            }
-            catch (IOException)
-            {
-                return true;
-            }
-        }
-    }
 }

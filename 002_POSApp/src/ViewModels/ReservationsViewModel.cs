@@ -118,11 +118,21 @@ namespace POSApp.ViewModels
             set { interval = value; RaisePropertyChanged("Interval"); }
         }
 
-        private ObservableCollection<IOccurrence> appointments = new ObservableCollection<IOccurrence>();
-        public ObservableCollection<IOccurrence> Appointments
+        private ObservableCollection<ResevationAppt> appointments = new ObservableCollection<ResevationAppt>();
+        public ObservableCollection<ResevationAppt> Appointments
         {
             get { return appointments; }
             set { appointments = value; RaisePropertyChanged("Appointments"); }
+        }
+
+        /// <summary>
+        /// The blocks and event schedules of the loaded dates.
+        /// </summary>
+        private ObservableCollection<Slot> specialSlots = new ObservableCollection<Slot>();
+        public ObservableCollection<Slot> SpecialSlots
+        {
+            get { return specialSlots; }
+            set { specialSlots = value; RaisePropertyChanged("SpecialSlots"); }
         }
 
         private ObservableCollection<ResourceType> resourceTypes = new ObservableCollection<ResourceType>();
@@ -224,7 +234,7 @@ namespace POSApp.ViewModels
                     HandleUnprocessableResponseErrorMessage(true, x);
                     return;
                 }
-                var response = JsonConvert.DeserializeObject<RootObject>(x.Content);
+                var response = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(x.Content);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ApplicationData.Instance.TeeBookingsOnDateResponse = response;
@@ -234,7 +244,7 @@ namespace POSApp.ViewModels
                         Interval = new FixedTickProvider(new DateTimeInterval(record.TeeTimeInterval.Interval.Value, 0, 0, 0, 0));
                     }
                     TeeBookings = record?.TeeBookings ?? new List<TeeBooking>();
-                    var items = new ObservableCollection<IOccurrence>();
+                    var items = new ObservableCollection<ResevationAppt>();
                     foreach (var booking in TeeBookings)
                     {
                         foreach (var slot in booking.TeeBookingSlots ?? new List<TeeBookingSlot>())
@@ -242,11 +252,13 @@ namespace POSApp.ViewModels
                             items.Add(CreateAppointment(booking, slot));
                         }
                     }
+                    var blocks = new ObservableCollection<Slot>();
                     foreach (var block in record?.TeeBlockedSlots ?? new List<TeeBlockedSlot>())
                     {
-                        items.Add(CreateBlock(block));
+                        blocks.Add(CreateBlock(block));
                     }
                     Appointments = items;
+                    SpecialSlots = blocks;
                     IsBusy = false;
                     LoadComplete?.Invoke();
                 }));

@@ -37,8 +37,8 @@ namespace POSApp.ViewModels
             client.Timeout = -1;
             var request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", "Bearer " + BaseModel.SystemData.Token);
-            request.AddHeader("DEVICEID", Models.CommonFunctions.GetDeviceID());
-            request.AddHeader("SYSTEMNAME", Models.CommonFunctions.GetClubName());
+            request.AddHeader("DEVICEID", POSApp.Models.CommonFunctions.GetDeviceID());
+            request.AddHeader("SYSTEMNAME", POSApp.Models.CommonFunctions.GetClubName());
             client.ExecuteAsync(request, xx =>
             {
                 if(xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -102,7 +102,7 @@ namespace POSApp.ViewModels
                         // DetermineDateBetweenRange, so they repeat every year. Class rules, class
                         // schedules and overrides compare full StartDate and EndDate, inclusive at
                         // both ends.
-                        var rackrates = responseData.Record.DistributionRackRatelist.ToList().Where(a => a.Holes == selectedHoleCheck && Models.CommonFunctions.DetermineDateBetweenRange(SelectedDistributionEnginDate.Date, a.StartMonth, a.StartDay, a.EndMonth, a.EndDay));
+                        var rackrates = responseData.Record.DistributionRackRatelist.ToList().Where(a => a.Holes == selectedHoleCheck && POSApp.Models.CommonFunctions.DetermineDateBetweenRange(SelectedDistributionEnginDate.Date, a.StartMonth, a.StartDay, a.EndMonth, a.EndDay));
 
                         var rackrateschedulelist = responseData.Record.RackScheduleList.ToList().Where(a => CommonFunctions.DetermineDateBetweenRange(SelectedDistributionEnginDate.Date, a.StartMonth, a.StartDay, a.EndMonth, a.EndDay));
                         var classrateschedulelist = responseData.Record.ClassRateScheduleList.ToList().Where(a => a.StartDate <= SelectedDistributionEnginDate.Date && a.EndDate >= SelectedDistributionEnginDate.Date);

@@ -35,7 +35,7 @@ namespace POSApp.ViewModels
             try
             {
                 string MaxNumber = Convert.ToInt32(ApplicationData.Instance.TeeSheetSettings.MaxNumber).ToString();
-                List<PlayerValidation> playerValidations = ApplicationData.Instance.TeeSheetSettings.PlayerValidationList;
+                List<PlayerValidationModel> playerValidations = ApplicationData.Instance.TeeSheetSettings.PlayerValidationList;
                 // The serialize-then-deserialize round trip builds new TeeBlockedSlot objects from
                 // the response data, so the lists below do not share instances with
                 // ApplicationData. If the source list is null, the JSON is "null" and the result

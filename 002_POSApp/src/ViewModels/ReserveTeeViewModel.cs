@@ -969,6 +969,22 @@ namespace POSApp.ViewModels
             get { return _TurnSelectedStartTime; }
             set { _TurnSelectedStartTime = value; RaisePropertyChanged("TurnSelectedStartTime"); }
         }
+        /// <summary>
+        /// Opens the block dialog on the slot selected in the schedule of the given hole group
+        /// (1 front, 2 back, 3 middle); blockType and WindowTitile are set by the caller.
+        /// </summary>
+        public void InitiateBlockSlots(int holeGroup)
+        {
+            Slot slot = holeGroup == 1 ? SelectedSlot : holeGroup == 2 ? SelectedSlotBack : SelectedSlotMiddle;
+            if (slot == null)
+            {
+                return;
+            }
+            HoleGroup = holeGroup;
+            SelectedStartTime = slot.Start.TimeOfDay;
+            SelectedEndTime = slot.End.TimeOfDay;
+            IsBlockTeeSlotOpen = true;
+        }
         #endregion
 
         public long slotId = 0;

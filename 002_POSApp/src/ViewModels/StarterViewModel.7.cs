@@ -327,6 +327,30 @@ namespace POSApp.ViewModels
 
 
             private POSApp.Data.DataModels.TeeGroupBooking teeGroupBooking;
+        /// <summary>
+        /// Opens the block dialog on the slot selected in the schedule of the given hole group
+        /// (1 front, 2 back, 3 middle); blockType and WindowTitile are set by the caller.
+        /// </summary>
+        public void InitiateBlockSlots(int holeGroup)
+        {
+            Slot slot = holeGroup == 1 ? SelectedSlot : holeGroup == 2 ? SelectedSlotBack : SelectedSlotMiddle;
+            if (slot == null)
+            {
+                return;
+            }
+            HoleGroup = holeGroup;
+            SelectedStartTime = slot.Start.TimeOfDay;
+            SelectedEndTime = slot.End.TimeOfDay;
+            IsBlockTeeSlotOpen = true;
+        }
+        public TeeGroupBookingPricingOption DefaultSelectedTeeGroupBookingPricingOption
+        {
+            get { return GetPropertyValue<TeeGroupBookingPricingOption>(); }
+            set { SetPropertyValue(value); }
+        }
+        public List<string> MembershipsIds { get; set; }
+        public List<string> CustomerIds { get; set; }
+        private POSApp.DialogWindows.Members.MembershipFlagAlertPopup objMembershipFlagAlertPopup;
         #endregion
 
         public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }

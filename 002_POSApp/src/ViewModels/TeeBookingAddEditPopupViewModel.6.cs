@@ -172,7 +172,7 @@ namespace POSApp.ViewModels
             // Brushes are set before the loop so the per-field red highlights below start from a
             // known state.
             SetValidationBrush(PlayerList);
-            Settings.PlayerValidationModel playerValidation = null;
+            POSApp.Data.DataModels.PlayerValidationModel playerValidation = null;
             foreach (PlayerDetail item in PlayerList)
             {
                 // Email and mobile formats are checked on every save, including edits, but only

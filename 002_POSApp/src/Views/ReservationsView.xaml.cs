@@ -659,6 +659,25 @@ namespace POSApp.Views
             Slot slot = context.GetClickedElement<RadScheduleView>()?.SelectedSlot;
         }
 
+        /// <summary>
+        /// A double click on an empty slot opens a new booking of the slot's resource; one on a
+        /// booking is handled by AppointmentEditingHandler.
+        /// </summary>
+        private void ScheduleView1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var myRadSchedule = sender as RadScheduleView;
+            var reserveTeeViewModel = myRadSchedule?.DataContext as ReservationsViewModel;
+            var slot = myRadSchedule?.SelectedSlot;
+            if (reserveTeeViewModel == null || slot == null || myRadSchedule.SelectedAppointment != null)
+            {
+                return;
+            }
+            var resource = slot.Resources.OfType<Resource>().FirstOrDefault();
+            string resourseTypeid = reserveTeeViewModel.ReservationResourcesAndTypesCollection.SelectMany(x => x.ReservationResources).Where(y => y.Title == resource?.ResourceName).Select(y => y.ID).FirstOrDefault().ToString();
+            ShowAddTeeBookingDialog(reserveTeeViewModel, myRadSchedule, slot.Start, slot.End, 1, resourseTypeid);
+            ReservationTeeBookingViewModel.isDirty = false;
+        }
+
         private void MenuItem_Click(object sender, RadRoutedEventArgs e)
         {
 

@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.Globalization;
 using System.Linq;
+using System.Windows.Input;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.Models;
@@ -155,6 +156,24 @@ namespace POSApp.Views
 
                 ApplicationData.Instance.VenueCenterView = this;
 
+        }
+
+        /// <summary>
+        /// A double click on an empty slot opens a new booking of the slot's venue.
+        /// </summary>
+        private void ScheduleView1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var myRadSchedule = sender as RadScheduleView;
+            var venueCenterViewModel = myRadSchedule?.DataContext as VenueCenterViewModel;
+            var slot = myRadSchedule?.SelectedSlot;
+            if (venueCenterViewModel == null || slot == null || myRadSchedule.SelectedAppointment != null)
+            {
+                return;
+            }
+            var resource = slot.Resources.OfType<Resource>().FirstOrDefault();
+            string resourseTypeid = venueCenterViewModel.EventVenueResourcesAndTypesCollection.SelectMany(x => x.EventVenueResources).Where(y => y.Title == resource?.ResourceName).Select(y => y.Id).FirstOrDefault().ToString();
+            ShowAddTeeBookingDialog(venueCenterViewModel, myRadSchedule, slot.Start, slot.End, 1, resourseTypeid);
+            EditAppointmentDialogViewModel.isDirty = false;
         }
 
         // Function to Handle click on RadContextMenu for appointment.

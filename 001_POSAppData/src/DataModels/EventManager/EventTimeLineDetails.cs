@@ -15,6 +15,10 @@ namespace POSApp.Data.DataModels.EventManager
         public long EventId { get; set; }
         public string Title { get; set; }
         public string Description { get; set; }
+        /// <summary>
+        /// The timeline id as the rack data of a package names it (text holding a number).
+        /// </summary>
+        public string TimeLine { get; set; }
         public DateTime? StartDate { get; set; }
         public DateTime? EndDate { get; set; }
         public TimeSpan? StartTime { get; set; }

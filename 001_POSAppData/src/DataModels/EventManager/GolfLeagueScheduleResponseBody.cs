@@ -97,5 +97,9 @@ namespace POSApp.Data.DataModels.EventManager
         /// </summary>
         [Newtonsoft.Json.JsonIgnore]
         public GolfLeagueScheduleData CloneLeagueScheduleType { get; set; }
+        public long? ResourceId { get; set; }
+        public int? Sheet { get; set; }
+        public long? Timeline { get; set; }
+        public int? Serial { get; set; }
     }
 }

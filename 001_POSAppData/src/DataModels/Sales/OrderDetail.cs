@@ -17,7 +17,7 @@ namespace POSApp.Data.DataModels.Sales
         public List<OrderCourseUser> OrderCourseUsers { get; set; }
         public List<OrderTips> OrderTips { get; set; }
         public List<PaymentMethods2> PaymentMethods2 { get; set; }
-        public DateTime? OrderDate { get; set; }
+        public DateTime OrderDate { get; set; }
         public DateTime? PaidAt { get; set; }
         public string PaymentStatus { get; set; }
         public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
@@ -28,6 +28,8 @@ namespace POSApp.Data.DataModels.Sales
         public List<Member.MembershipPayment> MembershipPayments { get; set; }
         public List<PaymentMethods> PaymentMethods { get; set; }
         public List<TeeBookingDeposit> TeeBookingDeposits { get; set; }
+        public List<Voucher> CreditVouchers { get; set; }
+        public List<VoucherDeposit> VoucherDeposits { get; set; }
         public decimal? Subtotal { get; set; }
         public decimal? TaxAmount { get; set; }
         public decimal? GrandTotal { get; set; }

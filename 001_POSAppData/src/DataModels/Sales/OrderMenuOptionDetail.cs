@@ -8,15 +8,16 @@ namespace POSApp.Data.DataModels.Sales
         public string MenuOptionName { get; set; }
         public double MenuOptionPrice { get; set; }
         public decimal? UnitPrice { get; set; }
-        public decimal UnitDiscount { get; set; }
+        public decimal? UnitDiscount { get; set; }
         public decimal? TotalMenuOptionPrice { get; set; }
         public decimal IntendedRefundAmount { get; set; }
-        public decimal Tax { get; set; }
+        public decimal? Tax { get; set; }
         public decimal ServiceCharge { get; set; }
         public List<ComboOrderDetailmenuItem> ComboOrderDetails { get; set; }
         public int Holes { get; set; }
         public List<int> NoOfHolesToReturn { get; set; }
         public int SelectedNoOfHolesToReturn { get; set; }
         public long? CourseFoodItemOptionCategoryId { get; set; }
+        public long? MenuOptionId { get; set; }
     }
 }

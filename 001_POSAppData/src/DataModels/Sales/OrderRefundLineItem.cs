@@ -9,5 +9,6 @@ namespace POSApp.Data.DataModels.Sales
         public decimal Amount { get; set; }
         public List<OrderMenuOptionDetail> OrderMenuOptionDetail { get; set; }
         public string CheckinType { get; set; }
+        public long? OrderDetailId { get; set; }
     }
 }

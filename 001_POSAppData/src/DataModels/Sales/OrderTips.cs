@@ -8,5 +8,7 @@ namespace POSApp.Data.DataModels.Sales
         public decimal? Amount { get; set; }
         public long? AdminUserId { get; set; }
         public User AdminUser { get; set; }
+        public string CustomLabel { get; set; }
+        public OrderTipPaymentMethod PaymentMethod { get; set; }
     }
 }

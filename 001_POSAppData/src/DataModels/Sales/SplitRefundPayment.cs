@@ -118,5 +118,7 @@ namespace POSApp.Data.DataModels.Sales
         public string AmountPrefix { get; set; } = "$";
 
         public event PropertyChangedEventHandler PropertyChanged;
+        public string RefundTendorType { get; set; }
+        public string RefundTendorTypeMatch { get; set; }
     }
 }

@@ -29,5 +29,8 @@ namespace POSApp.Data.DataModels.Settings
         public bool? EnableSignatureAndTipAfterPayment { get; set; }
         public bool? ShowsDesktopNotification { get; set; }
         public bool? RequiresPinOnAddEditPay { get; set; }
+
+        public bool? RequiresPinOnQuickTab { get; set; }
+        public bool? RequiresCustomerWhileReservingTables { get; set; }
     }
 }

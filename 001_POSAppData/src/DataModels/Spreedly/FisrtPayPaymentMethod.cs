@@ -2,5 +2,6 @@ namespace POSApp.Data.DataModels.Spreedly
 {
     public class FisrtPayPaymentMethod
     {
+        public long OrderId { get; set; }
     }
 }

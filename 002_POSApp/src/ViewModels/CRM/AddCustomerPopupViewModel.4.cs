@@ -522,7 +522,7 @@ namespace POSApp.ViewModels.CRM
         /// </summary>
         private void OpenReceiptDetails(CustomerOrder data)
         {
-            if (ApplicationData.Instance.ShowReceipts == Data.Enums.ReceiptStatus.Enabled)
+            if (ApplicationData.Instance.ShowReceipts == Visibility.Visible)
             {
                 ReceiptPopupView view = new ReceiptPopupView(data.ID.GetValueOrDefault(), this.EventAggregator)
                 {
@@ -657,7 +657,7 @@ namespace POSApp.ViewModels.CRM
                 {
                     tableLayout.AddCell(new PdfPCell(new Phrase(" ", font2)) { Border = 0, PaddingBottom = 7, HorizontalAlignment = Element.ALIGN_LEFT });
                     tableLayout.AddCell(new PdfPCell(new Phrase(mo.MenuOptionName, font2)) { Border = 0, Colspan = 2, PaddingBottom = 7, HorizontalAlignment = Element.ALIGN_LEFT });
-                    tableLayout.AddCell(new PdfPCell(new Phrase(((decimal)mo.MenuOptionPrice.Value).ToString("$0.00"), font2)) { Border = 0, PaddingBottom = 7, HorizontalAlignment = Element.ALIGN_RIGHT });
+                    tableLayout.AddCell(new PdfPCell(new Phrase(((decimal)mo.MenuOptionPrice).ToString("$0.00"), font2)) { Border = 0, PaddingBottom = 7, HorizontalAlignment = Element.ALIGN_RIGHT });
                 }
                 i++;
             }

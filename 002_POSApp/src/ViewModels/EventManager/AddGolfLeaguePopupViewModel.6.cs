@@ -791,7 +791,7 @@ namespace POSApp.ViewModels.EventManager
         {
             // Receipts open only when the ShowReceipts setting is None; any other setting returns
             // without doing anything.
-            if (ApplicationData.Instance.ShowReceipts != Enumerations.ShowReceipts.None)
+            if (ApplicationData.Instance.ShowReceipts != Visibility.Visible)
                 return;
 
             // An order id of 0 or less means the ledger entry has no order, so no receipt can be

@@ -307,7 +307,7 @@ namespace POSApp.ViewModels.EventManager
         {
             // Receipts open only when the receipt setting is Yes; otherwise clicking an order does
             // nothing.
-            if (ApplicationData.Instance.ShowReceipts == ShowReceipt.Yes)
+            if (ApplicationData.Instance.ShowReceipts == System.Windows.Visibility.Visible)
             {
                 // An OrderId of zero or less means there is no ledger to show.
                 if (eventTrackingOrderData.OrderId > 0)

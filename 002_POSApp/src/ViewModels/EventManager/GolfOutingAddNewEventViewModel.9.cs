@@ -24,6 +24,43 @@ namespace POSApp.ViewModels.EventManager
 
     public partial class GolfOutingAddNewEventViewModel : POSApp.ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
+        private ViewDesignType viewDesignType;
+        private List<EventVenueResourcesAndTypes> venuesList;
+        private GolfOutingPlanViewModel golfOutingPlanVm = new GolfOutingPlanViewModel();
+        private List<PackageSchedulePricingGroup> packageSchedulePricingGroupsTimelines;
+        private RackLorRackRData rackLorRackRData;
+
+        public ResourceManagerData ResourceManagerData { get; set; }
+        public string PricingType { get; set; }
+        public List<PackageSchedulePricingGroup> PackageSchedulePricingGroups { get; set; }
+        public List<Data.DataModels.Settings.EventVenue> PackageVenuesList { get; set; }
+
+        private ObservableCollection<Data.DataModels.Settings.EventVenue> timeLinePackageVenusList;
+        public ObservableCollection<Data.DataModels.Settings.EventVenue> TimeLinePackageVenusList
+        {
+            get { return timeLinePackageVenusList; }
+            set { timeLinePackageVenusList = value; RaisePropertyChanged("TimeLinePackageVenusList"); }
+        }
+
+        private bool proposalNameVisibility;
+        public bool ProposalNameVisibility
+        {
+            get { return proposalNameVisibility; }
+            set { proposalNameVisibility = value; RaisePropertyChanged("ProposalNameVisibility"); }
+        }
+
+        private string proposalName;
+        public string ProposalName
+        {
+            get { return proposalName; }
+            set { proposalName = value; RaisePropertyChanged("ProposalName"); }
+        }
+
+        private void ClearProposalName()
+        {
+            ProposalName = string.Empty;
+        }
+
         /// <summary>
         /// Loads the course membership for one customer at the current resource and stores it on
         /// that customer's entry in the open appointment dialog's player list. Non-OK responses and
@@ -108,9 +145,9 @@ namespace POSApp.ViewModels.EventManager
 
             request.AddParameter("holeGroup", OutingScheduleobj?.HoleGroup);
 
-            if (BusinessEventData != null)
+            if (eventobj != null)
             {
-                request.AddParameter("businessEventId", BusinessEventData.BusinessEventId);
+                request.AddParameter("businessEventId", eventobj.ID);
             }
 
             // Sheet, timeline and serial identify the row on the server, so they are sent only
@@ -179,9 +216,9 @@ namespace POSApp.ViewModels.EventManager
         {
             if (ModuleId == POSConstants.GOLF)
             {
-                this.venuesList = this.TypesList.Where(x => x.Id == venue.VenueTypeId)?.ToList();
+                this.venuesList = this.EventVenueResourcesAndTypesList.Where(x => x.Id == venue.VenueTypeId)?.ToList();
 
-                EventVenueResourcesAndTypes seletedVenueResourcesAndTypes = this.TypesList.Where(x => x.Id == venue.VenueTypeId)?.FirstOrDefault();
+                EventVenueResourcesAndTypes seletedVenueResourcesAndTypes = this.EventVenueResourcesAndTypesList.Where(x => x.Id == venue.VenueTypeId)?.FirstOrDefault();
                 // PricingType "Package" fills the package price list; any other value fills the
                 // plain pricing list. The other list is left untouched.
                 if (this.PricingType == "Package")
@@ -204,7 +241,7 @@ namespace POSApp.ViewModels.EventManager
                 }
                 // Each matching TimeLine string is parsed as a long; a non-numeric value throws
                 // once ids is enumerated.
-                IEnumerable<long> ids = this.TimeLinesList.Where(x => x.Id == venue.EventTimelineId).Select(x => long.Parse(x.TimeLine));
+                IEnumerable<long> ids = this.GolfEventTimeLine.Where(x => x.Id == venue.EventTimelineId).Select(x => long.Parse(x.TimeLine));
                 if (this.rackLorRackRData?.EventData.Timelines != null)
                 {
                     var selectedTimeLineRackLRackR = this.rackLorRackRData.EventData.Timelines.Where(x => ids.Contains(x.TimelineId))?.ToList();

@@ -2176,7 +2176,7 @@ namespace POSApp.ViewModels.EventManager
                     // carries a single Address field.
                     Address1 = addCustomerWindow.viewModel.Address.GetFullAddress().ToString();
                     model.GolferID = 0;
-                    model.CustomerId = addCustomerWindow.viewModel.CustomerId;
+                    model.CustomerId = (int?)addCustomerWindow.viewModel.CustomerId;
                     model.CourseMemberShip = addCustomerWindow.viewModel.CourseMemberShip;
                 }
 

@@ -937,7 +937,7 @@ namespace POSApp.ViewModels.EventManager
 
         private string dinner;
 
-        private IOService _ioService = new IOService();
+        private IOService _ioService;
         private Visibility deleteInstructionVisibility;
 
 

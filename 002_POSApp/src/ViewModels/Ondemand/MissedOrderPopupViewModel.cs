@@ -177,7 +177,7 @@ namespace POSApp.ViewModels.Ondemand
             if (DataSource != null)
             {
                 // The export covers only the rows loaded so far, not every page on the server.
-                var resValue = from x in DataSource
+                var resValue = from CustomerOrder x in DataSource
                                select new
                                {
                                    ID = x.ID,

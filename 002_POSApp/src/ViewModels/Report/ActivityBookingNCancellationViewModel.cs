@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using POSApp.Behaviours;
 using POSApp.Data;
 using POSApp.Data.DataModels;
@@ -11,12 +12,9 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
-using POSApp.Constants;
 using POSApp.Services;
 using Telerik.Windows.Controls;
-using static POSApp.Constants.POSConstants;
 using Newtonsoft.Json;
-using POSApp.Messages;
 
 namespace POSApp.ViewModels.Report
 {

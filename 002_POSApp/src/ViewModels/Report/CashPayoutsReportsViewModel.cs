@@ -1,4 +1,4 @@
-using MahApps.Metro.Controls.Dialogs;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
@@ -12,7 +12,6 @@ using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.DialogWindows.Settings;
 using POSApp.Models;
-using POSApp.Views.Receipts;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -24,7 +23,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using System.Collections.ObjectModel;
-using static POSApp.Data.DataModels.TerminalSetting;
 
 namespace POSApp.ViewModels.Report
 {

@@ -1,6 +1,4 @@
-using CustomFontChangeSolution;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
 using RestSharp;
 using POSApp.Behaviours;
 using POSApp.Common;

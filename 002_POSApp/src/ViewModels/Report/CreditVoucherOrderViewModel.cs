@@ -6,7 +6,6 @@ using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Employees;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Models;

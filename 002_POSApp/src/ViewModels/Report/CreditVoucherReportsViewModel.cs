@@ -9,14 +9,12 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Behaviours;
 using POSApp.Common;
-using POSApp.Common.Events;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
@@ -697,7 +695,7 @@ namespace POSApp.ViewModels.Report
 
             // The list is reloaded only when the edit dialog reports Ok; a cancelled edit leaves
             // the current rows.
-            if (editCreditVoucherPopup.Result == RequestedResult.Ok)
+            if (editCreditVoucherPopup.Result == MessageBoxResult.OK)
             {
                 OnClearSearch();
             }
@@ -721,7 +719,7 @@ namespace POSApp.ViewModels.Report
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
                         var responseContent = xx.Content;
-                        var statusResult = JsonConvert.DeserializeObject<POSApp.Data.DataModels.Membership.TransactionTypes.RootObject>(xx.Content);
+                        var statusResult = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(xx.Content);
                         // Status 1 means the voucher was deleted. Any other value is shown as
                         // blocked by existing orders.
                         if (statusResult.Status == 1)

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Spreedly;
-using POSApp.Data.Models;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.Models;

@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;

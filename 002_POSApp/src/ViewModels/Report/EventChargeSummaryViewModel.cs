@@ -1,3 +1,5 @@
+using ResponseStatus = RestSharp.ResponseStatus;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;

@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
-using POSApp.Command;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Extensions;

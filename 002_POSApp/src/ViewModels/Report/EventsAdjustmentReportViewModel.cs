@@ -1,8 +1,8 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
-using POSApp.Command;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using static POSApp.Models.JournalEntry;
@@ -196,7 +196,7 @@ namespace POSApp.ViewModels.Report
         {
             try
             {
-                ChartOfAccounts.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                JournalEntry.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId,
                     async x =>
                     {
                         // The result is handled on the UI dispatcher because it changes

@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using Newtonsoft.Json;
 using POSApp;
 using POSApp.Common;

@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using Microsoft.Office.Interop.Excel;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
@@ -371,7 +372,6 @@ namespace POSApp.ViewModels.Report
             OtherChar: misValue,
             FieldInfo: fieldInfo,
             TextVisualLayout: misValue,
-            DataTypes: misValue,
             Local: misValue,
             TrailingMinusNumbers: misValue, DecimalSeparator: misValue);
 

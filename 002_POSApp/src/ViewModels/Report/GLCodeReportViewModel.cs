@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
@@ -24,7 +25,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using POSApp.Behaviours;
-using POSApp.Common.Constant;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
 using POSApp.Data;

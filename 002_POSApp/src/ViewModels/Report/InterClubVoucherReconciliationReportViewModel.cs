@@ -1,8 +1,8 @@
+using ResponseStatus = RestSharp.ResponseStatus;
+using POSApp.Common;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data;
@@ -12,7 +12,6 @@ using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Extensions;
 using POSApp.Models;
-using POSApp.Views.Report;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;

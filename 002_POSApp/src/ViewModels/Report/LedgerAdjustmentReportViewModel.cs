@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -13,7 +14,6 @@ using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Models;
 using static POSApp.Models.JournalEntry;
-using POSApp.Views.Common;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls;
 
@@ -147,7 +147,7 @@ namespace POSApp.ViewModels.Report
             {
                 // The callback can run off the UI thread, so the bound collections are changed
                 // only through the dispatcher.
-                ChartOfAccounts.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId, async x =>
+                JournalEntry.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId, async x =>
                 {
                     await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                     {

@@ -1,11 +1,8 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using POSApp.Data.DataModels.Booking;
-using POSApp.Data.DataModels.Generic;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.Repository;
 using POSApp.Behaviours;
-using POSApp.Data.DataModels.Course;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using POSApp.Data.DataModels.Report;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;

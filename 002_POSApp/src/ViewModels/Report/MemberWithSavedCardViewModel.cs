@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using POSApp.Common;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
@@ -12,10 +13,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Input;
 using System.Windows;
 using System.Net;
-using Telerik.Windows.Controls.TreeView;
-using Telerik.Windows.Data;
 using System.Windows.Media.Animation;
-using Telerik.Windows.Controls.Input;
 using Telerik.Windows.Controls;
 using RestSharp;
 using RestSharp.Authenticators;
@@ -24,9 +22,7 @@ using Newtonsoft.Json;
 using Microsoft.Practices.ServiceLocation;
 using System.Printing;
 using Rh.DateRange.Picker;
-using POSApp.Data.DataModels.Authorize;
 using System.Security.RightsManagement;
-using Telerik.Windows.Controls.Localization;
 using POSApp.Data;
 
 namespace POSApp.ViewModels.Report
@@ -115,7 +111,7 @@ namespace POSApp.ViewModels.Report
                 {
                     if (result.StatusCode == HttpStatusCode.OK)
                     {
-                        var response = JsonConvert.DeserializeObject<MemberCardDetailResponsebody>(result.Content);
+                        var response = JsonConvert.DeserializeObject<CustomerCardDetailResponsebody>(result.Content);
 
                         if (response.Status == 1)
                         {
@@ -195,7 +191,7 @@ namespace POSApp.ViewModels.Report
                 {
                     if (result.StatusCode == HttpStatusCode.OK)
                     {
-                        var response = JsonConvert.DeserializeObject<MemberCardDetailResponsebody>(result.Content);
+                        var response = JsonConvert.DeserializeObject<CustomerCardDetailResponsebody>(result.Content);
 
                         if (response.Status == 1)
                         {

@@ -1,10 +1,10 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Common;
-using POSApp.Constants;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;

@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.Repositories;
 
 namespace POSApp.ViewModels.Report
 {

@@ -1,4 +1,3 @@
-using ApplicationModel;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
@@ -6,9 +5,9 @@ using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
+using POSApp.Data.Repository;
 using POSApp.Models;
 using POSApp.Properties;
-using POSApp.Views.Report;
 using RestSharp;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels.Report;
-using POSApp.Data.EntityClasses;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 using POSApp.Models;

@@ -14,7 +14,6 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.Models;
-using POSApp.ViewModels.ListView;
 using RestSharp;
 
 namespace POSApp.ViewModels.Report

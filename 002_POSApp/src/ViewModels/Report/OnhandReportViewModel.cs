@@ -1,16 +1,7 @@
 using MvvmValidation;
 using Newtonsoft.Json;
 using POSApp.Common;
-using POSApp.Common.Authentication;
-using POSApp.Common.Constants;
-using POSApp.Common.Events;
-using POSApp.Common.OMF;
-using POSApp.Data.DataModels.DataFilters;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Shared;
-using POSApp.Data.DataModels.User;
-using POSApp.Data.DataModels.Validations;
-using POSApp.Data.Reports;
 using POSApp.Data.Repository;
 using POSLink;
 using RestSharp;
@@ -21,8 +12,6 @@ using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Export.RadPrintPreview;
-using Telerik.Windows.Data;
 using Xceed.Wpf.Toolkit;
 
 namespace POSApp.ViewModels.Report

@@ -1,22 +1,19 @@
 namespace POSApp.ViewModels.Report
 { 
+    using ResponseStatus = RestSharp.ResponseStatus;
     using Newtonsoft.Json;
     using POSApp.ApplicationModules.Logging;
     using POSApp.Behaviours;
     using POSApp.Common;
     using POSApp.Data;
     using POSApp.Data.DataModels;
-    using POSApp.Data.DataModels.POSLink;
     using POSApp.Data.DataModels.RequestBody;
     using POSApp.Data.DataModels.Settings;
     using POSApp.Data.DataModels.Spreedly;
     using POSApp.Data.Repository;
-    using POSApp.DataAccess;
     using POSApp.DataAccessHelper;
     using POSApp.Handler;
     using POSApp.Models;
-    using POSApp.ReportsOld.Sales;
-    using POSApp.ViewModel.Payment;
     using POSApp.ViewModels.Payment;
     using RestSharp;
     using System;

@@ -9,12 +9,8 @@ using Newtonsoft.Json;
 using POSApp.Behaviours;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
-using POSApp.ViewModels.Report.History;
-using MahApps.Metro.Controls.Dialogs;
-using POSApp.Data.EntityClasses;
 using POSApp.Services;
 using System.Net;
-using POSApp.UserControls;
 using System.Printing;
 using POSApp.Models;
 

@@ -1,11 +1,8 @@
 using Microsoft.Practices.Prism.Commands;
-using MigraDoc.DocumentObjectModel.Tables;
 using Newtonsoft.Json;
 using POSApp.Behaviours;
-using POSApp.Data.DataModels.CommonModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
-using POSApp.Helper.ApplicationConvention;
 using RestSharp;
 using System;
 using System.Collections.Generic;

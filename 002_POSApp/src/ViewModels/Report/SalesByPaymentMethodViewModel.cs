@@ -1,18 +1,13 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
-using POSApp.Commands.Report;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
-using POSApp.DelegateCommands.Report;
 using POSApp.DialogWindows;
-using POSApp.Menu;
 using POSApp.Models;
-using POSApp.StatusCodes;
-using POSApp.StaticData;
-using POSApp.Util.ViewModelUtils;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -33,7 +28,6 @@ using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Web;
-using POSApp.Data.Model;
 
 namespace POSApp.ViewModels.Report
 {

@@ -14,7 +14,6 @@ using POSApp.Behaviours;
 using POSApp.Config;
 using POSApp.DialogWindows;
 using POSApp.Models;
-using POSApp.Data.DataAccess;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;

@@ -1,6 +1,5 @@
 using POSApp.Behaviours;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.DataModels.Transactions;
 using POSApp.Data.Repository;
 using POSApp.Models;
 using System;
@@ -13,14 +12,12 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using RestSharp;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using POSApp.Models.Poslink;
 using System.Net;
 
 namespace POSApp.ViewModels.Report

@@ -21,7 +21,6 @@ using POSApp.Data.Repository;
 using POSApp.Events;
 using POSApp.Helpers;
 using POSApp.Models;
-using POSApp.PopUp.Channel;
 using POSApp.Views;
 using RestSharp;
 

@@ -6,7 +6,6 @@ using RestSharp;
 using System.Windows.Input;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Settings;
-using MahApps.Metro.Controls.Dialogs;
 using System.ComponentModel.Composition;
 using System.Linq;
 using POSApp.Config;
@@ -21,8 +20,6 @@ using System.Net.NetworkInformation;
 using System.Net.Mail;
 using Newtonsoft.Json.Linq;
 using System.IO;
-using Telerik.Windows.Controls.Chart;
-using MahApps.Metro.Behaviours;
 using Microsoft.Web.WebView2.Wpf;
 
 namespace POSApp.ViewModels.Report

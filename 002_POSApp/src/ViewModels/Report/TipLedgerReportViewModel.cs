@@ -1,5 +1,5 @@
+using POSApp.Common;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
@@ -13,7 +13,6 @@ using POSApp.Data.Repository;
 using POSApp.Extensions;
 using POSApp.Models;
 using POSApp.Views;
-using POSApp.Views.Report;
 using RestSharp;
 using System;
 using System.Collections.Generic;

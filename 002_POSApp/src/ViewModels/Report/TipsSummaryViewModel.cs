@@ -1,19 +1,15 @@
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Win32;
-using MigraDoc.DocumentObjectModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Behaviours;
 using POSApp.Controls;
 using POSApp.Data;
-using POSApp.Data.CommodityObjects;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
-using POSApp.EventArgObjects;
-using POSApp.Factories;
-using POSApp.Helper;
 using POSApp.Helpers;
 using POSApp.Models;
 using POSApp.ViewModels;
@@ -33,7 +29,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
-using Validation = POSApp.Utilities.Validation;
 
 namespace POSApp.ViewModels.Report
 {

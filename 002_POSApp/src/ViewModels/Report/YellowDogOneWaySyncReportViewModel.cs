@@ -1,3 +1,4 @@
+using ResponseStatus = RestSharp.ResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,21 +19,15 @@ using Newtonsoft.Json.Linq;
 using RestSharp;
 
 using POSApp.Data;
-using POSApp.Utils;
-using POSApp.Utils.NameValue;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Net.Http;
-using POSApp.Data.Helper;
 using System.Security.Policy;
 using System.Windows.Controls;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.DialogWindows.Customers;
-using POSApp.Data.DataModels.CRM.Customer;
 using POSApp.Data.Repository;
-using framework.rest.api.CRMApi;
-using POSApp.DialogWindows.FNB;
 using static POSApp.Data.DataModels.CRM.CustomerImportExport;
 using POSApp.Data.DataModels.Settings;
 

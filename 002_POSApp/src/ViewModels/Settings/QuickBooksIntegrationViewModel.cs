@@ -1,4 +1,5 @@
 using POSApp.Models;
+using POSApp.App_Code;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;

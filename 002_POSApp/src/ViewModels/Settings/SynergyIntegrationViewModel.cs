@@ -8,6 +8,7 @@ using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
+using POSApp.App_Code;
 using RestSharp;
 using System;
 using System.ComponentModel.Composition;

@@ -114,7 +114,7 @@ namespace POSApp.Views.Members
 
         private void RadGridViewOrder_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (ApplicationData.Instance.ShowReceipts == ShowReceiptAndITime.ShowReceipt)
+            if (ApplicationData.Instance.ShowReceipts == Visibility.Visible)
             {
                 // The cast throws if a selected row is not a CustomerOrder.
                 var selectedorder = (CustomerOrder)this.RadGridViewOrder.SelectedItem;

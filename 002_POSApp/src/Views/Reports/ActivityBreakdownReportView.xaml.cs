@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Export;
 
 namespace POSApp.Views.Reports
 {

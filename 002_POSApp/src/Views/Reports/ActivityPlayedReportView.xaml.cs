@@ -3,7 +3,6 @@ using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Report;
-using POSApp.Views.IndependentClub;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -12,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Export;
 
 namespace POSApp.Views.Reports
 {

@@ -2,7 +2,6 @@ using Microsoft.Reporting.WinForms;
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data.DataModels;
-using POSApp.Views.IndependentClub;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -11,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Export;
 
 namespace POSApp.Views.Reports
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using POSApp.ViewModels.Report;
 using POSApp.Models;
-using POSApp.Views.Common;
 using POSApp.Common;
 using System.Windows.Input;
 

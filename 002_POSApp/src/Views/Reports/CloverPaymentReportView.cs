@@ -14,7 +14,7 @@ namespace POSApp.Views.Reports
     public partial class CloverPaymentReportView : UserControl
     {
         [Import]
-        public CloverPaymentReportViewModel ViewModel { get { return this.DataContext as CloverPaymentReportViewModel; } set { this.DataContext = value; } }
+        public CloverPaymentsReportViewModel ViewModel { get { return this.DataContext as CloverPaymentsReportViewModel; } set { this.DataContext = value; } }
 
         public CloverPaymentReportView()
         {

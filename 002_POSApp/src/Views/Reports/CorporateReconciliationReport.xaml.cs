@@ -1,7 +1,4 @@
-using POSApp.Data.Events;
-using POSApp.Data.Sync;
 using POSApp.Models;
-using POSApp.Util;
 using POSApp.ViewModels.Report;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -1,12 +1,9 @@
 using Microsoft.Win32;
 using POSApp.Data;
 using POSApp.Data.DataModels;
-using POSApp.Data.Events;
 using POSApp.Models;
-using POSApp.Util;
 using POSApp.ViewModels;
 using POSApp.ViewModels.Report;
-using POSApp.Views.Dialog;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;

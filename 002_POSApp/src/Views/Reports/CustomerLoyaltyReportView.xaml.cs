@@ -1,6 +1,5 @@
 using POSApp.Controls;
 using POSApp.Models;
-using POSApp.Util;
 using POSApp.ViewModels.CRM;
 using System.ComponentModel.Composition;
 using System.Windows;

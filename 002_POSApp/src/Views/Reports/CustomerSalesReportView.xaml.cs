@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using POSApp.Helpers;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace POSApp.Views.Reports
 {

@@ -1,4 +1,3 @@
-using POSApp.Util;
 using POSApp.ViewModels.Report;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -6,13 +6,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 
 using Telerik.Windows.Controls;
-using Telerik.Windows.Data;
 
 using POSApp.Common;
 using POSApp.Controls;
 using POSApp.ViewModels.Report;
 using POSApp.Models;
-using POSApp.Views.MemberShipFormula;
 
 
 namespace POSApp.Views.Reports

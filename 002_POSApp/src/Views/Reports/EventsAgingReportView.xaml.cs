@@ -8,12 +8,9 @@ using POSApp.Controls;
 using Microsoft.Reporting.WinForms;
 using POSApp.Common;
 using POSApp.Config;
-using POSApp.Dto;
 using MahApps.Metro.SimpleChildWindow;
 using System.Printing;
 using System.ComponentModel;
-using POSApp.Utilities;
-using Telerik.Windows.Controls.TimeBar;
 using POSApp.Helpers;
 
 namespace POSApp.Views.Reports

@@ -1,10 +1,8 @@
 using log4net;
 using Telerik.Windows.Controls;
 using POSApp.Controls;
-using POSApp.Exceptions;
 using POSApp.Models;
 using POSApp.Services.Interfaces;
-using POSApp.Utilities;
 using POSApp.ViewModels.Report;
 using System.ComponentModel.Composition;
 using System.Windows;

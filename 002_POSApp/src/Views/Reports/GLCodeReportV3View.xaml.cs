@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using Telerik.Windows.Controls.GridView;
 using POSApp.Common;
 using POSApp.ViewModels.Report;
-using POSApp.Helper;
 
 namespace POSApp.Views.Reports
 {

@@ -5,10 +5,8 @@ using POSApp.ViewModels.Report;
 using Telerik.Windows.Controls;
 using POSApp.Common;
 using POSApp.Data.DataModels.Report;
-using Prism.Commands;
 using System.Windows.Controls;
 using POSApp.Data;
-using Prism.Events;
 using POSApp.Events;
 
 namespace POSApp.Views.Reports

@@ -1,7 +1,6 @@
 using POSApp.Common;
 using POSApp.Config;
 using POSApp.Models;
-using POSApp.ViewModels.Sales;
 
 using System;
 using System.Windows;
@@ -14,7 +13,6 @@ namespace POSApp.Views.Reports
      
     using Telerik.Windows.Controls;
     using System.ComponentModel.Composition;
-    using POSApp.DbRepository;
     using POSApp.Data.DataModels;
 
     /// <summary>

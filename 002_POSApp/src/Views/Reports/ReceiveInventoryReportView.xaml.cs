@@ -14,7 +14,6 @@ namespace POSApp.Views.Reports
      
     using Telerik.Windows.Controls;
     using System.ComponentModel.Composition;
-    using POSApp.DbRepository;
     using POSApp.Data.DataModels;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using POSApp.Resource;
 using POSApp.ViewModels.Report;
 using System.Windows;
 using System.Windows.Media;

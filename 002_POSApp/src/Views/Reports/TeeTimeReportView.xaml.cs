@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
-using POSApp.Resource;
-using POSApp.Utils;
 using POSApp.ViewModels.Report;
-using POSApp.Views.CashDrawer;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;

@@ -1,23 +1,15 @@
 using POSApp.Common;
 using POSApp.Config;
-using POSApp.Constants;
-using POSApp.Views.Sales;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using POSApp.DbRepository;
 using System.Windows.Controls.Primitives;
-using POSApp.ViewModels.Sales;
-using POSApp.ViewModels.Admin;
 using POSApp.Data;
-using POSApp.Data.ViewModelDataSource;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using POSApp.Models;
-using POSApp.Views.Database;
-using POSApp.Data.Inventory.DataModels;
 using POSApp.Views.Reports;
 using POSApp.Controls;
 

@@ -1,4 +1,3 @@
-using POSApp.Resource;
 using POSApp.ViewModels.Report;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;

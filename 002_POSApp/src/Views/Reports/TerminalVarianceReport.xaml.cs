@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using POSApp.ViewModels.Report;
 using POSApp.Common;
-using POSApp.Modules.ReportsModule.Views;
-using POSApp.Modules.ReportsModule.ViewModels;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using System.Windows.Forms.Integration;

@@ -6,7 +6,6 @@ using POSApp.Common;
 using POSApp.Config;
 using System.Net.Mail;
 using POSApp.Data;
-using static POSApp.Data.ApplicationData;
 using Telerik.Windows.Controls;
 using Telerik.Windows;
 using Rh.DateRange.Picker;

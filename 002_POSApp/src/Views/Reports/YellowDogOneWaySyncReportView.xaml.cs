@@ -6,22 +6,16 @@ using System.Windows.Media.Animation;
 using POSApp.Events;
 using POSApp.ViewModels;
 using POSApp.Controls;
-using POSApp.Resources;
 using Telerik.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Input.StylusPlugIns;
 using POSApp.Properties;
-using POSApp.Data.DataModels.WebSites;
-using POSApp.Interfaces;
 using POSApp.Helpers;
 using POSLink;
 using POSApp.Data.DataModels;
 using log4net;
-using POSApp.Data.DBContext;
-using POSApp.Data.DataModels.Accounting;
-using POSApp.Data.DataModels.Catalog;
 
 namespace POSApp.Views.Reports
 {

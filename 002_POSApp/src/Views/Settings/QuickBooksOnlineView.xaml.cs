@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using log4net;
 using POSApp.Models;
+using POSApp.App_Code;
 using POSApp.ViewModels;
 using RestSharp;
 

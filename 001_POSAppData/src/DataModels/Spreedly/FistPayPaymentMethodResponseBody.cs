@@ -1,0 +1,12 @@
+namespace POSApp.Data.DataModels.Spreedly
+{
+    /// <summary>
+    /// Payments that failed through a customer's wallet, one page of them.
+    /// </summary>
+    public class FistPayPaymentMethodResponseBody : BaseResponseBody
+    {
+        public FistPayPaymentMethodData Record { get; set; }
+        public int? Page { get; set; }
+        public int? TotalPages { get; set; }
+    }
+}

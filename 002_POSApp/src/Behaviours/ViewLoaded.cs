@@ -1,0 +1,38 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace POSApp.Behaviours
+{
+    /// <summary>
+    /// Runs a command when the element is loaded: a view sets ViewLoaded.Command to its view
+    /// model's ViewLoadedCommand, so the screen loads its data when it is shown.
+    /// </summary>
+    public static class ViewLoaded
+    {
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached(
+            "Command", typeof(ICommand), typeof(ViewLoaded), new PropertyMetadata(null, OnCommandChanged));
+
+        public static ICommand GetCommand(DependencyObject element)
+        {
+            return (ICommand)element.GetValue(CommandProperty);
+        }
+
+        public static void SetCommand(DependencyObject element, ICommand value)
+        {
+            element.SetValue(CommandProperty, value);
+        }
+
+        private static void OnCommandChanged(DependencyObject element, DependencyPropertyChangedEventArgs e)
+        {
+            if (element is FrameworkElement view && e.OldValue == null)
+            {
+                view.Loaded += (sender, args) =>
+                {
+                    ICommand command = GetCommand(view);
+                    if (command != null && command.CanExecute(null))
+                        command.Execute(null);
+                };
+            }
+        }
+    }
+}
