@@ -125,10 +125,10 @@ namespace POSApp
         /// <summary>
         /// A Select Pi PIN slip (the flag tells it from the eRange slip of the same item).
         /// </summary>
-        public PrintReciept(string itemName, string pin, bool isSelectPiPin)
+        public PrintReciept(string itemName, long? pin, bool isSelectPiPin)
         {
             pinItemName = itemName;
-            pinNumber = pin;
+            pinNumber = pin?.ToString();
             this.isSelectPiPin = isSelectPiPin;
         }
     }

@@ -329,6 +329,7 @@ namespace POSApp.Config
         public const string DeleteMembership = "DeleteMembership";
         public const string DeleteMembershipClasses = "DeleteMembershipClasses";
         public const string DeleteMembershipFlag = "DeleteMembershipFlag";
+        public const string ValidateMemberFlags = "ValidateMemberFlags";
         public const string DeleteMembershipFlagsWithNotEnoughBalance = "DeleteMembershipFlagsWithNotEnoughBalance";
         public const string DeleteMembershipRecurringBillingItem = "DeleteMembershipRecurringBillingItem";
         public const string DeleteMinimumSpendRule = "DeleteMinimumSpendRule";

@@ -22,5 +22,8 @@ namespace POSApp.Data.DataModels
         {
             return string.Join(", ", new[] { Address, City, State, Country }.Where(part => !string.IsNullOrWhiteSpace(part)));
         }
+
+        public List<Settings.TerminalLocation> TerminalLocations { get; set; }
+        public string ClubLogo { get; set; }
     }
 }

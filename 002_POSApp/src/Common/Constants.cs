@@ -9,6 +9,14 @@ namespace POSApp.Common
         public const string PriceFormat = "#,0.00";
 
         /// <summary>
+        /// Role titles that may override restricted values.
+        /// </summary>
+        public const string ROLE_ADMIN = "Admin";
+        public const string ROLE_MANAGER = "Manager";
+        public const string ROLE_MANAGEROVRRIDE = "Manager Override";
+        public const string ROLE_FINANCE = "Finance";
+
+        /// <summary>
         /// The text, or an empty string when there is none.
         /// </summary>
         public static string AveilableString(string value)

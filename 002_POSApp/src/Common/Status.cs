@@ -6,5 +6,7 @@ namespace POSApp.Common
     public static class Status
     {
         public const int Successful = 1;
+        public const int Success = 1;
+        public const int Fail = 0;
     }
 }

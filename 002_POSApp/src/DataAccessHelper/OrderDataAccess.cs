@@ -271,6 +271,28 @@ namespace POSApp.DataAccessHelper
         /// paymentMethod is used directly as the request address, with parameters sent as GET query
         /// values. The callback only fires on 200.
         /// </summary>
+        /// <summary>
+        /// Asks the server whether the membership id may pay: paymentMethod is the request
+        /// address, like CheckPaymentAvalibilty. The callback gets the raw response.
+        /// </summary>
+        public static void ValidateCreditorVoucher(string paymentMethod, long clubId, string membershipId, Action<RestSharp.IRestResponse> callback)
+        {
+            var parameters = new Dictionary<string, object>
+            {
+                { "clubId", clubId },
+                { "membershipId", membershipId }
+            };
+            Utility.SendRequest(Utility.CreateGetRequest(paymentMethod, RestSharp.Method.GET, parameters), callback);
+        }
+
+        /// <summary>
+        /// Checks the active membership flags of the given members against an order total.
+        /// </summary>
+        public static void ValidateMemberFlags(object requestBody, Action<RestSharp.IRestResponse> callback)
+        {
+            Utility.SendRequest(Utility.CreateSecureRequest(RestConfig.ValidateMemberFlags, RestSharp.Method.POST, requestBody), callback);
+        }
+
         public void CheckPaymentAvalibilty(string paymentMethod, Dictionary<string, object> parameters, Action<CreditVoucherAvailabilityResponse> callback)
         {
             try

@@ -461,6 +461,14 @@ namespace POSApp.DialogWindows
             ClearSearchAndShowAllListingOnCurrentPage();
         }
 
+        /// <summary>
+        /// The window has no view model to log out through; it closes so the shell's next call meets the expired session.
+        /// </summary>
+        private void LogoutonUnAuthorizedAccess()
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Close()));
+        }
+
         private void Refersh_Checked(object sender, RoutedEventArgs e)
         {
             ClearSearchAndShowAllListingOnCurrentPage();

@@ -573,6 +573,19 @@ namespace POSApp.Models
             }
         }
 
+        /// <summary>
+        /// The id this terminal is known by to the booking engine.
+        /// </summary>
+        public static string GetDeviceID()
+        {
+            return Convert.ToString(ApplicationData.Instance.TerminalId);
+        }
+
+        public static string GetClubName()
+        {
+            return ApplicationData.Instance.SelectedCourse?.Club?.ClubName;
+        }
+
         public static int ConvertToInt(string value)
         {
             return Convert.ToInt32(value);

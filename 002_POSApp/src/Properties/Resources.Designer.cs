@@ -50,6 +50,33 @@ namespace POSApp.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Error:.
+        /// </summary>
+        internal static string ErrorLog {
+            get {
+                return ResourceManager.GetString("ErrorLog", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The payment could not be completed..
+        /// </summary>
+        internal static string MsgLog {
+            get {
+                return ResourceManager.GetString("MsgLog", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Payment.
+        /// </summary>
+        internal static string Payment {
+            get {
+                return ResourceManager.GetString("Payment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Generating Invoice.
         /// </summary>
         internal static string CAPTION_GENERATE_INVOICE {

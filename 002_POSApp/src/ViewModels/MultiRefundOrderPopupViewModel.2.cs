@@ -92,7 +92,7 @@ namespace POSApp.ViewModels
                                                     // missing order skips printing without any message.
                                                     if (refundOrderResponseBody.Record.RefundedOrder != null)
                                                     {
-                                                        var print = new Print.PrintReciept(refundOrderResponseBody.Record.RefundedOrder);
+                                                        var print = new PrintReciept(refundOrderResponseBody.Record.RefundedOrder);
                                                         print.PrintAfterRefund();
                                                     }
                                                 }
@@ -301,9 +301,9 @@ namespace POSApp.ViewModels
                     RefundProcessingFinished();
                     try
                     {
-                        // Only the BaseResponse shape is read. No refunded order comes back on
+                        // Only the BaseResponseBody shape is read. No refunded order comes back on
                         // this path, so no receipt is printed here.
-                        var refundOrderResponseBody = JsonConvert.DeserializeObject<Data.DataModels.Sales.BaseResponse>(response.Content);
+                        var refundOrderResponseBody = JsonConvert.DeserializeObject<Data.DataModels.BaseResponseBody>(response.Content);
                         ApplicationLogger.Info("Refunded transaction response : ");
                         ApplicationLogger.Info(response.Content);
                         // This dereferences the body before its null check, so a null body lands

@@ -265,6 +265,14 @@ namespace POSApp.ViewModels
 
         public int ERangePinCount { get; set; }
 
+        /// <summary>
+        /// The memberships of the flag alert as first shown, and whether the order's customer is a
+        /// guest rather than the reserved member.
+        /// </summary>
+        public List<Membership> membershipsCopy;
+
+        public bool isSelectedGuest;
+
         public GolfLeagueCheckinPopupViewModel golfLeagueCheckinPopupViewModel;
 
         public ActivityLeagueCheckinPopupViewModel activityLeagueCheckinPopupViewModel;

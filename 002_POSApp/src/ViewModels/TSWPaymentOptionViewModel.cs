@@ -46,7 +46,7 @@ namespace POSApp.ViewModels
                 var paymentMethod = new PaymentMethod
                 {
                     siteId = Convert.ToInt32(ApplicationData.Instance.TswIntegration[0].AccountID),
-                    amount = orderRequestBody.Record.GrandTotal,
+                    amount = Convert.ToDouble(orderRequestBody.Record.GrandTotal),
                     referenceNumber = "Check#: " + orderRequestBody.Record.ID,
                     createdDate = DateTime.UtcNow,
                     references = new References

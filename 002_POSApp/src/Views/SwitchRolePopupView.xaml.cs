@@ -293,9 +293,9 @@ namespace POSApp.Views
         private void BtnLoadCourse_Click(object sender, RoutedEventArgs e)
         {
             // The terminal is read from the tab's own control rather than from SelectedTerminal,
-            // because the user picks it inside the TerminalAfterSwitchingRole content. This throws
+            // because the user picks it inside the TerminalAfterLogin content. This throws
             // if no tab is selected.
-            var tabcontrol = SelectedTerminalLocation.Content as TerminalAfterSwitchingRole;
+            var tabcontrol = SelectedTerminalLocation.Content as TerminalAfterLogin;
             if (tabcontrol != null)
             {
                 var selectedTerminall = tabcontrol.TerminalCollection.FirstOrDefault(x => x.IsSelected);
@@ -367,7 +367,7 @@ namespace POSApp.Views
 
                                     tabItem.Header = item.Title;
                                     tabItem.Tag = item.Id;
-                                    tabItem.Content = new TerminalAfterSwitchingRole(item.Terminals, item.Title);
+                                    tabItem.Content = new TerminalAfterLogin(item.Terminals, item.Title);
 
                                     TabItems.Add(tabItem);
                                 }

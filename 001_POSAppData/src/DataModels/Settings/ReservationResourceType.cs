@@ -11,5 +11,7 @@ namespace POSApp.Data.DataModels.Settings
         public DateTime? UpdatedAt { get; set; }
         public bool IsReadOnlyModeRow { get; set; }
         public ReservationResourceType CloneReservationResourceType { get; set; }
+
+        public bool IsSelected { get; set; }
     }
 }
