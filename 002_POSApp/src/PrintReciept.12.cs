@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using POSApp.Common;
 using POSApp.Data.DataModels;
-using POSApp.Data.DataModels.Sales;
 
 namespace POSApp
 {

@@ -1,5 +1,6 @@
 using POSApp.Data.DataModels.Sales;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace POSApp.Data.DataModels
 {
@@ -31,6 +32,13 @@ namespace POSApp.Data.DataModels
         public bool ISOrderCollectCardPayment { get; set; }
         public List<OrderCourseUser> OrderCourseUsers { get; set; }
         public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
-        public bool HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments { get; set; }
+        /// <summary>
+        /// Signature and tip are taken together on the signature screen, so a payment that allows
+        /// either and has no PaymentSignature yet still needs that screen.
+        /// </summary>
+        public bool HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments()
+        {
+            return PaymentMethods2 != null && PaymentMethods2.Any(p => (p.IsSignatureApplicable() || p.IsTipApplicable()) && p.PaymentSignature == null);
+        }
     }
 }

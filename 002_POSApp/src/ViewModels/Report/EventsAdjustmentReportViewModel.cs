@@ -196,7 +196,7 @@ namespace POSApp.ViewModels.Report
         {
             try
             {
-                JournalEntry.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                POSApp.Models.JournalEntry.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId,
                     async x =>
                     {
                         // The result is handled on the UI dispatcher because it changes
