@@ -10,5 +10,11 @@ namespace POSApp.Data.DataModels
         public string Notes { get; set; }
         public string Type { get; set; }
         public DateTime? CreatedAt { get; set; }
+        public long? ClubId { get; set; }
+        public long? TerminalId { get; set; }
+        public long? CourseId { get; set; }
+        public string SelectedType { get; set; }
+        public string ValidityStatus { get; set; }
+        public DateTime? UpdatedAt { get; set; }
     }
 }

@@ -40,5 +40,11 @@ namespace POSApp.Data.DataModels
         {
             return PaymentMethods2 != null && PaymentMethods2.Any(p => (p.IsSignatureApplicable() || p.IsTipApplicable()) && p.PaymentSignature == null);
         }
+
+        /// <summary>Same check, limited to the given payments (e.g. the ones just added by this sale).</summary>
+        public bool HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(IEnumerable<PaymentMethods2> payments)
+        {
+            return payments != null && payments.Any(p => p != null && (p.IsSignatureApplicable() || p.IsTipApplicable()) && p.PaymentSignature == null);
+        }
     }
 }

@@ -236,6 +236,38 @@ namespace POSApp.Data.DataModels
             return Task.WhenAll(orders.Select(o => o.SaveForIdAsync(o.CreateOrderRequest())));
         }
 
+        /// <summary>
+        /// The order's total without its tip, the amount tip suggestions are taken of; null when
+        /// the order has no total yet.
+        /// </summary>
+        public decimal? AmountForTipSuggestion()
+        {
+            return GrandTotal.HasValue ? GrandTotal - OrderTip : null;
+        }
+
+        /// <summary>
+        /// Loads the order as the server has it now (waits for the reply); null when it cannot
+        /// be read.
+        /// </summary>
+        public static POSOrder Get(long id)
+        {
+            var completion = new TaskCompletionSource<RestSharp.IRestResponse>();
+            Repository.POSDataAccess.GetOrderDetails2(id.ToString(), r => completion.SetResult(r));
+            var response = completion.Task.Result;
+            if (response.StatusCode != System.Net.HttpStatusCode.OK)
+            {
+                return null;
+            }
+            var order = Newtonsoft.Json.Linq.JObject.Parse(response.Content)["Record"]?["Order"]?.ToObject<Sales.OrderDetail>();
+            if (order == null)
+            {
+                return null;
+            }
+            var posOrder = new POSOrder();
+            posOrder.UpdateWithResponse(order);
+            return posOrder;
+        }
+
         public bool TableManagementMenuVisible { get; set; }
         public bool IsCheckedSeat { get; set; }
             /// <summary>

@@ -536,6 +536,82 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// The tax lines of an order line: one per tax of its tax group, on its selling price,
+        /// each rounded on its own. A line already saved for the same tax keeps its Id.
+        /// </summary>
+        public ObservableCollection<OrderLineItemTax> LoadOrderLineItemTax(OrderDetails item)
+        {
+            return BuildOrderLineItemTax(item?.TaxGroup, item?.SellingPrice ?? 0, item?.OrderLineItemTax);
+        }
+
+        /// <summary>
+        /// The tax lines of a combo part, as LoadOrderLineItemTax; source names where the combo
+        /// line comes from ("menu" for a menu item's combo) and does not change the taxes.
+        /// </summary>
+        public ObservableCollection<OrderLineItemTax> LoadComboOrderLineItemTax(ComboOrderDetail combo, string source = null)
+        {
+            return BuildOrderLineItemTax(combo?.TaxGroup, combo?.SellingPrice ?? 0, combo?.OrderLineItemTax);
+        }
+
+        private static ObservableCollection<OrderLineItemTax> BuildOrderLineItemTax(TaxGroup taxGroup, decimal price, IEnumerable<OrderLineItemTax> savedTaxes)
+        {
+            var orderLineItemTax = new ObservableCollection<OrderLineItemTax>();
+            if (taxGroup?.Taxes == null)
+            {
+                return orderLineItemTax;
+            }
+            foreach (var tax in taxGroup.Taxes)
+            {
+                var savedTax = savedTaxes?.FirstOrDefault(x => x.TaxId == tax.Id && (x.EntityComponent == "Price" || x.EntityComponent == null));
+                orderLineItemTax.Add(new OrderLineItemTax
+                {
+                    Id = savedTax?.Id ?? 0,
+                    TaxGroupId = taxGroup.Id,
+                    TaxId = tax.Id,
+                    TaxPercentage = tax.Percentage,
+                    TaxAmount = Math.Round(price * (tax.Percentage ?? 0) / 100, 2, MidpointRounding.AwayFromZero),
+                    EntityComponent = "Price"
+                });
+            }
+            return orderLineItemTax;
+        }
+
+        /// <summary>
+        /// The service charge lines of an order line: one per rate of its service-charge group,
+        /// on its selling price.
+        /// </summary>
+        public ObservableCollection<OrderLineItemServiceCharge> LoadOrderLineItemServiceCharge(OrderDetails item)
+        {
+            return BuildOrderLineItemServiceCharge(item?.ServiceChargeTaxGroup, item?.SellingPrice ?? 0, item?.OrderLineItemServiceCharge);
+        }
+
+        public ObservableCollection<OrderLineItemServiceCharge> LoadComboOrderLineItemServiceCharge(ComboOrderDetail combo)
+        {
+            return BuildOrderLineItemServiceCharge(combo?.ServiceChargeTaxGroup, combo?.SellingPrice ?? 0, combo?.OrderLineItemServiceCharge);
+        }
+
+        private static ObservableCollection<OrderLineItemServiceCharge> BuildOrderLineItemServiceCharge(TaxGroup serviceChargeGroup, decimal price, IEnumerable<OrderLineItemServiceCharge> savedCharges)
+        {
+            var serviceCharges = new ObservableCollection<OrderLineItemServiceCharge>();
+            if (serviceChargeGroup?.Taxes == null)
+            {
+                return serviceCharges;
+            }
+            foreach (var rate in serviceChargeGroup.Taxes)
+            {
+                var saved = savedCharges?.FirstOrDefault(x => x.ServiceChargePercentage == rate.Percentage);
+                serviceCharges.Add(new OrderLineItemServiceCharge
+                {
+                    Id = saved?.Id ?? 0,
+                    ClubId = serviceChargeGroup.ClubId,
+                    ServiceChargePercentage = rate.Percentage,
+                    ServiceCharge = Math.Round(price * (rate.Percentage ?? 0) / 100, 2, MidpointRounding.AwayFromZero)
+                });
+            }
+            return serviceCharges;
+        }
+
+        /// <summary>
         /// Puts a new order on the register and shows it.
         /// </summary>
         public void AddOrder(POSOrder order)

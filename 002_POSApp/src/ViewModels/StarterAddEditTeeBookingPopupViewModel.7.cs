@@ -418,10 +418,10 @@ namespace POSApp.ViewModels
                     if ((playerValidation != null) && (player.Id <= 0))
                     {
                         // Orange marks a required field and LightGray an optional one.
-                        player.ValidationFirstNameBrush = playerValidation.EnableFirstName ? "Orange" : "LightGray";
-                        player.ValidationLastNameBrush = playerValidation.EnableLastName ? "Orange" : "LightGray";
-                        player.ValidationEmailBrush = playerValidation.EnableEmail ? "Orange" : "LightGray";
-                        player.ValidationPhoneBrush = playerValidation.EnablePhone ? "Orange" : "LightGray";
+                        player.ValidationFirstNameBrush = playerValidation.EnableFirstName == true ? "Orange" : "LightGray";
+                        player.ValidationLastNameBrush = playerValidation.EnableLastName == true ? "Orange" : "LightGray";
+                        player.ValidationEmailBrush = playerValidation.EnableEmail == true ? "Orange" : "LightGray";
+                        player.ValidationPhoneBrush = playerValidation.EnablePhone == true ? "Orange" : "LightGray";
                     }
                 }
             }

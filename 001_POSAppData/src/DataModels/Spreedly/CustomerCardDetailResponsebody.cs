@@ -11,6 +11,8 @@ namespace POSApp.Data.DataModels.Spreedly
     public class CustomerCardDetailResponsebody : BaseResponseBody
     {
         public CustomerCardDetailData Record { get; set; }
+        public int Page { get; set; }
+        public int TotalPages { get; set; }
     }
 
     public class CustomerCardDetailData
