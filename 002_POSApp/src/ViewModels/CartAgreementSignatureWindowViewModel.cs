@@ -304,7 +304,7 @@ namespace POSApp.ViewModels
                               {
                                   if (response.Status == 1)
                                   {
-                                      AlertManager.ShowAlert("Signature saved successfully!", bg: null, delay: 2000);
+                                      AlertManager.ShowAlert("Signature saved successfully!", duration: 2000);
                                       IsSuccess = true;
                                       cartAgreementSignatureWindow.Close();
                                   }

@@ -561,8 +561,8 @@ namespace POSApp.ViewModels
         private void OpenSearchCustomerPopup(object obj)
         {
             Voucher EditVoucher = (Voucher)obj;
-            IsGaUser isGA = null;
-            ObservableCollection<GolfLinkMember> golflinkMems = null;
+            POSOrder isGA = null;
+            Customer golflinkMems = null;
             POSApp.DialogWindows.AddSelectCustomerPopupView addSelectCustomerPopupView = new AddSelectCustomerPopupView(golflinkMems, isGA, EventAggregator, false, null, false);
             addSelectCustomerPopupView.ShowDialog();
             // The check is on Customer, but the values are read from NewCustomer.

@@ -9,5 +9,6 @@ namespace POSApp.Data.DataModels.Member
         public string Description { get; set; }
         public long? Id { get; set; }
         public long? OrderID { get; set; }
+        public POSApp.Data.DataModels.Settings.CourseMemberShip CourseMembership { get; set; }
     }
 }

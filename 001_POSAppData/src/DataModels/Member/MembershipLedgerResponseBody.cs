@@ -4,5 +4,6 @@ namespace POSApp.Data.DataModels.Member
     {
         public MembershipLedgerRecord Record { get; set; }
         public int Page { get; set; }
+        public MembershipLedgerTotals Totals { get; set; }
     }
 }

@@ -11,6 +11,7 @@ namespace POSApp.Data.DataModels.Settings
         public string LastName { get; set; }
         public long? MembershipGroupId { get; set; }
         public string MemberShipId { get; set; }
+        public string Name { get; set; }
         public string UserId { get; set; }
     }
 }

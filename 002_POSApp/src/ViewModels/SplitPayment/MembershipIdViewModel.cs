@@ -113,7 +113,7 @@ namespace POSApp.ViewModels.SplitPayment
 
         public void SearchCustomer()
         {
-            AddSelectCustomerPopupView customerPopupView = new AddSelectCustomerPopupView(allowPointsPayWithoutFullAmt: false, includedPointsAccount: null, eventAggregator: EventAggregator);
+            AddSelectCustomerPopupView customerPopupView = new AddSelectCustomerPopupView(null, null, EventAggregator);
             customerPopupView.ShowDialog();
             // If the chosen customer has no membership, Id is set to null and must be entered
             // again before adding.
