@@ -144,7 +144,7 @@ namespace POSApp
         public TeeSeason SelectedTeeTimeSeason { get; set; }
         public TeeDailyPeriod SelectedTeePeriod { get; set; }
         public TeeSeason SelectedMembershipClasses { get; set; }
-        public TeeGroupBooking CopiedTeeGroupBooking { get; set; }
+        public TeeGroupBookingClone CopiedTeeGroupBooking { get; set; }
         public List<TeeBookingClone> CopiedTeeBookingForClub { get; set; }
         public bool TeeSheetIsAwarding { get; set; }
         public bool CourseSwitchFromTeesheet { get; set; }

@@ -1247,5 +1247,12 @@ namespace POSApp.Config
         public const string ReversePayment = "ReversePayment";
         public const string SearchMultipleCreditVoucherListData = "SearchMultipleCreditVoucherListData";
         public const string SelectedVoucherTypeExpirationStrategy = "SelectedVoucherTypeExpirationStrategy";
+        public const string GetCustomerClasses3 = "GetCustomerClasses3";
+        public const string CheckMembershipIdAvailableForCustomer = "CheckMembershipIdAvailableForCustomer";
+        public const string GetMinimumLedger = "GetMinimumLedger";
+        public const string SendNotificationMail = "SendNotificationMail";
+        public const string SendActivityNotificationMail = "SendActivityNotificationMail";
+        public const string MailChimpLists = "MailChimpLists";
+        public const string MailChimpListCategories = "MailChimpListCategories";
     }
 }

@@ -7,10 +7,14 @@ namespace POSApp.Data.DataModels
     public class CreateOrderRequestBody
     {
         public long ID { get; set; }
+        public long? PrimaryOrderId { get; set; }
+        public string TabName { get; set; }
+        public string TableNumber { get; set; }
         public long? CustomerId { get; set; }
         public long? GolferID { get; set; }
         public Customer Customer { get; set; }
         public bool IsCompleted { get; set; }
+        public bool IsArchived { get; set; }
         public int AccountType { get; set; }
         public long? InvoiceId { get; set; }
         public decimal InvoiceAmount { get; set; }

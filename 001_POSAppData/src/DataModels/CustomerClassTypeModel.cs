@@ -74,6 +74,8 @@ namespace POSApp.Data.DataModels
         public decimal? TaxRate { get; set; }
         public decimal? ProcessFeeAmount { get; set; }
         public int? AccountType { get; set; }
+        public bool? ProrateOnSale { get; set; }
+        public TaxGroupModel TaxGroup { get; set; }
 
         /// <summary>
         /// Routed through Bindable so that edits refresh bound views.

@@ -18,5 +18,6 @@ namespace POSApp.Data.DataModels
     {
         public ObservableCollection<CustomerClassTypeModel> CustomerClassTypeModels { get; set; }
         public ObservableCollection<CustomerClassTypeModel> ParentCustomerClassTypeModels { get; set; }
+        public ObservableCollection<CustomerClassTypeModel> AvailalbeClassTypeModels { get; set; }
     }
 }

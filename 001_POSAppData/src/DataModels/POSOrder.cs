@@ -142,10 +142,14 @@ namespace POSApp.Data.DataModels
             return new CreateOrderRequestBody
             {
                 ID = ID,
+                PrimaryOrderId = PrimaryOrderId,
+                TabName = TabName,
+                TableNumber = TableNumber,
                 CustomerId = Customer?.CustomerId ?? CustomerId,
                 GolferID = Customer?.GolferId ?? GolferID,
                 Customer = Customer,
                 IsCompleted = IsCompleted,
+                IsArchived = IsArchived,
                 PaymentMethods2 = PaymentMethods2
             };
         }
@@ -237,6 +241,25 @@ namespace POSApp.Data.DataModels
         }
 
         /// <summary>
+        /// An archived order is kept on the server (it moves to the pull tabs) but no longer shows
+        /// as an open tab.
+        /// </summary>
+        public bool IsArchived { get; set; }
+
+        /// <summary>
+        /// Marks every order archived and saves them together; the answers come back in the order
+        /// of the list.
+        /// </summary>
+        public static Task<CreateOrderResponseBody[]> ArchiveMultipleAsync(List<POSOrder> orders)
+        {
+            foreach (var order in orders)
+            {
+                order.IsArchived = true;
+            }
+            return SaveMultipleNGAsync(orders);
+        }
+
+        /// <summary>
         /// The order's total without its tip, the amount tip suggestions are taken of; null when
         /// the order has no total yet.
         /// </summary>
@@ -246,10 +269,10 @@ namespace POSApp.Data.DataModels
         }
 
         /// <summary>
-        /// Loads the order as the server has it now (waits for the reply); null when it cannot
-        /// be read.
+        /// The order of the given ID as the server has it now (waits for the reply); null when it
+        /// cannot be read.
         /// </summary>
-        public static POSOrder Get(long id)
+        public static Sales.OrderDetail Get(long id)
         {
             var completion = new TaskCompletionSource<RestSharp.IRestResponse>();
             Repository.POSDataAccess.GetOrderDetails2(id.ToString(), r => completion.SetResult(r));
@@ -258,14 +281,7 @@ namespace POSApp.Data.DataModels
             {
                 return null;
             }
-            var order = Newtonsoft.Json.Linq.JObject.Parse(response.Content)["Record"]?["Order"]?.ToObject<Sales.OrderDetail>();
-            if (order == null)
-            {
-                return null;
-            }
-            var posOrder = new POSOrder();
-            posOrder.UpdateWithResponse(order);
-            return posOrder;
+            return Newtonsoft.Json.Linq.JObject.Parse(response.Content)["Record"]?["Order"]?.ToObject<Sales.OrderDetail>();
         }
 
         public bool TableManagementMenuVisible { get; set; }

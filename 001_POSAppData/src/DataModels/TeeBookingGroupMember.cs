@@ -56,6 +56,9 @@ namespace POSApp.Data.DataModels
         public string SelectedDiscoutToBeShown { get; set; }
         public OrderDetails TeeTimeInventory { get; set; }
         public decimal? LoyaltyPoint { get; set; }
+        public long? MemberId { get; set; }
+        public double DepositAmount { get; set; }
+        public double? ParticipatingMembersBalanceDue { get; set; }
         /// <summary>
         /// WPF Visibility is held on the model so a view can bind to it directly.
         /// </summary>

@@ -189,7 +189,7 @@ namespace POSApp.Data.Repository
         /// <summary>
         /// Sends AdminUserId and RoleId as query parameters on a GET; no user token header is sent.
         /// </summary>
-        public static void ConfigureRole(long AdminUserId, long roleId, Action<IRestResponse> callback)
+        public static void ConfigureRole(long AdminUserId, long? roleId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.ConfigureRole, Method.GET);

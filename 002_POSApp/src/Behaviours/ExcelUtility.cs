@@ -22,7 +22,8 @@ namespace POSApp.Behaviours
         /// Returns false if Excel cannot be started or any step fails.
         /// </summary>
         public static bool WriteDataTableToExcel(DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType,
-            string from = null, string to = null, bool isFolder = false, List<string> selectedColumns = null)
+            string from = null, string to = null, bool isFolder = false, List<string> selectedColumns = null,
+            bool isOutstandingBalanceExport = false, string glAsOfDate = null)
         {
             var utility = new ExcelUtility();
             try
@@ -34,6 +35,8 @@ namespace POSApp.Behaviours
                     sheet.Cells[1, 2] = "From Date : " + Convert.ToDateTime(from).ToShortDateString();
                 if (to != null)
                     sheet.Cells[1, 3] = "To Date : " + Convert.ToDateTime(to).ToShortDateString();
+                if (isOutstandingBalanceExport && glAsOfDate != null)
+                    sheet.Cells[1, 4] = "GL As Of Date : " + Convert.ToDateTime(glAsOfDate).ToShortDateString();
                 for (int j = 1; j <= columns.Count; j++)
                 {
                     sheet.Cells[2, j] = columns[j - 1].ColumnName;
@@ -57,9 +60,10 @@ namespace POSApp.Behaviours
 
         /// <summary>
         /// A titled list: row 1 holds the report title and the number of rows, row 2 the column
-        /// headers, the data starts on row 3.
+        /// headers, the data starts on row 3. Callers name reportTitle and countTitle; countTitle
+        /// is an object so that calls with four positional strings keep the overload above.
         /// </summary>
-        public static bool WriteDataTableToExcel(DataTable dataTable, string worksheetName, string reportTitle, string countTitle)
+        public static bool WriteDataTableToExcel(DataTable dataTable, string worksheetName, string reportTitle, object countTitle)
         {
             var utility = new ExcelUtility();
             try

@@ -12,6 +12,16 @@ namespace POSApp.Common
         {
             Success = 1
         }
+
+        public enum ResponseModelStatus
+        {
+            Error = 0
+        }
+
+        public enum HttpStatusCode
+        {
+            Error = 0
+        }
     }
 
     public class EnumDetails

@@ -512,5 +512,9 @@ namespace POSApp.DialogWindows
                 VoucherReadTimer.Start();
             }
         }
+
+        private void LogoutonUnAuthorizedAccess()
+        {
+        }
     }
 }

@@ -597,7 +597,7 @@ namespace POSApp.DialogWindows
                         }
                         else
                         {
-                            AlertManager.ShowAlert("Voucher Not found", timeoutMil: 2000);
+                            AlertManager.ShowAlert("Voucher Not found", duration: 2000);
 
                         }
 

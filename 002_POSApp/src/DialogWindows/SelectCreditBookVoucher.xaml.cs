@@ -453,5 +453,9 @@ namespace POSApp.DialogWindows
                 
             }
         }
+
+        private void LogoutonUnAuthorizedAccess()
+        {
+        }
     }
 }

@@ -10,6 +10,7 @@ using POSApp.Data.DataModels.CRM;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Customers;
+using POSApp.Common;
 using POSApp.Events;
 using RestSharp;
 using System;

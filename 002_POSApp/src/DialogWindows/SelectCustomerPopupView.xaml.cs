@@ -1018,5 +1018,9 @@ namespace POSApp.DialogWindows
             }
         }
         #endregion
+
+        private void LogoutonUnAuthorizedAccess()
+        {
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace POSApp.Models
         /// TransactionTypesBody itself. Failures arrive through the callback, not as exceptions
         /// from this call.
         /// </summary>
-        public static void GetTransactionTypes(long clubId, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle GetTransactionTypes(long clubId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
 
@@ -55,7 +55,7 @@ namespace POSApp.Models
             request.AddHeader("ApiKey", RestConfig.apikey);
             request.AddHeader("Content-Type", "application/json");
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
 
         #endregion
@@ -85,7 +85,7 @@ namespace POSApp.Models
         /// <summary>
         /// Fetches departments with their sub-departments flattened into one display string each.
         /// </summary>
-        public static void GetDepartmets(long clubId, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle GetDepartmets(long clubId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
 
@@ -95,7 +95,7 @@ namespace POSApp.Models
             request.AddHeader("ApiKey", RestConfig.apikey);
             request.AddHeader("Content-Type", "application/json");
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
         #endregion
 
@@ -121,7 +121,7 @@ namespace POSApp.Models
             public List<ChartOfAccounts> ChartOfAccounts { get; set; }
         }
 
-        public static void GetChartOfAccounts(long clubId, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle GetChartOfAccounts(long clubId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
 
@@ -131,7 +131,7 @@ namespace POSApp.Models
             request.AddHeader("ApiKey", RestConfig.apikey);
             request.AddHeader("Content-Type", "application/json");
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
         #endregion
 
@@ -162,7 +162,7 @@ namespace POSApp.Models
             public List<ChartOfClasses> ChartOfAccountClassifications { get; set; }
         }
 
-        public static void GetChartOfClasses(long clubId, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle GetChartOfClasses(long clubId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
 
@@ -173,7 +173,7 @@ namespace POSApp.Models
             request.AddHeader("ApiKey", RestConfig.apikey);
             request.AddHeader("Content-Type", "application/json");
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
         #endregion
 
@@ -202,7 +202,7 @@ namespace POSApp.Models
             public List<QBVendors> QBVendorList { get; set; }
         }
 
-        public static void GetQBVendors(long clubId, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle GetQBVendors(long clubId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
             var request = new RestRequest("JournalEntry/GetQBVendors", Method.GET);
@@ -212,7 +212,7 @@ namespace POSApp.Models
             request.AddHeader("ApiKey", RestConfig.apikey);
             request.AddHeader("Content-Type", "application/json");
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
         #endregion
 
@@ -351,7 +351,7 @@ namespace POSApp.Models
         /// <summary>
         /// Loads the setup for one entity, identified by its Id and entity type string.
         /// </summary>
-        public static void TaxSpecificJournalEntry(long clubId, long Id, string Entity, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle TaxSpecificJournalEntry(long clubId, long Id, string Entity, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
             var request = new RestRequest("JournalEntry/GetSingleJournalEntry", Method.GET);
@@ -364,7 +364,7 @@ namespace POSApp.Models
             request.AddHeader("ApiKey", RestConfig.apikey);
             request.AddHeader("Content-Type", "application/json");
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
         public class JournalEntrylistResponse
         {
@@ -377,7 +377,7 @@ namespace POSApp.Models
         /// Body is serialized with Json.NET and sent as the raw JSON request body, so its property
         /// names become the JSON field names.
         /// </summary>
-        public static void SaveJournalEnrty(object Body, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle SaveJournalEnrty(object Body, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
             var request = new RestRequest("JournalEntry/SaveGF_JournalEntrySetup", Method.POST);
@@ -390,12 +390,12 @@ namespace POSApp.Models
             request.AddHeader("Content-Type", "application/json");
 
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
         /// <summary>
         /// Same body handling as the save, but sent as PUT to the update endpoint.
         /// </summary>
-        public static void UpdateJournalEnrty(object Body, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle UpdateJournalEnrty(object Body, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.baseurl);
             var request = new RestRequest("JournalEntry/UpdateGF_JournalEntrySetup", Method.PUT);
@@ -408,7 +408,7 @@ namespace POSApp.Models
             request.AddHeader("Content-Type", "application/json");
 
 
-            client.ExecuteAsync(request, callback);
+            return client.ExecuteAsync(request, callback);
         }
 
 

@@ -10,6 +10,7 @@ namespace POSApp.Models
         public List<ChartOfAccountsData> ChartOfAccounts { get; set; }
         public List<Vendors> Vendors { get; set; }
         public List<Classes> Classes { get; set; }
+        public QBOCredentials QBOCredentials { get; set; }
     }
 
     /// <summary>

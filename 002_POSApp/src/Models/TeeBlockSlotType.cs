@@ -13,6 +13,8 @@ namespace POSApp.Models
         ActivityLeague,
         ActivityOuting,
         LotteryScheduleBlock,
-        ShotGunBooking
+        ShotGunBooking,
+        Event,
+        EventSchedule
     }
 }

@@ -549,7 +549,7 @@ namespace POSApp.ViewModels
          // The shared resource list is cleared up front, in the same way as the type list, so a
          // failed call leaves no resources.
          ApplicationData.Instance.ReservationResources = new List<ReservationResource>();
-         POSDataAccess.GetResource(data: DataAccess.GetClub().ClubId,
+         POSDataAccess.GetResource(DataAccess.GetClub().ClubId,
          callback: async yy =>
          {
             if (yy.StatusCode == HttpStatusCode.OK)

@@ -191,7 +191,7 @@ namespace POSApp.ViewModels
             var cancellationTokenSource = new CancellationTokenSource();
 
             var response = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
-            var result = JsonConvert.DeserializeObject<RootObject>(response.Content);
+            var result = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
             if (result.Record != null)
             {
                 try

@@ -1,3 +1,4 @@
+using POSApp.App_Code;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.DataModels.Settings;

@@ -33,7 +33,7 @@ namespace POSApp.ViewModels
             request.AddHeader("Content-Type", "application/json");
             var cancellationTokenSource = new System.Threading.CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
-            var GetCourseResModel = JsonConvert.DeserializeObject<RootObject>(response.Content);
+            var GetCourseResModel = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
 
             // A null Record is treated as an empty schedule whatever the status is.
             if (GetCourseResModel.Record != null)

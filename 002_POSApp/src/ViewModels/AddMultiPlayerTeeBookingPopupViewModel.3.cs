@@ -202,7 +202,7 @@ namespace POSApp.ViewModels
             var cancellationTokenSource = new CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
 
-            RootObject itemRow = JsonConvert.DeserializeObject<RootObject>(response.Content);
+            POSApp.Data.DataModels.RootObject itemRow = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
 
             if (itemRow.Record != null)
             {
@@ -221,7 +221,7 @@ namespace POSApp.ViewModels
                     // TeeBookingsOnDateResponse is kept, even if the new response is for another
                     // date.
                     if (itemRow.Status == 1)
-                        ApplicationData.Instance.TeeBookingsOnDateResponse = ApplicationData.Instance.TeeBookingsOnDateResponse == null ? JsonConvert.DeserializeObject<RootObject>(response.Content) : ApplicationData.Instance.TeeBookingsOnDateResponse;
+                        ApplicationData.Instance.TeeBookingsOnDateResponse = ApplicationData.Instance.TeeBookingsOnDateResponse == null ? JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content) : ApplicationData.Instance.TeeBookingsOnDateResponse;
                 }
                 catch (Exception ex)
                 {

@@ -14,6 +14,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using CustomerData = POSApp.Data.DataModels.CRM.CustomerData;
 
 
 namespace POSApp.ViewModels

@@ -173,7 +173,7 @@ namespace POSApp.ViewModels
             // Brushes are reset for the whole list before the per-player loop, which may mark a
             // single field red and stop.
             SetValidationBrush(PlayerList);
-            ViewModels.Settings.PlayerValidationModel playerValidation = null;
+            PlayerValidationModel playerValidation = null;
 
 
 
@@ -220,7 +220,7 @@ namespace POSApp.ViewModels
                         // Checks run in a fixed order: last name, first name, email, phone. Only
                         // the first missing field is flagged and reported, and the method returns
                         // at that point.
-                        if (playerValidation.EnableLastName && string.IsNullOrWhiteSpace(item.LastName))
+                        if (playerValidation.EnableLastName == true && string.IsNullOrWhiteSpace(item.LastName))
                         {
                             item.ValidationLastNameBrush = "Red";
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -229,7 +229,7 @@ namespace POSApp.ViewModels
                             }));
                             return;
                         }
-                        if (playerValidation.EnableFirstName && string.IsNullOrWhiteSpace(item.FirstName))
+                        if (playerValidation.EnableFirstName == true && string.IsNullOrWhiteSpace(item.FirstName))
                         {
                             item.ValidationFirstNameBrush = "Red";
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -238,7 +238,7 @@ namespace POSApp.ViewModels
                             }));
                             return;
                         }
-                        if (playerValidation.EnableEmail && string.IsNullOrWhiteSpace(item.EmalAddress))
+                        if (playerValidation.EnableEmail == true && string.IsNullOrWhiteSpace(item.EmalAddress))
                         {
                             item.ValidationEmailBrush = "Red";
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -247,7 +247,7 @@ namespace POSApp.ViewModels
                             }));
                             return;
                         }
-                        if (playerValidation.EnablePhone && string.IsNullOrWhiteSpace(item.MobileNum))
+                        if (playerValidation.EnablePhone == true && string.IsNullOrWhiteSpace(item.MobileNum))
                         {
                             item.ValidationPhoneBrush = "Red";
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -772,7 +772,7 @@ namespace POSApp.ViewModels
                 // A full save runs when no action was chosen or the form was changed. An unchanged
                 // form with an action skips the save and applies the action to the stored booking
                 // directly.
-                if (bookingConfiguration == null || this.isDirty)
+                if (bookingConfiguration == null || isDirty)
                 {
                     EditTeeBookingRequestBody teeBook = new EditTeeBookingRequestBody
                     {
@@ -947,20 +947,20 @@ namespace POSApp.ViewModels
                         }));
                     }
                 }
-                else if (IsCheckinRequired == "Y" && !this.isDirty)
+                else if (IsCheckinRequired == "Y" && !isDirty)
                 {
                     // A null TeeCheckInID is passed on as 0.
                     int teeBookingId = TeeCheckInID ?? 0;
 
                     this.CheckinBooking(teeBookingId);
                 }
-                else if (isQuickPay == "Y" && !this.isDirty)
+                else if (isQuickPay == "Y" && !isDirty)
                 {
                     int teeBookingId = TeeCheckInID ?? 0;
 
                     this.QuickPayBooking(teeBookingId);
                 }
-                else if (shouldSplit == "Y" && !this.isDirty)
+                else if (shouldSplit == "Y" && !isDirty)
                 {
                     // Splitting an unchanged booking reads its tee date from stored data, since no
                     // save reply is available.

@@ -24,7 +24,7 @@ namespace POSApp.ViewModels
         /// Fetches the price plans the server allows this player for the selected course, time and
         /// holes, then picks one and recalculates the total.
         /// </summary>
-        async Task UpdatePlayerPricePlan(PlayerDetail player, bool isDefault = false, bool isEdit = false)
+        public async Task GetCustomerPrice(PlayerDetail player, bool isDefault = false, bool isEdit = false)
         {
             // A null player is still priced, as customer 0.
             var customerId = player?.CustomerId ?? 0;

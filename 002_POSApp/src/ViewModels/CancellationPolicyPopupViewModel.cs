@@ -83,12 +83,12 @@ namespace POSApp.ViewModels
                             eventHandler(null, null);
                         }
                         AlertManager.ShowAlert(post.Message,
-                               bg: null, delay:2000);
+                               header: null, duration: 2000);
                     }
                     else
                     {
                         AlertManager.ShowAlert(post.Message,
-                        bg:null, delay:2000);
+                        header: null, duration: 2000);
                     }
                     this.IsBusy = false;
                 }

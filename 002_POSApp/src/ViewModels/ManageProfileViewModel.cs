@@ -341,7 +341,7 @@ namespace POSApp.ViewModels
                         }));
                         return;
                     }
-                    if (courseUsersResponse.Status == (int)POSApp.Enums.ResponseModelStatus.Error)
+                    if (courseUsersResponse.Status == (int)POSApp.Common.Enums.ResponseModelStatus.Error)
                     {
                         await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
@@ -495,7 +495,7 @@ namespace POSApp.ViewModels
                 }
                 // A 200 response can still carry an error status in its body. The server's message
                 // is shown as it stands.
-                if (courseUsersResponse.Status == (int)POSApp.Enums.ResponseModelStatus.Error)
+                if (courseUsersResponse.Status == (int)POSApp.Common.Enums.ResponseModelStatus.Error)
                 {
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -559,7 +559,7 @@ namespace POSApp.ViewModels
                     }));
                     return;
                 }
-                if (courseUsersResponse.Status == (int)POSApp.Enums.ResponseModelStatus.Error)
+                if (courseUsersResponse.Status == (int)POSApp.Common.Enums.ResponseModelStatus.Error)
                 {
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {

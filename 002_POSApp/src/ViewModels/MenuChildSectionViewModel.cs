@@ -585,7 +585,7 @@ namespace POSApp.ViewModels
             // The payload is read through dynamic, so it must carry Department and Category
             // members. A payload without them throws at run time, not at compile time.
             Department department = ((dynamic)publishPayload).Department;
-            POSApp.Models.Category category = ((dynamic)publishPayload).Category;
+            POSApp.Data.DataModels.EventManager.Category category = ((dynamic)publishPayload).Category;
             selectedDepartment1 = department?.Name;
             selectedCategory1 = category?.Name;
             Record record = ApplicationData.Instance.SelectedCourse;

@@ -584,7 +584,7 @@ namespace POSApp.ViewModels
                                              {
                                                  ID = Convert.ToInt32(otitem.ID),
                                                  MenuOptionName = otitem.Title,
-                                                 MenuOptionPrice = otitem.Amount,
+                                                 MenuOptionPrice = Convert.ToDouble(otitem.Amount),
                                                  UnitDiscount = otitem.DiscountAmount,
                                                  UnitPrice = Convert.ToDecimal(otitem.Amount),
                                                  IntendedRefundAmount = Convert.ToDecimal(0),
@@ -634,7 +634,7 @@ namespace POSApp.ViewModels
                                              {
                                                  ID = Convert.ToInt32(mpitem.ID),
                                                  MenuOptionName = mpitem.Title,
-                                                 MenuOptionPrice = mpitem.Amount,
+                                                 MenuOptionPrice = Convert.ToDouble(mpitem.Amount),
                                                  UnitDiscount = mpitem.DiscountAmount,
                                                  UnitPrice = Convert.ToDecimal(mpitem.Amount),
                                                  IntendedRefundAmount = Convert.ToDecimal(0),

@@ -91,6 +91,39 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// The row refunds one unit less, down to one.
+        /// </summary>
+        private void OnQtyDecreaseCommand(object item)
+        {
+            var row = item as MultiOrderedItemDetails;
+            if (row == null || row.Quantity <= 1)
+            {
+                return;
+            }
+            row.Quantity -= 1;
+            OnCalculateRefundAmount();
+        }
+
+        /// <summary>
+        /// The row refunds one unit more, up to the quantity that was ordered.
+        /// </summary>
+        private void OnQtyIncreaseCommand(object item)
+        {
+            var row = item as MultiOrderedItemDetails;
+            if (row == null)
+            {
+                return;
+            }
+            var ordered = Math.Abs(OrderedItems?.FirstOrDefault(x => x.ID == row.ItemId)?.Quantity ?? 0);
+            if (row.Quantity + 1 > ordered)
+            {
+                return;
+            }
+            row.Quantity += 1;
+            OnCalculateRefundAmount();
+        }
+
+        /// <summary>
         /// The refund type a payment or refund option type is sent as; card payments of every
         /// gateway are refunded as "Credit Card".
         /// </summary>

@@ -40,6 +40,11 @@ namespace POSApp.ViewModels
         public ObservableCollection<PunchCard> PunchCards { get; set; } = new ObservableCollection<PunchCard>();
 
         /// <summary>
+        /// The credit and gift vouchers sold on the selected order (its CreditVouchers).
+        /// </summary>
+        public ObservableCollection<Voucher> Vouchers { get; set; } = new ObservableCollection<Voucher>();
+
+        /// <summary>
         /// The order request being placed.
         /// </summary>
         public CreateOrderRequestBody Order { get; set; }
@@ -334,6 +339,7 @@ namespace POSApp.ViewModels
             TeeGroupBookingCheckins.Clear();
             MembershipIds.Clear();
             PunchCards.Clear();
+            Vouchers.Clear();
             if (order != null)
             {
                 order.Items?.ForEach(MenuCollection.Add);
@@ -341,6 +347,7 @@ namespace POSApp.ViewModels
                 order.TeeGroupBookingCheckins?.ForEach(TeeGroupBookingCheckins.Add);
                 order.MembershipIds?.ForEach(MembershipIds.Add);
                 order.PunchCards?.ForEach(PunchCards.Add);
+                order.CreditVouchers?.ForEach(Vouchers.Add);
                 TaxExempt = order.TaxExempt;
                 ServiceChargeExempt = order.ServiceChargeExempt;
                 Discount = order.Discount;
@@ -355,7 +362,7 @@ namespace POSApp.ViewModels
         /// isQuickTab marks an order opened by tapping an item with no tab open; it is built the
         /// same way.
         /// </summary>
-        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber, bool isQuickTab = false)
+        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName = null, string tableNumber = null, bool isQuickTab = false)
         {
             var result = new GenericReturnResult();
             var order = POSViewModel.CreateNewOrder(customer);
@@ -539,7 +546,7 @@ namespace POSApp.ViewModels
         /// The tax lines of an order line: one per tax of its tax group, on its selling price,
         /// each rounded on its own. A line already saved for the same tax keeps its Id.
         /// </summary>
-        public ObservableCollection<OrderLineItemTax> LoadOrderLineItemTax(OrderDetails item)
+        public ObservableCollection<OrderLineItemTax> LoadOrderLineItemTax(OrderDetails item, string source = null)
         {
             return BuildOrderLineItemTax(item?.TaxGroup, item?.SellingPrice ?? 0, item?.OrderLineItemTax);
         }
@@ -662,6 +669,258 @@ namespace POSApp.ViewModels
             divideAndPayWindow = new DivideAndPayWindow(POSOrder, PendingAmount, ApplicationData.Instance.SelectedPOSOrderIndex, EventAggregator);
             divideAndPayWindow.Owner = System.Windows.Application.Current.MainWindow;
             divideAndPayWindow.ShowDialog();
+        }
+
+        /// <summary>
+        /// Removes a tab and its seats from the register. With the archive flag the orders are
+        /// archived on the server; otherwise they are saved as they are, so they stay in the pull
+        /// tabs. The server calls are not awaited: the tab goes away at once.
+        /// </summary>
+        public void RemoveOrder(POSOrder order, bool intentionIsToArchivePermanently)
+        {
+            if (order == null)
+            {
+                return;
+            }
+            var orders = new List<POSOrder> { order };
+            if (order.PrimaryOrderId == null && order.ID != 0)
+            {
+                orders.AddRange(ApplicationData.Instance.Seats(order));
+            }
+            if (intentionIsToArchivePermanently)
+            {
+                POSOrder.ArchiveMultipleAsync(orders);
+            }
+            else
+            {
+                POSOrder.SaveMultipleNGAsync(orders);
+            }
+            ApplicationData.Instance.DeletePOSOrderWithSeats(order);
+            RefreshSelectedOrder();
+        }
+
+        /// <summary>
+        /// Deletes a tab (and its seats) without asking: it is archived on the server.
+        /// </summary>
+        public void DeleteOrder(POSOrder order)
+        {
+            RemoveOrder(order, true);
+        }
+
+        /// <summary>
+        /// Adds seat orders to a table order. The table is saved first when it has no ID yet, since
+        /// seats point to it through PrimaryOrderId; seats are numbered after the existing ones and
+        /// take the table's name, number, customer and staff.
+        /// </summary>
+        public async void AddSeatsInOrder(POSOrder primaryOrder, int intendedSeatCount)
+        {
+            if (primaryOrder == null || intendedSeatCount <= 0)
+            {
+                return;
+            }
+            if (primaryOrder.ID == 0)
+            {
+                await primaryOrder.SaveForIdAsync(primaryOrder.CreateOrderRequestForInitialSave());
+                if (primaryOrder.ID == 0)
+                {
+                    System.Windows.MessageBox.Show("The table could not be saved, so no seats were added.", "Seats");
+                    return;
+                }
+            }
+            var existingSeats = ApplicationData.Instance.Seats(primaryOrder).Count;
+            var newSeats = new List<POSOrder>();
+            for (var i = 1; i <= intendedSeatCount; i++)
+            {
+                var seat = new POSOrder
+                {
+                    CourseID = primaryOrder.CourseID,
+                    PrimaryOrderId = primaryOrder.ID,
+                    Customer = primaryOrder.Customer,
+                    CustomerId = primaryOrder.CustomerId,
+                    GolferID = primaryOrder.GolferID,
+                    TabName = "Seat " + (existingSeats + i),
+                    TableNumber = primaryOrder.TableNumber,
+                    OrderCourseUsers = primaryOrder.OrderCourseUsers?.ToList() ?? new List<OrderCourseUser>()
+                };
+                newSeats.Add(seat);
+                ApplicationData.Instance.AddOrder(seat);
+            }
+            await Task.WhenAll(newSeats.Select(seat => seat.SaveForIdAsync(seat.CreateOrderRequestForInitialSave())));
+            ApplicationData.Instance.SaveOfflineOrderToStorage();
+            RefreshSelectedOrder();
+        }
+
+        /// <summary>
+        /// Makes the user the one working the lock screen (null when the screen locks again) and
+        /// refreshes the register for that user.
+        /// </summary>
+        public void SetAndSwitchLockScreenUser2(User user)
+        {
+            ApplicationData.Instance.LockScreenUser = user;
+            RefreshSelectedOrder();
+        }
+
+        /// <summary>
+        /// Builds the inventory line (the food item a tee time, group check-in or punch-card rate
+        /// sells) for the given item at the given unit price. The item is looked up in the selected
+        /// course's menus by its id (or detail id) and copied the way a menu click copies it;
+        /// quantity is the number of players or rate uses. The price comes from the pricing plan,
+        /// or from the plan itself when no price is given; web bookings keep the price they were
+        /// booked at. Returns null when the item is not on the course's menus.
+        /// </summary>
+        public OrderDetails AddTeeTimeInventory2(long courseFoodItemId, int quantity, PriceInfo priceInfo, double? price, bool isWebBooking = false)
+        {
+            var menuItems = ApplicationData.Instance.SelectedCourse?.Menus?
+                .Where(m => m.SubCategory != null)
+                .SelectMany(m => m.SubCategory)
+                .Where(sc => sc.MenuItems != null)
+                .SelectMany(sc => sc.MenuItems)
+                .ToList() ?? new List<MenuItem>();
+            var menuItem = menuItems.FirstOrDefault(x => x.Id == courseFoodItemId)
+                           ?? menuItems.FirstOrDefault(x => x.CourseFoodItemDetailID == courseFoodItemId);
+            if (menuItem == null)
+            {
+                return null;
+            }
+
+            var line = Newtonsoft.Json.JsonConvert.DeserializeObject<OrderDetails>(Newtonsoft.Json.JsonConvert.SerializeObject(menuItem));
+            var unitPrice = Convert.ToDecimal(price ?? priceInfo?.Price ?? Convert.ToDouble(menuItem.SellingPrice));
+            if (quantity <= 0)
+            {
+                quantity = 1;
+            }
+            line.ID = 0;
+            line.CourseFoodItemDetailId = menuItem.Id;
+            line.CategoryID = menuItem.CategoryID;
+            line.DepartmentName = menuItem.DepartmentName;
+            line.MealCourseTypeList = ApplicationData.Instance.MealCourseTypes;
+            line.ItemQuantity = quantity;
+            line.IndivisualUnitPrice = unitPrice;
+            line.IndivisualSellingPrice = unitPrice;
+            line.UnitListPrice = unitPrice;
+            line.SellingPrice = unitPrice * quantity;
+            line.Amount = unitPrice * quantity;
+            line.SelectedOptions = new ObservableCollection<MenuOption>();
+            line.SelectedOptionCategories = new ObservableCollection<MenuOptionCategory>();
+            line.ComboOrderDetails = new ObservableCollection<ComboOrderDetail>();
+            line.PosUniqueItemNumber = Guid.NewGuid();
+            line.OrderLineItemTax = LoadOrderLineItemTax(line);
+            line.OrderLineItemServiceCharge = LoadOrderLineItemServiceCharge(line);
+            return line;
+        }
+
+        /// <summary>
+        /// Same as AddTeeTimeInventory2; kept for the callers that use the first name.
+        /// </summary>
+        public OrderDetails AddTeeTimeInventory(long courseFoodItemId, int quantity, PriceInfo priceInfo, double? price, bool isWebBooking = false)
+        {
+            return AddTeeTimeInventory2(courseFoodItemId, quantity, priceInfo, price, isWebBooking);
+        }
+
+        /// <summary>
+        /// Reopens a sold or saved order on the register: an open tab with the same ID is simply
+        /// selected; otherwise the order is fetched from the server and put back as a tab.
+        /// </summary>
+        public void ReopenOrder(CustomerOrder order)
+        {
+            ReopenCustomerOrder(order, false);
+        }
+
+        /// <summary>
+        /// Puts a copy of an order on the register as a new, unsaved and unpaid tab.
+        /// </summary>
+        public void ReopenOrderAsNewOrder(CustomerOrder order)
+        {
+            ReopenCustomerOrder(order, true);
+        }
+
+        private void ReopenCustomerOrder(CustomerOrder order, bool asNewOrder)
+        {
+            if (order?.ID == null)
+            {
+                EndReopenPopup(false);
+                return;
+            }
+            if (!asNewOrder)
+            {
+                var openTab = ApplicationData.Instance.POSOrders.FirstOrDefault(o => o.ID == order.ID);
+                if (openTab != null)
+                {
+                    ApplicationData.Instance.SelectedPOSOrderIndex = ApplicationData.Instance.POSOrders.IndexOf(openTab);
+                    ShowReopenedOrder();
+                    return;
+                }
+            }
+            POSApp.Data.Repository.POSDataAccess.GetOrderDetails(order.ID.ToString(), response =>
+            {
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    {
+                        EndReopenPopup(false);
+                        LogoutonUnAuthorizedAccess();
+                        return;
+                    }
+                    OrderDetailResponseBody body = null;
+                    if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                    {
+                        body = Newtonsoft.Json.JsonConvert.DeserializeObject<OrderDetailResponseBody>(response.Content);
+                    }
+                    var detail = body?.Record?.Order;
+                    if (detail == null)
+                    {
+                        EndReopenPopup(false);
+                        System.Windows.MessageBox.Show(body?.Message ?? "The order could not be loaded.", System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
+                        return;
+                    }
+                    // Members are matched by name; a member whose shape differs between the sold
+                    // order and the tab is skipped rather than failing the whole reopen.
+                    var settings = new Newtonsoft.Json.JsonSerializerSettings { Error = (s, e) => e.ErrorContext.Handled = true };
+                    var posOrder = Newtonsoft.Json.JsonConvert.DeserializeObject<POSOrder>(Newtonsoft.Json.JsonConvert.SerializeObject(detail, settings), settings);
+                    posOrder.IsCompleted = false;
+                    if (asNewOrder)
+                    {
+                        posOrder.ID = 0;
+                        posOrder.PrimaryOrderId = null;
+                        posOrder.PaymentMethods2 = null;
+                        posOrder.PaymentList = null;
+                        posOrder.TotalPaid = null;
+                    }
+                    if (ApplicationData.Instance.CurrentTerminal?.LockScreen == true && ApplicationData.Instance.LockScreenUser != null && ApplicationData.Instance.LockScreenUser.Id != null)
+                    {
+                        posOrder.OrderCourseUsers = new List<OrderCourseUser> { new OrderCourseUser { AdminUserId = Convert.ToInt64(ApplicationData.Instance.LockScreenUser.Id) } };
+                    }
+                    ApplicationData.Instance.AddOrder(posOrder);
+                    ShowReopenedOrder();
+                }));
+            });
+        }
+
+        private void ShowReopenedOrder()
+        {
+            EventAggregator.GetEvent<POSApp.Events.SelectedOrderChanged>().Publish(null);
+            RefreshSelectedOrder();
+            EventAggregator.GetEvent<POSApp.Events.TopMenuSelectEvent>().Publish(TopMenuTab.POS);
+            EndReopenPopup(true);
+        }
+
+        /// <summary>
+        /// Hides the reopen popup's spinner and lets the user use it again; after a reopen the
+        /// popup is closed.
+        /// </summary>
+        private void EndReopenPopup(bool close)
+        {
+            if (reopenOrdersPopupView2 == null)
+            {
+                return;
+            }
+            reopenOrdersPopupView2.viewModel.SpinnerVisibility = System.Windows.Visibility.Hidden;
+            reopenOrdersPopupView2.IsEnabled = true;
+            if (close)
+            {
+                reopenOrdersPopupView2.CloseWindow();
+                reopenOrdersPopupView2 = null;
+            }
         }
     }
 }

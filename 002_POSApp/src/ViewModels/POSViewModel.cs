@@ -2056,7 +2056,7 @@ namespace POSApp.ViewModels
 				window.AddAction("Permanently Delete", 1, System.Windows.Media.Colors.Red, System.Windows.Media.Colors.White);
 				window.AddAction("Close", 2, System.Windows.Media.Colors.Gray, System.Windows.Media.Colors.Black);
 				window.ShowDialog();
-				WindowActionModel res = window.SelectedAction;
+				MultiPurposeMessageWindowAction res = window.SelectedAction;
 				if (res != null)
 				{
 					// Result code 0 is "Move to Pull Tabs" and 1 is "Permanently Delete"; code 2,

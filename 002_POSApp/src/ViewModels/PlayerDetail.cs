@@ -191,7 +191,7 @@ namespace POSApp.ViewModels
                     EmalAddress = value.Email;
                     LastName = value.LastName;
                     MobileNum = value.MobileNo;
-                    GolferId = value.GolferID;
+                    GolferId = (int?)value.GolferID;
                     CustomerId = value.CustomerId;
                     // A customer with no course membership clears MemberNum to null.
                     MemberNum = value.CourseMemberShip?.MembershipId;

@@ -1,3 +1,4 @@
+using POSApp.App_Code;
 using POSApp.Common;
 using POSApp.Data.Repository;
 using POSApp.Models;

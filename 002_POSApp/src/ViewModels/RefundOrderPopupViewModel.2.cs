@@ -76,6 +76,7 @@ namespace POSApp.ViewModels
                         UiInstructionIsEnabled = false;
                     }
 
+                    OrderInformation = refundOrderResponseBody.Record.Order;
                     var orders = refundOrderResponseBody.Record.Order.ItemsOrdered;
                     OrderedItems = new ObservableCollection<OrderDetailMenuItem>(orders);
                     RefundedOrdersItems = new ObservableCollection<OrderDetail>(refundOrderResponseBody.Record.RefundedOrders);

@@ -20,6 +20,11 @@ namespace POSApp.ViewModels
     public partial class RefundOrderPopupViewModel : ViewModelBase
     {
         /// <summary>
+        /// The order being refunded, as the server returned it.
+        /// </summary>
+        public POSApp.Data.DataModels.Sales.OrderDetail OrderInformation { get; set; }
+
+        /// <summary>
         /// Drops every tee-booking member line tied to this booking.
         /// </summary>
         private void Remove_Tee_Booking_Section(dynamic id)

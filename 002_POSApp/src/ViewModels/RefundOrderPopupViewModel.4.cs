@@ -213,5 +213,6 @@ namespace POSApp.ViewModels
         public string ItemType { get => itemType; set { itemType = value; RaisePropertyChanged(nameof(ItemType)); } }
         public string Title { get => title; set { title = value; RaisePropertyChanged((nameof(Title))); } }
         public int Quantity { get => quantity; set { quantity = value; RaisePropertyChanged((nameof(Quantity))); } }
+        public long? UnitLoyaltyPoint { get; set; }
     }
 }

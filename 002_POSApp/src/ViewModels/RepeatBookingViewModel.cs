@@ -18,6 +18,8 @@ using Newtonsoft.Json;
 using Customer = POSApp.Data.DataModels.Customer;
 using static POSApp.Common.Enums;
 
+using HttpStatusCode = System.Net.HttpStatusCode;
+
 namespace POSApp.ViewModels
 {
     /// <summary>

@@ -343,7 +343,7 @@ namespace POSApp.ViewModels
                 slot.Description = item.Description;
                 // A slot with no event is a plain block. A slot linked to an event is an event
                 // block.
-                slot.Type = item.EventId == null ? TeeBlockSlotType.New : TeeBlockSlotType.Event;
+                slot.Type = item.EventId == null ? TeeBlockSlotType.BlockedSlot : TeeBlockSlotType.Event;
                 slot.EventId = item.EventId;
                 slot.BlockType = item.BlockType;
                 slot.TeeBlockedSlotRepetitionRule = item.TeeBlockedSlotRepetitionRule;

@@ -54,7 +54,7 @@ namespace POSApp.ViewModels
                 // plain Block.
                 block.Type = item.EventId.HasValue
                     ? TeeBlockSlotType.EventSchedule
-                    : TeeBlockSlotType.Block;
+                    : TeeBlockSlotType.BlockedSlot;
                 block.EventId = item.EventId;
 
                 block.EventScheduleId = item.EventScheduleId;
@@ -158,7 +158,7 @@ namespace POSApp.ViewModels
                 // schedule methods.
                 block.Type = item.EventId.HasValue
                     ? TeeBlockSlotType.Event
-                    : TeeBlockSlotType.Block;
+                    : TeeBlockSlotType.BlockedSlot;
                 block.EventId = item.EventId;
                 // BlockType, IsVirtual and the repetition rule are copied before the icon helpers
                 // run below, since those helpers receive the whole block.
@@ -255,7 +255,7 @@ namespace POSApp.ViewModels
 
                 block.Type = item.EventId.HasValue
                     ? TeeBlockSlotType.EventSchedule
-                    : TeeBlockSlotType.Block;
+                    : TeeBlockSlotType.BlockedSlot;
                 block.EventId = item.EventId;
 
                 block.EventScheduleId = item.EventScheduleId;
@@ -341,7 +341,7 @@ namespace POSApp.ViewModels
 
                 block.Type = item.EventId.HasValue
                     ? TeeBlockSlotType.Event
-                    : TeeBlockSlotType.Block;
+                    : TeeBlockSlotType.BlockedSlot;
                 block.EventId = item.EventId;
                 block.BlockType = item.BlockType;
                 block.IsVirtual = item.IsVirtual;
@@ -435,7 +435,7 @@ namespace POSApp.ViewModels
 
                 block.Type = item.EventId.HasValue
                     ? TeeBlockSlotType.EventSchedule
-                    : TeeBlockSlotType.Block;
+                    : TeeBlockSlotType.BlockedSlot;
                 block.EventId = item.EventId;
 
                 block.EventScheduleId = item.EventScheduleId;

@@ -24,6 +24,8 @@ using Color = System.Windows.Media.Color;
 
 #endregion Namespaces
 
+using HttpStatusCode = System.Net.HttpStatusCode;
+
 namespace POSApp.ViewModels
 {
     public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification

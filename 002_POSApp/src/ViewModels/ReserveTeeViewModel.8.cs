@@ -97,7 +97,7 @@ namespace POSApp.ViewModels
                 {
                     HandleResponseMessage(
                         message: "Start time should be later than now.",
-                        messageType: null);
+                        response: null);
                     return;
                 }
             }
@@ -107,7 +107,7 @@ namespace POSApp.ViewModels
             {
                 HandleResponseMessage(
                     message: "End time cannot be smaller than start time.",
-                    messageType: null);
+                    response: null);
                 return;
             }
 
@@ -115,7 +115,7 @@ namespace POSApp.ViewModels
             {
                 HandleResponseMessage(
                     message: "Number of golfler should be more than zero.",
-                    messageType: null);
+                    response: null);
 
                 return;
             }
@@ -129,7 +129,7 @@ namespace POSApp.ViewModels
             {
                 HandleResponseMessage(
                     message: "At least one Group Price is Mandatory.",
-                    messageType: null);
+                    response: null);
                 return;
             }
 
@@ -263,7 +263,7 @@ namespace POSApp.ViewModels
                     {
                         HandleResponseMessage(
                             message: "Turn End time cannot be smaller than Turn start time.",
-                            messageType: null);
+                            response: null);
                         return;
                     }
 

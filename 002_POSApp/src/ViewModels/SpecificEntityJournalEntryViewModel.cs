@@ -1,3 +1,4 @@
+using POSApp.App_Code;
 using Microsoft.Practices.Prism.Commands;
 using POSApp.DialogWindows;
 using POSApp.Models;

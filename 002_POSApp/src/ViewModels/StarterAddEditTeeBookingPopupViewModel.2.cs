@@ -41,7 +41,7 @@ namespace POSApp.ViewModels
             request.AddHeader("Content-Type", "application/json");
             var tokenSource = new CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, tokenSource.Token);
-            var responses = JsonConvert.DeserializeObject<RootObject>(response.Content);
+            var responses = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
 
 
             if (responses.Record != null)

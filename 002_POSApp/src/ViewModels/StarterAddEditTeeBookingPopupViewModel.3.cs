@@ -191,7 +191,7 @@ namespace POSApp.ViewModels
             // ConfigureAwait(true) resumes on the caller's context, so the alert and message box
             // below run on the UI thread when called from it.
             IRestResponse response = await client.ExecuteTaskAsync(request, cancellationToken.Token).ConfigureAwait(true);
-            var content = JsonConvert.DeserializeObject<RootObject>(response.Content);
+            var content = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
             // A response without a Record is ignored silently, including failures where Content
             // does not deserialize.
             if (content.Record != null)
@@ -210,7 +210,7 @@ namespace POSApp.ViewModels
                     {
                         // The day's response is stored only when none is cached yet; an existing
                         // cached response is kept and the fresh one dropped.
-                        ApplicationData.Instance.TeeBookingsOnDateResponse = ApplicationData.Instance.TeeBookingsOnDateResponse == null ? JsonConvert.DeserializeObject<RootObject>(response.Content) : ApplicationData.Instance.TeeBookingsOnDateResponse;
+                        ApplicationData.Instance.TeeBookingsOnDateResponse = ApplicationData.Instance.TeeBookingsOnDateResponse == null ? JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content) : ApplicationData.Instance.TeeBookingsOnDateResponse;
                     }
                 }
                 catch (Exception ex)

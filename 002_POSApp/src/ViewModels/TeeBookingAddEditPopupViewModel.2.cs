@@ -255,7 +255,7 @@ namespace POSApp.ViewModels
             restRequest.AddHeader("Content-Type", "application/json");
             CancellationTokenSource source = new CancellationTokenSource();
             var res = await restClient.ExecuteTaskAsync(restRequest, source.Token);
-            RootObject jsonOutputObj = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(res.Content);
+            var jsonOutputObj = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(res.Content);
             // A response with no Record is ignored without any alert.
             if (jsonOutputObj.Record != null)
             {

@@ -562,7 +562,7 @@ namespace POSApp.ViewModels
                                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                                 {
                                     IsBusy = false;
-                                    AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), timeout: 2000);
+                                    AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), duration: 2000);
                                 }));
                                 return;
                             }
@@ -599,13 +599,13 @@ namespace POSApp.ViewModels
                                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                                 {
                                     IsBusy = false;
-                                    AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), timeout: 2000);
+                                    AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), duration: 2000);
                                 }));
                             }
                         }
                         else
                         {
-                            HandleUnprocessableResponseErrorMessage(silentFail: true);
+                            HandleUnprocessableResponseErrorMessage(alertUser: false);
                             IsBusy = false;
                         }
                     });
@@ -682,7 +682,7 @@ namespace POSApp.ViewModels
                             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                             {
                                 IsBusy = false;
-                                AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), timeout: 2000);
+                                AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), duration: 2000);
                             }));
                         }
                         else if (IsCheckinRequired == "Y")
@@ -734,7 +734,7 @@ namespace POSApp.ViewModels
                             {
                                 IsBusy = false;
                                 addEditTeeBookingPopupView.Close();
-                                AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), timeout: 2000);
+                                AlertManager.ShowAlert(responseResult.SelectToken("Message").Value<JValue>().ToString(), duration: 2000);
                             }));
                         }
                     });
@@ -763,7 +763,7 @@ namespace POSApp.ViewModels
                 // An edit request is sent only for a plain save or when the form has changes. An
                 // unchanged booking goes straight to check-in, quick pay or split using the stored
                 // data.
-                if (bookingConfiguration == null || this.isDirty)
+                if (bookingConfiguration == null || isDirty)
                 {
                     EditTeeBookingRequestBody teeBook = new EditTeeBookingRequestBody()
                     {
@@ -898,7 +898,7 @@ namespace POSApp.ViewModels
                                             {
                                                 LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.Settings.LoadEventArgs());
                                             }
-                                            AlertManager.ShowAlert(message, timeout: 2000);
+                                            AlertManager.ShowAlert(message, duration: 2000);
                                         }
                                         else if (ShouldSplit == "Y")
                                         {
@@ -968,27 +968,27 @@ namespace POSApp.ViewModels
                                     }
                                     else if (!string.IsNullOrEmpty(message))
                                     {
-                                        AlertManager.ShowAlert(message, timeout: 2000);
+                                        AlertManager.ShowAlert(message, duration: 2000);
                                     }
                                 }
                                 else
                                 {
-                                    HandleUnprocessableResponseErrorMessage(silentFail: true);
+                                    HandleUnprocessableResponseErrorMessage(alertUser: false);
                                 }
                             }));
                         });
                     }
                 }
-                else if (IsCheckinRequired == "Y" && !this.isDirty)
+                else if (IsCheckinRequired == "Y" && !isDirty)
                 {
                     // TeeCheckInID falls back to 0 when no check-in ID is held.
                     this.CheckinBooking(TeeCheckInID.GetValueOrDefault());
                 }
-                else if (IsQuickPay == "Y" && !this.isDirty)
+                else if (IsQuickPay == "Y" && !isDirty)
                 {
                     this.QuickPayBooking(TeeCheckInID.GetValueOrDefault());
                 }
-                else if (ShouldSplit == "Y" && !this.isDirty)
+                else if (ShouldSplit == "Y" && !isDirty)
                 {
                     // The tee date is looked up from the booking ID because no edit response is
                     // available on this path.

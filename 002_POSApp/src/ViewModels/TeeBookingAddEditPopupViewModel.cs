@@ -944,7 +944,7 @@ namespace POSApp.ViewModels
             var source = new CancellationTokenSource();
 
             var res1 = await client.ExecuteTaskAsync(request, source.Token);
-            var res = JsonConvert.DeserializeObject<RootObject>(res1.Content);
+            var res = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(res1.Content);
             // A response without Record is treated the same as an empty tee schedule, and IsBusy
             // is cleared so the busy state does not stay on.
             if (res.Record != null)

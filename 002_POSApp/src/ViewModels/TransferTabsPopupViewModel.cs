@@ -283,7 +283,7 @@ namespace POSApp.ViewModels
 
             var courseid = ApplicationData.Instance.SelectedCourse.ID;
 
-            DataAccess.GetCourseUsers(selectedClubId: DataAccess.GetClub().ClubId, actionCallback: async (x) =>
+            DataAccess.GetCourseUsers(DataAccess.GetClub().ClubId, async (x) =>
             {
                 CourseUsersResponse courseUserResponse = null;
                 // This branch only repeats the default null. Any status other than OK ends in the

@@ -20,6 +20,7 @@ using Newtonsoft.Json.Linq;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using POSApp.Views.Reports;
+using CustomerForExcel = POSApp.Views.CRM.CustomerForExcel;
 
 namespace POSApp.Views
 {

@@ -387,6 +387,46 @@ namespace POSApp.Views
             });
         }
 
+        /// <summary>
+        /// The group booking copied or cut last; null when the last copy or cut was of single
+        /// bookings, so Paste takes the single-booking path.
+        /// </summary>
+        private TeeGroupBookingClone TeeGroupBookingCloneData;
+
+        private bool IsGolfLeagueChekinMode;
+
+        /// <summary>
+        /// The slot whose menu was clicked, while its handlers run.
+        /// </summary>
+        private TeeBlockSlot slot1;
+
+        private void TeeBooking_PasteClick(object sender, MouseButtonEventArgs e, string holeGroup)
+        {
+            var scheduleView = sender as RadScheduleView;
+            var model = scheduleView?.DataContext as ReserveTeeViewModel;
+            if (model == null || model.Interval == null)
+            {
+                return;
+            }
+            Slot holeTimeSlot = scheduleView.SelectedSlot;
+            if (holeTimeSlot == null)
+            {
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    RadWindow.Alert(new TextBlock() { Text = "Slot not found", TextWrapping = TextWrapping.Wrap, Width = 250 });
+                }));
+                return;
+            }
+            model.PasteTeeBooking(new TeeBookingClone()
+            {
+                EndTime = holeTimeSlot.End.TimeOfDay,
+                StartTime = holeTimeSlot.Start.TimeOfDay,
+                TeeDate = holeTimeSlot.Start.Date.ToString("yyyy-MM-dd"),
+                HoleGroup = holeGroup,
+                CurrentTerminalId = ApplicationData.Instance.CurrentTerminal.Id,
+            });
+        }
+
         private void TeeGroupBooking_PasteClick(object sender, MouseButtonEventArgs e, string holeGroup)
         {
             if (sender is RadScheduleView)

@@ -113,7 +113,7 @@ namespace POSApp.Views
             if (CustomerOrder == null)
                 return;
             // Other receipt settings do nothing on double-click.
-            if (ApplicationData.Instance.ShowReceipts == ShowReceipts.HTML)
+            if (ApplicationData.Instance.ShowReceipts == System.Windows.Visibility.Visible)
             {
                 viewModel.OpenReceiptCommand.Execute(CustomerOrder);
             }

@@ -30,6 +30,7 @@ namespace POSApp.Data.DataModels.CRM
         public string Email { get; set; }
         public string MobileNo { get; set; }
         public string Address { get; set; }
+        public string Gender { get; set; }
         public CustomerCourseMemberShip CourseMemberShip { get; set; }
     }
     public class Customer

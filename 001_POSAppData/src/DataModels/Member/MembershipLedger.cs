@@ -5,7 +5,7 @@ namespace POSApp.Data.DataModels.Member
     {
         public decimal? Amount { get; set; }
         public decimal? Balance { get; set; }
-        public DateTime CreatedAt { get; set; }
+        public DateTime? CreatedAt { get; set; }
         public string Description { get; set; }
         public long? Id { get; set; }
         public long? OrderID { get; set; }

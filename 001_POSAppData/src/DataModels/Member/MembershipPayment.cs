@@ -5,5 +5,13 @@ namespace POSApp.Data.DataModels.Member
         public string MembershipId { get; set; }
         public decimal? PaymentAmount { get; set; }
         public decimal? Total { get; set; }
+
+        /// <summary>
+        /// Drops any discount: the line total goes back to the amount paid for the membership.
+        /// </summary>
+        public void ResetPrice()
+        {
+            Total = PaymentAmount;
+        }
     }
 }

@@ -4,6 +4,10 @@ namespace POSApp.Data.DataModels.POSTS
 {
     public class PostGroup
     {
+        public long? Id { get; set; }
+
+        public long? PostId { get; set; }
+
         public CustomersGroup CustomersGroup { get; set; }
     }
 }

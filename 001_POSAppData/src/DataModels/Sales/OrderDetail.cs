@@ -21,6 +21,7 @@ namespace POSApp.Data.DataModels.Sales
         public DateTime? PaidAt { get; set; }
         public string PaymentStatus { get; set; }
         public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
+        public List<OrderDetailMenuItem> ScheduleFeeDetails { get; set; }
         public List<OrderLineItem> OrderLineItems { get; set; }
         public List<OrderRefundItem> OrderRefunds { get; set; }
         public List<TeeBooking> TeeBookings { get; set; }

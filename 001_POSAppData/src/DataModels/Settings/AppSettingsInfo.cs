@@ -4,6 +4,7 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class AppSettingsInfo
     {
+        public DateTime CurrentClubDate { get; set; }
         public string CustomerReceiptFooterText { get; set; }
         public bool IsTextMessagingEnabled { get; set; }
         public string PrintCartAgreementReceiptText { get; set; }
@@ -14,7 +15,7 @@ namespace POSApp.Data.DataModels.Settings
         public string TerminalSpecificCloverConnectIntegration { get; set; }
         public string EnableOnDemand { get; set; }
         public string ActivitiesDurationAvailableOnline { get; set; }
-        public int CourseId { get; set; }
+        public long CourseId { get; set; }
         public string CourseTimeZone { get; set; }
         public string DefaultActivityDuration { get; set; }
         public string EnableDeliveryOrder { get; set; }
@@ -33,7 +34,7 @@ namespace POSApp.Data.DataModels.Settings
         public string RequireCreditCardToHoldActivityReservationsForSpecificDays { get; set; }
         public string TeeBookingTermsandConditions { get; set; }
         public string TimeZone { get; set; }
-        public int UserId { get; set; }
+        public long UserId { get; set; }
         public bool AllowDateSpecificEventLedgerAdjustments { get; set; }
         public string AllowDateSpecificLedgerAdjustments { get; set; }
         public bool AllowDebitPinEntry { get; set; }

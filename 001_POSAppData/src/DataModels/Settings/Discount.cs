@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 
 namespace POSApp.Data.DataModels.Settings
@@ -14,6 +15,9 @@ namespace POSApp.Data.DataModels.Settings
         public decimal? ValueAmount { get; set; }
         public decimal? ValuePercentage { get; set; }
         public string ValueType { get; set; }
+        public bool IsDeleted { get; set; }
+        /// <summary>Per-department percentages; a discount with rules is applied line by line.</summary>
+        public List<DiscountDepartmentRule> DepartmentRules { get; set; }
         public void EnbaleDiscountRule()
         {
             IsDiscountRuleEnabled = true;

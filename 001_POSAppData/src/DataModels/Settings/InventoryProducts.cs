@@ -45,6 +45,8 @@ namespace POSApp.Data.DataModels.Settings
         public bool IsEditable { get; set; }
         public TaxGroup TaxGroup { get; set; }
         public TaxGroup ServiceChargeTaxGroup { get; set; }
+        public long? TaxGroupId { get; set; }
+        public bool IsUpdate { get; set; }
         public long SubDepartmentId { get; set; }
         public long CategoryId { get; set; }
         public string EventDescription { get; set; }

@@ -7,5 +7,6 @@ namespace POSApp.Data.DataModels.Settings
         public long? DiscountId { get; set; }
         public string Highlight { get; set; }
         public long ID { get; set; }
+        public Discount DiscountDetails { get; set; }
     }
 }

@@ -874,9 +874,9 @@ namespace POSApp.ViewModels.Report
             var toDate = ToDate.ToString();
             ExcelUtility.WriteDataTableToExcel(
                 ListToDatatableConvertUtility.ConvertToDataTable(excelData),
-                worksheetTitle: "Cash Payout Report",
-                excelTitle: "CashPayoutsReport",
-                fileName: "CashPayoutsReport",
+                worksheetName: "Cash Payout Report",
+                ReporType: "CashPayoutsReport",
+                saveAsLocation: "CashPayoutsReport",
                 from: fromDate,
                 to: toDate,
                 isFolder: false
@@ -924,9 +924,9 @@ namespace POSApp.ViewModels.Report
 
                             ExcelUtility.WriteDataTableToExcel(
                                 ListToDatatableConvertUtility.ConvertToDataTable(CashPayoutExcelData),
-                                worksheetTitle: "Cash Payout Report",
-                                excelTitle: "CashPayoutReport",
-                                fileName: "CashPayoutReport",
+                                worksheetName: "Cash Payout Report",
+                                ReporType: "CashPayoutReport",
+                                saveAsLocation: "CashPayoutReport",
                                 from: FromDate.ToString(),
                                 to: ToDate.ToString(),
                                 isFolder: false

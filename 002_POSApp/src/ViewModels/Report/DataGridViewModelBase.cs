@@ -159,8 +159,8 @@ namespace POSApp.ViewModels.Report
 			set;
 		}
 		#region Data Availaiblitiy Props
-		private ObservableCollection<object> _DataSource;
-		public ObservableCollection<object> DataSource
+		private ObservableCollection<dynamic> _DataSource;
+		public ObservableCollection<dynamic> DataSource
 		{
 			get { return _DataSource; }
 			// The event name "Datasource" differs in case from the property name, so bindings on

@@ -1,0 +1,11 @@
+namespace POSApp.Data.DataModels.POSTS
+{
+    public class CustomerGroupListResponse
+    {
+        public CustomerGroupListRecord Record { get; set; }
+
+        public int Status { get; set; }
+
+        public string Message { get; set; }
+    }
+}

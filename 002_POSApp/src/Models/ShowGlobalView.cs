@@ -1,0 +1,7 @@
+namespace POSApp.Models
+{
+    public enum ShowGlobalView
+    {
+        No
+    }
+}

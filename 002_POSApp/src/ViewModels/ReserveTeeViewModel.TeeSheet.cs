@@ -1,0 +1,256 @@
+using Newtonsoft.Json;
+using POSApp.Common;
+using POSApp.Data.DataModels;
+using POSApp.Data.Repository;
+using POSApp.Notations;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net;
+using System.Windows;
+using Telerik.Windows.Controls.ScheduleView;
+
+namespace POSApp.ViewModels
+{
+    public partial class ReserveTeeViewModel
+    {
+        /// <summary>
+        /// State of the new booking window the tee sheet opens: the booking, the window sizes,
+        /// the chosen times and the player names.
+        /// </summary>
+        public int TeebookingId { get; set; }
+        /// <summary>
+        /// The shotgun booking being edited; 0 for a new one.
+        /// </summary>
+        private long TeeShotGunBookingId { get; set; }
+        public bool IsEdit { get; set; }
+        public double WindowHeight { get; set; }
+        public double WindowWidth { get; set; }
+        public double WindowMinHeight { get; set; }
+        public double WindowMinWidth { get; set; }
+        public double WindowMaxHeight { get; set; }
+        public double WindowMaxWidth { get; set; }
+        public int SelectedStartHour { get; set; }
+        public int SelectedEndHour { get; set; }
+        public string StartMin { get; set; }
+        public string EndMin { get; set; }
+        public string CustomerName2 { get; set; }
+        public string CustomerName3 { get; set; }
+        public string CustomerName4 { get; set; }
+        public string CustomerName5 { get; set; }
+        public string CustomerName6 { get; set; }
+        public string CustomerName7 { get; set; }
+        public string CustomerName8 { get; set; }
+        public string CustomerName9 { get; set; }
+        public string CustomerName10 { get; set; }
+
+        /// <summary>
+        /// Loads the tee sheet of SelectedDate for the selected course into
+        /// ApplicationData.Instance.TeeBookingsOnDateResponse and rebuilds the board from it.
+        /// </summary>
+        public void GetData(object param = null, bool showBusy = true)
+        {
+            if (ApplicationData.Instance.SelectedCourse == null) return;
+            if (showBusy)
+            {
+                IsBusy = true;
+            }
+            POSDataAccess.GetTeeBookings(SelectedDate, ApplicationData.Instance.SelectedCourse.ID, x =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
+                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (x.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleUnprocessableResponseErrorMessage(true, x);
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(x.Content);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    ApplicationData.Instance.TeeBookingsOnDateResponse = response;
+                    ShowTeeBookingStatusCounts();
+                    PrepareAppointments();
+                    ShowTeeBookingsByFiltering();
+                }));
+            });
+        }
+
+        /// <summary>
+        /// Builds the bookings and the special slots (blocks, events, group and shotgun bookings)
+        /// of each hole group from the cached tee sheet.
+        /// </summary>
+        public void PrepareAppointments()
+        {
+            var record = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record;
+            if (record == null) return;
+
+            var slots = record.TeeBookingSlots ?? new List<TeeBookingSlot>();
+            CreateAppointmentsMiddle(slots.Where(s => IsHoleGroup(s.HoleGroup, "front")).ToList());
+            frontTeeBookings = MiddleTeeBookings;
+            foreach (var appointment in frontTeeBookings)
+            {
+                appointment.Resources.Clear();
+                if (FrontResourceTypes != null && FrontResourceTypes.Any(x => x.Resources.Any(y => y.ResourceName == ApplicationData.Instance.Settings.FrontImplementation)))
+                {
+                    appointment.Resources.Add(new Resource(ApplicationData.Instance.Settings.FrontImplementation, "FrontCommon"));
+                }
+            }
+            CreateAppointmentsBack(slots.Where(s => IsHoleGroup(s.HoleGroup, "back")).ToList());
+            CreateAppointmentsMiddle(slots.Where(s => IsHoleGroup(s.HoleGroup, "middle")).ToList());
+
+            var blocked = record.TeeBlockedSlots ?? new List<TeeBlockedSlot>();
+            var events = record.EventSchedules ?? new List<EventSchedule>();
+            var groups = record.TeeGroupBookingSlots ?? new List<TeeGroupBookingSlot>();
+            var shotGuns = record.TeeShotGunBookingSlots ?? new List<TeeShotGunBookingSlot>();
+
+            SpecialSlots = new ObservableCollection<Slot>(
+                CreateBlockedSlotsFront(blocked.Where(s => IsHoleGroup(s.HoleGroup, "front")).ToList())
+                .Concat(CreateEventScheduleSlotsFront(events.Where(s => IsHoleGroup(s.HoleGroup, "front")).ToList()))
+                .Concat(CreateGroupBookingSlotsFront(groups.Where(s => IsHoleGroup(s.HoleGroup, "front")).ToList()))
+                .Concat(CreateShotGunBookingSlotsFront(shotGuns.Where(s => IsHoleGroup(s.HoleGroup, "front")).ToList())));
+            SpecialSlotsBack = new ObservableCollection<Slot>(
+                CreateBlockedSlotsBack(blocked.Where(s => IsHoleGroup(s.HoleGroup, "back")).ToList())
+                .Concat(CreateEventScheduleBlockedSlotsBack(events.Where(s => IsHoleGroup(s.HoleGroup, "back")).ToList()))
+                .Concat(CreateGroupBookingSlotsBack(groups.Where(s => IsHoleGroup(s.HoleGroup, "back")).ToList()))
+                .Concat(CreateShotGunBookingSlotsBack(shotGuns.Where(s => IsHoleGroup(s.HoleGroup, "back")).ToList())));
+            SpecialSlotsMiddle = new ObservableCollection<Slot>(
+                CreateBlockedSlotsMiddle(blocked.Where(s => IsHoleGroup(s.HoleGroup, "middle")).ToList())
+                .Concat(CreateEventScheduleBlockedSlotsMiddle(events.Where(s => IsHoleGroup(s.HoleGroup, "middle")).ToList()))
+                .Concat(CreateGroupBookingSlotsMiddle(groups.Where(s => IsHoleGroup(s.HoleGroup, "middle")).ToList()))
+                .Concat(CreateShotGunBookingSlotsMiddle(shotGuns.Where(s => IsHoleGroup(s.HoleGroup, "middle")).ToList())));
+        }
+
+        /// <summary>
+        /// The exclamation icon marks a booking that still has an anonymous player.
+        /// </summary>
+        public Visibility GetExclamationiconVisibility(customAppt bkng)
+        {
+            return bkng.MemBerList != null && bkng.MemBerList.Any(m => m.IsAnonymous) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The clock icon marks virtual bookings only.
+        /// </summary>
+        public Visibility GetClockiconVisibility(customAppt bkng)
+        {
+            return bkng.IsVirtual ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The repeat icon shows whenever the booking has a repetition rule.
+        /// </summary>
+        public Visibility GetTwoCirclingArrowsnVisibility(customAppt bkng)
+        {
+            return bkng.TeeBookingRepetitionRule != null ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public Visibility GetNoteIconVisibility(customAppt bkng)
+        {
+            return string.IsNullOrWhiteSpace(bkng.Notes) ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        private static bool IsHoleGroup(string holeGroup, string name)
+        {
+            return string.Equals(holeGroup, name, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Puts the bookings built by PrepareAppointments on the three schedules.
+        /// </summary>
+        public void ShowTeeBookingsByFiltering()
+        {
+            Appointments = new ObservableCollection<customAppt>(frontTeeBookings ?? new List<customAppt>());
+            AppointmentsBack = new ObservableCollection<customAppt>(BackTeeBookings ?? new List<customAppt>());
+            AppointmentsMiddle = new ObservableCollection<customAppt>(MiddleTeeBookings ?? new List<customAppt>());
+        }
+
+        /// <summary>
+        /// Recounts the cached tee sheet's bookings by status after the cache has been changed.
+        /// </summary>
+        public void ShowTeeBookingStatusCounts()
+        {
+            var record = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record;
+            if (record?.TeeBookings == null) return;
+            record.AllTeeBookings = record.TeeBookings.Count;
+            record.AllReservedTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Reserved);
+            record.AllCheckedInTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.CheckedIn);
+            record.AllCancelledTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Cancelled);
+        }
+
+        /// <summary>
+        /// The booking that the tee booking slot of the given id belongs to, or null.
+        /// </summary>
+        public TeeBooking GetTeeBooking(int teeBookingSlotId)
+        {
+            return ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeBookingSlots?
+                .FirstOrDefault(s => s.ID == teeBookingSlotId)?.TeeBooking?.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Sends the new status of the booking; on success the callback gets the changed booking
+        /// and the sheet is reloaded, on failure it gets null.
+        /// </summary>
+        public void ChangeTeeBookingStatusOfBooking(TeeBooking teeBooking, string status, Action<TeeBooking> callback)
+        {
+            if (teeBooking == null) return;
+            IsBusy = true;
+            POSDataAccess.EditTeeBookings(new { id = teeBooking.Id, courseId = teeBooking.CourseId, status = status, isVirtual = teeBooking.IsVirtual, teeDate = teeBooking.TeeDate }, result =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
+                if (result.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (result.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(result.Content))
+                {
+                    HandleUnprocessableResponseErrorMessage(true, result);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => callback?.Invoke(null)));
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<EditTeeBookingResponseBody>(result.Content);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (response.Status == 0)
+                    {
+                        AlertManager.ShowAlert(response.Message);
+                        callback?.Invoke(null);
+                        return;
+                    }
+                    callback?.Invoke(response.Record?.TeeBooking);
+                    GetData(null, false);
+                }));
+            });
+        }
+
+        /// <summary>
+        /// Deletes the booking of the appointment and reloads the sheet.
+        /// </summary>
+        public void DeleteTeeBooking(customAppt appointment)
+        {
+            var teeBooking = appointment == null ? null : GetTeeBooking(appointment.ID);
+            if (teeBooking == null) return;
+            IsBusy = true;
+            POSDataAccess.DeleteTeeBookingAPI(teeBooking.Id, teeBooking.CourseId, teeBooking.IsVirtual, teeBooking.TeeDate, x =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
+                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (x.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleUnprocessableResponseErrorMessage(true, x);
+                    return;
+                }
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => GetData(null, false)));
+            });
+        }
+    }
+}

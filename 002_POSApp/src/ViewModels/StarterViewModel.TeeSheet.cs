@@ -1,0 +1,203 @@
+using Newtonsoft.Json;
+using POSApp.Common;
+using POSApp.Data.DataModels;
+using POSApp.Data.Repository;
+using POSApp.Notations;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net;
+using System.Windows;
+using Telerik.Windows.Controls.ScheduleView;
+
+namespace POSApp.ViewModels
+{
+    public partial class StarterViewModel
+    {
+        /// <summary>
+        /// Loads the tee sheet of SelectedDate for the selected course into
+        /// ApplicationData.Instance.TeeBookingsOnDateResponse and rebuilds the board from it.
+        /// </summary>
+        public void GetData()
+        {
+            if (ApplicationData.Instance.SelectedCourse == null) return;
+            IsBusy = true;
+            POSDataAccess.GetTeeBookings(SelectedDate, ApplicationData.Instance.SelectedCourse.ID, x =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
+                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (x.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleUnprocessableResponseErrorMessage(true, x);
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(x.Content);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    ApplicationData.Instance.TeeBookingsOnDateResponse = response;
+                    IsDataLoaded = true;
+                    ShowTeeBookingStatusCounts();
+                    PrepareAppointments();
+                    ShowTeeBookingsByFiltering();
+                    ShowTeeBookingsByFilteringInHeatMap();
+                }));
+            });
+        }
+
+        /// <summary>
+        /// Builds the front, back and middle bookings from the cached tee sheet; the middle ones
+        /// come from the front builder with the middle resource.
+        /// </summary>
+        public void PrepareAppointments()
+        {
+            var slots = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeBookingSlots;
+            if (slots == null) return;
+
+            CreateAppointmentsFront(slots.Where(s => string.Equals(s.HoleGroup, "middle", StringComparison.OrdinalIgnoreCase)).ToList());
+            MiddleTeeBookings = FrontTeeBookings;
+            foreach (var appointment in MiddleTeeBookings)
+            {
+                appointment.Resources.Clear();
+                if (MiddleResourceTypes != null && MiddleResourceTypes.Any(x => x.Resources.Any(y => y.ResourceName == ApplicationData.Instance.Settings.MiddleImplementation)))
+                {
+                    appointment.Resources.Add(new Resource(ApplicationData.Instance.Settings.MiddleImplementation, "MiddleCommon"));
+                }
+            }
+            CreateAppointmentsFront(slots.Where(s => string.Equals(s.HoleGroup, "front", StringComparison.OrdinalIgnoreCase)).ToList());
+            CreateAppointmentsBack(slots.Where(s => string.Equals(s.HoleGroup, "back", StringComparison.OrdinalIgnoreCase)).ToList());
+        }
+
+        /// <summary>
+        /// The exclamation icon marks a booking that still has an anonymous player.
+        /// </summary>
+        public Visibility GetExclamationiconVisibility(customAppt bkng)
+        {
+            return bkng.MemBerList != null && bkng.MemBerList.Any(m => m.IsAnonymous) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The clock icon marks virtual bookings only.
+        /// </summary>
+        public Visibility GetClockiconVisibility(customAppt bkng)
+        {
+            return bkng.IsVirtual ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The repeat icon shows whenever the booking has a repetition rule.
+        /// </summary>
+        public Visibility GetTwoCirclingArrowsnVisibility(customAppt bkng)
+        {
+            return bkng.TeeBookingRepetitionRule != null ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public Visibility GetNoteIconVisibility(customAppt bkng)
+        {
+            return string.IsNullOrWhiteSpace(bkng.Notes) ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Puts the bookings that match the chosen status filter on the three schedules.
+        /// </summary>
+        public void ShowTeeBookingsByFiltering()
+        {
+            Func<starterCustomAppt, bool> filter;
+            switch (SelectedSortByFilter)
+            {
+                case SortByFilter.NoShow: filter = a => a.NoShow; break;
+                case SortByFilter.CheckedIn: filter = a => a.Status == TeeBookingStatus.CheckedIn; break;
+                case SortByFilter.Cancelled: filter = a => a.Status == TeeBookingStatus.Cancelled; break;
+                case SortByFilter.Reserved: filter = a => a.Status == TeeBookingStatus.Reserved; break;
+                case SortByFilter.Raincheck: filter = a => a.Status == TeeBookingStatus.Raincheck; break;
+                default: filter = a => true; break;
+            }
+            Appointments = new ObservableCollection<starterCustomAppt>((FrontTeeBookings ?? new List<starterCustomAppt>()).Where(filter));
+            AppointmentsBack = new ObservableCollection<starterCustomAppt>((BackTeeBookings ?? new List<starterCustomAppt>()).Where(filter));
+            AppointmentsMiddle = new ObservableCollection<starterCustomAppt>((MiddleTeeBookings ?? new List<starterCustomAppt>()).Where(filter));
+        }
+
+        /// <summary>
+        /// Rebuilds the heat map rows of the club's hole groups from the filtered bookings.
+        /// </summary>
+        public void ShowTeeBookingsByFilteringInHeatMap()
+        {
+            var implementation = ApplicationData.Instance.Settings.TeeSheetResourceImplementation;
+            if (implementation == "Front Middle and Back")
+            {
+                addFrontMiddleBackData();
+            }
+            else if (implementation == "Front and Back")
+            {
+                addFrontBackData();
+            }
+            else
+            {
+                addFrontData();
+            }
+        }
+
+        /// <summary>
+        /// Recounts the cached tee sheet's bookings by status after the cache has been changed.
+        /// </summary>
+        public void ShowTeeBookingStatusCounts()
+        {
+            var record = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record;
+            if (record?.TeeBookings == null) return;
+            record.AllTeeBookings = record.TeeBookings.Count;
+            record.AllReservedTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Reserved);
+            record.AllCheckedInTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.CheckedIn);
+            record.AllCancelledTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Cancelled);
+        }
+
+        /// <summary>
+        /// The booking that the tee booking slot of the given id belongs to, or null.
+        /// </summary>
+        public TeeBooking GetTeeBooking(int teeBookingSlotId)
+        {
+            return ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeBookingSlots?
+                .FirstOrDefault(s => s.ID == teeBookingSlotId)?.TeeBooking?.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Sends the new status of the booking; on success the callback gets the changed booking
+        /// and the sheet is reloaded, on failure it gets null.
+        /// </summary>
+        public void ChangeTeeBookingStatusOfBooking(TeeBooking teeBooking, string status, Action<TeeBooking> callback)
+        {
+            if (teeBooking == null) return;
+            IsBusy = true;
+            POSDataAccess.EditTeeBookings(new { id = teeBooking.Id, courseId = teeBooking.CourseId, status = status, isVirtual = teeBooking.IsVirtual, teeDate = teeBooking.TeeDate }, result =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
+                if (result.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (result.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(result.Content))
+                {
+                    HandleUnprocessableResponseErrorMessage(true, result);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => callback?.Invoke(null)));
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<EditTeeBookingResponseBody>(result.Content);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (response.Status == 0)
+                    {
+                        AlertManager.ShowAlert(response.Message);
+                        callback?.Invoke(null);
+                        return;
+                    }
+                    callback?.Invoke(response.Record?.TeeBooking);
+                    GetData();
+                }));
+            });
+        }
+    }
+}
