@@ -36,6 +36,7 @@ namespace POSApp.Data.DataModels
         public bool ISOrderCollectCardPayment { get; set; }
         public List<OrderCourseUser> OrderCourseUsers { get; set; }
         public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
+        public DividedPayment DividedPayment { get; set; }
         /// <summary>
         /// Signature and tip are taken together on the signature screen, so a payment that allows
         /// either and has no PaymentSignature yet still needs that screen.

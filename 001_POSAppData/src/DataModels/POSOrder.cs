@@ -13,7 +13,7 @@ namespace POSApp.Data.DataModels
         /// Null for a primary order; a seat order holds its primary order's ID.
         /// </summary>
         public long? PrimaryOrderId { get; set; }
-        public ObservableCollection<Tip> Tips { get; set; }
+        public ObservableCollection<Tip> Tips { get; set; } = new ObservableCollection<Tip>();
         public List<PaymentDetails> PaymentList { get; set; }
 
         public Customer Customer { get; set; }

@@ -290,6 +290,16 @@ namespace POSApp.DialogWindows
         }
 
 
+        /// <summary>
+        /// The request that pays the selected player's share with the tender chosen here.
+        /// </summary>
+        public CreateOrderRequestBody DivideAndPay()
+        {
+            var request = viewModel.POSOrder.CreateOrderRequest();
+            request.DividedPayment = viewModel.DividedPayment;
+            return request;
+        }
+
         private void CheckBoxPrintReceipt_Checked_Changed(object sender, RoutedEventArgs e)
         {
             ShouldPrintReciept = CheckBoxPrintReceipt.IsChecked.Value;

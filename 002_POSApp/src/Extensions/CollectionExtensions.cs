@@ -24,5 +24,29 @@ namespace POSApp.Extensions
         {
             return obj == null || obj.Count == 0;
         }
+
+        /// <summary>
+        /// Adds the items one by one (each raises its own change notification); a null source adds
+        /// nothing. The items are copied first, so a collection can be added to itself.
+        /// </summary>
+        public static void AddRange<T>(this System.Collections.ObjectModel.ObservableCollection<T> collection, IEnumerable<T> items)
+        {
+            if (items == null) return;
+            foreach (T item in new List<T>(items))
+            {
+                collection.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Removes count items starting at index, like List.RemoveRange.
+        /// </summary>
+        public static void RemoveRange<T>(this System.Collections.ObjectModel.ObservableCollection<T> collection, int index, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                collection.RemoveAt(index);
+            }
+        }
     }
 }

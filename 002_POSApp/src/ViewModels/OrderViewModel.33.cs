@@ -275,5 +275,91 @@ namespace POSApp.ViewModels
             ApplicationLogger.Info("Open register (no sale): user " + user?.Id + " " + user?.FirstName + " " + user?.LastName
                 + ", terminal " + ApplicationData.Instance.TerminalId + ", at " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
         }
+
+        /// <summary>
+        /// Takes one line (an item, tee booking, check-in, voucher, deposit, membership, punch
+        /// card, tip or other line) off the selected order and recomputes the totals.
+        /// </summary>
+        public void RemoveItem(object item)
+        {
+            if (POSOrder == null || item == null)
+            {
+                return;
+            }
+            switch (item)
+            {
+                case POSApp.Models.OrderDetails line:
+                    POSOrder.Items?.Remove(line);
+                    MenuCollection.Remove(line);
+                    break;
+                case TeeBooking teeBooking:
+                    POSOrder.TeeBookings?.Remove(teeBooking);
+                    TeeBookings.Remove(teeBooking);
+                    break;
+                case TeeGroupBookingCheckin checkin:
+                    POSOrder.TeeGroupBookingCheckins?.Remove(checkin);
+                    TeeGroupBookingCheckins.Remove(checkin);
+                    break;
+                case Voucher voucher:
+                    POSOrder.CreditVouchers?.Remove(voucher);
+                    Vouchers.Remove(voucher);
+                    break;
+                case VoucherDeposit deposit:
+                    POSOrder.VoucherDeposits?.Remove(deposit);
+                    break;
+                case MembershipPayment membership:
+                    POSOrder.MembershipIds?.Remove(membership);
+                    MembershipIds.Remove(membership);
+                    break;
+                case PunchCard punchCard:
+                    POSOrder.PunchCards?.Remove(punchCard);
+                    PunchCards.Remove(punchCard);
+                    break;
+                case Tip tip:
+                    POSOrder.Tips?.Remove(tip);
+                    break;
+                case OrderLineItem orderLineItem:
+                    POSOrder.OrderLineItems?.Remove(orderLineItem);
+                    break;
+                default:
+                    return;
+            }
+            UpdateTotal();
+            UpdateOrder();
+        }
+
+        /// <summary>
+        /// Puts the selected order, as the panel now holds it, back in the register's lists and
+        /// the offline copy.
+        /// </summary>
+        public void UpdateOrder()
+        {
+            if (POSOrder != null)
+            {
+                ApplicationData.Instance.UpdatePOSOrder(POSOrder);
+            }
+        }
+
+        /// <summary>
+        /// After lines were moved into another order, that order's tab (or its table's tab when
+        /// it is a seat) becomes the selected one, with no intended seat picked.
+        /// </summary>
+        public void UpdateSeatsForMoveToExistingOrder()
+        {
+            if (POSOrder == null)
+            {
+                return;
+            }
+            var tab = POSOrder.PrimaryOrderId == null
+                ? POSOrder
+                : ApplicationData.Instance.POSOrders.FirstOrDefault(o => o.ID == POSOrder.PrimaryOrderId) ?? POSOrder;
+            var index = ApplicationData.Instance.POSOrders.IndexOf(tab);
+            if (index >= 0)
+            {
+                ApplicationData.Instance.SelectedPOSOrderIndex = index;
+            }
+            ApplicationData.Instance.SelectedIntendedOrderSeatIndex = -1;
+            UpdateOrder();
+        }
     }
 }

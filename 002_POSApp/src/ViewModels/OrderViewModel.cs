@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Globalization;
 using System.Linq;
+using POSApp.Extensions;
 
 namespace POSApp.ViewModels
 {
@@ -213,7 +214,7 @@ namespace POSApp.ViewModels
                                     if (TeeBookingGroupMember.SelectedCustomerPricingPlans != null)
                                     {
                                         priceValue = TeeBookingGroupMember.SelectedCustomerPricingPlans.Price;
-                                        duration = TeeBookingGroupMember.SelectedCustomerPricingPlans.Duration;
+                                        duration = TeeBookingGroupMember.SelectedCustomerPricingPlans.Duration.GetValueOrDefault();
                                     }
 
                                     if (duration == 0)

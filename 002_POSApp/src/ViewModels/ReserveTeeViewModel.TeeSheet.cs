@@ -1,5 +1,7 @@
 using Newtonsoft.Json;
 using POSApp.Common;
+using POSApp.Config;
+using RestSharp;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.Notations;
@@ -226,6 +228,50 @@ namespace POSApp.ViewModels
                     GetData(null, false);
                 }));
             });
+        }
+
+        public void ChangeTeeBookingStatus(int teeBookingSlotId, string status, Action<TeeBooking> callback)
+        {
+            ChangeTeeBookingStatusOfBooking(GetTeeBooking(teeBookingSlotId), status, callback);
+        }
+
+        /// <summary>
+        /// Loads the group booking's price plans for its holes and times into Group2PricePlan
+        /// (each named with ride or walk and price) and, when a group price was chosen, checks it in.
+        /// </summary>
+        public async System.Threading.Tasks.Task TeeGroupBookingPricePlans(IList<PriceInfo> teeGroupBookingCheckinsprice, int? hole, TimeSpan startTime, TimeSpan endTime, DateTime date, TeeGroupBookingPricingOption groupPriceSelected, long? rackRateId, long? teeGroupBookingId)
+        {
+            string reservedTime = new DateTime(date.Year, date.Month, date.Day, startTime.Hours, startTime.Minutes, 0).ToString("yyyy-MM-dd HH:mm:ss");
+            string endTimeText = new DateTime(date.Year, date.Month, date.Day, endTime.Hours, endTime.Minutes, 0).ToString("yyyy-MM-dd HH:mm:ss");
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.TeeGroupBookingPrice, Method.GET);
+            request.AddParameter("courseId", ApplicationData.Instance.SelectedCourse.ID);
+            request.AddParameter("reservedTime", reservedTime);
+            request.AddParameter("endTime", endTimeText);
+            request.AddParameter("hole", hole);
+            request.AddParameter("rackRateId", rackRateId);
+            request.AddParameter("teeGroupBookingId", teeGroupBookingId);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader("Content-Type", "application/json");
+            var response = await client.ExecuteTaskAsync(request, new System.Threading.CancellationTokenSource().Token);
+            var priceResponse = JsonConvert.DeserializeObject<GetTeeBookingPriceresponse>(response.Content);
+            if (priceResponse?.Record == null) return;
+            if (priceResponse.Status == 0)
+            {
+                AlertManager.ShowAlert(priceResponse.Message);
+                return;
+            }
+            if (priceResponse.Status == 1)
+            {
+                priceResponse.Record.ForEach(item => { item.ClassName = item.ClassName + " - " + (item.IsCart ? "Ride" : "Walk") + " - $" + item.Price; });
+                Group2PricePlan = new ObservableCollection<PriceInfo>(priceResponse.Record.OrderBy(r => r.DisplaySequence).ThenBy(r => r.Price).Distinct().ToList());
+                if (groupPriceSelected != null)
+                {
+                    CheckinTeeGroupBookingCheckinToPOSOrder(groupPriceSelected);
+                }
+            }
         }
 
         /// <summary>

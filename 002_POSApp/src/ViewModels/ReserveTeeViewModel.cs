@@ -1,6 +1,9 @@
 #region namespaces
 
 using System.Linq;
+using System.Globalization;
+using POSApp.Notations;
+using POSApp.ApplicationModules.Logging;
 using System.Text;
 using POSApp.Events;
 using MessageBox = System.Windows.MessageBox;
@@ -481,7 +484,7 @@ namespace POSApp.ViewModels
             // Customer. GolferId is set to 0 because group customers carry no golfer id.
             if (teeGroupBooking.Customer != null)
             {
-                Customer.CustomerId = teeGroupBooking.Customer.ID;
+                Customer.CustomerId = teeGroupBooking.Customer.CustomerId;
                 Customer.Email = teeGroupBooking.Customer.Email;
                 Customer.FirstName = teeGroupBooking.Customer.FirstName;
                 Customer.LastName = teeGroupBooking.Customer.LastName;
@@ -530,7 +533,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// This wrapper lets event handlers start the price load without awaiting it.
         /// </summary>
-        public async void GetGroupPircePlans(List<PriceInfo> teeGroupBookingCheckinsprice, int? hole, TimeSpan startTime, TimeSpan endTime, DateTime date, TeeGroupBookingPricingOption groupPriceSelected, long? rackRateId, long? teeGroupBookingId)
+        public async void GetGroupPircePlans(IList<PriceInfo> teeGroupBookingCheckinsprice, int? hole, TimeSpan startTime, TimeSpan endTime, DateTime date, TeeGroupBookingPricingOption groupPriceSelected, long? rackRateId, long? teeGroupBookingId)
         {
             await TeeGroupBookingPricePlans(teeGroupBookingCheckinsprice, hole, startTime, endTime, date, groupPriceSelected, rackRateId, teeGroupBookingId);
 

@@ -288,7 +288,7 @@ namespace POSApp.ViewModels
             // Customer. GolferId is set to 0 because group customers carry no golfer id.
             if (teeGroupBooking.Customer != null)
             {
-                Customer.CustomerId = teeGroupBooking.Customer.ID;
+                Customer.CustomerId = teeGroupBooking.Customer.CustomerId;
                 Customer.Email = teeGroupBooking.Customer.Email;
                 Customer.FirstName = teeGroupBooking.Customer.FirstName;
                 Customer.LastName = teeGroupBooking.Customer.LastName;
@@ -404,7 +404,7 @@ namespace POSApp.ViewModels
                         teeGroupBookingCheckinsprice = new List<PriceInfo>(getTeeBookingPriceresponse.Record.OrderBy(r => r.DisplaySequence).ThenBy(r => r.Price).Distinct().ToList());
                         // Group2PricePlan must be replaced before the check-in below, because that
                         // check-in looks up the selected RackRateId in it.
-                        Group2PricePlan = new List<PriceInfo>(getTeeBookingPriceresponse.Record.OrderBy(r => r.DisplaySequence).ThenBy(r => r.Price).Distinct().ToList());
+                        Group2PricePlan = new System.Collections.ObjectModel.ObservableCollection<PriceInfo>(getTeeBookingPriceresponse.Record.OrderBy(r => r.DisplaySequence).ThenBy(r => r.Price).Distinct().ToList());
                         if (groupPriceSelected != null)
                         {
                             CheckinTeeGroupBookingCheckinToPOSOrder(groupPriceSelected);

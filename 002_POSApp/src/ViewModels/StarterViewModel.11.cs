@@ -60,7 +60,7 @@ namespace POSApp.ViewModels
             Customer customer = new Customer();
             if (teeGroupBooking.Customer != null)
             {
-                customer.CustomerId = teeGroupBooking.Customer.ID;
+                customer.CustomerId = teeGroupBooking.Customer.CustomerId;
                 customer.Email = teeGroupBooking.Customer.Email;
                 customer.FirstName = teeGroupBooking.Customer.FirstName;
                 customer.LastName = teeGroupBooking.Customer.LastName;

@@ -587,7 +587,7 @@ namespace POSApp.ViewModels
                                     {
                                     // An event of type GolfOuting paints the free positions with
                                     // the outing color.
-                                    if (historyItem.GolflerEventType == "GolfOuting")
+                                    if (historyItem.FenvoriaEventType == "GolfOuting")
                                     {
                                         if (col1Front == "")
                                         {
@@ -612,7 +612,7 @@ namespace POSApp.ViewModels
                                     }
                                     // An event with a null or empty type is drawn with the same
                                     // label as GolfOuting.
-                                    if (String.IsNullOrEmpty(historyItem.GolflerEventType))
+                                    if (String.IsNullOrEmpty(historyItem.FenvoriaEventType))
                                     {
                                         if (col1Front == "")
                                         {
@@ -637,7 +637,7 @@ namespace POSApp.ViewModels
                                     }
                                     // GolfLeague events get their own label. Types are matched
                                     // exactly and case-sensitively.
-                                    if (historyItem.GolflerEventType == "GolfLeague")
+                                    if (historyItem.FenvoriaEventType == "GolfLeague")
                                     {
                                         if (col1Front == "")
                                         {
@@ -1160,7 +1160,7 @@ namespace POSApp.ViewModels
                                 TimeSpan ToTime = TimeSpan.Parse(endTime);
                                 if (FromTime <= currentSlotTime && ToTime > currentSlotTime)
                                 {
-                                    if (historyItem.GolflerEventType == "GolfOuting")
+                                    if (historyItem.FenvoriaEventType == "GolfOuting")
                                     {
                                         if (col1Back == "")
                                         {
@@ -1185,7 +1185,7 @@ namespace POSApp.ViewModels
                                     }
                                     // A null or empty event type is shown as an outing, as on the
                                     // front.
-                                    if (String.IsNullOrEmpty(historyItem.GolflerEventType))
+                                    if (String.IsNullOrEmpty(historyItem.FenvoriaEventType))
                                     {
                                         if (col1Back == "")
                                         {
@@ -1208,7 +1208,7 @@ namespace POSApp.ViewModels
                                             col5Back = "GolfOutingColor";
                                         }
                                     }
-                                    if (historyItem.GolflerEventType == "GolfLeague")
+                                    if (historyItem.FenvoriaEventType == "GolfLeague")
                                     {
                                         if (col1Back == "")
                                         {

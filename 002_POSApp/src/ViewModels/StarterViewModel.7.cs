@@ -102,7 +102,7 @@ namespace POSApp.ViewModels
         public String blockType = "";
         private String _WindowTitile;
         private bool canCreateBookingsInPast = false;
-        private ObservableCollection<HeatMapTeeBookingData> heatMapTeebookingSlots = new ObservableCollection<HeatMapTeeBookingData>();
+        private ObservableCollection<StarterHeatMapTeeBookingData> heatMapTeebookingSlots = new ObservableCollection<StarterHeatMapTeeBookingData>();
         private int _maxGolfersPerSlot;
 
         public string WindowTitile
@@ -126,7 +126,7 @@ namespace POSApp.ViewModels
             }
         }
 
-        public ObservableCollection<HeatMapTeeBookingData> HeatMapTeebookingSlots
+        public ObservableCollection<StarterHeatMapTeeBookingData> HeatMapTeebookingSlots
         {
             get { return heatMapTeebookingSlots; }
             // A null value is ignored here as well, so the heat map keeps its last collection.

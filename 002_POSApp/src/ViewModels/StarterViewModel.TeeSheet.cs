@@ -15,6 +15,61 @@ namespace POSApp.ViewModels
 {
     public partial class StarterViewModel
     {
+        #region Multiple slot check-in
+        public bool IsCheckinMultipleSlotsOpen
+        {
+            get { return GetPropertyValue<bool>("IsCheckinMultipleSlotsOpen"); }
+            set { SetPropertyValue<bool>(value, "IsCheckinMultipleSlotsOpen"); }
+        }
+
+        public ObservableCollection<MultiBookingPlayers> MultiBookingPlayersList
+        {
+            get { return GetPropertyValue<ObservableCollection<MultiBookingPlayers>>("MultiBookingPlayersList"); }
+            set { SetPropertyValue<ObservableCollection<MultiBookingPlayers>>(value, "MultiBookingPlayersList"); }
+        }
+
+        public double FirstBandPrice { get { return GetPropertyValue<double>("FirstBandPrice"); } set { SetPropertyValue<double>(value, "FirstBandPrice"); } }
+        public double SecondBandPrice { get { return GetPropertyValue<double>("SecondBandPrice"); } set { SetPropertyValue<double>(value, "SecondBandPrice"); } }
+        public double ThirdBandPrice { get { return GetPropertyValue<double>("ThirdBandPrice"); } set { SetPropertyValue<double>(value, "ThirdBandPrice"); } }
+        public double FourthBandPrice { get { return GetPropertyValue<double>("FourthBandPrice"); } set { SetPropertyValue<double>(value, "FourthBandPrice"); } }
+        public string FirstBandFooter { get { return GetPropertyValue<string>("FirstBandFooter"); } set { SetPropertyValue<string>(value, "FirstBandFooter"); } }
+        public string SecondBandFooter { get { return GetPropertyValue<string>("SecondBandFooter"); } set { SetPropertyValue<string>(value, "SecondBandFooter"); } }
+        public string ThirdBandFooter { get { return GetPropertyValue<string>("ThirdBandFooter"); } set { SetPropertyValue<string>(value, "ThirdBandFooter"); } }
+        public string FourthBandFooter { get { return GetPropertyValue<string>("FourthBandFooter"); } set { SetPropertyValue<string>(value, "FourthBandFooter"); } }
+        public double GrandTotalForMultiBooking { get { return GetPropertyValue<double>("GrandTotalForMultiBooking"); } set { SetPropertyValue<double>(value, "GrandTotalForMultiBooking"); } }
+
+        /// <summary>
+        /// Each band's footer shows its head count and subtotal, e.g. "3 ($135)".
+        /// </summary>
+        private void SetMultiCheckinFooterTotals()
+        {
+            int first = MultiBookingPlayersList.Count(x => x.IsFirstPriceBandChecked);
+            int second = MultiBookingPlayersList.Count(x => x.IsSecondPriceBandChecked);
+            int third = MultiBookingPlayersList.Count(x => x.IsThirdPriceBandChecked);
+            int fourth = MultiBookingPlayersList.Count(x => x.IsFourthPriceBandChecked);
+            FirstBandFooter = first + " ($" + (first * FirstBandPrice) + ")";
+            SecondBandFooter = second + " ($" + (second * SecondBandPrice) + ")";
+            ThirdBandFooter = third + " ($" + (third * ThirdBandPrice) + ")";
+            FourthBandFooter = fourth + " ($" + (fourth * FourthBandPrice) + ")";
+            GrandTotalForMultiBooking = (first * FirstBandPrice) + (second * SecondBandPrice) + (third * ThirdBandPrice) + (fourth * FourthBandPrice);
+        }
+        #endregion
+
+        /// <summary>
+        /// Before a course switch restarts the program: timers and push subscriptions stop and the
+        /// cached course and tee sheet are dropped.
+        /// </summary>
+        private void ClearApplicationData()
+        {
+            TimeUpdater.Instance.Stop();
+            WeatherUpdater.Instance.Stop();
+            InventoryPricingScheduleManager.Instance.StopTimer();
+            PusherHandler.Instance.unsubscribeClub();
+            PusherHandler.Instance.unsubscribeCourse();
+            ApplicationData.Instance.TeeBookingsOnDateResponse = null;
+            ApplicationData.Instance.SelectedCourse = null;
+        }
+
         /// <summary>
         /// Loads the tee sheet of SelectedDate for the selected course into
         /// ApplicationData.Instance.TeeBookingsOnDateResponse and rebuilds the board from it.

@@ -670,7 +670,7 @@ namespace POSApp.Views
             
             ExecuteWithPinIfRequired(() =>
             {
-                viewModel.GetGroupPircePlans(viewModel.Group2PricePlan, groupSlot.TeeGroupBooking.Holes, Convert.ToDateTime(groupSlot.StartTime).TimeOfDay, Convert.ToDateTime(groupSlot.EndTime).TimeOfDay, groupSlot.TeeGroupBooking.TeeDate, groupPrice, groupPrice.RackRateId);
+                viewModel.GetGroupPircePlans(viewModel.Group2PricePlan, groupSlot.TeeGroupBooking.Holes, Convert.ToDateTime(groupSlot.StartTime).TimeOfDay, Convert.ToDateTime(groupSlot.EndTime).TimeOfDay, groupSlot.TeeGroupBooking.TeeDate, groupPrice, groupPrice.RackRateId, groupSlot.TeeGroupBooking.ID);
             });
         }
     }

@@ -57,7 +57,8 @@ namespace POSApp.Views
                           Convert.ToDateTime(groupSlot.EndTime).TimeOfDay,
                           groupSlot.TeeGroupBooking.TeeDate,
                           groupPrice,
-                          groupPrice.RackRateId);
+                          groupPrice.RackRateId,
+                          groupSlot.TeeGroupBooking.ID);
             });
 
         }
