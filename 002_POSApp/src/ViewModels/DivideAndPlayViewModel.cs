@@ -13,6 +13,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using POSApp.Data.DataModels.Sales;
 
 namespace POSApp.ViewModels
 {

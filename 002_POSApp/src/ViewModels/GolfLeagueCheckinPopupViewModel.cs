@@ -25,6 +25,12 @@ namespace POSApp.ViewModels
 
         public bool IsFromEvent { get; set; }
 
+        /// <summary>
+        /// The check-in is paid with a rain check to print; cleared once the rain-check vouchers are
+        /// printed so a later payment does not print them again.
+        /// </summary>
+        public bool IsPrintRainCheck { get; set; }
+
         public GolfLeagueCheckinPopupViewModel()
         {
         }

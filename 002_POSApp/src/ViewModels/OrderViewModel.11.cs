@@ -20,6 +20,7 @@ using POSApp.Data.DataModels.EventManager;
 using JsonConvert = Newtonsoft.Json.JsonConvert;
 using Newtonsoft.Json.Linq;
 using CommonConstants = POSApp.Common.CommonConstants;
+using Record = POSApp.Data.DataModels.Record;
 
 namespace POSApp.ViewModels
 {

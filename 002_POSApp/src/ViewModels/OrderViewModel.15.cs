@@ -37,6 +37,7 @@ using POSApp.Data;
 
 using Rh.DateRange.Picker;
 using POSApp.Printing;
+using PaymentMethod = POSApp.Common.CommonConstants.PaymentMethod;
 
 
 namespace POSApp.ViewModels

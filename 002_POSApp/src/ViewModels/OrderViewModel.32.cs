@@ -362,7 +362,7 @@ namespace POSApp.ViewModels
         /// isQuickTab marks an order opened by tapping an item with no tab open; it is built the
         /// same way.
         /// </summary>
-        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName = null, string tableNumber = null, bool isQuickTab = false)
+        public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers = null, string tabName = null, string tableNumber = null, bool isQuickTab = false)
         {
             var result = new GenericReturnResult();
             var order = POSViewModel.CreateNewOrder(customer);

@@ -361,5 +361,271 @@ namespace POSApp.ViewModels
             ApplicationData.Instance.SelectedIntendedOrderSeatIndex = -1;
             UpdateOrder();
         }
+
+        /// <summary>
+        /// Starter sheet, one booking still to pay: opens an order for it and goes straight to
+        /// payment. The line prices come from the booking's pricing plans, as for a quick book.
+        /// </summary>
+        public void StarterTeeBookingQuickCheckinPayment(StarterViewModel starterViewModel, Customer customer, TeeBooking teeBooking, decimal organiserPrice, IEventAggregator eventAggregator)
+        {
+            QuickBookfromTeeSHeet(starterViewModel, eventAggregator, customer, teeBooking);
+        }
+
+        /// <summary>
+        /// Starter sheet, several bookings checked in together: one order for all of them, paid at
+        /// once.
+        /// </summary>
+        public void StarterTeeBookingMultipleQuickCheckinPayment(StarterViewModel starterViewModel, Customer customer, List<TeeBooking> teeBookings, IEventAggregator eventAggregator)
+        {
+            LaunchOrderWizardAsQuickPayment(starterViewModel, eventAggregator, customer, teeBookings);
+        }
+
+        /// <summary>
+        /// Starter sheet, group check-in without paying now: the bookings go on an order at their
+        /// rack-rule rates and the register shows it.
+        /// </summary>
+        public void StarterGroupCheckinTeeBookingFillRackRuleRate(StarterViewModel starterViewModel, Customer customer, List<TeeBooking> teeBookings, IEventAggregator eventAggregator)
+        {
+            LaunchOrderWizard(starterViewModel, eventAggregator, customer, teeBookings);
+        }
+
+        /// <summary>
+        /// Puts back on this register every order of the user that the server still lists for
+        /// reopening (open tabs left on other registers), page by page, reporting progress as it
+        /// goes. Orders already open here are skipped.
+        /// </summary>
+        public async Task ReopenAllOrdersOfUser(long userId, IProgress<string> progress)
+        {
+            var orders = new List<CustomerOrder>();
+            var page = 1;
+            var totalPages = 1;
+            do
+            {
+                progress?.Report("Looking for open orders (page " + page + ")");
+                var response = await ListReopenOrdersAsync(userId, page);
+                if (response?.Status != 1 || response.Record == null)
+                {
+                    break;
+                }
+                orders.AddRange(response.Record.Where(o => o.ID != null && o.PaymentStatus == "Pending"));
+                totalPages = response.TotalPages;
+                page++;
+            }
+            while (page <= totalPages);
+
+            var toReopen = orders.Where(o => ApplicationData.Instance.AllPOSOrders.All(p => p.ID != o.ID)).ToList();
+            for (var i = 0; i < toReopen.Count; i++)
+            {
+                progress?.Report("Reopening order " + (i + 1) + " of " + toReopen.Count);
+                await Application.Current.Dispatcher.InvokeAsync(() => ReopenOrder(toReopen[i]));
+            }
+            progress?.Report(toReopen.Count == 0 ? "No orders to reopen" : "Orders reopened");
+        }
+
+        private static Task<POSApp.Models.ListOfCourseOrderResponseModel> ListReopenOrdersAsync(long userId, int page)
+        {
+            var completion = new TaskCompletionSource<POSApp.Models.ListOfCourseOrderResponseModel>();
+            var args = new
+            {
+                courseid = ApplicationData.Instance.SelectedCourse.ID,
+                startdate = (string)null,
+                searchtext = string.Empty,
+                enddate = (string)null,
+                itemsPerPage = 50,
+                page,
+                applicationUser = userId
+            };
+            POSDataAccess.GetReoprnOrdersList(args, response =>
+            {
+                POSApp.Models.ListOfCourseOrderResponseModel body = null;
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    try
+                    {
+                        body = JsonConvert.DeserializeObject<POSApp.Models.ListOfCourseOrderResponseModel>(response.Content);
+                    }
+                    catch (JsonException ex)
+                    {
+                        ApplicationLogger.Error("ReopenAllOrdersOfUser: " + ex.Message);
+                    }
+                }
+                completion.TrySetResult(body);
+            });
+            return completion.Task;
+        }
+
+        /// <summary>
+        /// After a save, orders the server reports as completed, deleted or archived can no longer
+        /// be edited on the register, so their tabs (and seats) are taken off.
+        /// </summary>
+        private void RemoveOrdersWhichAreNoLongerEditable()
+        {
+            var closed = ApplicationData.Instance.AllPOSOrders
+                .Where(o => o.IsCompleted || o.IsDeleted || o.IsArchived)
+                .ToList();
+            foreach (var order in closed)
+            {
+                ApplicationData.Instance.DeletePOSOrderWithSeats(order);
+            }
+        }
+
+        /// <summary>
+        /// Adds a tapped menu item to the order: a plain repeat raises the quantity of the matching
+        /// line, anything else becomes a new line.
+        /// </summary>
+        private void AddItemsToNewOrder(POSApp.Models.MenuItem menuItem, POSOrder order)
+        {
+            if (menuItem == null || order == null)
+            {
+                return;
+            }
+            AddMenuItemInOrderAsNewLineEx(menuItem, order);
+        }
+
+        /// <summary>
+        /// First item tapped with no tab open on a lock-screen terminal: a new tab is opened for
+        /// the employee working the screen (and the customer, when there is one) with the item on
+        /// it.
+        /// </summary>
+        private async void GenerateNewOrderForSelectedUser(POSApp.Models.MenuItem menuItem, Customer customer, User user)
+        {
+            var result = await CreateNewOrderWithoutAdding2(customer, PrepareSelectedEmployeForOrder(user), null, null, true);
+            if (!result.Status)
+            {
+                AlertManager.ShowAlert(result.ErrorMessage());
+                return;
+            }
+            var posOrder = (POSOrder)result.ReturnObject;
+            AddItemsToNewOrder(menuItem, posOrder);
+            ApplicationData.Instance.AddOrder(posOrder);
+            RefreshSelectedOrder();
+            OpenModifierPopup();
+        }
+
+        /// <summary>
+        /// First item tapped with no tab open on a terminal that wants a PIN for quick tabs: the
+        /// employee enters a PIN, and a valid one opens the tab for that employee with the item.
+        /// </summary>
+        private void EnterPinPopUp(POSApp.Models.MenuItem menuItem, Customer customer)
+        {
+            var view = new POSApp.DialogWindows.AdminUserPinPopup { Owner = Application.Current.MainWindow };
+            view.Login.Click += (s, e) =>
+            {
+                view.Login.IsEnabled = false;
+                long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                POSDataAccess.GetUniqueIdentificationPin2(clubId, view.Pin, response =>
+                {
+                    POSApp.Views.UniquePinModel2 model = null;
+                    try
+                    {
+                        model = JsonConvert.DeserializeObject<POSApp.Views.UniquePinModel2>(response.Content);
+                    }
+                    catch (JsonException ex)
+                    {
+                        ApplicationLogger.Error("EnterPinPopUp: " + ex.Message);
+                    }
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (model != null && model.Status == 1 && model.record != null && model.record.Valid)
+                        {
+                            view.Close();
+                            GenerateNewOrderForSelectedUser(menuItem, customer, model.record.User);
+                        }
+                        else
+                        {
+                            view.Login.IsEnabled = true;
+                            MessageBox.Show(model?.Message ?? "The PIN could not be checked.", System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            view.ClearBtn_Click(null, null);
+                        }
+                    }));
+                });
+            };
+            view.ShowDialog();
+        }
+
+        /// <summary>
+        /// Lets the cashier pick the options (modifiers) of the line just added, when its item has
+        /// any. The options applied by default start ticked; the chosen ones replace the line's
+        /// options and the totals are recomputed.
+        /// </summary>
+        private void OpenModifierPopup()
+        {
+            var line = POSOrder?.Items?.LastOrDefault();
+            if (line?.MenuOption == null || line.MenuOption.Count == 0)
+            {
+                return;
+            }
+            var chosenIds = new HashSet<long>((line.SelectedOptions ?? new System.Collections.ObjectModel.ObservableCollection<MenuOption>())
+                .Where(o => o.CourseFoodItemOptionID != null)
+                .Select(o => o.CourseFoodItemOptionID.Value));
+
+            var boxes = new List<System.Windows.Controls.CheckBox>();
+            var list = new System.Windows.Controls.StackPanel { Margin = new Thickness(10) };
+            foreach (var option in line.MenuOption.OrderBy(o => o.DisplaySequence))
+            {
+                var box = new System.Windows.Controls.CheckBox
+                {
+                    Content = option.Name + (option.Price.GetValueOrDefault() != 0 ? "  (" + option.Price.GetValueOrDefault().ToString("C") + ")" : string.Empty),
+                    IsChecked = chosenIds.Contains(option.ID),
+                    Tag = option,
+                    Margin = new Thickness(4),
+                    FontSize = 16
+                };
+                boxes.Add(box);
+                list.Children.Add(box);
+            }
+            var window = new Window
+            {
+                Title = line.Name + " - options",
+                Owner = Application.Current.MainWindow,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                ResizeMode = ResizeMode.NoResize,
+                MinWidth = 300
+            };
+            var ok = new System.Windows.Controls.Button { Content = "OK", IsDefault = true, MinWidth = 90, Margin = new Thickness(4) };
+            var cancel = new System.Windows.Controls.Button { Content = "Cancel", IsCancel = true, MinWidth = 90, Margin = new Thickness(4) };
+            ok.Click += (s, e) => window.DialogResult = true;
+            var buttons = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(10, 0, 10, 10) };
+            buttons.Children.Add(ok);
+            buttons.Children.Add(cancel);
+            var root = new System.Windows.Controls.DockPanel();
+            System.Windows.Controls.DockPanel.SetDock(buttons, System.Windows.Controls.Dock.Bottom);
+            root.Children.Add(buttons);
+            root.Children.Add(new System.Windows.Controls.ScrollViewer { Content = list, MaxHeight = 500 });
+            window.Content = root;
+            if (window.ShowDialog() != true)
+            {
+                return;
+            }
+
+            var selected = new System.Collections.ObjectModel.ObservableCollection<MenuOption>();
+            foreach (var option in boxes.Where(b => b.IsChecked == true).Select(b => (MenuOption)b.Tag))
+            {
+                selected.Add(new MenuOption
+                {
+                    ID = 0,
+                    CourseFoodItemOptionID = option.ID,
+                    Name = option.Name,
+                    Price = option.Price,
+                    UnitPrice = option.UnitPrice,
+                    TotalPrice = option.Price,
+                    ShouldApplyByDefault = option.ShouldApplyByDefault,
+                    IsUpcharged = option.IsUpcharged,
+                    UpchargeAmount = option.UpchargeAmount,
+                    IsExtra = option.IsExtra,
+                    ExtraAmount = option.ExtraAmount,
+                    PriceIfExtra = option.PriceIfExtra,
+                    MealCourse = option.MealCourse,
+                    SelectedMealCourse = option.SelectedMealCourse,
+                    MealCourseTypeList = option.MealCourseTypeList
+                });
+            }
+            line.SelectedOptions = selected;
+            line.UpdateMenuOptions();
+            UpdateTotal();
+            UpdateOrder();
+            RefreshSelectedOrder();
+        }
     }
 }

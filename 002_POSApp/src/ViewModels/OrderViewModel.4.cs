@@ -408,7 +408,7 @@ namespace POSApp.ViewModels
                     else if (orderResponse.Status == 1)
                     {
 
-                        var printReceipt = new POSApp.Printing.PrintReciept(orderResponse.Record.RefundedOrder);
+                        var printReceipt = new POSApp.PrintReciept(orderResponse.Record.RefundedOrder);
                         printReceipt.Print();
                     }
 
@@ -487,7 +487,7 @@ namespace POSApp.ViewModels
                 POSOrder.PaymentType = createOrderRequestBody.PaymentType;
                 POSOrder.Discount = createOrderRequestBody.DiscountAmt;
 
-                var printReceipt = new POSApp.Printing.PrintReciept(POSOrder);
+                var printReceipt = new POSApp.PrintReciept(POSOrder);
                 printReceipt.PrintTipsRecipt();
             }
         }

@@ -23,6 +23,10 @@ namespace POSApp.ViewModels
         /// </summary>
         public int TeebookingId { get; set; }
         /// <summary>
+        /// The day's tee rotation (which tee starts first), from the loaded tee sheet.
+        /// </summary>
+        public POSApp.Data.DataModels.Settings.TeeRotationSchedule TeeRotationSchedule { get; set; }
+        /// <summary>
         /// The shotgun booking being edited; 0 for a new one.
         /// </summary>
         private long TeeShotGunBookingId { get; set; }
@@ -75,6 +79,11 @@ namespace POSApp.ViewModels
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ApplicationData.Instance.TeeBookingsOnDateResponse = response;
+                    TeeRotationSchedule = response?.Record?.TeeRotationSchedule;
+                    if (response?.Record?.TeeTimeInterval != null)
+                    {
+                        TeeTimeInterval = response.Record.TeeTimeInterval;
+                    }
                     ShowTeeBookingStatusCounts();
                     PrepareAppointments();
                     ShowTeeBookingsByFiltering();
@@ -297,6 +306,75 @@ namespace POSApp.ViewModels
                 }
                 Application.Current.Dispatcher.BeginInvoke(new Action(() => GetData(null, false)));
             });
+        }
+
+        public void SendTeeBookingEmail(customAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
+        }
+
+        public void SendTeeBookingText(customAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendTextAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
+        }
+
+        public void SendTeeBookingTextAndEmail(customAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendTextAndEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
+        }
+        /// <summary>
+        /// Tells the user what the server answered to a confirmation sent again.
+        /// </summary>
+        private void AfterSend(IRestResponse response)
+        {
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            if (response.StatusCode != HttpStatusCode.OK)
+            {
+                HandleUnprocessableResponseErrorMessage(true, response);
+                return;
+            }
+            var result = JsonConvert.DeserializeObject<BaseResponseBody>(response.Content);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Telerik.Windows.Controls.RadWindow.Alert(result?.Message ?? string.Empty)));
+        }
+
+        /// <summary>
+        /// Opens the refund window of the booking's order, offering only a raincheck voucher.
+        /// </summary>
+        public void ViewRaincheckRefundOrderForTeeBooking(customAppt appointment)
+        {
+            if (appointment?.OrderId == null)
+            {
+                AlertManager.ShowAlert("This booking has no order to refund.");
+                return;
+            }
+            var refundPopup = new POSApp.DialogWindows.MultiRefundOrderPopup(appointment.OrderId.Value);
+            refundPopup.viewModel.IsRaincheckFromTeeSheet = true;
+            refundPopup.ShowDialog();
+        }
+
+        /// <summary>
+        /// Shows or hides the front schedule as its check box says.
+        /// </summary>
+        public void FrontScheduleVisibility()
+        {
+            FrontAppointmentVisibility = IsCheckedFront ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public void MiddleScheduleVisibility()
+        {
+            MiddleAppointmentVisibility = IsCheckedMiddle ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public void BackScheduleVisibility()
+        {
+            BackAppointmentVisibility = IsCheckedBack ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 }

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using POSApp.Common;
+using RestSharp;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.Notations;
@@ -95,6 +96,10 @@ namespace POSApp.ViewModels
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ApplicationData.Instance.TeeBookingsOnDateResponse = response;
+                    if (response?.Record?.TeeTimeInterval != null)
+                    {
+                        TeeTimeInterval = response.Record.TeeTimeInterval;
+                    }
                     IsDataLoaded = true;
                     ShowTeeBookingStatusCounts();
                     PrepareAppointments();
@@ -253,6 +258,63 @@ namespace POSApp.ViewModels
                     GetData();
                 }));
             });
+        }
+
+        public void SendTeeBookingEmail(customAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
+        }
+        /// <summary>
+        /// Tells the user what the server answered to a confirmation sent again.
+        /// </summary>
+        private void AfterSend(IRestResponse response)
+        {
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            if (response.StatusCode != HttpStatusCode.OK)
+            {
+                HandleUnprocessableResponseErrorMessage(true, response);
+                return;
+            }
+            var result = JsonConvert.DeserializeObject<BaseResponseBody>(response.Content);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Telerik.Windows.Controls.RadWindow.Alert(result?.Message ?? string.Empty)));
+        }
+
+        /// <summary>
+        /// Opens the refund window of the booking's order, offering only a raincheck voucher.
+        /// </summary>
+        public void ViewRaincheckRefundOrderForTeeBooking(customAppt appointment)
+        {
+            if (appointment?.OrderId == null)
+            {
+                AlertManager.ShowAlert("This booking has no order to refund.");
+                return;
+            }
+            var refundPopup = new POSApp.DialogWindows.MultiRefundOrderPopup(appointment.OrderId.Value);
+            refundPopup.viewModel.IsRaincheckFromTeeSheet = true;
+            refundPopup.ShowDialog();
+        }
+
+        /// <summary>
+        /// Shows or hides the front schedule as its check box says.
+        /// </summary>
+        public void FrontScheduleVisibility()
+        {
+            FrontAppointmentVisibility = IsCheckedFront ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public void MiddleScheduleVisibility()
+        {
+            MiddleAppointmentVisibility = IsCheckedMiddle ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public void BackScheduleVisibility()
+        {
+            BackAppointmentVisibility = IsCheckedBack ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 }

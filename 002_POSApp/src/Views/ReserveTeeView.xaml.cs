@@ -681,7 +681,7 @@ namespace POSApp.Views
         /// Runs the action at once, or, when the terminal requires a PIN to add, edit or pay, after
         /// a valid PIN has been entered; the PIN's user becomes the current PIN lock user.
         /// </summary>
-        private void ExecuteWithPinIfRequired(Action action)
+        internal static void ExecuteWithPinIfRequired(Action action)
         {
             if (ApplicationData.Instance.CurrentTerminal?.RequiresPinOnAddEditPay != true)
             {
