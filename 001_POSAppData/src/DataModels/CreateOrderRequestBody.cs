@@ -6,6 +6,10 @@ namespace POSApp.Data.DataModels
 {
     public class CreateOrderRequestBody
     {
+        /// <summary>
+        /// The Lightspeed register sale the order was passed to, if any.
+        /// </summary>
+        public Settings.LSEntity LSEntity { get; set; }
         public long ID { get; set; }
         public long? PrimaryOrderId { get; set; }
         public string TabName { get; set; }

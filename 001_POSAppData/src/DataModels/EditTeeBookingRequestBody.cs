@@ -7,6 +7,8 @@ namespace POSApp.Data.DataModels
     /// </summary>
     public class EditTeeBookingRequestBody
     {
+        public bool? IsInLotteryWaitList { get; set; }
+        public LotteryRequest LotteryRequest { get; set; }
         public long ID { get; set; }
         public string CourseId { get; set; }
         public string TeeDate { get; set; }

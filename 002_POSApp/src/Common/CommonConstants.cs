@@ -51,6 +51,11 @@ namespace POSApp.Common
             public static string TeeBookingPayment { get { return "17"; } }
 
             public static string InterclubPayment { get { return "18"; } }
+            /// <summary>
+            /// Type of a PaymentMethods2 row that records change given back; it does not count
+            /// as paid.
+            /// </summary>
+            public static string cashback_payment { get { return "cashback"; } }
 
             //Get Payment Method for Receipt
             public static string GetFullPaymentMethod(string type)

@@ -70,7 +70,7 @@ namespace POSApp.ViewModels {
             // caller's object changes even if the save fails.
             ReservationResourceTypes.ReservationPolicies = PostContentXaml;
             ReservationResourceTypes.UpdatedAt = DateTime.UtcNow;
-            Repository.POSDataAccess.SaveResourceType(ReservationResourceTypes, (x1) => {
+            POSApp.Data.Repository.POSDataAccess.SaveResourceType(ReservationResourceTypes, (x1) => {
                 // A 401 logs the user out and clears the busy flag without reading the response
                 // body.
                 if (x1.StatusCode == HttpStatusCode.Unauthorized) {

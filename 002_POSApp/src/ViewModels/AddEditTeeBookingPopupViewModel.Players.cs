@@ -7,6 +7,7 @@ using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -307,6 +308,148 @@ namespace POSApp.ViewModels
             {
                 await GetCustomerPrice(this.SelectedPlayer);
             });
+        }
+
+        /// <summary>
+        /// Keeps only one row's price plan dialog open at a time by closing and unchecking any
+        /// other open row first.
+        /// </summary>
+        private void PricePlanOpenHandler(PlayerDetail player)
+        {
+            if (player == null) return;
+            var plan = PlayerList.FirstOrDefault(x => x.IsPricePlanDialogOpen);
+            if (plan != null)
+            {
+                plan.IsPricePlanDialogOpen = false;
+                plan.IsChecked = false;
+            }
+            player.IsPricePlanDialogOpen = true;
+
+            // A plan is flagged as a punch card rate exactly when it has a PunchCardRateId.
+            foreach (var planInfo in player.CustomerPricingPlans)
+            {
+                if (!planInfo.PunchCardRateId.HasValue)
+                {
+                    planInfo.IsPunchCardRate = false;
+                }
+                else
+                {
+                    planInfo.IsPunchCardRate = true;
+                }
+            }
+        }
+        /// <summary>
+        /// Set Selected Model On Selection Change
+        /// </summary>
+        /// <param name="player"></param>
+        private void PlanSelectionChangedHandler(PlayerDetail player)
+        {
+            if (player == null) return;
+
+            // The dialog is only closed and the total refreshed when the player has plans to
+            // choose from. With no plans the dialog stays open.
+            if (player.CustomerPricingPlans != null && player.CustomerPricingPlans.Count > 0)
+            {
+                player.IsPricePlanDialogOpen = false;
+                player.IsChecked = false;
+                UpdateTotalAmount();
+            }
+        }
+        /// <summary>
+        /// Add customer detail
+        /// </summary>
+        private async void AddCustomerTee(PlayerDetail player)
+        {
+            try
+            {
+                var win = new POSApp.DialogWindows.Customers.AddCustomerPopUp(EventAggregator, false);
+                win.viewModel.ModalTitle = "ADD CUSTOMER";
+                win.Owner = Application.Current.MainWindow;
+                bool? dialogResult = win.ShowDialog();
+                // Only a dialog that returns false with a positive CustomerId goes on. A true or
+                // null result, or no saved customer, exits without changes.
+                if (dialogResult == null || dialogResult == true || win.viewModel.CustomerId <= 0)
+                {
+                    return;
+                }
+                CustomerData customer = new CustomerData
+                {
+                    LastName = win.viewModel.Customer.LastName,
+                    FirstName = win.viewModel.Customer.FirstName,
+                    Email = win.viewModel.Customer.Email,
+                    MobileNo = win.viewModel.Customer.MobileNo,
+                    GolferID = 0,
+                    CustomerId = (int)win.viewModel.CustomerId,
+                    CourseMemberShip = win.viewModel.CourseMemberShip,
+                };
+                if (SelectedPlayer != null)
+                {
+                    SelectedPlayer.SelectedCustomer = customer;
+                }
+                // The first row triggers a full player list refresh. Other rows are repriced
+                // synchronously, and this blocks the caller until GetCustomerPrice completes.
+                if (player.GId == 1)
+                {
+                    RefreshPlayerList(true, IsEdit);
+                }
+                else
+                {
+                    Task.Factory.StartNew(async () => await GetCustomerPrice(player, false, false)).Wait();
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleExceptionErrorMessage(true, ex);
+            }
+        }
+
+        /// <summary>
+        /// Copies only the turn start from another instance and recomputes the end from this
+        /// instance's Interval. The two instances may therefore differ in length.
+        /// </summary>
+        private void SetTeeTurnSlot(AddEditTeeBookingPopupViewModel teeTurnSlot)
+        {
+            TeeTurnStartTime = Convert.ToDateTime(teeTurnSlot.TeeTurnStartTime).ToString("HH:mm", CultureInfo.InvariantCulture);
+            TeeTurnEndTime = Convert.ToDateTime(TeeTurnStartTime).AddMinutes(Interval).ToString("HH:mm", CultureInfo.InvariantCulture);
+        }
+        /// <summary>
+        /// Restores this booking's start from the other instance's saved pre-turn start. The end is
+        /// one Interval later, in HH:mm.
+        /// </summary>
+        private void SetExistingTeeTurnSlot(AddEditTeeBookingPopupViewModel teeTurnSlot)
+        {
+            StartTime = Convert.ToDateTime(teeTurnSlot.ExistingTeeTurnStartTime).ToString("HH:mm", CultureInfo.InvariantCulture);
+            EndTime = Convert.ToDateTime(teeTurnSlot.ExistingTeeTurnStartTime).AddMinutes(Interval).ToString("HH:mm", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The hole group name of HoleGroup (1 front, 2 back, 3 middle).
+        /// </summary>
+        private string GetHoleGroupBasedOnNumber()
+        {
+            return HoleGroup == (int)HolesGroupEnum.BACK ? "back" : HoleGroup == (int)HolesGroupEnum.MIDDLE ? "middle" : "front";
+        }
+
+        /// <summary>
+        /// Shows the shotgun disclaimer when the booking's times overlap a shotgun booking of the
+        /// same hole group.
+        /// </summary>
+        private void CheckIfBookingIsInShotGunSlot(string startTime, string endTime, string holeGroup)
+        {
+            if (!DateTime.TryParse(startTime, out var start) || !DateTime.TryParse(endTime, out var end)) return;
+            var hit = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeShotGunBookingSlots?
+                .FirstOrDefault(x => string.Equals(x.HoleGroup, holeGroup, StringComparison.OrdinalIgnoreCase)
+                    && TimeSpan.Parse(x.StartTime) < end.TimeOfDay && TimeSpan.Parse(x.EndTime) > start.TimeOfDay);
+            ShotGunSlotDisclaimer = hit == null ? string.Empty : "This time is part of the shotgun booking " + hit.TeeShotGunBooking?.Title + ".";
+            ShotGunDisclaimerVisibility = hit == null ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
+        }
+
+        /// <summary>
+        /// The time pickers step by the tee sheet interval.
+        /// </summary>
+        private void SetIntervalForTimePicker()
+        {
+            SelectedDateScheduleInterval = TimeSpan.FromMinutes(Interval);
         }
     }
 }

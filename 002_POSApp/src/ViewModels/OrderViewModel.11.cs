@@ -244,6 +244,13 @@ namespace POSApp.ViewModels
         }
         #endregion
         #region Common Methods
+        private ObservableCollection<ManageDepartment> departments;
+        public ObservableCollection<ManageDepartment> Departments
+        {
+            get { return departments; }
+            set { departments = value; RaisePropertyChanged("Departments"); }
+        }
+
         /// <summary>
         /// Loading Departments By ClubId
         /// </summary>

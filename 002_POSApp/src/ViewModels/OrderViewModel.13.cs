@@ -892,6 +892,14 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// True when the current order is to be paid in cash.
+        /// </summary>
+        private bool IsCashPaymentModeSelected()
+        {
+            return POSOrder?.PaymentType == POSApp.Common.CommonConstants.PaymentMethod.CashPayment;
+        }
+
+        /// <summary>
         /// Rounds to 1 decimal place and then chooses between that value plus 0.5 and that value
         /// itself. For example, 12.34 rounds to 12.3, 12.8 is greater than 12.34, so the result is
         /// 12.3. For 12.96: 13.0 + 0.5 = 13.5 is greater than 12.96, so the result is 13.0.

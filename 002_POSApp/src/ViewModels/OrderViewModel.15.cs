@@ -45,12 +45,15 @@ namespace POSApp.ViewModels
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
 	{
         #region Split Pay method 
+        public List<PaymentMethods2> PaymentMethods2 { get; set; }
+        public List<PaymentMethods> PaymentMethods { get; set; }
+
         /// <summary>
         /// Opens the split-payment dialog for the current order and wires its buttons. The order is
         /// placed from the AddPaymentMethodButton click handler, not from this method; this method
         /// only returns once the modal dialog closes.
         /// </summary>
-        public void SplitPay(string source)
+        public void SplitPay(string source, bool? overrideReceiptSettings = null, bool? overrideMerchantReceiptSetting = null, bool? overrideCustomerReceiptSetting = null, int membershipPaymentCount = 0, bool isCashChargeNowPayment = false)
         {
             ApplicationLogger.Info("Split pay Payment process has been initiated!");
 
@@ -518,7 +521,7 @@ namespace POSApp.ViewModels
                 MessageBox.Show("The balance must be paid in full to process this transaction.", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Hand);
                     ApplicationLogger.Info("The balance must be paid in full to process this transaction.");
             };
-            splitPaymentModeWindow.Closing += (splitPay, e) =>
+            splitPaymentModeWindow.Closing += async (splitPay, e) =>
             {
 
                 // Closing without a placed payment on a quick-pay or cash charge-now order tells
@@ -538,7 +541,7 @@ namespace POSApp.ViewModels
                 {
                     var course = ApplicationData.Instance.SelectedCourse;
                     bool enableKDS = Convert.ToBoolean(ApplicationData.Instance.Settings.EnableKDS);
-                    POSOrder.SaveAndRefreshNG2(course, enableKDS);
+                    await POSOrder.SaveAndRefreshNG2Async(course, enableKDS);
 
 
                     RefreshSelectedOrder();

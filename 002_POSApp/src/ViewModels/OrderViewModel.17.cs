@@ -234,6 +234,11 @@ namespace POSApp.ViewModels
         #endregion
 
         #region Place Order with TSW Payment
+        /// <summary>
+        /// The room-charge window whose selected room and note the TSW payment uses.
+        /// </summary>
+        private TSWPaymentOption tSWPaymentOption;
+
 
 
         /// <summary>

@@ -146,7 +146,7 @@ namespace POSApp.ViewModels
         /// </summary>
         public void ApplyTeeBookingDiscount(TeeBooking teeBooking)
         {
-            foreach (TeeBookingGroupMember member in teeBooking.TeeBookingGroupMembers)
+            foreach (TeeBookingGroupMember member in teeBooking.TeeBookingGroupMember)
             {
                 // A null PunchCardRateId compares false, so such members skip this block.
                 if (member.PunchCardRateId > 0)
@@ -197,12 +197,25 @@ namespace POSApp.ViewModels
 
         private Task<POSApp.Data.DataModels.POSOrder> ConvertReopenPrimaryOrder(POSApp.Data.DataModels.Sales.OrderDetail remoteReopenPrimaryOrder)
         {
-            return ConvertRemoteOrderToPOSOrder(remoteReopenPrimaryOrder);
+            return parentUpdate(remoteReopenPrimaryOrder);
         }
 
         private Task<List<POSApp.Data.DataModels.POSOrder>> GetReopenSeatOrders(List<POSApp.Data.DataModels.Sales.OrderDetail> remoteReopenSeatOrders)
         {
             return GetSeatsOrderForReopen1(remoteReopenSeatOrders);
+        }
+
+        /// <summary>
+        /// Builds a local POSOrder for each fetched seat order, in the order given.
+        /// </summary>
+        private async Task<List<POSApp.Data.DataModels.POSOrder>> GetSeatsOrderForReopen1(List<POSApp.Data.DataModels.Sales.OrderDetail> remoteReopenSeatOrders)
+        {
+            var seatOrders = new List<POSApp.Data.DataModels.POSOrder>();
+            foreach (var remoteReopenSeatOrder in remoteReopenSeatOrders)
+            {
+                seatOrders.Add(await parentUpdate(remoteReopenSeatOrder));
+            }
+            return seatOrders;
         }
 
         private void EndReopenBusy()

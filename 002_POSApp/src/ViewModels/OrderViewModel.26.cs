@@ -25,16 +25,16 @@ namespace POSApp.ViewModels
 		public async Task<POSApp.Data.DataModels.POSOrder> parentUpdate(POSApp.Data.DataModels.Sales.OrderDetail order)
 		{
 			POSApp.Data.DataModels.POSOrder po = null;
-			POSApp.Data.DataModels.CustomerUser cus_details = order.Customer;
+			POSApp.Data.DataModels.Customer cus_details = order.Customer;
 			POSApp.Data.DataModels.Customer leadCustomer = new POSApp.Data.DataModels.Customer();
 			// When the order has no customer, the sale is created with an empty Customer. The
 			// discount rule is still copied.
 			if (cus_details != null)
 			{
-				leadCustomer.CustomerId = (long)cus_details.Id;
-				int? golferId = order?.GolferID;
+				leadCustomer.CustomerId = cus_details.CustomerId;
+				long? golferId = order?.GolferID;
 				// A missing golfer id is stored as 0.
-				leadCustomer.GolferId = (long)golferId.GetValueOrDefault();
+				leadCustomer.GolferId = golferId.GetValueOrDefault();
 				leadCustomer.FirstName = cus_details.FirstName;
 				leadCustomer.LastName = cus_details.LastName;
 				leadCustomer.MobileNo = cus_details.MobileNo;
@@ -60,7 +60,7 @@ namespace POSApp.ViewModels
 						os.Customer = new POSApp.Data.DataModels.Customer();
 						if (cs != null)
 						{
-							os.Customer.CustomerId = cs.ID;
+							os.Customer.CustomerId = cs.CustomerId;
 							os.Customer.FirstName = cs.FirstName;
 							os.Customer.LastName = cs.LastName;
 							os.Customer.MobileNo = cs.MobileNo;
@@ -283,6 +283,14 @@ namespace POSApp.ViewModels
 			}
 			po.UpdateWithResponse(order);
 			return po;
+		}
+
+		/// <summary>
+		/// A plan matches the member's rack rate, or class rule when there is no rack rate.
+		/// </summary>
+		private bool IsMatchingPricingPlan(POSApp.Data.DataModels.PriceInfo plan, int? id)
+		{
+			return plan.RACKRateId == id;
 		}
 	}
 }

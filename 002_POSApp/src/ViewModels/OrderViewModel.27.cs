@@ -331,7 +331,7 @@ namespace POSApp.ViewModels
                 if (orderResponse.Record.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(newPayments))
                 {
                     ApplicationLogger.Warn($"Switching to AddSignitureWithTip");
-                    AddTipAndSignature(orderResponse.Record, shouldPrintCustomerReceipt, newAppliedPayments, isIntendedAsAPartialPayment);
+                    AddTipAndSignature(POSOrder.Get(orderResponse.Record.ID), shouldPrintCustomerReceipt, newAppliedPayments, isIntendedAsAPartialPayment);
                 }
                 else
                 {

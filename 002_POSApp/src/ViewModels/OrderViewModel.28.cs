@@ -227,7 +227,7 @@ namespace POSApp.ViewModels
                     ApplicationLogger.Warn("Switching to AddSignitureWithTip");
                     // The full list of earlier payments is passed on so later printing can exclude
                     // them too.
-                    AddTipAndSignature(orderResponse.Record, shouldPrintCustomerReceipt, allAlreadyApplidedPayments, isIntendedAsAPartialPayment);
+                    AddTipAndSignature(POSOrder.Get(orderResponse.Record.ID), shouldPrintCustomerReceipt, allAlreadyApplidedPayments, isIntendedAsAPartialPayment);
                 }
                 else
                 {

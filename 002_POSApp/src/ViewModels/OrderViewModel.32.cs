@@ -225,7 +225,7 @@ namespace POSApp.ViewModels
 
         public decimal? RemainingVoucherBalance { get; set; }
 
-        public Voucher VoucherSelectedByUser { get; set; }
+        public CreditVoucher VoucherSelectedByUser { get; set; }
 
         public PaymentModeWindow paymentModeWindow;
 

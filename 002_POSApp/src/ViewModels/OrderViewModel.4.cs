@@ -343,7 +343,7 @@ namespace POSApp.ViewModels
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 ApplicationLogger.Warn("launching AddSignitureWithTip");
-                var addSignitureWithTip = new DialogWindows.AddSignitureWithTip(this.EventAggregator, orderDetail, shouldPrintReceipt: shouldPrintReceipt, AlreadyAppliedPayments, pIsIntendedAsAPartialPayment);
+                var addSignitureWithTip = new DialogWindows.AddSignitureWithTip(this.EventAggregator, orderDetail, shouldPrintReceipt: shouldPrintReceipt, AlreadyAppliedPayments, pIsIntendedAsAPartialPayment, null, null);
                 addSignitureWithTip.Owner = Application.Current.MainWindow;
                 // Show is non-modal, so this method returns before the signature, tip and printing
                 // are done.

@@ -51,11 +51,11 @@ namespace POSApp.ViewModels
 
             if (menuItem.ComboOrderDetails != null && menuItem.ComboOrderDetails.Count > 0)
             {
-                var comboItemIds = menuItem.ComboOrderDetails.Select(x => x.ItemId).ToList();
+                var comboItemIds = menuItem.ComboOrderDetails.Select(x => x.CourseFoodItemDetailId).ToList();
                 // Only green-fee menu items are kept here, so the cart-fee and other-fee lookups
                 // below match only items that are also flagged as green fees.
-                var comboItemList = MenuItemsList.SelectMany(x => x.SubCategories).SelectMany(x => x.MenuItems).Where(x => x.GreenFee == true);
-                var greenfeesItems = comboItemList.Where(t => t.GreenFee == true).Select(t => t.ItemId);
+                var comboItemList = MenuItemsList.SelectMany(x => x.SubCategory).SelectMany(x => x.MenuItems).Where(x => x.GreenFee == true);
+                var greenfeesItems = comboItemList.Where(t => t.GreenFee == true).Select(t => t.CourseFoodItemDetailID);
                 // For online bookings only fixed-price components are subtracted from the plan
                 // price. Otherwise every component with a nonzero list price is. Zero-priced
                 // components never take part.
@@ -67,13 +67,13 @@ namespace POSApp.ViewModels
                     comboItem.IndivisualSellingPrice = comboItem.SellingPrice;
                     // Each subtracted component removes its own price plus its selected options'
                     // prices from the amount to be spread.
-                    updatedUnitListPrice = updatedUnitListPrice - ((comboItem.UnitListPrice ?? 0) + (comboItem?.SelectedOptions?.Sum(x => x.UnitListPrice) ?? 0));
-                    updateSellingPrice = updateSellingPrice - (comboItem.SellingPrice + (comboItem?.SelectedOptions?.Sum(x => x.SellingPrice) ?? 0));
+                    updatedUnitListPrice = updatedUnitListPrice - ((comboItem.UnitListPrice ?? 0) + (comboItem?.SelectedOptions?.Sum(x => x.Price) ?? 0));
+                    updateSellingPrice = updateSellingPrice - (comboItem.SellingPrice + (comboItem?.SelectedOptions?.Sum(x => x.UnitPrice) ?? 0));
                 }
 
                 var avaliableValues = menuItem.ComboOrderDetails.Where(x => x.UnitListPrice != 0).ToList();
-                var totalRetailPrice = avaliableValues?.Sum(x => x.SelectedOptions?.Sum(y => y.UnitListPrice)) ?? 0;
-                var totalSellingPrice = avaliableValues.Sum(x => x.SelectedOptions?.Sum(y => y.SellingPrice)) ?? 0;
+                var totalRetailPrice = avaliableValues?.Sum(x => x.SelectedOptions?.Sum(y => y.Price)) ?? 0;
+                var totalSellingPrice = avaliableValues.Sum(x => x.SelectedOptions?.Sum(y => y.UnitPrice)) ?? 0;
 
                 decimal updatedUnitListPricetemp = updatedUnitListPrice;
                 decimal updateSellingPricetemp = updateSellingPrice;
@@ -85,8 +85,8 @@ namespace POSApp.ViewModels
                 var lastItem = avaliableValues.LastOrDefault();
                 foreach (var comboItem in avaliableValues)
                 {
-                    var updatedRetailPricebyoptions = comboItem?.SelectedOptions?.Sum(x => x.UnitListPrice) ?? 0;
-                    var updatedSellingPricebyOptions = comboItem?.SelectedOptions?.Sum(x => x.SellingPrice) ?? 0;
+                    var updatedRetailPricebyoptions = comboItem?.SelectedOptions?.Sum(x => x.Price) ?? 0;
+                    var updatedSellingPricebyOptions = comboItem?.SelectedOptions?.Sum(x => x.UnitPrice) ?? 0;
 
                     // A negative even share becomes 0. Otherwise the share is reduced by the
                     // component's options, so price plus options equals the share.
@@ -118,8 +118,8 @@ namespace POSApp.ViewModels
                             newSellingPrice = oldSellingPrice - indivisualUnitPrice;
                             if (newUnitListPrice > 0)
                             {
-                                var cartFeeItems = comboItemList.Where(x => x.CartFee == true).Select(x => x.ItemId);
-                                foreach (var orderCombo in menuItem.ComboOrderDetails.Where(x => cartFeeItems.Contains(x.ItemId)).ToList())
+                                var cartFeeItems = comboItemList.Where(x => x.CartFee == true).Select(x => x.CourseFoodItemDetailID);
+                                foreach (var orderCombo in menuItem.ComboOrderDetails.Where(x => cartFeeItems.Contains(x.CourseFoodItemDetailId)).ToList())
                                 {
                                     var oldRetailPriceforCombo = orderCombo.UnitListPrice ?? 0;
                                     var oldSellingPriceforCombo = orderCombo.SellingPrice;
@@ -143,10 +143,10 @@ namespace POSApp.ViewModels
                                 if (newUnitListPrice > 0)
                                 {
                                     // change other items value
-                                    var otherItems = comboItemList.Where(x => x.OtherFee == true).Select(x => x.ItemId);
+                                    var otherItems = comboItemList.Where(x => x.OtherFee == true).Select(x => x.CourseFoodItemDetailID);
                                     // Other fees are reduced cheapest first, so the smallest fees
                                     // are zeroed before larger ones are touched.
-                                    foreach (var orderCombo in menuItem.ComboOrderDetails.Where(x => otherItems.Contains(x.ItemId)).OrderBy(t => t.UnitListPrice).ToList())
+                                    foreach (var orderCombo in menuItem.ComboOrderDetails.Where(x => otherItems.Contains(x.CourseFoodItemDetailId)).OrderBy(t => t.UnitListPrice).ToList())
                                     {
                                         var oldRetailPriceforCombo = orderCombo.UnitListPrice ?? 0;
                                         var oldSellingPriceforCombo = orderCombo.SellingPrice;
@@ -179,11 +179,11 @@ namespace POSApp.ViewModels
                 // A single item gets the chosen price minus its selected options, so the item plus
                 // its options adds up to that price. No floor is applied, so options that cost
                 // more than the price leave a negative unit price.
-                menuItem.UnitListPrice = updatedUnitListPrice - (menuItem?.SelectedOptions?.Sum(x => x.UnitListPrice) ?? 0);
-                menuItem.SellingPrice = updateSellingPrice - (menuItem?.SelectedOptions?.Sum(x => x.SellingPrice) ?? 0);
+                menuItem.UnitListPrice = updatedUnitListPrice - (menuItem?.SelectedOptions?.Sum(x => x.Price) ?? 0);
+                menuItem.SellingPrice = updateSellingPrice - (menuItem?.SelectedOptions?.Sum(x => x.UnitPrice) ?? 0);
                 menuItem.IndivisualUnitPrice = menuItem.UnitListPrice ?? 0;
                 menuItem.IndivisualSellingPrice = menuItem.SellingPrice;
-                menuItem.Amount = updateSellingPrice - (menuItem?.SelectedOptions?.Sum(x => x.SellingPrice) ?? 0);
+                menuItem.Amount = updateSellingPrice - (menuItem?.SelectedOptions?.Sum(x => x.UnitPrice) ?? 0);
             }
         }
 

@@ -368,6 +368,16 @@ namespace POSApp.ViewModels
             { }
         }
 
+        /// <summary>
+        /// Saves the selected order, already on the server, with its changed bookings and
+        /// refreshes it.
+        /// </summary>
+        private async void UpdateExistingOrder()
+        {
+            await POSOrder.SaveAndRefreshNG2Async(ApplicationData.Instance.SelectedCourse, Convert.ToBoolean(ApplicationData.Instance.Settings.EnableKDS));
+            RefreshSelectedOrder();
+        }
+
         public async void UpdateTeeBookingIntoPosOrder(TeeBooking teeBooking, IEventAggregator eventAggregator)
         {
             try
@@ -377,7 +387,7 @@ namespace POSApp.ViewModels
                 {
                     // pOSOrder here is the view model's own field, not a parameter. Nothing
                     // happens unless an order is already selected.
-                    if (pOSOrder != null)
+                    if (POSOrder != null)
                     {
                         if (teeBooking != null)
                         {
@@ -396,9 +406,9 @@ namespace POSApp.ViewModels
                                 // An existing entry with the same TeeBookingId is replaced in
                                 // place rather than added again, so repeated updates do not
                                 // duplicate the booking.
-                                if (POSOrder.TeeBookings.Any(x => x.TeeBookingId == teeBooking.TeeBookingId))
+                                if (POSOrder.TeeBookings.Any(x => x.Id == teeBooking.Id))
                                 {
-                                    var foundIndex = POSOrder.TeeBookings.ToList().FindIndex(x => x.TeeBookingId == teeBooking.TeeBookingId);
+                                    var foundIndex = POSOrder.TeeBookings.ToList().FindIndex(x => x.Id == teeBooking.Id);
                                     POSOrder.TeeBookings[foundIndex] = teeBooking;
                                 }
                                 else {
@@ -429,7 +439,7 @@ namespace POSApp.ViewModels
                     // A fresh booking has no slots or members. Any access to its slot list depends
                     // on how TeeBooking initialises those collections.
                     teeBooking = new TeeBooking();
-                    if (pOSOrder != null)
+                    if (POSOrder != null)
                     {
                         if (teeBooking != null)
                         {
@@ -561,6 +571,8 @@ namespace POSApp.ViewModels
             set
             { SetPropertyValue(value: value); }
         }
+
+        private int OrganiserCustomerId { get; set; }
 
         public async Task GetCustomerPrice(int? customerId, DateTime TeeDate, int Holes, TeeBookingGroupMember teeBookingGroupMember, string StartTime, long courseID)
         {

@@ -329,6 +329,17 @@ namespace POSApp.ViewModels
         }
         public bool IsHistoryBooking { get; set; }
         public string MemberType { get; set; }
+        /// <summary>
+        /// The player's membership card as last fetched: emboss number and status of a "Number"
+        /// card, cart and trolley, the first date restriction; IsMembershipDetailsRetrieved is set
+        /// once all of them are written.
+        /// </summary>
+        public string EmbossNo { get; set; }
+        public string CurrentStatus { get; set; }
+        public bool? Cart { get; set; }
+        public bool? Trolley { get; set; }
+        public string DateRestrictions { get; set; }
+        public bool IsMembershipDetailsRetrieved { get; set; }
 
         public int? ScrollIndex
         {

@@ -56,7 +56,7 @@ namespace POSApp.ViewModels
 
                 // All ids are zeroed so the request built later counts as a new booking, not an
                 // edit of the last one.
-                TeeShotGunId = 0;
+                TeeShotGunBookingId = 0;
                 TeeShotGunBookingSlotId = 0;
                 TeeShotGunBooking1SlotId = 0;
                 TeeShotGunBooking2SlotId = 0;

@@ -133,5 +133,97 @@ namespace POSApp.ViewModels
                 }));
             });
         }
+
+        /// <summary>
+        /// Books the no-show revenue of every booking of the day that is still reserved more than
+        /// an hour after its start, then reloads the sheet.
+        /// </summary>
+        public void NoShowAllTeeBookings()
+        {
+            var noShows = (frontTeeBookings ?? new List<customAppt>()).Concat(BackTeeBookings ?? new List<customAppt>()).Concat(MiddleTeeBookings ?? new List<customAppt>())
+                .Where(a => a.Status == TeeBookingStatus.Reserved && DateTime.Now.AddHours(-1) > a.Start)
+                .Select(a => (long)a.TeeBookingId).Distinct().ToList();
+            if (noShows.Count == 0)
+            {
+                POSApp.Common.AlertManager.ShowAlert("There is no no-show booking.");
+                return;
+            }
+            long? pinUserId = ApplicationData.Instance.CurrentPinLockUser != null && long.TryParse(ApplicationData.Instance.CurrentPinLockUser.Id, out var pinId) ? pinId : (long?)null;
+            int pending = noShows.Count;
+            IsBusy = true;
+            foreach (var teeBookingId in noShows)
+            {
+                POSDataAccess.NoShowRevenueOrder(SelectedDate, ApplicationData.Instance.SelectedCourse.ID, teeBookingId, pinUserId, ApplicationData.Instance.CurrentTerminal?.Id, x =>
+                {
+                    if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        return;
+                    }
+                    if (System.Threading.Interlocked.Decrement(ref pending) == 0)
+                    {
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => GetData(null, false)));
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// Switches the program to another course of the management company: the club and course
+        /// are stored, timers and push subscriptions stop, and the program starts afresh.
+        /// </summary>
+        public async void onSelectedCourse2(Course selectedTeeshetCourse)
+        {
+            ApplicationData.Instance.ManagementCompanyCourseSelected = selectedTeeshetCourse;
+            var club = ApplicationData.Instance.SelectedCourse.Club;
+            await DataAccess.SaveClub(JsonConvert.SerializeObject(ApplicationData.Instance.ManagementCompany.Clubs.FirstOrDefault(x => x.ClubId == club.ClubId)));
+            await DataAccess.SaveSelectedCourse(JsonConvert.SerializeObject(selectedTeeshetCourse));
+            TimeUpdater.Instance.Stop();
+            WeatherUpdater.Instance.Stop();
+            InventoryPricingScheduleManager.Instance.StopTimer();
+            PusherHandler.Instance.unsubscribeClub();
+            PusherHandler.Instance.unsubscribeCourse();
+            ApplicationData.Instance.TeeBookingsOnDateResponse = null;
+            ApplicationData.Instance.SelectedCourse = null;
+            Window mainWindow = Application.Current.MainWindow;
+            new BootStrapper().Run();
+            mainWindow.Close();
+        }
+
+        /// <summary>
+        /// Starts the quick payment of one player of the group booking at the chosen group price;
+        /// the group booking's customer is the order's customer.
+        /// </summary>
+        public void QuickPayTeeGroupReservationToPOSOrder(TeeGroupBookingPricingOption groupPrice)
+        {
+            teeGroupBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookings.FirstOrDefault(x => x.TeeGroupBookingSlots.Any(y => y.TeeGroupBookingId == groupPrice.TeeGroupBookingId));
+            if (teeGroupBooking == null) return;
+            var customer = new Customer();
+            if (teeGroupBooking.Customer != null)
+            {
+                customer.CustomerId = teeGroupBooking.Customer.CustomerId;
+                customer.Email = teeGroupBooking.Customer.Email;
+                customer.FirstName = teeGroupBooking.Customer.FirstName;
+                customer.LastName = teeGroupBooking.Customer.LastName;
+                customer.MobileNo = teeGroupBooking.Customer.MobileNo;
+                customer.Gender = teeGroupBooking.Customer.Gender;
+            }
+            var teeGroupBookingCheckin = new TeeGroupBookingCheckin
+            {
+                Players = 1,
+                Total = (decimal)groupPrice.Price,
+                TeeGroupBookingId = groupPrice.TeeGroupBookingId,
+                TeeGroupBookingPricingOptionId = groupPrice.ID,
+                IncludesCart = groupPrice.IncludesCart,
+                RackRateId = groupPrice.RackRateId,
+                CourseFoodItemId = groupPrice.CourseFoodItemId,
+                SelectedGroupPricingPlans = groupPrice.RackRateId == null ? null : Group2PricePlan?.FirstOrDefault(s => s.RuleId == groupPrice.RackRateId)?.ClassName,
+                SelectedDiscoutToBeApplied = "0",
+                SelectedDiscoutToBeShown = "0%",
+                Customer = teeGroupBooking.Customer,
+                TeeGroupBooking = teeGroupBooking
+            };
+            ApplicationData.Instance.OrderViewModel.TeeGroupBookingQuickQuickPayment(this, customer, teeGroupBookingCheckin, (decimal)groupPrice.Price, EventAggregator);
+        }
     }
 }

@@ -15,8 +15,8 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Slot ids of the group booking being edited (opening slot and turn slot); 0 for a new one.
         /// </summary>
-        public int TeeGroupBooking1SlotId { get; set; }
-        public int TeeGroupBooking2SlotId { get; set; }
+        public long TeeGroupBooking1SlotId { get; set; }
+        public long TeeGroupBooking2SlotId { get; set; }
 
         /// <summary>
         /// Slot ids of the shotgun booking being edited; 0 for a new one.
@@ -24,6 +24,106 @@ namespace POSApp.ViewModels
         private long TeeShotGunBooking1SlotId { get; set; }
         private long TeeShotGunBooking2SlotId { get; set; }
         private bool IsTeeShotGunBookingPopupForEdit { get; set; }
+
+        /// <summary>
+        /// Headers of the second and fourth price band columns of the multiple check-in dialog.
+        /// </summary>
+        public string GroupBHeader
+        {
+            get { return GetPropertyValue<string>("GroupBHeader"); }
+            set { SetPropertyValue<string>(value, "GroupBHeader"); }
+        }
+        public string GroupDHeader
+        {
+            get { return GetPropertyValue<string>("GroupDHeader"); }
+            set { SetPropertyValue<string>(value, "GroupDHeader"); }
+        }
+
+        /// <summary>
+        /// The rate map of the selected day: rack rates, class rules and the class filter.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.RACKRate> RackRateMapList
+        {
+            get { return GetPropertyValue<System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.RACKRate>>("RackRateMapList"); }
+            set { SetPropertyValue(value, "RackRateMapList"); }
+        }
+        public System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.ClassRuleInfo> ClassRateMapList
+        {
+            get { return GetPropertyValue<System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.ClassRuleInfo>>("ClassRateMapList"); }
+            set { SetPropertyValue(value, "ClassRateMapList"); }
+        }
+        public System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.ClassType> FilterClassTypes
+        {
+            get { return GetPropertyValue<System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.ClassType>>("FilterClassTypes"); }
+            set { SetPropertyValue(value, "FilterClassTypes"); }
+        }
+
+        private long TeeShotGunBookingSlotId { get; set; }
+
+        public bool Is9hole
+        {
+            get { return is9hole; }
+            set
+            {
+                is9hole = value;
+                RaisePropertyChanged("Is9hole");
+            }
+        }
+
+        /// <summary>
+        /// The shotgun range ends after as many tee intervals as the golfers need groups, e.g.
+        /// 10 golfers at 4 a group and 10 minutes make 30 minutes.
+        /// </summary>
+        public void OnShotGunTextChanged()
+        {
+            int maxNumber = ApplicationData.Instance.TeeSheetSettings.MaxNumber;
+            int groups = (NumberOfShotGunGolflers + maxNumber - 1) / maxNumber;
+            ShotGunSelectedEndTime = ShotGunSelectedStartTime.Add(new TimeSpan(0, TeeTimeInterval.Interval.Value * groups, 0));
+        }
+
+        /// <summary>
+        /// The turn note shows on every slot of a shotgun booking except its first one.
+        /// </summary>
+        public Visibility GetTurnNoteVisibility(TeeShotGunBooking booking, string holeGroup, TimeSpan startTime, TimeSpan endTime)
+        {
+            var slots = booking?.TeeShotGunBookingSlots;
+            if (slots == null || slots.Count < 2) return Visibility.Collapsed;
+            var first = slots.OrderBy(s => TimeSpan.Parse(s.StartTime)).First();
+            return TimeSpan.Parse(first.StartTime) == startTime && first.HoleGroup == holeGroup ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Sends the edited shotgun booking and merges the answer into the sheet.
+        /// </summary>
+        private void EditShotGunSlots(TeeShotGunBookingRequestBody teeShotGunBookingRequestBody)
+        {
+            POSDataAccess.EditTeeShotGunBooking(teeShotGunBookingRequestBody, x =>
+            {
+                IsBusy = false;
+                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (x.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleUnprocessableResponseErrorMessage(true, x);
+                    return;
+                }
+                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<TeeShotGunBookingResponseBody>(x.Content);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (response.Status != 1)
+                    {
+                        Telerik.Windows.Controls.RadWindow.Alert(response.Message);
+                        return;
+                    }
+                    AddUpdateTeeShotGunBooking(response.Record);
+                    IsShotGunBookingDialogOpen = false;
+                    POSApp.Common.AlertManager.ShowAlert("ShotGun booking updated successfully.");
+                }));
+            });
+        }
 
         private void ExecuteWithPinIfRequired(Action action)
         {
@@ -110,7 +210,7 @@ namespace POSApp.ViewModels
             if (booking == null) return;
             if (MessageBox.Show("Are you sure, you want to Delete Group Booking ?", "Group Booking", MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes) return;
             IsBusy = true;
-            POSDataAccess.DeleteTeeGroupBooking(booking.ID, AfterDelete);
+            POSDataAccess.DeleteTeeGroupBooking(booking.ID, AfterSheetChange);
         }
 
         /// <summary>
@@ -122,7 +222,7 @@ namespace POSApp.ViewModels
             if (shotGunSlot == null) return;
             if (MessageBox.Show("Are you sure, you want to Delete Shotgun Booking ?", "Shotgun Booking", MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes) return;
             IsBusy = true;
-            POSDataAccess.DeleteTeeShotGunBooking(shotGunSlot.ShotGunId, AfterDelete);
+            POSDataAccess.DeleteTeeShotGunBooking(shotGunSlot.ShotGunId, AfterSheetChange);
         }
 
         private TeeGroupBooking FindTeeGroupBooking(TeeBlockSlot slot)
@@ -131,7 +231,7 @@ namespace POSApp.ViewModels
                 .FirstOrDefault(b => b.TeeGroupBookingSlots != null && b.TeeGroupBookingSlots.Any(s => s.ID == slot.Id));
         }
 
-        private void AfterDelete(RestSharp.IRestResponse x)
+        private void AfterSheetChange(RestSharp.IRestResponse x)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
             if (x.StatusCode == HttpStatusCode.Unauthorized)
@@ -145,6 +245,76 @@ namespace POSApp.ViewModels
                 return;
             }
             Application.Current.Dispatcher.BeginInvoke(new Action(() => GetData(null, false)));
+        }
+
+        /// <summary>
+        /// Opens the block dialog on an existing block, with its hole group and times.
+        /// </summary>
+        public void InitiateEditBlockedSlots(TeeBlockSlot slot)
+        {
+            if (slot == null) return;
+            HoleGroup = string.Equals(slot.HoleGroup, "back", StringComparison.OrdinalIgnoreCase) ? 2 : string.Equals(slot.HoleGroup, "middle", StringComparison.OrdinalIgnoreCase) ? 3 : 1;
+            SelectedStartTime = slot.Start.TimeOfDay;
+            SelectedEndTime = slot.End.TimeOfDay;
+            IsBlockTeeSlotOpen = true;
+        }
+
+        /// <summary>
+        /// Deletes the block (one day of a repeated block) and reloads the sheet.
+        /// </summary>
+        public void DeleteTeeBlockedSlot(TeeBlockSlot slot)
+        {
+            if (slot == null) return;
+            IsBusy = true;
+            POSDataAccess.DeleteTeeBlockedSlot(new { ID = slot.Id, slot.IsVirtual, TeeDate = slot.Start.ToString("yyyy-MM-dd") }, AfterSheetChange);
+        }
+
+        /// <summary>
+        /// Takes an event's schedule off the tee sheet and reloads it.
+        /// </summary>
+        public void DeleteEventScheduleSlot(EventSchedule eventSchedule)
+        {
+            if (eventSchedule == null) return;
+            IsBusy = true;
+            POSDataAccess.DeleteEventScheduleSlot(eventSchedule, AfterSheetChange);
+        }
+
+        /// <summary>
+        /// Splits the chosen players of each booking into a booking of their own and reloads the sheet.
+        /// </summary>
+        public void InitiateSplitReserveForMultipeTeeBooking(List<TeeBookingSplit> teeBookingSplits)
+        {
+            if (teeBookingSplits == null || teeBookingSplits.Count == 0) return;
+            IsBusy = true;
+            POSDataAccess.EditMultipleSplitTeeBookings(teeBookingSplits, AfterSheetChange);
+        }
+
+        /// <summary>
+        /// Opens the shotgun dialog on the shotgun booking that the slot belongs to.
+        /// </summary>
+        public void InitiateEditTeeShotGunBooking(TeeBlockSlot slot)
+        {
+            var booking = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeShotGunBookingSlots?.FirstOrDefault(s => s.Id == slot?.Id)?.TeeShotGunBooking;
+            if (booking?.TeeShotGunBookingSlots == null || booking.TeeShotGunBookingSlots.Count == 0) return;
+            ExecuteWithPinIfRequired(() =>
+            {
+                GetTeeSheetResourcesList();
+                teeShotGunBooking = booking;
+                TeeShotGunBookingId = booking.Id;
+                var slots = booking.TeeShotGunBookingSlots.OrderBy(s => TimeSpan.Parse(s.StartTime)).ToList();
+                TeeShotGunBooking1SlotId = slots[0].Id;
+                TeeShotGunBooking2SlotId = slots.Count == 2 ? slots[1].Id : 0;
+                ShotGunSelectedStartTime = TimeSpan.Parse(slots[0].StartTime);
+                ShotGunSelectedEndTime = TimeSpan.Parse(slots[0].EndTime);
+                SelectedShotGunBookingHole = TeesheetResourcesList.FirstOrDefault(s => s.ToLower() == (ApplicationData.Instance.TeeSheetResource.FirstOrDefault(r => r.Key.ToLower() == slots[0].HoleGroup?.ToLower()).Value ?? slots[0].HoleGroup)?.ToLower());
+                ShotGunTeeSheetDisplayName = booking.Title;
+                SelectedShotGunKickOffTime = booking.ShotGunKickOffTime ?? ShotGunSelectedStartTime;
+                Is18hole = booking.Holes == 18;
+                Is9hole = booking.Holes == 9;
+                NumberOfShotGunGolflers = Convert.ToInt32((ShotGunSelectedEndTime - ShotGunSelectedStartTime).TotalMinutes / TeeTimeInterval.Interval.Value) * ApplicationData.Instance.TeeSheetSettings.MaxNumber;
+                IsTeeShotGunBookingPopupForEdit = true;
+                IsShotGunBookingDialogOpen = true;
+            });
         }
     }
 }

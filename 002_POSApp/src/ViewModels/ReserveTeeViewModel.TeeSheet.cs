@@ -376,5 +376,16 @@ namespace POSApp.ViewModels
         {
             BackAppointmentVisibility = IsCheckedBack ? Visibility.Visible : Visibility.Collapsed;
         }
+
+        /// <summary>
+        /// Reloads the sheet after the booking dialog moved it to another date or interval.
+        /// </summary>
+        public void GetDataAddEditTeeBookingPopup(bool reload, bool showBusy = true)
+        {
+            if (reload)
+            {
+                GetData(null, showBusy);
+            }
+        }
     }
 }

@@ -345,8 +345,8 @@ namespace POSApp.ViewModels
         }
         public async System.Threading.Tasks.Task TeeGroupBookingPricePlans(List<PriceInfo> teeGroupBookingCheckinsprice, int? hole, TimeSpan startTime, TimeSpan endTime, DateTime date, TeeGroupBookingPricingOption groupPriceSelected, long? rackRateId, long? teeGroupBookingId)
         {
-            int courseID = ApplicationData.Instance.SelectedCourse.ID;
-            int clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            long courseID = ApplicationData.Instance.SelectedCourse.ID;
+            long clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
 
             // The date and the start and end times are combined with seconds forced to 0. For
             // example, 07:30 becomes "… 07:30:00" in yyyy-MM-dd HH:mm:ss.

@@ -254,8 +254,8 @@ namespace POSApp.ViewModels
 
                              // The slip is printed and the retail transaction is opened only when
                              // the record is an OrderDetail that carries an LSEntity.
-                             if (responseBody.Record is OrderDetail orderDetail
-                                && orderDetail.LSEntity is LSEntity lsEntity)
+                             if (responseBody.Record is CreateOrderRequestBody orderDetail
+                                && orderDetail.LSEntity is POSApp.Data.DataModels.Settings.LSEntity lsEntity)
                              {
                                  PrintReciept printReceipt = new PrintReciept(orderDetail);
                                  printReceipt.PrintTeeGroupBookingCheckinStarters();

@@ -316,5 +316,65 @@ namespace POSApp.ViewModels
         {
             BackAppointmentVisibility = IsCheckedBack ? Visibility.Visible : Visibility.Collapsed;
         }
+
+        /// <summary>
+        /// Records the time the starter sent the booking's group off the first tee.
+        /// </summary>
+        public void InitiateStarterCheckinStartTime(starterCustomAppt appointment)
+        {
+            SendStarterTime(POSDataAccess.StarterCheckinStartTimeList, appointment);
+        }
+
+        /// <summary>
+        /// Records the time the group started its turn.
+        /// </summary>
+        public void InitiateStarterCheckinTurnStartTime(starterCustomAppt appointment)
+        {
+            SendStarterTime(POSDataAccess.StarterCheckinTurnStartTimeList, appointment);
+        }
+
+        /// <summary>
+        /// Records the time the group finished its round.
+        /// </summary>
+        public void InitiateStarterCheckinEndTime(starterCustomAppt appointment)
+        {
+            SendStarterTime(POSDataAccess.StarterCheckinEndTimeList, appointment);
+        }
+
+        /// <summary>
+        /// Sends the booking slot with the current time (HH:mm:ss, as the sheet stores it) and
+        /// reloads the sheet.
+        /// </summary>
+        private void SendStarterTime(Action<object, Action<IRestResponse>> send, starterCustomAppt appointment)
+        {
+            var body = new List<object> { new { TeeBookingSlotId = appointment.ID, TeeBookingId = appointment.TeeBookingId, CourseId = ApplicationData.Instance.SelectedCourse.ID, TeeDate = SelectedDate.ToString("yyyy-MM-dd"), Time = DateTime.Now.ToString("HH:mm:ss") } };
+            IsBusy = true;
+            send(body, x =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
+                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (x.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleUnprocessableResponseErrorMessage(true, x);
+                    return;
+                }
+                Application.Current.Dispatcher.BeginInvoke(new Action(GetData));
+            });
+        }
+
+        /// <summary>
+        /// Reloads the sheet after the booking dialog moved it to another date or interval.
+        /// </summary>
+        public void GetDataAddEditTeeBookingPopup(bool reload)
+        {
+            if (reload)
+            {
+                GetData();
+            }
+        }
     }
 }

@@ -276,7 +276,7 @@ namespace POSApp.ViewModels
                 return;
             }
 
-            if (!Customer.Email.IsEmailValid())
+            if (!POSApp.Models.CommonFunctions.IsEmailValid(Customer.Email))
             {
                 HandleResponseMessage("Please Enter Valid Email");
                 return;
@@ -565,7 +565,7 @@ namespace POSApp.ViewModels
                 return;
             }
 
-            if (!SubMembership.Email.IsEmailValid())
+            if (!POSApp.Models.CommonFunctions.IsEmailValid(SubMembership.Email))
             {
                 AlertManager.ShowAlert("Please Enter Valid Sub-Member Email");
                 return;

@@ -573,7 +573,7 @@ namespace POSApp.ViewModels
 
                             // Front bookings and other hole groups refresh through different
                             // events. IsCheckinRequired is published in both cases.
-                            if (HoleGroup == (int)HoleGroups.Front)
+                            if (HoleGroup == (int)HolesGroupEnum.FRONT)
                             {
                                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                                 {
@@ -655,7 +655,7 @@ namespace POSApp.ViewModels
                         if (IsReserveOnly == "Y")
                         {
                             
-                            if (HoleGroup == (int)HoleGroups.Front)
+                            if (HoleGroup == (int)HolesGroupEnum.FRONT)
                             {
                                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                                 {
@@ -664,7 +664,7 @@ namespace POSApp.ViewModels
                                     EventAggregator.GetEvent<ViewModelCommunicationEvent>().Publish(IsCheckinRequired);
                                     if (OpenFromWhichView == "LotterySheetView")
                                     {
-                                        LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.Settings.LoadEventArgs());
+                                        LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.LoadEventArgs());
                                     }
                                 }));
                             }
@@ -896,7 +896,7 @@ namespace POSApp.ViewModels
                                         {
                                             if (OpenFromWhichView == "LotterySheetView")
                                             {
-                                                LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.Settings.LoadEventArgs());
+                                                LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.LoadEventArgs());
                                             }
                                             AlertManager.ShowAlert(message, duration: 2000);
                                         }

@@ -17,6 +17,29 @@ namespace POSApp.ViewModels
 {
     public partial class TeeBookingAddEditPopupViewModel
     {
+        [System.ComponentModel.Composition.Import]
+        public Microsoft.Practices.Prism.Regions.IRegionManager RegionManager { get; set; }
+
+        [System.ComponentModel.Composition.Import]
+        public Microsoft.Practices.ServiceLocation.IServiceLocator ServiceLocator { get; set; }
+
+        public long CourseID { get; set; }
+
+        /// <summary>
+        /// The course's hole groups, key to display name ("back" to its tee sheet name).
+        /// </summary>
+        public Dictionary<string, string> SelectedTeesheetResourcesList
+        {
+            get { return ApplicationData.Instance.TeeSheetResource; }
+        }
+
+        private System.Windows.Visibility cancelledAtVisibility = System.Windows.Visibility.Collapsed;
+        public System.Windows.Visibility CancelledAtVisibility
+        {
+            get { return cancelledAtVisibility; }
+            set { cancelledAtVisibility = value; RaisePropertyChanged("CancelledAtVisibility"); }
+        }
+
         private bool _isOpen;
         public bool IsOpen
         {
@@ -243,6 +266,95 @@ namespace POSApp.ViewModels
             {
                 await GetCustomerPrice(this.SelectedPlayer);
             });
+        }
+
+        /// <summary>
+        /// Checks the booking in on the server, closes the dialog and puts the checked-in booking
+        /// on the POS order.
+        /// </summary>
+        public void InitiateCheckinTeeBookingToPOSOrder(TeeBooking teeBookingData)
+        {
+            if (teeBookingData == null) return;
+            IsBusy = true;
+            reserveTeeViewModelObj.ChangeTeeBookingStatusOfBooking(teeBookingData, POSApp.Notations.TeeBookingStatus.CheckedIn, changed =>
+            {
+                IsBusy = false;
+                addEditTeeBookingPopupView?.Close();
+                if (changed != null)
+                {
+                    reserveTeeViewModelObj.CheckinTeeBookingToPOSOrder(changed, true);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Checks in the unchanged booking of the given tee booking slot.
+        /// </summary>
+        private void CheckinBooking(int teeCheckInId)
+        {
+            InitiateCheckinTeeBookingToPOSOrder(reserveTeeViewModelObj.GetTeeBooking(teeCheckInId));
+        }
+
+        /// <summary>
+        /// Checks in the unchanged booking of the given tee booking slot and starts its quick payment.
+        /// </summary>
+        private void QuickPayBooking(int teeCheckInId)
+        {
+            var teeBooking = reserveTeeViewModelObj.GetTeeBooking(teeCheckInId);
+            if (teeBooking == null) return;
+            IsBusy = true;
+            reserveTeeViewModelObj.ChangeTeeBookingStatusOfBooking(teeBooking, POSApp.Notations.TeeBookingStatus.CheckedIn, changed =>
+            {
+                IsBusy = false;
+                addEditTeeBookingPopupView?.Close();
+                if (changed != null)
+                {
+                    reserveTeeViewModelObj.QuickCheckinTeeBooking(changed, true);
+                }
+            });
+        }
+
+        private string shotGunSlotDisclaimer;
+        public string ShotGunSlotDisclaimer
+        {
+            get { return shotGunSlotDisclaimer; }
+            set { shotGunSlotDisclaimer = value; RaisePropertyChanged("ShotGunSlotDisclaimer"); }
+        }
+        private System.Windows.Visibility _shotGunDisclaimerVisibility = System.Windows.Visibility.Collapsed;
+        public System.Windows.Visibility ShotGunDisclaimerVisibility
+        {
+            get { return _shotGunDisclaimerVisibility; }
+            set { _shotGunDisclaimerVisibility = value; RaisePropertyChanged("ShotGunDisclaimerVisibility"); }
+        }
+
+        /// <summary>
+        /// The hole group name of HoleGroup (1 front, 2 back, 3 middle).
+        /// </summary>
+        private string GetHoleGroupBasedOnNumber()
+        {
+            return HoleGroup == (int)HolesGroupEnum.BACK ? "back" : HoleGroup == (int)HolesGroupEnum.MIDDLE ? "middle" : "front";
+        }
+
+        /// <summary>
+        /// Shows the shotgun disclaimer when the booking's times overlap a shotgun booking of the
+        /// same hole group.
+        /// </summary>
+        private void CheckIfBookingIsInShotGunSlot(string startTime, string endTime, string holeGroup)
+        {
+            if (!DateTime.TryParse(startTime, out var start) || !DateTime.TryParse(endTime, out var end)) return;
+            var hit = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeShotGunBookingSlots?
+                .FirstOrDefault(x => string.Equals(x.HoleGroup, holeGroup, StringComparison.OrdinalIgnoreCase)
+                    && TimeSpan.Parse(x.StartTime) < end.TimeOfDay && TimeSpan.Parse(x.EndTime) > start.TimeOfDay);
+            ShotGunSlotDisclaimer = hit == null ? string.Empty : "This time is part of the shotgun booking " + hit.TeeShotGunBooking?.Title + ".";
+            ShotGunDisclaimerVisibility = hit == null ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
+        }
+
+        /// <summary>
+        /// The time pickers step by the tee sheet interval.
+        /// </summary>
+        private void SetIntervalForTimePicker()
+        {
+            SelectedDateScheduleInterval = TimeSpan.FromMinutes(Interval);
         }
     }
 }

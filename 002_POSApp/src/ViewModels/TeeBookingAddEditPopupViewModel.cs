@@ -654,6 +654,7 @@ namespace POSApp.ViewModels
         /// Lottery Sheet Load event handler.
         /// </summary>
         public event EventHandler<LoadEventArgs> LoadLotterySheetEvent;
+        public event EventHandler<LoadEventArgs> LoadAfterPasteEvent;
 
         private bool emailConfirmation = true;
         public bool EmailConfirmation

@@ -756,7 +756,7 @@ namespace POSApp.Views
             var SelectedSlot = menuItem.Tag as TeeBlockSlot;
             // Each block type opens its own editor. Outing and league golf events open nothing
             // from this menu.
-            if (SelectedSlot.Type == TeeBlockSlotType.TeeBlock)
+            if (SelectedSlot.Type == TeeBlockSlotType.BlockedSlot)
             {
                 EditTeeBlockedSlot(SelectedSlot);
             }

@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Data.DataModels;
 using POSApp.ViewModels;
+using System;
 using PusherClient;
 using System.ComponentModel.Composition;
 using System.Diagnostics;
@@ -32,11 +33,12 @@ namespace POSApp.Views
     {
         private void Add_RadButton_Middle_Scheduler_Click(object sender, RoutedEventArgs e)
         {
-            // Same guard as the left button, so the three buttons act alike.
-            if (activity != null && !activity.Ended && !isWSopen)
-            {
-                TeeBookingRadScheduler.InlineEditingMode = TeeInlineEditingMode;
-            }
+            // Same as the left and right buttons, on the middle hole group.
+            DateTime dt = Convert.ToDateTime((sender as Telerik.Windows.Controls.RadButton).Tag as string, System.Globalization.CultureInfo.InvariantCulture);
+            DateTime dtNew = new DateTime(viewModel.SelectedDate.Year, viewModel.SelectedDate.Month, viewModel.SelectedDate.Day, dt.Hour, dt.Minute, 0);
+            DateTime dtNewEnd = dtNew.Add(TimeSpan.Parse("00:" + viewModel.Interval.Interval.Minutes.ToString() + ":00"));
+            ShowAddTeeBookingDialog(viewModel, dtNew, dtNewEnd, 3);
+            EditAppointmentDialogViewModel.isDirty = false;
         }
     }
 }

@@ -594,7 +594,7 @@ namespace POSApp.Views
         /// Backspace and the arrow keys, is rejected. Shift is not checked, so shifted digit keys
         /// still pass.
         /// </summary>
-        public void handleForNonNumericKey(KeyEventArgs e)
+        public static void handleForNonNumericKey(KeyEventArgs e)
         {
             if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))
             {
@@ -616,7 +616,7 @@ namespace POSApp.Views
         /// Allows digits, the arrow keys and Backspace, plus one decimal point; a second point is
         /// rejected. Delete and Tab are rejected.
         /// </summary>
-        private static void handleKeyPressedForDecimalNumberInput(object sender, KeyEventArgs e)
+        internal static void handleKeyPressedForDecimalNumberInput(object sender, KeyEventArgs e)
         {
             var key = e.Key;
 

@@ -397,6 +397,13 @@ namespace POSApp.Views
         private bool IsGolfLeagueChekinMode;
 
         /// <summary>
+        /// The cells selected in the distribution engine sheet.
+        /// </summary>
+        private List<GridViewCellInfo> SelectedChannelViewCells;
+
+        private POSApp.Common.ViewMode ViewMode = POSApp.Common.ViewMode.Normal;
+
+        /// <summary>
         /// The slot whose menu was clicked, while its handlers run.
         /// </summary>
         private TeeBlockSlot slot1;
@@ -611,6 +618,22 @@ namespace POSApp.Views
             return selectedBookingRecord;
         }
 
+        /// <summary>
+        /// Opens the profile of the booking's organiser; an anonymous organiser has none.
+        /// </summary>
+        private void ViewCustomerProfileOnBooking(customAppt appointment)
+        {
+            var organiser = appointment?.MemBerList?.FirstOrDefault(m => m.IsOrganiser) ?? appointment?.MemBerList?.FirstOrDefault();
+            if (organiser?.CustomerId != null && organiser.CustomerId > 0)
+            {
+                OpenCustomerProfilePopup((int)organiser.CustomerId);
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Anonymous customer.");
+            }
+        }
+
         private void OpenCustomerProfilePopup(int customerId)
         {
             long customerIdLong = Convert.ToInt64(customerId);
@@ -665,13 +688,14 @@ namespace POSApp.Views
             {
                 POSDataAccess.GetMembershipDetails(Convert.ToInt64(customerId), ApplicationData.Instance.SelectedCourse.Club.ClubId, (restResponse) =>
                 {
-                    if (restResponse != null && restResponse.Data != null)
+                    var membershipDetails = restResponse?.Content == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<List<memberShipData>>(restResponse.Content);
+                    if (membershipDetails != null)
                     {
                         if (editAppointmentDialogVm != null && editAppointmentDialogVm.SelectedPlayer != null)
                         {
                             // Only the first membership record is used. The code assumes Data has
                             // at least one entry when it is not null.
-                            memberShipData customerData = restResponse.Data[0];
+                            memberShipData customerData = membershipDetails[0];
                             if (customerData != null)
                             {
                                 // The retrieved flag stays false while the fields are updated and

@@ -627,7 +627,7 @@ namespace POSApp.Views
         {
             POSApp.Models.TeeBlockSlot slot = ((System.Windows.Controls.MenuItem)sender).Tag as Models.TeeBlockSlot;
 
-            if (slot.Type == Models.TeeBlockSlotType.BlockSlot)
+            if (slot.Type == Models.TeeBlockSlotType.BlockedSlot)
             {
                 EditTeeBlockedSlot(slot);
             }
@@ -750,7 +750,14 @@ namespace POSApp.Views
         /// </summary>
         private void ShowEditTeeBookingDialog(RadScheduleView scheduleView, ReserveTeeViewModel reserveTeeViewModel, int holeGroup)
         {
-            var appointment = scheduleView.SelectedAppointment as customAppt;
+            EditTeeBookingSlot(scheduleView.SelectedAppointment as customAppt, reserveTeeViewModel, holeGroup);
+        }
+
+        /// <summary>
+        /// Opens the edit booking dialog for the appointment on the given hole group.
+        /// </summary>
+        private void EditTeeBookingSlot(customAppt appointment, ReserveTeeViewModel reserveTeeViewModel, int holeGroup)
+        {
             if (appointment == null)
             {
                 return;

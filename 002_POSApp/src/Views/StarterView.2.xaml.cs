@@ -74,7 +74,7 @@ namespace POSApp.Views
             // This compares the ID strings, so clicking the course already selected does nothing.
             if (msg.ID != ApplicationData.Instance.SelectedCourse.ID.ToString())
             {
-                viewModel.onSelectedCourse2(msg);
+                viewModel.onSelectedCourse(msg);
             }
         }
 

@@ -90,19 +90,19 @@ namespace POSApp.Views
                 return;
             }
 
-            handleForNonNumericKey(e);            
+            ReserveTeeView.handleForNonNumericKey(e);            
 
         }
 
         private void GroupPrice1TextBox_KeyDown(object sender, KeyEventArgs e)
         {
 
-            handleKeyPressedForDecimalNumberInput(sender, e);
+            ReserveTeeView.handleKeyPressedForDecimalNumberInput(sender, e);
         }
 
         private void GroupPrice2TextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            handleKeyPressedForDecimalNumberInput(sender, e);
+            ReserveTeeView.handleKeyPressedForDecimalNumberInput(sender, e);
         }
 
         private void lstBox_LoadingRow(object sender, DataGridRowEventArgs e)

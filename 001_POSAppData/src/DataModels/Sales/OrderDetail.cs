@@ -40,5 +40,9 @@ namespace POSApp.Data.DataModels.Sales
         public double? Tip { get; set; }
         public Customer Customer { get; set; }
         public Course Course { get; set; }
+        public List<CustomerDiscountRule> CustomerDiscountRule { get; set; }
+        public List<Register.OrderSeats> OrderSeats { get; set; }
+        public List<PunchCard> PunchCards { get; set; }
+        public bool IsArchived { get; set; }
     }
 }

@@ -21,5 +21,12 @@ namespace POSApp.Data.DataModels.Sales
         public List<OrderMenuOptionDetailCategory> OrderMenuOptionDetailCategories { get; set; }
         public List<ComboOrderDetailmenuItem> ComboOrderDetails { get; set; }
         public string MenuItemName { get; set; }
+        public ErangeProduct ErangeProduct { get; set; }
+        public SelectPiProduct SelectPiProduct { get; set; }
+        /// <summary>
+        /// Range Express products carry a bucket size like ERange products.
+        /// </summary>
+        public ErangeProduct RangeExpressProduct { get; set; }
+        public InRangeProduct InRangeProduct { get; set; }
     }
 }

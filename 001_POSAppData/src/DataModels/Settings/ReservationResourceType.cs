@@ -6,6 +6,10 @@ namespace POSApp.Data.DataModels.Settings
         public long ID { get; set; }
         public bool UserCanSelectResourcesInOnlineReservations { get; set; }
         public string Title { get; set; }
+        /// <summary>
+        /// The resource type's reservation policies, as rich text (XAML).
+        /// </summary>
+        public string ReservationPolicies { get; set; }
         public long? ClubId { get; set; }
         public DateTime? CreatedAt { get; set; }
         public DateTime? UpdatedAt { get; set; }

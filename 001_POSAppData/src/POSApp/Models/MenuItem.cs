@@ -101,6 +101,13 @@ namespace POSApp.Models
         public List<MultipleInventoryPricingSchedule> MultipleInventoryPricingSchedule { get; set; }
         public long? CourseFoodItemID { get; set; } = null;
         public bool AllowPriceOverrideInRegister { get; set; }
+        /// <summary>
+        /// Kind of fee the item stands for inside a tee-time combo; a shortfall of the chosen
+        /// price is taken off cart fees first, then other fees.
+        /// </summary>
+        public bool? GreenFee { get; set; }
+        public bool? CartFee { get; set; }
+        public bool? OtherFee { get; set; }
         public MenuItem()
         {
             

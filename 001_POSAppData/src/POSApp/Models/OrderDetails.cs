@@ -425,6 +425,7 @@ namespace POSApp.Models
         public string PreparationInstructions { get; set; }
         public long? LoyaltyPoint { get; set; }
         public ObservableCollection<OrderLineItemServiceCharge> OrderLineItemServiceCharge { get; set; }
+        public bool IsFixedPrice { get; set; }
 
         /// <summary>
         /// Based on this combo part's own Quantity, unlike the parent's combo option totals, which

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels.Sales
+{
+    public class SelectPiProduct
+    {
+        public int BucketSize { get; set; }
+    }
+}
