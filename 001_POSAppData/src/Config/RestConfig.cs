@@ -378,6 +378,7 @@ namespace POSApp.Config
         public const string DeleteTeeTurnBookingSlot = "DeleteTeeTurnBookingSlot";
         public const string DeleteTerminal = "DeleteTerminal";
         public const string DeleteTerminalLocation = "DeleteTerminalLocation";
+        public const string DeleteTip = "DeleteTip";
         public const string DeleteTipSuggetion = "DeleteTipSuggetion";
         public const string DeleteVendor = "DeleteVendor";
         public const string DeleteVoucher = "DeleteVoucher";
@@ -1254,5 +1255,7 @@ namespace POSApp.Config
         public const string SendActivityNotificationMail = "SendActivityNotificationMail";
         public const string MailChimpLists = "MailChimpLists";
         public const string MailChimpListCategories = "MailChimpListCategories";
+        public const string PlaceDivideAndPayOrder = "PlaceDivideAndPayOrder";
+        public const string ValidateCreditVoucher = "ValidateCreditVoucher";
     }
 }

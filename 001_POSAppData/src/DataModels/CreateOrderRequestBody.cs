@@ -24,6 +24,10 @@ namespace POSApp.Data.DataModels
         public decimal InvoiceAmount { get; set; }
         public List<PaymentMethods2> PaymentMethods2 { get; set; }
         public List<PaymentMethods2> AlreadyAppliedPayments { get; set; }
+        /// <summary>
+        /// The card payments of a split payment, one per card.
+        /// </summary>
+        public List<PaymentMethods> PaymentMethods { get; set; }
         public string PaymentType { get; set; }
         public decimal GrandTotal { get; set; }
         public decimal AmountPaid { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels
 {
@@ -15,5 +16,11 @@ namespace POSApp.Data.DataModels
         public decimal? Amount { get; set; }
         public bool IsTaxExempt { get; set; }
         public DateTime? FinalizationDate { get; set; }
+        public string VoucherType { get; set; }
+        public decimal? Price { get; set; }
+        public decimal? PriceDiscount { get; set; }
+        public decimal? DiscountAmount { get; set; }
+        public decimal? UnitListPrice { get; set; }
+        public List<MenuOption> SelectedOptions { get; set; }
     }
 }

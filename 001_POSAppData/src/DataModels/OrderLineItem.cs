@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace POSApp.Data.DataModels
 {
     public class OrderLineItem
@@ -13,5 +15,8 @@ namespace POSApp.Data.DataModels
         public decimal Amount { get; set; }
         public decimal TaxAmount { get; set; }
         public EventItem Item { get; set; }
+        public bool IsSelected { get; set; }
+        public long OrderDetailId { get; set; }
+        public List<MenuOption> SelectedOptions { get; set; }
     }
 }

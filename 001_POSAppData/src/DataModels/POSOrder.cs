@@ -296,5 +296,8 @@ namespace POSApp.Data.DataModels
                 + (CreditVouchers?.Count ?? 0) + (MembershipIds?.Count ?? 0) + (OrderLineItems?.Count ?? 0)
                 + (VoucherDeposits?.Count ?? 0) + (PunchCards?.Count ?? 0) + (Tips?.Count ?? 0) > 0;
         }
+        public string PriceOverrideString { get; set; }
+        public long? RegisterGiftCardId { get; set; }
+        public string RegisterGiftCardAmount { get; set; }
     }
 }

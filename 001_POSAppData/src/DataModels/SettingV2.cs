@@ -26,6 +26,7 @@ namespace POSApp.Data.DataModels
     {
         public long CourseId { get; set; }
         public List<Setting> Settings { get; set; }
+        public VoucherConfiguration VoucherConfiguration { get; set; }
 
     }
 }

@@ -27,6 +27,21 @@ namespace POSApp.Data.Repository
         }
 
         /// <summary>
+        /// Removes the tip saved on an order; the user who removes it goes along.
+        /// </summary>
+        public static void DeleteTip(long? orderId, string userId, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.DeleteTip, Method.DELETE);
+            request.AddParameter("orderId", orderId);
+            request.AddParameter("userId", userId);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            client.ExecuteAsync(request, callback);
+        }
+
+        /// <summary>
         /// Reverses (voids) the payments already taken for an order, e.g. when a split payment is
         /// abandoned.
         /// </summary>

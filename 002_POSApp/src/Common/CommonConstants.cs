@@ -52,6 +52,12 @@ namespace POSApp.Common
 
             public static string InterclubPayment { get { return "18"; } }
             /// <summary>
+            /// Order types of a card payment that covers the whole order or only part of it; the
+            /// same names as the PaymentMethods2 rows built for them.
+            /// </summary>
+            public static string CreditCardFull { get { return "credit_card"; } }
+            public static string CreditCardPartial { get { return "partial_credit_card"; } }
+            /// <summary>
             /// Type of a PaymentMethods2 row that records change given back; it does not count
             /// as paid.
             /// </summary>

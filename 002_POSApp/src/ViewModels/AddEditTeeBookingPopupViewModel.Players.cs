@@ -451,5 +451,16 @@ namespace POSApp.ViewModels
         {
             SelectedDateScheduleInterval = TimeSpan.FromMinutes(Interval);
         }
+
+        /// <summary>
+        /// The first player's plan of the rack rate the dialog was opened with (else the first
+        /// plan), made the first player's selection.
+        /// </summary>
+        private PriceInfo GetRackRatePricePlan()
+        {
+            var priceInfo = PlayerList[0].CustomerPricingPlans?.FirstOrDefault(s => s.RuleId == RackRateObject.ID) ?? PlayerList[0].CustomerPricingPlans?.FirstOrDefault();
+            PlayerList[0].SelectPricePlan = priceInfo;
+            return priceInfo;
+        }
     }
 }

@@ -6,12 +6,15 @@ using POSApp.ApplicationModules.Logging;
 using POSApp.Common;
 using POSApp.Data;
 using POSApp.Data.DataModels.Sales;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
 using POSApp.Events;
 using POSApp.Views;
 using RestSharp;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -25,6 +28,10 @@ namespace POSApp.ViewModels
     public partial class AddSignitureWithTipViewModel : ViewModelBase
     {
         long tipOrderId;
+        bool IsBackDateOrderAllow;
+        int requestCount;
+        string SignatureFilePath { get; set; }
+        string SignatureImage { get; set; }
 
         /// <summary>
         /// Validates the tip against the order total, then posts it to the central office on a
@@ -35,7 +42,7 @@ namespace POSApp.ViewModels
         {
             try
             {
-                if (this.customerOrder != null && this.customerOrder.Id > 0)
+                if (this.customerOrder != null && this.customerOrder.ID > 0)
                 {
                     if (Tip != null && Tip > 0)
                     {
@@ -60,19 +67,16 @@ namespace POSApp.ViewModels
                             BackgroundWorker _bgWorker = new BackgroundWorker();
                             _bgWorker.DoWork += (s, e) =>
                             {
-                                IRestResponse restResponse;
 
                                 // When the central office is unreachable, nothing runs in this
                                 // branch. IsBusy and the Add button are then left as they were
                                 // when the worker started.
-                                if (Globals.IsConnectedToCentralOffice())
+                                if (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
                                 {
                                     // The last argument passes the back-date permission through to
                                     // the server unchanged.
-                                    if (IsBackDateOrderAllow)
-                                        restResponse = POSDataAccess.AddTip(this.customerOrder.Id, Convert.ToDecimal(Tip), Globals.LoggedUserID, true);
-                                    else
-                                        restResponse = POSDataAccess.AddTip(this.customerOrder.Id, Convert.ToDecimal(Tip), Globals.LoggedUserID, false);
+                                    POSDataAccess.AddTip(new { OrderId = this.customerOrder.ID, Amount = Convert.ToDecimal(Tip), AddedById = ApplicationData.Instance.CurrentUser?.Id, IsBackDateOrderAllow }, restResponse =>
+                                    {
 
                                     // IsBusy is cleared before the response is examined, so the
                                     // busy indicator drops even when the response leads to a
@@ -144,7 +148,7 @@ namespace POSApp.ViewModels
                                                 // depends on that flag.
                                                 Tip = null;
                                                 ApplicationLogger.Info("AddSignatureAndTip shouldFinalizeAfterTip : " + shouldFinalizeAfterTip.ToString());
-                                                UpdatePOSOrder();
+                                                ApplicationData.Instance.UpdatePOSOrder(customerOrder);
                                                 HasTipSaved = true;
 
                                                 if (shouldFinalizeAfterTip)
@@ -181,6 +185,7 @@ namespace POSApp.ViewModels
                                         IsSaveEnable = true;
                                         IsAddEnable = true;
                                     }
+                                    });
                                 }
                             };
                             _bgWorker.RunWorkerAsync();
@@ -220,11 +225,10 @@ namespace POSApp.ViewModels
         {
             if (TipOrder != null)
             {
-                ConfirmationViewModel dltTipConfirmation = new ConfirmationViewModel("This tip amount will be removed from the sales. Do you wish to continue?");
-                PopupWindow popup = Helper.ShowPopup(dltTipConfirmation);
+                var dltTipConfirmation = MessageBox.Show("This tip amount will be removed from the sales. Do you wish to continue?", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.YesNo, MessageBoxImage.Question);
                 // DialogResult is read right after ShowPopup returns, so the popup must be modal
                 // for the user's answer to be available here.
-                if (dltTipConfirmation.DialogResult == true)
+                if (dltTipConfirmation == MessageBoxResult.Yes)
                 {
                     IsBusy = true;
                     BackgroundWorker _bgWorker = new BackgroundWorker();
@@ -232,7 +236,8 @@ namespace POSApp.ViewModels
                     {
                         // Unlike AddTip, this call does not check the central office connection
                         // first.
-                        IRestResponse restResponse = POSDataAccess.DeleteTip(TipOrder.Id, Globals.LoggedUserID);
+                        POSDataAccess.DeleteTip(TipOrder.ID, ApplicationData.Instance.CurrentUser?.Id, restResponse =>
+                        {
 
                         if (restResponse.StatusCode == HttpStatusCode.Unauthorized)
                         {
@@ -264,7 +269,7 @@ namespace POSApp.ViewModels
                                     GetOrderDetails2(customerOrder);
 
                                     Tip = null;
-                                    UpdatePOSOrder();
+                                    ApplicationData.Instance.UpdatePOSOrder(customerOrder);
                                     // HasTipSaved is set to true after a delete as well, so
                                     // removing the tip counts as a completed tip step.
                                     HasTipSaved = true;
@@ -289,6 +294,7 @@ namespace POSApp.ViewModels
                             IsSaveEnable = true;
                             IsAddEnable = true;
                         }
+                        });
                     };
                     _bgWorker.RunWorkerAsync();
                 }
@@ -305,15 +311,14 @@ namespace POSApp.ViewModels
         /// </summary>
         bool IsValidUserPasswordForSignSign()
         {
-            PasswordAppRepository passwordAppRepository = new PasswordAppRepository();
-            AppPassword appPasaswords = null;
+            CourseUser appPasaswords = null;
             
-            if (SelectedAssociate != null)
+            if (SelectedUserForTip != null)
             {
-                appPasaswords = passwordAppRepository.GetByUserIdandPassword(SelectedAssociate.Id, SelectedAssociate.Password);
+                appPasaswords = ApplicationData.Instance.CourseUserList?.FirstOrDefault(u => u.ID == SelectedUserForTip.ID && u.Password == SelectedUserForTip.Password);
             }
 
-            if (SelectedAssociate == null)
+            if (SelectedUserForTip == null)
             {
                 return false;
             }
@@ -338,16 +343,16 @@ namespace POSApp.ViewModels
 
             // Individual-sale tips go through AddTip, and all other TipApplyTo values go through
             // AddOrderTip. The signature step is the same in both cases.
-            if (TipApplyTo == TipApplyTo.IndividualSale)
+            if (ShouldSignAndTipOnSinglePayment == true)
             {
-                if (CanAddTip())
+                if (Tip != null)
                 {
                     ApplicationLogger.Info("AddSignatureAndTip AddTip ProceedSaveSignandTip 1");
                     AddTip();
                     ApplicationLogger.Info("AddSignatureAndTip AddTip ProceedSaveSignandTip 2");
                 }
 
-                if (CanAddSignature())
+                if (!IsSigned)
                 {
                     ApplicationLogger.Info("AddSignatureAndTip AddSignature ProceedSaveSignandTip 1");
                     AddSignature();
@@ -356,14 +361,14 @@ namespace POSApp.ViewModels
             }
             else
             {
-                if (CanAddTip())
+                if (Tip != null)
                 {
                     ApplicationLogger.Info("AddSignatureAndTip AddOrderTip ProceedSaveSignandTip 1");
-                    AddOrderTip();
+                    AddTip();
                     ApplicationLogger.Info("AddSignatureAndTip AddOrderTip ProceedSaveSignandTip 2");
                 }
 
-                if (CanAddSignature())
+                if (!IsSigned)
                 {
                     ApplicationLogger.Info("AddSignatureAndTip AddSignature ProceedSaveSignandTip 1");
                     AddSignature();
@@ -373,7 +378,7 @@ namespace POSApp.ViewModels
         }
         bool IsValid()
         {
-            if (SelectedAssociate == null)
+            if (SelectedUserForTip == null)
             {
                 ErrorMessage = "Please select an associate";
                 return false;
@@ -381,7 +386,7 @@ namespace POSApp.ViewModels
 
             // An associate that requires authentication must also be checked before any password
             // lookup is tried.
-            if (SelectedAssociate.IsAuthentication == true && SelectedAssociate.IsSelected == false)
+            if (SelectedUserForTip.IsAuthentication == true && SelectedUserForTip.IsSelected == false)
             {
                 ErrorMessage = "Please check Associate Signature With Password.";
                 return false;
@@ -407,14 +412,14 @@ namespace POSApp.ViewModels
             try
             {
                 IsBusy = true;
-                if (customerOrder != null && customerOrder.Id > 0 && IsValid())
+                if (customerOrder != null && customerOrder.ID > 0 && IsValid())
                 {
-                    if (Associates != null)
+                    if (CourseUserList != null)
                     {
                         // Payment methods whose Id does not match any selected associate are
                         // deactivated. This compares payment method ids against associate ids.
-                        var lst = Associates.Where(x => x.IsSelected).Select(a => a.Id).ToList();
-                        var disabledlist = PaymentMethods2.Where(x => !lst.Contains(x.Id)).ToList();
+                        var lst = CourseUserList.Where(x => x.IsSelected).Select(a => (long)a.ID).ToList();
+                        var disabledlist = RecentPayments.Where(x => !lst.Contains(x.Id)).ToList();
                         foreach (var item in disabledlist)
                         {
                             item.IsActive = false;
@@ -444,9 +449,9 @@ namespace POSApp.ViewModels
             try
             {
                 IsBusy = true;
-                if (this.CanAddSignature())
+                if (!this.IsSigned)
                 {
-                    ApplicationLogger.Info("AddSignatureAndTip this.CanAddSignature : " + this.CanAddSignature());
+                    ApplicationLogger.Info("AddSignatureAndTip this.CanAddSignature : " + !this.IsSigned);
 
                     if (!string.IsNullOrWhiteSpace(this.SignatureFilePath) && !string.IsNullOrWhiteSpace(this.SignatureImage))
                     {
@@ -469,6 +474,28 @@ namespace POSApp.ViewModels
             {
                 IsBusy = false;
             }
+        }
+
+        /// <summary>
+        /// Read-only signature files would make File.Delete throw, so they are made writable first.
+        /// </summary>
+        void ChangeFilePermissionSignatureFilePath()
+        {
+            foreach (var path in new[] { SignatureFilePath, SignatureImage })
+            {
+                if (File.Exists(path))
+                {
+                    File.SetAttributes(path, FileAttributes.Normal);
+                }
+            }
+        }
+
+        /// <summary>
+        /// This screen has no date/time entry of its own, so there is nothing to be invalid.
+        /// </summary>
+        bool IsDateTimeAutoFieldInValid()
+        {
+            return false;
         }
     }
 }

@@ -366,75 +366,36 @@ namespace POSApp.ViewModels
                                          pinview.EditSubmit.Click += new RoutedEventHandler((s1, e1) =>
                                          {
 
-                                             UserGroup group = new UserGroup();
-
-                                             User CurrentUser = new User();
-
                                              int pinvalue;
                                              // A PIN that is not numeric closes nothing and grants
                                              // nothing, so the dialog stays open.
-                                             var pinconverted = int.TryParse(pinview.txtcontrollerpin.Password, out pinvalue);
+                                             var pinconverted = int.TryParse(pinview.PasswordBoxPassword.Password, out pinvalue);
 
                                              if (pinconverted)
                                              {
-                                                 // Setting DialogResult closes the modal, so
-                                                 // ShowDialog below returns before the role check
-                                                 // runs in this same handler. proceedRefund is still
-                                                 // updated before the check after ShowDialog, because
-                                                 // the handler runs to completion first.
-                                                 pinview.DialogResult = true;
-
                                                  try
                                                  {
-
-                                                     if (ApplicationData.Instance != null)
+                                                     // The server checks the manager PIN. The dialog closes only when
+                                                     // its answer is in, so proceedRefund is set before ShowDialog
+                                                     // below returns.
+                                                     POSDataAccess.GetUserPin(ApplicationData.Instance.SelectedCourse.Club.ClubId, pinview.PasswordBoxPassword.Password, xx =>
                                                      {
-
-                                                         var sessionManager = new DataManager.SessionManager(ApplicationData.Instance.Settings.WebApplicationBaseUrl);
-
-                                                         CurrentUser = sessionManager.AccessLegacyUser(pinvalue);
-
-                                                         if (CurrentUser != null)
+                                                         var Model = JsonConvert.DeserializeObject<PinModel>(xx.Content);
+                                                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                                          {
-                                                             if (CurrentUser.Roles != null && CurrentUser.Roles.Count > 0)
+                                                             proceedRefund = Model != null && Model.Status == 1 && Model.record.Valid;
+                                                             pinview.DialogResult = true;
+                                                             if (!proceedRefund)
                                                              {
-                                                                 group = CurrentUser.Roles.FirstOrDefault();
-                                                                 if (CurrentUser.Roles.Count > 0)
-                                                                 {
-                                                                     foreach (var Role in CurrentUser.Roles)
-                                                                     {
-                                                                         // Only the manager, manager-override, admin and
-                                                                         // finance roles allow a refund of a non-refundable
-                                                                         // deposit. The first matching role is enough.
-                                                                         if (Role?.Title == Constants.ROLE_MANAGER || Role?.Title == Constants.ROLE_MANAGEROVRRIDE || Role?.Title == Constants.ROLE_ADMIN || Role?.Title == Constants.ROLE_FINANCE)
-                                                                         {
-                                                                             proceedRefund = true;
-                                                                             break;
-                                                                         }
-                                                                     }
-                                                                 }
+                                                                 System.Windows.MessageBox.Show(Model?.Message, System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Warning);
                                                              }
-
-                                                         }
-                                                     }
-
-                                                     if (!proceedRefund)
-                                                     {
-
-                                                         App.ShowMessageBox(Localization.Resources.Core.Message_YouDonotHaveAccessToChangeTaxValues, Localization.Resources.Command.Message_Title, MessageBoxButton.OK, POSApp.Popups.MessageBoxControl.MessageIcon.Warning);
-
-                                                     }
-                                                     else
-                                                     {
-                                                         proceedRefund = true;
-                                                     }
-
+                                                         }));
+                                                     });
                                                  }
                                                  catch
                                                  {
                                                  }
                                              }
-
 
                                          });
 

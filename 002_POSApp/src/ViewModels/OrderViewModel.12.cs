@@ -292,7 +292,7 @@ namespace POSApp.ViewModels
                 {
                     OrderDate = DateTime.Now,
                     MenuPredefinedAmount = (decimal)(AllReservation[x].OneTimeBuyIn + AllReservation[x].ExtraBuyIn + AllReservation[x].GreenFee + bookingFee + AllReservation[x].TravelLotionFee + AllReservation[x].BuggyFee + (AllReservation[x].TrolleyFee.HasValue ? AllReservation[x].TrolleyFee.Value : 0) + AllReservation[x].FnbVoucherValue),
-                    Quantity = (long)AllReservation[x].NumOfHole,
+                    ItemQuantity = (int)AllReservation[x].NumOfHole,
                     TaxAmount = 0,
                     ServiceCharge = 0,
                     OrderTypeId = (int)OrderType.Golf,
@@ -304,7 +304,7 @@ namespace POSApp.ViewModels
                     TaxGroupTwo = null,
                     TaxInclusive = true,
                     MenuId = null,
-                    MenuItemId = null,
+                    MenuItemID = null,
                     MenuItemGroupId = null,
                     CreditCardId = null,
                     CreditCardNumber = null,

@@ -252,7 +252,7 @@ namespace POSApp.ViewModels
             var taxAmount = combo.SelectedOptions.Sum(menuItemOption => menuItemOption.TotalPrice ?? 0);
             if (menuCombo != null)
             {
-                taxAmount = CalculateTaxAmount(taxAmount, order);
+                taxAmount = CalculateTaxAmount(taxAmount, POSOrder);
             }
             return taxAmount;
         }
@@ -344,8 +344,8 @@ namespace POSApp.ViewModels
             {
                 // UnitListPrice and UnitPrice are set to the same options sum; quantity is applied
                 // later.
-                item.UnitListPrice = CalculateComboTotalPrice(item); // Also includes options price
-                item.UnitPrice = CalculateComboTotalPrice(item); // Also includes options price
+                item.UnitListPrice = CalculateComboTotalPrice(item.SelectedOptions); // Also includes options price
+                item.UnitPrice = CalculateComboTotalPrice(item.SelectedOptions); // Also includes options price
                 item.DiscountAmount = CalculateLineItemDiscountAmount(item); // Includes options discount 
                 item.PriceDiscount = CalculateComboDiscountPrice(item);
                 // Truncates toward zero to whole cents, not rounding. For example, 12.349 becomes
@@ -406,7 +406,7 @@ namespace POSApp.ViewModels
         public void CalculateComboLineItemCalculation(OrderDetailMenuItem orderDetailMenuItem, POSOrder order)
         {
             orderDetailMenuItem.UnitListPrice = menuManager.GetPriceFromItem(orderDetailMenuItem.MenuItem);
-            orderDetailMenuItem.UnitPrice = CalculateMenuItemOrderLineTotalPrice(order, orderDetailMenuItem);
+            orderDetailMenuItem.UnitPrice = (double)CalculateMenuItemOrderLineTotalPrice(order, orderDetailMenuItem);
             orderDetailMenuItem.DiscountAmount = CalculateMenuItemOrderLineDiscount(orderDetailMenuItem);
             orderDetailMenuItem.PriceDiscount = CalculateComboOrderLineDiscount(orderDetailMenuItem);
 
@@ -555,7 +555,7 @@ namespace POSApp.ViewModels
                                                     count = count + subCategoryOptions?.Count() ?? 0;
                                                 if (count > 0)
                                                 {
-                                                    var newItems = POSOrder.OrderLineItems.Where(a => subCategoryOptions.Contains(a.Item.ID))?.Select(a => (a.Item as SubCategoryOption).MenuItemID);
+                                                    var newItems = POSOrder.OrderLineItems.Where(a => subCategoryOptions.Contains(a.Item.Id))?.Select(a => (a.Item as SubCategoryOption).MenuItemID);
                                                     string category_report_code = app.GetObjectCategoryName(newItems?.FirstOrDefault()).category_report_code;
                                                     if (itemQuantity == null)
                                                         itemQuantity = 1;
@@ -776,15 +776,15 @@ namespace POSApp.ViewModels
                     // `&` evaluates both operands; the result is the same as `&&` here.
                     if (IsSplitPayment & !IsCreditPaymentReceived && totalReceived > 0)
                     {
-                        if (order.CompleteTransactionList != null && order.CompleteTransactionList.All(t => t.IsSplitPayment))
+                        if (POSOrder.CompleteTransactionList != null && POSOrder.CompleteTransactionList.All(t => t.IsSplitPayment))
                         {
-                            decimal _registerMediaTotal = order.CompleteTransactionList.Sum(t => (decimal)t.PaymentAmount);
+                            decimal _registerMediaTotal = POSOrder.CompleteTransactionList.Sum(t => (decimal)t.PaymentAmount);
 
                             _registerMediaTotal = Math.Round(_registerMediaTotal,2, MidpointRounding.AwayFromZero);
 
-                            if (order.RegisterGiftCardId != null)
+                            if (POSOrder.RegisterGiftCardId != null)
                             {
-                                var giftCardList = PosManager.GetGiftCardListFromString(order.RegisterGiftCardAmount);
+                                var giftCardList = PosManager.GetGiftCardListFromString(POSOrder.RegisterGiftCardAmount);
                                 if (giftCardList != null)
                                     _registerMediaTotal += (decimal)giftCardList.Sum(p => p.RemainingBalance);
                             }
@@ -808,15 +808,15 @@ namespace POSApp.ViewModels
                     var QuickPayAmount = CompleteTransactionList != null && CompleteTransactionList.Any() ? (decimal)CompleteTransactionList.Sum(p => p.PaymentAmount) : 0;
                     if (IsSplitPayment & !IsCreditPaymentReceived && QuickPayAmount > 0)
                     {
-                        if (order.CompleteTransactionList != null && order.CompleteTransactionList.All(t => t.IsSplitPayment))
+                        if (POSOrder.CompleteTransactionList != null && POSOrder.CompleteTransactionList.All(t => t.IsSplitPayment))
                         {
-                            decimal _registerMediaTotal = (decimal)order.CompleteTransactionList.Sum(p => p.CashReceived);
+                            decimal _registerMediaTotal = (decimal)POSOrder.CompleteTransactionList.Sum(p => p.CashReceived);
 
                             _registerMediaTotal = Math.Round(_registerMediaTotal, 2, MidpointRounding.AwayFromZero);
 
-                            if (order.RegisterGiftCardId != null)
+                            if (POSOrder.RegisterGiftCardId != null)
                             {
-                                var giftCardList = PosManager.GetGiftCardListFromString(order.RegisterGiftCardAmount);
+                                var giftCardList = PosManager.GetGiftCardListFromString(POSOrder.RegisterGiftCardAmount);
                                 if (giftCardList != null)
                                     _registerMediaTotal += (decimal)giftCardList.Sum(p => p.RemainingBalance);
                             }

@@ -77,7 +77,7 @@ namespace POSApp.ViewModels
                     // DeleteFlagsOnlyWithNotEnoughBalance branch checks only that POSOrder is
                     // non-null, so ReservedMembershipDetail can be null when the member is not a
                     // guest.
-                    string uniqueMember = isSelectedGuest ? POSOrder.Customer.ID.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
+                    string uniqueMember = isSelectedGuest ? POSOrder.Customer.CustomerId.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
                     // The grand total is passed as a double, so flags are judged against the whole
                     // order amount rather than this split's share. Execution then continues on to
                     // server validation.
@@ -86,7 +86,7 @@ namespace POSApp.ViewModels
                 }
                 else if (SplitPaymentModeWindowViewModel.selectedDeleteOption == DeleteMembershipFlagOptions.DeleteFlagsWithSelection && POSOrder != null && POSOrder.ReservedMembershipDetail != null)
                 {
-                    string uniqueMember = isSelectedGuest ? POSOrder.Customer.ID.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
+                    string uniqueMember = isSelectedGuest ? POSOrder.Customer.CustomerId.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
                     // Flags without enough balance are deleted first. Only after that are the
                     // user's chosen flags deleted through the popup state.
                     POSApp.DataAccessHelper.CustomerDataAccess.DeleteMembershipFlagsWithNotEnoughBalance(Convert.ToDouble(orderRequestBody.GrandTotal), CommonFunctions.ConvertToInt(uniqueMember),Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId));

@@ -46,11 +46,11 @@ namespace POSApp.ViewModels
 
         private void InitiateCheckSwipe(CreateOrderRequestBody orderRequestBody)
         {
-            var checksModeWindow = new ChecksModeWindow()
+            var checksModeWindow = new ChecksModeWindow(null, POSOrder)
             {
                 Owner = Application.Current.MainWindow
             };
-            checksModeWindow.BtnProccedWithCheckPayment.Click += (sender, e) =>
+            checksModeWindow.ButtonOk.Click += (sender, e) =>
             {
                 orderRequestBody.PaymentType = CommonConstants.PaymentMethod.CheckPayment;
 
@@ -75,7 +75,7 @@ namespace POSApp.ViewModels
 
                 checksModeWindow.Close();
             };
-            checksModeWindow.BtnCancelCheckPayment.Click += (sender, e) =>
+            checksModeWindow.ButtonClose.Click += (sender, e) =>
             {
                 EventAggregator.GetEvent<CancelCheckPaymentEvent>().Publish(null);
                 checksModeWindow.Close();
@@ -613,6 +613,8 @@ namespace POSApp.ViewModels
 
         #region Public Methods
 
+
+        public bool IsDivideChecked { get; set; }
 
         public void DivideMoney(bool shouldPrintReceipt, bool shouldPrintMerchantReceipt, bool shouldPrintCustomerReceipt, bool? isIntendedAsAPartialPayment)
         {

@@ -155,9 +155,17 @@ namespace POSApp.ViewModels
 
 		public List<Department> Departments { get; set; }
 
+		/// <summary>
+		/// The register's view model most recently built.
+		/// </summary>
+		public static POSViewModel Instance { get; private set; }
+
+		public List<POSLineItemModifier> AllModifierOptionsInfo { get; set; }
+
 		[ImportingConstructor]
 		public POSViewModel()
 		{
+			Instance = this;
 			// Menu visibility is fixed from the user's role when the model is built; the
 			// table-management flag is also copied onto every open order.
 			this.QuickMenuVisible = this.ValidateMenuRole("Register", "Quick Menu");

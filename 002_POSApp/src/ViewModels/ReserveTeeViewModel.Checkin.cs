@@ -225,5 +225,48 @@ namespace POSApp.ViewModels
             };
             ApplicationData.Instance.OrderViewModel.TeeGroupBookingQuickQuickPayment(this, customer, teeGroupBookingCheckin, (decimal)groupPrice.Price, EventAggregator);
         }
+
+        /// <summary>
+        /// Checks in the selected bookings (or the one the menu was opened on) and puts them on
+        /// one order with their rack rule rates.
+        /// </summary>
+        public void InitiatePartialCheckinTeeBooking(customAppt appointment)
+        {
+            CheckinSelectedBookings(appointment, false);
+        }
+
+        /// <summary>
+        /// Checks in the selected bookings (or the one the menu was opened on) and starts one
+        /// quick payment for them.
+        /// </summary>
+        public void InitiatePartialQuickCheckinTeeBooking(customAppt appointment)
+        {
+            CheckinSelectedBookings(appointment, true);
+        }
+
+        private void CheckinSelectedBookings(customAppt appointment, bool quickPay)
+        {
+            var appointments = SelectedAppointments != null && SelectedAppointments.Any() ? SelectedAppointments.ToList() : new List<customAppt> { appointment };
+            var bookings = appointments.Where(a => a != null).Select(a => GetTeeBooking(a.ID)).Where(b => b != null).GroupBy(b => b.Id).Select(g => g.First()).ToList();
+            int pending = bookings.Count;
+            var checkedIn = new List<TeeBooking>();
+            foreach (var teeBooking in bookings)
+            {
+                ChangeTeeBookingStatusOfBooking(teeBooking, TeeBookingStatus.CheckedIn, changed =>
+                {
+                    if (changed != null) checkedIn.Add(changed);
+                    if (--pending > 0 || checkedIn.Count == 0) return;
+                    var customer = GetOrganiserCustomer(checkedIn[0]);
+                    if (quickPay)
+                    {
+                        ApplicationData.Instance.OrderViewModel.TeeBookingMultipleQuickCheckinPayment(this, customer, checkedIn, EventAggregator);
+                    }
+                    else
+                    {
+                        ApplicationData.Instance.OrderViewModel.GroupCheckinTeeBookingFillRackRuleRate(this, customer, checkedIn, EventAggregator);
+                    }
+                });
+            }
+        }
     }
 }

@@ -115,5 +115,26 @@ namespace POSApp.ViewModels
                 GetData(null, false);
             }));
         }
+
+        /// <summary>
+        /// Pastes bookings copied or cut on another course of the club onto the slot of this
+        /// course's hole group (1 front, 2 back, 3 middle).
+        /// </summary>
+        public void TeeBookingPasteSpecialforOtherCourse(Telerik.Windows.Controls.RadScheduleView scheduleView, ReserveTeeViewModel model, int holeGroup, Telerik.Windows.Controls.ScheduleView.Slot slot)
+        {
+            if (slot == null || ApplicationData.Instance.CopiedTeeBookingForClub == null) return;
+            copiedTeeBookings = ApplicationData.Instance.CopiedTeeBookingForClub;
+            if (copiedTeeBookings.FirstOrDefault()?.CloneType == "Cut")
+            {
+                ApplicationData.Instance.CopiedTeeBookingForClub = null;
+            }
+            PasteTeeBooking(new TeeBookingClone
+            {
+                StartTime = slot.Start.TimeOfDay,
+                EndTime = slot.End.TimeOfDay,
+                TeeDate = slot.Start.ToString("yyyy-MM-dd"),
+                HoleGroup = holeGroup == 2 ? "back" : holeGroup == 3 ? "middle" : "front"
+            });
+        }
     }
 }

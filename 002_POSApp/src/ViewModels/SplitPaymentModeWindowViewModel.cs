@@ -39,6 +39,10 @@ namespace POSApp.ViewModels
 {
     public class SplitPaymentModeWindowViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The flag deletion chosen for the split payment being placed.
+        /// </summary>
+        public static DeleteMembershipFlagOptions selectedDeleteOption;
         private int paymentTabsControlIndex;
         private decimal? payableAmount;
         private decimal? totalPaidAmount;

@@ -111,7 +111,7 @@ namespace POSApp.ViewModels
             {
                 // The rack-rate plans are loaded in the background and awaited, so the class rate
                 // below is added after that load starts and completes.
-                await Task.Factory.StartNew(() => GetTeeBookingPricePlan());
+                await Task.Factory.StartNew(() => DefaultPricePlansRackRules());
             }
             if (ClasskRateObject?.ID > 0)
             {

@@ -356,5 +356,42 @@ namespace POSApp.ViewModels
         {
             SelectedDateScheduleInterval = TimeSpan.FromMinutes(Interval);
         }
+
+        /// <summary>
+        /// Splits each player of the booking into a booking of their own, closes the dialog and
+        /// reloads the tee sheet.
+        /// </summary>
+        private void SplitBooking(long bookingId, bool isVirtual, DateTime? teeDate)
+        {
+            var split = new TeeBookingSplit
+            {
+                ID = bookingId,
+                IsVirtual = isVirtual,
+                TeeDate = teeDate,
+                CurrentPinLockAdminUserId = ApplicationData.Instance.CurrentPinLockUser != null && long.TryParse(ApplicationData.Instance.CurrentPinLockUser.Id, out var pinLockUserId) ? pinLockUserId : 0,
+                AdminUserId = Convert.ToInt64(ApplicationData.Instance.CurrentUser.Id),
+                TerminalId = ApplicationData.Instance.CurrentTerminal?.Id
+            };
+            IsBusy = true;
+            POSDataAccess.EditSplitTeeBookings(split, x =>
+            {
+                IsBusy = false;
+                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (x.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleUnprocessableResponseErrorMessage(true, x);
+                    return;
+                }
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    addEditTeeBookingPopupView?.Close();
+                    reserveTeeViewModelObj?.GetData(null, false);
+                }));
+            });
+        }
     }
 }

@@ -28,5 +28,10 @@ namespace POSApp.Data.DataModels.Sales
         /// </summary>
         public ErangeProduct RangeExpressProduct { get; set; }
         public InRangeProduct InRangeProduct { get; set; }
+        public List<MenuOption> SelectedOptions { get; set; }
+        public decimal PriceDiscount { get; set; }
+        public List<MenuTax> Taxes { get; set; }
+        public List<OrderLineTax> OrderLineTaxes { get; set; }
+        public long? ParentMenuItemId { get; set; }
     }
 }

@@ -15,6 +15,7 @@ namespace POSApp.Data.DataModels.Sales
     {
         public long Id { get; set; }
         public string Status { get; set; }
+        public bool IsActive { get; set; }
         public string Type { get; set; }
         public long OrderId { get; set; }
         public decimal? Amount { get; set; }

@@ -122,5 +122,14 @@ namespace POSApp.Data.DataModels.Settings
         public string SendConfirmationTextByDefaultForPOSTeeTimeBookings { get; set; }
         public string SendConfirmationEmailsByDefaultForPOSTeeTimeBookings { get; set; }
         public string SendCancellationEmailDefault { get; set; }
+        public bool ApplyDiscountOnPrice { get; set; }
+        public bool UseModifyTaxEditor { get; set; }
+        public bool StatusBasedTax { get; set; }
+        public bool ServiceChargeOnOrderSummary { get; set; }
+        public bool SaturdayWeekEnd { get; set; }
+        public bool RoundingToNearestPennyForCashPayment { get; set; }
+        public decimal? PennyAdjustmentRate { get; set; }
+        public bool ReceivedTotalAppliedOnPayment { get; set; }
+        public bool BulkTaxCalculations { get; set; }
     }
 }

@@ -682,6 +682,10 @@ namespace POSApp.Data.DataModels.Settings
         public int? DepartmentId { get; set; }
         public bool? Fp_Call_Center { get; set; }
         public bool? GroupUserPrivilegeEnabled { get; set; }
+        /// <summary>
+        /// The user must confirm a signature with the password before it is taken.
+        /// </summary>
+        public bool? IsAuthentication { get; set; }
         public LSEntity LSEntity { get; set; }
     }
 

@@ -317,6 +317,28 @@ namespace POSApp.Models
                 OrderSeatNumber = null;
             }
         }
+
+        public DateTime OrderDate { get; set; }
+        public decimal MenuPredefinedAmount { get; set; }
+        public string MenuPredefindDescription { get; set; }
+        public int OrderTypeId { get; set; }
+        public long? SeatId { get; set; }
+        public string IsReadyToSelected { get; set; }
+        public bool TimerFlag { get; set; }
+        public long? TaxGroupOne { get; set; }
+        public long? TaxGroupTwo { get; set; }
+        public bool TaxInclusive { get; set; }
+        public long? MenuId { get; set; }
+        public long? MenuItemGroupId { get; set; }
+        public long? CreditCardId { get; set; }
+        public string CreditCardNumber { get; set; }
+        public bool IsPayment { get; set; }
+        public string AuthorizationNumber { get; set; }
+        public decimal DetailLowerLimit { get; set; }
+        public decimal DetailUpperLimit { get; set; }
+        public List<OrderDetailAdditionalPrice> OrderDetailAdditionalPrice { get; set; }
+        public List<PaymentMethodlist> PaymentMethodlist { get; set; }
+        public List<PackageVipFee> PackageVipFee { get; set; }
     }
 
     public class ErangeDetail
@@ -486,5 +508,11 @@ namespace POSApp.Models
             var discountAmount = (CostPrice.GetValueOrDefault() * quantityWithoutNegativeSign * discountPercentage) / 100;
             return decimal.Round(discountAmount, 2, MidpointRounding.AwayFromZero);
         }
+        public MenuCombo Combo { get; set; }
+        public decimal UnitDiscount { get; set; }
+        public decimal? PriceDiscount { get; set; }
+        public decimal? UnitPrice { get; set; }
+        public List<MenuTax> Taxes { get; set; }
+        public bool IsRemoved { get; set; }
     }
 }
