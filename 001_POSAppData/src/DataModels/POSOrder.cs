@@ -299,5 +299,6 @@ namespace POSApp.Data.DataModels
         public string PriceOverrideString { get; set; }
         public long? RegisterGiftCardId { get; set; }
         public string RegisterGiftCardAmount { get; set; }
+        public List<OrderServiceCharge> _onlyOrderServiceCharges { get; set; }
     }
 }

@@ -122,6 +122,15 @@ namespace POSApp.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Fenvoria.
+        /// </summary>
+        internal static string Fenvoria {
+            get {
+                return ResourceManager.GetString("Fenvoria", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap pdf_icon {

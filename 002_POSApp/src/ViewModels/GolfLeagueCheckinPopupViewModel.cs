@@ -1,5 +1,6 @@
 using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels.EventManager;
+using System;
 using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels
@@ -30,6 +31,11 @@ namespace POSApp.ViewModels
         /// printed so a later payment does not print them again.
         /// </summary>
         public bool IsPrintRainCheck { get; set; }
+
+        /// <summary>
+        /// Raised once the check-ins are saved; the tee sheet reloads and closes the popup.
+        /// </summary>
+        public event EventHandler AfterEdit;
 
         public GolfLeagueCheckinPopupViewModel()
         {

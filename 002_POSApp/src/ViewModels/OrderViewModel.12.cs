@@ -67,6 +67,25 @@ namespace POSApp.ViewModels
 
         public decimal TipValue { get; set; }
 
+        /// <summary>
+        /// Round-price limit taken from the app settings (AboveRoundLimit).
+        /// </summary>
+        public decimal ThirdPartyCalculateRoundPrice { get; set; }
+
+        public string SelectedTyroPaymentMethodNameAndUniqueId { get; set; }
+
+        public ObservableCollection<GuestInformation> EventGuestInformation { get; set; } = new ObservableCollection<GuestInformation>();
+
+        public bool EventVMRenewalPossible { get; set; }
+
+        public bool EventVMRenewalPossible2 { get; set; }
+
+        public bool EmailReceipt { get; set; }
+
+        public bool CompleteSale { get; set; }
+
+        public string PrintPreference { get; set; }
+
 
 
         /// <summary>
@@ -75,7 +94,7 @@ namespace POSApp.ViewModels
         /// </summary>
         public OrderViewModel()
         {
-            AppSetting appsetting = DataProvider.GetAppSetting();
+            AppSettingsInfo appsetting = ApplicationData.Instance.Settings;
             if (appsetting != null)
             {
                 // The round-price limit comes from the app settings. Without a setting it keeps
@@ -548,6 +567,9 @@ namespace POSApp.ViewModels
 
         public string Barcode { get; set; }
         public string EmailMsg { get; set; }
+
+        public double WindowHeight { get; set; }
+        public double WindowWidth { get; set; }
 
         private OrderSearchView _view;
 

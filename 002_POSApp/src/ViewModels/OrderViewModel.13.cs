@@ -122,6 +122,14 @@ namespace POSApp.ViewModels
         /// of that pass and copied to POSOrder.PriceOverrideString at the end.
         /// </summary>
         String priceOverrideString = "";
+        /// <summary>
+        /// Order tax reset by CalculateSubTotalTax when a tax order is loaded.
+        /// </summary>
+        decimal tax;
+        /// <summary>
+        /// Tax of the last take-out combo that CalculateSubTotalTax matched.
+        /// </summary>
+        decimal takeOutCalculateTax;
         private decimal CalculateTotalPriceForLineItemDiscount(ComboOrderDetail comboOrderDetail)
         {
             return (comboOrderDetail.UnitListPrice ?? 0) * (decimal)comboOrderDetail.Quantity;
@@ -730,7 +738,7 @@ namespace POSApp.ViewModels
                     CalculateTotal += wUHandlingFee;
                 }
                  POSOrder.PriceOverrideString = this.priceOverrideString;
-                OrderShippingCharge = POSOrder.OrderShippingCharges != null ? (decimal)POSOrder.OrderShippingCharges.Sum(s => s.ShippingCharge) : 0;
+                CalculateShippingTotal = POSOrder.OrderShippingCharges != null ? (decimal)POSOrder.OrderShippingCharges.Sum(s => s.ShippingCharge) : 0;
             }
 
             // Cash rounding is skipped for quick-cash payments, and it applies only when

@@ -465,7 +465,7 @@ namespace POSApp.ViewModels
         {
             // Matches on department name, not ID, so two departments with the same name count as
             // present.
-            return pOSOrder.Items.Select(i => i.DepartmentName).Contains(department.Name);
+            return POSOrder.Items.Select(i => i.DepartmentName).Contains(department.Name);
         }
 
         private static bool IsVoucherValidForDepartments(POSApp.Data.DataModels.Voucher voucher, HashSet<long> departmentIdSet)
@@ -513,6 +513,34 @@ namespace POSApp.ViewModels
 
         #endregion PaymentMode
 
+        public List<CharityContributiondetails> CharityContributiondetails { get; set; } = new List<CharityContributiondetails>();
+
+        /// <summary>
+        /// The popup stays open if deactivation fails, so staff can retry or close it themselves.
+        /// </summary>
+        private void ObjMembershipFlagAlertPopupViewModel_AfterDeactivateFlag(object sender, EventArgs e)
+        {
+            if (objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.IsDeactivateSuccess)
+            {
+                objMembershipFlagAlertPopup.Close();
+            }
+        }
+
+        private void ObjMembershipFlagAlertPopupViewModel_AfterDeactivateFlag1(object sender, EventArgs e)
+        {
+            ObjMembershipFlagAlertPopupViewModel_AfterDeactivateFlag(sender, e);
+        }
+
+        private void DeactivateAllBtn_Click(object sender, RoutedEventArgs e)
+        {
+            objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.OnDeactivateFlag();
+        }
+
+        private void DeactivateAllBtn_Click1(object sender, RoutedEventArgs e)
+        {
+            DeactivateAllBtn_Click(sender, e);
+        }
+
         #region ValidateMemberShipId
         /// <summary>
         /// Checks the entered membership ID with the server. If it is available, this builds a
@@ -539,7 +567,7 @@ namespace POSApp.ViewModels
                                          // This replaces any other payment methods on the request
                                          // with the single membership payment.
                                          orderRequestBody.PaymentMethods2 = new List<PaymentMethods2> { membershipIdpaymentMethods };
-                                         orderRequestBody.PaymentType = PaymentMethod.MembershipPayment;
+                                         orderRequestBody.PaymentType = CommonConstants.PaymentMethod.MembershipPayment;
                                          orderRequestBody.MemberShipID = membershipIdWindow.MembershipId;
 
                                          // Flags are checked for every ID in MembershipsIds, not

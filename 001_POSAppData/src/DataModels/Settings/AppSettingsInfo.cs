@@ -131,5 +131,6 @@ namespace POSApp.Data.DataModels.Settings
         public decimal? PennyAdjustmentRate { get; set; }
         public bool ReceivedTotalAppliedOnPayment { get; set; }
         public bool BulkTaxCalculations { get; set; }
+        public decimal AboveRoundLimit { get; set; }
     }
 }

@@ -11,10 +11,16 @@ namespace POSApp.DialogWindows.SpecialEvent
     /// </summary>
     public partial class StarterAddGolfLeague : Window
     {
+        /// <summary>
+        /// Raised when the view model has added a new league.
+        /// </summary>
+        public event EventHandler AfterAdd;
+
         public StarterAddGolfLeague(BanquetEvent eventobj, IEventAggregator eventAggregator)
         {
             InitializeComponent();
             viewModel = new StarterAddGolfLeaguePopupViewModel(eventobj, this, eventAggregator);
+            viewModel.AfterAdd += (sender, e) => AfterAdd?.Invoke(sender, e);
         }
 
         public StarterAddGolfLeaguePopupViewModel viewModel
