@@ -194,6 +194,12 @@ namespace POSApp.ViewModels
             set { SetPropertyValue<ObservableCollection<PriceInfo>>(value, "Group2PricePlan"); }
         }
 
+        public ObservableCollection<PriceInfo> GroupPricePlan
+        {
+            get { return GetPropertyValue<ObservableCollection<PriceInfo>>("GroupPricePlan"); }
+            set { SetPropertyValue<ObservableCollection<PriceInfo>>(value, "GroupPricePlan"); }
+        }
+
 
 
         private TeeGroupBookingPricingOption optionalSelectedTeeGroupBookingPricingOption;

@@ -554,7 +554,7 @@ namespace POSApp.ViewModels.CRM
         {
             var rows = (PaymentHistoryMembershipLedgerList ?? new ObservableCollection<MembershipLedger>()).Select(x => new
             {
-                Date = x.CreatedAt.ToString("dd MMM yyyy"),
+                Date = x.CreatedAt?.ToString("dd MMM yyyy"),
                 x.Description,
                 x.Amount,
                 x.Balance,
