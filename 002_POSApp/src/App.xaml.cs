@@ -23,6 +23,11 @@ namespace POSApp
     /// </summary>
     public partial class App : Application, ISingleInstanceApp
     {
+        /// <summary>
+        /// This POS location; its client key is the ClientKey setting.
+        /// </summary>
+        public static LocationInfo Location { get; set; } = new LocationInfo { LocationClientKey = RestConfig.ClientKey };
+
         [STAThread]
         public static void Main()
         {

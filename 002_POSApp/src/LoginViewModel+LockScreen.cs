@@ -113,7 +113,7 @@ namespace POSApp
             }
             else
             {
-                ApplicationData.Instance.OrderViewModel.SetAndSwitchLockScreenUser2(user); EventAggregator.GetEvent<SelectedOrderChanged>().Publish(null);
+                ApplicationData.Instance.OrderViewModel.SetAndSwitchLockScreenUser2(new POSApp.Data.DataModels.User { Id = user.ID.ToString(), UserName = user.UserName, FirstName = user.FirstName, LastName = user.LastName, Email = user.Email }); EventAggregator.GetEvent<SelectedOrderChanged>().Publish(null);
             }
         }
     }

@@ -18,6 +18,10 @@ namespace POSApp.Config
 
         public static string EndPoint => Setting("EndPoint");
         public static string baseurl => EndPoint;
+        /// <summary>
+        /// Base address of the distribution (booking) engine, ending with "/".
+        /// </summary>
+        public static string EngineUrl => Setting("EngineUrl");
 
         public const string ApiKey = "ApiKey";
         public static string ApiKeyValue => Setting("ApiKey");
@@ -1054,6 +1058,7 @@ namespace POSApp.Config
         public const string TeeBookingMultipleCheckin = "TeeBookingMultipleCheckin";
         public const string TeeBookingMultipleDelete = "TeeBookingMultipleDelete";
         public const string TeeBookingPrice = "TeeBookingPrice";
+        public const string ApplyPriceRateRulesForPOSAccount = "ApplyPriceRateRulesForPOSAccount";
         public const string TeeBookings = "TeeBookings";
         public const string TeeBookingsAdd = "TeeBookingsAdd";
         public const string TeeBookingsAdd3 = "TeeBookingsAdd3";
@@ -1257,5 +1262,6 @@ namespace POSApp.Config
         public const string MailChimpListCategories = "MailChimpListCategories";
         public const string PlaceDivideAndPayOrder = "PlaceDivideAndPayOrder";
         public const string ValidateCreditVoucher = "ValidateCreditVoucher";
+        public const string VerifyMemberShipId = "VerifyMemberShipId";
     }
 }

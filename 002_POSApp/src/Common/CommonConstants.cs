@@ -314,5 +314,13 @@ namespace POSApp.Common
             public const string AmountIsGreaterThanPendingAmount = "Amount cannot be greater than pending amount.";
             public const string CardInsertedInWallet = "Card added to wallet";
         }
+
+        /// <summary>
+        /// Paths of the membership calls made through RestHelper.
+        /// </summary>
+        public static class Membership
+        {
+            public const string VerifyMemberShipIdURI = POSApp.Config.RestConfig.VerifyMemberShipId;
+        }
     }
 }

@@ -2,7 +2,9 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
 using POSApp.Data;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Report;
 using POSApp.Data.DataModels.Sales;
+using POSApp.Data.Repository;
 using RestSharp.Serialization.Json;
 using System;
 using System.Collections.Generic;
@@ -400,6 +402,58 @@ namespace POSApp.ViewModels
                 }
             }
         }
+        #endregion
+        #region GiftCard
+
+        /// <summary>
+        /// Looks the typed gift card number up like the voucher screens do and shows its balance.
+        /// </summary>
+        private void OnSearchGoftCard()
+        {
+            IsBusy = true;
+            POSDataAccess.GetCreditVoucherListData(new
+            {
+                VCNo = CreditVoucherNumber,
+                ClubID = ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                PageNo = 1,
+                PageSize = 10
+            }, xx =>
+            {
+                if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                var result = xx.StatusCode == System.Net.HttpStatusCode.OK ? JsonConvert.DeserializeObject<CreditVoucherResponseBody>(xx.Content) : null;
+                var voucher = result?.Record?.FirstOrDefault();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    IsBusy = false;
+                    GiftCardBalance = voucher?.VoucherBalance?.ToString();
+                    if (voucher == null)
+                    {
+                        HandleResponseMessage("Voucher Not found");
+                    }
+                }));
+            });
+        }
+
+        /// <summary>
+        /// Refunds the selected items onto the searched gift card.
+        /// </summary>
+        private void OnClaimGiftCard()
+        {
+            var lineItems = LoadLineItems();
+            if (lineItems != null && lineItems.Count > 0)
+            {
+                OnCreditVoucher(lineItems);
+            }
+            else
+            {
+                MessageBox.Show("Selected items are already refunded");
+            }
+        }
+
         #endregion
         #region DelegateCommands
         /// <summary>

@@ -86,6 +86,11 @@ namespace POSApp.ViewModels
 
         public string PrintPreference { get; set; }
 
+        /// <summary>
+        /// Handed to the golf reservation being priced (SetGolfBookingFields).
+        /// </summary>
+        public bool IsRoundPricing { get; set; }
+
 
 
         /// <summary>

@@ -515,6 +515,8 @@ namespace POSApp.ViewModels
 
         public List<CharityContributiondetails> CharityContributiondetails { get; set; } = new List<CharityContributiondetails>();
 
+        private MembershipIdWindow membershipIdWindow;
+
         /// <summary>
         /// The popup stays open if deactivation fails, so staff can retry or close it themselves.
         /// </summary>
@@ -555,7 +557,7 @@ namespace POSApp.ViewModels
             }
             // The ID to validate is read from the form's text box, but the payment below uses
             // membershipIdWindow.MembershipId. The two must agree.
-            OrderDataAccess.ValidateCreditorVoucher(MemberShipID, Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId), (membershipIdWindow.GetContent() as MembershipIdForm).txtValidateMembershipID.Text,
+            OrderDataAccess.ValidateCreditorVoucher(MemberShipID, Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId), membershipIdWindow.TextBoxMembershipId.Text,
                                  ((x) =>
                                  {
                                      var membershipIdAvailabilityResponse = JsonConvert.DeserializeObject<CreditVoucherAvailabilityResponse>(x.Content);

@@ -10,6 +10,8 @@ using System.Windows.Media;
 using System.Windows.Shell;
 using System.Windows.Threading;
 using AuthorizeNet.Api.Contracts.V1;
+using AuthorizeNet.Api.Controllers;
+using AuthorizeNet.Api.Controllers.Bases;
 using MvvmValidation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -108,7 +110,7 @@ namespace POSApp.ViewModels
             if (ahHidEnabled)
             {
                 var authorizeNetAccount =
-                    PGManager.Instance.PGUser.PGAccounts.FirstOrDefault(a => a.Code == CommonConstants.PG.AuthorizeNet);
+                    ApplicationData.Instance.SelectedCourse.AuthorizeNetAccounts?.FirstOrDefault(a => a.AccountType == POSApp.Notations.AuthorizeNetAccountType.CP);
 
                 if (authorizeNetAccount == null)
                 {
@@ -125,16 +127,16 @@ namespace POSApp.ViewModels
                     };
                     if (PGManager.Instance.IsPGSetup(CommonConstants.PG.AuthorizeNet2))
                     {
-                        memberOptions.ClubNo = Convert.ToInt64(ApplicationData.Instance.SelectedCourse.ClubId);
+                        memberOptions.ClubNo = Convert.ToInt64(ApplicationData.Instance.SelectedCourse.Club.ClubId);
                     }
-                    var cardData = new CardData(false);
+                    var cardData = new CardData();
                     var cardWindow = new CardWindow(POSOrder.Customer, memberOptions);
                     cardWindow.BtnSwipeCard.Click += (sender, args) =>
                     {
                         Thread.CurrentThread.IsBackground = true;
                         EventAggregator.GetEvent<CardWindowCloseEvents>().Publish(null);
                         cardWindow.Close();
-                        cardData.IsHIDSwipped = true;
+                        cardData.isHID = true;
                         InitiateAuthorizeNetHIDCardSwipe(Order, cardData, authorizeNetAccount, paymentModeWindow.ShouldPrintReciept);
                         return;
                     };
@@ -438,6 +440,67 @@ namespace POSApp.ViewModels
                     }
                 }
             }
+        }
+
+        public createTransactionResponse PayWithAuthorizeNetCard(POSApp.Data.DataModels.Customer customer, decimal amount, POSApp.Models.CCInformation ccInformation, string firstName,
+            string lastName, AuthorizeNetAccount authorizeNetAccount)
+        {
+            creditCardType cardType = new creditCardType
+            {
+                cardNumber = ccInformation.CCNumber,
+                expirationDate = ccInformation.CCExpiration,
+                cardCode = ccInformation.CVV2
+            };
+            paymentType cardPaymentType = new paymentType { Item = cardType };
+            transactionRequestType transactionRequest =
+                CreateAuthorizeNetTransactionRequest(customer, amount, firstName, lastName, authorizeNetAccount, cardPaymentType);
+
+            return PayWithAuthorizeNet(transactionRequest);
+        }
+
+        /// <summary>
+        /// Sends the request synchronously and returns the gateway's response, which may be null.
+        /// </summary>
+        private createTransactionResponse PayWithAuthorizeNet(transactionRequestType transactionRequest)
+        {
+            var request = new createTransactionRequest();
+            request.transactionRequest = transactionRequest;
+            var controller = new createTransactionController(request);
+            controller.Execute();
+            return controller.GetApiResponse();
+        }
+
+        /// <summary>
+        /// Throws if no account is supplied. The billing name is taken from the arguments.
+        /// </summary>
+        private transactionRequestType CreateAuthorizeNetTransactionRequest(POSApp.Data.DataModels.Customer customer, decimal amount, string firstName, string lastName,
+            AuthorizeNetAccount authorizeNetAccount, paymentType paymentType)
+        {
+            if (authorizeNetAccount == null)
+            {
+                throw new Exception("AuthorizeNet account detail not available");
+            }
+            ApiOperationBase<ANetApiRequest, ANetApiResponse>.RunEnvironment = (authorizeNetAccount.IsProduction ?? true) ? AuthorizeNet.Environment.PRODUCTION : AuthorizeNet.Environment.SANDBOX;
+            ApiOperationBase<ANetApiRequest, ANetApiResponse>.MerchantAuthentication = new merchantAuthenticationType()
+            {
+                name = authorizeNetAccount.APILoginID,
+                ItemElementName = ItemChoiceType.transactionKey,
+                Item = authorizeNetAccount.APITransactionKey,
+            };
+            customerAddressType anetCustomer = new customerAddressType
+            {
+                firstName = firstName,
+                lastName = lastName,
+                email = customer.Email,
+                phoneNumber = customer.MobileNo
+            };
+            return new transactionRequestType
+            {
+                transactionType = transactionTypeEnum.authCaptureTransaction.ToString(),
+                amount = amount,
+                payment = paymentType,
+                billTo = anetCustomer
+            };
         }
 
         #region Membership Payment

@@ -10,6 +10,7 @@ using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Member;
 using POSApp.Data.DataModels.Sales;
+using POSApp.Data.Repository;
 using POSApp.DialogWindows;
 
 namespace POSApp.ViewModels
@@ -296,25 +297,23 @@ namespace POSApp.ViewModels
                                         pinview.EditSubmit.IsEnabled = true;
                                         pinview.EditSubmit.Click += delegate
                                         {
-                                            CustomerPinPopupView._submitResult = true;
-                                            pinview.Close();
                                             bool adminExits = false;
                                             List<SUser> temUserList3 = ApplicationData.Instance.TerminalAdminUserList;
                                             SUser temUser3 = new SUser();
 
                                             if (temUserList3 != null)
                                             {
-                                                // The typed user name is matched against the
-                                                // terminal admin list. A missing list or unknown
-                                                // name means no local approval.
-                                                temUser3 = temUserList3.Where(x => x.UserName == pinview.UserName.Text).FirstOrDefault();
+                                                // The typed PIN is matched against the terminal
+                                                // admin list. A missing list or unknown PIN means
+                                                // no local approval.
+                                                temUser3 = temUserList3.Where(x => x.Pin != null && x.Pin.Trim() == pinview.PasswordBoxPassword.Password.Trim()).FirstOrDefault();
                                             }
                                             
                                             if (temUser3 != null)
                                             {
                                                 if (!String.IsNullOrEmpty(temUser3.Pin))
                                                 {
-                                                    if (temUser3.Pin.Trim() == pinview.Password.Text.Trim())
+                                                    if (temUser3.Pin.Trim() == pinview.PasswordBoxPassword.Password.Trim())
                                                     {
                                                         // Only users with an access level below 5 count as
                                                         // approvers, and only when their stored PIN matches
@@ -329,34 +328,43 @@ namespace POSApp.ViewModels
                                             }
 
                                             // With the lock screen on and manager sign-in enabled,
-                                            // the server check on the hashed PIN decides. The
-                                            // local admin match above is then ignored.
+                                            // the server check on the PIN decides. The local admin
+                                            // match above is then ignored. The PIN window closes
+                                            // only when the answer is in, so proceedRefund is set
+                                            // before ShowDialog below returns.
                                             if (ApplicationData.Instance.CurrentTerminal.LockScreen == true && ApplicationData.Instance.IsManagerSignInEnabled)
                                             {
-                                                CustomBrowser cb = new CustomBrowser();
-                                                var hasOverrideRight3 = false;
-                                                try
+                                                POSDataAccess.GetUserPin(ApplicationData.Instance.SelectedCourse.Club.ClubId, pinview.PasswordBoxPassword.Password, xx =>
                                                 {
-                                                    // Any failure of the server check is swallowed, and
-                                                    // the result stays false, which is treated as a
-                                                    // refusal.
-                                                    hasOverrideRight3 = cb.HasCustomerManagerOverrideRight(CommonUtility.HashPin(pinview.Password.Text), pinview.UserName.Text);
-                                                }
-                                                catch (Exception ex)
-                                                {
-                                                }
-
-                                                if (hasOverrideRight3)
-                                                {
-                                                    proceedRefund = true;
-                                                }
-                                                else
-                                                {
-                                                    MessageBox.Show("A manager is required to authorize refund. In the meantime you can try another order. Please click Cancel to continue.", "Need Manager Authorization", MessageBoxButton.OK, MessageBoxImage.Information);
-                                                }
+                                                    var hasOverrideRight3 = false;
+                                                    try
+                                                    {
+                                                        // Any failure of the server check is swallowed, and
+                                                        // the result stays false, which is treated as a
+                                                        // refusal.
+                                                        var Model = JsonConvert.DeserializeObject<POSApp.Views.PinModel>(xx.Content);
+                                                        hasOverrideRight3 = Model != null && Model.Status == 1 && Model.record.Valid;
+                                                    }
+                                                    catch (Exception ex)
+                                                    {
+                                                    }
+                                                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                                    {
+                                                        pinview.Close();
+                                                        if (hasOverrideRight3)
+                                                        {
+                                                            proceedRefund = true;
+                                                        }
+                                                        else
+                                                        {
+                                                            MessageBox.Show("A manager is required to authorize refund. In the meantime you can try another order. Please click Cancel to continue.", "Need Manager Authorization", MessageBoxButton.OK, MessageBoxImage.Information);
+                                                        }
+                                                    }));
+                                                });
                                             }
                                             else
                                             {
+                                                pinview.Close();
                                                 if (adminExits)
                                                 {
                                                     proceedRefund = true;

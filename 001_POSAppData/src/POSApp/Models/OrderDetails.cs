@@ -508,7 +508,7 @@ namespace POSApp.Models
             var discountAmount = (CostPrice.GetValueOrDefault() * quantityWithoutNegativeSign * discountPercentage) / 100;
             return decimal.Round(discountAmount, 2, MidpointRounding.AwayFromZero);
         }
-        public MenuCombo Combo { get; set; }
+        public Combo Combo { get; set; }
         public decimal UnitDiscount { get; set; }
         public decimal? PriceDiscount { get; set; }
         public decimal? UnitPrice { get; set; }

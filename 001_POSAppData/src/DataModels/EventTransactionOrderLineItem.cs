@@ -1,0 +1,10 @@
+namespace POSApp.Data.DataModels
+{
+    /// <summary>
+    /// The kind of order line for an event transaction. An order line whose ItemType is this type's
+    /// assembly-qualified name is of this kind.
+    /// </summary>
+    public class EventTransactionOrderLineItem
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class LocationInfo
+    {
+        public string LocationClientKey { get; set; }
+    }
+}
