@@ -50,6 +50,7 @@ namespace POSApp.ViewModels
         public string CustomerName8 { get; set; }
         public string CustomerName9 { get; set; }
         public string CustomerName10 { get; set; }
+        public TeeHoleGroup SelectedHoleGroup { get; set; } = new TeeHoleGroup();
 
         /// <summary>
         /// Loads the tee sheet of SelectedDate for the selected course into
