@@ -38,6 +38,7 @@ namespace POSApp.Data.DataModels
         public int? TerminalId { get; set; }
         public long? CurrentPinLockAdminUserId { get; set; }
         public string CardType { get; set; }
+        public string CheckNumber { get; set; }
         public string AuthorizeNetTransactionId { get; set; }
         public string CustomPaymentIdentifier { get; set; }
         public Settings.CustomPaymentTypes CustomPaymentTypes { get; set; }

@@ -347,7 +347,7 @@ namespace POSApp.Views
             }
             // Rows are filled only after the columns exist, so the new bindings apply to the added
             // data.
-            viewModel.addFrontData();
+            viewModel.addFrontBackData();
         }
 
         /// <summary>
