@@ -1263,5 +1263,6 @@ namespace POSApp.Config
         public const string PlaceDivideAndPayOrder = "PlaceDivideAndPayOrder";
         public const string ValidateCreditVoucher = "ValidateCreditVoucher";
         public const string VerifyMemberShipId = "VerifyMemberShipId";
+        public const string VoucherTransactions = "VoucherTransactions";
     }
 }

@@ -36,7 +36,7 @@ namespace POSApp.ViewModels
                 if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
                     var item = (e.NewItems[0] as TeeBooking);
-                    item.GroupMemberListCollection.ForEach(m =>
+                    item.TeeBookingGroupMember.ForEach(m =>
                     {
                         if (m.ID == teebookingGroupMember.ID)
                         {
@@ -101,7 +101,7 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
-                CommonLogic.InsertDiaginosticsLog(ex.Message);
+                ApplicationModules.Logging.ApplicationLogger.Error(ex.Message);
             }
 
         }
@@ -156,7 +156,7 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
-                CommonLogic.InsertDiaginosticsLog(ex.Message);
+                ApplicationModules.Logging.ApplicationLogger.Error(ex.Message);
             }
         }
 
@@ -436,7 +436,7 @@ namespace POSApp.ViewModels
             if (timepasswordcheckresponse != true)
             {
                 var pinview = new CustomerPinPopupView();
-                pinview.BtnCancel.Click += (s, ewg) =>
+                pinview.Closen.Click += (s, ewg) =>
                 {
                     // On cancel, the quantity from before the edit is put back. A stored value of
                     // 0 is treated as "nothing recorded", and the edited quantity is left as it

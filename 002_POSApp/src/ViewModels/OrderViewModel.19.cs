@@ -149,8 +149,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             // The base URL's trailing slash is trimmed so that joining it with the endpoint path
             // does not produce a double slash.
-            var url = ApplicationData.Instance.CurrentSite.APIBaseURL.TrimEnd('/') + string.Format(POSApp.ApplicationModules.APIEndpoint.ServerURLsConstants.VoucherTransactions);
-            var parameters = "/barcodeNumber/" + vouU.VoucherNo;
+            var url = ApplicationData.Instance.CurrentSite.APIBaseURL.TrimEnd('/') + string.Format(POSApp.Config.RestConfig.VoucherTransactions);
+            var parameters = "/barcodeNumber/" + vouU.VoucherNumber;
 
             // The API expects the gift flag as 1 or 0 in the path, not as true or false.
             int vdrct = isgift ? 1 : 0;

@@ -20,5 +20,6 @@ namespace POSApp.ViewModels.SplitPayment
             }
         }
         public long PaymentId { get; set; }
+        public long? EventId { get; set; }
     }
 }
