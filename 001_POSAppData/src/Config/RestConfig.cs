@@ -1264,5 +1264,7 @@ namespace POSApp.Config
         public const string ValidateCreditVoucher = "ValidateCreditVoucher";
         public const string VerifyMemberShipId = "VerifyMemberShipId";
         public const string VoucherTransactions = "VoucherTransactions";
+        public const string CreditVoucherAvailability = "CreditVoucherAvailability";
+        public const string XMLSigning = "XMLSigning";
     }
 }

@@ -18,5 +18,6 @@ namespace POSApp.Data.DataModels
         public List<CustomerDiscountRule> CustomerDiscountRule { get; set; } = new List<CustomerDiscountRule>();
         public List<MultipleInventoryPricingSchedule> MultipleInventoryPricingSchedule { get; set; } = new List<MultipleInventoryPricingSchedule>();
         public List<Voucher> CustomerCreditVouchers { get; set; }
+        public bool IsBillingAccountInPOS { get; set; }
     }
 }

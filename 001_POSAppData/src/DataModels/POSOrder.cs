@@ -215,6 +215,14 @@ namespace POSApp.Data.DataModels
         }
         public decimal? SubTotal { get; set; }
         public decimal? ServiceCharge { get; set; }
+        /// <summary>
+        /// The amount an event-id payment covers: the order's subtotal plus the given service charge.
+        /// </summary>
+        public decimal GetOrderSubTotalForEventId(double serviceCharge)
+        {
+            return SubTotal.GetValueOrDefault() + System.Convert.ToDecimal(serviceCharge);
+        }
+        public decimal OrderSubTotalForEventId => GetOrderSubTotalForEventId(System.Convert.ToDouble(ServiceCharge.GetValueOrDefault()));
         public decimal? Tax { get; set; }
         public string AuthorizeNetTransactionId { get; set; }
             /// <summary>

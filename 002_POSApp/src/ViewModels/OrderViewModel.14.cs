@@ -22,6 +22,9 @@ namespace POSApp.ViewModels
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
         #region Private Members
+        private TeeBookingGroupMember teebookingGroupMember;
+        private double teeBookingDiscount;
+        private TeeGroupBookingCheckin teeGroupbookingCheckin;
 
         /// <summary>
         /// Runs when a tee booking is added to the nominal-fee collection. Only the first new item
@@ -117,8 +120,8 @@ namespace POSApp.ViewModels
             {
                 if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
                 {
-                    var item = (e.NewItems[0] as TeeBooking);
-                    item.GroupCheckInCollection.ForEach(groupBooking =>
+                    var item = (e.NewItems[0] as TeeGroupBooking);
+                    item.TeeGroupBookingCheckins.ForEach(groupBooking =>
                     {
                         if (groupBooking.TeeGroupBookingPricingOptionId == teeGroupbookingCheckin.TeeGroupBookingPricingOptionId)
                         {
@@ -522,6 +525,25 @@ namespace POSApp.ViewModels
             {
                 ApplyMenuItemQuantityDecreased(menuItem, intendedItemQuantity);
             }
+        }
+
+        /// <summary>
+        /// Keeps the quantity typed into the line and rebuilds its totals from the per-unit prices.
+        /// </summary>
+        private void ApplyMenuItemQuantityTextChanged(OrderDetails menuItem)
+        {
+            menuItem.SellingPrice = menuItem.IndivisualSellingPrice * menuItem.ItemQuantity;
+            menuItem.UnitListPrice = menuItem.IndivisualUnitPrice * menuItem.ItemQuantity;
+            menuItem.TotalLoyaltyPoint = menuItem.LoyaltyPoint == null ? (long?)null : (long)(menuItem.LoyaltyPoint * menuItem.ItemQuantity);
+            UpdateTotal();
+            RaisePropertyChanged("MenuCollection");
+            RefreshCollection(MenuCollection);
+        }
+
+        private void ApplyMenuItemQuantityDecreased(OrderDetails menuItem, int intendedItemQuantity)
+        {
+            menuItem.ItemQuantity = intendedItemQuantity;
+            ApplyMenuItemQuantityTextChanged(menuItem);
         }
 
         /// <summary>

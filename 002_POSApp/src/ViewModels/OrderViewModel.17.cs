@@ -20,6 +20,7 @@ using System.Dynamic;
 using System.Net;
 using System.Windows;
 using POSApp.ApplicationModules;
+using POSApp.Helpers;
 
 namespace POSApp.ViewModels
 {
@@ -37,7 +38,7 @@ namespace POSApp.ViewModels
             var client = new RestClient(xmlSigningURL);
             var request = new RestRequest(Method.GET);
             request.AddHeader("Content-Type", "application/json");
-            request.AddHeader("Authorization", "Bearer " + POSApp.Data.DataModels.LoginData.Token.AccessToken);
+            request.AddHeader("Authorization", "Bearer " + ApplicationData.Instance.Token?.AccessToken);
 
             // RestSharp runs this callback off the UI thread, so the UI work and PlaceOrder2 are
             // sent to the dispatcher instead of run here.
@@ -96,10 +97,10 @@ namespace POSApp.ViewModels
             var client = new RestClient(CreditVoucherAvailabilityURL);
             var request = new RestRequest(Method.GET);
             request.AddHeader("Content-Type", "application/json");
-            request.AddHeader("Authorization", "Bearer " + POSApp.Data.DataModels.LoginData.Token.AccessToken);
+            request.AddHeader("Authorization", "Bearer " + ApplicationData.Instance.Token?.AccessToken);
             ApplicationLogger.Info("PlaceOrderWithRestrictedAmountVoucher: Credit Voucher Availability API URL: " + CreditVoucherAvailabilityURL);
 
-            ApplicationLogger.Info("PlaceOrderWithRestrictedAmountVoucher: Credit Voucher Availability API Called at: " + Extension.GetCurrentTime());
+            ApplicationLogger.Info("PlaceOrderWithRestrictedAmountVoucher: Credit Voucher Availability API Called at: " + DateTime.Now);
             client.ExecuteAsync(request, response =>
             {
                 // On 401 the processing state is cleared before logout.
@@ -172,7 +173,7 @@ namespace POSApp.ViewModels
                 {
                     // Every status other than 200 and 401 goes here. This branch runs on the
                     // network thread, not through the dispatcher.
-                    HandleUnprocessableResponseErrorMessage(apiCall: true);
+                    HandleUnprocessableResponseErrorMessage(alertUser: true);
                     EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
                     if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
                     {
@@ -286,7 +287,7 @@ namespace POSApp.ViewModels
                         {
                             amount = 0,
                             custom_payment_type = paymentModeWindow.SelectedCustomPaymentType.Id,
-                            details = tsw.Record.folioLineItem,
+                            details = ((dynamic)tsw.Record).folioLineItem,
                             note = tSWPaymentOption.TextBoxNote.Text,
                             tsw = roomjson
                         };
@@ -410,7 +411,7 @@ namespace POSApp.ViewModels
             var client = new RestClient(CreditVoucherAvailabilityURL);
             var request = new RestRequest(Method.GET);
             request.AddHeader("Content-Type", "application/json");
-            request.AddHeader("Authorization", "Bearer " + POSApp.Data.DataModels.LoginData.Token.AccessToken);
+            request.AddHeader("Authorization", "Bearer " + ApplicationData.Instance.Token?.AccessToken);
 
             client.ExecuteAsync(request, response =>
             {
@@ -465,7 +466,7 @@ namespace POSApp.ViewModels
                 {
                     // This runs on the network thread, in the same way as the failure path of the
                     // event deposit check.
-                    HandleUnprocessableResponseErrorMessage(apiCall: true);
+                    HandleUnprocessableResponseErrorMessage(alertUser: true);
                     EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
                 }
             });

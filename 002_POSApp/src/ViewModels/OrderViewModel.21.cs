@@ -14,6 +14,11 @@ namespace POSApp.ViewModels
 {
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
+        private POSApp.Data.DataModels.Sales.OrderDetail remoteReopenPrimaryOrder;
+        private List<POSApp.Data.DataModels.Sales.OrderDetail> remoteReopenSeatOrders = new List<POSApp.Data.DataModels.Sales.OrderDetail>();
+        private POSOrder localPOSOrder;
+        private int existingIndex = -1;
+
         /// <summary>
         /// The order is reopened only when the primary order or at least one seat has PaymentStatus
         /// "Pending" with Status "A". Otherwise a message is shown and nothing is reopened.
@@ -39,7 +44,7 @@ namespace POSApp.ViewModels
                 // re-enabled and the method returns before the user dismisses it.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
-                    MessageBoxView.MessageBox("There is seat within the order that has been paid for and reopening the Order/Seat will make a duplicate charge. Please remove seat that is paid and try again.");
+                    MessageBox.Show("There is seat within the order that has been paid for and reopening the Order/Seat will make a duplicate charge. Please remove seat that is paid and try again.");
                 }));
 
                 // Hide the spinner and re-enable the popup on every early return, so the user can
@@ -90,8 +95,8 @@ namespace POSApp.ViewModels
             }
             // Both loads run off the UI thread. The reopened order must be fetched before it can
             // be placed into the register's order list.
-            var reOpenedPosOrder = await System.Threading.Tasks.Task.Run(() => POSOrder.GetPrimaryOrderByIdNew(remoteReopenPrimaryOrder.ID));
-            var POSOrders = await System.Threading.Tasks.Task.Run(() => POSOrder.GetList(ApplicationData.RegisterID));
+            var reOpenedPosOrder = await System.Threading.Tasks.Task.Run(() => parentUpdate(POSOrder.Get(remoteReopenPrimaryOrder.ID)));
+            var POSOrders = await System.Threading.Tasks.Task.Run(() => ApplicationData.Instance.POSOrders.ToList());
             // If the reopened order still cannot be found after the replace, the order list is
             // rebuilt and the current index is set again.
             ApplicationData.Instance.ReplacePOSOrderInAllOrders1(reOpenedPosOrder, existingIndex, POSOrders);
@@ -107,7 +112,7 @@ namespace POSApp.ViewModels
             // the POS tab.
             await System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {
-                RefreshItems(true, false, false);
+                RefreshSelectedOrder();
             }));
             EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
 
@@ -119,13 +124,13 @@ namespace POSApp.ViewModels
 
             // This call is not awaited, so the method carries on and the popup is already closed
             // while seats load.
-            POSOrder.GetPrimaryWithSeatsForReopenAsync(remoteReopenPrimaryOrder.ID);
+            GetReopenSeatOrders(remoteReopenSeatOrders);
 
             // Under PIN lock the reopened order is reassigned to the employee who unlocked the
             // screen.
             if (ApplicationData.Instance.CurrentTerminal.LockScreen == true && ApplicationData.Instance.LockScreenUser != null)
             {
-                EditOrderEmployee(reOpenedPosOrder, ApplicationData.Instance.LockScreenUser);
+                POSViewModel.Instance.EditOrderEmployee(reOpenedPosOrder, ApplicationData.Instance.CourseUserList?.FirstOrDefault(u => u.ID.ToString() == ApplicationData.Instance.LockScreenUser.Id));
             }
         }
 
@@ -408,7 +413,7 @@ namespace POSApp.ViewModels
             /// </summary>
             internal double? CalculateTeeBookingPrice(Data.DataModels.TeeBooking tee)
             {
-                return tee.TeeBookingGroupMember.Sum(member => CalculateMemberPrice(member));
+                return tee.TeeBookingGroupMember.Sum(member => viewModel.RecalculatePricesTeeBookingGroupMember(member));
             }
         }
     }

@@ -306,17 +306,16 @@ namespace POSApp.ViewModels
                     {
                         foreach (var co in a.TeeTimeInventory.ComboOrderDetails)
                         {
-                            decimal ctt = co.TaxAmount ?? 0;
+                            decimal ctt = co.TaxAmount;
                             decimal ctp = co.TaxPercentage;
                             // Only a combo line with a percentage but no amount is priced here.
                             // The price comes from the matching menu item detail and falls back to
                             // 0 when the item is not found.
                             if (co.TaxAmount == null && co.TaxPercentage != null)
                             {
-                                var fiteem = from l1 in a.TeeTimeInventory.ComboOrder.Categories
-                                             from l2 in l1.FoodItemAssigned.Where(x => x.Id == co.ItemId)
+                                var fiteem = from l2 in a.TeeTimeInventory.ComboInventoryDetails.Where(x => x.CourseFoodItemDetailId == co.CourseFoodItemDetailId)
                                              select l2;
-                                var price = fiteem.FirstOrDefault()?.FoodItemDetails?.Where(fi => fi.Id == co.ItemDetailId).FirstOrDefault().Price ?? 0;
+                                var price = fiteem.FirstOrDefault()?.Price ?? 0;
 
                                 // Example: a price of 18.00 at 6 gives 1.08.
                                 ctt = Math.Round(((price * Convert.ToDecimal(ctp)) / 100), 2, MidpointRounding.ToEven);

@@ -477,7 +477,7 @@ namespace POSApp.ViewModels
 
             // A saved order (ID above zero) with nothing left due only offers a receipt reprint
             // and never reopens payment.
-            if (POSOrder.ID > 0 && PaymentDue() <= 0.0M)
+            if (POSOrder.ID > 0 && POSOrder.PendingAmount <= 0.0M)
             {
                 var result = System.Windows.MessageBox.Show(System.Windows.Application.Current.MainWindow, "Order already paid in full. Do you want to Reprint the receipt?", "Order Paid", MessageBoxButton.YesNo);
                 if (result == MessageBoxResult.Yes)
@@ -552,7 +552,7 @@ namespace POSApp.ViewModels
                 // the dialog ends with Ok.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
-                    var manualCardWindow = new ManualCardWindow(POSOrder.Customer);
+                    var manualCardWindow = new ManualCardWindowCardConnect(POSOrder.Customer, null, POSOrder);
                     manualCardWindow.ShowDialog();
 
                     if (manualCardWindow.Result == CardSwipeDialogResult.Ok)
@@ -654,7 +654,7 @@ namespace POSApp.ViewModels
                 // The server reply carries a status plus a ReturnObject. On success, ReturnObject
                 // is parsed as CreditbookData for each deposit receipt and as a VoucherDeposit
                 // collection for each voucher receipt.
-                var ret = response.Content.toJsonObject<GenericReturnResult>();
+                var ret = JsonConvert.DeserializeObject<GenericReturnResult>(response.Content);
 
                 if (ret.Status)
                 {
@@ -664,7 +664,7 @@ namespace POSApp.ViewModels
                     {
 
                         printMgr.PrintCreditBookDeposit(
-                                        ret.ReturnObject.ToString().toJsonObject<CreditbookData>(),
+                                        JsonConvert.DeserializeObject<CreditbookData>(ret.ReturnObject.ToString()),
 
                                         ApplicationData.Instance.CurrentUser as EmployeeUser,
                                         "Customer Copy", "CustomerCopy", false);
@@ -674,7 +674,7 @@ namespace POSApp.ViewModels
                     if (shouldPrintMerchantReceipt)
                     {
                         printMgr.PrintCreditBookDeposit(
-                                        ret.ReturnObject.ToString().toJsonObject<CreditbookData>(),
+                                        JsonConvert.DeserializeObject<CreditbookData>(ret.ReturnObject.ToString()),
                                         ApplicationData.Instance.CurrentUser as EmployeeUser,
                                         "Merchant Copy", "MerchantCopy", false);
                         msgPrefix += "Merchant Copy, ";

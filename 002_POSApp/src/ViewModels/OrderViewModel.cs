@@ -13,6 +13,8 @@ namespace POSApp.ViewModels
 {
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
+        public Handler.IPaymentProcessor PaymentProcessor { get; set; }
+
         /// <summary>
         /// The order panel follows the register's selection: POSViewModel publishes the selected
         /// order and the panel shows it.
@@ -236,6 +238,52 @@ namespace POSApp.ViewModels
             }
             UpdateTotal();
             RefreshSelectedOrder();
+        }
+
+        /// <summary>
+        /// Sends the reservation with the slot times of the newly chosen price plan to the server.
+        /// When the server does not take it, the member gets back the prices and plan it had before.
+        /// </summary>
+        private void ReservationSelectedPriceplanChangeBookingslot(TeeBooking teeBooking, TeeBookingGroupMember teeBookingGroupMember, TeeBookingGroupMember previousTeeBookingGroupMember)
+        {
+            var body = new EditTeeBookingRequestBody()
+            {
+                TeeDate = teeBooking.TeeDate.ToString("yyyy-MM-dd"),
+                BookingTotal = Convert.ToDouble(teeBooking.BookingTotal),
+                Holes = teeBooking.Holes,
+                ID = Convert.ToInt64(teeBooking.Id),
+                Players = teeBooking.TeeBookingGroupMember.Count(),
+                CourseId = teeBooking.CourseId,
+                Notes = teeBooking.Notes,
+                BookingClerkName = teeBooking.BookingClerkName,
+                TeeBookingSlots = teeBooking.TeeBookingSlots,
+                TeeBookingGroupMember = teeBooking.TeeBookingGroupMember,
+                IsVirtual = teeBooking.IsVirtual
+            };
+            POSApp.Data.Repository.POSDataAccess.UpdateReservationTeeBooking(body, response =>
+            {
+                EditTeeBookingResponseBody responseBody = null;
+                if (response.StatusCode == System.Net.HttpStatusCode.OK && !string.IsNullOrEmpty(response.Content))
+                {
+                    responseBody = Newtonsoft.Json.JsonConvert.DeserializeObject<EditTeeBookingResponseBody>(response.Content);
+                }
+                if (responseBody?.Record != null)
+                {
+                    return;
+                }
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    teeBookingGroupMember.Price = previousTeeBookingGroupMember.Price;
+                    teeBookingGroupMember.UnitPrice = previousTeeBookingGroupMember.UnitPrice;
+                    teeBookingGroupMember.UnitListPrice = previousTeeBookingGroupMember.UnitListPrice;
+                    teeBookingGroupMember.PunchCardRateId = previousTeeBookingGroupMember.PunchCardRateId;
+                    teeBookingGroupMember.RACKRateId = previousTeeBookingGroupMember.RACKRateId;
+                    teeBookingGroupMember.ClassRuleId = previousTeeBookingGroupMember.ClassRuleId;
+                    POSApp.Common.AlertManager.ShowAlert(responseBody?.Message ?? "The reservation could not be updated.");
+                    UpdateTotal();
+                    RefreshSelectedOrder();
+                }));
+            });
         }
 
         public void ChangeTeebookingUnitPriceAfterSelectingRackRates(object prm)
