@@ -35,6 +35,17 @@ namespace POSApp.Data.DataModels
         public decimal DiscountAmt { get; set; }
         public long? VoucherId { get; set; }
         public string MemberShipID { get; set; }
+        public object MemberInfo { get; set; }
+        public string CardNo { get; set; }
+        public string CardName { get; set; }
+        public string Expiry { get; set; }
+        public string CVV { get; set; }
+        public string ZipCode { get; set; }
+        public string Type { get; set; }
+        public string Token { get; set; }
+        public string CardCountryCode { get; set; }
+        public string CardState { get; set; }
+        public bool IsCardSwipe { get; set; }
         public int? TerminalId { get; set; }
         public long? CurrentPinLockAdminUserId { get; set; }
         public string CardType { get; set; }

@@ -114,6 +114,8 @@ namespace POSApp.Data.DataModels
         }
 
         public decimal Discount { get; set; }
+        public MenuComboItem MenuItem { get; set; }
+        public decimal? ModifierPrice { get; set; }
         public int? Loyalty { get; set; }
         public event PropertyChangedEventHandler PropertyChanged;
         public void RaisePropertyChanged(string name)

@@ -14,7 +14,11 @@ namespace POSApp.Data.DataModels
         public decimal DiscountAmount { get; set; }
         public decimal Amount { get; set; }
         public decimal TaxAmount { get; set; }
-        public EventItem Item { get; set; }
+        /// <summary>
+        /// The ordered thing: an EventItem, OrderDetailMenuItem, ComboOrderDetail, SubCategoryOption and so on,
+        /// told apart by ItemType.
+        /// </summary>
+        public dynamic Item { get; set; }
         public bool IsSelected { get; set; }
         public long OrderDetailId { get; set; }
         public List<MenuOption> SelectedOptions { get; set; }

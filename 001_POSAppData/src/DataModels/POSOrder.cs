@@ -21,6 +21,11 @@ namespace POSApp.Data.DataModels
         public long? GolferID { get; set; }
         public string MemberShipID { get; set; }
         public string MembershipId { get; set; }
+        public string CardType { get; set; }
+        public string CardHolderName { get; set; }
+        public string CardNumber { get; set; }
+        public string DataType { get; set; }
+        public bool Encrypted { get; set; }
         public string CustomerName { get; set; }
         public string TabName { get; set; }
         public string TableNumber { get; set; }

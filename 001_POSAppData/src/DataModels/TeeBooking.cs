@@ -52,6 +52,12 @@ namespace POSApp.Data.DataModels
         public long? TeeBookingRepetitionId { get; set; }
 		public long? ReservationResourceId { get; set; }
         public long? PrimaryReservationId { get; set; }
+        public long? MemberInfoId { get; set; }
+        public long? OrderMasterId { get; set; }
+        /// <summary>
+        /// The group members whose payment is being taken for this booking.
+        /// </summary>
+        public List<TeeBookingGroupMember> GolfPaymentGroup { get; set; }
 
         /// <summary>
         /// Clears discounts. Each member's list price and unit price go back to Price and

@@ -322,5 +322,25 @@ namespace POSApp.Common
         {
             public const string VerifyMemberShipIdURI = POSApp.Config.RestConfig.VerifyMemberShipId;
         }
+
+        /// <summary>
+        /// Names of the card payment gateways, as PGManager.CCPGName holds them.
+        /// </summary>
+        public static class PG
+        {
+            public const string AuthorizeNet2 = "Authorize.net HID Card Swipe";
+        }
+
+        public static class PaymentType
+        {
+            public const string MyRecord = "MyRecord";
+        }
+
+        public static class DataType
+        {
+            public const string MagStripe = "MagStripe";
+        }
+
+        public const string GreenColor = "Green";
     }
 }

@@ -95,6 +95,41 @@ namespace POSApp.DialogWindows
 			}
 		}
 
+		public MemberNoOptions MemberNoOptions { get; set; }
+
+		public string CardNo { get { return this.RadWatermarkTextBoxCCNumber.Text; } }
+		public string Cvv { get { return this.RadWatermarkTextBoxCVV2.Text; } }
+		public string ExpiryMonth { get { return this.ComboBoxMonth.SelectedIndex > 0 ? this.ComboBoxMonth.SelectedItem.ToString() : null; } }
+		public string ExpiryYear { get { return this.ComboBoxYear.SelectedIndex > 0 ? this.ComboBoxYear.SelectedItem.ToString() : null; } }
+
+		/// <summary>
+		/// MMYY, the same form ButtonOk_Click builds.
+		/// </summary>
+		public string Expiry { get { return ExpiryMonth != null && ExpiryYear != null ? ExpiryMonth + ExpiryYear.Substring(2, 2) : null; } }
+
+		public string CardCountryCode { get; set; }
+		public string BankName { get; set; }
+		public string City { get; set; }
+		public string Company { get; set; }
+		public string State { get; set; }
+		public string Email { get; set; }
+		public string CardType { get; set; }
+		public string ZipCode { get; set; }
+		public string Address { get; set; }
+		public string CardToken { get; set; }
+		public string Country { get; set; }
+		public string PhoneNumber { get; set; }
+		public decimal Amount { get; set; }
+		public bool? IsPartialChecked { get; set; }
+
+		public CardWindow(Customer customer, MemberNoOptions memberNoOptions)
+			: this(customer, 0, null)
+		{
+			MemberNoOptions = memberNoOptions;
+			Email = customer.Email;
+			PhoneNumber = customer.MobileNo;
+		}
+
 		/// <summary>
 		/// Opens with Result set to Cancel, so closing the window any way other than a passing OK
 		/// leaves Cancel for the caller.

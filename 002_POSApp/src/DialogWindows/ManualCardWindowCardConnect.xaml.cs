@@ -44,6 +44,11 @@ namespace POSApp.DialogWindows
         }
 
         private CCInformation ccInformation;
+        /// <summary>
+        /// Swiped card data; this window takes typed cards only, so it stays null.
+        /// </summary>
+        public CardData CardData { get; set; }
+
         public CCInformation CCInformation
         {
             get { return ccInformation; }

@@ -150,6 +150,16 @@ namespace POSApp.ViewModels
 
 
         /// <summary>
+        /// The tee sheet open in the register, or null.
+        /// </summary>
+        public TeeSheet CurrentTeeSheet { get; set; }
+
+        /// <summary>
+        /// The loyalty card attached to the current customer.
+        /// </summary>
+        public LoyaltyCard LoyaltyCard { get; set; }
+
+        /// <summary>
         /// The card is flagged as used before the reference is dropped, so the card object keeps
         /// that state for any other holder.
         /// </summary>

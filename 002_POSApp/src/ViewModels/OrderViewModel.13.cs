@@ -37,6 +37,12 @@ namespace POSApp.ViewModels
 {
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
+        private readonly MenuManager menuManager = new MenuManager();
+        /// <summary>
+        /// The taxes of the combo being totalled, read by the order-based tax overload.
+        /// </summary>
+        private List<MenuTax> MenuTax;
+
         /// <summary>
         /// True when the order holds a line that must not be cancelled: a recurring membership
         /// billing, a credit voucher of voucher type "CreditBook", an event transaction or a golf
@@ -284,6 +290,14 @@ namespace POSApp.ViewModels
             logger.Info($"TaxCalculations: result {result}");
 
             return result;
+        }
+
+        /// <summary>
+        /// The sum of the amount's tax at each of the given rates.
+        /// </summary>
+        public decimal CalculateTaxAmount(decimal menuCombo, List<MenuTax> taxes)
+        {
+            return taxes == null ? 0 : taxes.Sum(tax => CalculateTaxAmount(menuCombo, tax));
         }
 
         /// <summary>
@@ -553,7 +567,7 @@ namespace POSApp.ViewModels
                                         {
                                             var subCategoryOptions = subCategory.Where(a => a.IncludeInventoryWindowFeature.GetValueOrDefault() == true && a.SubCategoryOptions.Any(b => b.ItemSelected == true))?
                                                 .FirstOrDefault().SubCategoryOptions.Where(a => a.ItemSelected == true && a.Stock == true)?.Select(x => x.ID).ToList();
-                                            var orderLineItems = POSOrder.OrderLineItems.Where(a => a.ItemType == typeof(OrderDetailMenuItem).AssemblyQualifiedName && validBag.MenuItemID == (a.Item as OrderDetailMenuItem).MenuItem.ID)?.Select(a => a.ID);
+                                            var orderLineItems = POSOrder.OrderLineItems.Where(a => a.ItemType == typeof(OrderDetailMenuItem).AssemblyQualifiedName && validBag.MenuItemID == (a.Item as OrderDetailMenuItem).MenuItem.ID)?.Select(a => a.Id);
                                             // The bag charge applies only to take-out orders,
                                             // those with ReceiptCode "TO". count is raised by the
                                             // number of in-stock selected bag options.
@@ -794,7 +808,7 @@ namespace POSApp.ViewModels
                             {
                                 var giftCardList = PosManager.GetGiftCardListFromString(POSOrder.RegisterGiftCardAmount);
                                 if (giftCardList != null)
-                                    _registerMediaTotal += (decimal)giftCardList.Sum(p => p.RemainingBalance);
+                                    _registerMediaTotal += (decimal)giftCardList.Sum(p => p.VoucherBalance);
                             }
 
                             CalculateTotalDueAmount = totalReceived - _registerMediaTotal;
@@ -826,7 +840,7 @@ namespace POSApp.ViewModels
                             {
                                 var giftCardList = PosManager.GetGiftCardListFromString(POSOrder.RegisterGiftCardAmount);
                                 if (giftCardList != null)
-                                    _registerMediaTotal += (decimal)giftCardList.Sum(p => p.RemainingBalance);
+                                    _registerMediaTotal += (decimal)giftCardList.Sum(p => p.VoucherBalance);
                             }
 
                             CalculateTotalDueAmount = _registerMediaTotal - QuickPayAmount;

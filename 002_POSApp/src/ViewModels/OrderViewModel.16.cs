@@ -313,7 +313,7 @@ namespace POSApp.ViewModels
             }
             else if (paymentModeWindow.Result.ToString() == "FirstPayMagtekManual")
             {
-                DialogWindows.ManualCardWindow manualCardWindow = new DialogWindows.ManualCardWindow(POSOrder.Customer, registerTabNumber, POSOrder);
+                DialogWindows.ManualCardWindowCardConnect manualCardWindow = new DialogWindows.ManualCardWindowCardConnect(POSOrder.Customer, registerTabNumber, POSOrder);
                 manualCardWindow.Owner = Application.Current.MainWindow;
                 manualCardWindow.DataContext = manualCardWindow;
                 manualCardWindow.ShowDialog();
@@ -408,7 +408,7 @@ namespace POSApp.ViewModels
                 // The flag is set on the order before the dialog opens and stays set even if the
                 // user cancels.
                 POSOrder.isSelectedManualCardWithoutConvenienceFees = true;
-                DialogWindows.ManualCardWindow manualCardWindow = new DialogWindows.ManualCardWindow(POSOrder.Customer, registerTabNumber, POSOrder);
+                DialogWindows.ManualCardWindowCardConnect manualCardWindow = new DialogWindows.ManualCardWindowCardConnect(POSOrder.Customer, registerTabNumber, POSOrder);
                 manualCardWindow.Owner = Application.Current.MainWindow;
                 manualCardWindow.DataContext = manualCardWindow;
                 manualCardWindow.ShowDialog();
@@ -634,5 +634,154 @@ namespace POSApp.ViewModels
                                  }));
         }
         #endregion ValidateMemberShipId
+
+        #region FirstPay card payment
+
+        public bool PaymentCancelled { get; set; }
+
+        /// <summary>
+        /// Releases the quick-pay flows that wait on an order whose card payment was cancelled.
+        /// </summary>
+        private void UnlockOrder(CreateOrderRequestBody order)
+        {
+            EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+            if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+            {
+                if (EventAggregator != null)
+                {
+                    EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A card swiped in the charge-now dialog: the order is created, then the swiped card is charged.
+        /// </summary>
+        private void CardSwipeDetected(object sender, CardSwipeEventHandlerArguments e)
+        {
+            IsshouldPrintReceipt = e.ShouldPrintReceipt;
+            PaymentModel = new PaymentsViewModel();
+            PaymentModel.PaymentsModelEvent += FirstPayPaymentModelEventRaised;
+            PaymentModel.CardData = sender as CardData;
+            Order = CreateOrder();
+            Order.IsCompleted = false;
+            StartTransactionProcessing2();
+            new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForManualPayment);
+        }
+
+        /// <summary>
+        /// Charges the entered (CardInfo) or swiped (CardData) card of PaymentModel for the created order.
+        /// </summary>
+        private void OrderCreatedForManualPayment(CreateOrderResponseBody orderResponse)
+        {
+            if (orderResponse?.Record == null)
+            {
+                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+                return;
+            }
+            Order.ID = orderResponse.Record.ID;
+            if (PaymentModel.CardData != null)
+            {
+                PaymentModel.BasysSwipePayment(PaymentModel.CardData, Order.GrandTotal, Order.ID.ToString());
+            }
+            else
+            {
+                PaymentModel.BasysManualCardPayment(PaymentModel.CardInfo, Order.GrandTotal, Order.Customer?.FirstName + " " + Order.Customer?.LastName);
+            }
+        }
+
+        /// <summary>
+        /// Takes the payment for the created order on the FirstPay terminal.
+        /// </summary>
+        private void OrderCreatedForSinglePayment(CreateOrderResponseBody orderResponse)
+        {
+            if (orderResponse?.Record == null)
+            {
+                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+                return;
+            }
+            Order.ID = orderResponse.Record.ID;
+            Handler.WebSocketHelper.FirstPayResponseEvent = (sender, args) =>
+            {
+                var details = sender as FirstPayResponseDetails;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    OnPaymentModelEventReceivedFromSubscriber(string.IsNullOrEmpty(details?.FirstPayApprovalCode)
+                        ? PaymentModelStateChangedEvent.PaymentProcessingFailed
+                        : PaymentModelStateChangedEvent.PaymentProcessingSucceeded, false)));
+            };
+            Handler.WebSocketHelper.instance.ConnectToWebSocket(Order.GrandTotal, Order.ID, FirstPayTerminalType.TerminaliSC250);
+        }
+
+        /// <summary>
+        /// Takes the payment for the created order on the SoundPayments terminal.
+        /// </summary>
+        private void OrderCreatedForSoundPaymentsSinglePayment(CreateOrderResponseBody orderResponse)
+        {
+            if (orderResponse?.Record == null)
+            {
+                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+                return;
+            }
+            Order.ID = orderResponse.Record.ID;
+            var amount = Order.GrandTotal;
+            var orderId = Order.ID;
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                var handler = Handler.SoundPaymentsHandler.instance;
+                var paid = handler.CheckConnection() && handler.ProcessPayment(amount, orderId, CommonConstants.SPTransType.SALE);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    OnPaymentModelEventReceivedFromSubscriber(paid
+                        ? PaymentModelStateChangedEvent.PaymentProcessingSucceeded
+                        : PaymentModelStateChangedEvent.PaymentProcessingFailed, false)));
+            });
+        }
+
+        /// <summary>
+        /// The card gateway's answer raised by PaymentModel (a BasysPaymentResponse).
+        /// </summary>
+        private void FirstPayPaymentModelEventRaised(object response, EventArgs args)
+        {
+            var paymentResponse = response as BasysPaymentResponse;
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (paymentResponse != null && paymentResponse.Result == BasysPaymentStatus.Approved)
+                {
+                    PaymentModel.Result = new PaymentTransactionResult();
+                    OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingSucceeded, false);
+                }
+                else
+                {
+                    MessageBox.Show(paymentResponse?.RespMSG, Resources.Payment, MessageBoxButton.OK, MessageBoxImage.Hand);
+                    OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+                }
+            }));
+        }
+
+        /// <summary>
+        /// Completes the order once the card was charged; otherwise (or when cancelled) unwinds the
+        /// transaction state for the register and quick-pay callers.
+        /// </summary>
+        private void OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent paymentEvent, bool isCancelled)
+        {
+            TransactionProcessingFinished2();
+            if (paymentEvent == PaymentModelStateChangedEvent.PaymentProcessingSucceeded && !isCancelled)
+            {
+                Order.IsCompleted = true;
+                PlaceOrder2(Order, IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt, Order.AlreadyAppliedPayments);
+                return;
+            }
+            UnlockOrder(Order);
+        }
+
+        /// <summary>
+        /// A terminal (TSW) sale; no TSW terminal library is part of this build, so no terminal
+        /// takes the payment and the result is null.
+        /// </summary>
+        private PaymentTransactionResult ProcessForTSW()
+        {
+            return null;
+        }
+
+        #endregion FirstPay card payment
     }
 }

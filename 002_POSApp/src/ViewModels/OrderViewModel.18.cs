@@ -215,14 +215,14 @@ namespace POSApp.ViewModels
                 ccInformation = new POSApp.Models.CCInformation
                 {
                     CardCountryCode = cardWindow.CardCountryCode,
-                    CardNo = cardWindow.CardNo,
+                    CCNumber = cardWindow.CardNo,
                     BankName = cardWindow.BankName,
                     City = cardWindow.City,
                     Company = cardWindow.Company,
-                    CVV = cardWindow.Cvv,
-                    Expiry = cardWindow.Expiry,
-                    ExpiryMonth = cardWindow.ExpiryMonth,
-                    ExpiryYear = cardWindow.ExpiryYear,
+                    CVV2 = cardWindow.Cvv,
+                    CCExpiration = cardWindow.Expiry,
+                    ExpirationMonth = cardWindow.ExpiryMonth,
+                    ExpirationYear = cardWindow.ExpiryYear,
                     State = cardWindow.State,
                     Email = cardWindow.Email,
                     Type = cardWindow.CardType,
@@ -259,15 +259,16 @@ namespace POSApp.ViewModels
                     Address = cardWindow.Address,
                     Type = cardWindow.CardType,
                     CardCountryCode = cardWindow.CardCountryCode,
-                    CardNo = cardWindow.CardNo,
+                    CCNumber = cardWindow.CardNo,
                     City = cardWindow.City,
                     Country = cardWindow.Country,
                     Token = cardWindow.CardToken,
                     Company = cardWindow.Company,
-                    CVV = cardWindow.Cvv,
+                    CVV2 = cardWindow.Cvv,
                     Email = cardWindow.Email,
-                    ExpiryMonth = cardWindow.ExpiryMonth,
-                    ExpiryYear = cardWindow.ExpiryYear,
+                    ExpirationMonth = cardWindow.ExpiryMonth,
+                    ExpirationYear = cardWindow.ExpiryYear,
+                    CCExpiration = cardWindow.Expiry,
                     State = cardWindow.State,
                     ZipCode = cardWindow.ZipCode,
                 };
@@ -678,6 +679,11 @@ namespace POSApp.ViewModels
 
 
         public bool IsDivideChecked { get; set; }
+
+        /// <summary>
+        /// Custom cash payments already applied to the order; one or more makes the card pay the rest in full.
+        /// </summary>
+        public int CountCustomCashPayment { get; set; }
 
         public void DivideMoney(bool shouldPrintReceipt, bool shouldPrintMerchantReceipt, bool shouldPrintCustomerReceipt, bool? isIntendedAsAPartialPayment)
         {

@@ -21,6 +21,7 @@ namespace POSApp.Data.DataModels.Sales
         public List<OrderMenuOptionDetailCategory> OrderMenuOptionDetailCategories { get; set; }
         public List<ComboOrderDetailmenuItem> ComboOrderDetails { get; set; }
         public string MenuItemName { get; set; }
+        public MenuComboItem MenuItem { get; set; }
         public ErangeProduct ErangeProduct { get; set; }
         public SelectPiProduct SelectPiProduct { get; set; }
         /// <summary>

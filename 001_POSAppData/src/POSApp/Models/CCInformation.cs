@@ -18,5 +18,18 @@ namespace POSApp.Models
         public string CCcof { get; set; }
         public string CCcofscheduled { get; set; }
         public string CCecomind { get; set; }
+        public string CardCountryCode { get; set; }
+        public string BankName { get; set; }
+        public string City { get; set; }
+        public string Company { get; set; }
+        public string State { get; set; }
+        public string Email { get; set; }
+        public string Type { get; set; }
+        public string ZipCode { get; set; }
+        public string Address { get; set; }
+        public string Country { get; set; }
+        public string Partial { get; set; }
+        public bool? PartialState { get; set; }
+        public OrderCollectInformation OrderCollectInformation { get; set; } = new OrderCollectInformation();
     }
 }

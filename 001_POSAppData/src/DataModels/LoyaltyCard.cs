@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class LoyaltyCard
+    {
+        public bool IsCardUsed { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class MenuItemOption
+    {
+        public decimal UnitPrice { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class TeeSheetGeneral
+    {
+        public string TeeLocationDescription { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class WalkUpOrderItemModel
+    {
+        public decimal UnitPrice { get; set; }
+    }
+}
