@@ -280,6 +280,21 @@ namespace POSApp.Data.Repository
             var asyncHandle = client.ExecuteAsync(request, callback);
         }
         /// <summary>
+        /// Deletes the flags of the given memberships: Item1 is the club ID, Item2 the memberships (sent as the body).
+        /// </summary>
+        public static void DeleteMembershipFlag(Tuple<long, object> clubMemberships, Action<IRestResponse> callback)
+        {
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.DeleteMembershipFlag, Method.DELETE);
+            request.AddParameter("clubId", clubMemberships.Item1, ParameterType.QueryString);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            request.AddHeader("Content-Type", "application/json");
+            request.AddJsonBody(clubMemberships.Item2);
+            var asyncHandle = client.ExecuteAsync(request, callback);
+        }
+        /// <summary>
         /// This group of accounting calls sends only the API key and user token; the POS-version
         /// header is not added. A header added to the others must be added here too if the routes
         /// need it.

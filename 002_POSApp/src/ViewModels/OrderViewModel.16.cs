@@ -104,7 +104,7 @@ namespace POSApp.ViewModels
                         {
                             // A membership is kept only if it is ticked in the popup and its
                             // MembershipId also appears in the saved copy.
-                            if (membershipsCopy.Any(s => m.IsSelected == true && s.MembershipId == m.MembershipId))
+                            if (membershipsCopy.Any(s => m.IsSelected == true && s.MemberShipId == m.MemberShipId))
                             {                                
                                     memberships.Add(m);                              
                             }

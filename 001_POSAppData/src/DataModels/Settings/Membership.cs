@@ -22,5 +22,6 @@ namespace POSApp.Data.DataModels.Settings
         public decimal? LastInvoicedAmount { get; set; }
         public DateTime? LastPaymentDate { get; set; }
         public decimal? LastPaymentAmount { get; set; }
+        public bool? IsSelected { get; set; }
     }
 }

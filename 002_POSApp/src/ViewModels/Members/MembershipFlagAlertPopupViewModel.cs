@@ -53,6 +53,11 @@ namespace POSApp.ViewModels.Members
             set { membershipFlags = value; RaisePropertyChanged("MembershipFlags"); }
         }
 
+        /// <summary>
+        /// Memberships shown with the flags; the ticked ones (IsSelected) have their flags deleted by the order.
+        /// </summary>
+        public List<POSApp.Data.DataModels.Settings.Membership> Memberships { get; set; } = new List<POSApp.Data.DataModels.Settings.Membership>();
+
         private ObservableCollection<SerializableFlag> flags;
 
         public ObservableCollection<SerializableFlag> Flags
