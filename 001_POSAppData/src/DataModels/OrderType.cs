@@ -6,5 +6,7 @@ namespace POSApp.Data.DataModels
     public class OrderType
     {
         public string ReceiptCode { get; set; }
+
+        public const int Golf = 1;
     }
 }

@@ -8,6 +8,10 @@ namespace POSApp.Data.DataModels
     public class POSOrder
     {
         public long ID { get; set; }
+        /// <summary>
+        /// A manager PIN kept on the order so later prompts can check it again.
+        /// </summary>
+        public string PinPassword { get; set; }
         public long CourseID { get; set; }
         /// <summary>
         /// Null for a primary order; a seat order holds its primary order's ID.

@@ -24,5 +24,7 @@ namespace POSApp.Data.DataModels
         public long? SearchedByMemberInfoId { get; set; }
 
         public long? OrderMasterIdPosAPI { get; set; }
+
+        public List<object> QrCodePayResponses { get; set; }
     }
 }

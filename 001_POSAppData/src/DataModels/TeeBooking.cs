@@ -22,6 +22,7 @@ namespace POSApp.Data.DataModels
     public class TeeBooking
     {
         public int Id { get; set; }
+        public long SpaceAvailed { get; set; }
         public long? OrderId { get; set; }
 
         public string Orderdate { get; set; }

@@ -39,5 +39,31 @@ namespace POSApp.Data.Repository
             request.AddHeader("Content-Type", "application/json");
             return await client.ExecuteTaskAsync(request);
         }
+
+        /// <summary>
+        /// Checks a PIN kept from an earlier prompt against the manager override check; true only
+        /// when the server still accepts it.
+        /// </summary>
+        public bool? ValidatePassword(string pin, long? clubId = null)
+        {
+            if (string.IsNullOrEmpty(pin))
+                return false;
+            var client = new RestClient(RestConfig.EndPoint);
+            var request = new RestRequest(RestConfig.ValidateManagerOverridePin, Method.GET);
+            if (clubId != null)
+                request.AddParameter("clubId", clubId);
+            request.AddParameter("pin", pin);
+            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
+            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
+            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
+            request.AddHeader("Content-Type", "application/json");
+            var response = client.Execute(request);
+            if (response.StatusCode != System.Net.HttpStatusCode.OK || string.IsNullOrEmpty(response.Content))
+                return false;
+            var result = Newtonsoft.Json.Linq.JObject.Parse(response.Content);
+            var record = result.GetValue("record", StringComparison.OrdinalIgnoreCase) as Newtonsoft.Json.Linq.JObject;
+            return (int?)result.GetValue("Status", StringComparison.OrdinalIgnoreCase) == 1
+                && (bool?)record?.GetValue("Valid", StringComparison.OrdinalIgnoreCase) == true;
+        }
     }
 }

@@ -460,7 +460,7 @@ namespace POSApp.ViewModels
             NumOfHolesChecked = int.Parse(num);
 
             //Start of Adding Logic for TurnTimesHole
-            HolesCheckedTeeTrunOnV2(NumOfHolesChecked.ToString());
+            HolesCheckedTeeTrunOn(NumOfHolesChecked.ToString());
             //End of Adding Logic for TurnTimesHole
             if (this.PlayerList == null) return;
             RefreshPlayerList(true, false);

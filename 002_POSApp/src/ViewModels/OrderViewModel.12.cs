@@ -91,6 +91,28 @@ namespace POSApp.ViewModels
         /// </summary>
         public bool IsRoundPricing { get; set; }
 
+        public int LaneId { get; set; }
+
+        public PaymentMethodlist PaymentMethodModel { get; set; }
+
+        public string PaymentExtraInformation { get; set; }
+
+        public List<MenuCombo> CurrentMenus { get; set; } = new List<MenuCombo>();
+
+        /// <summary>
+        /// The amount of the split payment being taken, copied to the dining table's split amount.
+        /// </summary>
+        public decimal CurrentPaymentAmount { get; set; }
+
+        /// <summary>
+        /// The refund already recorded for this order; its amount is taken off the payment received.
+        /// </summary>
+        public CompleteTransaction RefundTotalReceipt { get; set; }
+
+        public OrderFee DepositFee { get; set; }
+
+        public OrderFee AdditionalFee { get; set; }
+
 
 
         /// <summary>
@@ -163,6 +185,17 @@ namespace POSApp.ViewModels
         /// The card is flagged as used before the reference is dropped, so the card object keeps
         /// that state for any other holder.
         /// </summary>
+        /// <summary>
+        /// Empties the cart: the session's order lines and the lines of the order on screen.
+        /// </summary>
+        public void ClearCart()
+        {
+            StorageSession _session = StorageController.GetCurrentSession();
+            _session.CurrentOrderDetails.Clear();
+            StorageController.UpdateSession(_session);
+            POSOrder?.OrderLineItems?.Clear();
+        }
+
         public void ClearLoyaltyCustomerAttachment()
         {
             if (LoyaltyCard != null)
@@ -200,7 +233,7 @@ namespace POSApp.ViewModels
             }
             // Loyalty usage is read before the attachment is cleared at the end of this method,
             // because the query needs the current attachment.
-            decimal? totalUsed = StoredProcedures.SetTotalUsedInLoyaltyPointForGolfBookingGroup(_CurrentLoyaltyCustomerAttachment, resultReservation.ReservationId);
+            decimal? totalUsed = StoredProcedures.SetTotalUsedInLoyaltyPointForGolfBookingGroup(LoyaltyCard, resultReservation.ReservationId);
             if (totalUsed != null)
                 resultReservation.TotalUsedLoyaltyPointForGolfBooking = (long)totalUsed;
             StoredProcedures.UpdateBookingAdditionalPaidStatus(resultReservation.ReservationId, 2, null);
@@ -363,6 +396,21 @@ namespace POSApp.ViewModels
         private decimal round(decimal d)
         {
             return Convert.ToDecimal(d.ToString("0.00"));
+        }
+
+        /// <summary>
+        /// The rounding fee of a round-priced amount: a fraction above the round-price limit
+        /// (ThirdPartyCalculateRoundPrice) rounds up to the next whole unit, any other fraction
+        /// rounds down, so the fee is negative then. Not round-priced gives 0.
+        /// </summary>
+        private decimal CalculateRoundPricing(decimal amount, bool isRoundPricing, decimal discountAmount)
+        {
+            if (!isRoundPricing)
+                return 0;
+            decimal net = amount - discountAmount;
+            decimal whole = Math.Floor(net);
+            decimal rounded = net - whole > ThirdPartyCalculateRoundPrice ? whole + 1 : whole;
+            return rounded - net;
         }
         #endregion staticOperation
 

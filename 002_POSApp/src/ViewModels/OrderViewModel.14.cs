@@ -260,7 +260,7 @@ namespace POSApp.ViewModels
 
             var pinview = new CustomerPinPopupView();
 
-            var timepasswordcheckresponse = new POSDataAccess().ValidatePassword(SelectedOrder?.PinPassword);
+            var timepasswordcheckresponse = new POSDataAccess().ValidatePassword(POSOrder?.PinPassword);
             if (timepasswordcheckresponse != true)
             {
                 // The timestamp is set when the prompt opens. Generic key handling is turned off
@@ -350,7 +350,7 @@ namespace POSApp.ViewModels
         {
             var pinview = new CustomerPinPopupView();
 
-            var timepasswordcheckresponse = new POSDataAccess().ValidatePassword(SelectedOrder?.PinPassword);
+            var timepasswordcheckresponse = new POSDataAccess().ValidatePassword(POSOrder?.PinPassword);
             if (timepasswordcheckresponse != true)
             {
                 ApplicationData.TimeStamp = DateTime.Now;
@@ -435,7 +435,7 @@ namespace POSApp.ViewModels
         public void PromptPinCheckForTeeTimeHoleQuantity(OrderDetails menuItem, int intendedItemQuantity)
         {
 
-            var timepasswordcheckresponse = new POSDataAccess().ValidatePassword(SelectedOrder?.PinPassword);
+            var timepasswordcheckresponse = new POSDataAccess().ValidatePassword(POSOrder?.PinPassword);
             if (timepasswordcheckresponse != true)
             {
                 var pinview = new CustomerPinPopupView();

@@ -289,6 +289,14 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// The service charge of a combo line: the sum of its service charges, rounded to cents.
+        /// </summary>
+        private decimal GetServiceChargeAmount(ComboOrderDetail comboOrderDetail)
+        {
+            return Math.Round(comboOrderDetail.OrderLineItemServiceCharge.Sum(x => x.ServiceCharge).GetValueOrDefault(), 2, MidpointRounding.ToEven);
+        }
+
+        /// <summary>
         /// Totals tax across all group members. Amounts already stored are reused, and only entries
         /// that lack an amount are worked out here.
         /// </summary>

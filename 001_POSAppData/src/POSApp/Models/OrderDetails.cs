@@ -11,6 +11,7 @@ namespace POSApp.Models
 {
     public class OrderDetails
     {
+        public decimal? ItemPrice { get; set; }
         public String Name { get; set; }
 
         public int ID { get; set; }
@@ -358,6 +359,8 @@ namespace POSApp.Models
         public DateTime? CreatedAt { get; set; }
         public DateTime? UpdatedAt { get; set; }
         public string EntityComponent { get; set; }
+        public ComboOrderDetail OrderLineItem { get; set; }
+        public OrderDetails TeeTimeInventory { get; set; }
     }
 
     public class OrderLineItemServiceCharge
@@ -403,6 +406,7 @@ namespace POSApp.Models
 
     public class ComboOrderDetail
     {
+        public decimal? ItemPrice { get; set; }
 
         public long Id { get; set; }
         public long ComboDetailId { get; set; }
