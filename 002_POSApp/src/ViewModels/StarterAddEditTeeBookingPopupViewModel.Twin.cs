@@ -591,63 +591,7 @@ namespace POSApp.ViewModels
                     TeeBookingGroupMember = newBookPlayers,
                     TerminalId = ApplicationData.Instance.TerminalId,
                     IgnoreAvailability = IgnoreAvailability,
-                    SendConfirmationEmail = EmailConfirmation,
-                    SendConfirmationText = TextConfirmation,
                 };
-                // Lottery entries must start on the front implementation group, or on the first
-                // tee of the rotation when a schedule exists.
-                if (OpenFromWhichView == "LotterySheetView")
-                {
-                    string lotteryHoleGroup = ApplicationData.Instance.Settings.FrontImplementation;
-                    if (TeeRotationSchedule != null)
-                    {
-                        lotteryHoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() == TeeRotationSchedule.FirstTee.ToLower()).FirstOrDefault().Value.ToString();
-                    }
-                    if (SelectedTeeBookingHoleGroup != lotteryHoleGroup)
-                    {
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            teeBook = null;
-                            RadWindow.Alert("Lottery can be processed only on " + lotteryHoleGroup + " hole group.");
-                        }));
-                        IsBusy = false;
-                        return;
-                    }
-                    // The start time must lie within the lottery window, bounds included. For
-                    // example, earliest "07:00" and latest "09:00" accept "07:00" and "09:00" but
-                    // reject "09:10".
-                    if (TimeSpan.Parse(SelectedLotteryEarliestStartingTime) > TimeSpan.Parse(StartTime))
-                    {
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            teeBook = null;
-                            RadWindow.Alert("Booking time cannot be before Earliest Start Time");
-                        }));
-                        IsBusy = false;
-                        return;
-                    }
-
-                    if (TimeSpan.Parse(SelectedLotteryLatestStartingTime) < TimeSpan.Parse(StartTime))
-                    {
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            teeBook = null;
-                            RadWindow.Alert("Booking time cannot be after Latest Start Time");
-                        }));
-                        IsBusy = false;
-                        return;
-                    }
-                    // A new lottery request always uses ID 0 so the server creates it.
-                    teeBook.IsInLotteryWaitList = true;
-                    teeBook.LotteryRequest = new LotteryRequest()
-                    {
-                        ID = 0,
-                        CourseId = App.CourseId,
-                        EarliestStartTime = SelectedLotteryEarliestStartingTime,
-                        LatestStartTime = SelectedLotteryLatestStartingTime,
-                        StartTime = StartTime,
-                    };
-                }
                 // Hole groups are sent by their resource key, not their display name.
                 // FirstOrDefault on a dictionary returns a pair with a null Key when nothing
                 // matches, so the null checks keep the existing name in that case.
@@ -701,10 +645,6 @@ namespace POSApp.ViewModels
                                 }));
                                 return;
                             }
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                LoadAfterPasteEvent?.Invoke(this, new LoadEventArgs());
-                            }));
 
                             // Front bookings and other hole groups refresh through different
                             // events. IsCheckinRequired is published in both cases.
@@ -782,10 +722,6 @@ namespace POSApp.ViewModels
                             }));
                             return;
                         }
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            LoadAfterPasteEvent?.Invoke(this, new LoadEventArgs());
-                        }));
 
                         if (IsReserveOnly == "Y")
                         {
@@ -797,10 +733,6 @@ namespace POSApp.ViewModels
                                     IsBusy = false;
                                     addEditTeeBookingPopupView.Close();
                                     EventAggregator.GetEvent<ViewModelCommunicationEvent>().Publish(IsCheckinRequired);
-                                    if (OpenFromWhichView == "LotterySheetView")
-                                    {
-                                        LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.LoadEventArgs());
-                                    }
                                 }));
                             }
                             else
@@ -914,63 +846,8 @@ namespace POSApp.ViewModels
                         IsVirtual = isVirtual,
                         IgnoreAvailability = IgnoreAvailability,
                         TeeBookingSlots = bookslots,
-                        SendConfirmationText = TextConfirmation,
                     };
 
-                    // A booking that already carries a lottery request keeps its window checks
-                    // even when it is opened from another view. The hole group rule applies only
-                    // when it is opened from the lottery sheet.
-                    if (OpenFromWhichView == "LotterySheetView" || SelectedLotteryRequest != null)
-                    {
-                        string lotteryHoleGroup = ApplicationData.Instance.Settings.FrontImplementation;
-                        if (TeeRotationSchedule != null)
-                        {
-                            lotteryHoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() == TeeRotationSchedule.FirstTee.ToLower()).FirstOrDefault().Value.ToString();
-                        }
-                        if (OpenFromWhichView == "LotterySheetView" && SelectedTeeBookingHoleGroup != lotteryHoleGroup)
-                        {
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                teeBook = null;
-                                RadWindow.Alert("Lottery can be processed only on " + lotteryHoleGroup + " hole group.");
-                            }));
-                            IsBusy = false;
-                            return;
-                        }
-                        if (TimeSpan.Parse(SelectedLotteryEarliestStartingTime) > TimeSpan.Parse(StartTime))
-                        {
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                teeBook = null;
-                                RadWindow.Alert("Booking time cannot be before Earliest Start Time");
-                            }));
-                            IsBusy = false;
-                            return;
-                        }
-
-                        if (TimeSpan.Parse(SelectedLotteryLatestStartingTime) < TimeSpan.Parse(StartTime))
-                        {
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                teeBook = null;
-                                RadWindow.Alert("Booking time cannot be after Latest Start Time");
-                            }));
-                            IsBusy = false;
-                            return;
-                        }
-
-                        // Unlike a new entry, this reuses the ID of the existing lottery request
-                        // so the server updates it.
-                        teeBook.IsInLotteryWaitList = true;
-                        teeBook.LotteryRequest = new LotteryRequest()
-                        {
-                            ID = SelectedLotteryRequest.ID,
-                            CourseId = App.CourseId,
-                            EarliestStartTime = SelectedLotteryEarliestStartingTime,
-                            LatestStartTime = SelectedLotteryLatestStartingTime,
-                            StartTime = StartTime,
-                        };
-                    }
                     foreach (TeeBookingSlot slot in teeBook.TeeBookingSlots)
                     {
                         slot.HoleGroup = ApplicationData.Instance.TeeSheetResourceImplementation.Where(x => x.Value.ToLower() == slot.HoleGroup.ToLower()).FirstOrDefault().Key?.ToLower() ?? slot.HoleGroup;
@@ -1025,14 +902,9 @@ namespace POSApp.ViewModels
                                         // returned JSON into a typed TeeBooking for the follow-up
                                         // calls.
                                         TeeBooking editedSelectedTeeBookingToEdit = JsonConvert.DeserializeObject<TeeBooking>(JsonConvert.SerializeObject(editedTeeBooking));
-                                        LoadAfterPasteEvent?.Invoke(this, new LoadEventArgs());
                                         addEditTeeBookingPopupView.Close();
                                         if (IsReserveOnly == "Y")
                                         {
-                                            if (OpenFromWhichView == "LotterySheetView")
-                                            {
-                                                LoadLotterySheetEvent?.Invoke(this, new POSApp.Views.LoadEventArgs());
-                                            }
                                             AlertManager.ShowAlert(message, duration: 2000);
                                         }
                                         else if (ShouldSplit == "Y")
@@ -1061,7 +933,7 @@ namespace POSApp.ViewModels
                                                             return;
                                                         }
 
-                                                        starterViewModelObj.CheckinTeeBookingToPOSOrder(changedTeeBooking, true);
+                                                        starterViewModelObj.CheckinTeeBookingToPOSOrder(changedTeeBooking);
                                                     });
                                             }
                                             else if (IsQuickPay == "Y")
@@ -1073,7 +945,7 @@ namespace POSApp.ViewModels
                                                         return;
                                                     }
 
-                                                    starterViewModelObj.QuickCheckinTeeBooking(changedTeeBooking, true);
+                                                    starterViewModelObj.QuickCheckinTeeBooking(changedTeeBooking);
                                                 });
                                             }
 
