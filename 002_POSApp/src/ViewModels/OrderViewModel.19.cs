@@ -10,6 +10,7 @@ using POSApp.Common;
 
 using RestSharp;
 using POSApp.ApplicationModules;
+using POSApp.Utils;
 
 using POSApp.Data;
 using POSApp.Data.DataModels;
