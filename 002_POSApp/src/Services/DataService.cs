@@ -124,8 +124,18 @@ namespace POSApp.Services
         {
         }
 
+        /// <summary>
+        /// Puts a setting pushed by the server into the stored course, replacing the one of the
+        /// same name; table names the list it belongs to, and only "Setting" is kept here.
+        /// </summary>
         public void UpdateDbGlobal(Setting data, string table)
         {
+            var course = DataAccess.GetSelectedCourse();
+            if (data == null || table != "Setting" || course == null)
+                return;
+            course.Setting = (course.Setting ?? new List<Setting>()).Where(s => s.Name != data.Name).ToList();
+            course.Setting.Add(data);
+            _ = DataAccess.SaveSelectedCourse(JsonConvert.SerializeObject(course));
         }
     }
 }
