@@ -420,6 +420,38 @@ namespace POSApp
         }
 
         /// <summary>
+        /// Whether register lines that are not selected are left out of the order total.
+        /// </summary>
+        public bool isNonSelectedItemToBeExcludedInTotal { get; set; }
+
+        public Managers.TaxRateEditorViewManager taxRateEditorViewManager { get; } = new Managers.TaxRateEditorViewManager();
+
+        /// <summary>
+        /// The category a course menu item is reported under: the name of the menu category that
+        /// holds it (null when no menu of the selected course holds it).
+        /// </summary>
+        public ObjectCategory GetObjectCategoryName(long? menuItemId)
+        {
+            var menu = SelectedCourse?.Menus?.FirstOrDefault(m => m.SubCategory != null
+                && m.SubCategory.Any(s => s.MenuItems != null && s.MenuItems.Any(i => i.MenuItemID == menuItemId)));
+            return new ObjectCategory { category_report_code = menu?.CategoryName };
+        }
+
+        /// <summary>
+        /// The take-out charge of a combo: the price of its items reported under
+        /// report_category_code (the bag) times comboCount. A removed combo line adds nothing to the
+        /// "Sold" charge.
+        /// </summary>
+        public decimal GetTakeOutMenuItemCombo(MenuCombo combo, Models.ComboOrderDetail comboOrderDetail, string void_serve_status, string report_category_code, int comboCount)
+        {
+            if (combo.MenuItems == null || (void_serve_status == "Sold" && comboOrderDetail.IsRemoved))
+                return 0;
+            var menuManager = new MenuManager();
+            return combo.MenuItems.Where(mi => GetObjectCategoryName(mi.ID).category_report_code == report_category_code)
+                .Sum(mi => (decimal)menuManager.GetPriceFromItem(mi)) * comboCount;
+        }
+
+        /// <summary>
         /// The courses of the logged-in management company, read from local storage.
         /// </summary>
         public List<Course> GetCourses()

@@ -1266,5 +1266,10 @@ namespace POSApp.Config
         public const string VoucherTransactions = "VoucherTransactions";
         public const string CreditVoucherAvailability = "CreditVoucherAvailability";
         public const string XMLSigning = "XMLSigning";
+        public const string SetTotalUsedInLoyaltyPointForGolfBookingGroup = "SetTotalUsedInLoyaltyPointForGolfBookingGroup";
+        public const string UpdateBookingAdditionalPaidStatus = "UpdateBookingAdditionalPaidStatus";
+        public const string GetPackageVipFee = "GetPackageVipFee";
+        public const string ReleaseBookingFromStartOverButton = "ReleaseBookingFromStartOverButton";
+        public const string SearchReservationMainMemberNameFromOrder = "SearchReservationMainMemberNameFromOrder";
     }
 }

@@ -19,5 +19,6 @@ namespace POSApp.Data.DataModels
         public List<MultipleInventoryPricingSchedule> MultipleInventoryPricingSchedule { get; set; } = new List<MultipleInventoryPricingSchedule>();
         public List<Voucher> CustomerCreditVouchers { get; set; }
         public bool IsBillingAccountInPOS { get; set; }
+        public bool TaxExempt { get; set; }
     }
 }

@@ -24,5 +24,7 @@ namespace POSApp.Data.DataModels
         public bool EmailSent { get; set; }
 
         public bool EnableEdit { get; set; }
+
+        public long? MenuId { get; set; }
     }
 }

@@ -5,5 +5,10 @@ namespace POSApp.Data.DataModels
         public string VipLevel { get; set; }
 
         public decimal Amount { get; set; }
+
+        /// <summary>
+        /// The package's VIP amount of each pax position, as the server sends it.
+        /// </summary>
+        public string[] vipAmount { get; set; }
     }
 }

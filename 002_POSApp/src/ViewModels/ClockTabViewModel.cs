@@ -11,6 +11,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels
 {
@@ -18,6 +19,8 @@ namespace POSApp.ViewModels
     /// Backs the clock-in tab of one employee: today's entries with the server clock, the clock
     /// in and clock out actions, the logged hours and the time cards, both paged.
     /// </summary>
+    [Export(typeof(ClockTabViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ClockTabViewModel : ViewModelBase
     {
         private const int PageSize = 20;

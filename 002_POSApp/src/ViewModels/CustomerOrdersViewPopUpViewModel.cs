@@ -21,6 +21,8 @@ using POSApp.Data.Repository;
 
 namespace POSApp.ViewModels
 {
+    [Export(typeof(CustomerOrdersViewPopUpViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CustomerOrdersViewPopUpViewModel : ViewModelBase
     {
         public long customerId;

@@ -23,6 +23,8 @@ namespace POSApp.ViewModels
     /// This view model is created with the popup's note and an add/edit flag, which fixes which
     /// request OnAddNotes sends.
     /// </summary>
+    [Export(typeof(EventNotesPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class EventNotesPopupViewModel : ViewModelBase
     {
         private POSApp.Data.DataModels.EventNotesList eventNotesList;

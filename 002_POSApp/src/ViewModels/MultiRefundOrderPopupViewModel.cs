@@ -35,6 +35,8 @@ using System.Drawing;
 
 namespace POSApp.ViewModels
 {
+    [Export(typeof(MultiRefundOrderPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class MultiRefundOrderPopupViewModel : ViewModelBase
     {
         /// <summary>

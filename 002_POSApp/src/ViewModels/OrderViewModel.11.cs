@@ -242,6 +242,18 @@ namespace POSApp.ViewModels
 
             return ret;
         }
+
+        /// <summary>
+        /// The voucher does not cover the sale: its balance is paid on the voucher tab of the split
+        /// payment (see IsAutoConversion in SplitPay) and the rest with other methods.
+        /// </summary>
+        private void AutoconversionPayment2(CreateOrderRequestBody orderRequestBody, CreditVoucher selectedVoucher)
+        {
+            RemainingVoucherBalance = Math.Min(Convert.ToDecimal(selectedVoucher.VoucherBalance), orderRequestBody.GrandTotal);
+            IsAutoConversion = true;
+            voucherModeWindow.Close();
+            SplitPay("Register");
+        }
         #endregion
         #region Common Methods
         private ObservableCollection<ManageDepartment> departments;

@@ -27,6 +27,8 @@ using log4net;
 using POSApp.Views;
 using POSApp.Data.DataModels.Register;
 using POSApp.Helpers;
+using POSApp.Managers;
+using POSApp.Data.Repository;
 
 namespace POSApp.ViewModels
 {
@@ -130,15 +132,12 @@ namespace POSApp.ViewModels
 
             }
             _PaymentMethodList = new List<PaymentMethodlist>();
-            _view = new OrderView();
-            ((OrderView)_view).orderDetailContainerView.orderDetailContainerViewModel.ClearItemsRequest += OrderDetailContainerViewModel_ClearItemsRequest;
             _printerService = ServiceLocator.Current.GetInstance<IPrintService>();
             printerSettingViewModel = new PrinterSettingViewModel();
             //A4 reporting
             salesReceiptPrintingViewModel = new SalesReceiptPrintingViewModel();
             GetSetting();
             GetPunchCardSetting();
-            _view.viewModel = this;
             LaneId = Common.CurrentDevice.LaneId;
 
 
@@ -148,13 +147,96 @@ namespace POSApp.ViewModels
             PopulatePaymentSetting();
         }
 
+        /// <summary>
+        /// The caterer panel of the order, when one is open.
+        /// </summary>
+        public CatererViewModel CatererView { get; set; }
+
+        /// <summary>
+        /// The event whose guests are on the order, when one is.
+        /// </summary>
+        public EventManager.BanquetAddNewEventViewModel CurrentEventViewModel { get; set; }
+
+        public EventManager.BanquetAddNewEventViewModel EventVM { get; set; }
+
+        /// <summary>
+        /// The main member of the reservation the order on screen belongs to.
+        /// </summary>
+        public string ReservationMainMemberName { get; set; }
+
+        /// <summary>
+        /// Reloads the course's app settings and the round-price limit taken from them.
+        /// </summary>
+        private void GetSetting()
+        {
+            DataAccess.GetAppSettings(ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
+            {
+                var response = x.FetchResponse<AppSettingsResponse>("Get App Settings");
+                if (response != null && response.Record != null)
+                {
+                    ApplicationData.Instance.Settings = response.Record;
+                    ThirdPartyCalculateRoundPrice = response.Record.AboveRoundLimit;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Reloads the club's punch card types that the order can sell and redeem.
+        /// </summary>
+        private void GetPunchCardSetting()
+        {
+            POSDataAccess.GetClubPunchCardTypeData(ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
+            {
+                var response = x.FetchResponse<PunchCardTypeListResponseBody>("Get Club Punch Card Types");
+                if (response != null && response.Status == 1 && response.Record != null)
+                {
+                    ApplicationData.Instance.ClubPunchCardTypes = new ObservableCollection<PunchCardType>(response.Record);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The order prints to the terminal's printers loaded at login.
+        /// </summary>
+        private void SetPrinter()
+        {
+            printerSettingViewModel.Printers = ApplicationData.Instance.Printers;
+        }
+
+        /// <summary>
+        /// The receipt preference of a new order follows the course's default.
+        /// </summary>
+        private void SetPrintingEnvironment()
+        {
+            PrintPreference = ApplicationData.Instance.Settings?.PrintReceiptDefault;
+        }
+
+        /// <summary>
+        /// Loads the payment types set up for this terminal and its location; they are the
+        /// payment terminals StartOver picks from and the order's payment method list.
+        /// </summary>
+        private void PopulatePaymentSetting()
+        {
+            POSDataAccess.GetPaymentTypesList(ApplicationData.Instance.SelectedCourse.Club.ClubId, ApplicationData.Instance.TerminalId, ApplicationData.Instance.TerminalLocationId, response =>
+            {
+                if (response.StatusCode != System.Net.HttpStatusCode.OK)
+                    return;
+                var records = JsonConvert.DeserializeObject<ClubPaymentTypesSectionResponse>(response.Content);
+                if (records != null && records.Status == 1 && records.Record?.PaymentTypeSectionlist != null)
+                {
+                    DataProvider.PaymentTypes = records.Record.PaymentTypeSectionlist;
+                    PaymentMethodList = records.Record.PaymentTypeSectionlist.Select(p => new PaymentMethodlist { PaymentMethodId = p.Id }).ToList();
+                }
+            });
+        }
+
         #region Events
 
         /// <summary>
         /// A clear request resets the tip and the cart. The caterer border is disabled only when
         /// every guest group is non-empty and has at least one guest without a menu.
         /// </summary>
-        private void OrderDetailContainerViewModel_ClearItemsRequest(int Index, object sender, EventArgs e)
+        internal void OrderDetailContainerViewModel_ClearItemsRequest(int Index, object sender, EventArgs e)
         {
             TipValue = 0;
             OrderDetailContainerView orderDetailContainerView = sender as OrderDetailContainerView;
@@ -213,7 +295,7 @@ namespace POSApp.ViewModels
             selectTeeboxAndBayBaseOnSelected = true;
             // Takes a snapshot of the shared group list so the loop does not run over the live
             // collection.
-            var resultReservationGroupOrder = StaticTeeBookingBalance.TeeBookingGroupMembers.ToList();
+            var resultReservationGroupOrder = CurrentTeeSheet.CurrentTeeBooking.TeeBookingGroupMember.ToList();
             resultReservation.IsRoundPricing = IsRoundPricing;
 
             //single member
@@ -228,7 +310,7 @@ namespace POSApp.ViewModels
                 foreach (var currentMember in resultReservationGroupOrder)
                 {
                     BookingPaxSelected = BookingPaxSelected + 1;
-                    SetPaymentFromTeeBookingGroupMemberOfCurrentTeeBooking(currentMember.TeeBookingGroupMemberId, 1, false, false, BookingPaxSelected);
+                    SetPaymentFromTeeBookingGroupMemberOfCurrentTeeBooking(currentMember.ID, 1, false, false, BookingPaxSelected);
                 }
             }
             // Loyalty usage is read before the attachment is cleared at the end of this method,
@@ -414,6 +496,40 @@ namespace POSApp.ViewModels
         }
         #endregion staticOperation
 
+        /// <summary>
+        /// Adds the golf line of one group member of the current tee booking at its pax position,
+        /// paid with the session's current payment method, as SetPaymentAmount does for a
+        /// reservation member. The overwrite flags of the callers do not change the price here.
+        /// </summary>
+        private void SetPaymentFromTeeBookingGroupMemberOfCurrentTeeBooking(int teeBookingGroupMemberId, short noOfPaxSelected, bool isGuestVipLevelOverwrite, bool isThirdpartyOverwrite, int bookingPaxSelected)
+        {
+            var member = CurrentTeeSheet.CurrentTeeBooking.TeeBookingGroupMember.FirstOrDefault(m => m.ID == teeBookingGroupMemberId);
+            if (member == null)
+                return;
+            StorageSession _session = StorageController.GetCurrentSession();
+            decimal amount = round(Convert.ToDecimal(member.Price ?? 0) * noOfPaxSelected);
+            _session.OrdersList.Add(new global::POSApp.Models.OrderDetails
+            {
+                OrderDate = DateTime.Now,
+                MenuPredefinedAmount = amount,
+                ItemQuantity = noOfPaxSelected,
+                OrderTypeId = (int)OrderType.Golf,
+                MenuPredefindDescription = member.FirstName + " " + member.LastName,
+                TaxInclusive = true,
+                PaymentMethodlist = new List<PaymentMethodlist>()
+                {
+                    new PaymentMethodlist
+                    {
+                        PaymentMethodId = _session.CurrentPaymentMethod.FirstOrDefault().PaymentMethodId,
+                        CustomerPaid = amount,
+                        CustomerPaidRounded = amount,
+                        BalanceAmount = amount,
+                        BookingPaxSelected = bookingPaxSelected
+                    }
+                }
+            });
+        }
+
 
 
         #region Taxoperation
@@ -470,7 +586,7 @@ namespace POSApp.ViewModels
             }
             if (CurrentEventViewModel != null)
             {
-                CurrentEventViewModel.EmailListAttachments?.Clear();
+                CurrentEventViewModel.EventAttachmentList?.Clear();
             }
 
             // On this renewal path the guests are kept and only unchecked. On every other path
@@ -532,15 +648,15 @@ namespace POSApp.ViewModels
             if (lastadded != null)
             {
                 var selectforpayment = _tyroPaymentReference;
-                if (DataProvider.GetPosPeripheralsByPaymentTerminalSettingAndStore().Where(p => $"{p.PaymentMethodName}+{p.UniqueId}" == selectforpayment).ToList().Count > 0)
+                if (DataProvider.GetPosPeripheralsByPaymentTerminalSettingAndStore().Where(p => $"{p.Title}+{p.Identifier}" == selectforpayment).ToList().Count > 0)
                 {
-                    SelectedTyroPaymentMethodNameAndUniqueId = DataProvider.GetPosPeripheralsByPaymentTerminalSettingAndStore().Where(p => $"{p.PaymentMethodName}+{p.UniqueId}" == selectforpayment).FirstOrDefault().PaymentMethodName;
+                    SelectedTyroPaymentMethodNameAndUniqueId = DataProvider.GetPosPeripheralsByPaymentTerminalSettingAndStore().Where(p => $"{p.Title}+{p.Identifier}" == selectforpayment).FirstOrDefault().Title;
                 }
                 else
                 {
                     // Assumes at least one peripheral is configured, because FirstOrDefault on an
                     // empty list gives null here.
-                    SelectedTyroPaymentMethodNameAndUniqueId = DataProvider.GetPosPeripheralsByPaymentTerminalSettingAndStore().FirstOrDefault().PaymentMethodName;
+                    SelectedTyroPaymentMethodNameAndUniqueId = DataProvider.GetPosPeripheralsByPaymentTerminalSettingAndStore().FirstOrDefault().Title;
                 }
             }
             //to close ui
@@ -561,6 +677,40 @@ namespace POSApp.ViewModels
         }
 
 
+
+        /// <summary>
+        /// Tells the payment screens that the transaction stopped, so they close; the tip and the
+        /// payment terminal left on the register go to the log with the caller's name.
+        /// </summary>
+        private void TransacionInfo(decimal tipAmount, string paymentTerminal, string source)
+        {
+            logger.Info($"{source}: tip {tipAmount}, payment terminal {paymentTerminal}");
+            ApplicationModules.EventBroadcastManager.Instance.EventAggregator.GetEvent<Events.TransactionProcessEvent>().Publish(false);
+        }
+
+        /// <summary>
+        /// Looks up the main member of the reservation the order belongs to; with keepInSession
+        /// the member also becomes the session's searched member.
+        /// </summary>
+        private void SearchReservationMainMemberNameFromOrder(long? orderMasterId, bool keepInSession)
+        {
+            POSDataAccess.SearchReservationMainMemberNameFromOrder(orderMasterId, x =>
+            {
+                if (x.StatusCode != System.Net.HttpStatusCode.OK || string.IsNullOrEmpty(x.Content))
+                    return;
+                var record = Newtonsoft.Json.Linq.JObject.Parse(x.Content).GetValue("Record", StringComparison.OrdinalIgnoreCase) as Newtonsoft.Json.Linq.JObject;
+                if (record == null)
+                    return;
+                ReservationMainMemberName = (string)record.GetValue("MemberName", StringComparison.OrdinalIgnoreCase);
+                RaisePropertyChanged("ReservationMainMemberName");
+                if (keepInSession)
+                {
+                    StorageSession _session = StorageController.GetCurrentSession();
+                    _session.SearchedByMemberInfoId = (long?)record.GetValue("MemberInfoId", StringComparison.OrdinalIgnoreCase);
+                    StorageController.UpdateSession(_session);
+                }
+            });
+        }
         #endregion OrderOperation
     }
 

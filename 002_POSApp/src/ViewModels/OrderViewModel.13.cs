@@ -7,6 +7,7 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.DialogWindows;
 using POSApp.Events;
+using POSApp.Managers;
 using POSApp.Models;
 using POSApp.ViewModels.Payment;
 using RestSharp;
@@ -38,6 +39,10 @@ namespace POSApp.ViewModels
     public partial class OrderViewModel : PaymentBaseViewModel, IPartImportsSatisfiedNotification
     {
         private readonly MenuManager menuManager = new MenuManager();
+        /// <summary>
+        /// The program's shared state, which also totals take-out combos and edited tax rates.
+        /// </summary>
+        private ApplicationData app => ApplicationData.Instance;
         /// <summary>
         /// The taxes of the combo being totalled, read by the order-based tax overload.
         /// </summary>
@@ -298,6 +303,16 @@ namespace POSApp.ViewModels
         public decimal CalculateTaxAmount(decimal menuCombo, List<MenuTax> taxes)
         {
             return taxes == null ? 0 : taxes.Sum(tax => CalculateTaxAmount(menuCombo, tax));
+        }
+
+        /// <summary>
+        /// The tax of a take-out bag charge at the tax percentage of the bag's menu item; 0 when no
+        /// register menu holds it.
+        /// </summary>
+        public decimal CalculateTaxAmount(decimal menuCombo, SubCategoryOption bag)
+        {
+            var bagItem = restaurantMenuItems?.FirstOrDefault(i => i.MenuItemID == bag.MenuItemID);
+            return CalculateTaxAmount(menuCombo, new MenuTax { Rate = bagItem?.TaxPercentage ?? 0 });
         }
 
         /// <summary>

@@ -318,6 +318,12 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// The menu items of the selected course's menus, the ones the register shows; null without
+        /// menus.
+        /// </summary>
+        private IEnumerable<MenuItem> restaurantMenuItems => ApplicationData.Instance.SelectedCourse?.Menus?.SelectMany(x => x.SubCategory).SelectMany(s => s.MenuItems);
+
+        /// <summary>
         /// Clears the billing flag on every combo sub-item on screen whose course food item matches
         /// the member's pricing plan. This covers all combos, not just one.
         /// </summary>

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.ComponentModel.Composition;
 using MTLIB;
 using MTSCRANET;
 using Newtonsoft.Json;
@@ -19,6 +20,8 @@ using RestSharp;
 
 namespace POSApp.ViewModels
 {
+    [Export(typeof(RefundOrderPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class RefundOrderPopupViewModel : ViewModelBase
     {
         private void VoucherSwipeDetected(object sender, SwipeEventHandlerArguments e)

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 using POSApp.Models;
 
 namespace POSApp.ViewModels
@@ -18,6 +19,8 @@ namespace POSApp.ViewModels
     /// Backs the reopen-orders window: loads the course's open orders page by page, filtered by the
     /// search text.
     /// </summary>
+    [Export(typeof(ReopenOrdersPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ReopenOrdersPopupViewModel : ViewModelBase
     {
         private readonly ReopenOrdersPopupView reopenOrdersPopupView;

@@ -15,6 +15,7 @@ using System.Net;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels
 {
@@ -22,6 +23,8 @@ namespace POSApp.ViewModels
     /// Adds or edits an activity reservation: its players with their price plans, and one row per
     /// reserved resource with its start and end time.
     /// </summary>
+    [Export(typeof(ReservationBookingAddEditViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ReservationBookingAddEditViewModel : ViewModelBase
     {
         /// <summary>

@@ -13,6 +13,7 @@ using System.Windows.Controls;
 using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
 using System.Net;
+using System.ComponentModel.Composition;
 using RestSharp;
 
 namespace POSApp.ViewModels
@@ -22,6 +23,8 @@ namespace POSApp.ViewModels
     /// one tee booking, keeps it inside the RACK rate end date, and sends it to the server as a new
     /// rule or an update.
     /// </summary>
+    [Export(typeof(ReservationsRepeatBookingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ReservationsRepeatBookingViewModel : ViewModelBase
     {
 

@@ -18,6 +18,8 @@ using RestSharp;
 
 namespace POSApp.ViewModels
 {
+    [Export(typeof(ViewCheckInsCountViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ViewCheckInsCountViewModel : ViewModelBase
     {
         private ViewCheckInsCountPopup ViewCheckInsCountPopupView;

@@ -46,7 +46,9 @@ namespace POSApp.Views
         public OrderView()
         {
             viewModel = new OrderViewModel();
+            viewModel._view = this;
             InitializeComponent();
+            orderDetailContainerView.orderDetailContainerViewModel.ClearItemsRequest += viewModel.OrderDetailContainerViewModel_ClearItemsRequest;
 
             // When divide-pay is shown, Split and Pay shrink to make room for it; otherwise both
             // take the wider 115.

@@ -62,6 +62,10 @@ namespace POSApp.Models
 
 
         public long? CourseFoodItemDetailID { get; set; }
+        /// <summary>
+        /// A combo sub-item that is billed to the member (their pricing plan's item).
+        /// </summary>
+        public bool IsBillingItem { get; set; }
         public long? CategoryID { get; set; }
 
         public string DepartmentName { get; set; }

@@ -8,6 +8,7 @@ using System;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -15,6 +16,8 @@ namespace POSApp.ViewModels.EventManager
     /// Adds a golfer to an event or edits one; IsAllDataLoaded tells the caller that a save went
     /// through and its golfer list needs reloading.
     /// </summary>
+    [Export(typeof(AddEventGolferPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class AddEventGolferPopupViewModel : ViewModelBase
     {
         private readonly Window window;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -15,6 +16,8 @@ namespace POSApp.ViewModels.EventManager
     /// saved by OnSaveLeagueCheckin once its order is paid; the orders being paid are kept in
     /// ProcessingOrders until then.
     /// </summary>
+    [Export(typeof(GolfLeagueCheckinOptionViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class GolfLeagueCheckinOptionViewModel : ViewModelBase
     {
         private readonly Window window;

@@ -9,12 +9,15 @@ using System;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.EventManager
 {
     /// <summary>
     /// Sets the times of a golf league schedule day in one step and saves the schedule.
     /// </summary>
+    [Export(typeof(QuickGenerareViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class QuickGenerareViewModel : ViewModelBase
     {
         private readonly QuickGenerateWindow window;

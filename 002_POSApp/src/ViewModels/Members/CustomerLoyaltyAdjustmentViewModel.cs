@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
@@ -14,6 +15,8 @@ namespace POSApp.ViewModels.Members
     /// <summary>
     /// Adds or removes loyalty points of one customer.
     /// </summary>
+    [Export(typeof(CustomerLoyaltyAdjustmentViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CustomerLoyaltyAdjustmentViewModel : ViewModelBase
     {
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 using POSApp.DialogWindows.Members;
 
 namespace POSApp.ViewModels.Members
@@ -8,6 +9,8 @@ namespace POSApp.ViewModels.Members
     /// selection as MultipleMembersLedgerAdjustmentViewModel, with the header check box selecting or
     /// clearing every loaded member.
     /// </summary>
+    [Export(typeof(MembersLedgerAdjustmentViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class MembersLedgerAdjustmentViewModel : MultipleMembersLedgerAdjustmentViewModel
     {
         public MembersLedgerAdjustmentViewModel(MembersLedgerAdjustmentWindow membersLedgerAdjustmentWindow)

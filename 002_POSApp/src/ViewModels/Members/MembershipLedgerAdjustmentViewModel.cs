@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
@@ -15,6 +16,8 @@ namespace POSApp.ViewModels.Members
     /// <summary>
     /// Ledger adjustment of one membership: a charge or credit with optional tax and service charge.
     /// </summary>
+    [Export(typeof(MembershipLedgerAdjustmentViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class MembershipLedgerAdjustmentViewModel : ViewModelBase
     {
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 
@@ -7,6 +8,8 @@ namespace POSApp.ViewModels.Members
     /// <summary>
     /// Sets the effective and expiry dates of a member's class; the caller saves the class afterwards.
     /// </summary>
+    [Export(typeof(SetMemberClassPopupModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class SetMemberClassPopupModel : ViewModelBase
     {
         public CustomerClassTypeModel CustomerClassType { get; set; }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Net;
 using System.Windows;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.Report
 {
@@ -13,6 +14,8 @@ namespace POSApp.ViewModels.Report
     /// The sales of one report item within the report's dates (and the compared dates, when the
     /// report has them), loaded page by page.
     /// </summary>
+    [Export(typeof(ProductItemPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ProductItemPopupViewModel : ViewModelBase
     {
         private const int PageSize = 50;

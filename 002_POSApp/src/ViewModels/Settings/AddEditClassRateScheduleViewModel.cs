@@ -25,6 +25,8 @@ namespace POSApp.ViewModels.Settings
     /// View model for the dialog that adds or edits a class rate schedule: rate, weekdays, a full
     /// date range and a time window.
     /// </summary>
+    [Export(typeof(AddEditClassRateScheduleViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class AddEditClassRateScheduleViewModel : ViewModelBase
     {
         #region Private Variables

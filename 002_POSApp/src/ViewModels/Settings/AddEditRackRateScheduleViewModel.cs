@@ -23,6 +23,8 @@ namespace POSApp.ViewModels.Settings
     /// View model for adding or editing a rack rate schedule. The date range is kept as month and
     /// day with no year, so it recurs every year.
     /// </summary>
+    [Export(typeof(AddEditRackRateScheduleViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class AddEditRackRateScheduleViewModel : ViewModelBase
     {
         #region Private Variables

@@ -13,6 +13,8 @@ namespace POSApp.ViewModels.Settings
     /// Cash-count screen model. Each TextX holds a count of one denomination and each TotalX holds
     /// count times face value; TotalCash is the sum of all eleven totals.
     /// </summary>
+    [Export(typeof(CashAmountViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CashAmountViewModel : ViewModelBase
     {
         #region Properties

@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.Settings
 {
@@ -19,6 +20,8 @@ namespace POSApp.ViewModels.Settings
     /// rule with the rate kind of the screen it came from; IsRateSaved tells the caller whether
     /// to reload.
     /// </summary>
+    [Export(typeof(ClassRateAddEditViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ClassRateAddEditViewModel : ViewModelBase
     {
         private readonly ClassRateAddEditView view;

@@ -6,6 +6,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Net;
 using System.Windows;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.Settings
 {
@@ -13,6 +14,8 @@ namespace POSApp.ViewModels.Settings
     /// The club-wide modifier category dialog: the item modifier category screen's editing and
     /// saving, with the list taken from the common modifier categories of the club.
     /// </summary>
+    [Export(typeof(CommonModifierCategoryViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CommonModifierCategoryViewModel : ManageModifierCategoryViewModel
     {
         public CommonModifierCategoryViewModel(long? id, IEventAggregator eventAggregator) : base(id.GetValueOrDefault(), eventAggregator)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.ComponentModel.Composition;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data.Repository;
@@ -11,6 +12,8 @@ namespace POSApp.ViewModels.Settings
     /// <summary>
     /// Customer e-mail popup view model: adds a new e-mail for a customer or updates one in place.
     /// </summary>
+    [Export(typeof(CustomerEmailPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CustomerEmailPopupViewModel : ViewModelBase
     {
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.ComponentModel.Composition;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Models;
 
@@ -12,6 +13,8 @@ namespace POSApp.ViewModels.Settings
     /// Backs the popup in one of two modes chosen at construction: department tags with checkboxes,
     /// or a single printer choice for a sub-department.
     /// </summary>
+    [Export(typeof(DepartmentSettingPopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class DepartmentSettingPopupViewModel : ViewModelBase
     {
         private ObservableCollection<DepartmentSetting> _departmentSettings;

@@ -19,6 +19,8 @@ namespace POSApp.ViewModels.Settings
     /// Popup view model for one user's clock records, shown 25 per page, with edit, cancel, save,
     /// remove and delete on each row.
     /// </summary>
+    [Export(typeof(LogTimePopupViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class LogTimePopupViewModel : ViewModelBase
     {
         #region INTERNAL PROPERTIES

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels.Settings
 {
@@ -17,6 +18,8 @@ namespace POSApp.ViewModels.Settings
     /// Picks the receipt printer and the kitchen display printer of one sub-department, from the
     /// printers installed on this terminal.
     /// </summary>
+    [Export(typeof(ManageSubDepartmentSettingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ManageSubDepartmentSettingViewModel : ViewModelBase
     {
         public NewDepartment Department { get; set; }

@@ -19,6 +19,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
+using System.ComponentModel.Composition;
 using POSApp.DialogWindows;
 
 namespace POSApp.ViewModels.SplitPayment
@@ -29,6 +30,8 @@ namespace POSApp.ViewModels.SplitPayment
     /// payments already taken on the order. Each flow first records the payment with the order
     /// service, then authorizes the card, then records the result a second time.
     /// </summary>
+    [Export(typeof(CardConnectViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CardConnectViewModel : PaymentBaseViewModel, IPaymentInterface
     {
         #region Private Variables

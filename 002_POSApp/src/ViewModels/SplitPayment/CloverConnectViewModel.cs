@@ -8,6 +8,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using System.ComponentModel.Composition;
 using POSApp.Data.DataModels.RequestBody;
 using Newtonsoft.Json;
 
@@ -18,6 +19,8 @@ namespace POSApp.ViewModels.SplitPayment
     /// first, then the terminal is asked to authorize it, and the result is recorded and added to
     /// the running list.
     /// </summary>
+    [Export(typeof(CloverConnectViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CloverConnectViewModel : CardConnectViewModel
     {
         public event EventHandler BeforeAddCC;

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class LoyaltyMembership
+    {
+        public Customer Member { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.Data.DataModels
+{
+    public class TeeLocation
+    {
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace POSApp.ViewModels
+{
+    public enum GuestAction
+    {
+        Submit
+    }
+}
