@@ -334,6 +334,7 @@ namespace POSApp.Config
         public const string DeleteMembershipClasses = "DeleteMembershipClasses";
         public const string DeleteMembershipFlag = "DeleteMembershipFlag";
         public const string ValidateMemberFlags = "ValidateMemberFlags";
+        public const string ValidateCreditorVoucher = "ValidateCreditorVoucher";
         public const string DeleteMembershipFlagsWithNotEnoughBalance = "DeleteMembershipFlagsWithNotEnoughBalance";
         public const string DeleteMembershipRecurringBillingItem = "DeleteMembershipRecurringBillingItem";
         public const string DeleteMinimumSpendRule = "DeleteMinimumSpendRule";

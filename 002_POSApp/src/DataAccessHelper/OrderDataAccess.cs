@@ -268,21 +268,17 @@ namespace POSApp.DataAccessHelper
         }
 
         /// <summary>
-        /// paymentMethod is used directly as the request address, with parameters sent as GET query
-        /// values. The callback only fires on 200.
+        /// Asks the server whether the membership id may pay. The callback gets the raw response.
         /// </summary>
-        /// <summary>
-        /// Asks the server whether the membership id may pay: paymentMethod is the request
-        /// address, like CheckPaymentAvalibilty. The callback gets the raw response.
-        /// </summary>
-        public static void ValidateCreditorVoucher(string paymentMethod, long clubId, string membershipId, Action<RestSharp.IRestResponse> callback)
+        public static void ValidateCreditorVoucher(string memberShipId, long clubId, string membershipId, Action<RestSharp.IRestResponse> callback)
         {
             var parameters = new Dictionary<string, object>
             {
+                { "memberShipId", memberShipId },
                 { "clubId", clubId },
                 { "membershipId", membershipId }
             };
-            Utility.SendRequest(Utility.CreateGetRequest(paymentMethod, RestSharp.Method.GET, parameters), callback);
+            Utility.SendRequest(Utility.CreateGetRequest(RestConfig.ValidateCreditorVoucher, RestSharp.Method.GET, parameters), callback);
         }
 
         /// <summary>
@@ -293,6 +289,10 @@ namespace POSApp.DataAccessHelper
             Utility.SendRequest(Utility.CreateSecureRequest(RestConfig.ValidateMemberFlags, RestSharp.Method.POST, requestBody), callback);
         }
 
+        /// <summary>
+        /// paymentMethod is used directly as the request address, with parameters sent as GET query
+        /// values. The callback only fires on 200.
+        /// </summary>
         public void CheckPaymentAvalibilty(string paymentMethod, Dictionary<string, object> parameters, Action<CreditVoucherAvailabilityResponse> callback)
         {
             try

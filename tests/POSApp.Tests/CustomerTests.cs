@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Config;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.CRM;
+using POSApp.Data.DataModels.Report;
+using POSApp.Data.Repository;
+using POSApp.DataAccessHelper;
+using POSApp.Models;
+using RestSharp;
+using Xunit;
+
+namespace POSApp.Tests
+{
+    [Collection("POS API")]
+    public class CustomerTests
+    {
+        [Fact]
+        public void SavingACustomerPostsTheGeneralTabAndReadsBackTheSavedProfile()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Customer saved\",\"Record\":{\"ID\":41,\"FirstName\":\"Pat\",\"LastName\":\"Lee\",\"IsMale\":false}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.UpdateCustomer(
+                    new { Id = 41L, ClubId = 7L, FirstName = "Pat", LastName = "Lee", Email = "pat@club.example", Gender = "F", MobileNo = "5550100" }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.UpdateCustomer, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(41, (long)body["Id"]);
+                Assert.Equal(7, (long)body["ClubId"]);
+                Assert.Equal("Lee", (string)body["LastName"]);
+                Assert.Equal("pat@club.example", (string)body["Email"]);
+                Assert.Equal("F", (string)body["Gender"]);
+                Assert.Equal("test-api-key", api.Headers[RestConfig.ApiKey]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("1.0.0", api.Headers[RestConfig.POSVersionKey]);
+                CustomerGeneralTabResponseBody saved = JsonConvert.DeserializeObject<CustomerGeneralTabResponseBody>(response.Content);
+                Assert.Equal(1, saved.Status);
+                Assert.Equal("Customer saved", saved.Message);
+                Assert.Equal(41, saved.Record.ID);
+                Assert.False(saved.Record.IsMale);
+            }
+        }
+
+        [Fact]
+        public void TheCustomerSaveTakesAnAddressShapedEmailAndRejectsAnyOtherText()
+        {
+            Assert.True(CommonFunctions.IsEmailValid("pat@club.example"));
+            Assert.False(CommonFunctions.IsEmailValid("pat.club.example"));
+        }
+
+        [Fact]
+        public void ACustomerSaveTheServerRefusesCarriesItsFailureStatusAndMessageAndNoProfile()
+        {
+            using (new LocalApi("{\"Status\":0,\"Message\":\"Email already in use\"}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.UpdateCustomer(new { Id = 0L, ClubId = 7L, FirstName = "Pat" }, done));
+
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                CustomerGeneralTabResponseBody answer = JsonConvert.DeserializeObject<CustomerGeneralTabResponseBody>(response.Content);
+                Assert.Equal(0, answer.Status);
+                Assert.Equal("Email already in use", answer.Message);
+                Assert.Null(answer.Record);
+            }
+        }
+
+        [Fact]
+        public void MemberBillingAsksForTheClubsMembersUpToADateAndReadsWhatEachIsBilled()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":[{\"MemberName\":\"Pat Lee\",\"MembershipID\":\"M-12\",\"BalancePriorToBilling\":20.5,\"NewBillingsGrandTotal\":150,\"NewTotalBalance\":170.5}]}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetMemberTypeBilling(7, "2026-12-31", "A", done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetMemberTypeBilling, api.Path);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("2026-12-31", api.Query["toDate"]);
+                Assert.Equal("A", api.Query["status"]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                MembershiprReportRecordResponse billing = JsonConvert.DeserializeObject<MembershiprReportRecordResponse>(response.Content);
+                Assert.Equal(1, billing.Status);
+                MembershipReportRecord member = Assert.Single(billing.Record);
+                Assert.Equal("M-12", member.MembershipID);
+                Assert.Equal(150m, member.NewBillingsGrandTotal);
+                Assert.Equal(170.5m, member.NewTotalBalance);
+            }
+        }
+
+        [Fact]
+        public void TheMemberChargeCheckAsksForTheMembershipAndAmountAndReadsOnlyAJsonAnswer()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            var parameters = new Dictionary<string, object> { { "clubId", 7L }, { "membershipid", "M-12" }, { "amount", (decimal?)12.5m } };
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"Availabilty\":true,\"VoucherBalance\":80.25}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => Utility.SendRequest(Utility.CreateGetRequest(RestConfig.MembershipAbilityToChargeToMemberAccount, Method.GET, parameters), done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.MembershipAbilityToChargeToMemberAccount, api.Path);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("M-12", api.Query["membershipid"]);
+                Assert.Equal(12.5m, decimal.Parse(api.Query["amount"], CultureInfo.InvariantCulture));
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("test-client", api.Headers[RestConfig.POSClientKey]);
+                CreditVoucherAvailabilityResponse answer = DataAccessUtility<CreditVoucherAvailabilityResponse>.DesearlizeResponse(response);
+                Assert.True(answer.Record.Availabilty);
+                Assert.Equal(80.25m, answer.Record.VoucherBalance);
+            }
+            using (new LocalApi("Service Unavailable"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => Utility.SendRequest(Utility.CreateGetRequest(RestConfig.MembershipAbilityToChargeToMemberAccount, Method.GET, parameters), done));
+
+                Assert.Null(DataAccessUtility<CreditVoucherAvailabilityResponse>.DesearlizeResponse(response));
+            }
+        }
+
+        [Fact]
+        public void TheSalesHistoryAsksForOnePageOfTheCustomersOrdersAndReadsItsRowsAndPaging()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Page\":2,\"TotalPages\":3,\"Record\":[{\"ID\":900,\"OrderId\":1900,\"GrandTotal\":42.5,\"Status\":\"A\",\"PaymentStatus\":\"Success\",\"User\":{\"FirstName\":\"Pat\"}}]}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.FindCustomerOrders(
+                    new { CourseId = 3L, StartDate = "2026-12-07", EndDate = "2026-12-13", CustomerId = 41L, Page = 2, pageSize = 25 }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.FindCustomerOrders, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(41, (long)body["CustomerId"]);
+                Assert.Equal("2026-12-07", (string)body["StartDate"]);
+                Assert.Equal(2, (int)body["Page"]);
+                Assert.Equal(25, (int)body["pageSize"]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                CustomerOrderResponseBody orders = JsonConvert.DeserializeObject<CustomerOrderResponseBody>(response.Content);
+                Assert.Equal(2, orders.Page);
+                Assert.Equal(3, orders.TotalPages);
+                CustomerOrder order = Assert.Single(orders.Record);
+                Assert.Equal(1900, order.OrderId);
+                Assert.Equal(42.5, order.GrandTotal);
+                Assert.Equal("Pat", order.User.FirstName);
+            }
+        }
+
+        [Fact]
+        public void ASalesHistoryLoadTheServerFailsReachesTheCallerAsThatError()
+        {
+            using (new LocalApi("{\"Message\":\"An error has occurred.\"}", HttpStatusCode.InternalServerError))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.FindCustomerOrders(new { CourseId = 3L, CustomerId = 41L, Page = 1, pageSize = 25 }, done));
+
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.False(response.IsSuccessful);
+                Assert.Equal("An error has occurred.", (string)JObject.Parse(response.Content)["Message"]);
+            }
+        }
+    }
+}

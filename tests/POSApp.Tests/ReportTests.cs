@@ -1,0 +1,100 @@
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Config;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
+using RestSharp;
+using Xunit;
+
+namespace POSApp.Tests
+{
+    [Collection("POS API")]
+    public class ReportTests
+    {
+        [Fact]
+        public void APlaysReportPostsItsCourseAndDatesAndReadsOneRowPerGolfer()
+        {
+            RestConfig.APIUserTokenValue = "tok-r";
+            var request = new PlaysSummaryRequestBody { CourseId = 3, FromDate = "2026-12-07", ToDate = "2026-12-13", SearchTerm = "lee" };
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"PlaysSummary\":[{\"CustomerId\":41,\"LastName\":\"Lee\",\"EighteenHoleRounds\":3,\"NineHoleRounds\":2,\"Rounds\":5,\"NoShows\":1}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetPlaysSummaryData(request, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.PlaysSummaryReportData, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(3, (long)body["CourseId"]);
+                Assert.Equal("2026-12-07", (string)body["FromDate"]);
+                Assert.Equal("2026-12-13", (string)body["ToDate"]);
+                Assert.Equal("lee", (string)body["SearchTerm"]);
+                Assert.Equal("test-api-key", api.Headers[RestConfig.ApiKey]);
+                Assert.Equal("tok-r", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("1.0.0", api.Headers[RestConfig.POSVersionKey]);
+                PlaysSummary row = Assert.Single(JsonConvert.DeserializeObject<PlaysSummaryResponseBody>(response.Content).Record.PlaysSummary);
+                Assert.Equal(41, row.CustomerId);
+                Assert.Equal(5, row.Rounds);
+                Assert.Equal(1, row.NoShows);
+                Assert.Null(row.EighteenHoleAverage);
+            }
+        }
+
+        [Fact]
+        public void AReportTheServerFindsNothingForCarriesItsMessageAndNoRows()
+        {
+            var request = new PlaysSummaryRequestBody { CourseId = 3, FromDate = "2026-12-13", ToDate = "2026-12-13" };
+            using (new LocalApi("{\"Status\":0,\"Message\":\"No plays found\"}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetPlaysSummaryData(request, done));
+
+                PlaysSummaryResponseBody answer = JsonConvert.DeserializeObject<PlaysSummaryResponseBody>(response.Content);
+                Assert.Equal(0, answer.Status);
+                Assert.Equal("No plays found", answer.Message);
+                Assert.Null(answer.Record);
+            }
+        }
+
+        [Fact]
+        public void AnAccountingSyncStartsForTheClubsCompanyAndHandsBackTheBatchToPoll()
+        {
+            RestConfig.APIUserTokenValue = "tok-r";
+            using (var api = new LocalApi("{\"Status\":true,\"Record\":{\"SyncResponse\":{\"Status\":\"Queued\",\"SyncID\":\"B-77\"}}}"))
+            {
+                IRestResponse response = POSDataAccess.SyncSynergyChartAccounts("u-5", 7, "CO1").Result;
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.SyncSynergyChartAccounts, api.Path);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("CO1", api.Query["companyCode"]);
+                Assert.Equal("u-5", api.Query["userId"]);
+                Assert.Equal("test-api-key", api.Headers[RestConfig.ApiKey]);
+                Assert.Equal("tok-r", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("test-client", api.Headers[RestConfig.POSClientKey]);
+                SyncResponseBody started = JsonConvert.DeserializeObject<SyncResponseBody>(response.Content);
+                Assert.Equal("B-77", started.Record.SyncResponse.SyncID);
+                Assert.Equal("Queued", started.Record.SyncResponse.Status);
+            }
+        }
+
+        [Fact]
+        public void TheAccountingSyncIsPolledByItsBatchAndAFailedPollComesBackInTheAnswerNotAsAnError()
+        {
+            using (var api = new LocalApi("{\"Status\":true,\"Record\":{\"SyncResponse\":{\"Status\":\"Completed\",\"SyncID\":\"B-77\"}}}"))
+            {
+                IRestResponse response = POSDataAccess.GetSynergySyncMessage(7, "B-77").Result;
+
+                Assert.Equal("/" + RestConfig.GetSynergySyncMessage, api.Path);
+                Assert.Equal("B-77", api.Query["batchId"]);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("completed", JsonConvert.DeserializeObject<SyncResponseBody>(response.Content).Record.SyncResponse.Status.ToLower());
+            }
+            using (new LocalApi("", HttpStatusCode.InternalServerError))
+            {
+                IRestResponse response = POSDataAccess.GetSynergySyncMessage(7, "B-77").Result;
+
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            }
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System.Linq;
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Config;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
+using POSApp.Services;
+using RestSharp;
+using Xunit;
+
+namespace POSApp.Tests
+{
+    [Collection("POS API")]
+    public class SettingsTests
+    {
+        [Fact]
+        public void SettingsSavePostsTheEditedSettingsWithTheUsersTokenAndReadsBackTheStoredRecord()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            var edited = new AppSettingsInfo { CourseId = 3, UserId = 5, LoginLockTime = "15", TimeZone = "UTC", EnablePickupOrder = "True" };
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Saved\",\"Record\":{\"CourseId\":3,\"LoginLockTime\":\"15\",\"EnablePickupOrder\":\"True\"}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => DataAccess.SaveAppSettings(edited, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.SaveAppSettings, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(3, (long)body["CourseId"]);
+                Assert.Equal(5, (long)body["UserId"]);
+                Assert.Equal("15", (string)body["LoginLockTime"]);
+                Assert.Equal("UTC", (string)body["TimeZone"]);
+                Assert.Equal("True", (string)body["EnablePickupOrder"]);
+                Assert.Equal("test-api-key", api.Headers[RestConfig.ApiKey]);
+                Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("1.0.0", api.Headers[RestConfig.POSVersionKey]);
+                Assert.Equal("test-client", api.Headers[RestConfig.POSClientKey]);
+                AppSettingsResponse saved = JsonConvert.DeserializeObject<AppSettingsResponse>(response.Content);
+                Assert.Equal((int)CMSEnum.CMSReponseResult.success, saved.Status);
+                Assert.Equal("15", saved.Record.LoginLockTime);
+            }
+        }
+
+        [Fact]
+        public void TheSettingsScreenIsFilledFromTheSettingsOfTheCourseItSaves()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"CourseId\":3,\"TimeZone\":\"UTC\"}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => DataAccess.GetAppSettings(3, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetAppSettings, api.Path);
+                Assert.Equal("3", api.Query["CourseId"]);
+                Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("UTC", JsonConvert.DeserializeObject<AppSettingsResponse>(response.Content).Record.TimeZone);
+            }
+        }
+
+        [Fact]
+        public void ARejectedSettingsSaveCarriesTheFailureStatusAndAServerErrorReachesTheCaller()
+        {
+            using (var api = new LocalApi("{\"Status\":0,\"Message\":\"Login lock time must be a number\"}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.SaveAppSettings(new { ClubId = 3L, UserId = 5L, EnableKDS = "True" }, done));
+
+                Assert.Equal("/" + RestConfig.SaveAppSettings, api.Path);
+                Assert.Equal("True", (string)JObject.Parse(api.Body)["EnableKDS"]);
+                AppSettingsResponse answer = JsonConvert.DeserializeObject<AppSettingsResponse>(response.Content);
+                Assert.Equal((int)CMSEnum.CMSReponseResult.failure, answer.Status);
+                Assert.Equal("Login lock time must be a number", answer.Message);
+                Assert.Null(answer.Record);
+            }
+            using (new LocalApi("", HttpStatusCode.InternalServerError))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => DataAccess.SaveAppSettings(new AppSettingsInfo { CourseId = 3 }, done));
+
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            }
+        }
+
+        [Fact]
+        public void ASettingPushedForAnotherListOrWithNothingStoredLeavesTheStoredCourseAlone()
+        {
+            var service = new DataService();
+            DataAccess.SaveSelectedCourse("{\"ID\":12,\"Setting\":[{\"Name\":\"LoginLockTime\",\"Value\":\"15\"}]}").GetAwaiter().GetResult();
+
+            service.UpdateDbGlobal(new Setting { Name = "LoginLockTime", Value = "30" }, "Printer");
+            service.UpdateDbGlobal(null, "Setting");
+
+            Assert.Equal("15", service.GetSettings().Single(s => s.Name == "LoginLockTime").Value);
+
+            DataAccess.DeleteSelectedCourse();
+            service.UpdateDbGlobal(new Setting { Name = "LoginLockTime", Value = "30" }, "Setting");
+
+            Assert.Null(service.GetSettings());
+        }
+    }
+}
