@@ -1,0 +1,135 @@
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using POSApp.Config;
+using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Sales;
+using POSApp.Data.Repository;
+using RestSharp;
+using Xunit;
+
+namespace POSApp.Tests
+{
+    [Collection("POS API")]
+    public class RegisterTests
+    {
+        private static PaymentMethods2 Payment(string type, decimal amount, object payment, string transactionType = "sale")
+        {
+            return new PaymentMethods2 { Type = type, Amount = amount, TransactionType = transactionType, Payment = JObject.FromObject(payment) };
+        }
+
+        [Fact]
+        public void AnOrderIsPlacedWithItsCustomerAndPaymentAndTheServersRecordIsReadBack()
+        {
+            RestConfig.APIUserTokenValue = "user-token";
+            var order = new CreateOrderRequestBody
+            {
+                TabName = "Bar 4",
+                CustomerId = 42,
+                IsCompleted = true,
+                PaymentType = "cash",
+                GrandTotal = 21.40m,
+                CashReceived = 25m,
+                TerminalId = 3
+            };
+            string answer = "{\"Status\":1,\"Message\":\"Order placed\",\"Record\":{\"ID\":9001,\"CustomerId\":42,\"IsCompleted\":true,\"GrandTotal\":21.40}}";
+            using (var api = new LocalApi(answer))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => DataAccess.SubmitPosOrderAPI1(order, done));
+                CreateOrderResponseBody saved = JsonConvert.DeserializeObject<CreateOrderResponseBody>(response.Content);
+
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.CreatePOSOrder, api.Path);
+                Assert.Equal("test-api-key", api.Headers[RestConfig.ApiKey]);
+                Assert.Equal("user-token", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("1.0.0", api.Headers[RestConfig.POSVersionKey]);
+                Assert.True((bool)body["IsCompleted"]);
+                Assert.Equal("Bar 4", (string)body["TabName"]);
+                Assert.Equal(42, (long)body["CustomerId"]);
+                Assert.Equal("cash", (string)body["PaymentType"]);
+                Assert.Equal(21.40m, (decimal)body["GrandTotal"]);
+                Assert.Equal(3, (int)body["TerminalId"]);
+                Assert.Equal(1, saved.Status);
+                Assert.Equal(9001, saved.Record.ID);
+                Assert.True(saved.Record.IsCompleted);
+            }
+        }
+
+        [Fact]
+        public void ReceiptDataIsTheOrderAsTheServerHasItNow()
+        {
+            string answer = "{\"Status\":1,\"Record\":{\"Order\":{\"ID\":77,\"GrandTotal\":21.40,\"PaymentMethods2\":[{\"Type\":\"cash\",\"Amount\":21.40}]}}}";
+            using (var api = new LocalApi(answer))
+            {
+                OrderDetail order = POSOrder.Get(77);
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetOrderDetails2, api.Path);
+                Assert.Equal("77", api.Query["id"]);
+                Assert.Equal(77, order.ID);
+                Assert.Equal(21.40m, order.GrandTotal);
+                Assert.Equal("cash", order.PaymentMethods2[0].Type);
+            }
+        }
+
+        [Fact]
+        public void NoReceiptDataComesFromAServerErrorOrAnAnswerWithoutTheOrder()
+        {
+            using (new LocalApi("{\"Message\":\"An error has occurred.\"}", HttpStatusCode.InternalServerError))
+            {
+                Assert.Null(POSOrder.Get(77));
+            }
+            using (new LocalApi("{\"Status\":0,\"Message\":\"Order not found\",\"Record\":{}}"))
+            {
+                Assert.Null(POSOrder.Get(78));
+            }
+        }
+
+        [Fact]
+        public void TheReceiptShowsACardPaymentByItsMaskedAccountAResaleByItsRetrefAndAnACHPaymentByNone()
+        {
+            string stored = "{\"account\":\"4111111111111111\",\"retref\":\"343005123105\"}";
+            PaymentMethods2 card = Payment("cardconnect", 20m, new { JsonResponse = stored, CardType = "VISA" });
+            PaymentMethods2 resale = Payment("cardconnect", 20m, new { JsonResponse = stored, CardType = "VISA", retref = "343005999999" }, "resale");
+            PaymentMethods2 ach = Payment("cardconnect", 20m, new { JsonResponse = stored, CardType = "ACH" });
+
+            Assert.Equal("************1111", card.GetPaymentIdentifire());
+            Assert.Equal("343005999999", resale.GetPaymentIdentifire());
+            Assert.Null(ach.GetPaymentIdentifire());
+        }
+
+        [Fact]
+        public void AStoredPaymentLackingWhatItsTypeNeedsShowsNoIdentifierOnTheReceipt()
+        {
+            PaymentMethods2 noStin = Payment("firstpay", 20m, new { ReferenceNumber = "REF-9" });
+
+            Assert.Equal(string.Empty, noStin.GetPaymentIdentifire());
+        }
+
+        [Fact]
+        public void AfterASaleOnlyAnUnsignedCardPaymentOfSomeAmountCallsForTheSignatureAndTipScreen()
+        {
+            var placed = new CreateOrderRequestBody();
+            PaymentMethods2 cash = Payment("cash", 10m, new { });
+            PaymentMethods2 card = Payment("cardconnect", 20m, new { });
+            PaymentMethods2 signed = Payment("cardconnect", 20m, new { });
+            signed.PaymentSignature = new PaymentSignature();
+            PaymentMethods2 zero = Payment("cardconnect", 0m, new { });
+
+            Assert.False(placed.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(new[] { cash }));
+            Assert.True(placed.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(new[] { cash, card }));
+            Assert.False(placed.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(new[] { signed, zero }));
+        }
+
+        [Fact]
+        public void ACloverPreAuthorisationTakesASignatureButNoTip()
+        {
+            string auth = "{\"payment\":{\"cardTransaction\":{\"type\":\"AUTH\",\"last4\":\"1111\"}}}";
+            PaymentMethods2 preAuth = Payment("cloverconnect", 20m, new { JsonResponse = auth });
+
+            Assert.True(preAuth.IsSignatureApplicable());
+            Assert.False(preAuth.IsTipApplicable());
+        }
+    }
+}
