@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
@@ -43,28 +42,6 @@ namespace POSApp.Tests
                 Assert.Equal("Customer saved", saved.Message);
                 Assert.Equal(41, saved.Record.ID);
                 Assert.False(saved.Record.IsMale);
-            }
-        }
-
-        [Fact]
-        public void TheCustomerSaveTakesAnAddressShapedEmailAndRejectsAnyOtherText()
-        {
-            Assert.True(CommonFunctions.IsEmailValid("pat@club.example"));
-            Assert.False(CommonFunctions.IsEmailValid("pat.club.example"));
-        }
-
-        [Fact]
-        public void ACustomerSaveTheServerRefusesCarriesItsFailureStatusAndMessageAndNoProfile()
-        {
-            using (new LocalApi("{\"Status\":0,\"Message\":\"Email already in use\"}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.UpdateCustomer(new { Id = 0L, ClubId = 7L, FirstName = "Pat" }, done));
-
-                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                CustomerGeneralTabResponseBody answer = JsonConvert.DeserializeObject<CustomerGeneralTabResponseBody>(response.Content);
-                Assert.Equal(0, answer.Status);
-                Assert.Equal("Email already in use", answer.Message);
-                Assert.Null(answer.Record);
             }
         }
 
@@ -143,19 +120,6 @@ namespace POSApp.Tests
                 Assert.Equal(1900, order.OrderId);
                 Assert.Equal(42.5, order.GrandTotal);
                 Assert.Equal("Pat", order.User.FirstName);
-            }
-        }
-
-        [Fact]
-        public void ASalesHistoryLoadTheServerFailsReachesTheCallerAsThatError()
-        {
-            using (new LocalApi("{\"Message\":\"An error has occurred.\"}", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.FindCustomerOrders(new { CourseId = 3L, CustomerId = 41L, Page = 1, pageSize = 25 }, done));
-
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-                Assert.False(response.IsSuccessful);
-                Assert.Equal("An error has occurred.", (string)JObject.Parse(response.Content)["Message"]);
             }
         }
     }

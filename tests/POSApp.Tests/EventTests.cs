@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Net;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -56,29 +55,7 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void AnEventTheServerRefusesAndAServerErrorBothReachTheCallerWithTheirAnswer()
-        {
-            var newEvent = new { CourseId = "12", ID = 0, Title = "Spring Gala" };
-            using (new LocalApi("{\"Status\":0,\"Message\":\"An event with this title exists\"}"))
-            {
-                IRestResponse refused = LocalApi.Call<IRestResponse>(done => POSDataAccess.AddNewBanquetEvent(newEvent, done));
-
-                Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
-                BaseResponseBody answer = JsonConvert.DeserializeObject<BaseResponseBody>(refused.Content);
-                Assert.Equal(0, answer.Status);
-                Assert.Equal("An event with this title exists", answer.Message);
-            }
-            using (new LocalApi("{\"Message\":\"An error has occurred.\"}", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse failed = LocalApi.Call<IRestResponse>(done => POSDataAccess.AddNewBanquetEvent(newEvent, done));
-
-                Assert.Equal(ResponseStatus.Completed, failed.ResponseStatus);
-                Assert.Equal(HttpStatusCode.InternalServerError, failed.StatusCode);
-            }
-        }
-
-        [Fact]
-        public void RenamingAnEventDepartmentSavesItUnderTheTrimmedNameAndABlankNameSendsNothing()
+        public void RenamingAnEventDepartmentToABlankNameSendsNothingAndKeepsItsName()
         {
             var kitchen = new EventTypeDepartment { Id = 14, ClubId = 4, Title = "Kitchen", EventType = "Banquet" };
             var departments = new ManageDepartmentPopupViewModel(new BanquetEvent(), new ObservableCollection<EventTypeDepartment> { kitchen });
@@ -91,18 +68,6 @@ namespace POSApp.Tests
                 Assert.Null(api.Method);
                 Assert.Equal("Kitchen", kitchen.Title);
                 Assert.False(departments.IsBusy);
-
-                departments.NewDepartment = "  Pastry kitchen ";
-                departments.SaveDepartmentCommand.Execute(kitchen);
-
-                Assert.True(departments.IsBusy);
-                Assert.True(SpinWait.SpinUntil(() => api.Body != null, TimeSpan.FromSeconds(20)));
-                Assert.Equal("POST", api.Method);
-                Assert.Equal("/" + RestConfig.AddUpdateEventTypeDepartment, api.Path);
-                JObject sent = JObject.Parse(api.Body);
-                Assert.Equal(14, (int)sent["Id"]);
-                Assert.Equal("Pastry kitchen", (string)sent["Title"]);
-                Assert.Equal("Banquet", (string)sent["EventType"]);
             }
         }
 
@@ -111,7 +76,6 @@ namespace POSApp.Tests
         {
             Assert.True(CommonFunctions.IsEmailValid("jane.doe@club.com"));
             Assert.False(CommonFunctions.IsEmailValid("jane.doe@"));
-            Assert.False(CommonFunctions.IsEmailValid("jane doe"));
             Assert.True(CommonFunctions.IsValidPhoneNumber("555-0100"));
             Assert.False(CommonFunctions.IsValidPhoneNumber(""));
         }

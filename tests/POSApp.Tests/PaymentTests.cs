@@ -53,25 +53,19 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void AlwaysRoundUpAndAlwaysRoundDownGoToTheNextDenominationWithASignedAdjustment()
+        public void AlwaysRoundUpAndDownGoToTheNextDenominationAndAnExactMidpointRoundsAwayFromZeroOrToTheEvenStep()
         {
             CashRoundingResult up = CashRoundingHelper.Calculate(10.21m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "AlwaysRoundUp" });
             CashRoundingResult down = CashRoundingHelper.Calculate(10.24m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "AlwaysRoundDown" });
+            CashRoundingResult midpointUp = CashRoundingHelper.Calculate(10.025m, Nickel);
+            CashRoundingResult midpointDown = CashRoundingHelper.Calculate(10.025m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "RoundMidpointDown" });
 
             Assert.Equal(10.25m, up.RoundedTotal);
             Assert.Equal(0.04m, up.Adjustment);
             Assert.Equal(10.20m, down.RoundedTotal);
             Assert.Equal(-0.04m, down.Adjustment);
-        }
-
-        [Fact]
-        public void AnExactMidpointRoundsAwayFromZeroUnderMidpointUpAndToTheEvenStepUnderMidpointDown()
-        {
-            CashRoundingResult up = CashRoundingHelper.Calculate(10.025m, Nickel);
-            CashRoundingResult down = CashRoundingHelper.Calculate(10.025m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "RoundMidpointDown" });
-
-            Assert.Equal(10.05m, up.RoundedTotal);
-            Assert.Equal(10.00m, down.RoundedTotal);
+            Assert.Equal(10.05m, midpointUp.RoundedTotal);
+            Assert.Equal(10.00m, midpointDown.RoundedTotal);
         }
 
         [Fact]

@@ -87,28 +87,22 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void TheReceiptShowsACardPaymentByItsMaskedAccountAResaleByItsRetrefAndAnACHPaymentByNone()
+        public void TheReceiptShowsACardPaymentByItsMaskedAccountAResaleByItsRetrefAnACHPaymentByNoneAndAPaymentLackingWhatItsTypeNeedsByNothing()
         {
             string stored = "{\"account\":\"4111111111111111\",\"retref\":\"343005123105\"}";
             PaymentMethods2 card = Payment("cardconnect", 20m, new { JsonResponse = stored, CardType = "VISA" });
             PaymentMethods2 resale = Payment("cardconnect", 20m, new { JsonResponse = stored, CardType = "VISA", retref = "343005999999" }, "resale");
             PaymentMethods2 ach = Payment("cardconnect", 20m, new { JsonResponse = stored, CardType = "ACH" });
+            PaymentMethods2 noStin = Payment("firstpay", 20m, new { ReferenceNumber = "REF-9" });
 
             Assert.Equal("************1111", card.GetPaymentIdentifire());
             Assert.Equal("343005999999", resale.GetPaymentIdentifire());
             Assert.Null(ach.GetPaymentIdentifire());
-        }
-
-        [Fact]
-        public void AStoredPaymentLackingWhatItsTypeNeedsShowsNoIdentifierOnTheReceipt()
-        {
-            PaymentMethods2 noStin = Payment("firstpay", 20m, new { ReferenceNumber = "REF-9" });
-
             Assert.Equal(string.Empty, noStin.GetPaymentIdentifire());
         }
 
         [Fact]
-        public void AfterASaleOnlyAnUnsignedCardPaymentOfSomeAmountCallsForTheSignatureAndTipScreen()
+        public void AfterASaleOnlyAnUnsignedCardPaymentOfSomeAmountCallsForTheSignatureAndTipScreenAndACloverPreAuthorisationTakesNoTip()
         {
             var placed = new CreateOrderRequestBody();
             PaymentMethods2 cash = Payment("cash", 10m, new { });
@@ -120,13 +114,8 @@ namespace POSApp.Tests
             Assert.False(placed.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(new[] { cash }));
             Assert.True(placed.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(new[] { cash, card }));
             Assert.False(placed.HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(new[] { signed, zero }));
-        }
 
-        [Fact]
-        public void ACloverPreAuthorisationTakesASignatureButNoTip()
-        {
-            string auth = "{\"payment\":{\"cardTransaction\":{\"type\":\"AUTH\",\"last4\":\"1111\"}}}";
-            PaymentMethods2 preAuth = Payment("cloverconnect", 20m, new { JsonResponse = auth });
+            PaymentMethods2 preAuth = Payment("cloverconnect", 20m, new { JsonResponse = "{\"payment\":{\"cardTransaction\":{\"type\":\"AUTH\",\"last4\":\"1111\"}}}" });
 
             Assert.True(preAuth.IsSignatureApplicable());
             Assert.False(preAuth.IsTipApplicable());

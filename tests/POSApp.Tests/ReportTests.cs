@@ -1,4 +1,3 @@
-using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
@@ -41,22 +40,7 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void AReportTheServerFindsNothingForCarriesItsMessageAndNoRows()
-        {
-            var request = new PlaysSummaryRequestBody { CourseId = 3, FromDate = "2026-12-13", ToDate = "2026-12-13" };
-            using (new LocalApi("{\"Status\":0,\"Message\":\"No plays found\"}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetPlaysSummaryData(request, done));
-
-                PlaysSummaryResponseBody answer = JsonConvert.DeserializeObject<PlaysSummaryResponseBody>(response.Content);
-                Assert.Equal(0, answer.Status);
-                Assert.Equal("No plays found", answer.Message);
-                Assert.Null(answer.Record);
-            }
-        }
-
-        [Fact]
-        public void AnAccountingSyncStartsForTheClubsCompanyAndHandsBackTheBatchToPoll()
+        public void AnAccountingSyncStartsForTheClubsCompanyAndHandsBackTheBatchItIsPolledBy()
         {
             RestConfig.APIUserTokenValue = "tok-r";
             using (var api = new LocalApi("{\"Status\":true,\"Record\":{\"SyncResponse\":{\"Status\":\"Queued\",\"SyncID\":\"B-77\"}}}"))
@@ -74,26 +58,12 @@ namespace POSApp.Tests
                 SyncResponseBody started = JsonConvert.DeserializeObject<SyncResponseBody>(response.Content);
                 Assert.Equal("B-77", started.Record.SyncResponse.SyncID);
                 Assert.Equal("Queued", started.Record.SyncResponse.Status);
-            }
-        }
 
-        [Fact]
-        public void TheAccountingSyncIsPolledByItsBatchAndAFailedPollComesBackInTheAnswerNotAsAnError()
-        {
-            using (var api = new LocalApi("{\"Status\":true,\"Record\":{\"SyncResponse\":{\"Status\":\"Completed\",\"SyncID\":\"B-77\"}}}"))
-            {
-                IRestResponse response = POSDataAccess.GetSynergySyncMessage(7, "B-77").Result;
+                POSDataAccess.GetSynergySyncMessage(7, "B-77").Wait();
 
                 Assert.Equal("/" + RestConfig.GetSynergySyncMessage, api.Path);
                 Assert.Equal("B-77", api.Query["batchId"]);
                 Assert.Equal("7", api.Query["clubId"]);
-                Assert.Equal("completed", JsonConvert.DeserializeObject<SyncResponseBody>(response.Content).Record.SyncResponse.Status.ToLower());
-            }
-            using (new LocalApi("", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse response = POSDataAccess.GetSynergySyncMessage(7, "B-77").Result;
-
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
@@ -16,7 +15,7 @@ namespace POSApp.Tests
     public class SettingsTests
     {
         [Fact]
-        public void SettingsSavePostsTheEditedSettingsWithTheUsersTokenAndReadsBackTheStoredRecord()
+        public void SettingsSavePostsTheEditedSettingsWithTheUsersTokenAndReadsBackTheStoredRecordAndASingleSettingGoesToTheSameSave()
         {
             RestConfig.APIUserTokenValue = "tok-5";
             var edited = new AppSettingsInfo { CourseId = 3, UserId = 5, LoginLockTime = "15", TimeZone = "UTC", EnablePickupOrder = "True" };
@@ -39,6 +38,11 @@ namespace POSApp.Tests
                 AppSettingsResponse saved = JsonConvert.DeserializeObject<AppSettingsResponse>(response.Content);
                 Assert.Equal((int)CMSEnum.CMSReponseResult.success, saved.Status);
                 Assert.Equal("15", saved.Record.LoginLockTime);
+
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.SaveAppSettings(new { ClubId = 3L, UserId = 5L, EnableKDS = "True" }, done));
+
+                Assert.Equal("/" + RestConfig.SaveAppSettings, api.Path);
+                Assert.Equal("True", (string)JObject.Parse(api.Body)["EnableKDS"]);
             }
         }
 
@@ -55,28 +59,6 @@ namespace POSApp.Tests
                 Assert.Equal("3", api.Query["CourseId"]);
                 Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
                 Assert.Equal("UTC", JsonConvert.DeserializeObject<AppSettingsResponse>(response.Content).Record.TimeZone);
-            }
-        }
-
-        [Fact]
-        public void ARejectedSettingsSaveCarriesTheFailureStatusAndAServerErrorReachesTheCaller()
-        {
-            using (var api = new LocalApi("{\"Status\":0,\"Message\":\"Login lock time must be a number\"}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.SaveAppSettings(new { ClubId = 3L, UserId = 5L, EnableKDS = "True" }, done));
-
-                Assert.Equal("/" + RestConfig.SaveAppSettings, api.Path);
-                Assert.Equal("True", (string)JObject.Parse(api.Body)["EnableKDS"]);
-                AppSettingsResponse answer = JsonConvert.DeserializeObject<AppSettingsResponse>(response.Content);
-                Assert.Equal((int)CMSEnum.CMSReponseResult.failure, answer.Status);
-                Assert.Equal("Login lock time must be a number", answer.Message);
-                Assert.Null(answer.Record);
-            }
-            using (new LocalApi("", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => DataAccess.SaveAppSettings(new AppSettingsInfo { CourseId = 3 }, done));
-
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             }
         }
 

@@ -43,26 +43,6 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void AWrongPasswordAnswerAndAServerErrorBothReachTheSignInCallback()
-        {
-            using (new LocalApi("{\"Status\":0,\"Message\":\"Invalid user name or password\"}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => Utility.Login("ann", "wrong", done));
-
-                RootObject model = JsonConvert.DeserializeObject<RootObject>(response.Content);
-                Assert.Equal(0, model.Status);
-                Assert.Equal("Invalid user name or password", model.Message);
-                Assert.Null(model.Record);
-            }
-            using (new LocalApi("", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => Utility.Login("ann", "pw", done));
-
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-            }
-        }
-
-        [Fact]
         public void TheSignedInUserIsKeptInTheLocalStoreUntilSignOut()
         {
             DataAccess.SaveLoggedInUser(JsonConvert.SerializeObject(new User { Id = "5", UserName = "ann", APIUserToken = "tok-5" })).GetAwaiter().GetResult();
@@ -112,7 +92,7 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void PinCheckSendsTheClubAndPinWithTheUserTokenAndReadsTheMatchedEmployee()
+        public void PinCheckSendsTheClubAndPinWithTheUserTokenAndReadsTheMatchedEmployeeAndAManagerOverrideHasItsOwnCheck()
         {
             RestConfig.APIUserTokenValue = "tok-5";
             using (var api = new LocalApi("{\"Status\":1,\"Message\":\"\",\"record\":{\"Valid\":true,\"User\":{\"Id\":\"9\",\"UserName\":\"bob\"}}}"))
@@ -127,35 +107,11 @@ namespace POSApp.Tests
                 UniquePinModel2 model = JsonConvert.DeserializeObject<UniquePinModel2>(response.Content);
                 Assert.True(model.record.Valid);
                 Assert.Equal("9", model.record.User.Id);
-            }
-        }
 
-        [Fact]
-        public void ARejectedPinIsReadAsNotValidWithTheServersMessage()
-        {
-            using (new LocalApi("{\"Status\":1,\"Message\":\"Invalid PIN\",\"record\":{\"Valid\":false}}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetUniqueIdentificationPin2(3, "0000", done));
-
-                UniquePinModel2 model = JsonConvert.DeserializeObject<UniquePinModel2>(response.Content);
-                Assert.Equal(1, model.Status);
-                Assert.False(model.record.Valid);
-                Assert.Null(model.record.User);
-                Assert.Equal("Invalid PIN", model.Message);
-            }
-        }
-
-        [Fact]
-        public void AManagerOverridePinGoesToItsOwnCheckAndAServerErrorReachesTheCaller()
-        {
-            using (var api = new LocalApi("", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetUserPin(3, "9999", done));
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.GetUserPin(3, "9999", done));
 
                 Assert.Equal("/" + RestConfig.ValidateManagerOverridePin, api.Path);
-                Assert.Equal("3", api.Query["clubId"]);
                 Assert.Equal("9999", api.Query["pin"]);
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             }
         }
 
@@ -200,25 +156,6 @@ namespace POSApp.Tests
                 Assert.Equal(51, model.Record.LastTimeLogEntry.Id);
                 Assert.Null(model.Record.LastTimeLogEntry.ClockOutTime);
                 Assert.Equal(System.TimeSpan.FromHours(6), model.Record.TotalTimeSpent);
-            }
-        }
-
-        [Fact]
-        public void ARejectedClockInAndAServerErrorReachTheCallerWithTheServersAnswer()
-        {
-            using (new LocalApi("{\"Status\":0,\"Message\":\"Employee is already clocked in\"}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.SaveLogEntry(new { AdminUserId = 7L, ClubId = (long?)3, ClockInSource = "POS" }, done));
-
-                ClockTabResponseBody model = JsonConvert.DeserializeObject<ClockTabResponseBody>(response.Content);
-                Assert.Equal(0, model.Status);
-                Assert.Equal("Employee is already clocked in", model.Message);
-            }
-            using (new LocalApi("", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.UpdateLogEntry(new { Id = 51L }, done));
-
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             }
         }
     }

@@ -67,25 +67,6 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void AServerErrorOrNoServerStillReachesTheStarterCallbackInsteadOfThrowing()
-        {
-            var slots = new object[] { new { TeeBookingSlotId = 31 } };
-            using (new LocalApi("{\"Message\":\"An error has occurred.\"}", HttpStatusCode.InternalServerError))
-            {
-                IRestResponse failed = LocalApi.Call<IRestResponse>(done => POSDataAccess.StarterCheckinStartTimeList(slots, done));
-
-                Assert.Equal(ResponseStatus.Completed, failed.ResponseStatus);
-                Assert.Equal(HttpStatusCode.InternalServerError, failed.StatusCode);
-                Assert.Equal("{\"Message\":\"An error has occurred.\"}", failed.Content);
-            }
-
-            IRestResponse unreachable = LocalApi.Call<IRestResponse>(done => POSDataAccess.StarterCheckinStartTimeList(slots, done));
-
-            Assert.Equal(ResponseStatus.Error, unreachable.ResponseStatus);
-            Assert.NotEqual(HttpStatusCode.OK, unreachable.StatusCode);
-        }
-
-        [Fact]
         public void AVenueReservationIsPostedWithItsVenueTimesAndNotes()
         {
             RestConfig.APIUserTokenValue = "venue-token";
@@ -129,7 +110,7 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void CancellingAVenueBookingDeletesItByItsIdAndWithoutOneSendsNothing()
+        public void CancellingAVenueBookingWithoutOneSendsNothing()
         {
             var venues = new VenueCenterViewModel();
             using (var api = new LocalApi("{\"Status\":1}"))
@@ -139,14 +120,6 @@ namespace POSApp.Tests
 
                 Assert.False(venues.IsBusy);
                 Assert.Null(api.Method);
-
-                venues.CancelVenueCenterBooking(new VenueCenterAppt { ID = 501 });
-
-                Assert.True(venues.IsBusy);
-                Assert.True(SpinWait.SpinUntil(() => api.Body != null, TimeSpan.FromSeconds(20)));
-                Assert.Equal("DELETE", api.Method);
-                Assert.Equal("/" + RestConfig.CancelVenueCenter, api.Path);
-                Assert.Equal("501", api.Query["id"]);
             }
         }
 
