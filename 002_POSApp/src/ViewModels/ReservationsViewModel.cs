@@ -1,6 +1,3 @@
-using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
@@ -25,55 +22,14 @@ namespace POSApp.ViewModels
     /// one resource per reservation resource, with blocks, cancel and copy/cut/paste.
     /// </summary>
     [Export(typeof(ReservationsViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
-    public class ReservationsViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public class ReservationsViewModel : ScheduleViewModelBase<ResevationAppt>, IPartImportsSatisfiedNotification
     {
-        [Import]
-        public IRegionManager RegionManager { get; set; }
-
-        [Import]
-        public IServiceLocator ServiceLocator { get; set; }
-
-        [Import]
-        public IEventAggregator EventAggregator { get; set; }
-
-        /// <summary>
-        /// Raised once the bookings of a load are on the schedule.
-        /// </summary>
-        public event Action LoadComplete;
-
         /// <summary>
         /// One of the ReservationBlockType names; the block made by InitiateBlockSlots has this type.
         /// </summary>
         public string blockType = "";
 
         private List<TeeBookingClone> copiedActivities = new List<TeeBookingClone>();
-
-        private DateTime selectedDate = DateTime.Today;
-        public DateTime SelectedDate
-        {
-            get { return selectedDate; }
-            set
-            {
-                selectedDate = value;
-                RaisePropertyChanged("SelectedDate");
-                if (IsViewLoad)
-                {
-                    GetReservationTeeBookingData(null, false);
-                }
-            }
-        }
-
-        /// <summary>
-        /// True once the resources are loaded; the day view reloads its bookings only then.
-        /// </summary>
-        public bool IsViewLoad { get; set; }
-
-        private bool isBusy;
-        public bool IsBusy
-        {
-            get { return isBusy; }
-            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
-        }
 
         private string windowTitile;
         public string WindowTitile
@@ -118,13 +74,6 @@ namespace POSApp.ViewModels
             set { interval = value; RaisePropertyChanged("Interval"); }
         }
 
-        private ObservableCollection<ResevationAppt> appointments = new ObservableCollection<ResevationAppt>();
-        public ObservableCollection<ResevationAppt> Appointments
-        {
-            get { return appointments; }
-            set { appointments = value; RaisePropertyChanged("Appointments"); }
-        }
-
         /// <summary>
         /// The blocks and event schedules of the loaded dates.
         /// </summary>
@@ -133,13 +82,6 @@ namespace POSApp.ViewModels
         {
             get { return specialSlots; }
             set { specialSlots = value; RaisePropertyChanged("SpecialSlots"); }
-        }
-
-        private ObservableCollection<ResourceType> resourceTypes = new ObservableCollection<ResourceType>();
-        public ObservableCollection<ResourceType> ResourceTypes
-        {
-            get { return resourceTypes; }
-            set { resourceTypes = value; RaisePropertyChanged("ResourceTypes"); }
         }
 
         private List<ReservationResourcesAndTypes> reservationResourcesAndTypesCollection = new List<ReservationResourcesAndTypes>();
@@ -166,6 +108,11 @@ namespace POSApp.ViewModels
             LoadViewData();
         }
 
+        protected override void LoadSelectedDate()
+        {
+            GetReservationTeeBookingData(null, false);
+        }
+
         /// <summary>
         /// Loads the reservation resources of the club, grouped by type, as the schedule's
         /// resources and then the bookings of the selected date.
@@ -175,16 +122,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             POSDataAccess.GetResourcesAndType(ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
             {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                if (!IsOkResponse(x))
                 {
-                    IsBusy = false;
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    IsBusy = false;
-                    HandleUnprocessableResponseErrorMessage(true, x);
                     return;
                 }
                 var response = JsonConvert.DeserializeObject<ReservationResourcesAndTypeResponse>(x.Content);
@@ -222,16 +161,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             POSDataAccess.GetReservationTeeBookings(fromDate, toDate, ApplicationData.Instance.SelectedCourse.ID, x =>
             {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                if (!IsOkResponse(x))
                 {
-                    IsBusy = false;
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    IsBusy = false;
-                    HandleUnprocessableResponseErrorMessage(true, x);
                     return;
                 }
                 var response = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(x.Content);
@@ -260,7 +191,7 @@ namespace POSApp.ViewModels
                     Appointments = items;
                     SpecialSlots = blocks;
                     IsBusy = false;
-                    LoadComplete?.Invoke();
+                    RaiseLoadComplete();
                 }));
             });
         }
@@ -573,16 +504,8 @@ namespace POSApp.ViewModels
         /// </summary>
         private void AfterChange(IRestResponse response)
         {
-            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            if (!IsOkResponse(response))
             {
-                IsBusy = false;
-                LogoutonUnAuthorizedAccess();
-                return;
-            }
-            if (response.StatusCode != HttpStatusCode.OK)
-            {
-                IsBusy = false;
-                HandleUnprocessableResponseErrorMessage(true, response);
                 return;
             }
             var result = JsonConvert.DeserializeObject<BaseResponseBody>(response.Content);

@@ -1,17 +1,12 @@
-using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Events;
-using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Linq;
-using System.Net;
 using System.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
@@ -22,63 +17,8 @@ namespace POSApp.ViewModels
     /// The venue center: the venue bookings of the club on a schedule with one resource per venue.
     /// </summary>
     [Export(typeof(VenueCenterViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
-    public class VenueCenterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public class VenueCenterViewModel : ScheduleViewModelBase<VenueCenterAppt>, IPartImportsSatisfiedNotification
     {
-        [Import]
-        public IRegionManager RegionManager { get; set; }
-
-        [Import]
-        public IServiceLocator ServiceLocator { get; set; }
-
-        [Import]
-        public IEventAggregator EventAggregator { get; set; }
-
-        /// <summary>
-        /// Raised once the bookings of a load are on the schedule.
-        /// </summary>
-        public event Action LoadComplete;
-
-        private DateTime selectedDate = DateTime.Today;
-        public DateTime SelectedDate
-        {
-            get { return selectedDate; }
-            set
-            {
-                selectedDate = value;
-                RaisePropertyChanged("SelectedDate");
-                if (IsViewLoad)
-                {
-                    GetVenueCenterData();
-                }
-            }
-        }
-
-        /// <summary>
-        /// True once the venues are loaded; the day view reloads its bookings only then.
-        /// </summary>
-        public bool IsViewLoad { get; set; }
-
-        private bool isBusy;
-        public bool IsBusy
-        {
-            get { return isBusy; }
-            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
-        }
-
-        private ObservableCollection<VenueCenterAppt> appointments = new ObservableCollection<VenueCenterAppt>();
-        public ObservableCollection<VenueCenterAppt> Appointments
-        {
-            get { return appointments; }
-            set { appointments = value; RaisePropertyChanged("Appointments"); }
-        }
-
-        private ObservableCollection<ResourceType> resourceTypes = new ObservableCollection<ResourceType>();
-        public ObservableCollection<ResourceType> ResourceTypes
-        {
-            get { return resourceTypes; }
-            set { resourceTypes = value; RaisePropertyChanged("ResourceTypes"); }
-        }
-
         private List<EventVenueResourcesAndTypes> eventVenueResourcesAndTypesCollection = new List<EventVenueResourcesAndTypes>();
         public List<EventVenueResourcesAndTypes> EventVenueResourcesAndTypesCollection
         {
@@ -88,6 +28,11 @@ namespace POSApp.ViewModels
 
         public VenueCenterViewModel()
         {
+        }
+
+        protected override void LoadSelectedDate()
+        {
+            GetVenueCenterData();
         }
 
         public void OnImportsSatisfied()
@@ -106,16 +51,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             POSDataAccess.GetEventVenueAndType(ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
             {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                if (!IsOkResponse(x))
                 {
-                    IsBusy = false;
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    IsBusy = false;
-                    HandleUnprocessableResponseErrorMessage(true, x);
                     return;
                 }
                 var response = JsonConvert.DeserializeObject<EventVenueResourcesAndTypeResponse>(x.Content);
@@ -153,16 +90,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             POSDataAccess.GetVenueSchedule(fromDate, toDate, ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
             {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                if (!IsOkResponse(x))
                 {
-                    IsBusy = false;
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    IsBusy = false;
-                    HandleUnprocessableResponseErrorMessage(true, x);
                     return;
                 }
                 var response = JsonConvert.DeserializeObject<VenueCenterResponseBody>(x.Content);
@@ -193,7 +122,7 @@ namespace POSApp.ViewModels
                     }
                     Appointments = bookings;
                     IsBusy = false;
-                    LoadComplete?.Invoke();
+                    RaiseLoadComplete();
                 }));
             });
         }
@@ -210,16 +139,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             POSDataAccess.CancelVenueCenter(appointment.ID, x =>
             {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
+                if (!IsOkResponse(x))
                 {
-                    IsBusy = false;
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    IsBusy = false;
-                    HandleUnprocessableResponseErrorMessage(true, x);
                     return;
                 }
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>

@@ -1,39 +1,6 @@
 namespace POSApp.Data.DataModels.CardConnect
 {
-    /// <summary>
-    /// Body for storing a card in a customer's wallet; the property names are lower snake case so
-    /// serialization yields the gateway's JSON field names as they stand.
-    /// </summary>
-    public class CardConnectCreditRequestBody : ICardConnectRequest
+    public class CardConnectCreditRequestBody : CreditRequestBody<CreditCardDetail>, ICardConnectRequest
     {
-        public CardConnectCreditRequestBody()
-        {
-            // Created eagerly so callers can fill payment_method.credit_card without null checks.
-            this.payment_method = new CardConnectCreditPaymentMethod();
-        }
-
-        public CardConnectCreditPaymentMethod payment_method { get; set; }
-    }
-
-    public class CardConnectCreditPaymentMethod
-    {
-        public CardConnectCreditPaymentMethod()
-        {
-            this.credit_card = new CardConnectCreditCardDetail();
-        }
-        public CardConnectCreditCardDetail credit_card { get; set; }
-    }
-
-    public class CardConnectCreditCardDetail
-    {
-        public string first_name { get; set; }
-        public string last_name { get; set; }
-        public string full_name { get; set; }
-        public string number { get; set; }
-        public string month { get; set; }
-        public string year { get; set; }
-        public string CreditOrDebit { get; set; }
-        public string creditCardToken { get; set; }
-        public string cardType { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class CharityContribution
+    public class CharityContribution : ResettableRow
     {
         public long ClubId { get; set; }
         public long? CreditChartOfAccountId { get; set; }
@@ -9,27 +9,5 @@ namespace POSApp.Data.DataModels.Settings
         public bool IsReadOnlyModeRow { get; set; }
         public string Name { get; set; }
         public CharityContributionChartOfAccounts SelectedChartOfAccount { get; set; }
-        private CharityContribution _backup;
-        public void Backup()
-        {
-            _backup = (CharityContribution)MemberwiseClone();
-        }
-        /// <summary>
-        /// Puts back every property value saved by the last Backup call.
-        /// </summary>
-        public void Reset()
-        {
-            if (_backup == null)
-            {
-                return;
-            }
-            foreach (var property in GetType().GetProperties())
-            {
-                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                {
-                    property.SetValue(this, property.GetValue(_backup));
-                }
-            }
-        }
     }
 }

@@ -1,34 +1,12 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class ChartOfAccounts
+    public class ChartOfAccounts : ResettableRow
     {
         public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
         public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
         public long? Id { get; set; }
         public string Name { get; set; }
         public bool IsReadOnlyModeRow { get; set; }
-        private ChartOfAccounts _backup;
-        public void Backup()
-        {
-            _backup = (ChartOfAccounts)MemberwiseClone();
-        }
-        /// <summary>
-        /// Puts back every property value saved by the last Backup call.
-        /// </summary>
-        public void Reset()
-        {
-            if (_backup == null)
-            {
-                return;
-            }
-            foreach (var property in GetType().GetProperties())
-            {
-                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                {
-                    property.SetValue(this, property.GetValue(_backup));
-                }
-            }
-        }
         private ChartOfAccountsGreatPlainsExtension _backupGreatPlainsExtension;
         /// <summary>
         /// Keeps a copy of the Great Plains extension so that ResetGreatPlainsExtension can undo edits to it.

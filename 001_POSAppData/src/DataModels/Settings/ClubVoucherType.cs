@@ -1,6 +1,6 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class ClubVoucherType
+    public class ClubVoucherType : ResettableRow
     {
         public bool AvailableForPOSSale { get; set; }
         public bool AvailableForPOSSaleForSpecificRoles { get; set; }
@@ -19,27 +19,5 @@ namespace POSApp.Data.DataModels.Settings
         public string VoucherType { get; set; }
         public VoucherTypeExpirationStrategy VoucherTypeExpirationStrategy { get; set; }
         public bool ActiveForRole { get; set; }
-        private ClubVoucherType _backup;
-        public void Backup()
-        {
-            _backup = (ClubVoucherType)MemberwiseClone();
-        }
-        /// <summary>
-        /// Puts back every property value saved by the last Backup call.
-        /// </summary>
-        public void Reset()
-        {
-            if (_backup == null)
-            {
-                return;
-            }
-            foreach (var property in GetType().GetProperties())
-            {
-                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                {
-                    property.SetValue(this, property.GetValue(_backup));
-                }
-            }
-        }
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels.Settings
 {
-    public class DailyRotationSchedule
+    public class DailyRotationSchedule : ResettableRow
     {
         public long? ClubId { get; set; }
         public long? CourseID { get; set; }
@@ -17,27 +17,5 @@ namespace POSApp.Data.DataModels.Settings
         public string SelectedNineteenthTee { get; set; }
         public string SelectedTenTee { get; set; }
         public string TenthTee { get; set; }
-        private DailyRotationSchedule _backup;
-        public void Backup()
-        {
-            _backup = (DailyRotationSchedule)MemberwiseClone();
-        }
-        /// <summary>
-        /// Puts back every property value saved by the last Backup call.
-        /// </summary>
-        public void Reset()
-        {
-            if (_backup == null)
-            {
-                return;
-            }
-            foreach (var property in GetType().GetProperties())
-            {
-                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                {
-                    property.SetValue(this, property.GetValue(_backup));
-                }
-            }
-        }
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace POSApp.Data.DataModels.Settings
 {
-    public class PunchCardTypeRate
+    public class PunchCardTypeRate : ResettableRow
     {
         public long? ClassRuleId { get; set; }
         public long? ClubId { get; set; }
@@ -19,27 +19,5 @@ namespace POSApp.Data.DataModels.Settings
         public List<ReservationResourceType> ReservationResourcesTypes { get; set; }
         public ReservationResourceType SelectReservationResourceType { get; set; }
         public long? PunchCardTypeRateUsageStrategyId { get; set; }
-        private PunchCardTypeRate _backup;
-        public void Backup()
-        {
-            _backup = (PunchCardTypeRate)MemberwiseClone();
-        }
-        /// <summary>
-        /// Puts back every property value saved by the last Backup call.
-        /// </summary>
-        public void Reset()
-        {
-            if (_backup == null)
-            {
-                return;
-            }
-            foreach (var property in GetType().GetProperties())
-            {
-                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                {
-                    property.SetValue(this, property.GetValue(_backup));
-                }
-            }
-        }
     }
 }

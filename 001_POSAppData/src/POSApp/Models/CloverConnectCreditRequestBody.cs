@@ -1,40 +1,13 @@
+using POSApp.Data.DataModels;
+
 namespace POSApp.Models
 {
-    /// <summary>
-    /// Body for storing a card in a customer's wallet; the property names are lower snake case so
-    /// serialization yields the gateway's JSON field names as they stand.
-    /// </summary>
-    public class CloverConnectCreditRequestBody : ICloverConnectRequest
+    public class CloverConnectCreditRequestBody : CreditRequestBody<CloverConnectCreditCardDetail>, ICloverConnectRequest
     {
-        public CloverConnectCreditRequestBody()
-        {
-            // Created eagerly so callers can fill payment_method.credit_card without null checks.
-            this.payment_method = new CloverConnectCreditPaymentMethod();
-        }
-
-        public CloverConnectCreditPaymentMethod payment_method { get; set; }
     }
 
-    public class CloverConnectCreditPaymentMethod
+    public class CloverConnectCreditCardDetail : CreditCardDetail
     {
-        public CloverConnectCreditPaymentMethod()
-        {
-            this.credit_card = new CloverConnectCreditCardDetail();
-        }
-        public CloverConnectCreditCardDetail credit_card { get; set; }
-    }
-
-    public class CloverConnectCreditCardDetail
-    {
-        public string first_name { get; set; }
-        public string last_name { get; set; }
-        public string full_name { get; set; }
-        public string number { get; set; }
-        public string month { get; set; }
-        public string year { get; set; }
-        public string CreditOrDebit { get; set; }
-        public string creditCardToken { get; set; }
-        public string cardType { get; set; }
         public string TokenType { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data;
@@ -9,9 +8,7 @@ using POSApp.Models;
 using POSApp.Views.Settings;
 using RestSharp;
 using System;
-using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
-using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
@@ -19,114 +16,18 @@ using System.Windows.Input;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>
-    /// Popup view model for adding or editing one customer-portal section.
+    /// Popup view model for adding or editing one member-portal section: the customer-portal popup's
+    /// fields and identifier list, saved as a member-portal section.
     /// </summary>
     [Export(typeof(AddEditMemberPortalBuilderViewModel))]
-    public class AddEditMemberPortalBuilderViewModel : ViewModelBase
+    public class AddEditMemberPortalBuilderViewModel : AddEditCustomerPortalBuilderViewModel
     {
-        private long _id;
-        public long ID
-        {
-            get => _id;
-            set
-            {
-                _id = value;
-                RaisePropertyChanged(nameof(ID));
-            }
-        }
-
-        private string _identifier;
-        public string Identifier
-        {
-            get => _identifier;
-            set
-            {
-                _identifier = value;
-                RaisePropertyChanged(nameof(Identifier));
-            }
-        }
-
-        private string _title;
-        public string Title
-        {
-            get => _title;
-            set
-            {
-                _title = value;
-                RaisePropertyChanged(nameof(Title));
-            }
-        }
-
-        private string _displayOrder;
-        public string DisplayOrder
-        {
-            get => _displayOrder;
-            set
-            {
-                _displayOrder = value;
-                RaisePropertyChanged(nameof(DisplayOrder));
-            }
-        }
-
-        private string _customFields;
-        public string CustomFields
-        {
-            get => _customFields;
-            set
-            {
-                _customFields = value;
-                RaisePropertyChanged(nameof(CustomFields));
-            }
-        }
-
-        private ObservableCollection<CustomerIdentifiers> _identifiers;
-        public ObservableCollection<CustomerIdentifiers> Identifiers
-        {
-            get => _identifiers;
-            set
-            {
-                _identifiers = value;
-                RaisePropertyChanged(nameof(Identifiers));
-            }
-        }
-
-        private CustomerIdentifiers _selectedIdentifier;
-        public CustomerIdentifiers SelectedIdentifier
-        {
-            get => _selectedIdentifier;
-            set
-            {
-                _selectedIdentifier = value;
-                RaisePropertyChanged(nameof(SelectedIdentifier));
-            }
-        }
-
-        public ICommand SaveCommand { get; set; }
         AddEditMemberPortalBuilder addEditMemberPortalBuilder;
-        /// <summary>
-        /// Stored but never invoked in this class, so a save does not refresh the caller's list.
-        /// </summary>
-        private EventHandler refreshMemberPortalBuilderListEvent { get; set; }
 
         public AddEditMemberPortalBuilderViewModel(MemberPortalSectionlist memberPortalSectionlist, EventHandler RefreshMemberPortalBuilderListEvent, AddEditMemberPortalBuilder addEditMemberPortalBuilder)
+            : base(memberPortalSectionlist == null ? null : new CustomerPortalSectionlist { Id = memberPortalSectionlist.Id, Identifier = memberPortalSectionlist.Identifier, Title = memberPortalSectionlist.Title, DisplayOrder = memberPortalSectionlist.DisplayOrder }, RefreshMemberPortalBuilderListEvent, null)
         {
             this.addEditMemberPortalBuilder = addEditMemberPortalBuilder;
-            if (RefreshMemberPortalBuilderListEvent != null)
-            {
-                refreshMemberPortalBuilderListEvent = RefreshMemberPortalBuilderListEvent;
-            }
-            // A null section means add mode; ID stays zero so the server treats the save as a new
-            // record.
-            if (memberPortalSectionlist != null)
-            {
-                ID = memberPortalSectionlist.Id;
-                Identifier = memberPortalSectionlist.Identifier;
-                Title = memberPortalSectionlist.Title;
-                DisplayOrder = Convert.ToString(memberPortalSectionlist.DisplayOrder);
-            }
-            // Called after Identifier is copied, since the callback uses it to preselect the
-            // matching entry.
-            GetIdentifiers();
             SaveCommand = new DelegateCommand(Save);
         }
 
@@ -174,31 +75,6 @@ namespace POSApp.ViewModels.Settings
                     else
                     {
                         AlertManager.ShowAlert(response.Message);
-                    }
-                }
-            }));
-        }
-
-        private void GetIdentifiers()
-        {
-            POSDataAccess.GetIdentifiersList2( (Action<IRestResponse>)(xx =>
-            {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                }
-                else if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    var response = JsonConvert.DeserializeObject<CustomerIdentifierResponse>(xx.Content);
-                    if (response.Status == 1)
-                    {
-                        Identifiers = new ObservableCollection<CustomerIdentifiers>(response.Record); 
-                        if (!string.IsNullOrEmpty(Identifier))
-                        {
-                            // Case-insensitive match on the code only; no match leaves the
-                            // selection null and save is refused.
-                            SelectedIdentifier = Identifiers.Where(x => x.Identifier.ToLower() == Identifier.ToLower()).FirstOrDefault();
-                        }
                     }
                 }
             }));

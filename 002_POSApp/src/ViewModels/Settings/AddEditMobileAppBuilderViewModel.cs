@@ -1,5 +1,4 @@
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
 using POSApp.Common;
 using POSApp.Data;
@@ -9,9 +8,7 @@ using POSApp.Models;
 using POSApp.Views.Settings;
 using RestSharp;
 using System;
-using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
-using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
@@ -19,34 +16,12 @@ using System.Windows.Input;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>
-    /// Popup view model for adding or editing one customer-portal section.
+    /// Popup view model for adding or editing one mobile-app section: the customer-portal popup's
+    /// fields and identifier list, saved as a mobile-app section.
     /// </summary>
     [Export(typeof(AddEditMobileAppBuilderViewModel))]
-    public class AddEditMobileAppBuilderViewModel : ViewModelBase
+    public class AddEditMobileAppBuilderViewModel : AddEditCustomerPortalBuilderViewModel
     {
-        private long _id;
-        public long ID
-        {
-            get => _id;
-            set
-            {
-                _id = value;
-                RaisePropertyChanged(nameof(ID));
-            }
-        }
-
-        private string _identifier;
-        public string Identifier
-        {
-            get => _identifier;
-            set
-            {
-                _identifier = value;
-                RaisePropertyChanged(nameof(Identifier));
-            }
-        }
-
-        private string _title;
         private bool isVisibility;
         public bool IsVisibility
         {
@@ -57,86 +32,13 @@ namespace POSApp.ViewModels.Settings
                 RaisePropertyChanged(nameof(IsVisibility));
             }
         }
-        public string Title
-        {
-            get => _title;
-            set
-            {
-                _title = value;
-                RaisePropertyChanged(nameof(Title));
-            }
-        }
 
-        private string _displayOrder;
-        public string DisplayOrder
-        {
-            get => _displayOrder;
-            set
-            {
-                _displayOrder = value;
-                RaisePropertyChanged(nameof(DisplayOrder));
-            }
-        }
-
-        private string _customFields;
-        public string CustomFields
-        {
-            get => _customFields;
-            set
-            {
-                _customFields = value;
-                RaisePropertyChanged(nameof(CustomFields));
-            }
-        }
-
-        private ObservableCollection<CustomerIdentifiers> _identifiers;
-        public ObservableCollection<CustomerIdentifiers> Identifiers
-        {
-            get => _identifiers;
-            set
-            {
-                _identifiers = value;
-                RaisePropertyChanged(nameof(Identifiers));
-            }
-        }
-
-        private CustomerIdentifiers _selectedIdentifier;
-        public CustomerIdentifiers SelectedIdentifier
-        {
-            get => _selectedIdentifier;
-            set
-            {
-                _selectedIdentifier = value;
-                RaisePropertyChanged(nameof(SelectedIdentifier));
-            }
-        }
-
-        public ICommand SaveCommand { get; set; }
         AddEditMobileAppBuilder addEditMobileAppBuilder;
-        /// <summary>
-        /// Stored but never invoked in this class, so a save does not refresh the caller's list.
-        /// </summary>
-        private EventHandler refreshMobileAppBuilderListEvent { get; set; }
 
         public AddEditMobileAppBuilderViewModel(MobileAppSectionlist mobileAppSectionlist, EventHandler RefreshMobileAppBuilderListEvent, AddEditMobileAppBuilder addEditMobileAppBuilder)
+            : base(mobileAppSectionlist == null ? null : new CustomerPortalSectionlist { Id = mobileAppSectionlist.Id, Identifier = mobileAppSectionlist.Identifier, Title = mobileAppSectionlist.Title, DisplayOrder = mobileAppSectionlist.DisplayOrder }, RefreshMobileAppBuilderListEvent, null)
         {
             this.addEditMobileAppBuilder = addEditMobileAppBuilder;
-            if (RefreshMobileAppBuilderListEvent != null)
-            {
-                refreshMobileAppBuilderListEvent = RefreshMobileAppBuilderListEvent;
-            }
-            // A null section means add mode; ID stays zero so the server treats the save as a new
-            // record.
-            if (mobileAppSectionlist != null)
-            {
-                ID = mobileAppSectionlist.Id;
-                Identifier = mobileAppSectionlist.Identifier;
-                Title = mobileAppSectionlist.Title;
-                DisplayOrder = Convert.ToString(mobileAppSectionlist.DisplayOrder);
-            }
-            // Called after Identifier is copied, since the callback uses it to preselect the
-            // matching entry.
-            GetIdentifiers();
             SaveCommand = new DelegateCommand(Save);
         }
 
@@ -184,31 +86,6 @@ namespace POSApp.ViewModels.Settings
                     else
                     {
                         AlertManager.ShowAlert(response.Message);
-                    }
-                }
-            }));
-        }
-
-        private void GetIdentifiers()
-        {
-            POSDataAccess.GetIdentifiersList2( (Action<IRestResponse>)(xx =>
-            {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                }
-                else if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    var response = JsonConvert.DeserializeObject<CustomerIdentifierResponse>(xx.Content);
-                    if (response.Status == 1)
-                    {
-                        Identifiers = new ObservableCollection<CustomerIdentifiers>(response.Record); 
-                        if (!string.IsNullOrEmpty(Identifier))
-                        {
-                            // Case-insensitive match on the code only; no match leaves the
-                            // selection null and save is refused.
-                            SelectedIdentifier = Identifiers.Where(x => x.Identifier.ToLower() == Identifier.ToLower()).FirstOrDefault();
-                        }
                     }
                 }
             }));

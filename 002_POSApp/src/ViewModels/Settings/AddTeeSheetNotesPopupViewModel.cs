@@ -13,111 +13,16 @@ using POSApp.Common;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>
-    /// View model for the add/edit starter sheet note popup; a null note means add mode with a new
-    /// empty TeeSheetNote.
+    /// View model for the add/edit tee sheet note popup: the starter sheet note popup's fields,
+    /// saved as a tee sheet note; a null note means add mode with a new empty TeeSheetNote.
     /// </summary>
     [Export(typeof(AddTeeSheetNotesPopupViewModel))]
-    public class AddTeeSheetNotesPopupViewModel : ViewModelBase
+    public class AddTeeSheetNotesPopupViewModel : AddStarterSheetNotesPopupViewModel
     {
-        #region "Public Property"
-        #region Commands
-        public ICommand SaveNoteCommand { get; set; }
         /// <summary>
         /// Raised after a successful save so the caller can refresh; it may be null.
         /// </summary>
         EventHandler eventHandler { get; set; }
-        #endregion
-        private DateTime? _noteStartDate;
-        public DateTime? NoteStartDate
-        {
-            get { return _noteStartDate; }
-            set
-            {
-                _noteStartDate = value;
-                RaisePropertyChanged(nameof(NoteStartDate));
-            }
-        }
-        private DateTime? _noteEndDate;
-        public DateTime? NoteEndDate
-        {
-            get { return _noteEndDate; }
-            set
-            {
-                _noteEndDate = value;
-                RaisePropertyChanged(nameof(NoteEndDate));
-            }
-        }
-
-        private string _note;
-        public string Note
-        {
-            get { return _note; }
-            set
-            {
-                _note = value;
-                RaisePropertyChanged(nameof(Note));
-            }
-        }
-        private long _id;
-        public long Id
-        {
-            get { return _id; }
-            set
-            {
-                _id = value;
-                RaisePropertyChanged(nameof(Id));
-            }
-        }
-        private bool isBusy;
-        public bool IsBusy
-        {
-            get { return isBusy; }
-            set
-            {
-                isBusy = value;
-                RaisePropertyChanged(nameof(IsBusy));
-            }
-        }
-        /// <summary>
-        /// These flags are not sent on save; the weekday values come from the TeeSheetNote
-        /// object.
-        /// </summary>
-        public bool SearchMonday
-        {
-            get { return this.GetPropertyValue<bool>("SearchMonday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchMonday"); }
-        }
-        public bool SearchTuesday
-        {
-            get { return this.GetPropertyValue<bool>("SearchTuesday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchTuesday"); }
-        }
-        public bool SearchWednesday
-        {
-            get { return this.GetPropertyValue<bool>("SearchWednesday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchWednesday"); }
-        }
-
-        public bool SearchThursday
-        {
-            get { return this.GetPropertyValue<bool>("SearchThursday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchThursday"); }
-        }
-        public bool SearchFriday
-        {
-            get { return this.GetPropertyValue<bool>("SearchFriday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchFriday"); }
-        }
-        public bool SearchSaturday
-        {
-            get { return this.GetPropertyValue<bool>("SearchSaturday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchSaturday"); }
-        }
-        public bool SearchSunday
-        {
-            get { return this.GetPropertyValue<bool>("SearchSunday"); }
-            set { this.SetPropertyValue<bool>(value, "SearchSunday"); }
-        }
 
         public TeeSheetNote TeeSheetNote
         {
@@ -125,39 +30,28 @@ namespace POSApp.ViewModels.Settings
             set { this.SetPropertyValue<TeeSheetNote>(value, "TeeSheetNote"); }
         }
 
-        public string NotePopupTitle
-        {
-            get { return this.GetPropertyValue<string>("NotePopupTitle"); }
-            set { this.SetPropertyValue<string>(value, "NotePopupTitle"); }
-        }
-
         private AddTeeSheetNotesPopup addTeeSheetNotesPopup { get; set; }
-
-        #endregion
 
         /// <summary>
         /// In edit mode the passed note object itself is bound, so edits in the popup change the
         /// caller's instance before saving.
         /// </summary>
         public AddTeeSheetNotesPopupViewModel(AddTeeSheetNotesPopup addTeeSheetNotesPopup, TeeSheetNote noteObj, EventHandler eventHandler)
+            : base(null, null, null)
         {
             this.eventHandler = eventHandler;
             this.addTeeSheetNotesPopup = addTeeSheetNotesPopup;
             if (noteObj != null)
             {
                 NotePopupTitle = "EDIT NOTE";
-                // Id stays 0 in add mode and is sent as such; after a save it takes the id the
-                // server returns.
                 this.Id = noteObj.Id;
                 this.NoteEndDate = noteObj.NoteEndDate;
                 this.NoteStartDate = noteObj.NoteStartDate;
                 this.Note = noteObj.Note;
                 this.TeeSheetNote = noteObj;
-
             }
             else
             {
-                NotePopupTitle = "ADD NOTE";
                 this.TeeSheetNote = new TeeSheetNote();
             }
             SaveNoteCommand = new DelegateCommand(AddEditNote);

@@ -49,7 +49,7 @@ namespace POSApp.ViewModels.Settings
             }
         }
 
-        private void DoOnActionSelection()
+        protected virtual void DoOnActionSelection()
         {
             // These IDs must match the ones built in PopulateStatusData. Any other ID does
             // nothing.
@@ -218,7 +218,7 @@ namespace POSApp.ViewModels.Settings
             GetTaxGroup();
             GetAccountType();
             InitialProcessFeeType();
-            POSDataAccess.GetArchiveClassTypeSettings(cId, isActive, async xx =>
+            GetClassTypeSettings(cId, isActive, async xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                 {
@@ -237,7 +237,7 @@ namespace POSApp.ViewModels.Settings
                          // A new collection is assigned, so the old rows are fully replaced, and a
                          // reload never appends duplicates.
                          this.ClassTypes = new ObservableCollection<ClassType>();
-                         foreach (var setting in response.Record.Settings)
+                         foreach (var setting in response.Record.Settings.Where(IsListed))
                          {
                              if (setting.IsMember)
                              {
@@ -262,6 +262,17 @@ namespace POSApp.ViewModels.Settings
                      }), new object[0]);
                 }
             });
+        }
+        /// <summary>
+        /// Fetches the classes this list shows: here the archived ones.
+        /// </summary>
+        protected virtual void GetClassTypeSettings(long courseId, bool isActive, Action<IRestResponse> callback)
+        {
+            POSDataAccess.GetArchiveClassTypeSettings(courseId, isActive, callback);
+        }
+        protected virtual bool IsListed(ClassType setting)
+        {
+            return true;
         }
         public void GetFrequency()
         {
@@ -547,7 +558,7 @@ namespace POSApp.ViewModels.Settings
             });
         }
 
-        public void PopulateStatusData()
+        public virtual void PopulateStatusData()
         {
             List<ActionStatus> acTypeList = new List<ActionStatus>();
             // The ID of each entry is what DoOnActionSelection switches on, and the text is only a
