@@ -22,6 +22,23 @@ namespace POSApp.Behaviours
             element.SetValue(CommandProperty, value);
         }
 
+        /// <summary>
+        /// Handed to the command when the view loads: a center view names here the section its
+        /// view model's ViewLoadedCommand opens first.
+        /// </summary>
+        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.RegisterAttached(
+            "CommandParameter", typeof(object), typeof(ViewLoaded), new PropertyMetadata(null));
+
+        public static object GetCommandParameter(DependencyObject element)
+        {
+            return element.GetValue(CommandParameterProperty);
+        }
+
+        public static void SetCommandParameter(DependencyObject element, object value)
+        {
+            element.SetValue(CommandParameterProperty, value);
+        }
+
         private static void OnCommandChanged(DependencyObject element, DependencyPropertyChangedEventArgs e)
         {
             if (element is FrameworkElement view && e.OldValue == null)
@@ -29,8 +46,9 @@ namespace POSApp.Behaviours
                 view.Loaded += (sender, args) =>
                 {
                     ICommand command = GetCommand(view);
-                    if (command != null && command.CanExecute(null))
-                        command.Execute(null);
+                    object parameter = GetCommandParameter(view);
+                    if (command != null && command.CanExecute(parameter))
+                        command.Execute(parameter);
                 };
             }
         }
