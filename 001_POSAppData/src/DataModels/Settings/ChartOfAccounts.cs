@@ -6,7 +6,7 @@ namespace POSApp.Data.DataModels.Settings
         public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
         public long? Id { get; set; }
         public string Name { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
+        public bool IsReadOnlyModeRow { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
         private ChartOfAccountsGreatPlainsExtension _backupGreatPlainsExtension;
         /// <summary>
         /// Keeps a copy of the Great Plains extension so that ResetGreatPlainsExtension can undo edits to it.

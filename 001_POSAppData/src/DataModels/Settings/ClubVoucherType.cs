@@ -10,7 +10,7 @@ namespace POSApp.Data.DataModels.Settings
         public long Id { get; set; }
         public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
+        public bool IsReadOnlyModeRow { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
         public bool IsShow { get; set; }
         public long? LiabilityChartOfAccountId { get; set; }
         public string Name { get; set; }

@@ -10,7 +10,7 @@ namespace POSApp.Data.DataModels.Settings
         public string Daytextofweek { get; set; }
         public string FirstTee { get; set; }
         public int ID { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
+        public bool IsReadOnlyModeRow { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
         public List<string> ListFirstTee { get; set; }
         public string NineteenthTee { get; set; }
         public string SelectedFirstTee { get; set; }

@@ -9,7 +9,7 @@ namespace POSApp.Data.DataModels.Settings
         public long? CourseID { get; set; }
         public string CourseName { get; set; }
         public long Id { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
+        public bool IsReadOnlyModeRow { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
         public long? PunchCardTypId { get; set; }
         public int? Quantity { get; set; }
         public long? RackRateID { get; set; }

@@ -6,7 +6,7 @@ namespace POSApp.Data.DataModels.Settings
         public int CourseId { get; set; }
         public string CourseName { get; set; }
         public long Id { get; set; }
-        public bool IsReadOnlyModeRow { get; set; }
+        public bool IsReadOnlyModeRow { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
         public long PunchCardTypeId { get; set; }
         public int Quantity { get; set; }
         public int? Rate { get; set; }

@@ -2,9 +2,10 @@ namespace POSApp.Data.DataModels.Settings
 {
     /// <summary>
     /// A settings row that can undo an edit: Backup keeps a copy of the row, Reset puts back every
-    /// property value saved by the last Backup call.
+    /// property value saved by the last Backup call. The read-only mode of the row is announced, so
+    /// the screen switches between showing and editing it.
     /// </summary>
-    public abstract class ResettableRow
+    public abstract class ResettableRow : Bindable
     {
         private object _backup;
         public void Backup()
