@@ -25,7 +25,7 @@ using static System.Net.Mime.MediaTypeNames;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class ActivityOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ActivityOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Properties
 

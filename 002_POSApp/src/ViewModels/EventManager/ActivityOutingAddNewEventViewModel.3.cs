@@ -27,7 +27,7 @@ using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class ActivityOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ActivityOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Properties
 

@@ -50,7 +50,7 @@ using System.Runtime.Remoting.Lifetime;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class ActivityOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ActivityOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         void OnSaveEventTimeLine(object obj)
         {

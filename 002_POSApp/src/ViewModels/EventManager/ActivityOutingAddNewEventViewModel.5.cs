@@ -27,7 +27,7 @@ using System.Security.RightsManagement;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class ActivityOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ActivityOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         private bool isEventValid()
         {

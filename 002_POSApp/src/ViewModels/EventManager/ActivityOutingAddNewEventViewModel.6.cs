@@ -42,7 +42,7 @@ using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels.EventManager
 {
-	public partial class ActivityOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+	public partial class ActivityOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
 	{
 		public ObservableCollection<EventTrackingTerminalLocation> TerminalLocations
 		{

@@ -2,7 +2,9 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
+using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.Repository;
+using RestSharp;
 using System;
 using System.Net;
 using System.Windows;
@@ -11,7 +13,7 @@ using System.Windows.Input;
 namespace POSApp.ViewModels.EventManager
 {
     /// <summary>
-    /// Adds a banquet.
+    /// Adds a banquet, or saves Eventobj when a derived popup edits one.
     /// </summary>
     public class AddEventPopupViewModel : ViewModelBase
     {
@@ -23,6 +25,10 @@ namespace POSApp.ViewModels.EventManager
         private bool isBusy;
 
         public event EventHandler AfterAdd;
+
+        public event EventHandler AfterEdit;
+
+        public BanquetEvent Eventobj { get; set; }
 
         public IEventAggregator EventAggregator { get; set; }
 
@@ -70,6 +76,11 @@ namespace POSApp.ViewModels.EventManager
             SaveCommand = new DelegateCommand(OnSave);
         }
 
+        protected virtual void AddEvent(object parameter, Action<IRestResponse> callback)
+        {
+            POSDataAccess.AddNewBanquetEvent(parameter, callback);
+        }
+
         /// <summary>
         /// Saves the event; the title and both dates are required, and the end may not come
         /// before the start.
@@ -89,7 +100,7 @@ namespace POSApp.ViewModels.EventManager
             var parameter = new
             {
                 CourseId = ApplicationData.Instance.SelectedCourse.ID,
-                ID = 0,
+                ID = Eventobj != null ? Eventobj.ID : 0,
                 Title = EventTitle.Trim(),
                 StartDate = EventStartDate,
                 EndDate = EventEndDate,
@@ -97,7 +108,7 @@ namespace POSApp.ViewModels.EventManager
                 EndTime = EventEndTime
             };
             IsBusy = true;
-            POSDataAccess.AddNewBanquetEvent(parameter, xx =>
+            AddEvent(parameter, xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
@@ -116,7 +127,11 @@ namespace POSApp.ViewModels.EventManager
                     AlertManager.ShowAlert(result.SelectToken("Message")?.ToString(), null, 2000);
                     if (result.SelectToken("Status")?.ToString() == "1")
                     {
-                        AfterAdd?.Invoke(null, null);
+                        if (Eventobj == null)
+                        {
+                            AfterAdd?.Invoke(null, null);
+                        }
+                        AfterEdit?.Invoke(null, null);
                     }
                 }));
             });

@@ -1,19 +1,7 @@
-using Microsoft.Practices.Prism.Commands;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using POSApp.Common;
 using POSApp.Data.DataModels.EventManager;
-using POSApp.Data.Repository;
 using POSApp.DialogWindows.SpecialEvent;
-using Microsoft.Practices.Prism;
-using POSApp.ViewModels.Report;
-using RestSharp;
-using System;
-using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
-using System.Net;
 using System.Windows;
-using System.Windows.Input;
 
 namespace POSApp.ViewModels.EventManager
 {
@@ -21,131 +9,19 @@ namespace POSApp.ViewModels.EventManager
     /// Archived banquet list, loaded a page at a time; opens and restores banquets.
     /// </summary>
     [Export(typeof(ArchivedBanquetManagerViewModel))]
-    public class ArchivedBanquetManagerViewModel : DataGridViewModelBase
+    public class ArchivedBanquetManagerViewModel : EventListManagerViewModelBase
     {
-        private BanquetAddNewEventWindow eventWindow;
-
-        public ICommand UnArchiveCommand { get; set; }
-
         [ImportingConstructor]
         public ArchivedBanquetManagerViewModel()
+            : base("Banquet", true)
         {
-            this.isPaged = true;
-            this.PageSize = 50;
-            this.APIIsArchived = true;
-            this.UnArchiveCommand = new DelegateCommand<object>(this.OnUnArchiveEvent);
         }
 
-        protected override void SetDefaultParams()
+        protected override Window CreateEventWindow(BanquetEvent banquetEvent)
         {
-            this.SearchText = string.Empty;
-            this.StartDate = null;
-            this.EndDate = null;
-        }
-
-        public override void ExecuteDataLoad()
-        {
-            this.SpinnerVisibility = Visibility.Visible;
-            BanquetEventParams request = new BanquetEventParams(ApplicationData.Instance.SelectedCourse.Club.ClubId, "Banquet", !string.IsNullOrEmpty(this.APISearchText) ? this.APISearchText.Trim() : string.Empty, this.APIStartDate, this.APIEndDate, this.pageSize, this.pageToLoad, this.APIIsArchived);
-            try
-            {
-                this.CurrentDataLoadRequestHandle = POSDataAccess.GetBanquetEventList(request, xx =>
-                {
-                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                    {
-                        this.LogoutonUnAuthorizedAccess();
-                        return;
-                    }
-                    if (xx.StatusCode == HttpStatusCode.OK)
-                    {
-                        BanquetEventResponse result = JsonConvert.DeserializeObject<BanquetEventResponse>(xx.Content);
-                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                        {
-                            if (result.Status == 1)
-                            {
-                                if (this.DataSource == null)
-                                {
-                                    this.DataSource = new ObservableCollection<object>();
-                                }
-                                this.DataSource.AddRange(new ObservableCollection<object>(result.Record.Events));
-                                this.CurrentPage = result.Page;
-                                this.TotalPages = result.TotalPages;
-                            }
-                            this.ShowViewComponents();
-                            this.SpinnerVisibility = Visibility.Collapsed;
-                        }));
-                    }
-                    else if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
-                    {
-                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                        {
-                            this.ShowViewComponents();
-                            this.SpinnerVisibility = Visibility.Collapsed;
-                        }));
-                    }
-                    else
-                    {
-                        this.SpinnerVisibility = Visibility.Collapsed;
-                        MessageBox.Show("Something went wrong");
-                    }
-                });
-            }
-            catch (Exception ex)
-            {
-                this.HandleExceptionErrorMessage(true, ex);
-            }
-        }
-
-        public override void OnViewEdit(object obj)
-        {
-            eventWindow = new BanquetAddNewEventWindow(obj as BanquetEvent, this.EventAggregator);
+            BanquetAddNewEventWindow eventWindow = new BanquetAddNewEventWindow(banquetEvent, this.EventAggregator);
             eventWindow.viewModel.AfterEdit += this.ViewModel_AfterEdit;
-            eventWindow.Owner = Application.Current.MainWindow;
-            eventWindow.ShowDialog();
-        }
-
-        private void ViewModel_AfterEdit(object sender, EventArgs e)
-        {
-            Application.Current.Dispatcher.BeginInvoke((Action)(() => this.LoadFirstPageWithCurrentParams()));
-        }
-
-        private void OnUnArchiveEvent(object obj)
-        {
-            BanquetEvent banquetEvent = obj as BanquetEvent;
-            if (banquetEvent == null || MessageBox.Show("Are you sure, you want to UnArchive '" + banquetEvent.Title + "' ?", "Confirm UnArchive", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
-                return;
-            this.SpinnerVisibility = Visibility.Visible;
-            POSDataAccess.UnArchiveEvent(banquetEvent.ID, HandleListChange);
-        }
-
-        /// <summary>
-        /// Shows the server's message and reloads the list when it reports Status 1.
-        /// </summary>
-        private void HandleListChange(IRestResponse xx)
-        {
-            if (xx.StatusCode == HttpStatusCode.Unauthorized)
-            {
-                this.LogoutonUnAuthorizedAccess();
-            }
-            else if (xx.StatusCode == HttpStatusCode.OK)
-            {
-                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                {
-                    JObject jobject = JObject.Parse(xx.Content);
-                    AlertManager.ShowAlert(jobject.SelectToken("Message")?.ToString());
-                    if (jobject.SelectToken("Status")?.ToString() == "1")
-                    {
-                        this.LoadFirstPageWithCurrentParams();
-                    }
-                    this.SpinnerVisibility = Visibility.Collapsed;
-                }));
-                return;
-            }
-            else
-            {
-                MessageBox.Show("Something went wrong");
-            }
-            this.SpinnerVisibility = Visibility.Collapsed;
+            return eventWindow;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace POSApp.ViewModels.EventManager
     using System.Net;
     using System.Windows;
 
-    public partial class BanquetAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class BanquetAddNewEventViewModel : AddNewEventViewModelBase, IPartImportsSatisfiedNotification
     {
         void OnViewLoadEventTimeLine()
         {

@@ -19,7 +19,7 @@ using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Golf Outing Properties
         /// <summary>

@@ -26,7 +26,7 @@ using System.Net;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
 
         private bool isEventValid()

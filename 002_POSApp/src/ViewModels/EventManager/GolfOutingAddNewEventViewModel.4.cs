@@ -14,7 +14,7 @@ using System.Windows;
 namespace POSApp.ViewModels.EventManager
 {
 
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Grows or shrinks the second fee-row list to match TypeOfGolfers_v2, which must be

@@ -23,7 +23,7 @@ using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         public void OnAddToSheetAddOns()
         {

@@ -35,7 +35,7 @@ using WebClient = System.Net.WebClient;
 
 namespace POSApp.ViewModels.EventManager;
 
-public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
 {
     private void LoadPayments()
     {

@@ -21,7 +21,7 @@ using Microsoft.Practices.Prism;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
 
         /// <summary>

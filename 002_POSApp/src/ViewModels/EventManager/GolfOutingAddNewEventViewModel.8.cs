@@ -17,7 +17,7 @@ using POSApp.Extensions;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         void OnEditEventVenueSchedule(EventVenueScheduleData eventVenueScheduleData)
         {

@@ -22,7 +22,7 @@ namespace POSApp.ViewModels.EventManager
     using POSApp.ViewModels.Settings;
     using POSApp.Data.DataModels;
 
-    public partial class GolfOutingAddNewEventViewModel : POSApp.ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
         private ViewDesignType viewDesignType;
         private List<EventVenueResourcesAndTypes> venuesList;

@@ -50,7 +50,7 @@ using static POSApp.Data.DataModels.EventManager.GolfLeagueEditResponse;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class GolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification, IEventAddOnsViewModel, IEventSheetViewModel
     {
         private decimal _Applied;
         private string _FirstName;
@@ -1059,8 +1059,6 @@ namespace POSApp.ViewModels.EventManager
 
         private EventProductsClass SelectedMenuItem;
 
-        private EventProductsClass SelectedEvent;
-
         private string registrationLocation;
         public string RegistrationLocation
         {
@@ -1143,6 +1141,16 @@ namespace POSApp.ViewModels.EventManager
         {
             get { return displaySequence; }
             set { displaySequence = value; RaisePropertyChanged("DisplaySequence"); }
+        }
+
+        protected override ObservableCollection<EventTimeLineDetails> AddOnsTimeline
+        {
+            get { return GolfEventTimeLine; }
+        }
+
+        protected override void SearchMenuItems()
+        {
+            OnSearch();
         }
 
         private bool isBusy;
@@ -1472,73 +1480,6 @@ namespace POSApp.ViewModels.EventManager
                 }
 
         /// <summary>
-        /// Id 0 marks the instruction as new; the department name is trimmed so later lookups by
-        /// name match.
-        /// </summary>
-        private void OnAddNewDepartment()
-        {
-            IsBusy = true;
-            var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            POSDataAccess.AddEventInstructionData(new { id = 0, eventId = Eventobj.ID, department = SelectedDepartmentInstruction.DeprtmentName.Trim(), Instructions = Instruction }, (IRestResponse xx) =>
-            {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        IsBusy = false;
-
-                    }));
-                }
-                else
-                {
-                    HandleResponseMessage("Something went wrong", null);
-                }
-                // This reload runs for every status except Unauthorized, and it runs on the
-                // callback thread rather than through the Dispatcher.
-                InstructionListPopulate();
-            });
-        }
-
-        private void OnRemoveDepartment()
-        {
-
-
-            var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            // The record is found by department name (trimmed, case-insensitive) plus the exact
-            // instruction text. If nothing matches, FirstOrDefault yields 0 and that id is sent.
-            var id = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase) && x.Instructions == Instruction).Select(s => s.Id).FirstOrDefault();
-
-            var eventId = InstructionId;
-            // The list is reloaded and the inputs reset only on OK, and only on the UI thread.
-            POSDataAccess.DeleteInstruction(id, xx =>
-            {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        IsBusy = false;
-                        InstructionListPopulate();
-                        Reset();
-                    }));
-                }
-                else
-                {
-                    HandleResponseMessage("Something went wrong", null);
-                }
-            });
-        }
-
-        /// <summary>
         /// Builds a comma-joined string of the selected hole-group keys. With "A" and "B" selected,
         /// the loop yields "A,B," and the trailing comma is then removed, leaving "A,B". A key
         /// already contained as text in the string is skipped.
@@ -1765,212 +1706,6 @@ namespace POSApp.ViewModels.EventManager
         }
 
         /// <summary>
-        /// Loads an add-on line into the add-on entry fields for editing, matching its saved
-        /// department, sub-department, category and item names back to the lists.
-        /// </summary>
-        public void OnEditAddOnsEventItem(object itemevent)
-        {
-            IsEditModeOnAddOns = true;
-            SelectedAddOnsEventProduct = itemevent as EventProductsClass;
-            SelectedAddOnsDepartment = Department.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Department);
-            SelectedAddOnsSubDepartment = SubDepartment.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.SubDepartment);
-            SelectedAddOnsCategory = Category.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Category);
-            SelectedAddOnsProduct = Product.FirstOrDefault(x => x.Name == SelectedAddOnsEventProduct.Item);
-            QuantityAddOns = SelectedAddOnsEventProduct.Quantity;
-            TotalCostAddOns = SelectedAddOnsEventProduct.SubTotal;
-            SelectedAddOnMealType = SelectedAddOnsEventProduct.MealType;
-            SelectedGratuityApplicableAddOns = SelectedAddOnsEventProduct.GratuityApplicable;
-            SellingPriceAddOns = SelectedAddOnsEventProduct.UnitPrice;
-            RemarksAddOns = SelectedAddOnsEventProduct.PreparationInstructions;
-        }
-
-        /// <summary>
-        /// Deletes an add-on line after confirmation and reloads the add-ons.
-        /// </summary>
-        private void OnDeleteAddOnsEventItem(object obj)
-        {
-            var data = obj as EventProductsClass;
-            if (MessageBox.Show("Do you want delete item?", "Fenvoria", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) != MessageBoxResult.Yes)
-                return;
-            POSDataAccess.DeleteItemFromAddOnsEventList(new { itemId = data.Id }, (xx) =>
-            {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        IsBusy = false;
-                        RefreshAddOns();
-                        IsEditModeOnAddOns = false;
-                        AlertManager.ShowAlert("Item deleted successfully", null, 2000);
-                    }));
-                }
-                else
-                {
-                    MessageBox.Show("Something went wrong");
-                }
-            });
-        }
-
-        /// <summary>
-        /// IsSuccess is checked only after the modal closes. AfterEdit also reloads instructions
-        /// during editing, so the list stays current while the popup is open.
-        /// </summary>
-        private void OnOpenManageDepartment()
-        {
-            ManageDepartmentPopup window = new ManageDepartmentPopup(Eventobj,null);
-            window.viewModel.AfterEdit += ViewModel_AfterEdit;
-            window.Owner = Application.Current.MainWindow;
-            window.ShowDialog();
-            if (window.viewModel.IsSuccess)
-            {
-                DepartmentName = string.Empty;
-            InstructionListPopulate();
-            }
-        }
-
-        /// <summary>
-        /// The file name gets a ddMMyyhhmmss stamp so repeated downloads don't overwrite each
-        /// other. The hh format is 12-hour, so two downloads exactly twelve hours apart on the same
-        /// day produce the same name.
-        /// </summary>
-        private void OnDownloadGolfOutingEvent()
-        {
-            string pathDownload;
-            string url;
-            // Download is disabled until the completion handler runs, which keeps a second click
-            // from starting a parallel download.
-            IsDownloadEnable = false;
-            try
-            {
-                string UserName = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-                pathDownload = Path.Combine(UserName, "Downloads");
-
-                pathDownload = pathDownload + "\\Event Function Sheet Download" + DateTime.Now.ToString("ddMMyyhhmmss") + ".pdf";
-                url = RestConfig.EndPoint + RestConfig.EventsdownloadFunctionSheet + "?id=" + Eventobj.ID.ToString();
-
-                IsBusy = true;
-                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                {
-
-                    // The API key, user token and POS version are sent as headers on this raw
-                    // WebClient call, just as the REST client requests send them.
-                    WebClient webClient = new WebClient { Headers = { { RestConfig.ApiKey, RestConfig.ApiKeyValue }, { RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue }, { RestConfig.POSVersionKey, RestConfig.POSVersionValue } } };
-                    // The handler runs whether the download succeeded, failed or was cancelled. It
-                    // always announces completion and opens the file path, then turns Download
-                    // back on.
-                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler((object sender, AsyncCompletedEventArgs e) =>
-                    {
-                        IsBusy = false;
-                        AlertManager.ShowAlert("download complete", null, 2000);
-                        System.Diagnostics.Process.Start(pathDownload);
-
-                        IsDownloadEnable = true;
-                        return;
-                    });
-
-
-                    webClient.DownloadFileAsync(new Uri(url), pathDownload);
-                }));
-            }
-            catch (Exception ex)
-            {
-            }
-        }
-
-        /// <summary>
-        /// Sends the invoice together with OnlinePaymentLink for the current event. Both Status
-        /// outcomes show the server's Message for two seconds and clear IsBusy. A 401 logs the user
-        /// out, and any other non-200 response goes to the shared error handler.
-        /// </summary>
-        private void EmailGolfOutingEventInvoice()
-        {
-            IsBusy = true;
-
-            POSDataAccess.EmailInvoice(Eventobj.ID, OnlinePaymentLink, response =>
-            {
-                if (response.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (response.StatusCode == HttpStatusCode.OK)
-                {
-                    JContainer Jdata = (JContainer)JsonConvert.DeserializeObject(response.Content);
-                    // Status is read as a JSON integer; the cast to long relies on Json.NET
-                    // storing whole numbers as Int64.
-                    long statusCode = (long)(((JValue)Jdata.SelectToken(@"Status")).Value);
-                    if (statusCode == 0)
-                    {
-                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                        {
-
-                            IsBusy = false;
-                            AlertManager.ShowAlert(((JValue)Jdata.SelectToken(@"Message")).ToString(), null, 2000);
-
-                        }));
-                    }
-                    else
-                    {
-                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                        {
-
-                            IsBusy = false;
-                            AlertManager.ShowAlert(((JValue)Jdata.SelectToken(@"Message")).ToString(), null, 2000);
-
-                        }));
-                    }
-                }
-                else
-                {
-                    HandleUnprocessableResponseErrorMessage(true, null);
-                }
-            }); 
-        }
-
-        private void OnClear(object obj)
-        {
-            var selectedobj = obj as GolfleagueFeeType;
-
-            // Rows are matched by Id, so rows added locally that share a default Id match the
-            // first one found, not necessarily the row that was clicked.
-            var item = GolfleagueFeeTypesList.Where(x => x.Id == selectedobj.Id).FirstOrDefault();
-            if (item is object)
-            {
-                decimal? getPricePerGolfer = default;
-                decimal? getTotalLeagueFee = default;
-                // A row with a null price or golfer count gives a null product, and subtracting
-                // null sets TotalLeagueFee to null.
-                getPricePerGolfer = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek) * item.PricePerGolfer;
-
-                getTotalLeagueFee = getPricePerGolfer * (decimal?)(item.TotalGolfers);
-                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - getTotalLeagueFee;
-            }
-            // Runs even when no matching row is found, and a null TotalGolfers makes
-            // GolfersPerWeek null.
-            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
-
-            selectedobj.Title = null;
-            selectedobj.TotalGolfers = null;
-            selectedobj.PricePerGolfer = null;
-            selectedobj.IncludeCart = false;
-            selectedobj.TotalCarts = null;
-            selectedobj.PricePerCart = null;
-            // Rates and class rules are cleared along with the selections so a blank row carries
-            // no pricing.
-            selectedobj.TaxExempt = false;
-            selectedobj.RackRateId = null;
-            selectedobj.ClassRuleId = null;
-            selectedobj.SelectedRackLeagueRates = null;
-            selectedobj.SelectedClassRateItem = null;
-
-        }
-
-        /// <summary>
         /// Only the second contact can be removed. FirstName and LastName are shared by both
         /// contacts, so clearing them here also clears the values last set for the first contact.
         /// </summary>
@@ -2137,15 +1872,6 @@ namespace POSApp.ViewModels.EventManager
         {
             get { return address2; }
             set { address2 = value; RaisePropertyChanged("Address2"); }
-        }
-
-        /// <summary>
-        /// Raised by the department dialog after each edit, so the list behind it stays current
-        /// while the dialog is still open.
-        /// </summary>
-        private void ViewModel_AfterEdit(object sender, EventArgs e)
-        {
-            InstructionListPopulate();
         }
 
         /// <summary>

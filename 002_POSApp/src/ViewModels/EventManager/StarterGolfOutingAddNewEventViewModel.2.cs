@@ -30,7 +30,7 @@ using POSApp.Views.Settings;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class StarterGolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterGolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         #region command        
         public ICommand DownloadAttachmentCommand { get; set; }

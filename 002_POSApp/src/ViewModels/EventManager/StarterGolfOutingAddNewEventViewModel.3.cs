@@ -53,7 +53,7 @@ using AuthorizeNet.Api.Controllers.Bases;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class StarterGolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterGolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Sends the invoice together with OnlinePaymentLink for the current event. Both Status

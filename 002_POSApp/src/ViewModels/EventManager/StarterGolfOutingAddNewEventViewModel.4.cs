@@ -22,7 +22,7 @@ using FileHelpers;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class StarterGolfOutingAddNewEventViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
+    public partial class StarterGolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
 
         private bool isEventValid()

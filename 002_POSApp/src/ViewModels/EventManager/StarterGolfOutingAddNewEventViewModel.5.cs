@@ -22,7 +22,7 @@ using System.Windows.Controls;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class StarterGolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterGolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
 
         #region [Instruction CRUD Operation]

@@ -27,7 +27,7 @@ using Newtonsoft.Json.Linq;
 
 namespace POSApp.ViewModels.EventManager
 {
-    public partial class StarterGolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterGolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
 
         /// <summary>

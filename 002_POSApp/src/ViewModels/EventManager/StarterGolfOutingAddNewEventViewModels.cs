@@ -30,7 +30,7 @@ namespace POSApp.ViewModels.EventManager
 
     #endregion Using
 
-    public partial class StarterGolfOutingAddNewEventViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterGolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Details View Properties and Command
 
