@@ -154,7 +154,7 @@ namespace POSApp.ViewModels
             }
         }
 
-        private double getTotalAmount()
+        protected double getTotalAmount()
         {
             return this.PlayerList.Sum(p => p.SelectPricePlan != null ? p.SelectPricePlan.Price : 0);
         }
@@ -175,7 +175,7 @@ namespace POSApp.ViewModels
             }
         }
 
-        private void SetTeeSheetSettins()
+        protected void SetTeeSheetSettins()
         {
             this.PlrSerialNumLst = new ObservableCollection<PlayerNum>();
             for (int i = 1; i <= 6; i++)
@@ -272,7 +272,7 @@ namespace POSApp.ViewModels
 
         #endregion
 
-        private void OnSearchCustomer(PlayerDetail playerDetail)
+        protected void OnSearchCustomer(PlayerDetail playerDetail)
         {
             AddSelectCustomerPopupView addSelectCustomerPopupView = new AddSelectCustomerPopupView(null, null, this.EventAggregator);
             addSelectCustomerPopupView.ShowDialog();
@@ -425,7 +425,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// The hole group name of HoleGroup (1 front, 2 back, 3 middle).
         /// </summary>
-        private string GetHoleGroupBasedOnNumber()
+        protected string GetHoleGroupBasedOnNumber()
         {
             return HoleGroup == (int)HolesGroupEnum.BACK ? "back" : HoleGroup == (int)HolesGroupEnum.MIDDLE ? "middle" : "front";
         }
@@ -434,7 +434,7 @@ namespace POSApp.ViewModels
         /// Shows the shotgun disclaimer when the booking's times overlap a shotgun booking of the
         /// same hole group.
         /// </summary>
-        private void CheckIfBookingIsInShotGunSlot(string startTime, string endTime, string holeGroup)
+        protected void CheckIfBookingIsInShotGunSlot(string startTime, string endTime, string holeGroup)
         {
             if (!DateTime.TryParse(startTime, out var start) || !DateTime.TryParse(endTime, out var end)) return;
             var hit = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeShotGunBookingSlots?
@@ -447,7 +447,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// The time pickers step by the tee sheet interval.
         /// </summary>
-        private void SetIntervalForTimePicker()
+        protected void SetIntervalForTimePicker()
         {
             SelectedDateScheduleInterval = TimeSpan.FromMinutes(Interval);
         }

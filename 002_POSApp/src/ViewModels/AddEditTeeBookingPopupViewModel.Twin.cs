@@ -26,6 +26,23 @@ namespace POSApp.ViewModels
 {
     public partial class AddEditTeeBookingPopupViewModel
     {
+        /// <summary>
+        /// For TeeBookingAddEditPopupViewModel, the same popup opened from its own window: its
+        /// constructors fill the members held here.
+        /// </summary>
+        protected AddEditTeeBookingPopupViewModel()
+        {
+            _shotGunDisclaimerVisibility = System.Windows.Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Closes the window this popup was opened in (the twin popup has its own window).
+        /// </summary>
+        protected virtual void ClosePopupWindow()
+        {
+            addEditTeeBookingPopupView?.Close();
+        }
+
         public event EventHandler<LoadEventArgs> LoadAfterPasteEvent;
 
         public void LoadAddEditBookingData1(DateTime teeDate, object reservedTeeBooking)
@@ -241,7 +258,16 @@ namespace POSApp.ViewModels
             }
         }
 
-        private async Task LoadAddBookingWindow(int holeGroup, DateTime startTime, DateTime endTime)
+        private Task LoadAddBookingWindow(int holeGroup, DateTime startTime, DateTime endTime)
+        {
+            return LoadAddBookingWindow(reserveTeeViewModelObj, EventAggregator, () => IsBusy = false, holeGroup, startTime, endTime);
+        }
+
+        /// <summary>
+        /// Opens the tee sheet's new booking window for the slot, one at a time; the booking popups
+        /// share it. onOpen runs when the window is about to be built.
+        /// </summary>
+        internal static async Task LoadAddBookingWindow(ReserveTeeViewModel reserveTeeViewModelObj, Microsoft.Practices.Prism.Events.IEventAggregator EventAggregator, Action onOpen, int holeGroup, DateTime startTime, DateTime endTime)
         {
             Telerik.Windows.Controls.RadWindow window;
             await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -258,7 +284,7 @@ namespace POSApp.ViewModels
                         return;
                     }
                 }
-                IsBusy = false;
+                onOpen();
 
                 var view = new AddEditBookingPopup(reserveTeeViewModelObj, EventAggregator);
 
@@ -1883,7 +1909,7 @@ namespace POSApp.ViewModels
             reserveTeeViewModelObj.ChangeTeeBookingStatusOfBooking(teeBookingData, POSApp.Notations.TeeBookingStatus.CheckedIn, changed =>
             {
                 IsBusy = false;
-                addEditTeeBookingPopupView?.Close();
+                ClosePopupWindow();
                 if (changed != null)
                 {
                     reserveTeeViewModelObj.CheckinTeeBookingToPOSOrder(changed, true);
@@ -1894,7 +1920,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Checks in the unchanged booking of the given tee booking slot.
         /// </summary>
-        private void CheckinBooking(int teeCheckInId)
+        protected void CheckinBooking(int teeCheckInId)
         {
             InitiateCheckinTeeBookingToPOSOrder(reserveTeeViewModelObj.GetTeeBooking(teeCheckInId));
         }
@@ -1902,7 +1928,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Checks in the unchanged booking of the given tee booking slot and starts its quick payment.
         /// </summary>
-        private void QuickPayBooking(int teeCheckInId)
+        protected void QuickPayBooking(int teeCheckInId)
         {
             var teeBooking = reserveTeeViewModelObj.GetTeeBooking(teeCheckInId);
             if (teeBooking == null) return;
@@ -1910,7 +1936,7 @@ namespace POSApp.ViewModels
             reserveTeeViewModelObj.ChangeTeeBookingStatusOfBooking(teeBooking, POSApp.Notations.TeeBookingStatus.CheckedIn, changed =>
             {
                 IsBusy = false;
-                addEditTeeBookingPopupView?.Close();
+                ClosePopupWindow();
                 if (changed != null)
                 {
                     reserveTeeViewModelObj.QuickCheckinTeeBooking(changed, true);
@@ -1922,7 +1948,7 @@ namespace POSApp.ViewModels
         /// Splits each player of the booking into a booking of their own, closes the dialog and
         /// reloads the tee sheet.
         /// </summary>
-        private void SplitBooking(long bookingId, bool isVirtual, DateTime? teeDate)
+        protected void SplitBooking(long bookingId, bool isVirtual, DateTime? teeDate)
         {
             var split = new TeeBookingSplit
             {
@@ -1949,7 +1975,7 @@ namespace POSApp.ViewModels
                 }
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    addEditTeeBookingPopupView?.Close();
+                    ClosePopupWindow();
                     reserveTeeViewModelObj?.GetData(null, false);
                 }));
             });

@@ -41,7 +41,7 @@ namespace POSApp.ViewModels
     public partial class AddEditTeeBookingPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
         private AddEditTeeBookingPopupView addEditTeeBookingPopupView;
-        private ReserveTeeViewModel reserveTeeViewModelObj;
+        protected ReserveTeeViewModel reserveTeeViewModelObj;
 
         #region Import services using MEF.
         /// <summary>
@@ -86,14 +86,14 @@ namespace POSApp.ViewModels
         /// notification. Hidden keeps the control's layout space, unlike Collapsed.
         /// </summary>
         private System.Windows.Visibility sendConfirmationTextVisibility = ApplicationData.Instance.Settings.IsTextMessagingEnabled ? System.Windows.Visibility.Visible : System.Windows.Visibility.Hidden;
-        private POSApp.Data.DataModels.Settings.RACKRate RackRateObject { get; set; }
+        protected POSApp.Data.DataModels.Settings.RACKRate RackRateObject { get; set; }
         public System.Windows.Visibility SendConfirmationTextVisibility
         {
             get { return sendConfirmationTextVisibility; }
             set { sendConfirmationTextVisibility = value; }
         }
 
-        private POSApp.Data.DataModels.Settings.ClassRuleInfo ClasskRateObject { get; set; }
+        protected POSApp.Data.DataModels.Settings.ClassRuleInfo ClasskRateObject { get; set; }
 
         private TeeSheetSettingsViewModel _teeSheetSettings;
         public TeeSheetSettingsViewModel TeeSheetSettings
@@ -114,12 +114,12 @@ namespace POSApp.ViewModels
         public DateTime SelectedDate { get; set; }
         public int Interval { get; set; }
         public int NumberOfSlots { get; set; }
-        customAppt EditObj { get; set; }
+        protected customAppt EditObj { get; set; }
 
         public int NumOfHolesChecked { get; set; }
         public bool IsEdit { get; set; }
 
-        List<PriceInfo> DefaultPricePlans { get; set; }
+        protected List<PriceInfo> DefaultPricePlans { get; set; }
         private int OrganiserCustomerId { get; set; }
         private int holeGroup = 0;
         /// <summary>
@@ -140,7 +140,7 @@ namespace POSApp.ViewModels
                 this.RaisePropertyChanged("HoleGroup");
             }
         }
-        private bool IsAddTeeBookingButtonEnabled { get; set; }
+        protected bool IsAddTeeBookingButtonEnabled { get; set; }
         public TimeSpan ScheduleEndTime { get; set; }
         public TimeSpan SelectedDateScheduleStartTime { get; set; }
         public TimeSpan SelectedDateScheduleEndTime { get; set; }
@@ -717,7 +717,7 @@ namespace POSApp.ViewModels
         /// The field has the same name as its type, which is why the type is written fully
         /// qualified here and in the constructor.
         /// </summary>
-        private POSApp.Data.DataModels.Settings.TeeRotationSchedule TeeRotationSchedule;
+        protected POSApp.Data.DataModels.Settings.TeeRotationSchedule TeeRotationSchedule;
 
         #endregion
         #region Event Raising

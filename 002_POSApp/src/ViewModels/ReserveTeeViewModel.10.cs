@@ -20,7 +20,7 @@ using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         public void InitiateShotGunBooking(int holeGroup)
         {

@@ -20,7 +20,7 @@ namespace POSApp.ViewModels
 
     #endregion
 
-    public partial class ReserveTeeViewModel : POSApp.ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Private Methods
         

@@ -14,7 +14,7 @@ using static Telerik.Windows.Controls.CollectionExtensions;
 namespace POSApp.ViewModels
 {
     // ====================================================================================================================================
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         // ================================================================================================================================
         public RelayCommand DistributionButtonClick { get { return new RelayCommand(p => DistributionEngineInfo((long)p)); } } // 4.3.3

@@ -6,7 +6,7 @@ using Telerik.Windows.Controls;
 
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Delegates
         /// <summary>

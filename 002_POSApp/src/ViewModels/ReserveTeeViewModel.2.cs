@@ -14,7 +14,7 @@ using POSApp.Views;
 namespace POSApp.ViewModels
 {
 
-    public partial class ReserveTeeViewModel : ViewModelBase,
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase,
         IPartImportsSatisfiedNotification
     {
 

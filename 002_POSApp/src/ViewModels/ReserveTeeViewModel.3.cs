@@ -11,7 +11,7 @@ using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         private void CreateAppointmentsBack(List<TeeBookingSlot> dataItem)
         {

@@ -9,7 +9,7 @@ using POSApp.Models;
 
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         private void LoadMultiCheckinUi(TeeBlockSlot slot)
         {

@@ -28,7 +28,7 @@ using HttpStatusCode = System.Net.HttpStatusCode;
 
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Checks a group in through the register service; on success it prints starter slips and

@@ -49,7 +49,7 @@ using System.Net;
 using AuthorizeNet;
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         #region function     
 

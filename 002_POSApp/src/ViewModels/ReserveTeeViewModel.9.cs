@@ -16,7 +16,7 @@ using System.Windows.Controls;
 
 namespace POSApp.ViewModels
 {
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Loads every rate list for SelectedDate and the current course, then fills them on the UI

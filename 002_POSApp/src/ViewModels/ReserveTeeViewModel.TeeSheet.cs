@@ -137,35 +137,6 @@ namespace POSApp.ViewModels
                 .Concat(CreateShotGunBookingSlotsMiddle(shotGuns.Where(s => IsHoleGroup(s.HoleGroup, "middle")).ToList())));
         }
 
-        /// <summary>
-        /// The exclamation icon marks a booking that still has an anonymous player.
-        /// </summary>
-        public Visibility GetExclamationiconVisibility(customAppt bkng)
-        {
-            return bkng.MemBerList != null && bkng.MemBerList.Any(m => m.IsAnonymous) ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        /// <summary>
-        /// The clock icon marks virtual bookings only.
-        /// </summary>
-        public Visibility GetClockiconVisibility(customAppt bkng)
-        {
-            return bkng.IsVirtual ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        /// <summary>
-        /// The repeat icon shows whenever the booking has a repetition rule.
-        /// </summary>
-        public Visibility GetTwoCirclingArrowsnVisibility(customAppt bkng)
-        {
-            return bkng.TeeBookingRepetitionRule != null ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        public Visibility GetNoteIconVisibility(customAppt bkng)
-        {
-            return string.IsNullOrWhiteSpace(bkng.Notes) ? Visibility.Collapsed : Visibility.Visible;
-        }
-
         private static bool IsHoleGroup(string holeGroup, string name)
         {
             return string.Equals(holeGroup, name, StringComparison.OrdinalIgnoreCase);
@@ -179,28 +150,6 @@ namespace POSApp.ViewModels
             Appointments = new ObservableCollection<customAppt>(frontTeeBookings ?? new List<customAppt>());
             AppointmentsBack = new ObservableCollection<customAppt>(BackTeeBookings ?? new List<customAppt>());
             AppointmentsMiddle = new ObservableCollection<customAppt>(MiddleTeeBookings ?? new List<customAppt>());
-        }
-
-        /// <summary>
-        /// Recounts the cached tee sheet's bookings by status after the cache has been changed.
-        /// </summary>
-        public void ShowTeeBookingStatusCounts()
-        {
-            var record = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record;
-            if (record?.TeeBookings == null) return;
-            record.AllTeeBookings = record.TeeBookings.Count;
-            record.AllReservedTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Reserved);
-            record.AllCheckedInTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.CheckedIn);
-            record.AllCancelledTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Cancelled);
-        }
-
-        /// <summary>
-        /// The booking that the tee booking slot of the given id belongs to, or null.
-        /// </summary>
-        public TeeBooking GetTeeBooking(int teeBookingSlotId)
-        {
-            return ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeBookingSlots?
-                .FirstOrDefault(s => s.ID == teeBookingSlotId)?.TeeBooking?.FirstOrDefault();
         }
 
         /// <summary>
@@ -309,12 +258,6 @@ namespace POSApp.ViewModels
             });
         }
 
-        public void SendTeeBookingEmail(customAppt appointment)
-        {
-            if (appointment == null) return;
-            POSDataAccess.TeeBookingSendEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
-        }
-
         public void SendTeeBookingText(customAppt appointment)
         {
             if (appointment == null) return;
@@ -326,40 +269,6 @@ namespace POSApp.ViewModels
             if (appointment == null) return;
             POSDataAccess.TeeBookingSendTextAndEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
         }
-        /// <summary>
-        /// Tells the user what the server answered to a confirmation sent again.
-        /// </summary>
-        private void AfterSend(IRestResponse response)
-        {
-            if (response.StatusCode == HttpStatusCode.Unauthorized)
-            {
-                LogoutonUnAuthorizedAccess();
-                return;
-            }
-            if (response.StatusCode != HttpStatusCode.OK)
-            {
-                HandleUnprocessableResponseErrorMessage(true, response);
-                return;
-            }
-            var result = JsonConvert.DeserializeObject<BaseResponseBody>(response.Content);
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => Telerik.Windows.Controls.RadWindow.Alert(result?.Message ?? string.Empty)));
-        }
-
-        /// <summary>
-        /// Opens the refund window of the booking's order, offering only a raincheck voucher.
-        /// </summary>
-        public void ViewRaincheckRefundOrderForTeeBooking(customAppt appointment)
-        {
-            if (appointment?.OrderId == null)
-            {
-                AlertManager.ShowAlert("This booking has no order to refund.");
-                return;
-            }
-            var refundPopup = new POSApp.DialogWindows.MultiRefundOrderPopup(appointment.OrderId.Value);
-            refundPopup.viewModel.IsRaincheckFromTeeSheet = true;
-            refundPopup.ShowDialog();
-        }
-
         /// <summary>
         /// Shows or hides the front schedule as its check box says.
         /// </summary>

@@ -56,7 +56,7 @@ using POSApp;
 namespace POSApp.ViewModels
 {
     [Export(typeof(ReserveTeeViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ReserveTeeViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Schedule state
         private Visibility sendConfirmationTextVisibility;

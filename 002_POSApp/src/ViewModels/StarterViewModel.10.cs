@@ -21,7 +21,7 @@ using POSApp.ApplicationModules.Logging;
 namespace POSApp.ViewModels
 {
 
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// CheckinTeeBookingToPOSOrder

@@ -23,7 +23,7 @@ using Telerik.Windows.Controls;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Check-in lines are built for each price band that has at least one player ticked, then

@@ -4,7 +4,7 @@ using POSApp.Data.DataModels.Settings;
 
 namespace POSApp.ViewModels
 {
-	public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+	public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
         {
 		/// <summary>
 		/// Signature for the callback raised when the main view loads with club, course, location

@@ -24,7 +24,7 @@ using Xceed.Wpf.Toolkit;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
         private void OnExportToExcelWithoutColor()
         {

@@ -25,7 +25,7 @@ using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         private void OnExportToPdfTeeSheet()
         {

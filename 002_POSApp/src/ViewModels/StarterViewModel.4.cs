@@ -23,7 +23,7 @@ using Telerik.Windows.Controls.ScheduleView;
 namespace POSApp.ViewModels
 
 {
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
         
     {
         /// <summary>

@@ -23,7 +23,7 @@ using Newtonsoft.Json;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         public void addFrontBackData()
         {

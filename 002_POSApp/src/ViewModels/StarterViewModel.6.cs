@@ -15,7 +15,7 @@ using System.Windows.Threading;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Starter SCreen
         /// <summary>

@@ -29,7 +29,7 @@ using Microsoft.Practices.Prism;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         #region Backing fields
         private MultiBookingPlayers _SelectedMultiBookingPlayers;

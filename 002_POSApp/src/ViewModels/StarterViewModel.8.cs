@@ -18,7 +18,7 @@ namespace POSApp.ViewModels
     using System.Globalization;
     using System.Text;
 
-    public partial class StarterViewModel : POSApp.ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// The payment icon is hidden while payment status is blank or pending.

@@ -18,7 +18,7 @@ namespace POSApp.ViewModels
 {
     [Export(typeof(StarterViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class StarterViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         private void CreateAppointmentsBack(List<TeeBookingSlot> dataItem)
         {

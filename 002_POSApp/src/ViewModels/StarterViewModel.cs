@@ -28,7 +28,7 @@ using System.Net.NetworkInformation;
 
 namespace POSApp.ViewModels
 {
-    public partial class StarterViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
+    public partial class StarterViewModel : TeeSheetViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Sends the edited block to the server. The callback can run off the UI thread, so UI work

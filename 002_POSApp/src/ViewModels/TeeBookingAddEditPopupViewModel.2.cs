@@ -24,7 +24,7 @@ using Telerik.Windows.Controls.ScheduleView;
 namespace POSApp.ViewModels
 {
     #region Add Edit Popup ViewModel
-    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class TeeBookingAddEditPopupViewModel : AddEditTeeBookingPopupViewModel, IPartImportsSatisfiedNotification
     {
         public void LoadAddEditBookingData1(DateTime teeDate, object reservedTeeBooking)
         {

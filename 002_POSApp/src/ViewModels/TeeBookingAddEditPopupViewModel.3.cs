@@ -24,7 +24,7 @@ namespace POSApp.ViewModels
     /// <summary>
     /// Take Tee Booking View Model
     /// </summary>
-    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class TeeBookingAddEditPopupViewModel : AddEditTeeBookingPopupViewModel, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Load the Edit booking Window from Reserve Tee View Window.

@@ -11,7 +11,7 @@ using System.Windows.Input;
 
 namespace POSApp.ViewModels
 {
-    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class TeeBookingAddEditPopupViewModel : AddEditTeeBookingPopupViewModel, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Sets the turn slot and the first-nine and turn hole groups whenever the holes choice

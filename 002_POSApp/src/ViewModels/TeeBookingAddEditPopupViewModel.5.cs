@@ -21,7 +21,7 @@ using System.Windows.Input;
 #endregion
 namespace POSApp.ViewModels
 {
-    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class TeeBookingAddEditPopupViewModel : AddEditTeeBookingPopupViewModel, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Picks the hole group for the booking and, for 18-hole rounds with turn blocking on, the

@@ -18,7 +18,7 @@ using POSApp.Events;
 
 namespace POSApp.ViewModels
 {
-    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class TeeBookingAddEditPopupViewModel : AddEditTeeBookingPopupViewModel, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Saves the booking for one of the mode strings passed as the command parameter:

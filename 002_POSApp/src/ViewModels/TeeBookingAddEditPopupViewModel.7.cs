@@ -28,7 +28,7 @@ using Telerik.Windows.Controls.ScheduleView;
 namespace POSApp.ViewModels
 {
     [Export(typeof(TeeBookingAddEditPopupViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class TeeBookingAddEditPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
+    public partial class TeeBookingAddEditPopupViewModel : AddEditTeeBookingPopupViewModel, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Fills a new booking from the slot that was picked. StartTime and EndTime are only

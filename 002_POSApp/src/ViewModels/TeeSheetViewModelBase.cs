@@ -1,0 +1,111 @@
+using Newtonsoft.Json;
+using POSApp.Common;
+using POSApp.Data.DataModels;
+using POSApp.Data.Repository;
+using POSApp.Notations;
+using RestSharp;
+using System;
+using System.Linq;
+using System.Net;
+using System.Windows;
+
+namespace POSApp.ViewModels
+{
+    /// <summary>
+    /// What the tee sheet (ReserveTeeViewModel) and the starter sheet (StarterViewModel) do alike
+    /// with the cached tee sheet and a booking's appointment.
+    /// </summary>
+    public abstract class TeeSheetViewModelBase : ViewModelBase
+    {
+        /// <summary>
+        /// The exclamation icon marks a booking that still has an anonymous player.
+        /// </summary>
+        public Visibility GetExclamationiconVisibility(customAppt bkng)
+        {
+            return bkng.MemBerList != null && bkng.MemBerList.Any(m => m.IsAnonymous) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The clock icon marks virtual bookings only.
+        /// </summary>
+        public Visibility GetClockiconVisibility(customAppt bkng)
+        {
+            return bkng.IsVirtual ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// The repeat icon shows whenever the booking has a repetition rule.
+        /// </summary>
+        public Visibility GetTwoCirclingArrowsnVisibility(customAppt bkng)
+        {
+            return bkng.TeeBookingRepetitionRule != null ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public Visibility GetNoteIconVisibility(customAppt bkng)
+        {
+            return string.IsNullOrWhiteSpace(bkng.Notes) ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Recounts the cached tee sheet's bookings by status after the cache has been changed.
+        /// </summary>
+        public void ShowTeeBookingStatusCounts()
+        {
+            var record = ApplicationData.Instance.TeeBookingsOnDateResponse?.Record;
+            if (record?.TeeBookings == null) return;
+            record.AllTeeBookings = record.TeeBookings.Count;
+            record.AllReservedTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Reserved);
+            record.AllCheckedInTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.CheckedIn);
+            record.AllCancelledTeeBookings = record.TeeBookings.Count(b => b.CheckInStatus == TeeBookingStatus.Cancelled);
+        }
+
+        /// <summary>
+        /// The booking that the tee booking slot of the given id belongs to, or null.
+        /// </summary>
+        public TeeBooking GetTeeBooking(int teeBookingSlotId)
+        {
+            return ApplicationData.Instance.TeeBookingsOnDateResponse?.Record?.TeeBookingSlots?
+                .FirstOrDefault(s => s.ID == teeBookingSlotId)?.TeeBooking?.FirstOrDefault();
+        }
+
+        public void SendTeeBookingEmail(customAppt appointment)
+        {
+            if (appointment == null) return;
+            POSDataAccess.TeeBookingSendEmailAPI(appointment.TeeBookingId, ApplicationData.Instance.SelectedCourse.ID.ToString(), AfterSend);
+        }
+
+        /// <summary>
+        /// Tells the user what the server answered to a confirmation sent again.
+        /// </summary>
+        protected void AfterSend(IRestResponse response)
+        {
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            if (response.StatusCode != HttpStatusCode.OK)
+            {
+                HandleUnprocessableResponseErrorMessage(true, response);
+                return;
+            }
+            var result = JsonConvert.DeserializeObject<BaseResponseBody>(response.Content);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Telerik.Windows.Controls.RadWindow.Alert(result?.Message ?? string.Empty)));
+        }
+
+        /// <summary>
+        /// Opens the refund window of the booking's order, offering only a raincheck voucher.
+        /// </summary>
+        public void ViewRaincheckRefundOrderForTeeBooking(customAppt appointment)
+        {
+            if (appointment?.OrderId == null)
+            {
+                AlertManager.ShowAlert("This booking has no order to refund.");
+                return;
+            }
+            var refundPopup = new POSApp.DialogWindows.MultiRefundOrderPopup(appointment.OrderId.Value);
+            refundPopup.viewModel.IsRaincheckFromTeeSheet = true;
+            refundPopup.ShowDialog();
+        }
+    }
+}
