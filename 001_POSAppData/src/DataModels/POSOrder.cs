@@ -136,7 +136,7 @@ namespace POSApp.Data.DataModels
             public const string Percentage = "Percentage";
             public const string Dollar = "Dollar";
         }
-            /// <summary>
+        /// <summary>
         /// The request that saves the order as it stands, before any payment.
         /// </summary>
         public CreateOrderRequestBody CreateOrderRequestForInitialSave()
@@ -159,6 +159,22 @@ namespace POSApp.Data.DataModels
                 Customer = Customer,
                 IsCompleted = IsCompleted,
                 IsArchived = IsArchived,
+                GrandTotal = GrandTotal ?? 0,
+                OrderCourseUsers = OrderCourseUsers,
+                ItemsOrdered = OrderLineItems?.Select(line => new Sales.OrderDetailMenuItem
+                {
+                    ID = line.Id,
+                    Title = line.Title,
+                    ItemType = line.ItemType,
+                    Item = line.Item as Sales.OrderedItem,
+                    Quantity = line.Quantity,
+                    UnitPrice = (double)line.UnitPrice,
+                    UnitListPrice = (double)line.UnitListPrice,
+                    Amount = line.Amount,
+                    DiscountAmount = line.DiscountAmount,
+                    TaxAmount = line.TaxAmount,
+                    SelectedOptions = line.SelectedOptions
+                }).ToList(),
                 PaymentMethods2 = PaymentMethods2
             };
         }
