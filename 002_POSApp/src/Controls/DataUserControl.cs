@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -34,8 +35,17 @@ namespace POSApp.Controls
             }
         }
 
+        /// <summary>
+        /// Keeps the view model's ScrollIndex on the page of the loaded row, as the player grids do.
+        /// </summary>
         protected void radgridview_RowLoaded(object sender, RowLoadedEventArgs e)
         {
+            if (viewModelbase == null)
+                return;
+            int index = ((RadGridView)sender).Items.IndexOf(e.Row.Item);
+            viewModelbase.ScrollIndex = Convert.ToInt16(Math.Ceiling(Convert.ToDecimal(index + 1) / Convert.ToDecimal(viewModelbase.PageSize)));
+            if (viewModelbase.ScrollIndex == 0 && viewModelbase.DataSource?.Count > 0)
+                viewModelbase.ScrollIndex = 1;
         }
 
         protected void radgridview_Sorting_1(object sender, GridViewSortingEventArgs e)

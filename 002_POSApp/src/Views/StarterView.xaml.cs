@@ -46,6 +46,8 @@ namespace POSApp.Views
 
         public void OnImportsSatisfied()
         {
+            viewModel.LoadEvent += StarterLoadData;
+            viewModel.UpdateDataEvent += StarterUpdateData;
         }
 
         #region Handlers of the starter sheet

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using POSApp.DialogWindows.Customers;
+using POSApp.Events;
 
 namespace POSApp.ViewModels.CRM
 {
@@ -11,8 +12,16 @@ namespace POSApp.ViewModels.CRM
         /// </summary>
         private AddCustomerPopUp addCustomerPopUp;
 
+        /// <summary>
+        /// A cash charge-now paid through the register (InvoiceCashChargeNow) publishes
+        /// RefreshLedgerEvent on this view model's aggregator when the order completes.
+        /// </summary>
         public void OnImportsSatisfied()
         {
+            EventAggregator.GetEvent<RefreshLedgerEvent>().Subscribe((obj) =>
+            {
+                RefreshPaymentLedger();
+            });
         }
     }
 }
