@@ -17,6 +17,8 @@ namespace POSApp
             var viewModel = ServiceLocator.Current.GetInstance<LoginViewModel>();
             viewModel.Shell = this;
             DataContext = viewModel;
+            // Idle logout and PIN lock actions registered at login run from this window's input.
+            SourceInitialized += (s, e) => Handler.InactivityHandler.Instance.InitializeInactivityTracking(this);
         }
 
         /// <summary>

@@ -133,6 +133,7 @@ namespace POSApp
                 // they have loaded.
                 await Task.Run(() => LoadResourseType());
                 await Application.Current.Dispatcher.BeginInvoke(new Action(StartCalenderSchedular), System.Windows.Threading.DispatcherPriority.Normal, null);
+                PusherHandler.Instance.subscribeClub();
                 PusherHandler.Instance.subscribeCourse();
             }
         }
@@ -306,6 +307,7 @@ namespace POSApp
 
                 // Live course updates and the card reader are set up only after navigation has
                 // been queued.
+                PusherHandler.Instance.subscribeClub();
                 PusherHandler.Instance.subscribeCourse();
                 getActiveReader();
             }

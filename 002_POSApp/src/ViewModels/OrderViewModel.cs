@@ -26,6 +26,9 @@ namespace POSApp.ViewModels
                 EventAggregator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Microsoft.Practices.Prism.Events.IEventAggregator>();
             }
             EventAggregator.GetEvent<POSApp.Events.POSOrderSelectedEvent>().Subscribe(LoadOrder);
+            EventAggregator.GetEvent<POSApp.Events.MoveAllItemsInOrderToAnotherEvent>().Subscribe(MoveAllToExistingOrder);
+            EventAggregator.GetEvent<POSApp.Events.SaveOrderEvent>().Subscribe(SaveSeatsOrderOnRighClick);
+            EventAggregator.GetEvent<POSApp.Events.UpdateDiscountEvent>().Subscribe(x => LoadDiscountNameList());
         }
 
         public async void MoveToExistingOrder(POSOrder targetOrder, OrderDetails orderDetail)

@@ -14,7 +14,7 @@ namespace POSApp.ViewModels
     /// editing come from MenuChildSectionViewModel; selecting any of these adds it to the order.
     /// </summary>
     [Export(typeof(RegisterOtherSubMenuViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
-    public class RegisterOtherSubMenuViewModel : MenuChildSectionViewModel
+    public class RegisterOtherSubMenuViewModel : MenuChildSectionViewModel, IPartImportsSatisfiedNotification
     {
         public ICommand ItemSelectionCommand { get; set; }
 
@@ -59,6 +59,13 @@ namespace POSApp.ViewModels
                 }
             };
             LoadClubItems();
+        }
+
+        public new void OnImportsSatisfied()
+        {
+            base.OnImportsSatisfied();
+            EventAggregator.GetEvent<POSApp.Events.EventClubVoucherTypeRefresh>().Subscribe(x => LoadClubItems());
+            EventAggregator.GetEvent<POSApp.Events.EventClubPunchCardTypesRefresh>().Subscribe(x => LoadClubItems());
         }
 
         /// <summary>

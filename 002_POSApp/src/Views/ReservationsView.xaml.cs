@@ -1261,6 +1261,7 @@ namespace POSApp.Views
         public void OnImportsSatisfied()
         {
             (this.DataContext as ReservationsViewModel).LoadComplete += ReserveTeeView_LoadComplete;
+            RefreshEventActivities = EventAggregator.GetEvent<Events.RefreshActivities>().Subscribe(x => viewModel.LoadViewData());
         }
 
         private void ReserveTeeView_LoadComplete()

@@ -222,6 +222,7 @@ namespace POSApp.ViewModels.EventManager
             {
                 CustomerProfileDetails = customerProfile;
             });
+            EventAggregator.GetEvent<VenueTypeAndVenueRefresh>().Subscribe(x => LoadVenueAndVenuType());
 
         }
 
