@@ -2038,6 +2038,19 @@ namespace POSApp.ViewModels
             SelectedGroup3PricePlanCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnSelectedGroup3PricePlan);
             SelectedGroup4PricePlanCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnSelectedGroup4PricePlan);
             RefreshRateMapCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(GetRateMap);
+            IsShotGun9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            IsShotGun18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+        }
+
+        /// <summary>
+        /// The hole count of the shotgun booking being set up (9 or 18), which the booking request
+        /// sends as its Holes.
+        /// </summary>
+        private void ShotGunHolesChecked(object holes)
+        {
+            NoOfHolesSelected = Convert.ToInt32(holes);
+            Is9hole = NoOfHolesSelected == 9;
+            Is18hole = NoOfHolesSelected == 18;
         }
     }
 }

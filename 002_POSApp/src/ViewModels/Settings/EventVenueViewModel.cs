@@ -171,6 +171,7 @@ namespace POSApp.ViewModels.Settings
             ViewLoadedCommand = new DelegateCommand<object>(OnViewLoaded);
             OpenAddEventVenuePopUpCommand = new DelegateCommand(OnOpenAddEventVenuePopUp);
             ViewEditCommand = new DelegateCommand<object>(OnEditEventVenuePopUp);
+            OpenEditEventVenuePopUpCommand = new DelegateCommand<object>(OnEditEventVenuePopUp);
             CloseEventVenuePopUpCommand = new DelegateCommand(OnCloseEventVenuePopUp);
             SaveEventVenueCommand = new DelegateCommand(OnSaveEventVenue);
             DeleteEventVenueCommand = new DelegateCommand<object>(OnDeleteEventVenue);
