@@ -10,6 +10,7 @@ using POSApp.Data.Repository;
 using POSApp.DataAccessHelper;
 using POSApp.Models;
 using RestSharp;
+using POSApp.ViewModels.CRM;
 using Xunit;
 
 namespace POSApp.Tests
@@ -121,6 +122,19 @@ namespace POSApp.Tests
                 Assert.Equal(42.5, order.GrandTotal);
                 Assert.Equal("Pat", order.User.FirstName);
             }
+        }
+
+        [Fact]
+        public void ABlankAddressBookEntryIsRejectedWhileTheCustomersAddressDefaultsToTheUnitedStatesAndPasses()
+        {
+            var blankBookEntry = new CustomerEditAddressPopupViewModel(null, true);
+            var cityOnly = new CustomerEditAddressPopupViewModel(new Address { City = "Dayton" }, true);
+            var customerAddress = new CustomerEditAddressPopupViewModel(null, 41L, false);
+
+            Assert.False(blankBookEntry.IsValid());
+            Assert.True(cityOnly.IsValid());
+            Assert.Equal("United States", customerAddress.AddressDetails.Country);
+            Assert.True(customerAddress.IsValid());
         }
     }
 }

@@ -9,6 +9,7 @@ using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
 using POSApp.ViewModels;
 using RestSharp;
+using POSApp.Models;
 using Xunit;
 
 namespace POSApp.Tests
@@ -155,6 +156,18 @@ namespace POSApp.Tests
 
             Assert.Equal(new[] { 1, 2, 3 }, booking.PlayerList.Select(p => p.GId));
             Assert.Same(last, booking.PlayerList[2]);
+        }
+
+        [Fact]
+        public void ARackRateSeasonHoldsBothEndsWrapsOverNewYearEndsOnTheLeapDayInALeapYearAndLeavesOutADateOutsideIt()
+        {
+            Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2026, 8, 31), 6, 1, 8, 31));
+            Assert.False(CommonFunctions.DetermineDateBetweenRange(new DateTime(2026, 9, 1), 6, 1, 8, 31));
+            Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2026, 1, 10), 11, 1, 2, 28));
+            Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2026, 12, 5), 11, 1, 2, 28));
+            Assert.False(CommonFunctions.DetermineDateBetweenRange(new DateTime(2026, 6, 10), 11, 1, 2, 28));
+            Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2028, 2, 29), 1, 1, 2, 28));
+            Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2028, 2, 29), 11, 1, 2, 28));
         }
     }
 }

@@ -548,6 +548,8 @@ namespace POSApp.Models
             // year to Feb 28 of this year, and a date of Dec 5 gets Nov 1 of this year to Feb 28
             // of the next year.
             int year = dateToCheck.Year;
+            // The end day as this year has it, so a range ending February 28 takes in February 29.
+            int yearEndDay = CommonFunctions.GenerateDateFromYearandDay(year, endMonth.Value, endDay.Value).Day;
             // Non-wrapping range: both ends fall in the year of the date being checked.
             if (startMonth < endMonth || (startMonth == endMonth && startDay <= endDay))
             {
@@ -555,13 +557,13 @@ namespace POSApp.Models
                 endDate = CommonFunctions.GenerateDateFromYearandDay(year, endMonth.Value, endDay.Value);
             }
             else if (dateToCheck.Month < endMonth
-                        || (dateToCheck.Month == endMonth && dateToCheck.Day <= endDay))
+                        || (dateToCheck.Month == endMonth && dateToCheck.Day <= yearEndDay))
             {
                 startDate = CommonFunctions.GenerateDateFromYearandDay(year - 1, startMonth.Value, startDay.Value);
                 endDate = CommonFunctions.GenerateDateFromYearandDay(year, endMonth.Value, endDay.Value);
             }
             else if (dateToCheck.Month > endMonth
-                        || (dateToCheck.Month == endMonth && dateToCheck.Day > endDay))
+                        || (dateToCheck.Month == endMonth && dateToCheck.Day > yearEndDay))
             {
                 startDate = CommonFunctions.GenerateDateFromYearandDay(year, startMonth.Value, startDay.Value);
                 endDate = CommonFunctions.GenerateDateFromYearandDay(year + 1, endMonth.Value, endDay.Value);
