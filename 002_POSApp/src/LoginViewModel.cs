@@ -125,11 +125,6 @@ namespace POSApp
             get { return WeatherUpdater.Instance; }
         }
 
-        public TimeUpdater TimeUpdater
-        {
-            get { return TimeUpdater.Instance; }
-        }
-
         public InventoryPricingScheduleManager InventoryPricingScheduleManager
         {
             get { return InventoryPricingScheduleManager.Instance; }

@@ -91,10 +91,6 @@ namespace Telerik.Windows.Controls
 
     public enum AlertScreenPosition
     {
-        TopLeft,
-        TopCenter,
-        TopRight,
-        BottomLeft,
         BottomCenter,
         BottomRight,
     }
@@ -129,8 +125,8 @@ namespace Telerik.Windows.Controls
             {
                 Child = new Border { Child = panel, Background = System.Windows.Media.Brushes.White, BorderBrush = System.Windows.Media.Brushes.Gray, BorderThickness = new Thickness(1) },
                 Placement = PlacementMode.AbsolutePoint,
-                HorizontalOffset = position.ToString().EndsWith("Left") ? area.Left : position.ToString().EndsWith("Center") ? area.Left + area.Width / 2 - 160 : area.Right - 320,
-                VerticalOffset = position.ToString().StartsWith("Top") ? area.Top : area.Bottom - 80,
+                HorizontalOffset = position == AlertScreenPosition.BottomCenter ? area.Left + area.Width / 2 - 160 : area.Right - 320,
+                VerticalOffset = area.Bottom - 80,
                 IsOpen = true,
             };
             var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(Math.Max(alert.ShowDuration, 1)) };

@@ -53,15 +53,12 @@ namespace Telerik.Windows.Controls
 
     public class SelectionChangeEventArgs : RadRoutedEventArgs
     {
-        public SelectionChangeEventArgs(RoutedEvent routedEvent, IList removedItems, IList addedItems) : base(routedEvent)
+        public SelectionChangeEventArgs(RoutedEvent routedEvent, IList addedItems) : base(routedEvent)
         {
-            RemovedItems = removedItems ?? new object[0];
             AddedItems = addedItems ?? new object[0];
         }
 
         public IList AddedItems { get; }
-
-        public IList RemovedItems { get; }
     }
 
     public class DelegateCommand : ICommand

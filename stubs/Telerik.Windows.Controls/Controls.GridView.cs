@@ -90,7 +90,7 @@ namespace Telerik.Windows.Controls
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(e.RoutedEvent, e.RemovedItems, e.AddedItems));
+            SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(e.RoutedEvent, e.AddedItems));
         }
 
         protected override void OnSelectedCellsChanged(SelectedCellsChangedEventArgs e)

@@ -96,27 +96,17 @@ namespace Telerik.Windows.Controls
     public enum TextSearchMode
     {
         StartsWith,
-        StartsWithCaseSensitive,
-        Contains,
-        ContainsCaseSensitive,
     }
 
     public delegate bool AutoCompleteFilterPredicate<T>(string search, T item);
 
-    /// <summary>Finds the items whose text (the TextSearchPath property, or the item itself) matches the search text.</summary>
+    /// <summary>Finds the items whose text (the property at textSearchPath, or the item itself) starts with the search text, ignoring case.</summary>
     public class FilteringBehavior
     {
         public virtual IEnumerable<object> FindMatchingItems(string searchText, IList items, IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode)
         {
             if (string.IsNullOrEmpty(searchText)) return Enumerable.Empty<object>();
-            var comparison = textSearchMode == TextSearchMode.StartsWithCaseSensitive || textSearchMode == TextSearchMode.ContainsCaseSensitive
-                ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-            bool startsWith = textSearchMode == TextSearchMode.StartsWith || textSearchMode == TextSearchMode.StartsWithCaseSensitive;
-            return items.Cast<object>().Where(item =>
-            {
-                var text = ItemText.Of(item, textSearchPath);
-                return startsWith ? text.StartsWith(searchText, comparison) : text.IndexOf(searchText, comparison) >= 0;
-            }).ToList();
+            return items.Cast<object>().Where(item => ItemText.Of(item, textSearchPath).StartsWith(searchText, StringComparison.OrdinalIgnoreCase)).ToList();
         }
     }
 
@@ -145,20 +135,16 @@ namespace Telerik.Windows.Controls
 
         public FilteringBehavior FilteringBehavior { get; set; } = new FilteringBehavior();
 
-        public string TextSearchPath { get; set; }
-
-        public TextSearchMode TextSearchMode { get; set; } = TextSearchMode.StartsWith;
-
         private void Filter()
         {
             if (filtering || ItemsSource == null) return;
             var text = SearchText;
-            if (SelectedItem != null && ItemText.Of(SelectedItem, TextSearchPath ?? DisplayMemberPath) == text) return;
+            if (SelectedItem != null && ItemText.Of(SelectedItem, DisplayMemberPath) == text) return;
             filtering = true;
             try
             {
                 var all = ItemsSource.Cast<object>().ToList();
-                var matches = new HashSet<object>(FilteringBehavior?.FindMatchingItems(text, all, Enumerable.Empty<object>(), TextSearchPath ?? DisplayMemberPath, TextSearchMode) ?? all);
+                var matches = new HashSet<object>(FilteringBehavior?.FindMatchingItems(text, all, Enumerable.Empty<object>(), DisplayMemberPath, TextSearchMode.StartsWith) ?? all);
                 Items.Filter = item => matches.Contains(item);
                 SearchText = text;
                 IsDropDownOpen = matches.Count > 0 && !string.IsNullOrEmpty(text);

@@ -65,12 +65,9 @@ namespace Telerik.Windows.Controls.Map
 
         public string UniqueId { get; } = Guid.NewGuid().ToString();
 
-        /// <summary>True once the source has said it is ready.</summary>
-        internal bool IsInitialized { get; private set; }
-
         public virtual void Initialize() => RaiseInitializeCompleted();
 
-        protected void RaiseInitializeCompleted() => IsInitialized = true;
+        protected void RaiseInitializeCompleted() { }
 
         /// <summary>Tile levels count from the tile size: a 256-pixel tile at level 8 is zoom level 0.</summary>
         protected int ConvertTileToZoomLevel(int tileLevel) => tileLevel - (int)Math.Log(tileWidth, 2);
@@ -88,15 +85,10 @@ namespace Telerik.Windows.Controls.Map
     {
         protected Dictionary<string, TiledMapSource> MapSources { get; } = new Dictionary<string, TiledMapSource>();
 
-        internal TiledMapSource CurrentSource { get; private set; }
-
         protected void SetMapSource(string uniqueId)
         {
             if (MapSources.TryGetValue(uniqueId, out var source))
-            {
-                CurrentSource = source;
                 source.Initialize();
-            }
         }
     }
 }

@@ -147,22 +147,15 @@ namespace Telerik.Windows.Controls
         /// <summary>Never raised: the stand-in has no way to create appointments.</summary>
         public event EventHandler<AppointmentCreatedEventArgs> AppointmentCreated { add { } remove { } }
 
-        public event EventHandler<AppointmentEditingEventArgs> AppointmentEditing;
-
         public event EventHandler<AppointmentEditedEventArgs> AppointmentEdited;
-
-        public InlineEditingMode InlineEditingMode { get; set; }
 
         public IList<IOccurrence> SelectedAppointments => SelectedItems.OfType<IOccurrence>().ToList();
 
         private IAppointment editedAppointment;
 
-        /// <summary>Starts editing an appointment; false when an AppointmentEditing handler cancels.</summary>
+        /// <summary>Starts editing an appointment.</summary>
         public bool BeginEdit(IAppointment appointment)
         {
-            var args = new AppointmentEditingEventArgs(appointment);
-            AppointmentEditing?.Invoke(this, args);
-            if (args.Cancel) return false;
             editedAppointment = appointment;
             return true;
         }
@@ -276,14 +269,6 @@ namespace Telerik.Windows.Controls
 
     public class AppointmentEditedEventArgs : RadRoutedEventArgs { }
 
-    public enum InlineEditingMode
-    {
-        None,
-        Create,
-        Edit,
-        All,
-    }
-
     public class CancelRoutedEventArgs : RadRoutedEventArgs
     {
         public bool Cancel { get; set; }
@@ -396,8 +381,6 @@ namespace Telerik.Windows.Controls.ScheduleView
     public enum Importance
     {
         None,
-        High,
-        Low,
     }
 
     /// <summary>An appointment with the details of an entry in a calendar.</summary>

@@ -7,7 +7,6 @@ namespace Telerik.Windows.Controls
     public enum TickType
     {
         Major,
-        Minor,
     }
 
     public class TickData

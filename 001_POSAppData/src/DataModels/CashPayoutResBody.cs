@@ -5,6 +5,5 @@ namespace POSApp.Data.DataModels
     /// </summary>
     public class CashPayoutResBody : BaseResponseBody
     {
-        public CashPayout Record { get; set; }
     }
 }

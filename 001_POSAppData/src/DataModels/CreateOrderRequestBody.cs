@@ -57,14 +57,6 @@ namespace POSApp.Data.DataModels
         public List<OrderCourseUser> OrderCourseUsers { get; set; }
         public List<OrderDetailMenuItem> ItemsOrdered { get; set; }
         public DividedPayment DividedPayment { get; set; }
-        /// <summary>
-        /// Signature and tip are taken together on the signature screen, so a payment that allows
-        /// either and has no PaymentSignature yet still needs that screen.
-        /// </summary>
-        public bool HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments()
-        {
-            return PaymentMethods2 != null && PaymentMethods2.Any(p => (p.IsSignatureApplicable() || p.IsTipApplicable()) && p.PaymentSignature == null);
-        }
 
         /// <summary>Same check, limited to the given payments (e.g. the ones just added by this sale).</summary>
         public bool HasAnyUnsignedSignatureApplicablePaymentsOrUnTippedTipApplicablePayments(IEnumerable<PaymentMethods2> payments)

@@ -14,8 +14,6 @@ namespace POSApp.Data.DataModels
 
         public string Email { get; set; }
 
-        public string Phone { get; set; }
-
         public string EmployeeColor { get; set; }
     }
 }

@@ -133,8 +133,6 @@ namespace POSApp.Data.DataModels
         public static class DiscountTypeValues
         {
             public const string Select = "Select Type";
-            public const string Percentage = "Percentage";
-            public const string Dollar = "Dollar";
         }
         /// <summary>
         /// The request that saves the order as it stands, before any payment.

@@ -7,7 +7,6 @@ namespace POSApp.Models
     public class AuthorizationObject
     {
         public QBOImportDetailsResponse Record { get; set; }
-        public int Status { get; set; }
         public string Message { get; set; }
     }
 }

@@ -9,8 +9,6 @@ namespace POSApp.Models
     public class RegisterNotesResponseBody : BaseResponseBody
     {
         public AddEditRegisterNoteData Record { get; set; }
-        public int TotalRecords { get; set; }
-        public int PageSize { get; set; }
         public int TotalPages { get; set; }
         public int Page { get; set; }
     }

@@ -6,6 +6,5 @@ namespace POSApp.Services
     public class TermExtPricing
     {
         public string Name { get; set; }
-        public decimal? Price { get; set; }
     }
 }

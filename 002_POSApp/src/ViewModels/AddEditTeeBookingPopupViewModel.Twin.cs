@@ -1355,49 +1355,10 @@ namespace POSApp.ViewModels
                     SendConfirmationEmail = EmailConfirmation,
                     SendConfirmationText = TextConfirmation,
                 };
-                // Lottery entries must start on the front implementation group, or on the first
-                // tee of the rotation when a schedule exists.
                 if (OpenFromWhichView == "LotterySheetView")
                 {
-                    string lotteryHoleGroup = ApplicationData.Instance.Settings.FrontImplementation;
-                    if (TeeRotationSchedule != null)
-                    {
-                        lotteryHoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() == TeeRotationSchedule.FirstTee.ToLower()).FirstOrDefault().Value.ToString();
-                    }
-                    if (SelectedTeeBookingHoleGroup != lotteryHoleGroup)
-                    {
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            teeBook = null;
-                            RadWindow.Alert("Lottery can be processed only on " + lotteryHoleGroup + " hole group.");
-                        }));
-                        IsBusy = false;
+                    if (!IsLotteryTimeAllowed(true))
                         return;
-                    }
-                    // The start time must lie within the lottery window, bounds included. For
-                    // example, earliest "07:00" and latest "09:00" accept "07:00" and "09:00" but
-                    // reject "09:10".
-                    if (TimeSpan.Parse(SelectedLotteryEarliestStartingTime) > TimeSpan.Parse(StartTime))
-                    {
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            teeBook = null;
-                            RadWindow.Alert("Booking time cannot be before Earliest Start Time");
-                        }));
-                        IsBusy = false;
-                        return;
-                    }
-
-                    if (TimeSpan.Parse(SelectedLotteryLatestStartingTime) < TimeSpan.Parse(StartTime))
-                    {
-                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                        {
-                            teeBook = null;
-                            RadWindow.Alert("Booking time cannot be after Latest Start Time");
-                        }));
-                        IsBusy = false;
-                        return;
-                    }
                     // A new lottery request always uses ID 0 so the server creates it.
                     teeBook.IsInLotteryWaitList = true;
                     teeBook.LotteryRequest = new LotteryRequest()
@@ -1683,42 +1644,8 @@ namespace POSApp.ViewModels
                     // when it is opened from the lottery sheet.
                     if (OpenFromWhichView == "LotterySheetView" || SelectedLotteryRequest != null)
                     {
-                        string lotteryHoleGroup = ApplicationData.Instance.Settings.FrontImplementation;
-                        if (TeeRotationSchedule != null)
-                        {
-                            lotteryHoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() == TeeRotationSchedule.FirstTee.ToLower()).FirstOrDefault().Value.ToString();
-                        }
-                        if (OpenFromWhichView == "LotterySheetView" && SelectedTeeBookingHoleGroup != lotteryHoleGroup)
-                        {
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                teeBook = null;
-                                RadWindow.Alert("Lottery can be processed only on " + lotteryHoleGroup + " hole group.");
-                            }));
-                            IsBusy = false;
+                        if (!IsLotteryTimeAllowed(OpenFromWhichView == "LotterySheetView"))
                             return;
-                        }
-                        if (TimeSpan.Parse(SelectedLotteryEarliestStartingTime) > TimeSpan.Parse(StartTime))
-                        {
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                teeBook = null;
-                                RadWindow.Alert("Booking time cannot be before Earliest Start Time");
-                            }));
-                            IsBusy = false;
-                            return;
-                        }
-
-                        if (TimeSpan.Parse(SelectedLotteryLatestStartingTime) < TimeSpan.Parse(StartTime))
-                        {
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
-                            {
-                                teeBook = null;
-                                RadWindow.Alert("Booking time cannot be after Latest Start Time");
-                            }));
-                            IsBusy = false;
-                            return;
-                        }
 
                         // Unlike a new entry, this reuses the ID of the existing lottery request
                         // so the server updates it.
@@ -1902,6 +1829,39 @@ namespace POSApp.ViewModels
         /// Checks the booking in on the server, closes the dialog and puts the checked-in booking
         /// on the POS order.
         /// </summary>
+        /// <summary>
+        /// Lottery entries must start on the front implementation group, or on the first tee of the
+        /// rotation when a schedule exists; the hole group is checked only when checkHoleGroup is set.
+        /// The start time must lie within the lottery window, bounds included. For example, earliest
+        /// "07:00" and latest "09:00" accept "07:00" and "09:00" but reject "09:10". A rejected
+        /// booking shows the alert, clears IsBusy and returns false.
+        /// </summary>
+        private bool IsLotteryTimeAllowed(bool checkHoleGroup)
+        {
+            string lotteryHoleGroup = ApplicationData.Instance.Settings.FrontImplementation;
+            if (TeeRotationSchedule != null)
+            {
+                lotteryHoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() == TeeRotationSchedule.FirstTee.ToLower()).FirstOrDefault().Value.ToString();
+            }
+            if (checkHoleGroup && SelectedTeeBookingHoleGroup != lotteryHoleGroup)
+                return RejectLotteryBooking("Lottery can be processed only on " + lotteryHoleGroup + " hole group.");
+            if (TimeSpan.Parse(SelectedLotteryEarliestStartingTime) > TimeSpan.Parse(StartTime))
+                return RejectLotteryBooking("Booking time cannot be before Earliest Start Time");
+            if (TimeSpan.Parse(SelectedLotteryLatestStartingTime) < TimeSpan.Parse(StartTime))
+                return RejectLotteryBooking("Booking time cannot be after Latest Start Time");
+            return true;
+        }
+
+        private bool RejectLotteryBooking(string message)
+        {
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                RadWindow.Alert(message);
+            }));
+            IsBusy = false;
+            return false;
+        }
+
         public void InitiateCheckinTeeBookingToPOSOrder(TeeBooking teeBookingData)
         {
             if (teeBookingData == null) return;

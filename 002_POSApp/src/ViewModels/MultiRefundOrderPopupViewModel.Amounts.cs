@@ -211,25 +211,7 @@ namespace POSApp.ViewModels
 
         private ObservableCollection<MultiOrderedItemDetails> LoadTeeBookingOrderItems(long teeBookingId)
         {
-            var rows = new ObservableCollection<MultiOrderedItemDetails>();
-            foreach (var booking in TeeBookingOrderItem.Where(x => x.ItemId == teeBookingId))
-            {
-                rows.Add(new MultiOrderedItemDetails
-                {
-                    ItemId = booking.ItemId,
-                    ItemName = booking.ItemName,
-                    Title = booking.ItemName,
-                    ItemType = "GF_TeeBookingMemberOrderLine",
-                    Quantity = Math.Max(1, booking.Quantity),
-                    UnitPrice = booking.UnitPrice / Math.Max(1, booking.Quantity),
-                    Tax = booking.Tax / Math.Max(1, booking.Quantity),
-                    ServiceCharge = booking.ServiceCharge / Math.Max(1, booking.Quantity),
-                    UnitLoyaltyPoint = booking.UnitLoyaltyPoint,
-                    OrderMenuOptionDetails = booking.OrderMenuOptionDetails,
-                    IsEditable = true
-                });
-            }
-            return rows;
+            return LoadTeeBookingRows(teeBookingId, false);
         }
 
         /// <summary>
@@ -237,19 +219,25 @@ namespace POSApp.ViewModels
         /// </summary>
         private ObservableCollection<MultiOrderedItemDetails> LoadTeeBookingDepositOrderItems(long teeBookingId)
         {
+            return LoadTeeBookingRows(teeBookingId, true);
+        }
+
+        private ObservableCollection<MultiOrderedItemDetails> LoadTeeBookingRows(long teeBookingId, bool deposit)
+        {
             var rows = new ObservableCollection<MultiOrderedItemDetails>();
             foreach (var booking in TeeBookingOrderItem.Where(x => x.ItemId == teeBookingId))
             {
+                int quantity = deposit ? 1 : Math.Max(1, booking.Quantity);
                 rows.Add(new MultiOrderedItemDetails
                 {
                     ItemId = booking.ItemId,
                     ItemName = booking.ItemName,
                     Title = booking.ItemName,
-                    ItemType = "GF_TeebookingTransaction",
-                    Quantity = 1,
-                    UnitPrice = booking.UnitPrice,
-                    Tax = booking.Tax,
-                    ServiceCharge = booking.ServiceCharge,
+                    ItemType = deposit ? "GF_TeebookingTransaction" : "GF_TeeBookingMemberOrderLine",
+                    Quantity = quantity,
+                    UnitPrice = booking.UnitPrice / quantity,
+                    Tax = booking.Tax / quantity,
+                    ServiceCharge = booking.ServiceCharge / quantity,
                     UnitLoyaltyPoint = booking.UnitLoyaltyPoint,
                     OrderMenuOptionDetails = booking.OrderMenuOptionDetails,
                     IsEditable = true

@@ -81,17 +81,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             POSDataAccess.GetTeeBookings(SelectedDate, ApplicationData.Instance.SelectedCourse.ID, x =>
             {
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
+                if (!IsTeeSheetReplyOk(x))
                     return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    HandleUnprocessableResponseErrorMessage(true, x);
-                    return;
-                }
                 var response = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(x.Content);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -173,43 +164,6 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Sends the new status of the booking; on success the callback gets the changed booking
-        /// and the sheet is reloaded, on failure it gets null.
-        /// </summary>
-        public void ChangeTeeBookingStatusOfBooking(TeeBooking teeBooking, string status, Action<TeeBooking> callback)
-        {
-            if (teeBooking == null) return;
-            IsBusy = true;
-            POSDataAccess.EditTeeBookings(new { id = teeBooking.Id, courseId = teeBooking.CourseId, status = status, isVirtual = teeBooking.IsVirtual, teeDate = teeBooking.TeeDate }, result =>
-            {
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
-                if (result.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (result.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(result.Content))
-                {
-                    HandleUnprocessableResponseErrorMessage(true, result);
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() => callback?.Invoke(null)));
-                    return;
-                }
-                var response = JsonConvert.DeserializeObject<EditTeeBookingResponseBody>(result.Content);
-                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                {
-                    if (response.Status == 0)
-                    {
-                        AlertManager.ShowAlert(response.Message);
-                        callback?.Invoke(null);
-                        return;
-                    }
-                    callback?.Invoke(response.Record?.TeeBooking);
-                    GetData();
-                }));
-            });
-        }
-
-        /// <summary>
         /// Shows or hides the front schedule as its check box says.
         /// </summary>
         public void FrontScheduleVisibility()
@@ -261,17 +215,8 @@ namespace POSApp.ViewModels
             IsBusy = true;
             send(body, x =>
             {
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
+                if (!IsTeeSheetReplyOk(x))
                     return;
-                }
-                if (x.StatusCode != HttpStatusCode.OK)
-                {
-                    HandleUnprocessableResponseErrorMessage(true, x);
-                    return;
-                }
                 Application.Current.Dispatcher.BeginInvoke(new Action(GetData));
             });
         }
@@ -285,6 +230,16 @@ namespace POSApp.ViewModels
             {
                 GetData();
             }
+        }
+
+        protected override void SetBusy(bool busy)
+        {
+            IsBusy = busy;
+        }
+
+        protected override void ReloadTeeSheet()
+        {
+            GetData();
         }
     }
 }

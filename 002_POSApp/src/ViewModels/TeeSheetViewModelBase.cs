@@ -94,6 +94,73 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// Sets the sheet's own IsBusy.
+        /// </summary>
+        protected abstract void SetBusy(bool busy);
+
+        /// <summary>
+        /// Reloads the tee sheet after one of its bookings was changed.
+        /// </summary>
+        protected abstract void ReloadTeeSheet();
+
+        /// <summary>
+        /// Clears the busy flag of a tee sheet request and tells whether its reply can be used:
+        /// a 401 logs out, any other failure shows the server's error.
+        /// </summary>
+        protected bool IsTeeSheetReplyOk(IRestResponse x)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => SetBusy(false)));
+            if (x.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                LogoutonUnAuthorizedAccess();
+                return false;
+            }
+            if (x.StatusCode != HttpStatusCode.OK)
+            {
+                HandleUnprocessableResponseErrorMessage(true, x);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Sends the new status of the booking; on success the callback gets the changed booking
+        /// and the sheet is reloaded, on failure it gets null.
+        /// </summary>
+        public void ChangeTeeBookingStatusOfBooking(TeeBooking teeBooking, string status, Action<TeeBooking> callback)
+        {
+            if (teeBooking == null) return;
+            SetBusy(true);
+            POSDataAccess.EditTeeBookings(new { id = teeBooking.Id, courseId = teeBooking.CourseId, status = status, isVirtual = teeBooking.IsVirtual, teeDate = teeBooking.TeeDate }, result =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => SetBusy(false)));
+                if (result.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (result.StatusCode != HttpStatusCode.OK || string.IsNullOrEmpty(result.Content))
+                {
+                    HandleUnprocessableResponseErrorMessage(true, result);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => callback?.Invoke(null)));
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<EditTeeBookingResponseBody>(result.Content);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (response.Status == 0)
+                    {
+                        AlertManager.ShowAlert(response.Message);
+                        callback?.Invoke(null);
+                        return;
+                    }
+                    callback?.Invoke(response.Record?.TeeBooking);
+                    ReloadTeeSheet();
+                }));
+            });
+        }
+
+        /// <summary>
         /// Opens the refund window of the booking's order, offering only a raincheck voucher.
         /// </summary>
         public void ViewRaincheckRefundOrderForTeeBooking(customAppt appointment)

@@ -9,7 +9,6 @@ namespace POSApp.Data.DataModels.CRM
         public string id { get; set; }
         public string type { get; set; }
         public string status { get; set; }
-        public string create_time { get; set; }
         public string send_time { get; set; }
         public int emails_sent { get; set; }
         public MailchimpCampaignSettings settings { get; set; }

@@ -8,7 +8,6 @@ namespace POSApp.Data.DataModels.FirstPay
     public class FirstPayCCTokenResponse
     {
         public FirstPaySaleData data { get; set; }
-        public string isSuccess { get; set; }
         public string isError { get; set; }
         public List<string> errorMessages { get; set; }
         public string validationHasFailed { get; set; }

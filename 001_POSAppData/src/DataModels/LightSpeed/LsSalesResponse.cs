@@ -7,7 +7,5 @@ namespace POSApp.Data.DataModels.LightSpeed
         public List<LsSale> Record { get; set; }
 
         public int Status { get; set; }
-
-        public string Message { get; set; }
     }
 }

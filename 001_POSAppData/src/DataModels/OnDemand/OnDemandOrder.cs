@@ -1,5 +1,3 @@
-using System;
-
 namespace POSApp.Data.DataModels.OnDemand
 {
     /// <summary>
@@ -14,8 +12,6 @@ namespace POSApp.Data.DataModels.OnDemand
 
         public string OrderNumber { get; set; }
 
-        public string OrderType { get; set; }
-
         public string Status { get; set; }
 
         public string CustomerName { get; set; }
@@ -25,8 +21,6 @@ namespace POSApp.Data.DataModels.OnDemand
         public string Longitude { get; set; }
 
         public decimal? GrandTotal { get; set; }
-
-        public DateTime? CreatedAt { get; set; }
 
         public string OnDemandRejectionReason { get; set; }
     }

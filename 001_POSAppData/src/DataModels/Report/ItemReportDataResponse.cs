@@ -5,7 +5,5 @@ namespace POSApp.Data.DataModels.Report
         public ItemReportData Record { get; set; }
 
         public int Status { get; set; }
-
-        public string Message { get; set; }
     }
 }

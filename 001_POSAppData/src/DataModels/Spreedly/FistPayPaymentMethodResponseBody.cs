@@ -6,7 +6,5 @@ namespace POSApp.Data.DataModels.Spreedly
     public class FistPayPaymentMethodResponseBody : BaseResponseBody
     {
         public FistPayPaymentMethodData Record { get; set; }
-        public int? Page { get; set; }
-        public int? TotalPages { get; set; }
     }
 }

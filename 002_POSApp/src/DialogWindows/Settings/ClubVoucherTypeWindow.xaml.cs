@@ -10,11 +10,6 @@ namespace POSApp.DialogWindows.Settings
     /// </summary>
     public partial class ClubVoucherTypeWindow : Window
     {
-        public RoleClubVoucherTypeViewModel viewModel
-        {
-            get { return DataContext as RoleClubVoucherTypeViewModel; }
-        }
-
         public ClubVoucherTypeWindow(RoleResponse selectedUserRoles, IEventAggregator eventAggregator)
         {
             DataContext = new RoleClubVoucherTypeViewModel(selectedUserRoles, eventAggregator);

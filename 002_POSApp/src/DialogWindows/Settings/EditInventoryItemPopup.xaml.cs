@@ -16,11 +16,6 @@ namespace POSApp.DialogWindows.Settings
             DataContext = new EditInventoryItemPopupViewModel(product as InventoryProducts, this, null, null, eventAggregator);
         }
 
-        public EditInventoryItemPopupViewModel viewModel
-        {
-            get { return DataContext as EditInventoryItemPopupViewModel; }
-        }
-
         private void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
             Close();

@@ -348,16 +348,7 @@ namespace POSApp.ViewModels.CRM
         /// </summary>
         public void LoadAttachmentsCollection()
         {
-            POSDataAccess.GetCustomerProfileDetails(CustomerId, xx =>
-            {
-                if (xx.StatusCode != HttpStatusCode.OK)
-                    return;
-                var attachments = JObject.Parse(xx.Content).SelectToken("Record.Attachments")?.ToObject<List<CustomerAttachment>>();
-                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                {
-                    CustomerAttachmentList = new ObservableCollection<CustomerAttachment>(attachments ?? new List<CustomerAttachment>());
-                }));
-            });
+            LoadFromProfile<CustomerAttachment>("Record.Attachments", list => CustomerAttachmentList = new ObservableCollection<CustomerAttachment>(list));
         }
 
         /// <summary>
@@ -365,14 +356,19 @@ namespace POSApp.ViewModels.CRM
         /// </summary>
         public void LoadCustomerAddressesCollection()
         {
+            LoadFromProfile<Address>("Record.Addresses", list => CustomerAddressesList = new ObservableCollection<Address>(list));
+        }
+
+        private void LoadFromProfile<T>(string path, Action<List<T>> show)
+        {
             POSDataAccess.GetCustomerProfileDetails(CustomerId, xx =>
             {
                 if (xx.StatusCode != HttpStatusCode.OK)
                     return;
-                var addresses = JObject.Parse(xx.Content).SelectToken("Record.Addresses")?.ToObject<List<Address>>();
+                var items = JObject.Parse(xx.Content).SelectToken(path)?.ToObject<List<T>>();
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    CustomerAddressesList = new ObservableCollection<Address>(addresses ?? new List<Address>());
+                    show(items ?? new List<T>());
                 }));
             });
         }

@@ -1598,37 +1598,11 @@ namespace POSApp.ViewModels.EventManager
                 var departmentName = (!string.IsNullOrEmpty(DepartmentName)) ? DepartmentName.Trim() : null;
                 if (EventInstructionList.Where(a => a.Department.Equals(departmentName, StringComparison.OrdinalIgnoreCase)).Count() == 0)
                 {
-                    POSDataAccess.AddEventInstructionData(new { InstructionID = 0, EventId = Eventobj.ID, Department = departmentName, Instructions = Instruction.Trim() }, (xx) =>
+                    SaveEventInstruction(0, departmentName, message =>
                     {
-                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                        {
-                            LogoutonUnAuthorizedAccess();
-                            return;
-                        }
-
-                        if (xx.StatusCode == HttpStatusCode.OK)
-                        {
-                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                            {
-                                var obj = JObject.Parse(xx.Content);
-                                var status = long.Parse(obj.SelectToken("Status").Value<JValue>().ToString());
-                                var message = obj.SelectToken("Message").Value<JValue>().ToString();
-                                AlertManager.ShowAlert(message, null, 2000);
-                                IsBusy = false;
-                                LoadFunctionSheet();
-                                IsInstructionSaveEnable = true;
-                            }));
-                        }
-                        else
-                        {
-                            HandleResponseMessage("Something went wrong", null);
-                            IsInstructionSaveEnable = true;
-                        }
-                        // The list reload and input reset run on every non-401 response, ahead of
-                        // the dispatched block, so they happen even when the save failed.
-                        InstructionListPopulate();
-                        Reset();
-                        IsInstructionSaveEnable = true;
+                        AlertManager.ShowAlert(message, null, 2000);
+                        IsBusy = false;
+                        LoadFunctionSheet();
                     });
                 }
                 else
@@ -1643,37 +1617,47 @@ namespace POSApp.ViewModels.EventManager
                             InstructionId = x.Id;
                         }
                     }
-                    POSDataAccess.AddEventInstructionData(new { InstructionID = InstructionId, EventId = Eventobj.ID, Department = departmentName, Instructions = Instruction.Trim() }, (xx) =>
+                    SaveEventInstruction(InstructionId, departmentName, message =>
                     {
-                        if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                        {
-                            LogoutonUnAuthorizedAccess();
-                            return;
-                        }
-
-                        if (xx.StatusCode == HttpStatusCode.OK)
-                        {
-                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                            {
-                                var obj = JObject.Parse(xx.Content);
-                                var status = long.Parse(obj.SelectToken("Status").Value<JValue>().ToString());
-                                var message = obj.SelectToken("Message").Value<JValue>().ToString();
-                                HandleResponseMessage(message, null);
-                                IsBusy = false;
-                                IsInstructionSaveEnable = true;
-                            }));
-                        }
-                        else
-                        {
-                            HandleResponseMessage("Something went wrong", null);
-                            IsInstructionSaveEnable = true;
-                        }
-                        InstructionListPopulate();
-                        Reset();
-                        IsInstructionSaveEnable = true;
+                        HandleResponseMessage(message, null);
+                        IsBusy = false;
                     });
                 }
             }
+        }
+
+        private void SaveEventInstruction(long instructionId, string departmentName, Action<string> onSaved)
+        {
+            POSDataAccess.AddEventInstructionData(new { InstructionID = instructionId, EventId = Eventobj.ID, Department = departmentName, Instructions = Instruction.Trim() }, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        var obj = JObject.Parse(xx.Content);
+                        var status = long.Parse(obj.SelectToken("Status").Value<JValue>().ToString());
+                        var message = obj.SelectToken("Message").Value<JValue>().ToString();
+                        onSaved(message);
+                        IsInstructionSaveEnable = true;
+                    }));
+                }
+                else
+                {
+                    HandleResponseMessage("Something went wrong", null);
+                    IsInstructionSaveEnable = true;
+                }
+                // The list reload and input reset run on every non-401 response, ahead of
+                // the dispatched block, so they happen even when the save failed.
+                InstructionListPopulate();
+                Reset();
+                IsInstructionSaveEnable = true;
+            });
         }
 
         /// <summary>
@@ -1851,40 +1835,7 @@ namespace POSApp.ViewModels.EventManager
             // test.
             if (EventAmount != 0 & EventAmount > 0)
             {
-                OrderLineItemObj = new OrderLineItem();
-                OrderLineItemObj.Id = 0;
-                OrderLineItemObj.Title = Eventobj.Title;
-                // The "GF_EventTransaction" item type and the zero tax and discount mark this line as
-                // an event payment rather than a stock item.
-                OrderLineItemObj.ItemType = "GF_EventTransaction";
-                OrderLineItemObj.Quantity = 1;
-                OrderLineItemObj.CostPrice = EventAmount;
-                OrderLineItemObj.UnitListPrice = EventAmount;
-                OrderLineItemObj.UnitPrice = EventAmount;
-                OrderLineItemObj.DiscountAmount = 0;
-                OrderLineItemObj.Amount = EventAmount;
-                OrderLineItemObj.TaxAmount = 0;
-                OrderLineItemObj.Item = new EventItem()
-                {
-                    Id = 0,
-                    CourseEventId = eventobj.ID,
-                    PaymentType = "Deposite",
-                    Amount = EventAmount,
-                    IsTaxExempt = eventobj.IsTaxExempt
-                };
-
-                var paymentEvent = EventAggregator.GetEvent<GolfEventPayment>();
-                // Customer is set on the event object before Publish so the subscriber can read it
-                // when it handles the line item. Only the first customer of the event is used, or null
-                // if there are none.
-                paymentEvent.Customer = eventobj.Customers.FirstOrDefault();
-                paymentEvent.Publish(OrderLineItemObj);
-                // Switches to the POS tab before this window closes, so the published line item lands
-                // in the active order.
-                EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
-                // Runs before Close, while the window and its bindings still exist.
-                AfterEdit(null, null);
-                activityOutingAddNewEventWindow.Close();
+                SendEventPaymentToPos(EventAmount, null);
             }
             else
             {
@@ -1912,39 +1863,11 @@ namespace POSApp.ViewModels.EventManager
                 return;
             }
 
-            string paymentType = "Deposite";
-
             // A negative remaining balance returns without any message.
             if (RemainBalance < 0)
                 return;
 
-            OrderLineItemObj = new OrderLineItem();
-            OrderLineItemObj.Id = 0;
-            OrderLineItemObj.Title = Eventobj.Title;
-            OrderLineItemObj.ItemType = "GF_EventTransaction";
-            OrderLineItemObj.Quantity = 1;
-            OrderLineItemObj.CostPrice = RemainBalance;
-            OrderLineItemObj.UnitListPrice = RemainBalance;
-            OrderLineItemObj.UnitPrice = RemainBalance;
-            OrderLineItemObj.DiscountAmount = 0;
-            OrderLineItemObj.Amount = RemainBalance;
-            OrderLineItemObj.TaxAmount = 0;
-            OrderLineItemObj.Item = new EventItem()
-            {
-                Id = 0,
-                CourseEventId = eventobj.ID,
-                PaymentType = paymentType,
-                Amount = RemainBalance,
-                FinalizationDate = SelectedFinalizationDate,
-                IsTaxExempt = eventobj.IsTaxExempt
-            };
-
-            var paymentEvent = EventAggregator.GetEvent<GolfEventPayment>();
-            paymentEvent.Customer = eventobj.Customers.FirstOrDefault();
-            paymentEvent.Publish(OrderLineItemObj);
-            EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
-            AfterEdit(null, null);
-            activityOutingAddNewEventWindow.Close();
+            SendEventPaymentToPos(RemainBalance, SelectedFinalizationDate);
         }
 
         /// <summary>
@@ -1972,6 +1895,48 @@ namespace POSApp.ViewModels.EventManager
                 golfOutingSchedule.HoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Value.ToLower() == golfOutingSchedule.HoleGroup.ToLower() || x.Key.ToLower() == golfOutingSchedule.HoleGroup.ToLower()).FirstOrDefault().Key?.ToLower() ?? golfOutingSchedule.HoleGroup; ;
 
             golfOutingSchedule.IsReadOnlyModeRow = false;
+        }
+
+        /// <summary>
+        /// Builds the event payment line item and hands it to the POS screen. The
+        /// "GF_EventTransaction" item type and the zero tax and discount mark this line as an event
+        /// payment rather than a stock item.
+        /// </summary>
+        private void SendEventPaymentToPos(decimal amount, DateTime? finalizationDate)
+        {
+            OrderLineItemObj = new OrderLineItem();
+            OrderLineItemObj.Id = 0;
+            OrderLineItemObj.Title = Eventobj.Title;
+            OrderLineItemObj.ItemType = "GF_EventTransaction";
+            OrderLineItemObj.Quantity = 1;
+            OrderLineItemObj.CostPrice = amount;
+            OrderLineItemObj.UnitListPrice = amount;
+            OrderLineItemObj.UnitPrice = amount;
+            OrderLineItemObj.DiscountAmount = 0;
+            OrderLineItemObj.Amount = amount;
+            OrderLineItemObj.TaxAmount = 0;
+            OrderLineItemObj.Item = new EventItem()
+            {
+                Id = 0,
+                CourseEventId = eventobj.ID,
+                PaymentType = "Deposite",
+                Amount = amount,
+                FinalizationDate = finalizationDate,
+                IsTaxExempt = eventobj.IsTaxExempt
+            };
+
+            var paymentEvent = EventAggregator.GetEvent<GolfEventPayment>();
+            // Customer is set on the event object before Publish so the subscriber can read it
+            // when it handles the line item. Only the first customer of the event is used, or null
+            // if there are none.
+            paymentEvent.Customer = eventobj.Customers.FirstOrDefault();
+            paymentEvent.Publish(OrderLineItemObj);
+            // Switches to the POS tab before this window closes, so the published line item lands
+            // in the active order.
+            EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
+            // Runs before Close, while the window and its bindings still exist.
+            AfterEdit(null, null);
+            activityOutingAddNewEventWindow.Close();
         }
 
         /// <summary>
@@ -2259,59 +2224,12 @@ namespace POSApp.ViewModels.EventManager
         /// </summary>
         private async void OnCloseEvent()
         {
-            if (Convert.ToBoolean(ApplicationData.Instance.Settings.RequireEmployeesToClockInBeforeOrderCreation))
-            {
-                var selUser = ApplicationData.Instance.LockScreenUser;
-                var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-                selUser = selUser ?? ApplicationData.Instance.CurrentUser;
-
-                var _orderView = new OrderViewModel();
-
-                var userClockInKeyAssigned = await _orderView.CheckIfUserHasClockedIn(Convert.ToInt64(selUser.Id), courseId);
-                if (!userClockInKeyAssigned)
-                {
-                    AlertManager.ShowAlert("Please Clock In");
-                    return;
-                }
-            }
+            if (!await IsClockedInForEventAction())
+                return;
             long id = eventobj.ID;
-            var result = System.Windows.MessageBox.Show("Are you sure, you want close event?", "Close Confirmation", MessageBoxButton.YesNo);
-            if (result == MessageBoxResult.Yes)
-            {
-                // IsBusy is cleared on 401 and after the reload on success.
-                IsBusy = true;
-                // Sends the finalization date and terminal id along with the event id.
-                POSDataAccess.CloseBanquetEvent(id, SelectedFinalizationDate, ApplicationData.Instance.CurrentTerminal.Id, xx =>
-                {
-                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                    {
-                        LogoutonUnAuthorizedAccess();
-                        IsBusy = false;
-                        return;
-                    }
-
-                    if (xx.StatusCode == HttpStatusCode.OK)
-                    {
-                        var jsonString = JObject.Parse(xx.Content);
-                        var id = Int64.Parse(jsonString.SelectToken("Status").Value<JValue>().ToString());
-                        var message = jsonString.SelectToken("Message").Value<JValue>().ToString();
-
-                        // The payments are reloaded after the server accepts the request, so the
-                        // Close, Post Revenue and Reopen buttons reflect the new server state.
-                        Application.Current.Dispatcher.BeginInvoke(() =>
-                        {
-                            LoadPayments();
-                            AlertManager.ShowAlert(message);
-                            IsBusy = false;
-                        }, null);
-                    }
-                    else
-                    {
-                        System.Windows.MessageBox.Show("Something went wrong");
-                    }
-                });
-            }
-
+            // Sends the finalization date and terminal id along with the event id.
+            ConfirmEventStatusRequest("Are you sure, you want close event?",
+                callback => POSDataAccess.CloseBanquetEvent(id, SelectedFinalizationDate, ApplicationData.Instance.CurrentTerminal.Id, callback));
         }
 
         /// <summary>
@@ -2320,6 +2238,25 @@ namespace POSApp.ViewModels.EventManager
         /// </summary>
         private async void OnPostRevenue()
         {
+            if (!await IsClockedInForEventAction())
+                return;
+            long id = eventobj.ID;
+            ConfirmEventStatusRequest("Are you sure, you want post event revenue?",
+                callback => POSDataAccess.PostEventRevenue(id, ApplicationData.Instance.CurrentTerminal.Id, callback));
+        }
+
+        /// <summary>
+        /// Reopening has no clock-in gate and sends only the event id.
+        /// </summary>
+        private void ReOpenEvent()
+        {
+            long id = eventobj.ID;
+            ConfirmEventStatusRequest("Are you sure, you want un-close event?",
+                callback => POSDataAccess.ReOpenBanquetEvent(id, callback));
+        }
+
+        private async System.Threading.Tasks.Task<bool> IsClockedInForEventAction()
+        {
             if (Convert.ToBoolean(ApplicationData.Instance.Settings.RequireEmployeesToClockInBeforeOrderCreation))
             {
                 var selUser = ApplicationData.Instance.LockScreenUser;
@@ -2332,57 +2269,24 @@ namespace POSApp.ViewModels.EventManager
                 if (!userClockInKeyAssigned)
                 {
                     AlertManager.ShowAlert("Please Clock In");
-                    return;
+                    return false;
                 }
             }
-            long id = eventobj.ID;
-            var result = System.Windows.MessageBox.Show("Are you sure, you want post event revenue?", "Close Confirmation", MessageBoxButton.YesNo);
-            if (result == MessageBoxResult.Yes)
-            {
-                IsBusy = true;
-                POSDataAccess.PostEventRevenue(id, ApplicationData.Instance.CurrentTerminal.Id, xx =>
-                {
-                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                    {
-                        LogoutonUnAuthorizedAccess();
-                        IsBusy = false;
-                        return;
-                    }
-
-                    if (xx.StatusCode == HttpStatusCode.OK)
-                    {
-                        var jsonString = JObject.Parse(xx.Content);
-                        var id = Int64.Parse(jsonString.SelectToken("Status").Value<JValue>().ToString());
-                        var message = jsonString.SelectToken("Message").Value<JValue>().ToString();
-
-                        Application.Current.Dispatcher.BeginInvoke(() =>
-                        {
-                            LoadPayments();
-                            AlertManager.ShowAlert(message);
-                            IsBusy = false;
-                        }, null);
-                    }
-                    else
-                    {
-                        System.Windows.MessageBox.Show("Something went wrong");
-                    }
-                });
-            }
-
+            return true;
         }
 
         /// <summary>
-        /// Reopening has no clock-in gate and sends only the event id.
+        /// IsBusy is cleared on 401 and after the reload on success. The payments are reloaded after
+        /// the server accepts the request, so the Close, Post Revenue and Reopen buttons reflect the
+        /// new server state.
         /// </summary>
-        private async void ReOpenEvent()
+        private void ConfirmEventStatusRequest(string question, Action<Action<RestSharp.IRestResponse>> request)
         {
-
-            long id = eventobj.ID;
-            var result = System.Windows.MessageBox.Show("Are you sure, you want un-close event?", "Close Confirmation", MessageBoxButton.YesNo);
+            var result = System.Windows.MessageBox.Show(question, "Close Confirmation", MessageBoxButton.YesNo);
             if (result == MessageBoxResult.Yes)
             {
                 IsBusy = true;
-                POSDataAccess.ReOpenBanquetEvent(id, xx =>
+                request(xx =>
                 {
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
@@ -2410,7 +2314,6 @@ namespace POSApp.ViewModels.EventManager
                     }
                 });
             }
-
         }
 
         private GolfOutingAddNewEventWindow golfOutingAddNewEventWindow;

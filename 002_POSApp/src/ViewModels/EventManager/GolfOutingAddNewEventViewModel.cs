@@ -1356,46 +1356,7 @@ namespace POSApp.ViewModels.EventManager
         /// </summary>
         void OnSaveGolflerDetail()
         {
-            POSDataAccess.SaveGolfOutingGolfersDetail(new
-            {
-                eventId = Eventobj.ID,
-                totalGolfers = GolfOutingGolfer.TotalGolfers,
-                pricePerGolfer = GolfOutingGolfer.PricePerGolfer,
-                includeCart = GolfOutingGolfer.IncludeCart,
-                totalCarts = GolfOutingGolfer.TotalCarts,
-                pricePerCart = GolfOutingGolfer.PricePerCart,
-                gratuityAmountGolfer = GolfOutingGolfer.GratuityAmountGolfer,
-                remarks = GolfOutingGolfer.Remarks
-
-
-            }, xx =>
-            {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(xx.Content);
-                        var contents = JObject.Parse(xx.Content);
-                        var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
-                        var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
-
-                        AlertManager.ShowAlert(logMessage);
-
-                        IsBusy = false;
-
-
-                    }));
-                }
-                else
-                {
-                    MessageBox.Show("Something went wrong");
-                }
-            });
+            POSDataAccess.SaveGolfOutingGolfersDetail(GolferDetailBody(), xx => OnGolferDetailSaved(xx, true));
         }
 
         /// <summary>
@@ -1405,7 +1366,12 @@ namespace POSApp.ViewModels.EventManager
         /// </summary>
         void OnEditGolflerDetail()
         {
-            POSDataAccess.EditGolfOutingGolfersDetail(new
+            POSDataAccess.EditGolfOutingGolfersDetail(GolferDetailBody(), xx => OnGolferDetailSaved(xx, false));
+        }
+
+        private object GolferDetailBody()
+        {
+            return new
             {
                 eventId = Eventobj.ID,
                 totalGolfers = GolfOutingGolfer.TotalGolfers,
@@ -1415,36 +1381,38 @@ namespace POSApp.ViewModels.EventManager
                 pricePerCart = GolfOutingGolfer.PricePerCart,
                 gratuityAmountGolfer = GolfOutingGolfer.GratuityAmountGolfer,
                 remarks = GolfOutingGolfer.Remarks
+            };
+        }
 
-
-            }, xx =>
+        /// <summary>
+        /// Status and Message are read from the raw JSON; only the message is shown, whatever the
+        /// status. Only the save clears IsBusy.
+        /// </summary>
+        private void OnGolferDetailSaved(IRestResponse xx, bool clearBusy)
+        {
+            if (xx.StatusCode == HttpStatusCode.Unauthorized)
             {
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            if (xx.StatusCode == HttpStatusCode.OK)
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (xx.StatusCode == HttpStatusCode.OK)
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        // Status and Message are read from the raw JSON; only the message is
-                        // shown, whatever the status.
-                        var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(xx.Content);
-                        var contents = JObject.Parse(xx.Content);
-                        var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
-                        var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
+                    var result = Newtonsoft.Json.JsonConvert.DeserializeObject<GolfOutingGolfersDetailResponseBody>(xx.Content);
+                    var contents = JObject.Parse(xx.Content);
+                    var logCode = long.Parse(((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Status")).ToString());
+                    var logMessage = ((Newtonsoft.Json.Linq.JValue)contents.SelectToken("Message")).ToString();
 
-                        AlertManager.ShowAlert(logMessage);
-
-
-                    }));
-                }
-                else
-                {
-                    MessageBox.Show("Something went wrong");
-                }
-            });
+                    AlertManager.ShowAlert(logMessage);
+                    if (clearBusy)
+                        IsBusy = false;
+                }));
+            }
+            else
+            {
+                MessageBox.Show("Something went wrong");
+            }
         }
 
         

@@ -1,14 +1,7 @@
-using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Newtonsoft.Json;
-using POSApp.Common;
 using POSApp.Data.DataModels.Settings;
-using POSApp.Data.Repository;
 using System;
-using System.Data;
-using System.Net;
 using System.Windows;
-using System.Windows.Input;
 
 namespace POSApp.ViewModels.Settings
 {
@@ -16,39 +9,18 @@ namespace POSApp.ViewModels.Settings
     /// Backs the add inventory item dialog and the label printing popup opened from it. Saving
     /// stores the new item, keeps the saved record in SavedInventoryProduct and raises AfterSave.
     /// </summary>
-    public class AddInventoryItemPopupViewModel : ViewModelBase
+    public class AddInventoryItemPopupViewModel : InventoryItemPopupViewModelBase
     {
-        private readonly Window view;
-
         public event EventHandler AfterSave;
 
-        public IEventAggregator EventAggregator { get; set; }
-        public ICommand SaveCommand { get; set; }
-        public ICommand CloseCommand { get; set; }
-
-        public InventoryProducts Product
-        {
-            get { return GetPropertyValue<InventoryProducts>(); }
-            set { SetPropertyValue(value); }
-        }
         public InventoryProducts SavedInventoryProduct
         {
             get { return GetPropertyValue<InventoryProducts>(); }
             set { SetPropertyValue(value); }
         }
-        public bool IsBusy
-        {
-            get { return GetPropertyValue<bool>(); }
-            set { SetPropertyValue(value); }
-        }
 
-        public AddInventoryItemPopupViewModel(Window view, IEventAggregator eventAggregator)
+        public AddInventoryItemPopupViewModel(Window view, IEventAggregator eventAggregator) : base(view, eventAggregator, new InventoryProducts())
         {
-            this.view = view;
-            EventAggregator = eventAggregator;
-            Product = new InventoryProducts();
-            SaveCommand = new DelegateCommand(OnSave);
-            CloseCommand = new DelegateCommand(() => this.view?.Close());
         }
 
         public AddInventoryItemPopupViewModel(Window view, object source, IEventAggregator eventAggregator) : this(view, eventAggregator)
@@ -60,58 +32,10 @@ namespace POSApp.ViewModels.Settings
             }
         }
 
-        private void OnSave()
+        protected override void OnSaved(InventoryManagementUpdateResponseBody response)
         {
-            if (string.IsNullOrWhiteSpace(Product.Name))
-            {
-                AlertManager.ShowAlert("Please enter item name", null, 2000);
-                return;
-            }
-            IsBusy = true;
-            POSDataAccess.SaveInventoryItem(Product, xx =>
-            {
-                IsBusy = false;
-                if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                if (xx.StatusCode != HttpStatusCode.OK)
-                {
-                    return;
-                }
-                var response = JsonConvert.DeserializeObject<InventoryManagementUpdateResponseBody>(xx.Content);
-                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                {
-                    AlertManager.ShowAlert(response.Message, null, 2000);
-                    if (response.Status)
-                    {
-                        SavedInventoryProduct = response.Record ?? Product;
-                        AfterSave?.Invoke(this, EventArgs.Empty);
-                    }
-                }));
-            });
-        }
-
-        /// <summary>
-        /// Lists the installed printers through WMI: Name holds a display text with status flags,
-        /// PrinterName the raw name used for printing.
-        /// </summary>
-        public DataTable GetAllPrinter()
-        {
-            System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("SELECT * from Win32_Printer");
-            var dataTable = new DataTable();
-            dataTable.Columns.Add("Name");
-            dataTable.Columns.Add("PrinterName");
-            foreach (var printer in searcher.Get())
-            {
-                var name = printer.GetPropertyValue("Name");
-                var row = dataTable.NewRow();
-                row["PrinterName"] = Convert.ToString(name);
-                row["Name"] = string.Format("{0} (Status: {1}, Default: {2}, Network: {3}", name, printer.GetPropertyValue("Status"), printer.GetPropertyValue("Default"), printer.GetPropertyValue("Network"));
-                dataTable.Rows.Add(row);
-            }
-            return dataTable;
+            SavedInventoryProduct = response.Record ?? Product;
+            AfterSave?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -51,13 +51,6 @@ namespace POSApp.ViewModels.Settings
             set { isChargeAccountEnabled = value; RaisePropertyChanged("IsChargeAccountEnabled"); }
         }
 
-        private bool isBusy;
-        public bool IsBusy
-        {
-            get { return isBusy; }
-            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
-        }
-
         [ImportingConstructor]
         public MembershipSettingsViewModel()
         {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Net;
 using System.Windows;
-using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
-using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
@@ -14,7 +11,7 @@ namespace POSApp.ViewModels.Settings
     /// <summary>
     /// The minimum spend rules of one class type: lists, saves and deletes them.
     /// </summary>
-    public class MinimumSpendRulePopupViewModel : ViewModelBase
+    public class MinimumSpendRulePopupViewModel : SettingsRowsViewModelBase
     {
         public ClassType ClassType { get; set; }
 
@@ -24,18 +21,6 @@ namespace POSApp.ViewModels.Settings
             get { return minimumSpendRules; }
             set { minimumSpendRules = value; RaisePropertyChanged("MinimumSpendRules"); }
         }
-
-        private bool isBusy;
-        public bool IsBusy
-        {
-            get { return isBusy; }
-            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
-        }
-
-        public ICommand ViewLoadedCommand { get; set; }
-        public ICommand AddCommand { get; set; }
-        public ICommand SaveCommand { get; set; }
-        public ICommand DeleteCommand { get; set; }
 
         public MinimumSpendRulePopupViewModel(ClassType classType)
         {
@@ -49,21 +34,14 @@ namespace POSApp.ViewModels.Settings
         private void LoadRules()
         {
             IsBusy = true;
-            POSDataAccess.GetMinimumSpendRules(ClassType?.ID, ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
+            POSDataAccess.GetMinimumSpendRules(ClassType?.ID, ApplicationData.Instance.SelectedCourse.Club.ClubId, OnReply<MinimumSpendRuleListResponse>("Get Minimum Spend Rules", response =>
             {
-                IsBusy = false;
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                var response = x.FetchResponse<MinimumSpendRuleListResponse>("Get Minimum Spend Rules");
-                if (response != null && response.Record != null)
+                if (response.Record != null)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         MinimumSpendRules = new ObservableCollection<MinimumSpendRule>(response.Record)));
                 }
-            });
+            }));
         }
 
         private void AddRule()
@@ -80,21 +58,7 @@ namespace POSApp.ViewModels.Settings
             if (rule == null)
                 return;
             IsBusy = true;
-            POSDataAccess.UpdateMinimumSpendRules(rule, x =>
-            {
-                IsBusy = false;
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                var response = x.FetchResponse<BaseResponseBody>("Save Minimum Spend Rule");
-                if (response != null)
-                {
-                    AlertManager.ShowAlert(response.Message);
-                    Application.Current.Dispatcher.BeginInvoke(new Action(LoadRules));
-                }
-            });
+            POSDataAccess.UpdateMinimumSpendRules(rule, OnReply<BaseResponseBody>("Save Minimum Spend Rule", response => ShowAndDispatch(response, LoadRules)));
         }
 
         private void DeleteRule(MinimumSpendRule rule)
@@ -108,20 +72,7 @@ namespace POSApp.ViewModels.Settings
             }
             if (MessageBox.Show("Do you want to delete this minimum spend rule?", "Confirm Delete", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) != MessageBoxResult.Yes)
                 return;
-            POSDataAccess.DeleteMinimumSpendRules(rule.ID, x =>
-            {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                var response = x.FetchResponse<BaseResponseBody>("Delete Minimum Spend Rule");
-                if (response != null)
-                {
-                    AlertManager.ShowAlert(response.Message);
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() => MinimumSpendRules.Remove(rule)));
-                }
-            });
+            POSDataAccess.DeleteMinimumSpendRules(rule.ID, OnReply<BaseResponseBody>("Delete Minimum Spend Rule", response => ShowAndDispatch(response, () => MinimumSpendRules.Remove(rule)), false));
         }
     }
 }

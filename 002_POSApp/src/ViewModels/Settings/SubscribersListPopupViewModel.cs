@@ -11,11 +11,6 @@ namespace POSApp.ViewModels.Settings
     {
         public CourseEvent SubscribeEvent { get; private set; }
 
-        public string EventTitle
-        {
-            get { return SubscribeEvent?.Title; }
-        }
-
         public ObservableCollection<GF_Customer> Subscribers { get; private set; }
 
         public SubscribersListPopupViewModel(CourseEvent subscribeEvent)

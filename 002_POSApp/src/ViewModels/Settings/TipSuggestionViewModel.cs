@@ -1,10 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Net;
 using System.Windows;
-using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
-using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
@@ -14,27 +11,15 @@ namespace POSApp.ViewModels.Settings
     /// <summary>
     /// The tip suggestions of one terminal location: lists, adds, saves and deletes them.
     /// </summary>
-    public class TipSuggestionViewModel : ViewModelBase
+    public class TipSuggestionViewModel : SettingsRowsViewModelBase
     {
         private readonly long? locationId;
-
-        public ICommand ViewLoadedCommand { get; set; }
-        public ICommand AddCommand { get; set; }
-        public ICommand SaveCommand { get; set; }
-        public ICommand DeleteCommand { get; set; }
 
         private ObservableCollection<TipSuggestion> tipSuggestions = new ObservableCollection<TipSuggestion>();
         public ObservableCollection<TipSuggestion> TipSuggestions
         {
             get { return tipSuggestions; }
             set { tipSuggestions = value; RaisePropertyChanged("TipSuggestions"); }
-        }
-
-        private bool isBusy;
-        public bool IsBusy
-        {
-            get { return isBusy; }
-            set { isBusy = value; RaisePropertyChanged("IsBusy"); }
         }
 
         public TipSuggestionViewModel(long? locationId)
@@ -53,21 +38,14 @@ namespace POSApp.ViewModels.Settings
         private void Load()
         {
             IsBusy = true;
-            POSDataAccess.GetTipSuggestionList(ApplicationData.Instance.SelectedCourse.Club.ClubId, locationId, x =>
+            POSDataAccess.GetTipSuggestionList(ApplicationData.Instance.SelectedCourse.Club.ClubId, locationId, OnReply<TipSuggestionListResponse>("Get Tip Suggestions", response =>
             {
-                IsBusy = false;
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                var response = x.FetchResponse<TipSuggestionListResponse>("Get Tip Suggestions");
-                if (response != null && response.Record != null)
+                if (response.Record != null)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         TipSuggestions = new ObservableCollection<TipSuggestion>(response.Record)));
                 }
-            });
+            }));
         }
 
         private void Save(TipSuggestion tipSuggestion)
@@ -75,21 +53,7 @@ namespace POSApp.ViewModels.Settings
             if (tipSuggestion == null)
                 return;
             IsBusy = true;
-            POSDataAccess.SaveTipSuggestion(tipSuggestion, x =>
-            {
-                IsBusy = false;
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                var response = x.FetchResponse<BaseResponseBody>("Save Tip Suggestion");
-                if (response != null)
-                {
-                    AlertManager.ShowAlert(response.Message);
-                    Application.Current.Dispatcher.BeginInvoke(new Action(Load));
-                }
-            });
+            POSDataAccess.SaveTipSuggestion(tipSuggestion, OnReply<BaseResponseBody>("Save Tip Suggestion", response => ShowAndDispatch(response, Load)));
         }
 
         private void Delete(TipSuggestion tipSuggestion)
@@ -101,20 +65,7 @@ namespace POSApp.ViewModels.Settings
                 TipSuggestions.Remove(tipSuggestion);
                 return;
             }
-            POSDataAccess.DeleteTipSuggestionById(tipSuggestion.Id, x =>
-            {
-                if (x.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    LogoutonUnAuthorizedAccess();
-                    return;
-                }
-                var response = x.FetchResponse<BaseResponseBody>("Delete Tip Suggestion");
-                if (response != null)
-                {
-                    AlertManager.ShowAlert(response.Message);
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() => TipSuggestions.Remove(tipSuggestion)));
-                }
-            });
+            POSDataAccess.DeleteTipSuggestionById(tipSuggestion.Id, OnReply<BaseResponseBody>("Delete Tip Suggestion", response => ShowAndDispatch(response, () => TipSuggestions.Remove(tipSuggestion)), false));
         }
     }
 }
