@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,11 +12,16 @@ namespace POSApp
     public class DepartmentPopup : Window
     {
         private readonly CourseUser user;
+        private readonly Action<CourseUser> selectUser;
         private readonly ListBox departments;
 
-        public DepartmentPopup(CourseUser user)
+        /// <summary>
+        /// selectUser signs the user in once the department is chosen.
+        /// </summary>
+        public DepartmentPopup(CourseUser user, Action<CourseUser> selectUser)
         {
             this.user = user;
+            this.selectUser = selectUser;
             Title = user?.FullName;
             Width = 300;
             Height = 400;
@@ -37,12 +43,12 @@ namespace POSApp
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
+            // With no department to pick, the user keeps their own.
             var department = departments.SelectedItem as CourseDepartment;
-            if (department == null)
-                return;
-            if (user != null)
+            if (department != null && user != null)
                 user.DepartmentId = department.DepartmentId;
             Close();
+            selectUser(user);
         }
     }
 }

@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
+using POSApp.Data.DataModels.Settings;
+
 namespace POSApp
 {
     /// <summary>
@@ -19,5 +23,18 @@ namespace POSApp
         /// The provisioning key; empty until the terminal is provisioned.
         /// </summary>
         public static string EncryptionKey { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The course user whose PIN this is, filtered to the caddie department when department
+        /// search is on. Users with no call-center flag, a false flag, or a flag equal to the
+        /// terminal's setting all match. An empty PIN matches nobody.
+        /// </summary>
+        public static CourseUser UserByPin(IEnumerable<CourseUser> users, IEnumerable<CourseDepartment> departments, string pin)
+        {
+            if (string.IsNullOrEmpty(pin))
+                return null;
+            var call = FPCallCenterOn;
+            return DepartmentMemberSearch ? users.FirstOrDefault(u => u.Pin == pin && u.DepartmentId == departments.FirstOrDefault(d => d.Description.StartsWith("Caddies"))?.DepartmentId && (u.Fp_Call_Center == null || u.Fp_Call_Center == call || u.Fp_Call_Center == false)) : users.FirstOrDefault(u => u.Pin == pin && (u.Fp_Call_Center == null || u.Fp_Call_Center == call || u.Fp_Call_Center == false));
+        }
     }
 }

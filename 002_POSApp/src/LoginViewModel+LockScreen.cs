@@ -1,6 +1,7 @@
 using POSApp.Data;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
+using POSApp.Data.Repository;
 using POSApp.Events;
 using System;
 using System.Linq;
@@ -30,23 +31,18 @@ namespace POSApp
             if (ApplicationData.Instance.OrderViewModel.SelectedUser != null)
                 ApplicationData.Instance.OrderViewModel.SelectedUser = null;
        
-            var call = GlobalSysConfig.FPCallCenterOn;
-
-
-            // Users with no call-center flag, a false flag, or a flag equal to the terminal's
-            // setting all match.
-            var user = GlobalSysConfig.DepartmentMemberSearch ? ApplicationData.Instance.CourseUsers.FirstOrDefault(u => u.Pin == PinCode && u.DepartmentId == ApplicationData.Instance.Departments.FirstOrDefault(d => d.Description.StartsWith("Caddies"))?.DepartmentId && (u.Fp_Call_Center == null || u.Fp_Call_Center == call || u.Fp_Call_Center == false)) : ApplicationData.Instance.CourseUsers.FirstOrDefault(u => u.Pin == PinCode && (u.Fp_Call_Center == null || u.Fp_Call_Center == call || u.Fp_Call_Center == false));
+            var user = GlobalSysConfig.UserByPin(ApplicationData.Instance.CourseUsers, ApplicationData.Instance.Departments, PinCode);
             if (user != null)
             {
                 if (!PinCode.Equals("MASTER_PIN_PLACEHOLDER"))
                 {
                     // PosMode 0 routes the user through the department popup; any other mode
                     // selects directly.
-                    switch (ApplicationData.Instance.Terminal.PosMode.ToInt())
+                    switch (ApplicationData.Instance.CurrentTerminal.PosMode.ToInt())
                     {//DeptPopup
                         case 0:
                             {
-                                var department_popup = new DepartmentPopup(user);
+                                var department_popup = new DepartmentPopup(user, SelectUser);
                                 department_popup.Show();
                                 break;
                             }
@@ -59,9 +55,29 @@ namespace POSApp
                 }
             }
             else
-                if ((NeedsProv == true || ApplicationData.Instance.Terminal.PosMode.ToInt() == 0) && PinCode == "PROVISIONING_PIN_PLACEHOLDER") OpenProvisionPopup();
+                if ((NeedsProv == true || ApplicationData.Instance.CurrentTerminal.PosMode.ToInt() == 0) && PinCode == "PROVISIONING_PIN_PLACEHOLDER") OpenProvisionPopup();
             // Called with append false, this drops the last character of the PIN.
             UpdatePin(PinCode, false);
+        }
+        /// <summary>
+        /// The time clock: the course user whose PIN is typed on the PIN pad gets the clock tab.
+        /// </summary>
+        private void OpenServerPin()
+        {
+            var pinPopup = new DialogWindows.ClockInServerPinPopup { Owner = Current.MainWindow };
+            pinPopup.Login.Click += (s, e) =>
+            {
+                var user = GlobalSysConfig.UserByPin(ApplicationData.Instance.CourseUsers, ApplicationData.Instance.Departments, pinPopup.Pin);
+                if (user == null)
+                {
+                    Telerik.Windows.Controls.RadWindow.Alert("No employee has this PIN.");
+                    pinPopup.ClearBtn_Click(null, null);
+                    return;
+                }
+                pinPopup.Close();
+                new DialogWindows.ClockTabPopup(EventAggregator, user) { Owner = Current.MainWindow }.ShowDialog();
+            };
+            pinPopup.ShowDialog();
         }
         private void CancelSelect()
         {
@@ -113,7 +129,8 @@ namespace POSApp
             }
             else
             {
-                ApplicationData.Instance.OrderViewModel.SetAndSwitchLockScreenUser2(new POSApp.Data.DataModels.User { Id = user.ID.ToString(), UserName = user.UserName, FirstName = user.FirstName, LastName = user.LastName, Email = user.Email }); EventAggregator.GetEvent<SelectedOrderChanged>().Publish(null);
+                // The server answers with the full user, roles included, for the manager override.
+                POSDataAccess.GetUniqueIdentificationPin2(ApplicationData.Instance.SelectedCourse?.Club?.ClubId, user.Pin, OnUniquePinResponse);
             }
         }
     }
