@@ -45,8 +45,7 @@ namespace POSApp
         #region Properties
         private Views.Lockscreen _lockscreen;
         /// <summary>
-        /// The setter only ever assigns once: after the first non-null window is stored, later
-        /// assignments, including null, are ignored.
+        /// The lock screen window last shown; a closed one is replaced on the next lock.
         /// </summary>
         Views.Lockscreen Lockscreen
         {
@@ -58,11 +57,8 @@ namespace POSApp
             {
                 if (_lockscreen != value)
                 {
-                    if (_lockscreen == null)
-                    {
-                        _lockscreen = value;
-                        OnPropertyChanged(() => Lockscreen);
-                    }
+                    _lockscreen = value;
+                    OnPropertyChanged(() => Lockscreen);
                 }
             }
         }
@@ -330,6 +326,7 @@ namespace POSApp
         public ICommand ConnectTerminalCommand { get; set; }
         public ICommand UnprovisionTerminalCommand { get; set; }
         public ICommand ProceedToLoginCommand { get; set; }
+        public ICommand ServerPinCommand { get; set; }
 
         [ImportingConstructor]
         public LoginViewModel()
@@ -343,13 +340,15 @@ namespace POSApp
             ConnectTerminalCommand = new DelegateCommand(ConnectGalneNorAccountToTerm);
             UnprovisionTerminalCommand = new DelegateCommand(UnprovisionTerm);
             ProceedToLoginCommand = new DelegateCommand(ProceedToLogin);
+            ServerPinCommand = new DelegateCommand(OpenServerPin);
+            SubscribeChannelNotices();
         }
         #endregion
 
         #region Startup and login
         /// <summary>
-        /// A user and course kept from the last run are taken up again, so the course loads
-        /// without a new login.
+        /// A user, course and terminal kept from the last run are taken up again, so the course
+        /// loads on that terminal without a new login, as a fresh sign-in loads it.
         /// </summary>
         public void OnImportsSatisfied()
         {
@@ -357,20 +356,18 @@ namespace POSApp
             UpdateTime();
             var user = DataAccess.GetLoggedInUser();
             var course = DataAccess.GetSelectedCourse();
-            if (user == null || course == null)
+            var terminal = DataAccess.GetSelectedTerminal();
+            if (user == null || course == null || terminal == null)
                 return;
             ApplicationData.Instance.CurrentUser = user;
             RestConfig.APIUserTokenValue = user.APIUserToken;
             var companies = DataAccess.GetManagementCompany();
             ApplicationData.Instance.ManagementCompany = companies?.FirstOrDefault();
             Courses = ApplicationData.Instance.GetCourses();
+            SelectedTerminal = terminal;
+            ApplicationData.Instance.CurrentTerminal = terminal;
             IsBusy = true;
-            DataAccess.GetCourseInformation(course.ID.ToString(), user.Id, x =>
-            {
-                loadCourseData(x);
-                if (x.StatusCode == HttpStatusCode.OK)
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() => NavigateToCourseView(null)));
-            });
+            DataAccess.GetCourseInformationWithTerminalId(course.ID.ToString(), user.Id, terminal.Id, x => loadCourseData2_async(x, null));
         }
 
         /// <summary>
@@ -439,6 +436,7 @@ namespace POSApp
         {
             SelectedTerminal = terminal;
             ApplicationData.Instance.CurrentTerminal = terminal;
+            await DataAccess.SaveSelectedTerminal(JsonConvert.SerializeObject(terminal));
             if (club != null)
                 await DataAccess.SaveClub(JsonConvert.SerializeObject(club));
             IsBusy = true;
@@ -636,7 +634,7 @@ namespace POSApp
         #region Page_Load
 
         /// <summary>
-        /// Builds and shows the lock screen window, reusing the stored instance when one exists,
+        /// Builds and shows the lock screen window, reusing the stored instance while it is open,
         /// and binds its parts to this view model.
         /// </summary>
         private void Page_Load()
@@ -645,7 +643,8 @@ namespace POSApp
             // Get courses from storage
             Courses = ApplicationData.Instance.GetCourses();
 
-            if (Lockscreen == null)
+            // A closed window cannot be shown again, so a new one takes its place.
+            if (Lockscreen == null || PresentationSource.FromVisual(Lockscreen) == null)
             {
                 Lockscreen = new Views.Lockscreen();               
             }

@@ -1,12 +1,15 @@
-using Telerik.Windows.Controls;
+using POSApp.Models;
+using System;
+using System.Windows;
 
 namespace POSApp
 {
     /// <summary>
-    /// Does not show anything: the method only substitutes the title for an empty message.
+    /// Shows a notice in the shell's notification view; an empty message shows the title.
     /// </summary>
     public class NotificationManager
     {
+        private static int lastId;
 
         public static void ShowInformation(string title, string message)
         {
@@ -14,6 +17,12 @@ namespace POSApp
             {
                 message = title;
             }
+            // Channel events arrive off the UI thread.
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                var shell = Application.Current.MainWindow as LogiinView;
+                shell?.NotificationView.AddNotification(new Notification { Id = ++lastId, Title = title, Message = message });
+            }));
         }
 
     }

@@ -813,6 +813,24 @@ namespace POSApp.Data.Repository
             return course;
         }
 
+        /// <summary>
+        /// The terminal picked at sign-in, kept under "CurrentTerminal" so a restart resumes on it.
+        /// </summary>
+        public static async Task SaveSelectedTerminal(string jsonString)
+        {
+            DbCommunicator communicator = DbCommunicator.GetCommunicator();
+            await Task.Run(() =>
+            {
+                communicator.Save("CurrentTerminal", jsonString);
+            });
+        }
+
+        public static Terminal GetSelectedTerminal()
+        {
+            DbCommunicator communicator = DbCommunicator.GetCommunicator();
+            return JsonConvert.DeserializeObject<Terminal>(communicator.Fetch("CurrentTerminal"));
+        }
+
         public static void DeleteSelectedCourse()
         {
             DbCommunicator communicator = DbCommunicator.GetCommunicator();

@@ -68,8 +68,9 @@ namespace POSApp.Handler
 		{
 			// Removes actions from any earlier window before hooking the new one.
 			ClearAllActions();
-			HwndSource source = HwndSource.FromHwnd(new WindowInteropHelper(window).Handle);
-			source.AddHook(WindowSpecificOSMessageCallback);
+			// Input to any window of the thread, popups and the lock screen included, counts as
+			// activity, not only input to the shell.
+			ComponentDispatcher.ThreadPreprocessMessage += (ref MSG msg, ref bool handled) => WindowSpecificOSMessageCallback(msg.hwnd, msg.message, msg.wParam, msg.lParam, ref handled);
 			ComponentDispatcher.ThreadIdle += DispatcherQueueEmptyHandler;
 		}
 

@@ -6,5 +6,7 @@ namespace POSApp.Models
     public class Notification
     {
         public int Id { get; set; }
+        public string Title { get; set; }
+        public string Message { get; set; }
     }
 }
