@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
 using POSApp.Services;
@@ -157,6 +158,65 @@ namespace POSApp.Tests
                 Assert.Null(model.Record.LastTimeLogEntry.ClockOutTime);
                 Assert.Equal(System.TimeSpan.FromHours(6), model.Record.TotalTimeSpent);
             }
+        }
+
+        [Fact]
+        public void ThePinFindsItsCourseUserAndAnEmptyPinOrAUserLeftOutOfTheCallCenterMatchesNobody()
+        {
+            var users = new[]
+            {
+                new CourseUser { ID = 1, Pin = null },
+                new CourseUser { ID = 2, Pin = "4821", Fp_Call_Center = true },
+                new CourseUser { ID = 3, Pin = "4821" },
+                new CourseUser { ID = 4, Pin = "1357", Fp_Call_Center = true },
+            };
+            GlobalSysConfig.DepartmentMemberSearch = false;
+            GlobalSysConfig.FPCallCenterOn = false;
+
+            Assert.Equal(3, GlobalSysConfig.UserByPin(users, null, "4821").ID);
+            Assert.Null(GlobalSysConfig.UserByPin(users, null, "1357"));
+            Assert.Null(GlobalSysConfig.UserByPin(users, null, null));
+            Assert.Null(GlobalSysConfig.UserByPin(users, null, ""));
+
+            GlobalSysConfig.FPCallCenterOn = true;
+            Assert.Equal(2, GlobalSysConfig.UserByPin(users, null, "4821").ID);
+            GlobalSysConfig.FPCallCenterOn = null;
+        }
+
+        [Fact]
+        public void WithDepartmentSearchOnlyTheCaddiesDepartmentsUserMatchesThePin()
+        {
+            var users = new[]
+            {
+                new CourseUser { ID = 1, Pin = "4821", DepartmentId = 5 },
+                new CourseUser { ID = 2, Pin = "4821", DepartmentId = 7 },
+            };
+            var departments = new[] { new CourseDepartment { DepartmentId = 5, Description = "Pro Shop" }, new CourseDepartment { DepartmentId = 7, Description = "Caddies North" } };
+            GlobalSysConfig.DepartmentMemberSearch = true;
+            try
+            {
+                Assert.Equal(2, GlobalSysConfig.UserByPin(users, departments, "4821").ID);
+                Assert.Null(GlobalSysConfig.UserByPin(users, departments.Take(1), "4821"));
+            }
+            finally
+            {
+                GlobalSysConfig.DepartmentMemberSearch = false;
+            }
+        }
+
+        [Fact]
+        public void TheTerminalPickedAtSignInIsStoredForTheResumeWithItsLockAndIdleSettings()
+        {
+            DataAccess.SaveSelectedTerminal(JsonConvert.SerializeObject(new Terminal { Id = 12, LockScreen = true, AutomaticLogoutAfterIdleSeconds = 600, AutomaticPinlockAfterIdleSeconds = 30 })).GetAwaiter().GetResult();
+
+            Terminal stored = DataAccess.GetSelectedTerminal();
+            Assert.Equal(12, stored.Id);
+            Assert.True(stored.LockScreen);
+            Assert.Equal(600, stored.AutomaticLogoutAfterIdleSeconds);
+            Assert.Equal(30, stored.AutomaticPinlockAfterIdleSeconds);
+
+            DataAccess.SaveSelectedTerminal(JsonConvert.SerializeObject(null)).GetAwaiter().GetResult();
+            Assert.Null(DataAccess.GetSelectedTerminal());
         }
     }
 }
