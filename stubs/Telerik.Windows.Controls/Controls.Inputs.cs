@@ -201,7 +201,14 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public class RadTimePicker : RadDateTimePicker { }
+    public class RadTimePicker : RadDateTimePicker
+    {
+        public static readonly DependencyProperty SelectedTimeProperty = DependencyProperty.Register(
+            nameof(SelectedTime), typeof(TimeSpan?), typeof(RadTimePicker),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public TimeSpan? SelectedTime { get => (TimeSpan?)GetValue(SelectedTimeProperty); set => SetValue(SelectedTimeProperty, value); }
+    }
 
     public class RadDatePicker : RadDateTimePicker { }
 

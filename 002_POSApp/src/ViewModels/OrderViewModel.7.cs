@@ -1006,6 +1006,42 @@ namespace POSApp.ViewModels
             {
             }
         }
+
+        /// <summary>
+        /// Takes an event payment line sent from an event window: a new order for the event's
+        /// customer holding the line, left open on the POS screen.
+        /// </summary>
+        public async void AddEventPaymentOrder(OrderLineItem orderLineItem, POSApp.Data.DataModels.EventManager.GF_Customer eventCustomer)
+        {
+            try
+            {
+                Customer Customer = new Customer();
+                Customer.CustomerId = eventCustomer?.ID ?? 0;
+                Customer.Email = eventCustomer?.Email ?? "";
+                Customer.FirstName = eventCustomer?.FirstName ?? "";
+                Customer.LastName = eventCustomer?.LastName ?? "";
+                Customer.MobileNo = eventCustomer?.MobileNo ?? "";
+                Customer.GolferId = 0;
+                Customer.Gender = eventCustomer?.Gender ?? "M";
+
+                GenericReturnResult result = await CreateNewOrderWithoutAdding2(Customer, null, null, null);
+                if (!result.Status)
+                {
+                    AlertManager.ShowAlert(result.ErrorMessage());
+                    return;
+                }
+                POSOrder NewOrder = (POSOrder)result.ReturnObject;
+                NewOrder.OrderLineItems.Add(orderLineItem);
+                NewOrder.IsChecked = true;
+                this.POSOrder = NewOrder;
+                ApplicationData.Instance.AddOrder(NewOrder);
+                UpdateTotal();
+                ApplyDiscountsToItems();
+            }
+            catch (Exception exception)
+            {
+            }
+        }
         #endregion
     }
 }

@@ -29,6 +29,8 @@ namespace POSApp.ViewModels
             EventAggregator.GetEvent<POSApp.Events.MoveAllItemsInOrderToAnotherEvent>().Subscribe(MoveAllToExistingOrder);
             EventAggregator.GetEvent<POSApp.Events.SaveOrderEvent>().Subscribe(SaveSeatsOrderOnRighClick);
             EventAggregator.GetEvent<POSApp.Events.UpdateDiscountEvent>().Subscribe(x => LoadDiscountNameList());
+            EventAggregator.GetEvent<POSApp.Events.GolfEventPayment>().Subscribe(x => AddEventPaymentOrder(x, EventAggregator.GetEvent<POSApp.Events.GolfEventPayment>().Customer));
+            EventAggregator.GetEvent<POSApp.Events.GolfLeagueEventPayment>().Subscribe(x => AddEventPaymentOrder(x, EventAggregator.GetEvent<POSApp.Events.GolfLeagueEventPayment>().Customer));
         }
 
         public async void MoveToExistingOrder(POSOrder targetOrder, OrderDetails orderDetail)

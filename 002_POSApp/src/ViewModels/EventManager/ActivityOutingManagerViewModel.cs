@@ -19,6 +19,13 @@ namespace POSApp.ViewModels.EventManager
 
         protected override Window CreateEventWindow(BanquetEvent banquetEvent)
         {
+            if (banquetEvent == null)
+            {
+                AddActivityOutingEventPopup addEventPopup = new AddActivityOutingEventPopup();
+                addEventPopup.viewModel = new AddActivityOutingEventPopupViewModel(this.EventAggregator);
+                addEventPopup.viewModel.AfterAdd += this.ViewModel_AfterEdit;
+                return addEventPopup;
+            }
             ActivityOutingAddNewEventWindow eventWindow = new ActivityOutingAddNewEventWindow(banquetEvent, this.EventAggregator);
             eventWindow.viewModel.AfterEdit += this.ViewModel_AfterEdit;
             return eventWindow;

@@ -19,6 +19,13 @@ namespace POSApp.ViewModels.EventManager
 
         protected override Window CreateEventWindow(BanquetEvent banquetEvent)
         {
+            if (banquetEvent == null)
+            {
+                AddEventPopup addEventPopup = new AddEventPopup();
+                addEventPopup.viewModel = new AddEventPopupViewModel(this.EventAggregator);
+                addEventPopup.viewModel.AfterAdd += this.ViewModel_AfterEdit;
+                return addEventPopup;
+            }
             BanquetAddNewEventWindow eventWindow = new BanquetAddNewEventWindow(banquetEvent, this.EventAggregator);
             eventWindow.viewModel.AfterEdit += this.ViewModel_AfterEdit;
             return eventWindow;

@@ -353,8 +353,8 @@ namespace POSApp.ViewModels.EventManager
             addgolfleague = new AddGolfLeague(null, EventAggregator);
             // A new league has no ID yet, so the other tabs stay off until it is saved.
             addgolfleague.viewModel.IsOtherTabsEnable = false;
-            // This handler is attached to the dialog itself, not its view model as in edit mode.
-            addgolfleague.AfterAdd += ViewModel_AfterAdd;
+            // The dialog's view model raises AfterEdit once the new league is saved.
+            addgolfleague.viewModel.AfterEdit += ViewModel_AfterAdd;
             addgolfleague.viewModel.AfterEditGolferDetails += ViewModel_AfterEditGolferDetails;
             addgolfleague.Owner = System.Windows.Application.Current.MainWindow;
             addgolfleague.ShowDialog();

@@ -955,6 +955,7 @@ namespace POSApp.ViewModels.EventManager
                 this.OnImportsSatisfied();
             }
             InitCommand();
+            LoadGolfOutingGolfersDetail();
         }
 
         /// <summary>
@@ -1418,7 +1419,7 @@ namespace POSApp.ViewModels.EventManager
         
                 void OnDeleteGolflerDetail()
                 {
-                    POSDataAccess.DeleteGolfOutingGolfersDetail(4, xx =>
+                    POSDataAccess.DeleteGolfOutingGolfersDetail(GolfOutingGolfer.Id, xx =>
                     {
                         if (xx.StatusCode == HttpStatusCode.Unauthorized)
                         {

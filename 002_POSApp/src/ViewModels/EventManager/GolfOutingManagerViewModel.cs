@@ -22,6 +22,13 @@ namespace POSApp.ViewModels.EventManager
 
         protected override Window CreateEventWindow(BanquetEvent banquetEvent)
         {
+            if (banquetEvent == null)
+            {
+                AddGolfOutingEventPopup addEventPopup = new AddGolfOutingEventPopup();
+                addEventPopup.viewModel = new AddGolfOutingEventPopupViewModel(this.EventAggregator);
+                addEventPopup.viewModel.AfterAdd += this.ViewModel_AfterEdit;
+                return addEventPopup;
+            }
             GolfOutingAddNewEventWindow eventWindow = new GolfOutingAddNewEventWindow(banquetEvent, this.EventAggregator);
             eventWindow.viewModel.AfterEdit += this.ViewModel_AfterEdit;
             return eventWindow;

@@ -121,7 +121,7 @@ namespace POSApp.ViewModels.EventManager
         private void OnAddNewEvent()
         {
             window = new AddEditEventsWindow(WindowMode.Add);
-            window.viewModel.AfterEdit += ViewModel_AfterEdit;
+            window.viewModel.AfterAdd += ViewModel_AfterEdit;
             window.Owner = Application.Current.MainWindow;
             window.ShowDialog();
         }
