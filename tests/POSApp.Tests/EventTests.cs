@@ -1,11 +1,13 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.EventManager;
+using POSApp.Data.DataModels.Sales;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
@@ -78,6 +80,59 @@ namespace POSApp.Tests
             Assert.False(CommonFunctions.IsEmailValid("jane.doe@"));
             Assert.True(CommonFunctions.IsValidPhoneNumber("555-0100"));
             Assert.False(CommonFunctions.IsValidPhoneNumber(""));
+        }
+
+        [Fact]
+        public void ANewGolfOutingIsPostedToTheGolfOutingEndpointWithItsTitleDatesAndTimes()
+        {
+            var outing = new
+            {
+                CourseId = 12,
+                ID = 0,
+                Title = "Member Scramble",
+                StartDate = (DateTime?)new DateTime(2026, 7, 4),
+                EndDate = (DateTime?)new DateTime(2026, 7, 4),
+                StartTime = (TimeSpan?)new TimeSpan(8, 0, 0),
+                EndTime = (TimeSpan?)null,
+            };
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Event added\"}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.AddGolfOutingEvent(outing, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.AddGolfOutingEvent, api.Path);
+                JObject sent = JObject.Parse(api.Body);
+                Assert.Equal(12, (int)sent["CourseId"]);
+                Assert.Equal("Member Scramble", (string)sent["Title"]);
+                Assert.Equal(new DateTime(2026, 7, 4), (DateTime)sent["EndDate"]);
+                Assert.Equal("08:00:00", (string)sent["StartTime"]);
+            }
+        }
+
+        [Fact]
+        public void AnEventPaymentLineInTheRegistersOrderRequestNamesItsEventAndPaymentType()
+        {
+            OrderedItem eventPayment = new EventItem { CourseEventId = 31, PaymentType = "Deposite", Amount = 250m };
+            var order = new CreateOrderRequestBody
+            {
+                CustomerId = 77,
+                ItemsOrdered = new List<OrderDetailMenuItem>
+                {
+                    new OrderDetailMenuItem { Title = "Spring Gala", ItemType = "GF_EventTransaction", Quantity = 1, Amount = 250m, Item = eventPayment }
+                }
+            };
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Order placed\",\"Record\":{\"ID\":9002}}"))
+            {
+                LocalApi.Call<IRestResponse>(done => DataAccess.SubmitPosOrderAPI1(order, done));
+
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(77, (long)body["CustomerId"]);
+                JToken line = body["ItemsOrdered"][0];
+                Assert.Equal("GF_EventTransaction", (string)line["ItemType"]);
+                Assert.Equal(31, (long)line["Item"]["CourseEventId"]);
+                Assert.Equal("Deposite", (string)line["Item"]["PaymentType"]);
+                Assert.Equal(250m, (decimal)line["Item"]["Amount"]);
+            }
         }
     }
 }
