@@ -485,6 +485,27 @@ namespace POSApp.ViewModels
             this.priceOverrideString = "";
             POSOrder taxOrder = null;
 
+            // The register's lines (POSOrder.Items) are priced, charged and taxed through the
+            // line helpers; a service-charge-exempt line adds no service charge.
+            var lineCalculation = new MenuItemAmountCalculation { viewModel = this };
+            CalculateSCharge = 0;
+            foreach (var menuItem in POSOrder?.Items ?? new List<Models.OrderDetails>())
+            {
+                CalculateSubTotal += lineCalculation.CalculateMenuItemAmount(menuItem);
+                if (!menuItem.ServiceChargeExempt)
+                    CalculateSCharge += lineCalculation.CalculateMenuItemServiceCharge(menuItem);
+                CalculateTax += lineCalculation.CalculateMenuItemTax(menuItem);
+            }
+            // The order's other lines count at their own prices.
+            if (POSOrder != null)
+            {
+                CalculateSubTotal += Convert.ToDecimal(POSOrder.TeeBookings.Sum(lineCalculation.CalculateTeeBookingPrice))
+                    + POSOrder.TeeGroupBookingCheckins.Sum(x => x.Total)
+                    + POSOrder.CreditVouchers.Sum(x => x.Total ?? x.VoucherAmount ?? 0)
+                    + POSOrder.MembershipIds.Sum(x => x.PaymentAmount ?? 0)
+                    + POSOrder.PunchCards.Sum(x => x.Amount ?? 0);
+            }
+
             // Load tax order when there is no payment
             if (CompleteTransactionList == null || CompleteTransactionList.Count == 0)
             {
@@ -499,9 +520,7 @@ namespace POSApp.ViewModels
                 }
             }
 
-            // POSOrder is dereferenced without a null check, even though it was null-checked
-            // above.
-            if (POSOrder.OrderLineItems != null)
+            if (POSOrder?.OrderLineItems != null)
             {
                 //For each order line, take additional fees into consideration
                 foreach (var item in POSOrder.OrderLineItems)
@@ -689,7 +708,7 @@ namespace POSApp.ViewModels
                 else
                 {
                     // With no line items, the stored order tax amounts are summed directly.
-                    foreach (var item in taxOrder.OrderTaxes)
+                    foreach (var item in taxOrder.OrderTaxes ?? new List<OrderTax>())
                     {
                         CalculateTax += (decimal)item.TaxAmount;
                     }
@@ -738,7 +757,7 @@ namespace POSApp.ViewModels
             CalculateTotal = CalculateSubTotal;
            
             CalculateTotal += CalculateTax;
-            CalculateTotal += CalculateShippingTotal;
+            CalculateTotal += CalculateShippingTotal ?? 0;
             // CAL TOTAL WITHOUT SERVICE CHARGE 
             CalculateTotalWithoutServiceCharge = CalculateTotal;
 
