@@ -159,7 +159,23 @@ namespace POSApp.Data.DataModels
                 IsArchived = IsArchived,
                 GrandTotal = GrandTotal ?? 0,
                 OrderCourseUsers = OrderCourseUsers,
-                ItemsOrdered = OrderLineItems?.Select(line => new Sales.OrderDetailMenuItem
+                ItemsOrdered = Items.Select(item => new Sales.OrderDetailMenuItem
+                {
+                    ID = item.ID,
+                    Title = item.Name,
+                    MenuItemName = item.Name,
+                    ItemType = "GF_OrderDetails",
+                    MenuItem = new MenuComboItem { ID = item.CourseFoodItemDetailId, Price = item.IndivisualUnitPrice },
+                    Quantity = item.ItemQuantity,
+                    UnitPrice = (double)item.IndivisualUnitPrice,
+                    UnitListPrice = (double)(item.UnitListPrice ?? 0),
+                    Amount = item.SellingPrice,
+                    DiscountAmount = item.DiscountAmount ?? 0,
+                    TaxAmount = item.TaxAmount,
+                    ServiceCharge = item.ServiceCharge,
+                    LoyaltyPoint = item.LoyaltyPoint,
+                    SelectedOptions = item.SelectedOptions?.ToList()
+                }).Concat((OrderLineItems ?? new List<OrderLineItem>()).Select(line => new Sales.OrderDetailMenuItem
                 {
                     ID = line.Id,
                     Title = line.Title,
@@ -172,7 +188,7 @@ namespace POSApp.Data.DataModels
                     DiscountAmount = line.DiscountAmount,
                     TaxAmount = line.TaxAmount,
                     SelectedOptions = line.SelectedOptions
-                }).ToList(),
+                })).ToList(),
                 PaymentMethods2 = PaymentMethods2
             };
         }

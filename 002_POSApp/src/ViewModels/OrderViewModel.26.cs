@@ -282,6 +282,27 @@ namespace POSApp.ViewModels
 				po.IsDeleted = false;
 			}
 			po.UpdateWithResponse(order);
+			// The fetched lines, seats, bookings, check-ins and punch cards come onto the reopened tab.
+			po.Items.AddRange((order.ItemsOrdered ?? new List<POSApp.Data.DataModels.Sales.OrderDetailMenuItem>()).Where(line => line.ItemType == "GF_OrderDetails").Select(line => new POSApp.Models.OrderDetails
+			{
+				ID = (int)line.ID,
+				Name = line.MenuItemName ?? line.Title,
+				CourseFoodItemDetailId = (int)(line.MenuItem?.ID ?? 0),
+				ItemQuantity = line.Quantity,
+				IndivisualUnitPrice = (decimal)line.UnitPrice,
+				IndivisualSellingPrice = (decimal)line.UnitPrice,
+				UnitListPrice = (decimal)line.UnitListPrice,
+				SellingPrice = line.Amount,
+				DiscountAmount = line.DiscountAmount,
+				TaxAmount = line.TaxAmount,
+				ServiceCharge = line.ServiceCharge,
+				LoyaltyPoint = line.LoyaltyPoint,
+				SelectedOptions = new System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.MenuOption>(line.SelectedOptions ?? new List<POSApp.Data.DataModels.MenuOption>())
+			}));
+			order.OrderSeats?.ForEach(po.OrderSeats.Add);
+			po.TeeBookings.AddRange(order.TeeBookings);
+			po.TeeGroupBookingCheckins.AddRange(order.TeeGroupBookingCheckins);
+			po.PunchCards.AddRange(order.PunchCards);
 			return po;
 		}
 

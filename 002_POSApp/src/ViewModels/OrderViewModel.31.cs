@@ -284,8 +284,8 @@ namespace POSApp.ViewModels
                         posOrder = new POSOrder();
                         posOrder = (POSOrder)result.ReturnObject;
 
-                        AddItemsToNewOrder(menuItem, posOrder);
                         ApplicationData.Instance.AddOrder(posOrder);
+                        AddItemsToNewOrder(menuItem, posOrder);
                         RefreshSelectedOrder();
                         OpenModifierPopup();
                     }

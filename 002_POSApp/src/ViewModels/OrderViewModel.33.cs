@@ -496,8 +496,8 @@ namespace POSApp.ViewModels
                 return;
             }
             var posOrder = (POSOrder)result.ReturnObject;
-            AddItemsToNewOrder(menuItem, posOrder);
             ApplicationData.Instance.AddOrder(posOrder);
+            AddItemsToNewOrder(menuItem, posOrder);
             RefreshSelectedOrder();
             OpenModifierPopup();
         }
