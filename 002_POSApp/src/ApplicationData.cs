@@ -174,7 +174,7 @@ namespace POSApp
         public ObservableCollection<POSOrder> AllPOSOrders { get; set; } = new ObservableCollection<POSOrder>();
         public ObservableCollection<POSOrder> POSOrders { get; set; } = new ObservableCollection<POSOrder>();
         public List<POSOrder> POSOrdersForMoveOrdersList { get; set; } = new List<POSOrder>();
-        public List<POSOrder> SeatOrders { get; set; } = new List<POSOrder>();
+        public ObservableCollection<POSOrder> SeatOrders { get; set; } = new ObservableCollection<POSOrder>();
         public int SelectedPOSOrderIndex { get; set; }
         public int SelectedSeatIndex { get; set; }
         public int SelectedIntendedOrderSeatIndex { get; set; } = -1;
@@ -311,7 +311,8 @@ namespace POSApp
 
         public void RestructureRegisterForCurrentIndex()
         {
-            SeatOrders = Seats(GetPosOrderFromIndex());
+            SeatOrders.Clear();
+            Seats(GetPosOrderFromIndex()).ForEach(SeatOrders.Add);
         }
 
         /// <summary>

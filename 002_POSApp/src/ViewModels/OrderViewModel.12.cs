@@ -276,6 +276,8 @@ namespace POSApp.ViewModels
             _session.CurrentOrderDetails.Clear();
             StorageController.UpdateSession(_session);
             POSOrder?.OrderLineItems?.Clear();
+            POSOrder?.Items?.Clear();
+            LoadOrder(POSOrder);
         }
 
         public void ClearLoyaltyCustomerAttachment()

@@ -530,7 +530,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Keeps the quantity typed into the line and rebuilds its totals from the per-unit prices.
         /// </summary>
-        private void ApplyMenuItemQuantityTextChanged(OrderDetails menuItem)
+        public void ApplyMenuItemQuantityTextChanged(OrderDetails menuItem)
         {
             menuItem.SellingPrice = menuItem.IndivisualSellingPrice * menuItem.ItemQuantity;
             menuItem.UnitListPrice = menuItem.IndivisualUnitPrice * menuItem.ItemQuantity;

@@ -483,24 +483,23 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Right-click delete of an intended seat: the seat is taken off its table and the table
-        /// saved.
+        /// Right-click delete of a seat of the table: after a PIN the seat order is saved as it is
+        /// and taken off the register, and the table is shown.
         /// </summary>
-        public async void DeleteIntendedOrderSeatOnRightClick(OrderSeats orderSeat)
+        public void DeleteIntendedOrderSeatOnRightClick(POSOrder orderSeat)
         {
-            if (orderSeat == null || POSOrder?.OrderSeats == null || !POSOrder.OrderSeats.Remove(orderSeat))
+            if (orderSeat == null)
             {
                 return;
             }
-            ApplicationData.Instance.SelectedIntendedOrderSeatIndex = -1;
-            await POSOrder.SaveAndRefreshNG2Async(ApplicationData.Instance.SelectedCourse, Convert.ToBoolean(ApplicationData.Instance.Settings.EnableKDS));
-            RefreshSelectedOrder();
+            ApplicationData.Instance.SelectedSeatIndex = -1;
+            PromptPinCheckForRemoveOrder(orderSeat, false);
         }
 
         /// <summary>
-        /// Lets the user pick the customer sitting at an intended seat.
+        /// Lets the user pick the customer sitting at a seat of the table.
         /// </summary>
-        public void AddCustomerInIntendedOrderSeat(OrderSeats orderSeat)
+        public void AddCustomerInIntendedOrderSeat(POSOrder orderSeat)
         {
             if (orderSeat == null)
             {
@@ -516,9 +515,9 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Renames an intended seat, keeping its customer.
+        /// Renames a seat of the table, keeping its customer.
         /// </summary>
-        public void RenameIntendedOrderSeat(OrderSeats orderSeat)
+        public void RenameIntendedOrderSeat(POSOrder orderSeat)
         {
             if (orderSeat == null)
             {

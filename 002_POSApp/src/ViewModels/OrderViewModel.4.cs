@@ -532,10 +532,11 @@ namespace POSApp.ViewModels
                 int selectedIndex = ApplicationData.Instance.SelectedPOSOrderIndex;
 
                 List<POSOrder> ToSave = new List<POSOrder>();
-                // When seat orders exist, they are saved in place of the current order; otherwise
-                // only the current order is saved.
+                // When seat orders exist, the table and its seats are saved; otherwise only the
+                // current order is saved.
                 if (ApplicationData.Instance.SeatOrders.Count > 0)
                 {
+                    ToSave.Add(ActiveOrder);
                     foreach (POSOrder o in ApplicationData.Instance.SeatOrders)
                     {
                         ToSave.Add(o);

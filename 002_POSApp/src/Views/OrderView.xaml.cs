@@ -48,7 +48,6 @@ namespace POSApp.Views
             viewModel = new OrderViewModel();
             viewModel._view = this;
             InitializeComponent();
-            orderDetailContainerView.orderDetailContainerViewModel.ClearItemsRequest += viewModel.OrderDetailContainerViewModel_ClearItemsRequest;
 
             // When divide-pay is shown, Split and Pay shrink to make room for it; otherwise both
             // take the wider 115.
@@ -83,8 +82,12 @@ namespace POSApp.Views
             }
         }
 
+        /// <summary>
+        /// Clear empties the cart of the view model MEF hands the view.
+        /// </summary>
         public void OnImportsSatisfied()
         {
+            orderDetailContainerView.orderDetailContainerViewModel.ClearItemsRequest += viewModel.OrderDetailContainerViewModel_ClearItemsRequest;
         }
 
         private void TextBoxMenuItemPrice_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -250,6 +253,22 @@ namespace POSApp.Views
             {
                 ((sender as TextBox).DataContext as OrderDetails).ItemQuantity = 1;
             }
+            // A typed quantity other than the line's goes to the register: a lower one after a
+            // PIN check, a higher one at once.
+            var line = (sender as TextBox).DataContext as OrderDetails;
+            int typed;
+            if (line != null && int.TryParse((sender as TextBox).Text, out typed) && typed > 0 && typed != line.ItemQuantity)
+            {
+                if (typed < line.ItemQuantity)
+                {
+                    viewModel.PromptPinCheckForMenuItemQuantityDecrease(line, typed);
+                }
+                else
+                {
+                    line.ItemQuantity = typed;
+                    viewModel.ApplyMenuItemQuantityTextChanged(line);
+                }
+            }
         }
 
         /// <summary>
@@ -351,19 +370,19 @@ namespace POSApp.Views
 
         private void DeleteOrderSeat_MenuItem_Click(object sender, RoutedEventArgs e)
         {
-            OrderSeats orderseat = (OrderSeats)((MenuItem)sender).Tag;
+            POSOrder orderseat = (POSOrder)((MenuItem)sender).Tag;
             viewModel.DeleteIntendedOrderSeatOnRightClick(orderseat);
         }
 
         private void AddCustomerInOrderSeat_MenuItem_Click(object sender, RoutedEventArgs e)
         {
-            OrderSeats orderseat = (OrderSeats)((MenuItem)sender).Tag;
+            POSOrder orderseat = (POSOrder)((MenuItem)sender).Tag;
             viewModel.AddCustomerInIntendedOrderSeat(orderseat);
         }
 
         private void Rename_OrderSeat_Click(object sender, RoutedEventArgs e)
         {
-            OrderSeats orderseat = (OrderSeats)((MenuItem)sender).Tag;
+            POSOrder orderseat = (POSOrder)((MenuItem)sender).Tag;
             viewModel.RenameIntendedOrderSeat(orderseat);
         }
         private void rb_Click(object sender, RoutedEventArgs e)
@@ -386,6 +405,8 @@ namespace POSApp.Views
                     isToggling = true;
                     clickedRadioButton.IsChecked = false;
                     ApplicationData.Instance.SelectedIntendedOrderSeatIndex = -1;
+                    ApplicationData.Instance.SelectedSeatIndex = -1;
+                    viewModel.RefreshSelectedOrder();
                     e.Handled = true;
                 }
             }
@@ -407,6 +428,9 @@ namespace POSApp.Views
             {
                 if (clickedRadioButton.IsChecked == true)
                 {
+                    // The checked seat's order is the one the register shows.
+                    ApplicationData.Instance.SelectedSeatIndex = Orderseats.Items.IndexOf(clickedRadioButton.DataContext);
+                    viewModel.RefreshSelectedOrder();
                     // Seat buttons live in separate item templates and so do not share a group.
                     // Other seats are unchecked by hand to keep at most one seat selected.
                     // Containers that have not been generated yet, such as virtualised ones, are
