@@ -337,8 +337,7 @@ namespace POSApp.ViewModels
             }
             else
             {
-                SelectedDiscount = new Discount();
-                SelectedDiscount.Title = POSOrder.DiscountTypeValues.Select;
+                SelectedDiscount = new Discount { Title = POSOrder.DiscountTypeValues.Select };
                 DiscountType = POSOrder.DiscountTypeValues.Select;
             }
 
@@ -434,8 +433,7 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
-                    SelectedDiscount = new Discount();
-                    SelectedDiscount.Title = POSOrder.DiscountTypeValues.Select;
+                    SelectedDiscount = new Discount { Title = POSOrder.DiscountTypeValues.Select };
                     POSOrder.DiscountType = SelectedDiscount.Title;
                     DiscountType = SelectedDiscount.Title;
                 }

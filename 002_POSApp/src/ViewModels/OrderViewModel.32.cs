@@ -77,7 +77,13 @@ namespace POSApp.ViewModels
         public Discount SelectedDiscount
         {
             get { return GetPropertyValue<Discount>(); }
-            set { SetPropertyValue(value); }
+            set
+            {
+                if (SetPropertyValue(value))
+                {
+                    DiscountTypeSelection(null);
+                }
+            }
         }
 
         public string DiscountType
@@ -89,7 +95,13 @@ namespace POSApp.ViewModels
         public decimal Discount
         {
             get { return GetPropertyValue<decimal>(); }
-            set { SetPropertyValue(value); }
+            set
+            {
+                if (SetPropertyValue(value))
+                {
+                    DiscountChanged();
+                }
+            }
         }
 
         public decimal CalculatedDiscount
@@ -303,6 +315,12 @@ namespace POSApp.ViewModels
         private ICommand sendCommand;
         public ICommand SendCommand => sendCommand ?? (sendCommand = new DelegateCommand(() => SendTabToKichen(POSOrder)));
 
+        private ICommand taxExemptCommand;
+        public ICommand TaxExemptCommand => taxExemptCommand ?? (taxExemptCommand = new DelegateCommand(ToggleOrderLevelTaxExemptionAction));
+
+        private ICommand serviceChargeExemptCommand;
+        public ICommand ServiceChargeExemptCommand => serviceChargeExemptCommand ?? (serviceChargeExemptCommand = new DelegateCommand(UpdateServiceChargePrice));
+
         private ICommand cancelCommand;
         public ICommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand<object>(PromptPinCheckForCancel));
 
@@ -350,7 +368,8 @@ namespace POSApp.ViewModels
                 order.CreditVouchers?.ForEach(Vouchers.Add);
                 TaxExempt = order.TaxExempt;
                 ServiceChargeExempt = order.ServiceChargeExempt;
-                Discount = order.Discount;
+                SetPropertyValue(order.SelectedDiscount, nameof(SelectedDiscount));
+                SetPropertyValue(order.Discount, nameof(Discount));
                 DiscountType = order.DiscountType;
             }
             UpdateTotal();

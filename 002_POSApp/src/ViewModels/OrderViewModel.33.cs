@@ -233,14 +233,22 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Applies the selected discount's department rules line by line: each line of a
-        /// department (or sub-department) with a percentage rule gets that percentage. Discounts
-        /// without rules are applied to the order total, not to the lines.
+        /// department (or sub-department) with a percentage rule gets that percentage. A discount
+        /// without rules goes onto the menu lines, group check-ins and gift vouchers as one
+        /// percentage: a percentage type as it is, an amount as its share of the order's total
+        /// before discount; a cost-plus discount takes nothing off.
         /// </summary>
         private void ApplyDiscountsToItems()
         {
             var rules = SelectedDiscount?.DepartmentRules;
             if (rules == null || rules.Count == 0)
             {
+                decimal percentage = DiscountType == "Percentage" || (DiscountType?.Contains("%") ?? false) ? Discount
+                    : DiscountType == "CostPlusPercent" ? 0 : Discount / (DefaultTotalAmount != 0 ? DefaultTotalAmount : 1) * 100;
+                MenuCollection.ToList().ForEach(item => ApplyDiscountToTeeTimeInventory(item, percentage));
+                TeeGroupBookingCheckins.ToList().ForEach(ApplyGroupBookingDiscount);
+                Vouchers.ToList().ForEach(ApplyGiftVoucherDiscount);
+                UpdateTotal();
                 return;
             }
             foreach (var item in MenuCollection.ToList())

@@ -29,6 +29,8 @@ namespace POSApp.ViewModels
             EventAggregator.GetEvent<POSApp.Events.MoveAllItemsInOrderToAnotherEvent>().Subscribe(MoveAllToExistingOrder);
             EventAggregator.GetEvent<POSApp.Events.SaveOrderEvent>().Subscribe(SaveSeatsOrderOnRighClick);
             EventAggregator.GetEvent<POSApp.Events.UpdateDiscountEvent>().Subscribe(x => LoadDiscountNameList());
+            EventAggregator.GetEvent<POSApp.Events.ApplyPromoCodeDiscountToOrder>().Subscribe(x => DiscountTypeSelection(null));
+            LoadDiscountNameList();
         }
 
         public async void MoveToExistingOrder(POSOrder targetOrder, OrderDetails orderDetail)
