@@ -8,6 +8,8 @@ namespace POSApp.Data.DataModels
         public string CustomerId { get; set; }
         public string GolferID { get; set; }
         public long? MemberShipID { get; set; }
+        public string TabName { get; set; }
+        public string TableNumber { get; set; }
         public POSApp.Data.DataModels.Sales.OrderUser User { get; set; }
         public double? Subtotal { get; set; }
         public double? TaxAmount { get; set; }

@@ -727,10 +727,17 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Deletes a tab (and its seats) without asking: it is archived on the server.
+        /// Deletes a tab (and its seats) without asking: it is archived on the server. A completed
+        /// order is closed on the server already and only leaves the register.
         /// </summary>
         public void DeleteOrder(POSOrder order)
         {
+            if (order?.IsCompleted == true)
+            {
+                ApplicationData.Instance.DeletePOSOrderWithSeats(order);
+                RefreshSelectedOrder();
+                return;
+            }
             RemoveOrder(order, true);
         }
 

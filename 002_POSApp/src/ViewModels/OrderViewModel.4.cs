@@ -502,10 +502,9 @@ namespace POSApp.ViewModels
             if (order != null)
             {
                 POSOrder = order;
-                // The order is restructured before saving, so its seats and course uses are in
-                // order when the save collects them.
+                // The order's tab is selected before saving, so the save collects its seats; the
+                // register is refreshed after the save.
                 ApplicationData.Instance.RestructureForOrder2(POSOrder);
-                this.RefreshSelectedOrder();
                 SaveOrderIntention();
             }
         }
