@@ -162,8 +162,7 @@ namespace POSApp.ViewModels
 
         private void OpenRejectionReason(object order)
         {
-            new RejectionReasonPopupView(order) { Owner = Application.Current.MainWindow }.ShowDialog();
-            LoadOrders();
+            new RejectionReasonPopupView(order) { Owner = Application.Current.MainWindow, viewModel = this }.ShowDialog();
         }
 
         /// <summary>

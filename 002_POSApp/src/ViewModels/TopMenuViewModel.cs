@@ -665,11 +665,15 @@ namespace POSApp.ViewModels
             var region = RegionManager.Regions[RegionEnums.LayOutRegion.ToString()];
             foreach (var v in region.ActiveViews)
             {
-                // The on-demand view model is disposed before its view leaves the region. The cast
-                // requires its DataContext to be an OnDemandViewModel.
-                if(v.GetType()==typeof(OnDemndView))
+                // Leaving the on-demand section disposes the view model of its on-demand view, which
+                // stops the order polling. The cast requires its DataContext to be an
+                // OnDemandViewModel.
+                if(v.GetType()==typeof(OnDemandTabView))
                 {
-                    (((v as OnDemndView).DataContext) as OnDemandViewModel).Dispose();
+                    foreach (var onDemandView in System.Linq.Enumerable.OfType<OnDemndView>(RegionManager.Regions[RegionEnums.EventSettingsCenter.ToString()].ActiveViews))
+                    {
+                        ((onDemandView.DataContext) as OnDemandViewModel).Dispose();
+                    }
                 }
                 RegionManager.Regions[RegionEnums.LayOutRegion.ToString()].Remove(v);
             }

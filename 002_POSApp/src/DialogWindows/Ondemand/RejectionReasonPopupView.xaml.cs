@@ -11,10 +11,10 @@ namespace POSApp.DialogWindows.Ondemand
     {
         object orderObject;
         /// <summary>
-        /// This view model is created per dialog, so the reject command runs on an instance apart
-        /// from any list view that opened the popup.
+        /// The view model of the list that opened the popup: the reject runs there, and that list
+        /// reloads once the server has answered.
         /// </summary>
-        OnDemandViewModel viewModel = new OnDemandViewModel();
+        internal OnDemandViewModel viewModel;
         public RejectionReasonPopupView(object obj)
         {
             orderObject = obj;
