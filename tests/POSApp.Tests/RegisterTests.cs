@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -5,6 +7,7 @@ using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Sales;
 using POSApp.Data.Repository;
+using POSApp.ViewModels;
 using RestSharp;
 using Xunit;
 
@@ -30,7 +33,11 @@ namespace POSApp.Tests
                 PaymentType = "cash",
                 GrandTotal = 21.40m,
                 CashReceived = 25m,
-                TerminalId = 3
+                TerminalId = 3,
+                ItemsOrdered = new List<OrderDetailMenuItem>
+                {
+                    new OrderDetailMenuItem { ID = 0, Title = "Burger", ItemType = "GF_OrderDetails", MenuItem = new MenuComboItem { ID = 88, Price = 9.50m }, Quantity = 2, UnitPrice = 9.50, Amount = 19m, TaxAmount = 1.90m }
+                }
             };
             string answer = "{\"Status\":1,\"Message\":\"Order placed\",\"Record\":{\"ID\":9001,\"CustomerId\":42,\"IsCompleted\":true,\"GrandTotal\":21.40}}";
             using (var api = new LocalApi(answer))
@@ -50,10 +57,28 @@ namespace POSApp.Tests
                 Assert.Equal("cash", (string)body["PaymentType"]);
                 Assert.Equal(21.40m, (decimal)body["GrandTotal"]);
                 Assert.Equal(3, (int)body["TerminalId"]);
+                JToken line = body["ItemsOrdered"].Single();
+                Assert.Equal("Burger", (string)line["Title"]);
+                Assert.Equal("GF_OrderDetails", (string)line["ItemType"]);
+                Assert.Equal(88, (long)line["MenuItem"]["ID"]);
+                Assert.Equal(2, (int)line["Quantity"]);
+                Assert.Equal(19m, (decimal)line["Amount"]);
+                Assert.Equal(1.90m, (decimal)line["TaxAmount"]);
                 Assert.Equal(1, saved.Status);
                 Assert.Equal(9001, saved.Record.ID);
                 Assert.True(saved.Record.IsCompleted);
             }
+        }
+
+        [Fact]
+        public void ALineSoldBelowItsListPriceShowsItsDiscountAsAWholeAndAnExactPercentageAndALineWithoutListPriceShowsNone()
+        {
+            var discount = new DiscountPercentage();
+
+            Assert.Equal(new[] { "20%" }, discount.GetDiscountPercentage("24.00", null, "4.80"));
+            Assert.Equal(new[] { "17%", "16.67%" }, discount.GetDiscountPercentage("3.00", null, "0.50"));
+            Assert.Equal(new[] { "0%" }, discount.GetDiscountPercentage("0", null, "0"));
+            Assert.Equal(new[] { "15%" }, discount.GetDiscountPercentage("24.00", "15%", "4.80"));
         }
 
         [Fact]
