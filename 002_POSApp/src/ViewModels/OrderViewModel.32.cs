@@ -315,6 +315,9 @@ namespace POSApp.ViewModels
         private ICommand sendCommand;
         public ICommand SendCommand => sendCommand ?? (sendCommand = new DelegateCommand(() => SendTabToKichen(POSOrder)));
 
+        private ICommand openRegisterCommand;
+        public ICommand OpenRegisterCommand => openRegisterCommand ?? (openRegisterCommand = new DelegateCommand(OpenRegisterReceipt));
+
         private ICommand taxExemptCommand;
         public ICommand TaxExemptCommand => taxExemptCommand ?? (taxExemptCommand = new DelegateCommand(ToggleOrderLevelTaxExemptionAction));
 
