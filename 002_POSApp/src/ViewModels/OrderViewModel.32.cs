@@ -676,14 +676,14 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Recomputes the subtotal, tax and total of the selected order, and what is still due on
-        /// it after the payments it carries; the order keeps its total and what is due.
+        /// it after its successful payments; the order keeps its total and what is due.
         /// </summary>
         public void UpdateTotal()
         {
             DefaultTotalAmount = CalculateDefaultTotal() ?? 0;
             CalculateSubTotalTax();
             TotalNetAmount = CalculateTotal ?? 0;
-            PendingAmount = TotalNetAmount - (POSOrder?.PaymentMethods2?.Sum(p => p.Amount) ?? 0);
+            PendingAmount = TotalNetAmount - (POSOrder?.PaymentMethods2?.Where(p => p.Status == "success").Sum(p => p.Amount) ?? 0);
             if (POSOrder != null)
             {
                 POSOrder.GrandTotal = CalculateTotal;
