@@ -538,6 +538,8 @@ namespace POSApp.ViewModels
                     }
                     else
                     {
+                        // Other lines (event, league and similar payments) count at their amount.
+                        CalculateSubTotal += item.Amount;
                         // Tax is added per selected line only when no tax order was loaded, which
                         // means payments exist, and only with UseModifyTaxEditor on. For a split
                         // table the tax is divided by SplitCount; a null count counts as 1.
