@@ -77,7 +77,13 @@ namespace POSApp.ViewModels
         public Discount SelectedDiscount
         {
             get { return GetPropertyValue<Discount>(); }
-            set { SetPropertyValue(value); }
+            set
+            {
+                if (SetPropertyValue(value))
+                {
+                    DiscountTypeSelection(null);
+                }
+            }
         }
 
         public string DiscountType
@@ -89,7 +95,13 @@ namespace POSApp.ViewModels
         public decimal Discount
         {
             get { return GetPropertyValue<decimal>(); }
-            set { SetPropertyValue(value); }
+            set
+            {
+                if (SetPropertyValue(value))
+                {
+                    DiscountChanged();
+                }
+            }
         }
 
         public decimal CalculatedDiscount
@@ -303,6 +315,15 @@ namespace POSApp.ViewModels
         private ICommand sendCommand;
         public ICommand SendCommand => sendCommand ?? (sendCommand = new DelegateCommand(() => SendTabToKichen(POSOrder)));
 
+        private ICommand openRegisterCommand;
+        public ICommand OpenRegisterCommand => openRegisterCommand ?? (openRegisterCommand = new DelegateCommand(OpenRegisterReceipt));
+
+        private ICommand taxExemptCommand;
+        public ICommand TaxExemptCommand => taxExemptCommand ?? (taxExemptCommand = new DelegateCommand(ToggleOrderLevelTaxExemptionAction));
+
+        private ICommand serviceChargeExemptCommand;
+        public ICommand ServiceChargeExemptCommand => serviceChargeExemptCommand ?? (serviceChargeExemptCommand = new DelegateCommand(UpdateServiceChargePrice));
+
         private ICommand cancelCommand;
         public ICommand CancelCommand => cancelCommand ?? (cancelCommand = new DelegateCommand<object>(PromptPinCheckForCancel));
 
@@ -350,7 +371,8 @@ namespace POSApp.ViewModels
                 order.CreditVouchers?.ForEach(Vouchers.Add);
                 TaxExempt = order.TaxExempt;
                 ServiceChargeExempt = order.ServiceChargeExempt;
-                Discount = order.Discount;
+                SetPropertyValue(order.SelectedDiscount, nameof(SelectedDiscount));
+                SetPropertyValue(order.Discount, nameof(Discount));
                 DiscountType = order.DiscountType;
             }
             UpdateTotal();
@@ -483,24 +505,23 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Right-click delete of an intended seat: the seat is taken off its table and the table
-        /// saved.
+        /// Right-click delete of a seat of the table: after a PIN the seat order is saved as it is
+        /// and taken off the register, and the table is shown.
         /// </summary>
-        public async void DeleteIntendedOrderSeatOnRightClick(OrderSeats orderSeat)
+        public void DeleteIntendedOrderSeatOnRightClick(POSOrder orderSeat)
         {
-            if (orderSeat == null || POSOrder?.OrderSeats == null || !POSOrder.OrderSeats.Remove(orderSeat))
+            if (orderSeat == null)
             {
                 return;
             }
-            ApplicationData.Instance.SelectedIntendedOrderSeatIndex = -1;
-            await POSOrder.SaveAndRefreshNG2Async(ApplicationData.Instance.SelectedCourse, Convert.ToBoolean(ApplicationData.Instance.Settings.EnableKDS));
-            RefreshSelectedOrder();
+            ApplicationData.Instance.SelectedSeatIndex = -1;
+            PromptPinCheckForRemoveOrder(orderSeat, false);
         }
 
         /// <summary>
-        /// Lets the user pick the customer sitting at an intended seat.
+        /// Lets the user pick the customer sitting at a seat of the table.
         /// </summary>
-        public void AddCustomerInIntendedOrderSeat(OrderSeats orderSeat)
+        public void AddCustomerInIntendedOrderSeat(POSOrder orderSeat)
         {
             if (orderSeat == null)
             {
@@ -516,9 +537,9 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Renames an intended seat, keeping its customer.
+        /// Renames a seat of the table, keeping its customer.
         /// </summary>
-        public void RenameIntendedOrderSeat(OrderSeats orderSeat)
+        public void RenameIntendedOrderSeat(POSOrder orderSeat)
         {
             if (orderSeat == null)
             {
@@ -654,11 +675,20 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Recomputes the subtotal, tax and total of the selected order.
+        /// Recomputes the subtotal, tax and total of the selected order, and what is still due on
+        /// it after its successful payments; the order keeps its total and what is due.
         /// </summary>
         public void UpdateTotal()
         {
+            DefaultTotalAmount = CalculateDefaultTotal() ?? 0;
             CalculateSubTotalTax();
+            TotalNetAmount = CalculateTotal ?? 0;
+            PendingAmount = TotalNetAmount - (POSOrder?.PaymentMethods2?.Where(p => p.Status == "success").Sum(p => p.Amount) ?? 0);
+            if (POSOrder != null)
+            {
+                POSOrder.GrandTotal = CalculateTotal;
+                POSOrder.PendingAmount = PendingAmount;
+            }
         }
 
         /// <summary>
@@ -700,10 +730,17 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Deletes a tab (and its seats) without asking: it is archived on the server.
+        /// Deletes a tab (and its seats) without asking: it is archived on the server. A completed
+        /// order is closed on the server already and only leaves the register.
         /// </summary>
         public void DeleteOrder(POSOrder order)
         {
+            if (order?.IsCompleted == true)
+            {
+                ApplicationData.Instance.DeletePOSOrderWithSeats(order);
+                RefreshSelectedOrder();
+                return;
+            }
             RemoveOrder(order, true);
         }
 

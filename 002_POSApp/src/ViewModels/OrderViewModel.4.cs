@@ -502,10 +502,9 @@ namespace POSApp.ViewModels
             if (order != null)
             {
                 POSOrder = order;
-                // The order is restructured before saving, so its seats and course uses are in
-                // order when the save collects them.
+                // The order's tab is selected before saving, so the save collects its seats; the
+                // register is refreshed after the save.
                 ApplicationData.Instance.RestructureForOrder2(POSOrder);
-                this.RefreshSelectedOrder();
                 SaveOrderIntention();
             }
         }
@@ -532,10 +531,11 @@ namespace POSApp.ViewModels
                 int selectedIndex = ApplicationData.Instance.SelectedPOSOrderIndex;
 
                 List<POSOrder> ToSave = new List<POSOrder>();
-                // When seat orders exist, they are saved in place of the current order; otherwise
-                // only the current order is saved.
+                // When seat orders exist, the table and its seats are saved; otherwise only the
+                // current order is saved.
                 if (ApplicationData.Instance.SeatOrders.Count > 0)
                 {
+                    ToSave.Add(ActiveOrder);
                     foreach (POSOrder o in ApplicationData.Instance.SeatOrders)
                     {
                         ToSave.Add(o);

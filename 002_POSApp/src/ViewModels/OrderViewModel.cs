@@ -31,6 +31,8 @@ namespace POSApp.ViewModels
             EventAggregator.GetEvent<POSApp.Events.UpdateDiscountEvent>().Subscribe(x => LoadDiscountNameList());
             EventAggregator.GetEvent<POSApp.Events.GolfEventPayment>().Subscribe(x => AddEventPaymentOrder(x, EventAggregator.GetEvent<POSApp.Events.GolfEventPayment>().Customer));
             EventAggregator.GetEvent<POSApp.Events.GolfLeagueEventPayment>().Subscribe(x => AddEventPaymentOrder(x, EventAggregator.GetEvent<POSApp.Events.GolfLeagueEventPayment>().Customer));
+            EventAggregator.GetEvent<POSApp.Events.ApplyPromoCodeDiscountToOrder>().Subscribe(x => DiscountTypeSelection(null));
+            LoadDiscountNameList();
         }
 
         public async void MoveToExistingOrder(POSOrder targetOrder, OrderDetails orderDetail)
