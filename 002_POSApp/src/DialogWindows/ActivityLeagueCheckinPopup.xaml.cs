@@ -56,12 +56,13 @@ namespace POSApp.DialogWindows
 
         /// <summary>
         /// Any check clears IsFromSelectAll, so a later individual uncheck is treated as coming
-        /// from the user.
+        /// from the user; the ticked golfer is then checked in.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             viewModel.IsFromSelectAll = false;
             var Fullname = (sender as CheckBox).CommandParameter;
+            viewModel.Checkin(Fullname as string);
         }
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
         {

@@ -63,12 +63,14 @@ namespace POSApp.DialogWindows
         }
 
         /// <summary>
-        /// A single box ticked by hand is not a select-all change, so the flag is cleared first.
+        /// A single box ticked by hand is not a select-all change, so the flag is cleared first; the
+        /// ticked golfer is then checked in.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             viewModel.IsFromSelectAll = false;
             var appttImageOrder = (sender as CheckBox).CommandParameter;
+            viewModel.Checkin(appttImageOrder as GF_Customer);
         }
 
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)

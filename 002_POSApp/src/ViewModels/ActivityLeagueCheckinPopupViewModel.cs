@@ -1,49 +1,40 @@
-using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels.EventManager;
-using System;
 using System.ComponentModel.Composition;
+using System.Linq;
 
 namespace POSApp.ViewModels
 {
     /// <summary>
-    /// Backs the league check-in popup of one event: the event, the tee booking date and the
-    /// schedule the check-ins are for, and whether a checkbox change came from select-all or from
-    /// the event.
+    /// Backs the activity league check-in popup of the reservations sheet.
     /// </summary>
     [Export(typeof(ActivityLeagueCheckinPopupViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class ActivityLeagueCheckinPopupViewModel : ViewModelBase
+    public class ActivityLeagueCheckinPopupViewModel : LeagueCheckinPopupViewModelBase
     {
-        public BanquetEvent Event { get; set; }
-
-        public IEventAggregator EventAggregator { get; set; }
-
-        public string TeeBookingDate { get; set; }
-
-        public long? EventScheduleId { get; set; }
-
-        public bool IsFromSelectAll { get; set; }
-
-        public bool IsFromEvent { get; set; }
-
-        /// <summary>
-        /// The check-in is paid with a rain check to print; cleared once the rain-check vouchers are
-        /// printed so a later payment does not print them again.
-        /// </summary>
-        public bool IsPrintRainCheck { get; set; }
-
-        /// <summary>
-        /// Raised once the check-ins are saved; the tee sheet reloads and closes the popup.
-        /// </summary>
-        public event EventHandler AfterEdit;
-
         public ActivityLeagueCheckinPopupViewModel()
         {
         }
 
-        public ActivityLeagueCheckinPopupViewModel(BanquetEvent eventobj)
+        public ActivityLeagueCheckinPopupViewModel(BanquetEvent eventobj) : base(eventobj)
         {
-            Event = eventobj;
+        }
+
+        /// <summary>
+        /// A golfer ticked on the roster, by full name, goes to the register as a rain check or a
+        /// quick check-in.
+        /// </summary>
+        public void Checkin(string fullName)
+        {
+            var customer = GetCustomer(Roster.First(x => x.FullName == fullName));
+            if (IsPrintRainCheck)
+            {
+                ApplicationData.Instance.OrderViewModel.ActivityLeaguePrintRainCheckinPayment(this, customer, null, EventAggregator, false);
+            }
+            else
+            {
+                ApplicationData.Instance.OrderViewModel.ActivityLeagueQuickCheckinPayment(this, customer, null, EventAggregator, false);
+            }
+            RaiseAfterEdit();
         }
     }
 }

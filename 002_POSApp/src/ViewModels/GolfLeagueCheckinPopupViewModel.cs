@@ -1,49 +1,45 @@
-using Microsoft.Practices.Prism.Events;
 using POSApp.Data.DataModels.EventManager;
-using System;
+using POSApp.DialogWindows.SpecialEvent;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.Windows;
 
 namespace POSApp.ViewModels
 {
     /// <summary>
-    /// Backs the league check-in popup of one event: the event, the tee booking date and the
-    /// schedule the check-ins are for, and whether a checkbox change came from select-all or from
-    /// the event.
+    /// Backs the golf league check-in popup of the tee sheet.
     /// </summary>
     [Export(typeof(GolfLeagueCheckinPopupViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class GolfLeagueCheckinPopupViewModel : ViewModelBase
+    public class GolfLeagueCheckinPopupViewModel : LeagueCheckinPopupViewModelBase
     {
-        public BanquetEvent Event { get; set; }
-
-        public IEventAggregator EventAggregator { get; set; }
-
-        public string TeeBookingDate { get; set; }
-
-        public long? EventScheduleId { get; set; }
-
-        public bool IsFromSelectAll { get; set; }
-
-        public bool IsFromEvent { get; set; }
-
-        /// <summary>
-        /// The check-in is paid with a rain check to print; cleared once the rain-check vouchers are
-        /// printed so a later payment does not print them again.
-        /// </summary>
-        public bool IsPrintRainCheck { get; set; }
-
-        /// <summary>
-        /// Raised once the check-ins are saved; the tee sheet reloads and closes the popup.
-        /// </summary>
-        public event EventHandler AfterEdit;
-
         public GolfLeagueCheckinPopupViewModel()
         {
         }
 
-        public GolfLeagueCheckinPopupViewModel(BanquetEvent eventobj)
+        public GolfLeagueCheckinPopupViewModel(BanquetEvent eventobj) : base(eventobj)
         {
-            Event = eventobj;
+        }
+
+        /// <summary>
+        /// A golfer ticked on the roster: a rain check goes to the register as one, otherwise the
+        /// check-in options open for the golfer.
+        /// </summary>
+        public void Checkin(GF_Customer golfer)
+        {
+            if (IsPrintRainCheck)
+            {
+                ApplicationData.Instance.OrderViewModel.GolfLeaguePrintRainCheckinPayment(this, GetCustomer(golfer), null, EventAggregator, false);
+            }
+            else
+            {
+                var checkinOptionWindow = new GolfLeagueCheckinOptionWindow(new List<object> { golfer });
+                checkinOptionWindow.viewModel.Customer = GetCustomer(golfer);
+                checkinOptionWindow.viewModel.EventAggregator = EventAggregator;
+                checkinOptionWindow.Owner = Application.Current.MainWindow;
+                checkinOptionWindow.ShowDialog();
+            }
+            RaiseAfterEdit();
         }
     }
 }

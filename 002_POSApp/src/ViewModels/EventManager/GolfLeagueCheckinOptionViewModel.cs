@@ -1,4 +1,5 @@
 using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
@@ -59,13 +60,42 @@ namespace POSApp.ViewModels.EventManager
 
         public List<POSOrder> ProcessingOrders { get; set; } = new List<POSOrder>();
 
-        public ICommand SaveLeagueCheckinCommand { get; set; }
+        /// <summary>
+        /// The golfer checking in, as the register's customer.
+        /// </summary>
+        public Customer Customer { get; set; }
+
+        public IEventAggregator EventAggregator { get; set; }
+
+        public ICommand GolferPayCommand { get; set; }
+
+        public ICommand EventPayCommand { get; set; }
 
         public GolfLeagueCheckinOptionViewModel(Window window, List<object> checkinOptionList)
         {
             this.window = window;
             CheckinOptionList = checkinOptionList;
-            SaveLeagueCheckinCommand = new DelegateCommand(OnSaveLeagueCheckin);
+            GolferPayCommand = new DelegateCommand(OnGolferPay);
+            EventPayCommand = new DelegateCommand(OnEventPay);
+        }
+
+        /// <summary>
+        /// The golfer pays the typed amount at the register; the check-in is saved once that order
+        /// is paid.
+        /// </summary>
+        private void OnGolferPay()
+        {
+            ApplicationData.Instance.OrderViewModel.EventGolferQuickDepositPayment(this, Customer, null, EventAggregator);
+        }
+
+        /// <summary>
+        /// The check-in is paid from the event's deposit; the register takes the order at once
+        /// when Quick Pay is ticked, else leaves it open on the POS screen.
+        /// </summary>
+        private void OnEventPay()
+        {
+            ApplicationData.Instance.OrderViewModel.GolfLeagueOptionCheckinWithRosterDepositPayment(this, Customer, null, EventAggregator, true);
+            window?.Close();
         }
 
         /// <summary>
