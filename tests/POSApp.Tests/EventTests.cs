@@ -134,5 +134,22 @@ namespace POSApp.Tests
                 Assert.Equal(250m, (decimal)line["Item"]["Amount"]);
             }
         }
+
+        [Fact]
+        public void ALeaguesRosterIsAskedForByEventAndCourseAndItsGolfersCarryTheirFullNames()
+        {
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":[{\"Id\":5,\"EventId\":31,\"CustomerID\":77,\"GF_Customer\":{\"ID\":77,\"FirstName\":\"Ann\",\"LastName\":\"Lee\"}}]}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetEventGolfersList(12, 31, null, null, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetEventGolfer, api.Path);
+                Assert.Equal("31", api.Query["EventId"]);
+                Assert.Equal("12", api.Query["CourseID"]);
+                GF_Customer golfer = JsonConvert.DeserializeObject<EventGolfersResponseBody>(response.Content).Record[0].GF_Customer;
+                Assert.Equal(77, golfer.ID);
+                Assert.Equal("Ann Lee", golfer.FullName);
+            }
+        }
     }
 }
