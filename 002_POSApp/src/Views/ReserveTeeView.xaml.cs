@@ -643,6 +643,21 @@ namespace POSApp.Views
             }
         }
 
+        /// <summary>
+        /// A golf league slot opens through EditGolfOuting in league check-in mode, for its
+        /// schedule.
+        /// </summary>
+        private void CheckinGolfLeague_MenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            POSApp.Models.TeeBlockSlot slot = ((System.Windows.Controls.MenuItem)sender).Tag as Models.TeeBlockSlot;
+
+            if (slot.Type == Models.TeeBlockSlotType.GolfLeague)
+            {
+                IsGolfLeagueChekinMode = true;
+                EditGolfOuting((long)slot.EventId, slot.EventScheduleId);
+            }
+        }
+
         private void RepeatBlockedSlot_MenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             POSApp.Models.TeeBlockSlot slot = ((System.Windows.Controls.MenuItem)sender).Tag as Models.TeeBlockSlot;
