@@ -503,7 +503,7 @@ namespace POSApp
         }
 
         /// <summary>
-        /// Loads the club's reservation resource types.
+        /// Loads the club's reservation resource types and tee-sheet settings.
         /// </summary>
         private void LoadResourseType()
         {
@@ -519,6 +519,11 @@ namespace POSApp
                 var response = JsonConvert.DeserializeObject<ReservationResourceTypeResponse>(x.Content);
                 if (response?.Record?.ReservationResourceTypes != null)
                     ApplicationData.Instance.ReservationResourceTypes = response.Record.ReservationResourceTypes;
+            });
+            DataAccess.GetTeeSheetSettings(ApplicationData.Instance.SelectedCourse?.Club?.ClubId ?? 0, x =>
+            {
+                if (x.StatusCode == HttpStatusCode.OK)
+                    ApplicationData.Instance.TeeSheetSettings = JsonConvert.DeserializeObject<TeeSheetSettingsResModel>(x.Content)?.Record;
             });
         }
 
