@@ -134,6 +134,8 @@ namespace Telerik.Windows.Controls
         /// <summary>The first of the ViewDefinitions; the stand-in has no way to switch views.</summary>
         public ViewDefinitionBase ActiveViewDefinition => ViewDefinitions.FirstOrDefault();
 
+        public Telerik.Windows.Controls.ScheduleView.ScheduleViewDragDropBehavior DragDropBehavior { get; set; }
+
         public DateSpan VisibleRange { get; private set; }
 
         public event EventHandler VisibleRangeChanged;

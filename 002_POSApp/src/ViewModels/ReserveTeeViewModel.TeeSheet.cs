@@ -53,6 +53,36 @@ namespace POSApp.ViewModels
         public TeeHoleGroup SelectedHoleGroup { get; set; } = new TeeHoleGroup();
 
         /// <summary>
+        /// On the first showing of the sheet: builds the nines' resource types from the tee-sheet
+        /// setting, titles and shows their schedules, and loads the day.
+        /// </summary>
+        private void ViewLoaded()
+        {
+            MaxGolfersPerSlot = Convert.ToInt32(ApplicationData.Instance.TeeSheetSettings?.MaxNumber);
+            BuildResourceTypes(false);
+            FrontTitle = FrontResourceTypes.First().Resources.FirstOrDefault()?.ResourceName;
+            BackTitle = BackResourceTypes.First().Resources.FirstOrDefault()?.ResourceName;
+            MiddleTitle = MiddleResourceTypes.First().Resources.FirstOrDefault()?.ResourceName;
+            CheckBoxFrontTitleVisibility = FrontTitle != null ? Visibility.Visible : Visibility.Collapsed;
+            CheckBoxBackTitleVisibility = BackTitle != null ? Visibility.Visible : Visibility.Collapsed;
+            CheckBoxMiddleTitleVisibility = MiddleTitle != null ? Visibility.Visible : Visibility.Collapsed;
+            if (!IsViewLoaded)
+            {
+                IsCheckedFront = FrontTitle != null;
+                IsCheckedBack = BackTitle != null;
+                IsCheckedMiddle = MiddleTitle != null;
+            }
+            FrontScheduleVisibility();
+            MiddleScheduleVisibility();
+            BackScheduleVisibility();
+            IsViewLoaded = true;
+            if (!isDataLoaded)
+            {
+                GetData();
+            }
+        }
+
+        /// <summary>
         /// Loads the tee sheet of SelectedDate for the selected course into
         /// ApplicationData.Instance.TeeBookingsOnDateResponse and rebuilds the board from it.
         /// </summary>
@@ -76,6 +106,12 @@ namespace POSApp.ViewModels
                     {
                         TeeTimeInterval = response.Record.TeeTimeInterval;
                     }
+                    if (TeeTimeInterval?.Interval != null)
+                    {
+                        Interval = new FixedTickProvider(new DateTimeInterval(TeeTimeInterval.Interval.Value, 0, 0, 0, 0));
+                        TimeInterval = new TimeSpan(0, TeeTimeInterval.Interval.Value, 0);
+                    }
+                    isDataLoaded = true;
                     ShowTeeBookingStatusCounts();
                     PrepareAppointments();
                     ShowTeeBookingsByFiltering();

@@ -63,9 +63,6 @@ namespace POSApp.ViewModels
         private bool isDownloadEnable;
         private bool autoSelectCheckBox;
         private bool turnAutoSelectCheckBox;
-        public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
-        public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
-        public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }
         public bool IsMoreThanOneCheckIn
         {
             get { return isMoreThanOneCheckIn; }
@@ -1817,7 +1814,7 @@ namespace POSApp.ViewModels
 
         private string searchString = "";
 
-        private DateTime selectedDate;
+        private DateTime selectedDate = DateTime.Today;
 
         private TimeSpan startTime;
 
@@ -2029,6 +2026,7 @@ namespace POSApp.ViewModels
         /// </summary>
         public void OnImportsSatisfied()
         {
+            ViewLoadedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(ViewLoaded);
             ShotGunBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunBookingHandler);
             BookMultipleSlotsCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(BookMultipleSlotsHandler);
             CancelMultipleBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(CancelMultipleBooking);

@@ -62,7 +62,7 @@ namespace POSApp.ViewModels
         private double minTimeRulerExtent;
         private double maxTimeRulerExtent;
         private string searchString;
-        private DateTime selectedDate;
+        private DateTime selectedDate = DateTime.Today;
         private TimeSpan startTime;
         private TimeSpan endTime;
         private FixedTickProvider interval;
@@ -359,9 +359,6 @@ namespace POSApp.ViewModels
         private POSApp.DialogWindows.Members.MembershipFlagAlertPopup objMembershipFlagAlertPopup;
         #endregion
 
-        public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
-        public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
-        public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }
         /// <summary>
         /// Rebuilds the front, back and middle resource types from the tee-sheet setting and
         /// rebinds them to the three schedule views. The Middle and Back types are always created
@@ -379,44 +376,7 @@ namespace POSApp.ViewModels
                 ApplicationData.Instance.StarterView.ScheduleView2.ResourceTypesSource = null;
             }
             TeesheetResources = ApplicationData.Instance.Settings.TeeSheetResourceImplementation;
-            FrontResourceTypes = new ObservableCollection<ResourceType>();
-            BackResourceTypes = new ObservableCollection<ResourceType>();
-            MiddleResourceTypes = new ObservableCollection<ResourceType>();
-            var frontResourceType = new ResourceType("FrontCommon");
-            var backResourceType = new ResourceType("BackCommon");
-            var middleResourceType = new ResourceType("MiddleCommon");
-            var commonResourceType = new ResourceType("Common1");
-            var TeeSheetResourceImplementation = ApplicationData.Instance.TeeSheetResourceImplementation;
-            // A 9-hole-only course gets just the front resource, whatever the configured layout
-            // is.
-            if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front" || IsOnly9Hole)
-            {
-                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
-            }
-            else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front and Back")
-            {
-                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
-                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
-            }
-            else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front Middle and Back")
-            {
-                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
-                middleResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Middle")).FirstOrDefault().Value));
-                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
-            }
-            else
-            {
-                // Any setting not matched above gets the same front and back layout as "Front and
-                // Back".
-                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
-                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
-
-            }
-            // All three collections get their type, even an empty one, so each view always has a
-            // source to bind to.
-            FrontResourceTypes.Add(frontResourceType);
-            BackResourceTypes.Add(backResourceType);
-            MiddleResourceTypes.Add(middleResourceType);
+            BuildResourceTypes(IsOnly9Hole);
             // Rebinding happens only after the collections are filled, so each view gets the
             // finished set of resources.
             if (ApplicationData.Instance.StarterView != null)

@@ -5,9 +5,12 @@ using POSApp.Data.Repository;
 using POSApp.Notations;
 using RestSharp;
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
 using System.Windows;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.ScheduleView;
 
 namespace POSApp.ViewModels
 {
@@ -17,6 +20,58 @@ namespace POSApp.ViewModels
     /// </summary>
     public abstract class TeeSheetViewModelBase : ViewModelBase
     {
+        public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
+        public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
+        public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }
+
+        /// <summary>
+        /// Builds the front, back and middle resource types from the tee-sheet setting. The Middle
+        /// and Back types are always created, even when they hold no resource.
+        /// </summary>
+        protected void BuildResourceTypes(bool IsOnly9Hole)
+        {
+            FrontResourceTypes = new ObservableCollection<ResourceType>();
+            BackResourceTypes = new ObservableCollection<ResourceType>();
+            MiddleResourceTypes = new ObservableCollection<ResourceType>();
+            var frontResourceType = new ResourceType("FrontCommon");
+            var backResourceType = new ResourceType("BackCommon");
+            var middleResourceType = new ResourceType("MiddleCommon");
+            var TeeSheetResourceImplementation = ApplicationData.Instance.TeeSheetResourceImplementation;
+            // A 9-hole-only course gets just the front resource, whatever the configured layout
+            // is.
+            if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front" || IsOnly9Hole)
+            {
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+            }
+            else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front and Back")
+            {
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
+            }
+            else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front Middle and Back")
+            {
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+                middleResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Middle")).FirstOrDefault().Value));
+                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
+            }
+            else
+            {
+                // Any setting not matched above gets the same front and back layout as "Front and
+                // Back".
+                frontResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Front")).FirstOrDefault().Value));
+                backResourceType.Resources.Add(new Resource(TeeSheetResourceImplementation.Where(x => (x.Key == "Back")).FirstOrDefault().Value));
+
+            }
+            // All three collections get their type, even an empty one, so each view always has a
+            // source to bind to.
+            FrontResourceTypes.Add(frontResourceType);
+            BackResourceTypes.Add(backResourceType);
+            MiddleResourceTypes.Add(middleResourceType);
+            RaisePropertyChanged("FrontResourceTypes");
+            RaisePropertyChanged("BackResourceTypes");
+            RaisePropertyChanged("MiddleResourceTypes");
+        }
+
         /// <summary>
         /// The exclamation icon marks a booking that still has an anonymous player.
         /// </summary>
