@@ -253,10 +253,53 @@ namespace POSApp.ViewModels
         public void InitiateEditBlockedSlots(TeeBlockSlot slot)
         {
             if (slot == null) return;
+            editedBlockSlot = slot;
+            AddNote = slot.Description;
             HoleGroup = string.Equals(slot.HoleGroup, "back", StringComparison.OrdinalIgnoreCase) ? 2 : string.Equals(slot.HoleGroup, "middle", StringComparison.OrdinalIgnoreCase) ? 3 : 1;
             SelectedStartTime = slot.Start.TimeOfDay;
             SelectedEndTime = slot.End.TimeOfDay;
             IsBlockTeeSlotOpen = true;
+        }
+
+        /// <summary>
+        /// The block the block dialog edits; null while it makes a new one.
+        /// </summary>
+        private TeeBlockSlot editedBlockSlot;
+
+        /// <summary>
+        /// Saves the block dialog's block, a new one of blockType or the edited one, with its
+        /// hole group, times and note, and reloads the sheet.
+        /// </summary>
+        private void SaveBlockedSlot()
+        {
+            var block = new TeeBlockedSlot
+            {
+                ID = editedBlockSlot?.Id ?? 0,
+                CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                TeeDate = SelectedDate.ToString("yyyy-MM-dd"),
+                StartTime = SelectedDate.Date.Add(SelectedStartTime).ToString("HH:mm"),
+                EndTime = SelectedDate.Date.Add(SelectedEndTime).ToString("HH:mm"),
+                Description = AddNote,
+                HoleGroup = HoleGroup == 2 ? "back" : HoleGroup == 3 ? "middle" : "front",
+                BlockType = editedBlockSlot?.BlockType ?? blockType,
+                EventId = editedBlockSlot?.EventId,
+                IsVirtual = editedBlockSlot?.IsVirtual ?? false,
+                TeeBlockedSlotRepetitionRule = editedBlockSlot?.TeeBlockedSlotRepetitionRule,
+            };
+            _CurrentPinLockAdminUserId = ApplicationData.Instance.CurrentPinLockUser == null ? null : long.TryParse(ApplicationData.Instance.CurrentPinLockUser.Id, out long pinLockAdminUserId) ? pinLockAdminUserId : (long?)null;
+            _CurrentUserId = Convert.ToInt64(ApplicationData.Instance.CurrentUser.Id);
+            _TerminalId = ApplicationData.Instance.CurrentTerminal?.Id;
+            IsBusy = true;
+            if (block.ID == 0)
+            {
+                POSDataAccess.BlockSlot(block, _CurrentPinLockAdminUserId, _CurrentUserId, _TerminalId, AfterSheetChange);
+            }
+            else
+            {
+                POSDataAccess.EditTeeBlockedSlot(block, _CurrentPinLockAdminUserId, _CurrentUserId, _TerminalId, AfterSheetChange);
+            }
+            editedBlockSlot = null;
+            IsBlockTeeSlotOpen = false;
         }
 
         /// <summary>

@@ -981,6 +981,7 @@ namespace POSApp.ViewModels
                 return;
             }
             HoleGroup = holeGroup;
+            editedBlockSlot = null;
             SelectedStartTime = slot.Start.TimeOfDay;
             SelectedEndTime = slot.End.TimeOfDay;
             IsBlockTeeSlotOpen = true;
@@ -2038,11 +2039,14 @@ namespace POSApp.ViewModels
             RefreshRateMapCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(GetRateMap);
             IsShotGun9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
             IsShotGun18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            Is9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            Is18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
         }
 
         /// <summary>
-        /// The hole count of the shotgun booking being set up (9 or 18), which the booking request
-        /// sends as its Holes.
+        /// The hole count of the group or shotgun booking being set up (9 or 18), which the booking
+        /// request sends as its Holes.
         /// </summary>
         private void ShotGunHolesChecked(object holes)
         {
