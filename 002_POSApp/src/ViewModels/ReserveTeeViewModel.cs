@@ -538,19 +538,31 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// CancelTeeBookingToPOSOrder
+        /// Cancels the booking of the appointment with the cancellation email and no-show revenue
+        /// choices of the cancel popup, and reloads the sheet.
         /// </summary>
-        /// <param name="customAppt"></param>
         public void CancelTeeBookingToPOSOrder(customAppt customAppt)
         {
-            int id = customAppt.ID;
-
-            // The callback does nothing, so the screen is not refreshed from here after
-            // cancelling.
-            ChangeTeeBookingStatus(id, POSApp.Notations.TeeBookingStatus.Cancelled, (x) =>
+            var booking = customAppt == null ? null : GetTeeBooking(customAppt.ID);
+            if (booking == null) return;
+            var body = new MultipleTeeBookingsRequestBody
             {
-
-            });
+                TeeBookings = new List<MultipleTeeBookings>
+                {
+                    new MultipleTeeBookings
+                    {
+                        ID = booking.Id,
+                        CourseId = ApplicationData.Instance.SelectedCourse.ID.ToString(),
+                        IsVirtual = booking.IsVirtual,
+                        TeeDate = booking.TeeDate.ToString("yyyy-MM-dd"),
+                        ShouldSendCancellationEmail = ShouldSendCancellationEmail,
+                        NoShowRevenue = NoShowRevenue,
+                        PaymentStatus = booking.PaymentStatus,
+                    }
+                }
+            };
+            IsBusy = true;
+            POSApp.Data.Repository.POSDataAccess.TeeBookingMultipleCancel(body, AfterSheetChange);
         }
         private int HoleGroup { get; set; }
         /// <summary>
