@@ -109,41 +109,48 @@ namespace POSApp.DialogWindows
         
         private void btnEditBooking_Click(object sender, RoutedEventArgs e)
         {
-            // Save runs the booking command synchronously with a null argument, so the busy flag
-            // is read after the command has returned.
-            viewModel.AddteeBookingCommand.Execute(null);
-            if (viewModel.IsTeeBookingBusy)
-            {
-                this.Close();
-            }
+            SaveAndClose(null);
         }
 
         private void btnReserve_Click(object sender, RoutedEventArgs e)
-        {         
-            // The command is queued on the dispatcher instead of running inline. As a result, the
-            // IsTeeBookingBusy check below reads the state from before the command has started.
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-            {
-                viewModel.AddteeBookingCommand.Execute("Reserve");
-            }));
-            if (!viewModel.IsTeeBookingBusy)
-            {
-                this.Close();
-            }
+        {
+            SaveAndClose("Reserve");
         }
 
         private void btnAddBooking_Click(object sender, RoutedEventArgs e)
         {
-            // This queues the same booking command as Reserve, but with the "Checkin" argument.
-            // The busy check that follows likewise runs before the command starts.
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-            {
-                viewModel.AddteeBookingCommand.Execute("Checkin");
-            }));
+            SaveAndClose("Checkin");
+        }
+
+        /// <summary>
+        /// Runs the booking command for the mode ("Reserve", "Checkin" or null for a save) and
+        /// closes the window once the server has answered without an error. A booking that was
+        /// not sent, or a Status 0 answer, leaves the window open with its ErrorMessage.
+        /// </summary>
+        private void SaveAndClose(string mode)
+        {
+            viewModel.AddteeBookingCommand.Execute(mode);
             if (!viewModel.IsTeeBookingBusy)
             {
-                this.Close();
+                return;
             }
+            System.ComponentModel.PropertyChangedEventHandler answered = null;
+            answered = (s, e) =>
+            {
+                if (e.PropertyName != "IsTeeBookingBusy" || viewModel.IsTeeBookingBusy)
+                {
+                    return;
+                }
+                viewModel.PropertyChanged -= answered;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (!viewModel.ShowErrorMessage)
+                    {
+                        this.Close();
+                    }
+                }));
+            };
+            viewModel.PropertyChanged += answered;
         }
 
         private void RadTimePicker_SelectionChanged(object sender, SelectionChangedEventArgs e)
