@@ -84,9 +84,13 @@ namespace POSApp.DialogWindows
            
         }
 
+        /// <summary>
+        /// Saves the edited venue booking; "Reserve" is the mode after which the venue board is
+        /// refreshed.
+        /// </summary>
         private void btnEditBooking_Click(object sender, RoutedEventArgs e)
         {
-            
+            viewModel.AddVenueCenterCommand.Execute("Reserve");
         }
 
         private void RadRadioButton_Click(object sender, RoutedEventArgs e)
