@@ -169,5 +169,89 @@ namespace POSApp.Tests
             Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2028, 2, 29), 1, 1, 2, 28));
             Assert.True(CommonFunctions.DetermineDateBetweenRange(new DateTime(2028, 2, 29), 11, 1, 2, 28));
         }
+
+        [Fact]
+        public void TheTeeSheetSettingsAreAskedForByClubAndGiveTheMostPlayersOfASlot()
+        {
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"MaxNumber\":4,\"ClubId\":4}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => DataAccess.GetTeeSheetSettings(4, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetTeeSheetSettings, api.Path);
+                Assert.Equal("4", api.Query["clubId"]);
+                Assert.Equal(4, JsonConvert.DeserializeObject<POSApp.Data.DataModels.Settings.TeeSheetSettingsResModel>(response.Content).Record.MaxNumber);
+            }
+        }
+
+        [Fact]
+        public void TheDaysTeeSheetIsAskedForByDateAndCourseAndGivesEachSlotItsNineAndBooking()
+        {
+            string answer = "{\"Status\":1,\"Record\":{\"TeeBookingSlots\":[" +
+                "{\"ID\":31,\"StartTime\":\"07:30\",\"EndTime\":\"07:40\",\"HoleGroup\":\"front\",\"TeeBooking\":[{\"Id\":7,\"CheckInStatus\":\"Reserved\"}]}," +
+                "{\"ID\":32,\"StartTime\":\"07:30\",\"EndTime\":\"07:40\",\"HoleGroup\":\"back\",\"TeeBooking\":[{\"Id\":8,\"CheckInStatus\":\"CheckedIn\"}]}]}}";
+            using (var api = new LocalApi(answer))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetTeeBookings(new DateTime(2026, 5, 2, 15, 0, 0), 12, done));
+                var day = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content).Record.TeeBookingSlots;
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.TeeBookings, api.Path);
+                Assert.Equal("2026-05-02", api.Query["date"]);
+                Assert.Equal("12", api.Query["courseId"]);
+                Assert.Equal(new[] { "front", "back" }, day.Select(slot => slot.HoleGroup));
+                Assert.Equal(7, day.Single(slot => slot.ID == 31).TeeBooking.Single().Id);
+                Assert.Equal("CheckedIn", day.Single(slot => slot.ID == 32).TeeBooking.Single().CheckInStatus);
+                Assert.Equal("07:30", day[0].StartTime);
+            }
+        }
+
+        [Fact]
+        public void ABlockIsPostedWithItsTypeHoleGroupTimesAndNoteAndTheClerkAndTerminal()
+        {
+            var block = new TeeBlockedSlot { ID = 0, CourseId = 12, TeeDate = "2026-05-02", StartTime = "07:30", EndTime = "08:10", Description = "Aeration", HoleGroup = "back", BlockType = "NoTeeTimesBlock" };
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Slot blocked\"}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.BlockSlot(block, null, 3, 2, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.AddTeeBlockedSlot, api.Path);
+                Assert.Equal("3", api.Query["CurrentUserId"]);
+                Assert.Equal("2", api.Query["TerminalId"]);
+                JObject sent = JObject.Parse(api.Body);
+                Assert.Equal(0, (long)sent["ID"]);
+                Assert.Equal("2026-05-02", (string)sent["TeeDate"]);
+                Assert.Equal("07:30", (string)sent["StartTime"]);
+                Assert.Equal("08:10", (string)sent["EndTime"]);
+                Assert.Equal("back", (string)sent["HoleGroup"]);
+                Assert.Equal("NoTeeTimesBlock", (string)sent["BlockType"]);
+                Assert.Equal("Aeration", (string)sent["Description"]);
+            }
+        }
+
+        [Fact]
+        public void ACancelCarriesTheCancellationEmailAndNoShowRevenueChoices()
+        {
+            var cancel = new MultipleTeeBookingsRequestBody
+            {
+                TeeBookings = new System.Collections.Generic.List<MultipleTeeBookings>
+                {
+                    new MultipleTeeBookings { ID = 7, CourseId = "12", IsVirtual = false, TeeDate = "2026-05-02", ShouldSendCancellationEmail = true, NoShowRevenue = true, PaymentStatus = "DepositReceived" }
+                }
+            };
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Cancelled\"}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.TeeBookingMultipleCancel(cancel, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.TeeBookingMultipleCancel, api.Path);
+                JObject sent = (JObject)JObject.Parse(api.Body)["TeeBookings"].Single();
+                Assert.Equal(7, (long)sent["ID"]);
+                Assert.Equal("2026-05-02", (string)sent["TeeDate"]);
+                Assert.True((bool)sent["ShouldSendCancellationEmail"]);
+                Assert.True((bool)sent["NoShowRevenue"]);
+                Assert.Equal("DepositReceived", (string)sent["PaymentStatus"]);
+            }
+        }
     }
 }
