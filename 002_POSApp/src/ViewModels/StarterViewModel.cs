@@ -104,6 +104,26 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// Saves the block dialog's block of blockType on the chosen hole group and times, with
+        /// the reason as its description.
+        /// </summary>
+        private void SaveBlockedSlot()
+        {
+            IsBusy = true;
+            AddTeeBlockSlot(new TeeBlockedSlot
+            {
+                CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                TeeDate = SelectedDate.ToString("yyyy-MM-dd"),
+                StartTime = SelectedDate.Date.Add(SelectedStartTime).ToString("HH:mm"),
+                EndTime = SelectedDate.Date.Add(SelectedEndTime).ToString("HH:mm"),
+                Description = ReasonForBlocking,
+                HoleGroup = HoleGroup == 2 ? "back" : HoleGroup == 3 ? "middle" : "front",
+                BlockType = blockType,
+            });
+            IsBlockTeeSlotOpen = false;
+        }
+
+        /// <summary>
         /// Blocks a new slot on the server. On success the board is refreshed and the slot
         /// selections are cleared so the same slot is not blocked twice by accident.
         /// </summary>
@@ -528,6 +548,7 @@ namespace POSApp.ViewModels
         public System.Windows.Input.ICommand PlayerNameCommand { get; set; }
         public System.Windows.Input.ICommand CheckUncheckCommand { get; set; }
         public System.Windows.Input.ICommand BookMultipleSlotsCommand { get; set; }
+        public System.Windows.Input.ICommand BlockBookingCommand { get; set; }
         public System.Windows.Input.ICommand AddToListCommand { get; set; }
         public System.Windows.Input.ICommand ExportToExcelCommand { get; set; }
         public System.Windows.Input.ICommand ExportToPdfCommad { get; set; }
@@ -550,6 +571,7 @@ namespace POSApp.ViewModels
             AddToListCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(AddToList);
             ExportToExcelCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(TeeBookingExportToExcel);
             ExportToPdfCommad = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnExportToPdfTeeSheet);
+            BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
         }
     }
 }
