@@ -63,9 +63,6 @@ namespace POSApp.ViewModels
         private bool isDownloadEnable;
         private bool autoSelectCheckBox;
         private bool turnAutoSelectCheckBox;
-        public ObservableCollection<ResourceType> FrontResourceTypes { get; set; }
-        public ObservableCollection<ResourceType> BackResourceTypes { get; set; }
-        public ObservableCollection<ResourceType> MiddleResourceTypes { get; set; }
         public bool IsMoreThanOneCheckIn
         {
             get { return isMoreThanOneCheckIn; }
@@ -541,19 +538,31 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// CancelTeeBookingToPOSOrder
+        /// Cancels the booking of the appointment with the cancellation email and no-show revenue
+        /// choices of the cancel popup, and reloads the sheet.
         /// </summary>
-        /// <param name="customAppt"></param>
         public void CancelTeeBookingToPOSOrder(customAppt customAppt)
         {
-            int id = customAppt.ID;
-
-            // The callback does nothing, so the screen is not refreshed from here after
-            // cancelling.
-            ChangeTeeBookingStatus(id, POSApp.Notations.TeeBookingStatus.Cancelled, (x) =>
+            var booking = customAppt == null ? null : GetTeeBooking(customAppt.ID);
+            if (booking == null) return;
+            var body = new MultipleTeeBookingsRequestBody
             {
-
-            });
+                TeeBookings = new List<MultipleTeeBookings>
+                {
+                    new MultipleTeeBookings
+                    {
+                        ID = booking.Id,
+                        CourseId = ApplicationData.Instance.SelectedCourse.ID.ToString(),
+                        IsVirtual = booking.IsVirtual,
+                        TeeDate = booking.TeeDate.ToString("yyyy-MM-dd"),
+                        ShouldSendCancellationEmail = ShouldSendCancellationEmail,
+                        NoShowRevenue = NoShowRevenue,
+                        PaymentStatus = booking.PaymentStatus,
+                    }
+                }
+            };
+            IsBusy = true;
+            POSApp.Data.Repository.POSDataAccess.TeeBookingMultipleCancel(body, AfterSheetChange);
         }
         private int HoleGroup { get; set; }
         /// <summary>
@@ -984,6 +993,7 @@ namespace POSApp.ViewModels
                 return;
             }
             HoleGroup = holeGroup;
+            editedBlockSlot = null;
             SelectedStartTime = slot.Start.TimeOfDay;
             SelectedEndTime = slot.End.TimeOfDay;
             IsBlockTeeSlotOpen = true;
@@ -1817,7 +1827,7 @@ namespace POSApp.ViewModels
 
         private string searchString = "";
 
-        private DateTime selectedDate;
+        private DateTime selectedDate = DateTime.Today;
 
         private TimeSpan startTime;
 
@@ -2029,6 +2039,7 @@ namespace POSApp.ViewModels
         /// </summary>
         public void OnImportsSatisfied()
         {
+            ViewLoadedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(ViewLoaded);
             ShotGunBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunBookingHandler);
             BookMultipleSlotsCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(BookMultipleSlotsHandler);
             CancelMultipleBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(CancelMultipleBooking);
@@ -2040,11 +2051,14 @@ namespace POSApp.ViewModels
             RefreshRateMapCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(GetRateMap);
             IsShotGun9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
             IsShotGun18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            Is9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            Is18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
         }
 
         /// <summary>
-        /// The hole count of the shotgun booking being set up (9 or 18), which the booking request
-        /// sends as its Holes.
+        /// The hole count of the group or shotgun booking being set up (9 or 18), which the booking
+        /// request sends as its Holes.
         /// </summary>
         private void ShotGunHolesChecked(object holes)
         {
