@@ -32,6 +32,10 @@ namespace POSApp.Data.DataModels
         public decimal GrandTotal { get; set; }
         public decimal AmountPaid { get; set; }
         public decimal CashReceived { get; set; }
+        /// <summary>
+        /// The cash rounding adjustment of a cash payment; null when the total was not rounded.
+        /// </summary>
+        public CashRounding CashRounding { get; set; }
         public decimal DiscountAmt { get; set; }
         public long? VoucherId { get; set; }
         public string MemberShipID { get; set; }

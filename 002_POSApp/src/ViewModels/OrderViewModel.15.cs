@@ -102,10 +102,8 @@ namespace POSApp.ViewModels
             splitPaymentModeWindow = new SplitPaymentModeWindow(overrideReceiptSettings, overrideMerchantReceiptSetting, overrideCustomerReceiptSetting, membershipPaymentCount,isCashChargeNowPayment);
             splitPaymentModeWindow.Owner = Application.Current.MainWindow;
 
-            // Stays 0 when the order has no PaymentMethods2 yet, so a first split payment starts
-            // with a pending amount of 0 rather than TotalNetAmount. Only the later subtractions
-            // change it.
-            decimal pendingSplitPaymentAmount = 0.0M;
+            // The whole net total is pending while the order has no PaymentMethods2 yet.
+            decimal pendingSplitPaymentAmount = TotalNetAmount;
 
             if (POSOrder.PaymentMethods2 != null)
             {

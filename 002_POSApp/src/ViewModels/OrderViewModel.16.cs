@@ -255,6 +255,81 @@ namespace POSApp.ViewModels
         {
             bool paySuccess = false;
 
+            // The modes that have their own window or handler, routed as the check-in charge does.
+            switch (paymentModeWindow.Result)
+            {
+                case PaymentDialogResult.Cash:
+                    PayByCash(registerTabNumber);
+                    return paySuccess;
+                case PaymentDialogResult.Checks:
+                    Order.PaymentType = CommonConstants.PaymentMethod.CheckPayment;
+                    StartTransactionProcessing();
+                    Order.AccountType = 0;
+                    PlaceOrder2(Order, IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt, AlreadyAppliedPayments);
+                    return paySuccess;
+                case PaymentDialogResult.CardConnectWithoutConvenienceFee:
+                    POSOrder.isSelectedCardConnectDebitCreditWithoutConvenienceFees = true;
+                    ShowCardConnectChargeNowPayment(null);
+                    return paySuccess;
+                case PaymentDialogResult.CardConnect:
+                    ShowCardConnectChargeNowPayment(null);
+                    return paySuccess;
+                case PaymentDialogResult.CardConnectManual:
+                case PaymentDialogResult.CardConnectManualWithoutConvenienceFee:
+                    LaunchManualCardChargeNowPaymentForMode(paymentModeWindow, registerTabNumber, null);
+                    return paySuccess;
+                case PaymentDialogResult.CloverConnectWithoutConvenienceFee:
+                    POSOrder.isSelectedCloverConnectDebitCreditWithoutConvenienceFees = true;
+                    ShowCloverChargeNowPayment(null);
+                    return paySuccess;
+                case PaymentDialogResult.CloverConnect:
+                    ShowCloverChargeNowPayment(null);
+                    return paySuccess;
+                case PaymentDialogResult.FirstPayWithoutConvenienceFee:
+                case PaymentDialogResult.FirstPay:
+                    POSOrder.isSelectedFirstPayDebitCreditWithoutConvenienceFees = paymentModeWindow.Result == PaymentDialogResult.FirstPayWithoutConvenienceFee;
+                    PaymentProcessor = new Handler.FirstPayPaymentProcessor();
+                    ShowTerminalPaymentWindow(new FirstPayPaymentWindow(), "txtFirstPayMessage");
+                    StartTransactionProcessing2();
+                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForSinglePayment);
+                    return paySuccess;
+                case PaymentDialogResult.SoundPaymentsWithoutConvenienceFee:
+                case PaymentDialogResult.SoundPayments:
+                    POSOrder.isSelectedSoundPaymentsDebitCreditWithoutConvenienceFees = paymentModeWindow.Result == PaymentDialogResult.SoundPaymentsWithoutConvenienceFee;
+                    ShowTerminalPaymentWindow(new SoundPaymentsPaymentWindow(), "txtSoundPaymentsMessage");
+                    StartTransactionProcessing2();
+                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForSoundPaymentsSinglePayment);
+                    return paySuccess;
+                case PaymentDialogResult.POSLinkPaxsWithoutConvenienceFee:
+                case PaymentDialogResult.POSLinkPaxPayments:
+                    POSOrder.isSelectedPOSLinkPaxsDebitCreditWithoutConvenienceFees = paymentModeWindow.Result == PaymentDialogResult.POSLinkPaxsWithoutConvenienceFee;
+                    ShowTerminalPaymentWindow(new POSLinkPaxPaymentWindow(), "txtPOSLinkPaxPaymentsMessage");
+                    StartTransactionProcessing2();
+                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForPOSLinkPaxSinglePayment);
+                    return paySuccess;
+                case PaymentDialogResult.CreditVoucher:
+                    return DisplayVoucherWindow(registerTabNumber, IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt, AlreadyAppliedPayments);
+                case PaymentDialogResult.MembershipId:
+                    membershipIdWindow = new MembershipIdWindow(null, EventAggregator, registerTabNumber, POSOrder) { Owner = Application.Current.MainWindow };
+                    membershipIdWindow.ShowDialog();
+                    if (membershipIdWindow.Result == MembershipIdDialogResult.Ok)
+                    {
+                        ValidateMemberShipId(Order, paymentModeWindow);
+                    }
+                    else
+                    {
+                        UnlockOrder(Order);
+                    }
+                    return paySuccess;
+                case PaymentDialogResult.Wallet:
+                case PaymentDialogResult.CustomerWallet:
+                    PayByCustomerWallet();
+                    return paySuccess;
+                case PaymentDialogResult.Split:
+                    SplitPay("RegisterButton", IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt);
+                    return paySuccess;
+            }
+
             // Result is compared as text, so these literals must match the result names exactly.
             // An unmatched value falls through and returns false without cleanup.
             if (paymentModeWindow.Result.ToString() == "FirstPayTSW")
@@ -311,7 +386,7 @@ namespace POSApp.ViewModels
                     return paySuccess;
                 }
             }
-            else if (paymentModeWindow.Result.ToString() == "FirstPayMagtekManual")
+            else if (paymentModeWindow.Result.ToString() == "FirstPayManual")
             {
                 DialogWindows.ManualCardWindowCardConnect manualCardWindow = new DialogWindows.ManualCardWindowCardConnect(POSOrder.Customer, registerTabNumber, POSOrder);
                 manualCardWindow.Owner = Application.Current.MainWindow;
@@ -680,14 +755,61 @@ namespace POSApp.ViewModels
                 return;
             }
             Order.ID = orderResponse.Record.ID;
+            var firstPayAccount = Models.CommonFunctions.GetFPAccountForSale();
+            var request = new POSApp.Data.DataModels.FirstPay.FirstPayReqeust
+            {
+                merchantKey = firstPayAccount?.RestAPIMerchantKey,
+                processorId = firstPayAccount?.RestAPIProcessorID,
+                orderId = Order.ID.ToString(),
+                transactionAmount = Order.GrandTotal.ToString(),
+                ownerName = Order.Customer?.FirstName + " " + Order.Customer?.LastName
+            };
+            var firstPayDataAccess = new FirstPayDataAccess();
             if (PaymentModel.CardData != null)
             {
-                PaymentModel.BasysSwipePayment(PaymentModel.CardData, Order.GrandTotal, Order.ID.ToString());
+                // An encrypted swipe is sent with its KSN as it is; there is no token step.
+                request.ksn = PaymentModel.CardData.KSN;
+                request.magData = PaymentModel.CardData.MagDataForKSN;
+                firstPayDataAccess.Purchase(request, FirstPaySaleCompleted, FirstPaySaleFailed);
             }
             else
             {
-                PaymentModel.BasysManualCardPayment(PaymentModel.CardInfo, Order.GrandTotal, Order.Customer?.FirstName + " " + Order.Customer?.LastName);
+                request.cardNumber = PaymentModel.CardInfo?.CCNumber;
+                request.cardExpMonth = PaymentModel.CardInfo?.ExpirationMonth;
+                request.cardExpYear = PaymentModel.CardInfo?.ExpirationYear;
+                firstPayDataAccess.GenerateFirstPayCCToken(request, token =>
+                {
+                    request.cardNumber = null;
+                    request.creditCardToken = token.creditCardToken;
+                    firstPayDataAccess.Purchase(request, FirstPaySaleCompleted, FirstPaySaleFailed);
+                }, FirstPaySaleFailed);
             }
+        }
+
+        /// <summary>
+        /// The gateway's answer to a FirstPay card sale: an approval completes the order.
+        /// </summary>
+        private void FirstPaySaleCompleted(POSApp.Data.DataModels.FirstPay.FirstPaySaleResponse response)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (response?.isSuccess == "true")
+                {
+                    OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingSucceeded, false);
+                    return;
+                }
+                MessageBox.Show(string.Join(Environment.NewLine, response?.errorMessages ?? new List<string>()), Resources.Payment, MessageBoxButton.OK, MessageBoxImage.Hand);
+                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+            }));
+        }
+
+        private void FirstPaySaleFailed(POSApp.Data.DataModels.FirstPay.FirstPayErrorResponse error)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                MessageBox.Show(string.Join(Environment.NewLine, error?.errors?.Select(e => e.message) ?? new List<string>()), Resources.Payment, MessageBoxButton.OK, MessageBoxImage.Hand);
+                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+            }));
         }
 
         /// <summary>
@@ -737,6 +859,95 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
+        /// Takes the payment for the created order on the PAX terminal.
+        /// </summary>
+        private void OrderCreatedForPOSLinkPaxSinglePayment(CreateOrderResponseBody orderResponse)
+        {
+            if (orderResponse?.Record == null)
+            {
+                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
+                return;
+            }
+            Order.ID = orderResponse.Record.ID;
+            var amount = Order.GrandTotal;
+            var orderId = Order.ID;
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                var paid = Handler.POSLinkPaxPaymentsHandler.instance.ProcessPayment(amount, orderId, CommonConstants.POSLinkTransType.SALE);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    OnPaymentModelEventReceivedFromSubscriber(paid
+                        ? PaymentModelStateChangedEvent.PaymentProcessingSucceeded
+                        : PaymentModelStateChangedEvent.PaymentProcessingFailed, false)));
+            });
+        }
+
+        /// <summary>
+        /// The notice window of the terminal that takes the sale; it closes when the sale ends.
+        /// </summary>
+        private Window terminalPaymentWindow;
+
+        private void ShowTerminalPaymentWindow(Window window, string messageName)
+        {
+            terminalPaymentWindow = window;
+            window.Owner = Application.Current.MainWindow;
+            if (window.FindName(messageName) is System.Windows.Controls.TextBlock message)
+            {
+                message.Text = "Order has been created / updated and payment process has been started.";
+            }
+            if (window.FindName("ButtonClose") is System.Windows.Controls.Button close)
+            {
+                close.Click += (sender, e) => window.Close();
+            }
+            window.Show();
+        }
+
+        /// <summary>
+        /// Takes cash for the order. The total is rounded by the terminal's cash rounding rule, the
+        /// cash window asks for the cash received, and the rounding adjustment goes with the order.
+        /// </summary>
+        private void PayByCash(int registerTabNumber)
+        {
+            var rounding = CashRoundingHelper.Calculate(Order.GrandTotal, ApplicationData.Instance.CashRoundingRule);
+            var cashWindow = new CashModeWindow(rounding?.RoundedTotal ?? Order.GrandTotal, registerTabNumber, POSOrder) { Owner = Application.Current.MainWindow };
+            cashWindow.ShowDialog();
+            if (cashWindow.Result != CashDialogResult.Ok)
+            {
+                UnlockOrder(Order);
+                return;
+            }
+            Order.PaymentType = CommonConstants.PaymentMethod.CashPayment;
+            Order.CashReceived = cashWindow.CashRecieved;
+            Order.CashRounding = CashRoundingHelper.BuildCashRoundingDetail(rounding);
+            Order.AccountType = 0;
+            PlaceOrder2(Order, IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt, AlreadyAppliedPayments);
+        }
+
+        /// <summary>
+        /// Charges a card saved in the customer's wallet; the order is placed when the charge is
+        /// confirmed (CustomerWalletModeWindow_OnEndTransactionFinished).
+        /// </summary>
+        private void PayByCustomerWallet()
+        {
+            customerWalletModeWindow = new CustomerWalletModeWindow(POSOrder) { Owner = Application.Current.MainWindow };
+            customerWalletModeWindow.ShowDialog();
+            if (customerWalletModeWindow.Result != "Ok" || customerWalletModeWindow.WalletId == 0)
+            {
+                UnlockOrder(Order);
+                return;
+            }
+            StartTransactionProcessing2();
+            var body = new
+            {
+                clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                customerId = Order.Customer?.CustomerId,
+                customerWalletId = customerWalletModeWindow.WalletId,
+                amount = Order.GrandTotal
+            };
+            POSDataAccess.PaymentByCustomerWallet(body, response =>
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => CustomerWalletModeWindow_OnEndTransactionFinished(response))));
+        }
+
+        /// <summary>
         /// The card gateway's answer raised by PaymentModel (a BasysPaymentResponse).
         /// </summary>
         private void FirstPayPaymentModelEventRaised(object response, EventArgs args)
@@ -764,6 +975,8 @@ namespace POSApp.ViewModels
         private void OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent paymentEvent, bool isCancelled)
         {
             TransactionProcessingFinished2();
+            terminalPaymentWindow?.Close();
+            terminalPaymentWindow = null;
             if (paymentEvent == PaymentModelStateChangedEvent.PaymentProcessingSucceeded && !isCancelled)
             {
                 Order.IsCompleted = true;

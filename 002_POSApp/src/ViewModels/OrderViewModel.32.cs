@@ -292,7 +292,7 @@ namespace POSApp.ViewModels
         public ICommand PayCommand => payCommand ?? (payCommand = new DelegateCommand(() => LaunchPaymentMethodOptionsWindow(false)));
 
         private ICommand splitPayCommand;
-        public ICommand SplitPayCommand => splitPayCommand ?? (splitPayCommand = new DelegateCommand(() => SplitPay("Register")));
+        public ICommand SplitPayCommand => splitPayCommand ?? (splitPayCommand = new DelegateCommand(() => SplitPay("RegisterButton")));
 
         private ICommand dividePayCommand;
         public ICommand DividePayCommand => dividePayCommand ?? (dividePayCommand = new DelegateCommand(OpenDivideAndPay));
@@ -410,6 +410,13 @@ namespace POSApp.ViewModels
             window.ShowDialog();
             if (window.Result != PaymentDialogResult.Cancel)
             {
+                // Cash is chosen before the totals are taken, so the register's cash rounding applies.
+                POSOrder.PaymentType = window.Result == PaymentDialogResult.Cash ? POSApp.Common.CommonConstants.PaymentMethod.CashPayment : null;
+                UpdateTotal();
+                Order = CreateOrder();
+                IsshouldPrintReceipt = window.ShouldPrintReciept;
+                IsshouldPrintMarchantReceipt = window.ShouldPrintMerchantReceipt;
+                IsshouldPrintCustomerReceipt = window.ShouldPrintCustomerReceipt;
                 SelectPaymentMethodWindow(null, window, AlreadyAppliedPayments, ApplicationData.Instance.SelectedPOSOrderIndex);
             }
         }

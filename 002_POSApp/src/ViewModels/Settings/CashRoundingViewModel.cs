@@ -135,6 +135,10 @@ namespace POSApp.ViewModels.Settings
                         {
                             // Parse the record as CashRoundingRule
                             var rule = JsonConvert.DeserializeObject<CashRoundingRule>(cashRoundingResponse.Record.ToString());
+                            if (TerminalLocationId == ApplicationData.Instance.TerminalLocationId)
+                            {
+                                ApplicationData.Instance.CashRoundingRule = rule;
+                            }
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 _cashRoundingRuleId = rule.Id;
