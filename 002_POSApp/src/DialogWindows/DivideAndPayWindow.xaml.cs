@@ -207,6 +207,10 @@ namespace POSApp.DialogWindows
 
         private void WatermarkTextBox_KeyUp(object sender, KeyEventArgs e)
         {
+            if (e.Key == Key.Enter)
+            {
+                viewModel.DivideCommand.Execute(null);
+            }
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)

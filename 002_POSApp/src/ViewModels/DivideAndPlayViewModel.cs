@@ -60,6 +60,18 @@ namespace POSApp.ViewModels
         public ICommand AddManualCardCommandCardConnect { get; set; }
         public ICommand AddGiftVoucherCommand { get; set; }
         public ICommand AddCustomCommand { get; set; }
+        public ICommand DivideCommand { get; set; }
+
+        /// <summary>
+        /// The number of equal shares typed in the window; 0 divides by the order's players.
+        /// </summary>
+        public int Ways { get; set; }
+
+        /// <summary>
+        /// The window's Partial Payment choice: the shares paid are saved for later rather than
+        /// finishing the order.
+        /// </summary>
+        public bool IsPartialPayment { get; set; }
 
         public DivideAndPlayViewModel(POSOrder order, decimal pendingAmount, DivideAndPayWindow window, int? aRegisterTabNumber, IEventAggregator eventAggregator)
         {
@@ -84,6 +96,7 @@ namespace POSApp.ViewModels
             AddManualCardCommand = new DelegateCommand(() => OnAddManualCard(false));
             AddManualCardCommandCardConnect = new DelegateCommand(() => OnAddManualCard(true));
             AddCustomCommand = new DelegateCommand(() => PayShare(CommonConstants.PaymentMethod.CustomPayment));
+            DivideCommand = new DelegateCommand(LoadPlayers);
         }
 
         /// <summary>
@@ -93,7 +106,7 @@ namespace POSApp.ViewModels
         /// </summary>
         private void LoadPlayers()
         {
-            int count = Math.Max(1, POSOrder.TeeBookings?.Sum(t => t.TeeBookingGroupMember?.Count ?? 0) ?? 0);
+            int count = Ways > 0 ? Ways : Math.Max(1, POSOrder.TeeBookings?.Sum(t => t.TeeBookingGroupMember?.Count ?? 0) ?? 0);
             decimal total = POSOrder.GrandTotal ?? PendingAmount;
             decimal share = Math.Round(total / count, 2);
             int paidCount = share > 0 ? (int)Math.Floor((total - PendingAmount) / share) : 0;
@@ -142,6 +155,18 @@ namespace POSApp.ViewModels
 
         private void OnAddCardSwipe()
         {
+            // The Clover Connect and CardConnect options take the card on their own terminal;
+            // only the FirstPay option reads it with the swipe reader here.
+            if (divideAndPayWindow.RadioButtonCloverConnectCredit.IsChecked == true || divideAndPayWindow.RadioButtonCloverConnectDebit.IsChecked == true)
+            {
+                PayShare(CommonConstants.PaymentMethod.CloverConnectPayment);
+                return;
+            }
+            if (divideAndPayWindow.RadioButtonCardConnectCredit.IsChecked == true || divideAndPayWindow.RadioButtonCardConnectDebit.IsChecked == true)
+            {
+                PayShare(CommonConstants.PaymentMethod.CardConnectPayment);
+                return;
+            }
             var cardSwipeWindow = new CardSwipeWindow(PaymentDialogResult.FirstPayKSNMagtek);
             cardSwipeWindow.Owner = divideAndPayWindow;
             cardSwipeWindow.ShowDialog();
@@ -208,7 +233,7 @@ namespace POSApp.ViewModels
             };
             fillTender?.Invoke(DividedPayment);
 
-            applicationData.OrderViewModel.DivideMoney(divideAndPayWindow.ShouldPrintReciept, divideAndPayWindow.ShouldPrintMerchantReceipt, divideAndPayWindow.ShouldPrintCustomerReceipt, null);
+            applicationData.OrderViewModel.DivideMoney(divideAndPayWindow.ShouldPrintReciept, divideAndPayWindow.ShouldPrintMerchantReceipt, divideAndPayWindow.ShouldPrintCustomerReceipt, IsPartialPayment);
         }
     }
 }
