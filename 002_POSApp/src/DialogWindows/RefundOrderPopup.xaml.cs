@@ -45,14 +45,15 @@ namespace POSApp.DialogWindows
 
 
         /// <summary>
-        /// Both branches close the window, so Refund and Cancel behave the same here.
+        /// Refund sends the refund of the checked rows (the window closes once it is done);
+        /// Cancel closes the window.
         /// </summary>
         private void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
             string titleMessage = ((Button)sender).Content.ToString();
             if (titleMessage == "Refund")
             {
-                this.Close();
+                viewModel.Refund();
             }
             else
                 this.Close();

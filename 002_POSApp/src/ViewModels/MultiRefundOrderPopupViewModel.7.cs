@@ -38,7 +38,9 @@ namespace POSApp.ViewModels
             {
                 // IsBusy stays true until the callback clears it.
                 IsBusy = true;
-                POSDataAccess.OrderWithRefunds(id.ToString(), result =>
+                // The answer is handled on the UI thread: it fills the bound lists and may open
+                // the manager PIN window.
+                POSDataAccess.OrderWithRefunds(id.ToString(), result => Application.Current.Dispatcher.BeginInvoke(new Action(() =>
              {
                  // Cleared before parsing, so a failed deserialization or a missing order does not
                  // leave the screen busy.
@@ -755,10 +757,13 @@ namespace POSApp.ViewModels
                      {
                          this.Notes = Notes + orderResult.Record.Order.Notes;
                      }
+                     OrderTotal = Order.GrandTotal;
+                     TotalRefundedAmount = RefundedOrdersItems.Where(od => od.Status == "A").Sum(od => od.PaymentMethods2?.Sum(x => x.Amount ?? 0) ?? 0);
+                     IsOrderRefundable = TotalRefundedAmount < (OrderTotal ?? 0);
                      // Costs are calculated last, after every item and returned mark is in place.
                      LoadCostDetails();
                  }
-             });
+             })));
             }
         }
     }

@@ -350,10 +350,15 @@ namespace POSApp.ViewModels
         }
 
         #endregion
+        private bool _IsOrderRefundable;
         /// <summary>
-        /// No change notification, so setting it after the view has bound does not update the view.
+        /// True while the order's approved refunds fall short of its total.
         /// </summary>
-        public bool IsOrderRefundable { get; set; }
+        public bool IsOrderRefundable
+        {
+            get { return _IsOrderRefundable; }
+            set { _IsOrderRefundable = value; RaisePropertyChanged("IsOrderRefundable"); }
+        }
 
         #endregion
 

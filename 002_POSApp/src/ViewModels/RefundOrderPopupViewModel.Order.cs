@@ -43,7 +43,50 @@ namespace POSApp.ViewModels
             MenuItemsCollection = new ObservableCollection<RefundOrderDetails>();
             RefundedItems = new ObservableCollection<AlreadyRefundItems>();
             IsBusy = true;
-            POSDataAccess.OrderWithRefunds(orderId.ToString(), GetOrdersResponse);
+            // The answer is read on the UI thread: it fills the bound lists and may open the
+            // manager PIN window.
+            POSDataAccess.OrderWithRefunds(orderId.ToString(), response => Application.Current.Dispatcher.BeginInvoke(new Action(() => GetOrdersResponse(response))));
+        }
+
+        /// <summary>
+        /// Refunds the checked rows that are not yet returned, as cash or to the voucher chosen;
+        /// the answer is handled by poe.
+        /// </summary>
+        public void Refund()
+        {
+            var rows = MenuItemsCollection.SelectMany(x => x.OrderItem ?? new ObservableCollection<OrderedItemDetails>())
+                .Where(x => x.IsChecked && x.ItemStatus != "Returned").ToList();
+            if (rows.Count == 0)
+            {
+                MessageBox.Show("Please select an item to refund.");
+                return;
+            }
+            var items = new ObservableCollection<RefundRequestBody>(rows.Select(x => new RefundRequestBody
+            {
+                Amount = x.UnitPrice,
+                OrderLineItemId = x.ItemId,
+                OrderLineItemTitle = x.Title ?? x.ItemName,
+                OrderLineItemType = x.ItemType,
+                Quantity = 1,
+                TaxAmount = x.Tax,
+                ServiceCharge = x.ServiceCharge,
+                UnitLoyaltyPoint = x.UnitLoyaltyPoint
+            }));
+            var requestModel = new
+            {
+                orderId = orderId,
+                processedByUserId = ApplicationData.Instance.CurrentUser.Id,
+                returnType = IsCreditVoucherPayment ? RefundTypeValues.RefundVoucher : IsRaincheckVoucherPayment ? RefundTypeValues.RaincheckVoucher : RefundTypeValues.Cash,
+                amount = RefundAmount,
+                additionalNote = string.Empty,
+                reason = string.Empty,
+                taxAmount = RefundTax,
+                terminalId = ApplicationData.Instance.TerminalId,
+                voucherNumber = IsCreditVoucherPayment ? CreditVoucherNumber : IsRaincheckVoucherPayment ? RaincheckVoucherNumber : null,
+                items = items,
+            };
+            IsBusy = true;
+            POSDataAccess.AddRefund4(requestModel, poe);
         }
 
         #region Properties

@@ -201,6 +201,7 @@ namespace POSApp.ViewModels
                 // alert appears.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
+                    IsBusy = false;
                     var content = JsonConvert.DeserializeObject<RefundOrderResponseBody>(xx.Content);
 
 
@@ -219,6 +220,7 @@ namespace POSApp.ViewModels
                             {
                                 AfterRefund(null, null);
                             }
+                            refundOrderPopup.Close();
 
                             // A receipt prints only when the checkbox is ticked and the server
                             // returned the refunded order.
