@@ -51,9 +51,13 @@ namespace POSApp
             PrintAfterPartialPayments2(shouldPrintMerchantReceipt, shouldPrintCustomerReceipt);
         }
 
+        /// <summary>
+        /// The slips that follow a completed sale besides its receipt copies, which the payment
+        /// already printed: the vouchers sold with it, with the customer copy.
+        /// </summary>
         public void PrintAfterSaleCompletionReceipts(bool shouldPrintMerchantReceipt, bool shouldPrintCustomerReceipt)
         {
-            PrintAfterSale3(shouldPrintMerchantReceipt, shouldPrintCustomerReceipt);
+            PrintVouchersOnly(shouldPrintCustomerReceipt);
         }
 
         /// <summary>

@@ -247,11 +247,33 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Ends the signature and tip step and closes the dialog.
+        /// Ends the signature and tip step: a tip entered or a signature drawn that is not saved
+        /// yet is sent first (with a single payment, saving it finalizes), then the receipt is
+        /// printed when asked for and the dialog closes.
         /// </summary>
         public void OnFinalize()
         {
+            if ((Tip != null && !HasTipSaved) || (!IsSigned && addSignitureWithTip?.Signature() != null))
+            {
+                AddSignatureAndTip();
+                if (OriginalPaymentMethods.Count == 1)
+                {
+                    return;
+                }
+            }
             Issuccess = true;
+            if (shouldPrintReceipt)
+            {
+                var print = new PrintReciept(initialOrderDetail, RecentPayments, IsIntendedAsAPartialPayment);
+                if (IsIntendedAsAPartialPayment == true)
+                {
+                    print.PrintAfterPartialPaymentForTipAndSignEnabledTerminals(shouldPrintReceipt, shouldPrintReceipt);
+                }
+                else
+                {
+                    print.PrintAfterSaleForTipAndSignEnabledTerminals3(shouldPrintReceipt, shouldPrintReceipt);
+                }
+            }
             addSignitureWithTip?.Close();
         }
     }

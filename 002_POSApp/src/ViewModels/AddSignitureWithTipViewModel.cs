@@ -385,6 +385,7 @@ namespace POSApp.ViewModels
             this.AddTipCommand = new DelegateCommand(AddSignatureAndTip);
             this.ChangeTipCommand = new DelegateCommand(ChangeTip);
             this.FinalizeCommand = new DelegateCommand(OnFinalize);
+            this.SaveSignatureCommand = new DelegateCommand(AddSignatureAndTip);
             this.AlreadyAppliedPayments = pAlreadyAppliedPayments;
             // Without an applied-payment list RecentPayments is empty rather than every order
             // payment; with one, it holds the order's payments whose Id is not in it.

@@ -86,7 +86,8 @@ namespace POSApp.ViewModels
         /// </summary>
         public Task HandleAfterPaymentResponse2(CreateOrderRequestBody orderRequestBody, CreateOrderResponseBody orderResponse, bool shouldPrintReceipt, bool shouldPrintMarchantReceipt, bool shouldPrintCustomerReceipt, bool? isIntendedAsAPartialPayment, List<PaymentMethods2> alreadyAppliedPayments)
         {
-            return ProcessCreateOrderResponseOnTransactionComplete(alreadyAppliedPayments, orderResponse, isIntendedAsAPartialPayment, shouldPrintMarchantReceipt, shouldPrintCustomerReceipt, POSOrder);
+            // An unticked "print receipt" prints neither copy.
+            return ProcessCreateOrderResponseOnTransactionComplete(alreadyAppliedPayments, orderResponse, isIntendedAsAPartialPayment, shouldPrintReceipt && shouldPrintMarchantReceipt, shouldPrintReceipt && shouldPrintCustomerReceipt, POSOrder);
         }
 
         /// <summary>
