@@ -13,6 +13,7 @@ using POSApp.DataAccessHelper;
 using POSApp.Handler;
 using POSApp.Models;
 using POSApp.ViewModels;
+using Record = POSApp.Data.DataModels.Record;
 using RestSharp;
 using Xunit;
 
@@ -79,6 +80,33 @@ namespace POSApp.Tests
             Assert.Equal(0m, unknown.Adjustment);
             Assert.Null(CashRoundingHelper.BuildCashRoundingDetail(unknown));
             Assert.Null(CashRoundingHelper.BuildCashRoundingDetail(null));
+        }
+
+        [Fact]
+        public void ThePayWindowOffersTheCardModesOfTheConfiguredProcessorAndFeeFreeModesOnlyWhenCreditAndDebitDiffer()
+        {
+            var sameFee = new AppSettingsInfo { ChargeConvenienceFee = "true", ChargeConvenienceFeeOnDebitCard = "true" };
+            var splitFee = new AppSettingsInfo { ChargeConvenienceFee = "true", ChargeConvenienceFeeOnDebitCard = "false" };
+            var cardConnectAccount = new CardConnectAccount { ClubId = 7 };
+            var firstPayAccount = new FirstPayAccount { ClubId = 7 };
+            var cardConnectCourse = new Record { CardConnectAccounts = new List<CardConnectAccount> { cardConnectAccount } };
+            var cloverCourse = new Record { FirstPayAccounts = new List<FirstPayAccount> { firstPayAccount } };
+
+            List<PaymentDialogResult> cardConnect = CommonFunctions.ConfiguredPaymentModes(cardConnectCourse, sameFee, null, cardConnectAccount, null);
+            List<PaymentDialogResult> clover = CommonFunctions.ConfiguredPaymentModes(cloverCourse, splitFee, new CloverConnectAccount { ClubId = 7, UseSwipe = true }, null, firstPayAccount);
+            List<PaymentDialogResult> none = CommonFunctions.ConfiguredPaymentModes(new Record(), sameFee, null, null, null);
+
+            Assert.Contains(PaymentDialogResult.Cash, cardConnect);
+            Assert.Contains(PaymentDialogResult.CardConnect, cardConnect);
+            Assert.Contains(PaymentDialogResult.CardConnectManual, cardConnect);
+            Assert.DoesNotContain(PaymentDialogResult.CardConnectWithoutConvenienceFee, cardConnect);
+            Assert.DoesNotContain(PaymentDialogResult.FirstPay, cardConnect);
+            Assert.Contains(PaymentDialogResult.CloverConnect, clover);
+            Assert.Contains(PaymentDialogResult.CloverConnectWithoutConvenienceFee, clover);
+            Assert.Contains(PaymentDialogResult.FirstPayManual, clover);
+            Assert.DoesNotContain(PaymentDialogResult.FirstPay, clover);
+            Assert.DoesNotContain(PaymentDialogResult.CardConnect, clover);
+            Assert.Equal("Cash,Checks,CreditVoucher,MembershipId,CustomerWallet,Split", string.Join(",", none));
         }
 
         [Fact]

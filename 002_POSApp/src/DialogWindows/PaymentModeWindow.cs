@@ -1,8 +1,6 @@
 using POSApp.Data.DataModels.Settings;
 using POSApp.Models;
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -37,7 +35,8 @@ namespace POSApp.DialogWindows
             Result = PaymentDialogResult.Cancel;
 
             var modes = new WrapPanel { MaxWidth = 600 };
-            foreach (PaymentDialogResult mode in ConfiguredPaymentModes())
+            var data = ApplicationData.Instance;
+            foreach (PaymentDialogResult mode in CommonFunctions.ConfiguredPaymentModes(data.SelectedCourse, data.Settings, CommonFunctions.GetCloverConnectAccountForSale(), CommonFunctions.GetCardConnectAccountForSale(), CommonFunctions.GetFPAccountForSale()))
             {
                 var button = new Button { Content = mode.ToString(), Margin = new Thickness(3), MinWidth = 110, MinHeight = 40, Tag = mode };
                 button.Click += PaymentMode_Click;
@@ -62,64 +61,6 @@ namespace POSApp.DialogWindows
             TerminalLocation terminalLocation = ApplicationData.Instance.CurrentTerminal?.TerminalLocation;
             printMerchantReceipt.IsChecked = string.IsNullOrEmpty(terminalLocation?.DefaultMerchantReceiptPrintBehaviour) ? printReceipt.IsChecked : terminalLocation.DefaultMerchantReceiptPrintBehaviour == "Print";
             printCustomerReceipt.IsChecked = string.IsNullOrEmpty(terminalLocation?.DefaultCustomerReceiptPrintBehaviour) ? printReceipt.IsChecked : terminalLocation.DefaultCustomerReceiptPrintBehaviour == "Print";
-        }
-
-        /// <summary>
-        /// The modes this terminal offers: the tenders that need no card account, then the card
-        /// modes of the configured processor in the order DivideAndPayWindow chooses it (a
-        /// swipe-enabled Clover Connect account, then CardConnect, then FirstPay), and the
-        /// SoundPayments and PAX terminals where the course has such accounts. The modes without
-        /// convenience fee appear only when credit and debit are charged differently.
-        /// </summary>
-        public static List<PaymentDialogResult> ConfiguredPaymentModes()
-        {
-            var modes = new List<PaymentDialogResult>
-            {
-                PaymentDialogResult.Cash, PaymentDialogResult.Checks, PaymentDialogResult.CreditVoucher, PaymentDialogResult.MembershipId,
-                PaymentDialogResult.CustomerWallet, PaymentDialogResult.Split
-            };
-            var course = ApplicationData.Instance.SelectedCourse;
-            bool feeDiffers = Convert.ToBoolean(ApplicationData.Instance.Settings?.ChargeConvenienceFee) != Convert.ToBoolean(ApplicationData.Instance.Settings?.ChargeConvenienceFeeOnDebitCard);
-            var cloverConnectAccount = CommonFunctions.GetCloverConnectAccountForSale();
-            if (cloverConnectAccount != null && cloverConnectAccount.UseSwipe == true)
-            {
-                modes.Add(PaymentDialogResult.CloverConnect);
-                if (feeDiffers) modes.Add(PaymentDialogResult.CloverConnectWithoutConvenienceFee);
-                if (CommonFunctions.GetCardConnectAccountForSale() != null)
-                {
-                    modes.Add(PaymentDialogResult.CardConnectManual);
-                    if (feeDiffers) modes.Add(PaymentDialogResult.CardConnectManualWithoutConvenienceFee);
-                }
-                else if (CommonFunctions.GetFPAccountForSale() != null)
-                {
-                    modes.Add(PaymentDialogResult.FirstPayManual);
-                    if (feeDiffers) modes.Add(PaymentDialogResult.FirstPayManualWithoutConvenienceFee);
-                }
-            }
-            else if (course?.CardConnectAccounts != null && course.CardConnectAccounts.Count > 0)
-            {
-                modes.Add(PaymentDialogResult.CardConnect);
-                modes.Add(PaymentDialogResult.CardConnectManual);
-                if (feeDiffers) modes.AddRange(new[] { PaymentDialogResult.CardConnectWithoutConvenienceFee, PaymentDialogResult.CardConnectManualWithoutConvenienceFee });
-            }
-            else if (course?.FirstPayAccounts != null && course.FirstPayAccounts.Count > 0)
-            {
-                modes.Add(PaymentDialogResult.FirstPay);
-                modes.Add(PaymentDialogResult.FirstPayManual);
-                modes.Add(PaymentDialogResult.FirstPayKSNMagtek);
-                if (feeDiffers) modes.AddRange(new[] { PaymentDialogResult.FirstPayWithoutConvenienceFee, PaymentDialogResult.FirstPayManualWithoutConvenienceFee });
-            }
-            if (course?.SoundPaymentAccounts != null && course.SoundPaymentAccounts.Count > 0)
-            {
-                modes.Add(PaymentDialogResult.SoundPayments);
-                if (feeDiffers) modes.Add(PaymentDialogResult.SoundPaymentsWithoutConvenienceFee);
-            }
-            if (course?.POSLinkPaymentAccounts != null && course.POSLinkPaymentAccounts.Count > 0)
-            {
-                modes.Add(PaymentDialogResult.POSLinkPaxPayments);
-                if (feeDiffers) modes.Add(PaymentDialogResult.POSLinkPaxsWithoutConvenienceFee);
-            }
-            return modes;
         }
 
         private void PaymentMode_Click(object sender, RoutedEventArgs e)

@@ -477,6 +477,62 @@ namespace POSApp.Models
         }
 
         /// <summary>
+        /// The modes this terminal offers: the tenders that need no card account, then the card
+        /// modes of the configured processor in the order DivideAndPayWindow chooses it (a
+        /// swipe-enabled Clover Connect account, then CardConnect, then FirstPay), and the
+        /// SoundPayments and PAX terminals where the course has such accounts. The modes without
+        /// convenience fee appear only when credit and debit are charged differently.
+        /// </summary>
+        public static List<PaymentDialogResult> ConfiguredPaymentModes(Record course, AppSettingsInfo settings, CloverConnectAccount cloverConnectAccount, CardConnectAccount cardConnectAccount, FirstPayAccount firstPayAccount)
+        {
+            var modes = new List<PaymentDialogResult>
+            {
+                PaymentDialogResult.Cash, PaymentDialogResult.Checks, PaymentDialogResult.CreditVoucher, PaymentDialogResult.MembershipId,
+                PaymentDialogResult.CustomerWallet, PaymentDialogResult.Split
+            };
+            bool feeDiffers = Convert.ToBoolean(settings?.ChargeConvenienceFee) != Convert.ToBoolean(settings?.ChargeConvenienceFeeOnDebitCard);
+            if (cloverConnectAccount != null && cloverConnectAccount.UseSwipe == true)
+            {
+                modes.Add(PaymentDialogResult.CloverConnect);
+                if (feeDiffers) modes.Add(PaymentDialogResult.CloverConnectWithoutConvenienceFee);
+                if (cardConnectAccount != null)
+                {
+                    modes.Add(PaymentDialogResult.CardConnectManual);
+                    if (feeDiffers) modes.Add(PaymentDialogResult.CardConnectManualWithoutConvenienceFee);
+                }
+                else if (firstPayAccount != null)
+                {
+                    modes.Add(PaymentDialogResult.FirstPayManual);
+                    if (feeDiffers) modes.Add(PaymentDialogResult.FirstPayManualWithoutConvenienceFee);
+                }
+            }
+            else if (course?.CardConnectAccounts != null && course.CardConnectAccounts.Count > 0)
+            {
+                modes.Add(PaymentDialogResult.CardConnect);
+                modes.Add(PaymentDialogResult.CardConnectManual);
+                if (feeDiffers) modes.AddRange(new[] { PaymentDialogResult.CardConnectWithoutConvenienceFee, PaymentDialogResult.CardConnectManualWithoutConvenienceFee });
+            }
+            else if (course?.FirstPayAccounts != null && course.FirstPayAccounts.Count > 0)
+            {
+                modes.Add(PaymentDialogResult.FirstPay);
+                modes.Add(PaymentDialogResult.FirstPayManual);
+                modes.Add(PaymentDialogResult.FirstPayKSNMagtek);
+                if (feeDiffers) modes.AddRange(new[] { PaymentDialogResult.FirstPayWithoutConvenienceFee, PaymentDialogResult.FirstPayManualWithoutConvenienceFee });
+            }
+            if (course?.SoundPaymentAccounts != null && course.SoundPaymentAccounts.Count > 0)
+            {
+                modes.Add(PaymentDialogResult.SoundPayments);
+                if (feeDiffers) modes.Add(PaymentDialogResult.SoundPaymentsWithoutConvenienceFee);
+            }
+            if (course?.POSLinkPaymentAccounts != null && course.POSLinkPaymentAccounts.Count > 0)
+            {
+                modes.Add(PaymentDialogResult.POSLinkPaxPayments);
+                if (feeDiffers) modes.Add(PaymentDialogResult.POSLinkPaxsWithoutConvenienceFee);
+            }
+            return modes;
+        }
+
+        /// <summary>
         /// Unlike the CardConnect and Clover lookups, this does not first check that a terminal
         /// account exists. It tries the terminal account when the setting is on, then falls back to
         /// the club-wide one.
