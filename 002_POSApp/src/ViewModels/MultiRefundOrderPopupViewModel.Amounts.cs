@@ -72,10 +72,13 @@ namespace POSApp.ViewModels
 
         private void OnItemChecked_(object item)
         {
+            // The row's box runs this command on both ticking and unticking; its binding has
+            // already set IsChecked.
             var row = item as MultiOrderedItemDetails;
-            if (row != null)
+            if (row != null && !row.IsChecked)
             {
-                row.IsChecked = true;
+                OnItemUnChecked_(item);
+                return;
             }
             OnCalculateRefundAmount();
         }

@@ -262,10 +262,7 @@ namespace POSApp.ViewModels
                     PayByCash(registerTabNumber);
                     return paySuccess;
                 case PaymentDialogResult.Checks:
-                    Order.PaymentType = CommonConstants.PaymentMethod.CheckPayment;
-                    StartTransactionProcessing();
-                    Order.AccountType = 0;
-                    PlaceOrder2(Order, IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt, AlreadyAppliedPayments);
+                    InitiateCheckSwipe(Order);
                     return paySuccess;
                 case PaymentDialogResult.CardConnectWithoutConvenienceFee:
                     POSOrder.isSelectedCardConnectDebitCreditWithoutConvenienceFees = true;

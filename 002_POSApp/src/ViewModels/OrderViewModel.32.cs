@@ -414,6 +414,7 @@ namespace POSApp.ViewModels
                 POSOrder.PaymentType = window.Result == PaymentDialogResult.Cash ? POSApp.Common.CommonConstants.PaymentMethod.CashPayment : null;
                 UpdateTotal();
                 Order = CreateOrder();
+                paymentModeWindow = window;
                 IsshouldPrintReceipt = window.ShouldPrintReciept;
                 IsshouldPrintMarchantReceipt = window.ShouldPrintMerchantReceipt;
                 IsshouldPrintCustomerReceipt = window.ShouldPrintCustomerReceipt;

@@ -54,6 +54,7 @@ namespace POSApp.ViewModels
         /// </summary>
         public void Refund()
         {
+            OnCalculateRefundAmount();
             var rows = MenuItemsCollection.SelectMany(x => x.OrderItem ?? new ObservableCollection<OrderedItemDetails>())
                 .Where(x => x.IsChecked && x.ItemStatus != "Returned").ToList();
             if (rows.Count == 0)
