@@ -1,6 +1,7 @@
 using POSApp.Data.DataModels.Settings;
 using POSApp.Models;
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -39,6 +40,14 @@ namespace POSApp.DialogWindows
             foreach (PaymentDialogResult mode in CommonFunctions.ConfiguredPaymentModes(data.SelectedCourse, data.Settings, CommonFunctions.GetCloverConnectAccountForSale(), CommonFunctions.GetCardConnectAccountForSale(), CommonFunctions.GetFPAccountForSale()))
             {
                 var button = new Button { Content = mode.ToString(), Margin = new Thickness(3), MinWidth = 110, MinHeight = 40, Tag = mode };
+                button.Click += PaymentMode_Click;
+                modes.Children.Add(button);
+            }
+            // One button per custom payment type of the club.
+            foreach (CustomPaymentTypes customType in (ApplicationData.Instance.CustomPaymentTypes ?? new System.Collections.Generic.List<CustomPaymentTypes>()).Where(x => x.IsDeleted == false))
+            {
+                var button = new Button { Content = customType.Name, Margin = new Thickness(3), MinWidth = 110, MinHeight = 40, Tag = PaymentDialogResult.CustomPaymentType };
+                button.Click += (s, e) => SelectedCustomPaymentType = customType;
                 button.Click += PaymentMode_Click;
                 modes.Children.Add(button);
             }

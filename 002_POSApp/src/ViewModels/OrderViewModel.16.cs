@@ -322,6 +322,11 @@ namespace POSApp.ViewModels
                 case PaymentDialogResult.CustomerWallet:
                     PayByCustomerWallet();
                     return paySuccess;
+                case PaymentDialogResult.CustomPaymentType:
+                    var customPaymentModeWindow = new CustomPaymentModeWindow(paymentModeWindow.SelectedCustomPaymentType, registerTabNumber, POSOrder) { Owner = Application.Current.MainWindow };
+                    customPaymentModeWindow.ButtonOk.Click += (sender, e) => PlaceOrderWithCustomPay(Order, customPaymentModeWindow, paymentModeWindow, AlreadyAppliedPayments);
+                    customPaymentModeWindow.ShowDialog();
+                    return paySuccess;
                 case PaymentDialogResult.Split:
                     SplitPay("RegisterButton", IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt);
                     return paySuccess;
