@@ -246,10 +246,10 @@ namespace POSApp.ViewModels
 
         #region BELBEMEX
         /// <summary>
-        /// Routes a first-pay payment mode choice to either the terminal or card entry. The return
-        /// value is always false. Success is reported through
-        /// OnPaymentModelEventReceivedFromSubscriber or the order-created callback, not through
-        /// this result.
+        /// Routes the chosen payment mode to its window or handler (cash, check, card processors,
+        /// voucher, member, wallet, custom, split; FirstPay card entry below). The return value is
+        /// false except for a voucher window that reports success. Success is otherwise reported
+        /// through OnPaymentModelEventReceivedFromSubscriber or the order-created callback.
         /// </summary>
         public bool SelectPaymentMethodWindow(Action callback, POSApp.DialogWindows.PaymentModeWindow2 paymentModeWindow, List<PaymentMethods2> AlreadyAppliedPayments, int registerTabNumber)
         {
@@ -977,8 +977,12 @@ namespace POSApp.ViewModels
         private void OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent paymentEvent, bool isCancelled)
         {
             TransactionProcessingFinished2();
-            terminalPaymentWindow?.Close();
+            var noticeWindow = terminalPaymentWindow;
             terminalPaymentWindow = null;
+            if (noticeWindow != null)
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(noticeWindow.Close));
+            }
             if (paymentEvent == PaymentModelStateChangedEvent.PaymentProcessingSucceeded && !isCancelled)
             {
                 Order.IsCompleted = true;
