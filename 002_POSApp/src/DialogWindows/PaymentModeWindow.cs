@@ -1,5 +1,7 @@
 using POSApp.Data.DataModels.Settings;
+using POSApp.Models;
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -22,7 +24,7 @@ namespace POSApp.DialogWindows
 
         public CustomPaymentTypes SelectedCustomPaymentType;
 
-        private readonly CheckBox printReceipt = new CheckBox { Content = "Print receipt", Margin = new Thickness(3), IsChecked = true };
+        private readonly CheckBox printReceipt = new CheckBox { Content = "Print receipt", Margin = new Thickness(3) };
         private readonly CheckBox printMerchantReceipt = new CheckBox { Content = "Merchant copy", Margin = new Thickness(3) };
         private readonly CheckBox printCustomerReceipt = new CheckBox { Content = "Customer copy", Margin = new Thickness(3) };
 
@@ -34,13 +36,18 @@ namespace POSApp.DialogWindows
             Result = PaymentDialogResult.Cancel;
 
             var modes = new WrapPanel { MaxWidth = 600 };
-            foreach (PaymentDialogResult mode in Enum.GetValues(typeof(PaymentDialogResult)))
+            var data = ApplicationData.Instance;
+            foreach (PaymentDialogResult mode in CommonFunctions.ConfiguredPaymentModes(data.SelectedCourse, data.Settings, CommonFunctions.GetCloverConnectAccountForSale(), CommonFunctions.GetCardConnectAccountForSale(), CommonFunctions.GetFPAccountForSale()))
             {
-                if (mode == PaymentDialogResult.Cancel)
-                {
-                    continue;
-                }
                 var button = new Button { Content = mode.ToString(), Margin = new Thickness(3), MinWidth = 110, MinHeight = 40, Tag = mode };
+                button.Click += PaymentMode_Click;
+                modes.Children.Add(button);
+            }
+            // One button per custom payment type of the club.
+            foreach (CustomPaymentTypes customType in (ApplicationData.Instance.CustomPaymentTypes ?? new System.Collections.Generic.List<CustomPaymentTypes>()).Where(x => x.IsDeleted == false))
+            {
+                var button = new Button { Content = customType.Name, Margin = new Thickness(3), MinWidth = 110, MinHeight = 40, Tag = PaymentDialogResult.CustomPaymentType };
+                button.Click += (s, e) => SelectedCustomPaymentType = customType;
                 button.Click += PaymentMode_Click;
                 modes.Children.Add(button);
             }
@@ -56,6 +63,13 @@ namespace POSApp.DialogWindows
             panel.Children.Add(receipts);
             panel.Children.Add(cancel);
             Content = panel;
+
+            // The copies default as on the split payment window: the print-receipt setting, or the
+            // terminal location's "Print" behaviour where it has one.
+            printReceipt.IsChecked = Convert.ToBoolean(ApplicationData.Instance.Settings?.PrintReceiptDefault);
+            TerminalLocation terminalLocation = ApplicationData.Instance.CurrentTerminal?.TerminalLocation;
+            printMerchantReceipt.IsChecked = string.IsNullOrEmpty(terminalLocation?.DefaultMerchantReceiptPrintBehaviour) ? printReceipt.IsChecked : terminalLocation.DefaultMerchantReceiptPrintBehaviour == "Print";
+            printCustomerReceipt.IsChecked = string.IsNullOrEmpty(terminalLocation?.DefaultCustomerReceiptPrintBehaviour) ? printReceipt.IsChecked : terminalLocation.DefaultCustomerReceiptPrintBehaviour == "Print";
         }
 
         private void PaymentMode_Click(object sender, RoutedEventArgs e)

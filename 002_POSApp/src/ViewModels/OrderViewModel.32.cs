@@ -304,7 +304,7 @@ namespace POSApp.ViewModels
         public ICommand PayCommand => payCommand ?? (payCommand = new DelegateCommand(() => LaunchPaymentMethodOptionsWindow(false)));
 
         private ICommand splitPayCommand;
-        public ICommand SplitPayCommand => splitPayCommand ?? (splitPayCommand = new DelegateCommand(() => SplitPay("Register")));
+        public ICommand SplitPayCommand => splitPayCommand ?? (splitPayCommand = new DelegateCommand(() => SplitPay("RegisterButton")));
 
         private ICommand dividePayCommand;
         public ICommand DividePayCommand => dividePayCommand ?? (dividePayCommand = new DelegateCommand(OpenDivideAndPay));
@@ -432,6 +432,14 @@ namespace POSApp.ViewModels
             window.ShowDialog();
             if (window.Result != PaymentDialogResult.Cancel)
             {
+                // Cash is chosen before the totals are taken, so the register's cash rounding applies.
+                POSOrder.PaymentType = window.Result == PaymentDialogResult.Cash ? POSApp.Common.CommonConstants.PaymentMethod.CashPayment : null;
+                UpdateTotal();
+                Order = CreateOrder();
+                paymentModeWindow = window;
+                IsshouldPrintReceipt = window.ShouldPrintReciept;
+                IsshouldPrintMarchantReceipt = window.ShouldPrintMerchantReceipt;
+                IsshouldPrintCustomerReceipt = window.ShouldPrintCustomerReceipt;
                 SelectPaymentMethodWindow(null, window, AlreadyAppliedPayments, ApplicationData.Instance.SelectedPOSOrderIndex);
             }
         }
