@@ -267,6 +267,13 @@ namespace POSApp
                     ApplicationData.Instance.TerminalId = Terminal.Id;
                     ApplicationData.Instance.TerminalLocationId = Terminal.TerminalLocationId;
                     ApplicationData.Instance.CurrentTerminal.TerminalLocation = Terminal?.TerminalLocation;
+                    // The cash path rounds by the rule of the terminal's location.
+                    POSDataAccess.GetCashRoundingRule(ApplicationData.Instance.SelectedCourse.Club.ClubId, Terminal.TerminalLocationId.GetValueOrDefault(), r =>
+                    {
+                        var rule = r.StatusCode == System.Net.HttpStatusCode.OK ? JsonConvert.DeserializeObject<ViewModels.Settings.CashRoundingResponse>(r.Content) : null;
+                        if (rule?.Status == 1 && rule.Record != null)
+                            ApplicationData.Instance.CashRoundingRule = JsonConvert.DeserializeObject<CashRoundingRule>(rule.Record.ToString());
+                    });
                     if (ApplicationData.Instance.CurrentTerminal.AutomaticLogoutAfterIdleSeconds.HasValue)
                     {
                         // HasValue is checked first, so the fallback of 3600 seconds is never
