@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Windows;
@@ -98,7 +99,12 @@ namespace POSApp.ViewModels.Report
 
         private void PrintReceipt()
         {
-
+            var printData = new DailyCourseSummaryData
+            {
+                Date = SelectedtDate.AddDays(-7).ToString("yyyy-MM-dd") + " - " + SelectedtDate.ToString("yyyy-MM-dd"),
+                Summary = NoShowSummaryCollection?.Select(x => new DailyCourseSummary { Key = x.FirstName + " " + x.LastName, Value = x.TotalNoShows.ToString() }).ToList()
+            };
+            new PrintDailyCourseSummaryReceipt(printData) { Title = "No Show Summary" }.Print();
         }
 
         private void PopulateRecords()
@@ -108,8 +114,8 @@ namespace POSApp.ViewModels.Report
             var clubId = ApplicationData.Instance.SelectedCourse.ID;
             // AddDays(-7) from today spans eight calendar days. With today as the 10th, the span
             // is the 3rd to the 10th. The span is fixed, and SelectedtDate is not used.
-            var fromDate = DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd");
-            var toDate = DateTime.Today.ToString("yyyy-MM-dd");
+            var fromDate = SelectedtDate.AddDays(-7).ToString("yyyy-MM-dd");
+            var toDate = SelectedtDate.ToString("yyyy-MM-dd");
             POSDataAccess.GetNoShowSummaryData(new { ClubId = clubId, From = fromDate, To = toDate }, (xx) =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)

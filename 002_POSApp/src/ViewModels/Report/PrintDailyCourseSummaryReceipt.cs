@@ -6,12 +6,13 @@ using POSApp.Data.DataModels.Report;
 namespace POSApp.ViewModels.Report
 {
     /// <summary>
-    /// Prints the daily course summary (its figures, then the payment breakdown) as a narrow slip
-    /// on the default printer.
+    /// Prints the daily course summary (its figures, then the payment breakdown when there is one)
+    /// as a narrow slip on the default printer; the no-show summary prints its rows the same way.
     /// </summary>
     public class PrintDailyCourseSummaryReceipt
     {
         public DailyCourseSummaryData printData { get; set; }
+        public string Title { get; set; } = "Daily Course Summary";
 
         public PrintDailyCourseSummaryReceipt(DailyCourseSummaryData summary)
         {
@@ -51,7 +52,7 @@ namespace POSApp.ViewModels.Report
             StringFormat center = new StringFormat { Alignment = StringAlignment.Center };
             int Width = 270, offset = 5, LineSpace = 15;
 
-            graphic.DrawString("Daily Course Summary", boldFont, brush, new Rectangle(0, offset, Width, LineSpace), center);
+            graphic.DrawString(Title, boldFont, brush, new Rectangle(0, offset, Width, LineSpace), center);
             offset += LineSpace;
             graphic.DrawString(printData.Date, drawFont, brush, new Rectangle(0, offset, Width, LineSpace), center);
             offset += LineSpace;
@@ -68,16 +69,15 @@ namespace POSApp.ViewModels.Report
                 }
             }
 
-            graphic.DrawString(line, drawFont, brush, new Rectangle(0, offset, Width, LineSpace), center);
-            offset += LineSpace;
-            graphic.DrawString("Payment", boldFont, brush, 5, offset);
-            graphic.DrawString("Sale", boldFont, brush, 110, offset);
-            graphic.DrawString("Refund", boldFont, brush, 160, offset);
-            graphic.DrawString("Total", boldFont, brush, 220, offset);
-            offset += LineSpace;
-
             if (printData.PaymentSummary != null)
             {
+                graphic.DrawString(line, drawFont, brush, new Rectangle(0, offset, Width, LineSpace), center);
+                offset += LineSpace;
+                graphic.DrawString("Payment", boldFont, brush, 5, offset);
+                graphic.DrawString("Sale", boldFont, brush, 110, offset);
+                graphic.DrawString("Refund", boldFont, brush, 160, offset);
+                graphic.DrawString("Total", boldFont, brush, 220, offset);
+                offset += LineSpace;
                 foreach (DailyCourseSummary item in printData.PaymentSummary)
                 {
                     graphic.DrawString(item.PaymentType, drawFont, brush, 5, offset);
