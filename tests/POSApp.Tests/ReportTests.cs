@@ -4,6 +4,7 @@ using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
+using POSApp.Models;
 using RestSharp;
 using Xunit;
 
@@ -36,6 +37,32 @@ namespace POSApp.Tests
                 Assert.Equal(5, row.Rounds);
                 Assert.Equal(1, row.NoShows);
                 Assert.Null(row.EighteenHoleAverage);
+            }
+        }
+
+        [Fact]
+        public void TheJournalEntrySetupListAsksForTheClubsTypeSearchAndPageAndReadsItsRows()
+        {
+            using (var api = new LocalApi("{\"Status\":1,\"TotalPages\":3,\"Record\":{\"JournalEntryList\":[{\"ID\":12,\"EntityID\":4,\"EntityName\":\"Pro Shop\",\"EntityType\":\"SubDepartment\",\"DebitChartofAccountID\":null,\"CreditChartofAccountID\":301,\"CreditAccountName\":\"4000 Sales\",\"UseItemCost\":true}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => JournalEntry.GetJournalEnrty(7, "SubDepartment", "pro", 20, 2, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/JournalEntry/GetJournalEntryList", api.Path);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("SubDepartment", api.Query["type"]);
+                Assert.Equal("pro", api.Query["searchterm"]);
+                Assert.Equal("20", api.Query["pageSize"]);
+                Assert.Equal("2", api.Query["pageindex"]);
+                Assert.Equal("test-api-key", api.Headers["ApiKey"]);
+                JournalEntry.JournalEntryBody list = JsonConvert.DeserializeObject<JournalEntry.JournalEntryBody>(response.Content);
+                Assert.Equal(3, list.TotalPages);
+                JournalEntry.JournalEntryList row = Assert.Single(list.Record.JournalEntryList);
+                Assert.Equal(12, row.ID);
+                Assert.Equal("SubDepartment", row.EntityType);
+                Assert.Equal(301, row.CreditChartofAccountID);
+                Assert.Null(row.DebitChartofAccountID);
+                Assert.True(row.UseItemCost);
             }
         }
 

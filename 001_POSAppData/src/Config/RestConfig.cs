@@ -1240,7 +1240,6 @@ namespace POSApp.Config
         public const string GetLoyaltyExpirationStrategy = "GetLoyaltyExpirationStrategy";
         public const string SaveLoyaltyExpirationStrategy = "SaveLoyaltyExpirationStrategy";
         public const string SaveInventoryItem = "SaveInventoryItem";
-        public const string GetJournalEntries = "GetJournalEntries";
         public const string GetQuickBooksSyncDetails = "GetQuickBooksSyncDetails";
         public const string GetBatchSync = "GetBatchSync";
         public const string GetBatchSyncItems = "GetBatchSyncItems";

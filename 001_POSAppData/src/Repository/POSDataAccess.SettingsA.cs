@@ -283,19 +283,6 @@ namespace POSApp.Data.Repository
             client.ExecuteAsync(request, callback);
         }
 
-        public static void GetJournalEntries(long clubId, int page, int pageSize, Action<IRestResponse> callback)
-        {
-            var client = new RestClient(RestConfig.EndPoint);
-            var request = new RestRequest(RestConfig.GetJournalEntries, Method.GET);
-            request.AddParameter("ClubId", clubId);
-            request.AddParameter("Page", page);
-            request.AddParameter("PageSize", pageSize);
-            request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
-            request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
-            request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
-            client.ExecuteAsync(request, callback);
-        }
-
         public static void GetQuickBooksSyncDetails(object body, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);

@@ -1,8 +1,10 @@
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
+using POSApp.App_Code;
 using POSApp.Common;
 using POSApp.Data.DataModels;
 using POSApp.Data.Repository;
+using POSApp.DialogWindows;
 using POSApp.Models;
 using RestSharp;
 using System;
@@ -19,7 +21,7 @@ namespace POSApp.ViewModels.Settings
 {
     /// <summary>
     /// Backs the journal entry setup screen and the QuickBooks sync screens: the club's journal
-    /// entries page by page, the QuickBooks sync history (online or desktop, optionally between
+    /// entry setups page by page (added, edited, deleted and defaulted through JournalEntry), the QuickBooks sync history (online or desktop, optionally between
     /// the dates picked in FromDate and ToDate), the last sync record and the import details.
     /// </summary>
     [Export(typeof(JournalEntrySetupViewModel))]
@@ -33,6 +35,12 @@ namespace POSApp.ViewModels.Settings
         public ICommand NextPageCommand { get; set; }
         public ICommand GetSyncHistoryCommand { get; set; }
         public ICommand GetSyncHistoryDesktopCommand { get; set; }
+        public ICommand SaveDefaultCommand { get; set; }
+        public ICommand AddJournalEntryCommand { get; set; }
+        public ICommand EditJournalEntryCommand { get; set; }
+        public ICommand DeleteJournalEntryCommand { get; set; }
+        public ICommand SearchCommand { get; set; }
+        public ICommand ClearSearchCommand { get; set; }
 
         public bool IsBusy
         {
@@ -49,9 +57,24 @@ namespace POSApp.ViewModels.Settings
             get { return GetPropertyValue<int>(); }
             set { SetPropertyValue(value); }
         }
-        public ObservableCollection<JournalEntry> JournalEntries
+        public ObservableCollection<POSApp.Models.JournalEntry.JournalEntryList> JournalEntries
         {
-            get { return GetPropertyValue<ObservableCollection<JournalEntry>>(); }
+            get { return GetPropertyValue<ObservableCollection<POSApp.Models.JournalEntry.JournalEntryList>>(); }
+            set { SetPropertyValue(value); }
+        }
+        /// <summary>
+        /// The entity types a setup is saved under (see AddJournalEntryViewModel); the list is
+        /// filtered by the chosen one and the search text.
+        /// </summary>
+        public List<string> EntityTypes { get; } = new List<string> { "TransactionType", "SubDepartment" };
+        public string SelectedEntityType
+        {
+            get { return GetPropertyValue<string>(); }
+            set { SetPropertyValue(value); }
+        }
+        public string SearchText
+        {
+            get { return GetPropertyValue<string>(); }
             set { SetPropertyValue(value); }
         }
         public ObservableCollection<QuickBooksSyncDetails> QuickBooksSyncDetailsList
@@ -80,12 +103,18 @@ namespace POSApp.ViewModels.Settings
         public JournalEntrySetupViewModel()
         {
             CurrentPage = 1;
-            JournalEntries = new ObservableCollection<JournalEntry>();
+            JournalEntries = new ObservableCollection<POSApp.Models.JournalEntry.JournalEntryList>();
             QuickBooksSyncDetailsList = new ObservableCollection<QuickBooksSyncDetails>();
             ViewLoadedCommand = new DelegateCommand(LoadJournalEntries);
             NextPageCommand = new DelegateCommand(NextPageCommandHandler);
             GetSyncHistoryCommand = new DelegateCommand(() => { syncType = QBTypes.QuickBookOnline; GetSyncHistory(); });
             GetSyncHistoryDesktopCommand = new DelegateCommand(() => { syncType = QBTypes.QuickBookDesktop; GetSyncHistory(); });
+            SaveDefaultCommand = new DelegateCommand(SaveDefaultJournalEntry);
+            AddJournalEntryCommand = new DelegateCommand(() => OpenJournalEntryPopup(null, "Add"));
+            EditJournalEntryCommand = new DelegateCommand<POSApp.Models.JournalEntry.JournalEntryList>(row => OpenJournalEntryPopup(row, "Edit"));
+            DeleteJournalEntryCommand = new DelegateCommand<POSApp.Models.JournalEntry.JournalEntryList>(DeleteJournalEntry);
+            SearchCommand = new DelegateCommand(LoadJournalEntries);
+            ClearSearchCommand = new DelegateCommand(() => { SearchText = string.Empty; SelectedEntityType = null; LoadJournalEntries(); });
         }
 
         /// <summary>
@@ -94,7 +123,7 @@ namespace POSApp.ViewModels.Settings
         public void LoadJournalEntries()
         {
             CurrentPage = 1;
-            JournalEntries = new ObservableCollection<JournalEntry>();
+            JournalEntries = new ObservableCollection<POSApp.Models.JournalEntry.JournalEntryList>();
             LoadNextJournalEntries();
         }
 
@@ -104,9 +133,9 @@ namespace POSApp.ViewModels.Settings
         public void LoadNextJournalEntries()
         {
             IsBusy = true;
-            POSDataAccess.GetJournalEntries(ApplicationData.Instance.SelectedCourse.Club.ClubId, CurrentPage, PageSize, xx =>
+            POSApp.Models.JournalEntry.GetJournalEnrty(ApplicationData.Instance.SelectedCourse.Club.ClubId, SelectedEntityType, SearchText, PageSize, CurrentPage, xx =>
             {
-                var response = Read<JournalEntryListResponse>(xx);
+                var response = Read<POSApp.Models.JournalEntry.JournalEntryBody>(xx);
                 if (response == null)
                 {
                     return;
@@ -114,11 +143,51 @@ namespace POSApp.ViewModels.Settings
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     TotalPages = response.TotalPages;
-                    foreach (var entry in response.Record ?? new List<JournalEntry>())
+                    foreach (var entry in response.Record?.JournalEntryList ?? new ObservableCollection<POSApp.Models.JournalEntry.JournalEntryList>())
                     {
                         JournalEntries.Add(entry);
                     }
                 }));
+            });
+        }
+
+        /// <summary>
+        /// Opens the add/edit dialog; a saved entry reloads the list.
+        /// </summary>
+        private void OpenJournalEntryPopup(POSApp.Models.JournalEntry.JournalEntryList row, string mode)
+        {
+            var popup = new AddJournalEntryPopup(row, mode) { Owner = Application.Current.MainWindow };
+            popup.viewModel.AfterAddJournalEntry += (sender, e) => LoadJournalEntries();
+            popup.ShowDialog();
+        }
+
+        private void DeleteJournalEntry(POSApp.Models.JournalEntry.JournalEntryList row)
+        {
+            if (MessageBox.Show("Do you want to delete this journal entry?", "Journal Entry", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+            {
+                return;
+            }
+            POSApp.Models.JournalEntry.DeleteJournalEntry(row.ID, xx =>
+            {
+                if (Read<BaseResponseBody>(xx) != null)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(LoadJournalEntries));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Saves the club's default journal entry setup, then reloads the list.
+        /// </summary>
+        private void SaveDefaultJournalEntry()
+        {
+            IsBusy = true;
+            POSApp.Models.JournalEntry.SaveDefaultJournalEntry(new { ClubID = ApplicationData.Instance.SelectedCourse.Club.ClubId, UserID = GlobalClass.LoggedInUserID }, xx =>
+            {
+                if (Read<BaseResponseBody>(xx) != null)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(LoadJournalEntries));
+                }
             });
         }
 
