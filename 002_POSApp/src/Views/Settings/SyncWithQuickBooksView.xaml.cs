@@ -368,6 +368,9 @@ namespace POSApp.Views.Settings
                 }
 
                 InsertJournalEntryQuickBooks insertjournalentry = new InsertJournalEntryQuickBooks();
+                // A club on Synergy accounting posts its journal entries to the JCM ledger instead.
+                bool postToJcm = !string.IsNullOrEmpty(ApplicationData.Instance.Settings.EnableSynergyAccounting) && Convert.ToBoolean(ApplicationData.Instance.Settings.EnableSynergyAccounting);
+                InsertJournalEntryJcm insertjournalentryjcm = new InsertJournalEntryJcm();
                 foreach (DateTime date in listofdates)
                 {
                     ProgressBarCurrentTask.Dispatcher.Invoke(() => { ProgressBarCurrentTask.Value = itembatchsyncprogress; });
@@ -385,7 +388,9 @@ namespace POSApp.Views.Settings
                         // only on the last day processed unless a failure stops the loop first.
                         if ((rootobjectitembatch.Record.Batch.Count > 0) || (rootobjectbatch.Record.Batch.Count > 0))
                         {
-                            syncsuccess = insertjournalentry.DoJournalEntryAdd(rootobjectbatch.Record.Batch, rootobjectitembatch.Record.Batch);
+                            syncsuccess = postToJcm
+                                ? insertjournalentryjcm.DoJournalEntryAdd(rootobjectbatch.Record.Batch, rootobjectitembatch.Record.Batch).Result != null
+                                : insertjournalentry.DoJournalEntryAdd(rootobjectbatch.Record.Batch, rootobjectitembatch.Record.Batch);
                             if (!syncsuccess)
                             {
                                 logger.Error("Sync failed for date: " + date.ToString());
