@@ -40,6 +40,7 @@ namespace POSApp.Views.Reports
         private void ListBoxItem_Selected(object sender, RoutedEventArgs e)
         {
             RadDropDownButtonGroupBy.Content = ((ListBoxItem)sender).Content;
+            viewModel.GroupBySelectionCommand.Execute(RadDropDownButtonGroupBy);
             this.RadDropDownButtonGroupBy.IsOpen = false;
         }
         #endregion
