@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using POSApp.App_Code;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
@@ -63,6 +65,45 @@ namespace POSApp.Tests
                 Assert.Equal(301, row.CreditChartofAccountID);
                 Assert.Null(row.DebitChartofAccountID);
                 Assert.True(row.UseItemCost);
+            }
+        }
+
+        [Fact]
+        public void AJcmJournalIsPostedWithItsCompanyDateAndSignedLinesAndItsStatusIsRead()
+        {
+            // InsertJournalEntryJcm reads ApplicationData, whose WPF members do not load under
+            // Mono; this posts the journal it builds (credit lines negative) as it hands it on.
+            RestConfig.APIUserTokenValue = "tok-r";
+            var journal = new JcmJournalEntry
+            {
+                CompanyCode = "CO1",
+                DateOfRecord = "20261213",
+                JournalCode = "GJ",
+                UserId = "pat",
+                AccountDistributions = new List<AccountDistribution>
+                {
+                    new AccountDistribution { TranslationCode = "4000", Description = "Sales", Reference = "88", Amount = -25.0 },
+                    new AccountDistribution { TranslationCode = "1000", Description = "Cash", Reference = "88", Amount = 25.0 },
+                },
+            };
+            using (var api = new LocalApi("{\"Status\":\"Posted\",\"StatusNote\":\"2 lines\"}"))
+            {
+                JournalEntrySyncResponse reply = GlobalClass.SendRequestToJcmAccounting(journal).Result;
+
+                Assert.Equal("Posted", reply.Status);
+                Assert.Equal("2 lines", reply.StatusNote);
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.SendRequestToJcmAccounting, api.Path);
+                Assert.Equal("test-api-key", api.Headers[RestConfig.ApiKey]);
+                Assert.Equal("tok-r", api.Headers[RestConfig.APIUserTokenKey]);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal("CO1", (string)body["CompanyCode"]);
+                Assert.Equal("20261213", (string)body["DateOfRecord"]);
+                Assert.Equal("GJ", (string)body["JournalCode"]);
+                JArray lines = (JArray)body["AccountDistributions"];
+                Assert.Equal(2, lines.Count);
+                Assert.Equal(-25.0, (double)lines[0]["Amount"]);
+                Assert.Equal("Cash", (string)lines[1]["Description"]);
             }
         }
 
