@@ -112,8 +112,6 @@ namespace POSApp.ViewModels.CRM
             set { m_CustomerDiscountRules = value; RaisePropertyChanged("CustomerDiscountRules"); }
         }
 
-        private POSApp.Data.DataModels.Settings.CourseMemberShip subMemberSelected;
-
         /// <summary>
         /// The customer picked in the search that adds a sub-member account.
         /// </summary>
@@ -175,6 +173,7 @@ namespace POSApp.ViewModels.CRM
                     IsDiscountEnable = true;
                     IsLoyaltyHistoryEnable = true;
                     IsCardsTabEnabled = true;
+                    LoadCustomerWallets();
                     IsGiftCardEnableDisable = true;
                     IsCustomerfileEnableDisable = true;
                     IsCustomerAddressEnable = true;
@@ -715,9 +714,10 @@ namespace POSApp.ViewModels.CRM
                 Customer.Email,
                 Gender = IsMale ? "M" : IsFemale ? "F" : "O",
                 Customer.MobileNo,
+                Customer.DateOfBirth,
                 Address,
             };
-            POSDataAccess.UpdateCustomer(body, xx =>
+            Action<IRestResponse> saved = xx =>
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -737,7 +737,8 @@ namespace POSApp.ViewModels.CRM
                     if ((int?)result["Status"] == 1)
                     {
                         IsGeneralSaveSuccess = true;
-                        var id = (long?)result.SelectToken("Record.Id") ?? (long?)result.SelectToken("Record.ID");
+                        // Adding answers with the new id as the record; updating with the profile.
+                        var id = result["Record"] is JValue newId ? (long?)newId : (long?)result.SelectToken("Record.Id") ?? (long?)result.SelectToken("Record.ID");
                         if (id != null && CustomerId == 0)
                             CustomerId = id.Value;
                         AfterUpdate?.Invoke(this, EventArgs.Empty);
@@ -745,7 +746,15 @@ namespace POSApp.ViewModels.CRM
                             addCustomerPopUp?.Close();
                     }
                 }));
-            });
+            };
+            if (CustomerId == 0)
+            {
+                // A new customer is added as the other add-customer popups add one, with its classes.
+                Customer.Gender = body.Gender;
+                POSDataAccess.TeeSheetAddCustomer(new { Customer, CustomerClass = (AssignedCustomerClasses ?? new ObservableCollection<CustomerClassTypeModel>()).Union(AvailableCustomerClasses ?? new ObservableCollection<CustomerClassTypeModel>()) }, saved);
+            }
+            else
+                POSDataAccess.UpdateCustomer(body, saved);
         }
 
         /// <summary>
@@ -1241,9 +1250,31 @@ namespace POSApp.ViewModels.CRM
         private AutoPaySettingsPopup OpenAutoPaySettings()
         {
             var membership = SelectedMember ?? MembershipDetail;
+            if (membership == null)
+            {
+                AlertManager.ShowAlert("Please save the membership first");
+                return null;
+            }
             var popup = new AutoPaySettingsPopup(membership) { Owner = addCustomerPopUp };
             popup.ShowDialog();
+            LoadCustomerWallets();
             return popup;
+        }
+
+        /// <summary>
+        /// Loads the saved cards and bank accounts of the customer.
+        /// </summary>
+        public void LoadCustomerWallets()
+        {
+            new POSApp.DataAccessHelper.MembersDataAccess().GetCustomerWallet(new Dictionary<string, object> { { "customerId", CustomerId } }, CustomerWalletsLoaded);
+        }
+
+        private void CustomerWalletsLoaded(POSApp.Data.DataModels.Spreedly.CustomerCardDetailResponsebody response)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                CustomerWallets = response?.Record?.CustomerWallets ?? new ObservableCollection<POSApp.Data.DataModels.Spreedly.CustomerWalletDetails>();
+            }));
         }
 
         public void OnAutoPaySettings()
@@ -1278,6 +1309,7 @@ namespace POSApp.ViewModels.CRM
                 return;
             foreach (var item in CustomerWallets)
                 item.IsDefault = item == wallet;
+            new POSApp.DataAccessHelper.MembersDataAccess().SetDefaultCustomerWallet(wallet, CustomerWalletsLoaded);
         }
 
         public void OnRemoveCard(object obj)
@@ -1302,8 +1334,10 @@ namespace POSApp.ViewModels.CRM
         public void OnSavedCardSetCreditOrDebit(object obj)
         {
             var wallet = obj as POSApp.Data.DataModels.Spreedly.CustomerWalletDetails;
-            if (wallet != null)
-                wallet.CreditOrDebit = SelectedDebitOrCreditOption;
+            if (wallet == null)
+                return;
+            wallet.CreditOrDebit = SelectedDebitOrCreditOption;
+            new POSApp.DataAccessHelper.MembersDataAccess().SetCreditOrDebitToCustomerWallet(wallet, CustomerWalletsLoaded);
         }
 
         #endregion

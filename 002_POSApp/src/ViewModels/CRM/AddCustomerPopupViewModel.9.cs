@@ -494,7 +494,7 @@ namespace POSApp.ViewModels.CRM
                         new
                         {
                             Id = SubMemberSelected.ID,
-                            CustomerId = subMemberSelected.CustomerId,
+                            CustomerId = SubMemberSelected.CustomerId,
                             UserId = DataAccess.GetLoggedInUser().Id
                         },
                         async (x) =>
