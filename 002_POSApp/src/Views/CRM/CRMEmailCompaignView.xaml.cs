@@ -418,9 +418,8 @@ namespace POSApp.Views.CRM
 
         private void btnImportHtmlFile_Click(object sender, RoutedEventArgs e)
         {
-            OpenFileDialog opnDig = new OpenFileDialog();
-            opnDig.Filter = "Html files (*.html)|*.html";
-            _ = opnDig.ShowDialog() == true;
+            // The view model reads the chosen file into the template.
+            viewModel.ImportHtmlCommand.Execute(null);
         }
 
         private void UserControl_Loaded_1(object sender, RoutedEventArgs e)
@@ -428,6 +427,8 @@ namespace POSApp.Views.CRM
             // Subscribed on Loaded, since the view model is supplied by MEF import after
             // construction and is not available in the constructor.
             viewModel.OnEditTemplate += ViewModel_OnEditTemplate;
+            // A template the view model loads or imports is shown in the editor.
+            viewModel.PropertyChanged += (s, a) => { if (a.PropertyName == "TemplateHtml") Dispatcher.BeginInvoke(new System.Action(() => Editor.DocumentHtml = viewModel.TemplateHtml)); };
         }
 
         private void Editor1_FTPUpload_Completed(object sender, RoutedEventArgs e)
@@ -437,7 +438,8 @@ namespace POSApp.Views.CRM
 
         private void btnSaveForLater_Click(object sender, RoutedEventArgs e)
         {
-            var doc = Editor1.DocumentHtml;
+            viewModel.TemplateHtml = Editor.DocumentHtml;
+            viewModel.SaveTemplateCommand.Execute(null);
         }
 
         private void Editor_HtmlChanged(object sender, EventArgs e)
