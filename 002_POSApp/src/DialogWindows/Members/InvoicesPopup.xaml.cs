@@ -140,9 +140,9 @@ namespace POSApp.DialogWindows.Members
                 // The selection is reset so the same action can be picked again; resetting raises
                 // this handler again and it returns at the -1 check.
                 lb.SelectedIndex = -1;
-                // Only the action with Id 2 is forwarded to the view model; other actions just
-                // close the drop-down.
-                if (selectedItem != null && ((ActionStatus)selectedItem).Id == 2)
+                // Only the action with Id 1 (Download) is forwarded to the view model; other
+                // actions just close the drop-down.
+                if (selectedItem != null && ((ActionStatus)selectedItem).Id == 1)
                 {
                     viewModel.SelectedActionItem = (ActionStatus)selectedItem;
                 }

@@ -680,7 +680,7 @@ namespace POSApp.ViewModels.CRM
         public ActionStatus SelectedActionItem
         {
             get { return m_SelectedActionItem; }
-            set { m_SelectedActionItem = value; RaisePropertyChanged("SelectedActionItem"); }
+            set { m_SelectedActionItem = value; RaisePropertyChanged("SelectedActionItem"); DoOnActionSelection(); }
         }
 
         private GF_Flagtypes m_SelectedFlagType;

@@ -219,6 +219,12 @@ namespace POSApp.ViewModels.CRM
                         MembershipidMonitor = CourseMemberShip.MembershipId;
                         SinceDateMonitor = CourseMemberShip.SinceDate;
                         ExpiryDateMonitor = CourseMemberShip.ExpiryDate;
+                        Haschargeaccount = CourseMemberShip.HasChargeAccount;
+                        ChargeAccountLimit = CourseMemberShip.ChargeAccountLimit;
+                        HideProfileInOnlineDirectory = CourseMemberShip.HideProfileInOnlineDirectory;
+                        ExemptFromLateFee = CourseMemberShip.ExemptFromLateFee;
+                        RequiresPhysicalInvoice = CourseMemberShip.RequiresPhysicalInvoice;
+                        PopulateRecordManagePayment(CourseMemberShip);
                         GetMembershipRecurringBillingItems();
                     }
                     else if (response.Status == 404)
@@ -765,7 +771,7 @@ namespace POSApp.ViewModels.CRM
             if (CourseMemberShip == null)
                 return;
             IsBusy = true;
-            POSDataAccess.CreateNewMembership(new { CustomerId, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, xx =>
+            Action<IRestResponse> saved = xx =>
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -783,7 +789,12 @@ namespace POSApp.ViewModels.CRM
                         AfterUpdate?.Invoke(this, EventArgs.Empty);
                     }
                 }));
-            });
+            };
+            // A membership the server already holds is edited; only a new one is created.
+            if (CourseMemberShip.Id > 0)
+                POSDataAccess.EditMembership(new { CourseMemberShip.Id, CourseMemberShip.ClubId, CustomerId, CourseMemberShip.FirstName, CourseMemberShip.LastName, CourseMemberShip.Email, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, saved);
+            else
+                POSDataAccess.CreateNewMembership(new { CustomerId, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, saved);
         }
 
         public void OnSaveChargeAccountSetting()
@@ -1249,7 +1260,7 @@ namespace POSApp.ViewModels.CRM
 
         private AutoPaySettingsPopup OpenAutoPaySettings()
         {
-            var membership = SelectedMember ?? MembershipDetail;
+            var membership = SelectedMember;
             if (membership == null)
             {
                 AlertManager.ShowAlert("Please save the membership first");
