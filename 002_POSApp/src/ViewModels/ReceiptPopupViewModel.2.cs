@@ -524,12 +524,9 @@ namespace POSApp.ViewModels
 
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
-                        // On success, OrderDetail is replaced on the UI thread with an empty
-                        // object. IsBusy is not cleared on this path.
-                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                        {
-                            OrderDetail = new OrderDetail();
-                        }));
+                        // The order is read in full (items, refunds, tips, payments and totals) by
+                        // GetOrderDetail, which also clears busy.
+                        this.GetOrderDetail();
                     }
                     else
                     {

@@ -121,6 +121,7 @@ namespace POSApp.Views
 
         private void ButtonSearch_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            this.viewModel.SearchCommand.Execute(viewModel);
         }
 
         private void fromDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
@@ -148,9 +149,8 @@ namespace POSApp.Views
 
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // spltBtn is only set when the drop-down opens, so this relies on that happening
-            // first.
-            spltBtn.IsOpen = false;
+            // The actions list sits in the row button's menu, which closes once an action is picked.
+            (this.FindResource("cmButton") as ContextMenu).IsOpen = false;
             ListBox item = sender as ListBox;
             if (item.SelectedIndex == -1)
                 return;
@@ -192,7 +192,10 @@ namespace POSApp.Views
             // button.
             e.Handled = true;
             Button button = sender as Button;
+            // The picked action works on the row's order, and the menu reads the view model's actions.
+            viewModel.SelectedOrder = button.DataContext as CustomerOrder;
             ContextMenu cm = this.FindResource("cmButton") as ContextMenu;
+            cm.DataContext = viewModel;
             cm.PlacementTarget = button;
             cm.IsOpen = true;
         }
