@@ -10,6 +10,7 @@ using POSApp.Data.Repository;
 using POSApp.DataAccessHelper;
 using POSApp.Models;
 using RestSharp;
+using POSApp.ViewModels;
 using POSApp.ViewModels.CRM;
 using Xunit;
 
@@ -121,6 +122,80 @@ namespace POSApp.Tests
                 Assert.Equal(1900, order.OrderId);
                 Assert.Equal(42.5, order.GrandTotal);
                 Assert.Equal("Pat", order.User.FirstName);
+            }
+        }
+
+        // The profile window's view model holds WPF types and does not load under Mono, so the
+        // save, membership and receipt tests below go through the requests and answers it uses.
+        [Fact]
+        public void ANewCustomerIsAddedWithItsBirthDateAndClassesAndTheAnswerCarriesTheNewId()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Customer added\",\"Record\":57}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.TeeSheetAddCustomer(new
+                {
+                    Customer = new { FirstName = "Pat", LastName = "Lee", Gender = "F", DateOfBirth = (System.DateTime?)new System.DateTime(1990, 4, 2) },
+                    CustomerClass = new[] { new CustomerClassTypeModel { ClassTypeId = 3, ClassTypeName = "Junior" } },
+                }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.TeeSheetAddCustomer, api.Path);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(new System.DateTime(1990, 4, 2), (System.DateTime)body["Customer"]["DateOfBirth"]);
+                Assert.Equal("F", (string)body["Customer"]["Gender"]);
+                Assert.Equal(3, (long)body["CustomerClass"][0]["ClassTypeId"]);
+                JObject answer = JObject.Parse(response.Content);
+                Assert.IsType<JValue>(answer["Record"]);
+                Assert.Equal(57, JsonConvert.DeserializeObject<AddCustomerResponse>(response.Content).Record);
+            }
+        }
+
+        [Fact]
+        public void AHeldMembershipIsSavedAsAnEditWithItsIdAndANewOneIsCreatedForTheCustomer()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Saved\"}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.EditMembership(new { Id = 12L, ClubId = (long?)7, CustomerId = 41L, MembershipId = "M-12", SinceDate = new System.DateTime(2026, 1, 1), Status = "A" }, done));
+
+                Assert.Equal("/" + RestConfig.EditMembership, api.Path);
+                JObject edited = JObject.Parse(api.Body);
+                Assert.Equal(12, (long)edited["Id"]);
+                Assert.Equal("M-12", (string)edited["MembershipId"]);
+                Assert.Equal("1.0.0", api.Headers[RestConfig.POSVersionKey]);
+
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.CreateNewMembership(new { CustomerId = 41L, MembershipId = "M-13", Status = "A" }, done));
+
+                Assert.Equal("/" + RestConfig.CreateNewMembership, api.Path);
+                JObject created = JObject.Parse(api.Body);
+                Assert.Null(created["Id"]);
+                Assert.Equal(41, (long)created["CustomerId"]);
+            }
+        }
+
+        [Fact]
+        public void TheReceiptReadsTheOrderWithItsItemsLinesAndTips()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"Order\":{\"ID\":1900,\"Status\":\"A\",\"GrandTotal\":42.5,"
+                + "\"ItemsOrdered\":[{\"ID\":5,\"Title\":\"Range balls\",\"Quantity\":2,\"Amount\":10}],"
+                + "\"OrderLineItems\":[{\"Id\":6,\"Title\":\"Service\",\"Amount\":2.5}],\"OrderTips\":[{\"Id\":7,\"Amount\":5}]}}}"))
+            {
+                IRestResponse response = RestServices.GetOrderDetail("Order", 1900);
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetOrderDetails2, api.Path);
+                Assert.Equal("1900", api.Query["id"]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                OrderDetailResponseBody receipt = JsonConvert.DeserializeObject<OrderDetailResponseBody>(response.Content);
+                Assert.Equal(1, receipt.Status);
+                Assert.Equal(1900, receipt.Record.Order.ID);
+                Assert.Equal(42.5m, receipt.Record.Order.GrandTotal);
+                Assert.Equal("Range balls", Assert.Single(receipt.Record.Order.ItemsOrdered).Title);
+                Assert.Equal(2.5m, Assert.Single(receipt.Record.Order.OrderLineItems).Amount);
+                Assert.Equal(5m, Assert.Single(receipt.Record.Order.OrderTips).Amount);
             }
         }
 
