@@ -62,7 +62,6 @@ namespace POSApp.ViewModels.Vouchers
         private string _searchText;
 
         public ICommand ViewLoadedCommand { get; set; }
-        public ICommand ViewEditCommand { get; set; }
         public ICommand DeleteCommand { get; set; }
         public ICommand FilterCommand { get; set; }
         public ICommand NextPageCommand { get; set; }

@@ -98,7 +98,6 @@ namespace POSApp.ViewModels.Vouchers
         private ObservableCollection<Voucher> _vouchers;
         public ICommand ViewLoadedCommand { get; set; }
         public ICommand FilterCommand { get; set; }
-        public ICommand ViewEditCommand { get; set; }
         public ICommand DeleteCommand { get; set; }
         public ICommand NextPageCommand { get; set; }
         public ICommand PreviousPageCommand { get; set; }
