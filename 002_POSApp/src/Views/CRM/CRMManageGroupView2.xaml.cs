@@ -34,6 +34,8 @@ namespace POSApp.Views.CRM
             e.Handled = true;
             Button btn = sender as Button;
             ContextMenu cm = this.FindResource("cmButton") as ContextMenu;
+            // The menu's commands are the view model's; the row is passed through PlacementTarget.
+            cm.DataContext = viewModel;
             cm.PlacementTarget = btn;
             // The button sits in a row cell template, so its DataContext is that row's
             // CustomersGroup.

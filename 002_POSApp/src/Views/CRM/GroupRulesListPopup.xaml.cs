@@ -49,6 +49,8 @@ namespace POSApp.Views.CRM
             e.Handled = true;
             Button btn = sender as Button;
             ContextMenu cm = this.FindResource("cmButton") as ContextMenu;
+            // The menu's commands are the view model's; the row is passed through PlacementTarget.
+            cm.DataContext = DataContext;
             cm.PlacementTarget = btn;
             cm.IsOpen = true;
         }

@@ -127,7 +127,7 @@ namespace POSApp.Views.Members
 
         private void ButtonSearch_Click(object sender, RoutedEventArgs e)
         {
-
+            this.viewModel.SearchCommand.Execute(viewModel);
         }
 
         private void fromDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
