@@ -757,6 +757,10 @@ namespace POSApp.ViewModels.CRM
             {
                 // A new customer is added as the other add-customer popups add one, with its classes.
                 Customer.Gender = body.Gender;
+                Customer.Address = Address?.Line1;
+                Customer.City = Address?.City;
+                Customer.State = Address?.State;
+                Customer.Zipcode = Address?.Zipcode;
                 POSDataAccess.TeeSheetAddCustomer(new { Customer, CustomerClass = (AssignedCustomerClasses ?? new ObservableCollection<CustomerClassTypeModel>()).Union(AvailableCustomerClasses ?? new ObservableCollection<CustomerClassTypeModel>()) }, saved);
             }
             else
