@@ -112,8 +112,6 @@ namespace POSApp.ViewModels.CRM
             set { m_CustomerDiscountRules = value; RaisePropertyChanged("CustomerDiscountRules"); }
         }
 
-        private POSApp.Data.DataModels.Settings.CourseMemberShip subMemberSelected;
-
         /// <summary>
         /// The customer picked in the search that adds a sub-member account.
         /// </summary>
@@ -175,6 +173,7 @@ namespace POSApp.ViewModels.CRM
                     IsDiscountEnable = true;
                     IsLoyaltyHistoryEnable = true;
                     IsCardsTabEnabled = true;
+                    LoadCustomerWallets();
                     IsGiftCardEnableDisable = true;
                     IsCustomerfileEnableDisable = true;
                     IsCustomerAddressEnable = true;
@@ -220,6 +219,12 @@ namespace POSApp.ViewModels.CRM
                         MembershipidMonitor = CourseMemberShip.MembershipId;
                         SinceDateMonitor = CourseMemberShip.SinceDate;
                         ExpiryDateMonitor = CourseMemberShip.ExpiryDate;
+                        Haschargeaccount = CourseMemberShip.HasChargeAccount;
+                        ChargeAccountLimit = CourseMemberShip.ChargeAccountLimit;
+                        HideProfileInOnlineDirectory = CourseMemberShip.HideProfileInOnlineDirectory;
+                        ExemptFromLateFee = CourseMemberShip.ExemptFromLateFee;
+                        RequiresPhysicalInvoice = CourseMemberShip.RequiresPhysicalInvoice;
+                        PopulateRecordManagePayment(CourseMemberShip);
                         GetMembershipRecurringBillingItems();
                     }
                     else if (response.Status == 404)
@@ -715,9 +720,10 @@ namespace POSApp.ViewModels.CRM
                 Customer.Email,
                 Gender = IsMale ? "M" : IsFemale ? "F" : "O",
                 Customer.MobileNo,
+                Customer.DateOfBirth,
                 Address,
             };
-            POSDataAccess.UpdateCustomer(body, xx =>
+            Action<IRestResponse> saved = xx =>
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -737,7 +743,8 @@ namespace POSApp.ViewModels.CRM
                     if ((int?)result["Status"] == 1)
                     {
                         IsGeneralSaveSuccess = true;
-                        var id = (long?)result.SelectToken("Record.Id") ?? (long?)result.SelectToken("Record.ID");
+                        // Adding answers with the new id as the record; updating with the profile.
+                        var id = result["Record"] is JValue newId ? (long?)newId : (long?)result.SelectToken("Record.Id") ?? (long?)result.SelectToken("Record.ID");
                         if (id != null && CustomerId == 0)
                             CustomerId = id.Value;
                         AfterUpdate?.Invoke(this, EventArgs.Empty);
@@ -745,7 +752,19 @@ namespace POSApp.ViewModels.CRM
                             addCustomerPopUp?.Close();
                     }
                 }));
-            });
+            };
+            if (CustomerId == 0)
+            {
+                // A new customer is added as the other add-customer popups add one, with its classes.
+                Customer.Gender = body.Gender;
+                Customer.Address = Address?.Line1;
+                Customer.City = Address?.City;
+                Customer.State = Address?.State;
+                Customer.Zipcode = Address?.Zipcode;
+                POSDataAccess.TeeSheetAddCustomer(new { Customer, CustomerClass = (AssignedCustomerClasses ?? new ObservableCollection<CustomerClassTypeModel>()).Union(AvailableCustomerClasses ?? new ObservableCollection<CustomerClassTypeModel>()) }, saved);
+            }
+            else
+                POSDataAccess.UpdateCustomer(body, saved);
         }
 
         /// <summary>
@@ -756,7 +775,7 @@ namespace POSApp.ViewModels.CRM
             if (CourseMemberShip == null)
                 return;
             IsBusy = true;
-            POSDataAccess.CreateNewMembership(new { CustomerId, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, xx =>
+            Action<IRestResponse> saved = xx =>
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -774,7 +793,12 @@ namespace POSApp.ViewModels.CRM
                         AfterUpdate?.Invoke(this, EventArgs.Empty);
                     }
                 }));
-            });
+            };
+            // A membership the server already holds is edited; only a new one is created.
+            if (CourseMemberShip.Id > 0)
+                POSDataAccess.EditMembership(new { CourseMemberShip.Id, CourseMemberShip.ClubId, CustomerId, CourseMemberShip.FirstName, CourseMemberShip.LastName, CourseMemberShip.Email, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, saved);
+            else
+                POSDataAccess.CreateNewMembership(new { CustomerId, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, saved);
         }
 
         public void OnSaveChargeAccountSetting()
@@ -1240,10 +1264,32 @@ namespace POSApp.ViewModels.CRM
 
         private AutoPaySettingsPopup OpenAutoPaySettings()
         {
-            var membership = SelectedMember ?? MembershipDetail;
+            var membership = SelectedMember;
+            if (membership == null)
+            {
+                AlertManager.ShowAlert("Please save the membership first");
+                return null;
+            }
             var popup = new AutoPaySettingsPopup(membership) { Owner = addCustomerPopUp };
             popup.ShowDialog();
+            LoadCustomerWallets();
             return popup;
+        }
+
+        /// <summary>
+        /// Loads the saved cards and bank accounts of the customer.
+        /// </summary>
+        public void LoadCustomerWallets()
+        {
+            new POSApp.DataAccessHelper.MembersDataAccess().GetCustomerWallet(new Dictionary<string, object> { { "customerId", CustomerId } }, CustomerWalletsLoaded);
+        }
+
+        private void CustomerWalletsLoaded(POSApp.Data.DataModels.Spreedly.CustomerCardDetailResponsebody response)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                CustomerWallets = response?.Record?.CustomerWallets ?? new ObservableCollection<POSApp.Data.DataModels.Spreedly.CustomerWalletDetails>();
+            }));
         }
 
         public void OnAutoPaySettings()
@@ -1278,6 +1324,7 @@ namespace POSApp.ViewModels.CRM
                 return;
             foreach (var item in CustomerWallets)
                 item.IsDefault = item == wallet;
+            new POSApp.DataAccessHelper.MembersDataAccess().SetDefaultCustomerWallet(wallet, CustomerWalletsLoaded);
         }
 
         public void OnRemoveCard(object obj)
@@ -1302,8 +1349,10 @@ namespace POSApp.ViewModels.CRM
         public void OnSavedCardSetCreditOrDebit(object obj)
         {
             var wallet = obj as POSApp.Data.DataModels.Spreedly.CustomerWalletDetails;
-            if (wallet != null)
-                wallet.CreditOrDebit = SelectedDebitOrCreditOption;
+            if (wallet == null)
+                return;
+            wallet.CreditOrDebit = SelectedDebitOrCreditOption;
+            new POSApp.DataAccessHelper.MembersDataAccess().SetCreditOrDebitToCustomerWallet(wallet, CustomerWalletsLoaded);
         }
 
         #endregion
