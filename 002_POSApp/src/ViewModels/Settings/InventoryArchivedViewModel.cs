@@ -284,6 +284,7 @@ namespace POSApp.ViewModels.Settings
         public ICommand NextCommand { get; set; }
         public ICommand ExportToExcelCommand { get; set; }
         public ICommand ChangeLogCommand { get; set; }
+        public ICommand AddInventoryItemCommand { get; set; }
         #endregion
 
         #region View Initializations
@@ -321,6 +322,7 @@ namespace POSApp.ViewModels.Settings
             NextCommand = new DelegateCommand(OnNext);
             ExportToExcelCommand = new DelegateCommand(OnExportToExcelCommand);
             ChangeLogCommand = new DelegateCommand<object>(OnChangeLogItem);
+            AddInventoryItemCommand = new DelegateCommand(OnAddInventoryItem);
         }
         #endregion
 
@@ -935,6 +937,15 @@ namespace POSApp.ViewModels.Settings
         {
         }
         #endregion
+        private void OnAddInventoryItem()
+        {
+            objAddInventoryItemPopup = new AddInventoryItemPopup(eventAggregator)
+            {
+                Owner = Application.Current.MainWindow
+            };
+            objAddInventoryItemPopup.viewModel.AfterSave += ObjAddInventoryItemPopupViewModel_AfterSave;
+            objAddInventoryItemPopup.ShowDialog();
+        }
         private void OnCloseAddInventoryItemPopUp()
         {
             IsAddInventoryItemPopUp = false;
