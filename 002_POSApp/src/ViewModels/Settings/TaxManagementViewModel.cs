@@ -52,8 +52,8 @@ namespace POSApp.ViewModels.Settings
         public TaxManagementViewModel()
         {
             ViewLoadedCommand = new DelegateCommand(Load);
-            AddTaxTypeCommand = new DelegateCommand(() => OpenTaxType(new GF_Tax(), false));
-            EditTaxTypeCommand = new DelegateCommand<GF_Tax>(tax => OpenTaxType(tax, true));
+            AddTaxTypeCommand = new DelegateCommand(() => OpenTaxType(new GF_Tax()));
+            EditTaxTypeCommand = new DelegateCommand<GF_Tax>(OpenTaxType);
             DeleteTaxTypeCommand = new DelegateCommand<GF_Tax>(DeleteTaxType);
             DeleteTaxGroupCommand = new DelegateCommand<TaxGroup>(DeleteTaxGroup);
         }
@@ -94,11 +94,15 @@ namespace POSApp.ViewModels.Settings
             });
         }
 
-        private void OpenTaxType(GF_Tax tax, bool isEdit)
+        /// <summary>
+        /// The dialog saves only in its edit form; a new tax is edited as a blank record, whose Id
+        /// 0 makes the save an add.
+        /// </summary>
+        private void OpenTaxType(GF_Tax tax)
         {
             if (tax == null)
                 return;
-            var popup = new EditTaxType(tax, isEdit, ServiceLocator.Current.GetInstance<IEventAggregator>());
+            var popup = new EditTaxType(tax, true, ServiceLocator.Current.GetInstance<IEventAggregator>());
             popup.Owner = Application.Current.MainWindow;
             popup.viewModel.AfterEditTax += (s, e) => Application.Current.Dispatcher.BeginInvoke(new Action(Load));
             popup.ShowDialog();
