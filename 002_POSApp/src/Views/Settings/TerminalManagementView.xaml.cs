@@ -168,9 +168,11 @@ namespace POSApp.Views.Settings
         {
             if (MessageBox.Show("Do you want to delete ?", "Delete", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                // The location comes from the clicked element's DataContext, so this handler only
-                // works where the button sits inside a TerminalLocation row.
-                var terminalLocation = (sender as FrameworkElement).DataContext as TerminalLocation;
+                // A row's Delete carries its location as DataContext; the delete popup's button
+                // takes the location chosen in its list.
+                var terminalLocation = (sender as FrameworkElement).DataContext as TerminalLocation ?? CmbLocations.SelectedItem as TerminalLocation;
+                if (terminalLocation == null)
+                    return;
                 var id = terminalLocation.Id;
 
                 POSDataAccess.DeleteTerminalLocation(id, xx =>
