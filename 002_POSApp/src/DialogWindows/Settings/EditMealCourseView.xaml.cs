@@ -67,7 +67,7 @@ namespace POSApp.DialogWindows.Settings
         {
             // Save goes through the view model command so the dialog holds no save logic; closing
             // after save is left to the view model.
-            viewModel.SaveCommand.Execute(null);
+            viewModel.SaveMealCourseCommand.Execute(null);
            
         }
     }

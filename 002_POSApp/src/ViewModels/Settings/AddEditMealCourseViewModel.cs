@@ -149,8 +149,7 @@ namespace POSApp.ViewModels.Settings
                 IsEnabled = true;
             }
             
-            // Only SaveMealCourseCommand is created; SaveCommand, AddCourseCommand and
-            // ViewLoadedCommand stay null.
+            // Only SaveMealCourseCommand is created; the dialog's Save runs it.
             InitCommand();
         }
 

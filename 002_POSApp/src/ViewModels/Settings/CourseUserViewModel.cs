@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using POSApp.Data.DataModels.Settings;
+using POSApp.DialogWindows.Settings;
 using POSApp.Data.Repository;
 using POSApp.ViewModels.Report;
 using System;
@@ -19,6 +20,18 @@ namespace POSApp.ViewModels.Settings
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CourseUserViewModel : DataGridViewModelBase
     {
+        /// <summary>
+        /// A double-clicked user opens the editor of that user's additional roles.
+        /// </summary>
+        public override void OnViewEdit(object obj)
+        {
+            var user = obj as CourseUser;
+            if (user == null)
+                return;
+            var window = new AdminUsersAdditionalRoles(user) { Owner = Application.Current.MainWindow };
+            window.ShowDialog();
+        }
+
         public override void ExecuteDataLoad()
         {
             SpinnerVisibility = Visibility.Visible;
