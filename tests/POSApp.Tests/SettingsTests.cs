@@ -78,5 +78,76 @@ namespace POSApp.Tests
 
             Assert.Null(service.GetSettings());
         }
+
+        /// <summary>
+        /// The tax dialog's view model holds a WPF window and does not load under Mono, so this
+        /// runs the request its save sends for a new (blank, Id 0) tax and reads the answer as it does.
+        /// </summary>
+        [Fact]
+        public void AddingATaxPostsTheTypedTaxAsANewRecordOfTheClubAndReadsBackTheStoredTax()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            var blank = new GF_Tax();
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Saved\",\"Record\":{\"Tax\":{\"Id\":31,\"Type\":\"Sales\"}}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.SaveTaxType(new { Id = blank.Id, ClubId = 3L, Type = "Sales", Percentage = (decimal?)7.5m, ChartOfAccountId = (long?)null }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.SaveTaxType, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(0, (long)body["Id"]);
+                Assert.Equal(3, (long)body["ClubId"]);
+                Assert.Equal("Sales", (string)body["Type"]);
+                Assert.Equal(7.5m, (decimal)body["Percentage"]);
+                Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal(31, JsonConvert.DeserializeObject<SaveTaxTypeResoponseBody>(response.Content).Record.Tax.Id);
+            }
+        }
+
+        [Fact]
+        public void ADayEndClosingPostsTheCloserTerminalDateAndCountedPaymentsAndReadsTheServersMessage()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            var payments = new[]
+            {
+                new TerminalDayEndClosingPaymentType { PaymentType = "check", Amount = 40m },
+                new TerminalDayEndClosingPaymentType { PaymentType = "cash", Amount = 120.5m },
+            };
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Day closed\"}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.DayEndClosingData(new
+                {
+                    TerminalId = 4, ClubId = 3L, Date = "2026-05-02", AdminUserId = 9, Float = 100m, Note = "ok", PaymentTypes = payments
+                }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.DayEndClosingData, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(4, (int)body["TerminalId"]);
+                Assert.Equal(9, (int)body["AdminUserId"]);
+                Assert.Equal("2026-05-02", (string)body["Date"]);
+                Assert.Equal(100m, (decimal)body["Float"]);
+                Assert.Equal(new[] { "check", "cash" }, body["PaymentTypes"].Select(p => (string)p["PaymentType"]));
+                Assert.Equal(120.5m, (decimal)body["PaymentTypes"][1]["Amount"]);
+                Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("Day closed", JsonConvert.DeserializeObject<DayEndClosingResponseBody>(response.Content).Message);
+            }
+        }
+
+        [Fact]
+        public void DeletingATerminalLocationPostsItsIdAsAFormField()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Deleted\"}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.DeleteTerminalLocation(7, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.DeleteTerminalLocation, api.Path);
+                Assert.Equal("Id=7", api.Body);
+                Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Equal("Deleted", JsonConvert.DeserializeObject<AddLocationResponseBody>(response.Content).Message);
+            }
+        }
     }
 }
