@@ -157,6 +157,14 @@ namespace POSApp.ViewModels.Settings
             confirm.Close();
         }
 
+        /// <summary>
+        /// The grid's double-click and row button open the note for editing.
+        /// </summary>
+        public override void OnViewEdit(object obj)
+        {
+            EditNote(obj);
+        }
+
         private void EditNote(object noteObj)
         {
             var note = (noteObj as TeeSheetNote);
