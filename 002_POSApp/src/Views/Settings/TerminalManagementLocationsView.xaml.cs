@@ -44,12 +44,12 @@ namespace POSApp.Views.Settings
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-
+            PopUpAddTerminal.IsOpen = true;
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-
+            PopUpAddTerminal.IsOpen = false;
         }
 
         /// <summary>
