@@ -135,6 +135,23 @@ namespace POSApp.Tests
         }
 
         [Fact]
+        public void BeforeClosingTheDayAskWhetherThatTerminalIsAlreadyClosedForTheDay()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            using (var api = new LocalApi("{\"Status\":1}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.ValidateDayEnd(3, "2026-05-02", "2026-05-02", 4, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.ValidateDayEnd, api.Path);
+                Assert.Equal("3", api.Query["clubId"]);
+                Assert.Equal("2026-05-02", api.Query["startDate"]);
+                Assert.Equal("2026-05-02", api.Query["endDate"]);
+                Assert.Equal("4", api.Query["terminalId"]);
+            }
+        }
+
+        [Fact]
         public void DeletingATerminalLocationPostsItsIdAsAFormField()
         {
             RestConfig.APIUserTokenValue = "tok-5";
