@@ -276,7 +276,7 @@ namespace POSApp.ViewModels
             {
                 ID = editedBlockSlot?.Id ?? 0,
                 CourseId = ApplicationData.Instance.SelectedCourse.ID,
-                TeeDate = SelectedDate.ToString("yyyy-MM-dd"),
+                TeeDate = (editedBlockSlot?.Start ?? (HoleGroup == 2 ? SelectedSlotBack : HoleGroup == 3 ? SelectedSlotMiddle : SelectedSlot).Start).ToString("yyyy-MM-dd"),
                 StartTime = SelectedDate.Date.Add(SelectedStartTime).ToString("HH:mm"),
                 EndTime = SelectedDate.Date.Add(SelectedEndTime).ToString("HH:mm"),
                 Description = AddNote,
