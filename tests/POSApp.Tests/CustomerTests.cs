@@ -211,5 +211,63 @@ namespace POSApp.Tests
             Assert.Equal("United States", customerAddress.AddressDetails.Country);
             Assert.True(customerAddress.IsValid());
         }
+
+        [Fact]
+        public void TheWalletPopupsDebitOrCreditChoiceIsPutForThatCardAndTheListReadsBack()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            var card = new POSApp.Data.DataModels.Spreedly.CustomerWalletDetails { Id = 9, CCName = "Visa", CustomerId = "41", CreditOrDebit = "Debit" };
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"CustomerWallets\":[{\"Id\":9,\"CCName\":\"Visa\",\"CreditOrDebit\":\"Debit\"}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => Utility.SendRequest(Utility.CreateSecureRequest(RestConfig.SetCreditOrDebitToWallet, Method.PUT, card), done));
+
+                Assert.Equal("PUT", api.Method);
+                Assert.Equal("/" + RestConfig.SetCreditOrDebitToWallet, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(9, (int)body["Id"]);
+                Assert.Equal("Debit", (string)body["CreditOrDebit"]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                var wallets = DataAccessUtility<POSApp.Data.DataModels.Spreedly.CustomerCardDetailResponsebody>.DesearlizeResponse(response);
+                Assert.Equal("Debit", Assert.Single(wallets.Record.CustomerWallets).CreditOrDebit);
+            }
+        }
+
+        [Fact]
+        public void PunchCardsImportSendsTheFileForTheClubAndReadsStoredAndRejectedRows()
+        {
+            byte[] file = System.Text.Encoding.UTF8.GetBytes("Title\tPunchcardNumber\nTen rounds\tP-1\n");
+            using (var api = new LocalApi("{\"Record\":{\"Success\":[{\"Id\":3,\"PunchcardNumber\":\"P-1\"}],\"Failure\":[{\"LineNumber\":\"3\",\"Error\":\"No type\"}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.BulkImportPunchcard(7, "cards.tsv", "tok-i", "1.0.0", file, done));
+
+                Assert.Equal("PUT", api.Method);
+                Assert.Equal("/" + RestConfig.BulkImportPunchcard, api.Path);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("tok-i", api.Headers[RestConfig.APIUserTokenKey]);
+                Assert.Contains("Ten rounds\tP-1", api.Body);
+                var result = JsonConvert.DeserializeObject<PunchcardBulkImportModel>(response.Content);
+                Assert.Equal("P-1", Assert.Single(result.Record.Success).PunchcardNumber);
+                Assert.Equal("No type", Assert.Single(result.Record.Failure).Error);
+            }
+        }
+
+        [Fact]
+        public void PunchCardsExportAsksForTheActiveCardsMatchingTheSearch()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":[{\"Id\":3,\"PunchcardNumber\":\"P-1\",\"CustomerName\":\"Pat Lee\",\"Total\":100}]}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.SearchPunchCardsExportTask("pat", false, 7, null, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetPunchCardsExportdata, api.Path);
+                Assert.Equal("pat", api.Query["searchText"]);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("False", api.Query["isDeleted"]);
+                PunchCard row = Assert.Single(JsonConvert.DeserializeObject<PunchCardListResponseBody>(response.Content).Record);
+                Assert.Equal("Pat Lee", row.CustomerName);
+                Assert.Equal(100m, row.Total);
+            }
+        }
     }
 }

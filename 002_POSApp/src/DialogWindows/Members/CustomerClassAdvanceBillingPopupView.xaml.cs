@@ -66,6 +66,7 @@ namespace POSApp.DialogWindows.Members
                 // Rounds to three decimals, so "12.34567" becomes "12.346".
                 wtxt.Text = Math.Round(double.Parse(wtxt.Text), 3).ToString();
             }
+            viewModel.BillingPriceChangeCommand.Execute(wtxt);
         }
         private async void Text_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -77,7 +78,8 @@ namespace POSApp.DialogWindows.Members
 
         private void MinimumListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            if (e.AddedItems.Count > 0)
+                viewModel.SelectedBillingFrequencyCommand.Execute(null);
         }
     }
 }

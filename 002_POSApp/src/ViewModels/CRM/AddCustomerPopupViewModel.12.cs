@@ -14,7 +14,8 @@ namespace POSApp.ViewModels.CRM
 
         /// <summary>
         /// A cash charge-now paid through the register (InvoiceCashChargeNow) publishes
-        /// RefreshLedgerEvent on this view model's aggregator when the order completes.
+        /// RefreshLedgerEvent on this view model's aggregator when the order completes; the wallet
+        /// popup publishes SavedWalletRefresh with the card's debit/credit choice.
         /// </summary>
         public void OnImportsSatisfied()
         {
@@ -22,6 +23,7 @@ namespace POSApp.ViewModels.CRM
             {
                 RefreshPaymentLedger();
             });
+            EventAggregator.GetEvent<SavedWalletRefresh>().Subscribe(OnSavedWalletRefresh);
         }
     }
 }

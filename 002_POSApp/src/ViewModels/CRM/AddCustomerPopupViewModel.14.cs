@@ -414,7 +414,6 @@ namespace POSApp.ViewModels.CRM
         {
             Month = new ObservableCollection<string>(Enumerable.Range(1, 12).Select(m => m.ToString("00")));
             Year = new ObservableCollection<string>(Enumerable.Range(DateTime.Today.Year, 15).Select(y => y.ToString()));
-            DebitOrCredit = new ObservableCollection<string> { "Credit", "Debit" };
             ActionStatusList = new List<ActionStatus>
             {
                 new ActionStatus { Id = (int)StatusAction.Pay, Action = "Pay Now" },
@@ -775,6 +774,7 @@ namespace POSApp.ViewModels.CRM
             if (CourseMemberShip == null)
                 return;
             IsBusy = true;
+            bool isEdit = CourseMemberShip.Id > 0;
             Action<IRestResponse> saved = xx =>
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -789,13 +789,17 @@ namespace POSApp.ViewModels.CRM
                     AlertManager.ShowAlert((string)result["Message"]);
                     if ((int?)result["Status"] == 1)
                     {
-                        GetMembershipProfile();
+                        // An edited membership reloads with its sub-accounts, sitter and billing days.
+                        if (isEdit)
+                            GetEditMembershipProfile();
+                        else
+                            GetMembershipProfile();
                         AfterUpdate?.Invoke(this, EventArgs.Empty);
                     }
                 }));
             };
             // A membership the server already holds is edited; only a new one is created.
-            if (CourseMemberShip.Id > 0)
+            if (isEdit)
                 POSDataAccess.EditMembership(new { CourseMemberShip.Id, CourseMemberShip.ClubId, CustomerId, CourseMemberShip.FirstName, CourseMemberShip.LastName, CourseMemberShip.Email, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, saved);
             else
                 POSDataAccess.CreateNewMembership(new { CustomerId, CourseMemberShip.MembershipId, CourseMemberShip.SinceDate, CourseMemberShip.ExpiryDate, CourseMemberShip.Status }, saved);
@@ -1351,7 +1355,21 @@ namespace POSApp.ViewModels.CRM
             var wallet = obj as POSApp.Data.DataModels.Spreedly.CustomerWalletDetails;
             if (wallet == null)
                 return;
-            wallet.CreditOrDebit = SelectedDebitOrCreditOption;
+            var popup = new AddEditCustomerWalletPopup(wallet, EventAggregator) { Owner = addCustomerPopUp };
+            popup.ShowDialog();
+        }
+
+        /// <summary>
+        /// SavedWalletRefresh from the wallet popup: its debit/credit choice is sent for that card
+        /// of this customer's list, and the list reloads from the answer.
+        /// </summary>
+        public void OnSavedWalletRefresh(object obj)
+        {
+            var choice = obj as POSApp.Data.DataModels.Spreedly.CustomerWalletDetails;
+            var wallet = choice == null ? null : CustomerWallets?.FirstOrDefault(w => w.Id == choice.Id);
+            if (wallet == null)
+                return;
+            wallet.CreditOrDebit = choice.CreditOrDebit;
             new POSApp.DataAccessHelper.MembersDataAccess().SetCreditOrDebitToCustomerWallet(wallet, CustomerWalletsLoaded);
         }
 

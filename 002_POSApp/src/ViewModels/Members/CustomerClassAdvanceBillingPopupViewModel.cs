@@ -584,7 +584,7 @@ namespace POSApp.ViewModels.Members
         {
             var textBox = priceChanged as Xceed.Wpf.Toolkit.WatermarkTextBox;
             var price = string.IsNullOrEmpty(textBox.Text) ? "0" : textBox.Text;
-            var data = CustomerClassTypeBillingScheduleList?.ToList();
+            var data = CustomerClassTypeBillingScheduleList2?.ToList();
             if (data != null)
             {
                 foreach (var item in data)

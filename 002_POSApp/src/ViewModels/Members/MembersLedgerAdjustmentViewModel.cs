@@ -14,7 +14,7 @@ namespace POSApp.ViewModels.Members
     public class MembersLedgerAdjustmentViewModel : MultipleMembersLedgerAdjustmentViewModel
     {
         public MembersLedgerAdjustmentViewModel(MembersLedgerAdjustmentWindow membersLedgerAdjustmentWindow)
-            : base(null)
+            : base(membersLedgerAdjustmentWindow)
         {
             SelectedAllMemberCommand = SelectAllCommand;
             UnSelectedAllMemberCommand = ClearSelectionCommand;

@@ -73,7 +73,7 @@ namespace POSApp.ViewModels.Members
         private LedgerAdjustmentWindow ledgerAdjustmentWindow;
         private ObservableCollection<CourseCustomer> courseCustomerList;
         private ObservableCollection<CourseCustomer> selectedCourseCustomerList;
-        private MultipleMembersLedgerAdjustmentWindow multipleMembersLedgerAdjustmentWindow;
+        private System.Windows.Window multipleMembersLedgerAdjustmentWindow;
         private bool customerIsSearchMode;
         private bool customerShouldScrollToTop = false;
         private bool selectedCustomerShouldScrollToTop = false;
@@ -323,7 +323,7 @@ namespace POSApp.ViewModels.Members
         /// Chart of accounts and vendors load as soon as the view model is built. Members and class
         /// types wait for OnViewLoaded.
         /// </summary>
-        public MultipleMembersLedgerAdjustmentViewModel(MultipleMembersLedgerAdjustmentWindow multipleMembersLedgerAdjustmentWindow)
+        public MultipleMembersLedgerAdjustmentViewModel(System.Windows.Window multipleMembersLedgerAdjustmentWindow)
         {
             LoadChartOfAccounts();
 

@@ -153,6 +153,7 @@ namespace POSApp.ViewModels.Vouchers
             InitCommand();
 
             ViewCommand = new DelegateCommand<object>(OnView);
+            ViewEditCommand = new DelegateCommand<object>(OnView);
             UsageCommand = new DelegateCommand<object>(OnUsage);
             // DeleteCommand restores an archived card; it does not delete it.
             DeleteCommand = new DelegateCommand<object>(OnUnArchive);

@@ -9,7 +9,10 @@ using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
+using POSApp.Behaviours;
+using POSApp.Config;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.SpecialEvent;
 using POSApp.Views.Reports;
@@ -28,6 +31,8 @@ namespace POSApp.ViewModels.Vouchers
         public ICommand ClearSearchCommand { get; set; }
         public ICommand ViewCommand { get; set; }
         public ICommand UsageCommand { get; set; }
+        public ICommand BulkImportCommand { get; set; }
+        public ICommand BulkExportCommand { get; set; }
 
         public PunchCardsViewModel()
         {
@@ -35,6 +40,8 @@ namespace POSApp.ViewModels.Vouchers
             ClearSearchCommand = new DelegateCommand(OnClearSearch);
             ViewCommand = new DelegateCommand<object>(OnView);
             UsageCommand = new DelegateCommand<object>(OnUsage);
+            BulkImportCommand = new DelegateCommand(OnBulkImport);
+            BulkExportCommand = new DelegateCommand(OnBulkExport);
             OnClearSearch();
         }
 
@@ -78,6 +85,20 @@ namespace POSApp.ViewModels.Vouchers
         {
             get { return totalPages; }
             set { totalPages = value; RaisePropertyChanged("TotalPages"); }
+        }
+
+        bool isImportResponseOpen;
+        public bool IsImportResponseOpen
+        {
+            get { return isImportResponseOpen; }
+            set { isImportResponseOpen = value; RaisePropertyChanged("IsImportResponseOpen"); }
+        }
+
+        ObservableCollection<FailedToUpload> failureData;
+        public ObservableCollection<FailedToUpload> FailureData
+        {
+            get { return failureData; }
+            set { failureData = value; RaisePropertyChanged("FailureData"); }
         }
 
         void OnClearSearch()
@@ -142,11 +163,77 @@ namespace POSApp.ViewModels.Vouchers
             view.ShowDialog();
         }
 
-        void OnUsage(object voucher)
+        void OnUsage(object punchcard)
         {
-            var view = new VoucherLedgerView(voucher as Voucher);
+            var view = new POSApp.Views.VoucherSection.PunchCardUsageView(punchcard as PunchCard);
             view.Owner = Application.Current.MainWindow;
             view.ShowDialog();
+        }
+        /// <summary>
+        /// Uploads a tab-separated file of punch cards; the rejected rows are shown in the import
+        /// panel and the list reloads when some were stored.
+        /// </summary>
+        void OnBulkImport()
+        {
+            var dlg = new Microsoft.Win32.OpenFileDialog { DefaultExt = ".tsv", Filter = "Excel files (.tsv, .csv) | *.tsv; *.csv;" };
+            if (dlg.ShowDialog() != true)
+                return;
+            byte[] fileContents = System.IO.File.ReadAllBytes(dlg.FileName);
+            IsBusy = true;
+            POSDataAccess.BulkImportPunchcard(ApplicationData.Instance.SelectedCourse.Club.ClubId, dlg.FileName, RestConfig.APIUserTokenValue, RestConfig.POSVersionValue, fileContents, xx =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    IsBusy = false;
+                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        return;
+                    }
+                    var result = xx.StatusCode == HttpStatusCode.OK ? JsonConvert.DeserializeObject<PunchcardBulkImportModel>(xx.Content) : null;
+                    if (result?.Record == null)
+                    {
+                        HandleResponseMessage("Something went wrong");
+                        return;
+                    }
+                    FailureData = new ObservableCollection<FailedToUpload>(result.Record.Failure ?? new System.Collections.Generic.List<FailedToUpload>());
+                    IsImportResponseOpen = true;
+                    if (result.Record.Success?.Count > 0)
+                        OnClearSearch();
+                }));
+            });
+        }
+
+        /// <summary>
+        /// Writes the active punch cards that match the search to an Excel sheet.
+        /// </summary>
+        void OnBulkExport()
+        {
+            POSDataAccess.SearchPunchCardsExportTask(SearchText, false, ApplicationData.Instance.SelectedCourse.Club.ClubId, null, xx =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode != HttpStatusCode.OK)
+                {
+                    HandleResponseMessage("Something went wrong");
+                    return;
+                }
+                var result = JsonConvert.DeserializeObject<PunchCardListResponseBody>(xx.Content);
+                var rows = (result.Record ?? new System.Collections.Generic.List<PunchCard>()).Select(punchcard => new
+                {
+                    Id = punchcard.Id,
+                    CardNumber = punchcard.PunchcardNumber,
+                    ExpirationDate = punchcard.ExpirationDate?.ToString("dd MMM yyyy"),
+                    CustomerName = punchcard.CustomerName,
+                    Title = punchcard.Title,
+                    Description = punchcard.Description,
+                    Total = punchcard.Total
+                }).ToList();
+                ExcelUtility.WriteDataTableToExcel(rows.ConvertToDataTable(), "Punchcards", "Punchcards", "Punchcards", null, null, false, null);
+            });
         }
     }
 }

@@ -103,8 +103,7 @@ namespace POSApp.Views.VoucherSection
         }
 
         /// <summary>
-        /// Enter copies the box text into SearchText before running the filter, since the box has
-        /// no binding to it.
+        /// Enter copies the box text into SearchText before running the filter.
         /// </summary>
         private void TxtSearch_KeyDown(object sender, KeyEventArgs e)
         {
