@@ -18,6 +18,8 @@ namespace POSApp.Views.VoucherSection
         public ArchivePunchCards()
         {
             this.InitializeComponent();
+            // The card reader opened when the view loads is closed when it unloads.
+            this.Unloaded += (s, e) => viewModel?.UnloadedCommand?.Execute(null);
             // Gives the DataUserControl base a reference to this screen's grid through
             // radgridviewBase, which is set right after InitializeComponent creates the grid.
             this.radgridviewBase = this.radgridview;

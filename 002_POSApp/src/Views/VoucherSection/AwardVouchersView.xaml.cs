@@ -33,6 +33,8 @@ namespace POSApp.Views.VoucherSection
         public AwardVouchersView()
         {
             InitializeComponent();
+            // The card reader opened when the view loads is closed when it unloads.
+            this.Unloaded += (s, e) => viewModel?.UnloadedCommand?.Execute(null);
             // The view model is created here and assigned to DataContext, so the page counters
             // below read its initial values; a later MEF import replaces it.
             viewModel = new AwardVouchersViewModel();

@@ -18,6 +18,8 @@ namespace POSApp.Views.VoucherSection
         public CreditBookHoldingAccountVouchersView()
         {
             this.InitializeComponent();
+            // The card reader opened when the view loads is closed when it unloads.
+            this.Unloaded += (s, e) => viewModel?.UnloadedCommand?.Execute(null);
                         
             // Creates the view model directly. A later MEF import through the setter replaces the
             // DataContext, while currentpage and totalpages keep the values read here.

@@ -19,6 +19,8 @@ namespace POSApp.Views.VoucherSection
         public GiftVouchersView()
         {
             InitializeComponent();
+            // The card reader opened when the view loads is closed when it unloads.
+            this.Unloaded += (s, e) => viewModel?.UnloadedCommand?.Execute(null);
             this.viewModel = new GiftVouchersViewModel();
             // Copies the view model's page counters once; later scrolling moves only the local
             // copy, so the view model's values stay the source of truth.

@@ -24,6 +24,8 @@ namespace POSApp.Views.VoucherSection
         public MembershipApplicationVouchersView()
         {
             InitializeComponent();
+            // The card reader opened when the view loads is closed when it unloads.
+            this.Unloaded += (s, e) => viewModel?.UnloadedCommand?.Execute(null);
             
             viewModel = new MembershipApplicationVouchersViewModel();
             
