@@ -133,5 +133,102 @@ namespace POSApp.Views
             (this.DataContext as RegisterOtherSubMenuViewModel).InitiateClubPunchCardCommand.Execute((sender as FrameworkElement).Tag);
         }
 
+        private void CashPayouts_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.CashpayoutsPopupView { Owner = Application.Current.MainWindow }.ShowDialog();
+        }
+
+        /// <summary>
+        /// The new item reaches the register's menus the way an edited one does.
+        /// </summary>
+        private void addInventory_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.Settings.AddInventoryItemPopup(EventAggregator) { Owner = Application.Current.MainWindow }.ShowDialog();
+            EventAggregator.GetEvent<POSApp.Events.EventMenuItemUpdated>().Publish(true);
+        }
+
+        /// <summary>
+        /// Adds a tip to the selected order; its totals are refreshed after OK.
+        /// </summary>
+        private void AddTip_Click(object sender, RoutedEventArgs e)
+        {
+            var orderViewModel = ApplicationData.Instance.OrderViewModel;
+            if (orderViewModel?.POSOrder == null)
+                return;
+            var popup = new POSApp.DialogWindows.AddTipPopup(orderViewModel.POSOrder, ApplicationData.Instance.SelectedPOSOrderIndex, null, false) { Owner = Application.Current.MainWindow };
+            popup.ShowDialog();
+            if (popup.viewModel.Issuccess)
+                orderViewModel.RefreshSelectedOrder();
+        }
+
+        private void btnDayendclosing_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.DayEndClosingPopupView { Owner = Application.Current.MainWindow }.ShowDialog();
+        }
+
+        private void GiftvoucherCheck_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.CheckGiftVoucherBalancePopupView { Owner = Application.Current.MainWindow }.ShowDialog();
+        }
+
+        /// <summary>
+        /// The employee on the register: the PIN-lock user when the screen is locked, else the
+        /// signed-in user.
+        /// </summary>
+        private POSApp.Data.DataModels.Settings.CourseUser CurrentEmployee()
+        {
+            var user = ApplicationData.Instance.LockScreenUser ?? ApplicationData.Instance.CurrentUser;
+            return ApplicationData.Instance.CourseUserList?.FirstOrDefault(u => u.ID.ToString() == user?.Id);
+        }
+
+        private void ShareTipsTool_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.TipsSharingPopupView(CurrentEmployee(), EventAggregator) { Owner = Application.Current.MainWindow }.ShowDialog();
+        }
+
+        private void TransferTabs_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.TransferTabsPopupView(CurrentEmployee()).ShowDialog();
+        }
+
+        /// <summary>
+        /// A deposit taken on a gift voucher goes onto the selected order.
+        /// </summary>
+        private void RechargeGiftvoucher_Click(object sender, RoutedEventArgs e)
+        {
+            var popup = new POSApp.DialogWindows.VoucherDepositPopup(null) { Owner = Application.Current.MainWindow };
+            popup.ShowDialog();
+            if (popup.Result == CreditVoucherPopup.Ok)
+                ApplicationData.Instance.OrderViewModel.AddVoucherDepositToOrder(popup.vm.VoucherDepositObj, null);
+        }
+
+        private void Customer_Lookup_Click(object sender, RoutedEventArgs e)
+        {
+            ServiceLocator.GetInstance<TopMenuViewModel>().MenuSelectetionCommand.Execute("Views.CustomerView");
+        }
+
+        /// <summary>
+        /// The terminal location's floor plan, kept in ApplicationData where the table dialog and
+        /// the plan's tables read it.
+        /// </summary>
+        private void Floorplan_Click(object sender, RoutedEventArgs e)
+        {
+            var floorPlan = new RegisterFloorPlanView(ApplicationData.Instance.TerminalLocationId.GetValueOrDefault(), null, viewModel);
+            ApplicationData.Instance.RegisterFloorPlanView = floorPlan;
+            var window = new Window { Content = floorPlan, Owner = Application.Current.MainWindow, Width = 900, Height = 650, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            window.ShowDialog();
+            window.Content = null;
+        }
+
+        private void CreditBookDistributionBtn_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.DialogWindows.CreditBookDistributionWindow(new Voucher(), EventAggregator) { Owner = Application.Current.MainWindow }.ShowDialog();
+        }
+
+        private void CreditBookHoldingAccountVoucher_Click(object sender, RoutedEventArgs e)
+        {
+            ServiceLocator.GetInstance<POSApp.ViewModels.Vouchers.CreditBookHoldingAccountVouchersViewModel>().AddHoldingAccountCommand.Execute(null);
+        }
+
     }
 }
