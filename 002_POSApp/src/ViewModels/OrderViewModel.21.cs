@@ -122,9 +122,12 @@ namespace POSApp.ViewModels
                 reopenOrdersPopupView2.CloseWindow();
             }
 
-            // This call is not awaited, so the method carries on and the popup is already closed
-            // while seats load.
-            GetReopenSeatOrders(remoteReopenSeatOrders);
+            // The seat orders come back under the reopened table order.
+            foreach (var seatOrder in await GetReopenSeatOrders(remoteReopenSeatOrders))
+            {
+                seatOrder.PrimaryOrderId = reOpenedPosOrder.ID;
+                ApplicationData.Instance.AddOrder(seatOrder);
+            }
 
             // Under PIN lock the reopened order is reassigned to the employee who unlocked the
             // screen.
