@@ -145,5 +145,43 @@ namespace POSApp.Tests
             Assert.True(preAuth.IsSignatureApplicable());
             Assert.False(preAuth.IsTipApplicable());
         }
+
+        /// <summary>
+        /// The payout form's view model reads ApplicationData, which does not load under Mono, so
+        /// this sends the body it builds through its POSDataAccess call.
+        /// </summary>
+        [Fact]
+        public void ACashPayoutPostsItsRecipientAmountNoteAndTypeUnderTheirNames()
+        {
+            var payout = new CashPayout { TerminalId = 3, ClubId = 11, CourseId = 7, RecipientFirstName = "Ann", RecipientLastName = "Lee", Amount = 25.50m, Notes = "float", SelectedType = "Vendor" };
+            using (var api = new LocalApi("{\"Status\":1}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.AddCashPayOut(payout, done));
+
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.AddCashPayout, api.Path);
+                Assert.Equal(3, (int)body["TerminalId"]);
+                Assert.Equal(11, (long)body["ClubId"]);
+                Assert.Equal(7, (long)body["CourseId"]);
+                Assert.Equal("Ann", (string)body["RecipientFirstName"]);
+                Assert.Equal("Lee", (string)body["RecipientLastName"]);
+                Assert.Equal(25.50m, (decimal)body["Amount"]);
+                Assert.Equal("float", (string)body["Notes"]);
+                Assert.Equal("Vendor", (string)body["SelectedType"]);
+                Assert.Equal(1, JsonConvert.DeserializeObject<CashPayoutResBody>(response.Content).Status);
+            }
+        }
+
+        [Fact]
+        public void AGolferInTheGroupCheckInTakesOnePriceBandAtATime()
+        {
+            var golfer = new MultiBookingPlayers { IsFirstPriceBandChecked = true };
+            golfer.IsThirdPriceBandChecked = true;
+            Assert.False(golfer.IsFirstPriceBandChecked);
+            Assert.True(golfer.IsThirdPriceBandChecked);
+            golfer.IsThirdPriceBandChecked = false;
+            Assert.False(golfer.IsFirstPriceBandChecked || golfer.IsSecondPriceBandChecked || golfer.IsThirdPriceBandChecked || golfer.IsFourthPriceBandChecked);
+        }
     }
 }

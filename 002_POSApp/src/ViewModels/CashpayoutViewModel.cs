@@ -123,8 +123,8 @@ namespace POSApp.ViewModels
             IsEnabled = false;
             // The request carries the terminal, club and course ids from ApplicationData, then the
             // form fields. The payout type comes from SelectedType, not from Cashpayout.
-            POSDataAccess.AddCashPayOut((ApplicationData.Instance.TerminalId, ApplicationData.Instance.SelectedCourse.Club.ClubId,ApplicationData.Instance.SelectedCourse.ID,
-                Cashpayout.RecipientFirstName,Cashpayout.RecipientLastName,Cashpayout.Amount,Cashpayout.Notes,SelectedType),
+            POSDataAccess.AddCashPayOut(new CashPayout { TerminalId = ApplicationData.Instance.TerminalId, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, CourseId = ApplicationData.Instance.SelectedCourse.ID,
+                RecipientFirstName = Cashpayout.RecipientFirstName, RecipientLastName = Cashpayout.RecipientLastName, Amount = Cashpayout.Amount, Notes = Cashpayout.Notes, SelectedType = SelectedType },
                 xx =>
             {
                 if (xx.StatusCode==HttpStatusCode.Unauthorized)
