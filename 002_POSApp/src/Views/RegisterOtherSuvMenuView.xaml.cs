@@ -202,9 +202,16 @@ namespace POSApp.Views
                 ApplicationData.Instance.OrderViewModel.AddVoucherDepositToOrder(popup.vm.VoucherDepositObj, null);
         }
 
+        /// <summary>
+        /// Goes to the Customers section through the top menu, when the user's role shows it there.
+        /// </summary>
         private void Customer_Lookup_Click(object sender, RoutedEventArgs e)
         {
-            ServiceLocator.GetInstance<TopMenuViewModel>().MenuSelectetionCommand.Execute("Views.CustomerView");
+            var topMenu = ServiceLocator.GetInstance<TopMenuView>().viewModel;
+            if (topMenu.IsCRM != Visibility.Visible)
+                return;
+            topMenu.IsCrm = true;
+            topMenu.MenuSelectetionCommand.Execute("Views.CRMView");
         }
 
         /// <summary>
