@@ -151,5 +151,30 @@ namespace POSApp.Tests
                 Assert.Equal("Ann Lee", golfer.FullName);
             }
         }
+
+        [Fact]
+        public void AnOpenedGolfOutingIsAskedForByIdAndItsReplyCarriesTheFieldsTheSaveSendsBack()
+        {
+            string reply = "{\"Status\":1,\"Record\":{\"Event\":{\"ID\":44,\"Title\":\"Member Scramble\",\"Status\":\"Tentative\",\"ConfirmationStatus\":\"Confirmed\","
+                + "\"StartDate\":\"2026-07-04T00:00:00\",\"StartTime\":\"08:00:00\",\"Customers\":[{\"ID\":9,\"Name\":\"Bo Ray\",\"Sequence\":2},{\"ID\":7,\"Name\":\"Ann Lee\",\"Sequence\":1}],"
+                + "\"EventBanquetProfile\":{\"PreliminaryGuestCount\":40,\"DepositedAmount\":300.0}}}}";
+            using (var api = new LocalApi(reply))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetGolfOutingGolfersDetailData(44, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.GetGolfOutingGolfersDetailData, api.Path);
+                Assert.Equal("44", api.Query["id"]);
+                BanquetEvent outing = JsonConvert.DeserializeObject<GolfOutingEditResponseBody>(response.Content).Record.Event;
+                Assert.Equal("Member Scramble", outing.Title);
+                Assert.Equal("Tentative", outing.Status);
+                Assert.Equal("Confirmed", outing.ConfirmationStatus);
+                Assert.Equal(new DateTime(2026, 7, 4), outing.StartDate);
+                Assert.Equal(new TimeSpan(8, 0, 0), outing.StartTime);
+                Assert.Equal("Ann Lee", outing.Customers.Find(c => c.Sequence == 1).Name);
+                Assert.Equal(40, outing.EventBanquetProfile.PreliminaryGuestCount);
+                Assert.Equal(300m, outing.EventBanquetProfile.DepositedAmount);
+            }
+        }
     }
 }

@@ -954,8 +954,85 @@ namespace POSApp.ViewModels.EventManager
             {
                 this.OnImportsSatisfied();
             }
+            CustomerList = new ObservableCollection<GF_Customer>();
             InitCommand();
             LoadGolfOutingGolfersDetail();
+            LoadOnEdit(Eventobj);
+            GolfOutingEventTitle = "EDIT GOLF OUTING EVENT";
+        }
+
+        /// <summary>
+        /// Fills the event fields (title, dates, times, type, statuses, venue, gratuity, guest block
+        /// and the two contacts) from the stored event, so that saving the details sends them back.
+        /// The contact with Sequence 1 fills contact 1; any other fills contact 2.
+        /// </summary>
+        private void LoadOnEdit(BanquetEvent eventObj)
+        {
+            POSDataAccess.GetGolfOutingGolfersDetailData(eventObj.ID, (responseOnEdit) =>
+            {
+                if (responseOnEdit.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (responseOnEdit.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        GolfOutingEditResponseBody GE = JsonConvert.DeserializeObject<GolfOutingEditResponseBody>(responseOnEdit.Content);
+                        GolfEvent = GE.Record.Event;
+                        EditCustomerList = new ObservableCollection<GF_Customer>(GolfEvent.Customers);
+                        EditBanquetProfile = GolfEvent.EventBanquetProfile;
+                        EventTitle = GolfEvent.Title;
+                        EventStartDate = GolfEvent.StartDate;
+                        EventEndDate = GolfEvent.EndDate;
+                        EventStartTime = GolfEvent.StartTime;
+                        EventEndTime = GolfEvent.EndTime;
+                        EventType = GolfEvent.Type;
+                        EventStatus = GolfEvent.Status;
+                        ConfirmationStatus = GolfEvent.ConfirmationStatus;
+                        EventVenue = GolfEvent.Venue;
+                        Gratuity = GolfEvent.Gratuity;
+                        TaxExempt = GolfEvent.IsTaxExempt;
+                        BEO = GolfEvent.BEO;
+                        if (EditBanquetProfile != null)
+                        {
+                            PreliminaryGuestCount = EditBanquetProfile.PreliminaryGuestCount;
+                            FinalGuestCount = EditBanquetProfile.FinalGuestCount;
+                            GuestCountVerified = EditBanquetProfile.GuestCountVerified;
+                            DepositedAmount = EditBanquetProfile.DepositedAmount;
+                            BalanceAmount = EditBanquetProfile.BalanceAmount;
+                            AccountManager = EditBanquetProfile.AccountManager;
+                        }
+                        foreach (var item in EditCustomerList)
+                        {
+                            if (EditCustomer1 == null && item.Sequence.GetValueOrDefault() == 1)
+                            {
+                                EditCustomer1 = item;
+                                CustomerId1 = Convert.ToInt64(item.ID);
+                                CustomerName1 = item.Name;
+                                Address1 = item.Address;
+                                Email1 = item.Email;
+                                MobileNo1 = item.MobileNo;
+                                Sequence1 = item.Sequence;
+                            }
+                            else
+                            {
+                                EditCustomer2 = item;
+                                CustomerId2 = Convert.ToInt64(item.ID);
+                                CustomerName2 = item.Name;
+                                Address2 = item.Address;
+                                Email2 = item.Email;
+                                MobileNo2 = item.MobileNo;
+                                Sequence2 = item.Sequence;
+                            }
+                        }
+                        IsBusy = false;
+                    }), new object[0]);
+                    return;
+                }
+                MessageBox.Show("Something went wrong");
+            });
         }
 
         /// <summary>
@@ -1313,7 +1390,7 @@ namespace POSApp.ViewModels.EventManager
                 EventEndTime = EventEndTime,
                 EventType = EventType,
                 EventStatus = EventStatus,
-                ConfirmationStatus = confirmationstatus,
+                ConfirmationStatus = ConfirmationStatus,
                 EventVenue = EventVenue,
                 Gratuity = Gratuity,
 
@@ -1739,8 +1816,6 @@ namespace POSApp.ViewModels.EventManager
             get { return eventStatus; }
             set { eventStatus = value; RaisePropertyChanged("EventStatus"); }
         }
-
-        private string confirmationstatus;
 
         public decimal? Gratuity
         {
