@@ -1399,8 +1399,8 @@ namespace POSApp.ViewModels.EventManager
                 BEO = BEO
             }, xx =>
             {
-                // The busy flag is cleared only on OK, and the response is handled on the callback
-                // thread without the Dispatcher.
+                // The busy flag is cleared only on OK. The listeners reload views, so they are
+                // raised on the UI thread.
                 if (xx.StatusCode == HttpStatusCode.OK)
                 {
                     IsBusy = false;
@@ -1418,7 +1418,7 @@ namespace POSApp.ViewModels.EventManager
                     // attached.
                     if (logCode == 1 && AfterEdit != null)
                     {
-                        AfterEdit(null, null);
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => AfterEdit(null, null)));
                     }
                 }
                 else
