@@ -323,6 +323,16 @@ namespace POSApp.ViewModels
                     PayByCustomerWallet();
                     return paySuccess;
                 case PaymentDialogResult.CustomPaymentType:
+                    // The custom type tied to the TSW integration is charged to a guest room.
+                    if (ApplicationData.Instance.TswIntegration?.Count > 0 && ApplicationData.Instance.TswIntegration[0].CustomPaymentTypeId == paymentModeWindow.SelectedCustomPaymentType?.Id)
+                    {
+                        tSWPaymentOption = new TSWPaymentOption { Owner = Application.Current.MainWindow };
+                        tSWPaymentOption.ButtonOk.Click += (sender, e) => new DataAccessHelper.OrderDataAccess().CreateOrder(Order, orderResponse =>
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() => PlaceOrderWithTswPay(Order, (TSWPaymentOptionViewModel)tSWPaymentOption.DataContext, orderResponse, paymentModeWindow, AlreadyAppliedPayments))));
+                        tSWPaymentOption.ButtonClose.Click += TswPaymentOption_Cancelled;
+                        tSWPaymentOption.ShowDialog();
+                        return paySuccess;
+                    }
                     var customPaymentModeWindow = new CustomPaymentModeWindow(paymentModeWindow.SelectedCustomPaymentType, registerTabNumber, POSOrder) { Owner = Application.Current.MainWindow };
                     customPaymentModeWindow.ButtonOk.Click += (sender, e) => PlaceOrderWithCustomPay(Order, customPaymentModeWindow, paymentModeWindow, AlreadyAppliedPayments);
                     customPaymentModeWindow.ShowDialog();
