@@ -1,6 +1,8 @@
 using POSApp.Data.DataModels;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
+using System.Linq;
 
 namespace POSApp.ViewModels
 {
@@ -39,8 +41,21 @@ namespace POSApp.ViewModels
             set { issuccess = value; RaisePropertyChanged("Issuccess"); }
         }
 
+        /// <summary>
+        /// The suggestion buttons: the terminal location's tip percentages, highest first (e.g.
+        /// "15%"), then Custom and No Tip.
+        /// </summary>
+        public List<string> TipSuggestions { get; } = new List<string>();
+
         public AddTipPopupViewModel(POSOrder order, int? registerNumber, Tip tip, bool isEditingExistingTip)
         {
+            var suggestions = ApplicationData.Instance.CurrentTerminal?.TerminalLocation?.TipSuggestions;
+            if (suggestions != null)
+            {
+                TipSuggestions.AddRange(suggestions.Where(x => x.TipPercentage > 0).OrderByDescending(x => x.TipPercentage).Select(x => x.TipPercentage + "%"));
+            }
+            TipSuggestions.Add("Custom");
+            TipSuggestions.Add("No Tip");
             this.POSOrder = order;
             this.RegisterNumber = registerNumber;
             this.tip = tip;
