@@ -280,6 +280,28 @@ namespace POSApp.Tests
         }
 
         [Fact]
+        public void TheRoomPaymentLooksTheRoomUpByNumberForTheClubAndReadsTheGuestsFoliosFromTheAnswer()
+        {
+            string answer = "{\"Status\":1,\"Record\":{\"totalRecordCount\":1,\"result\":[{\"lastName\":\"Doe\",\"roomNumber\":\"214\",\"references\":{\"ReservationID\":55,\"RoomFolio\":66,\"IncidentalsFolio\":77}}]}}";
+            using (var api = new LocalApi(answer))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.Search("214", string.Empty, 7, 1, 50, done));
+                TswRoomResponseData data = JsonConvert.DeserializeObject<TswRoomResponseData>(response.Content);
+                TswRoomResponse rooms = JsonConvert.DeserializeObject<TswRoomResponse>(data.Record.ToString());
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.Search, api.Path);
+                Assert.Equal("214", api.Query["searchRoomNO"]);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("50", api.Query["pageSize"]);
+                Assert.Equal(1, data.Status);
+                Assert.Equal("Doe", rooms.result[0].lastName);
+                Assert.Equal(66, rooms.result[0].references.RoomFolio);
+                Assert.Equal(77, rooms.result[0].references.IncidentalsFolio);
+            }
+        }
+
+        [Fact]
         public void AVoucherIsCheckedAgainstTheChargeAndOneThatFallsShortComesBackUnavailableWithItsBalance()
         {
             string answer = "{\"Status\":1,\"Message\":\"Voucher balance insufficient\",\"Record\":{\"Availabilty\":false,\"VoucherBalance\":5.00}}";
