@@ -33,6 +33,9 @@ namespace POSApp.ViewModels.Report
         public ICommand ViewLoadedCommand { get; set; }
         public ICommand FilterCommand { get; set; }
         public ICommand OpenIndividualEmpoyeeTimeLogCommand { get; set; }
+        public ICommand WeekViewCommand { get; set; }
+        public ICommand ClearSearchCommand { get; set; }
+        public ICommand NextPageCommand { get; set; }
 
         public DateTime FromDate
         {
@@ -105,6 +108,9 @@ namespace POSApp.ViewModels.Report
             ViewLoadedCommand = new DelegateCommand(OnFilter);
             FilterCommand = new DelegateCommand(OnFilter);
             OpenIndividualEmpoyeeTimeLogCommand = new DelegateCommand<ClockTabReport>(OpenIndividualEmpoyeeTimeLog);
+            WeekViewCommand = new DelegateCommand(() => { FromDate = DateTime.Today.AddDays(-6); ToDate = DateTime.Today; OnFilter(); });
+            ClearSearchCommand = new DelegateCommand(() => { FromDate = DateTime.Today; ToDate = DateTime.Today; OnFilter(); });
+            NextPageCommand = new DelegateCommand(() => { if (CurrentPage < TotalPages) GetNextPage(); });
         }
 
         private void OnFilter()

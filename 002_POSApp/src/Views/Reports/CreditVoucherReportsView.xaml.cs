@@ -36,6 +36,7 @@ namespace POSApp.Views.Reports
             this.viewModel = new CreditVoucherReportsViewModel();
             currentpage = this.viewModel.CurrentPage;
             totalpages = this.viewModel.TotalPages;
+            this.Unloaded += (s, e) => viewModel?.UnloadedCommand?.Execute(null);
         }
 
         private void EditVoucherBtn_Click(object sender, RoutedEventArgs e)
