@@ -43,6 +43,32 @@ namespace POSApp.Tests
         }
 
         [Fact]
+        public void AnEmployeesTipOrdersArePostedForTheirClubDatesAndPageAndReadTheirTips()
+        {
+            RestConfig.APIUserTokenValue = "tok-r";
+            var request = new TipOrderRequestBody { ClubId = 7, AdminUserId = 15, StartDate = new System.DateTime(2026, 12, 7), EndDate = new System.DateTime(2026, 12, 13), PageSize = 50, Page = 2 };
+            using (var api = new LocalApi("{\"Status\":1,\"TotalPages\":2,\"Record\":{\"Orders\":[{\"ID\":88,\"Tip\":4.5,\"GrandTotal\":30.0,\"EmployeeName\":\"Pat\"}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetTipOrderData(request, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.GetTipOrderData, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(7, (long)body["ClubId"]);
+                Assert.Equal(15, (long)body["AdminUserId"]);
+                Assert.Equal(new System.DateTime(2026, 12, 7), (System.DateTime)body["StartDate"]);
+                Assert.Equal(2, (int)body["Page"]);
+                Assert.Equal("tok-r", api.Headers[RestConfig.APIUserTokenKey]);
+                TipOrderResponseBody result = JsonConvert.DeserializeObject<TipOrderResponseBody>(response.Content);
+                Assert.Equal(2, result.TotalPages);
+                TipOrders row = Assert.Single(result.Record.Orders);
+                Assert.Equal(88, row.ID);
+                Assert.Equal(4.5m, row.Tip);
+                Assert.Equal("Pat", row.EmployeeName);
+            }
+        }
+
+        [Fact]
         public void TheJournalEntrySetupListAsksForTheClubsTypeSearchAndPageAndReadsItsRows()
         {
             using (var api = new LocalApi("{\"Status\":1,\"TotalPages\":3,\"Record\":{\"JournalEntryList\":[{\"ID\":12,\"EntityID\":4,\"EntityName\":\"Pro Shop\",\"EntityType\":\"SubDepartment\",\"DebitChartofAccountID\":null,\"CreditChartofAccountID\":301,\"CreditAccountName\":\"4000 Sales\",\"UseItemCost\":true}]}}"))
