@@ -241,7 +241,7 @@ namespace POSApp.ViewModels
         /// Merges a server-returned group booking and its slots into the cached bookings for the
         /// day, then refreshes the schedule views.
         /// </summary>
-        private void AddUpdateTeeGroupBooking(TeeGroupBookingResponseRecord teeGroupBookingResponseRecord)
+        public void AddUpdateTeeGroupBooking(TeeGroupBookingResponseRecord teeGroupBookingResponseRecord)
         {
             // Nothing is merged until the day's bookings have loaded; the screen refresh below
             // still runs either way.

@@ -173,6 +173,7 @@ namespace POSApp.ViewModels
                 double teeGroupCount = (SelectedEndTime - SelectedStartTime).TotalMinutes / TeeTimeInterval.Interval.Value;
                 NumberOfGolflers = Convert.ToInt32(Math.Ceiling(teeGroupCount)) * ApplicationData.Instance.TeeSheetSettings.MaxNumber;
                 IsTeeGroupBookingPopupForEdit = false;
+                LoadGroupPricing(null);
                 IsBookMultipleSlotsOpen = true;
             });
         }
@@ -197,8 +198,49 @@ namespace POSApp.ViewModels
                 SelectedTeeGroupBookingHole = TeesheetResourcesList.FirstOrDefault(s => s.ToLower() == (ApplicationData.Instance.TeeSheetResource.FirstOrDefault(r => r.Key.ToLower() == slots[0].HoleGroup?.ToLower()).Value ?? slots[0].HoleGroup)?.ToLower());
                 NumberOfGolflers = booking.Players;
                 IsTeeGroupBookingPopupForEdit = true;
+                LoadGroupPricing(booking);
                 IsBookMultipleSlotsOpen = true;
             });
+        }
+
+        /// <summary>
+        /// Sets the four group pricing options of the dialog from the booking (empty ones for a new
+        /// booking) and loads the group price plans of the dialog's times into its price lists,
+        /// choosing the plan of each priced option.
+        /// </summary>
+        private async void LoadGroupPricing(TeeGroupBooking booking)
+        {
+            DefaultSelectedTeeGroupBookingPricingOption1 = GroupPricingOption(booking, 1);
+            OptionalSelectedTeeGroupBookingPricingOption2 = GroupPricingOption(booking, 2);
+            DefaultSelectedTeeGroupBookingPricingOption3 = GroupPricingOption(booking, 3);
+            OptionalSelectedTeeGroupBookingPricingOption4 = GroupPricingOption(booking, 4);
+            SelectGroup1PricePlan = SelectGroup2PricePlan = SelectGroup3PricePlan = SelectGroup4PricePlan = null;
+            await TeeGroupBookingPricePlans(Group2PricePlan, booking?.Holes ?? NoOfHolesSelected, SelectedStartTime, SelectedEndTime, SelectedDate, null, null, booking?.ID);
+            CommanGroupPricePlanListToBindAllDropDown = Group2PricePlan;
+            SelectGroup1PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == DefaultSelectedTeeGroupBookingPricingOption1.RackRateId);
+            SelectGroup2PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == OptionalSelectedTeeGroupBookingPricingOption2.RackRateId);
+            SelectGroup3PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == DefaultSelectedTeeGroupBookingPricingOption3.RackRateId);
+            SelectGroup4PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == OptionalSelectedTeeGroupBookingPricingOption4.RackRateId);
+        }
+
+        /// <summary>
+        /// A copy of the booking's priced option of the group, or an empty one with DefaultPrice
+        /// false, as the group check-in sets them up.
+        /// </summary>
+        private static TeeGroupBookingPricingOption GroupPricingOption(TeeGroupBooking booking, int groupId)
+        {
+            var item = booking?.TeeGroupBookingPricingOptions?.LastOrDefault(o => o.GroupId == groupId && o.Price != null);
+            return item == null ? new TeeGroupBookingPricingOption { DefaultPrice = false, GroupId = groupId } : new TeeGroupBookingPricingOption
+            {
+                ID = item.ID,
+                Price = item.Price,
+                DefaultPrice = item.DefaultPrice,
+                TeeGroupBookingId = item.TeeGroupBookingId,
+                IncludesCart = item.IncludesCart,
+                RackRateId = item.RackRateId,
+                GroupId = item.GroupId,
+                CourseFoodItemId = item.CourseFoodItemId
+            };
         }
 
         /// <summary>

@@ -319,7 +319,7 @@ namespace POSApp.ViewModels
         /// replaces the matching entries if it already exists. Then it refreshes the counts,
         /// appointments and filtered view.
         /// </summary>
-        private void AddUpdateTeeGroupBooking(TeeGroupBookingResponseRecord teeGroupBookingResponseRecord)
+        public void AddUpdateTeeGroupBooking(TeeGroupBookingResponseRecord teeGroupBookingResponseRecord)
         {
             // When there is no cached day data, the merge is skipped but the views are still
             // refreshed.

@@ -194,12 +194,24 @@ namespace POSApp.Views
         {
             if (this.viewModel.SelectGroup1PricePlan != null)
                 this.viewModel.Price1 = this.viewModel.SelectGroup1PricePlan.Price;
+            this.viewModel.SelectedGroup1PricePlanCommand.Execute(this.viewModel.SelectGroup1PricePlan);
         }
 
         private void RadComboBox_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
             if (this.viewModel.SelectGroup2PricePlan != null)
                 this.viewModel.Price2 = this.viewModel.SelectGroup2PricePlan.Price;
+            this.viewModel.SelectedGroup2PricePlanCommand.Execute(this.viewModel.SelectGroup2PricePlan);
+        }
+
+        private void RadComboBox_SelectionChanged_2(object sender, SelectionChangedEventArgs e)
+        {
+            this.viewModel.SelectedGroup3PricePlanCommand.Execute(this.viewModel.SelectGroup3PricePlan);
+        }
+
+        private void RadComboBox_SelectionChanged_3(object sender, SelectionChangedEventArgs e)
+        {
+            this.viewModel.SelectedGroup4PricePlanCommand.Execute(this.viewModel.SelectGroup4PricePlan);
         }
 
         private void Front_ShotGunBooking_MenuItem_Click(object sender, RadRoutedEventArgs e)

@@ -71,6 +71,7 @@ namespace POSApp.Views
             viewModel.UpdateRateDataEvent += UpdateRateData;
             viewModel.HideUnhideRateMapEvent += HideUnhideRateMap;
             viewModel.LoadComplete += ReserveTeeView_LoadComplete;
+            PusherHandler.Instance.TeeGroupBookingUpdateRecieved += viewModel.AddUpdateTeeGroupBooking;
         }
 
         private void ReserveTeeView_LoadComplete()

@@ -48,6 +48,7 @@ namespace POSApp.Views
         {
             viewModel.LoadEvent += StarterLoadData;
             viewModel.UpdateDataEvent += StarterUpdateData;
+            PusherHandler.Instance.TeeGroupBookingUpdateRecieved += viewModel.AddUpdateTeeGroupBooking;
         }
 
         #region Handlers of the starter sheet
