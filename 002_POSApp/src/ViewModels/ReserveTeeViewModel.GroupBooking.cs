@@ -205,22 +205,32 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Sets the four group pricing options of the dialog from the booking (empty ones for a new
-        /// booking) and loads the group price plans of the dialog's times into its price lists,
-        /// choosing the plan of each priced option.
+        /// booking) and loads the group price plans of its holes.
         /// </summary>
-        private async void LoadGroupPricing(TeeGroupBooking booking)
+        private void LoadGroupPricing(TeeGroupBooking booking)
         {
+            SelectGroup1PricePlan = SelectGroup2PricePlan = SelectGroup3PricePlan = SelectGroup4PricePlan = null;
             DefaultSelectedTeeGroupBookingPricingOption1 = GroupPricingOption(booking, 1);
             OptionalSelectedTeeGroupBookingPricingOption2 = GroupPricingOption(booking, 2);
             DefaultSelectedTeeGroupBookingPricingOption3 = GroupPricingOption(booking, 3);
             OptionalSelectedTeeGroupBookingPricingOption4 = GroupPricingOption(booking, 4);
+            LoadGroupPricePlans(booking?.Holes ?? NoOfHolesSelected);
+        }
+
+        /// <summary>
+        /// Loads the group price plans of the dialog's times and holes into its price lists,
+        /// choosing the plan of each priced option.
+        /// </summary>
+        private async void LoadGroupPricePlans(int? holes)
+        {
             SelectGroup1PricePlan = SelectGroup2PricePlan = SelectGroup3PricePlan = SelectGroup4PricePlan = null;
-            await TeeGroupBookingPricePlans(Group2PricePlan, booking?.Holes ?? NoOfHolesSelected, SelectedStartTime, SelectedEndTime, SelectedDate, null, null, booking?.ID);
+            await TeeGroupBookingPricePlans(Group2PricePlan, holes, SelectedStartTime, SelectedEndTime, SelectedDate, null, null, TeeGroupBookingId == 0 ? (long?)null : TeeGroupBookingId);
             CommanGroupPricePlanListToBindAllDropDown = Group2PricePlan;
-            SelectGroup1PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == DefaultSelectedTeeGroupBookingPricingOption1.RackRateId);
-            SelectGroup2PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == OptionalSelectedTeeGroupBookingPricingOption2.RackRateId);
-            SelectGroup3PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == DefaultSelectedTeeGroupBookingPricingOption3.RackRateId);
-            SelectGroup4PricePlan = Group2PricePlan?.FirstOrDefault(p => p.RuleId == OptionalSelectedTeeGroupBookingPricingOption4.RackRateId);
+            Func<TeeGroupBookingPricingOption, PriceInfo> planOf = option => option.RackRateId == null ? null : Group2PricePlan?.FirstOrDefault(p => p.RuleId == option.RackRateId);
+            SelectGroup1PricePlan = planOf(DefaultSelectedTeeGroupBookingPricingOption1);
+            SelectGroup2PricePlan = planOf(OptionalSelectedTeeGroupBookingPricingOption2);
+            SelectGroup3PricePlan = planOf(DefaultSelectedTeeGroupBookingPricingOption3);
+            SelectGroup4PricePlan = planOf(OptionalSelectedTeeGroupBookingPricingOption4);
         }
 
         /// <summary>

@@ -2051,8 +2051,8 @@ namespace POSApp.ViewModels
             RefreshRateMapCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(GetRateMap);
             IsShotGun9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
             IsShotGun18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
-            Is9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
-            Is18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(ShotGunHolesChecked);
+            Is9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(GroupHolesChecked);
+            Is18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(GroupHolesChecked);
             BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
         }
 
@@ -2065,6 +2065,15 @@ namespace POSApp.ViewModels
             NoOfHolesSelected = Convert.ToInt32(holes);
             Is9hole = NoOfHolesSelected == 9;
             Is18hole = NoOfHolesSelected == 18;
+        }
+
+        /// <summary>
+        /// The group reservation's hole count, whose price plans the group prices are chosen from.
+        /// </summary>
+        private void GroupHolesChecked(object holes)
+        {
+            ShotGunHolesChecked(holes);
+            LoadGroupPricePlans(NoOfHolesSelected);
         }
     }
 }
