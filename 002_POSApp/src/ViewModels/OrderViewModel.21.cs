@@ -122,18 +122,25 @@ namespace POSApp.ViewModels
                 reopenOrdersPopupView2.CloseWindow();
             }
 
-            // The seat orders come back under the reopened table order.
-            foreach (var seatOrder in await GetReopenSeatOrders(remoteReopenSeatOrders))
-            {
-                seatOrder.PrimaryOrderId = reOpenedPosOrder.ID;
-                ApplicationData.Instance.AddOrder(seatOrder);
-            }
+            await AddReopenedSeatOrders(reOpenedPosOrder);
 
             // Under PIN lock the reopened order is reassigned to the employee who unlocked the
             // screen.
             if (ApplicationData.Instance.CurrentTerminal.LockScreen == true && ApplicationData.Instance.LockScreenUser != null)
             {
                 POSViewModel.Instance.EditOrderEmployee(reOpenedPosOrder, ApplicationData.Instance.CourseUserList?.FirstOrDefault(u => u.ID.ToString() == ApplicationData.Instance.LockScreenUser.Id));
+            }
+        }
+
+        /// <summary>
+        /// The seat orders come back under the reopened table order.
+        /// </summary>
+        private async Task AddReopenedSeatOrders(POSOrder reOpenedPosOrder)
+        {
+            foreach (var seatOrder in await GetReopenSeatOrders(remoteReopenSeatOrders))
+            {
+                seatOrder.PrimaryOrderId = reOpenedPosOrder.ID;
+                ApplicationData.Instance.AddOrder(seatOrder);
             }
         }
 

@@ -295,6 +295,7 @@ namespace POSApp.ViewModels
 				SellingPrice = line.Amount,
 				DiscountAmount = line.DiscountAmount,
 				TaxAmount = line.TaxAmount,
+				TaxGroup = FindCourseMenuItem(line.MenuItem?.ID ?? 0)?.TaxGroup,
 				ServiceCharge = line.ServiceCharge,
 				LoyaltyPoint = line.LoyaltyPoint,
 				SelectedOptions = new System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.MenuOption>(line.SelectedOptions ?? new List<POSApp.Data.DataModels.MenuOption>())

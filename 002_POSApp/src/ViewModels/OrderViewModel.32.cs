@@ -387,11 +387,7 @@ namespace POSApp.ViewModels
         public async Task<GenericReturnResult> CreateNewOrderWithoutAdding2(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers = null, string tabName = null, string tableNumber = null, bool isQuickTab = false)
         {
             var result = new GenericReturnResult();
-            var order = POSViewModel.CreateNewOrder(customer);
-            order.CourseID = ApplicationData.Instance.SelectedCourse.ID;
-            order.OrderCourseUsers = orderCourseUsers != null ? new List<OrderCourseUser>(orderCourseUsers) : new List<OrderCourseUser>();
-            order.TabName = tabName;
-            order.TableNumber = tableNumber;
+            var order = await CreateNewOrderWithoutAdding(customer, orderCourseUsers, tabName, tableNumber);
             try
             {
                 var response = await order.SaveForIdAsync(order.CreateOrderRequestForInitialSave());
@@ -410,12 +406,17 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Same as CreateNewOrderWithoutAdding2, returning the order whether or not it saved.
+        /// Builds a new order for the customer, with its employees, tab name and table, without
+        /// saving it; a reopened order takes its ID from the fetched order.
         /// </summary>
-        public async Task<POSOrder> CreateNewOrderWithoutAdding(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber)
+        public Task<POSOrder> CreateNewOrderWithoutAdding(Customer customer, ObservableCollection<OrderCourseUser> orderCourseUsers, string tabName, string tableNumber)
         {
-            var result = await CreateNewOrderWithoutAdding2(customer, orderCourseUsers, tabName, tableNumber);
-            return (POSOrder)result.ReturnObject;
+            var order = POSViewModel.CreateNewOrder(customer);
+            order.CourseID = ApplicationData.Instance.SelectedCourse.ID;
+            order.OrderCourseUsers = orderCourseUsers != null ? new List<OrderCourseUser>(orderCourseUsers) : new List<OrderCourseUser>();
+            order.TabName = tabName;
+            order.TableNumber = tableNumber;
+            return Task.FromResult(order);
         }
 
         /// <summary>
@@ -815,14 +816,7 @@ namespace POSApp.ViewModels
         /// </summary>
         public OrderDetails AddTeeTimeInventory2(long courseFoodItemId, int quantity, PriceInfo priceInfo, double? price, bool isWebBooking = false)
         {
-            var menuItems = ApplicationData.Instance.SelectedCourse?.Menus?
-                .Where(m => m.SubCategory != null)
-                .SelectMany(m => m.SubCategory)
-                .Where(sc => sc.MenuItems != null)
-                .SelectMany(sc => sc.MenuItems)
-                .ToList() ?? new List<MenuItem>();
-            var menuItem = menuItems.FirstOrDefault(x => x.Id == courseFoodItemId)
-                           ?? menuItems.FirstOrDefault(x => x.CourseFoodItemDetailID == courseFoodItemId);
+            var menuItem = FindCourseMenuItem(courseFoodItemId);
             if (menuItem == null)
             {
                 return null;
@@ -852,6 +846,22 @@ namespace POSApp.ViewModels
             line.OrderLineItemTax = LoadOrderLineItemTax(line);
             line.OrderLineItemServiceCharge = LoadOrderLineItemServiceCharge(line);
             return line;
+        }
+
+        /// <summary>
+        /// The menu item of the selected course's menus with the given id (or detail id); null when
+        /// it is not on them.
+        /// </summary>
+        private MenuItem FindCourseMenuItem(long courseFoodItemId)
+        {
+            var menuItems = ApplicationData.Instance.SelectedCourse?.Menus?
+                .Where(m => m.SubCategory != null)
+                .SelectMany(m => m.SubCategory)
+                .Where(sc => sc.MenuItems != null)
+                .SelectMany(sc => sc.MenuItems)
+                .ToList() ?? new List<MenuItem>();
+            return menuItems.FirstOrDefault(x => x.Id == courseFoodItemId)
+                   ?? menuItems.FirstOrDefault(x => x.CourseFoodItemDetailID == courseFoodItemId);
         }
 
         /// <summary>
@@ -898,7 +908,7 @@ namespace POSApp.ViewModels
             }
             POSApp.Data.Repository.POSDataAccess.GetOrderDetails(order.ID.ToString(), response =>
             {
-                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
                     if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
@@ -918,10 +928,10 @@ namespace POSApp.ViewModels
                         System.Windows.MessageBox.Show(body?.Message ?? "The order could not be loaded.", System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
                         return;
                     }
-                    // Members are matched by name; a member whose shape differs between the sold
-                    // order and the tab is skipped rather than failing the whole reopen.
-                    var settings = new Newtonsoft.Json.JsonSerializerSettings { Error = (s, e) => e.ErrorContext.Handled = true };
-                    var posOrder = Newtonsoft.Json.JsonConvert.DeserializeObject<POSOrder>(Newtonsoft.Json.JsonConvert.SerializeObject(detail, settings), settings);
+                    // The tab is built from the fetched order with its lines, seats, bookings,
+                    // check-ins and punch cards, and keeps the order's employees.
+                    var posOrder = await ConvertReopenPrimaryOrder(detail);
+                    posOrder.OrderCourseUsers = detail.OrderCourseUsers ?? new List<OrderCourseUser>();
                     posOrder.IsCompleted = false;
                     if (asNewOrder)
                     {
@@ -936,6 +946,12 @@ namespace POSApp.ViewModels
                         posOrder.OrderCourseUsers = new List<OrderCourseUser> { new OrderCourseUser { AdminUserId = Convert.ToInt64(ApplicationData.Instance.LockScreenUser.Id) } };
                     }
                     ApplicationData.Instance.AddOrder(posOrder);
+                    if (!asNewOrder)
+                    {
+                        var seatIds = (detail.OrderSeats ?? new List<OrderSeats>()).Select(seat => seat.ID).ToList();
+                        remoteReopenSeatOrders = (await Task.Run(() => seatIds.Select(id => POSOrder.Get(id)).ToList())).Where(seat => seat != null).ToList();
+                        await AddReopenedSeatOrders(posOrder);
+                    }
                     ShowReopenedOrder();
                 }));
             });
