@@ -184,9 +184,8 @@ namespace POSApp.ViewModels
             // The id, names, amount and notes come from the grid row passed in. The type is read
             // from this view model's own cashpayout.
             var cashPayoutGridInfo = obj as CashPayout;
-            (long? Id, string RecipientFirstName, string RecipientLastName
-                , decimal? Amount, string Notes, string type) cashPayout=(cashPayoutGridInfo.Id,cashPayoutGridInfo.RecipientFirstName, 
-                    cashPayoutGridInfo.RecipientLastName,cashPayoutGridInfo.Amount,cashPayoutGridInfo.Notes,cashpayout.Type);
+            var cashPayout = new CashPayout { Id = cashPayoutGridInfo.Id, RecipientFirstName = cashPayoutGridInfo.RecipientFirstName,
+                RecipientLastName = cashPayoutGridInfo.RecipientLastName, Amount = cashPayoutGridInfo.Amount, Notes = cashPayoutGridInfo.Notes, Type = cashpayout.Type };
 
             // The report filter is built before the request, so the reload after a successful edit
             // uses the date range computed at the time of the call.

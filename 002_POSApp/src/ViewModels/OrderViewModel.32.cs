@@ -134,13 +134,13 @@ namespace POSApp.ViewModels
         public string TaxExempt
         {
             get { return GetPropertyValue<string>(); }
-            set { SetPropertyValue(value); }
+            set { SetPropertyValue(value); if (POSOrder != null) POSOrder.TaxExempt = value; }
         }
 
         public string ServiceChargeExempt
         {
             get { return GetPropertyValue<string>(); }
-            set { SetPropertyValue(value); }
+            set { SetPropertyValue(value); if (POSOrder != null) POSOrder.ServiceChargeExempt = value; }
         }
 
         public bool? DiscountabilitySettingVisibility { get; set; }

@@ -32,6 +32,7 @@ namespace POSApp.ViewModels
             EventAggregator.GetEvent<POSApp.Events.GolfEventPayment>().Subscribe(x => AddEventPaymentOrder(x, EventAggregator.GetEvent<POSApp.Events.GolfEventPayment>().Customer));
             EventAggregator.GetEvent<POSApp.Events.GolfLeagueEventPayment>().Subscribe(x => AddEventPaymentOrder(x, EventAggregator.GetEvent<POSApp.Events.GolfLeagueEventPayment>().Customer));
             EventAggregator.GetEvent<POSApp.Events.ApplyPromoCodeDiscountToOrder>().Subscribe(x => DiscountTypeSelection(null));
+            EventAggregator.GetEvent<POSApp.Events.VoucherAddEvent>().Subscribe(x => CreditBookHoldingBookQuickPayment(x.CustomerId > 0 ? new Customer { CustomerId = x.CustomerId.Value, FirstName = x.FirstName, LastName = x.LastName } : null, new List<Voucher> { x }, x.VoucherNumber, EventAggregator));
             LoadDiscountNameList();
         }
 
