@@ -173,6 +173,30 @@ namespace POSApp.Tests
             }
         }
 
+        /// <summary>
+        /// The edit form's view model reads ApplicationData, which does not load under Mono, so this
+        /// sends the payout as the edit builds it through its POSDataAccess call.
+        /// </summary>
+        [Fact]
+        public void AnEditedCashPayoutPostsItsIdRecipientAmountNoteAndTypeUnderTheirNames()
+        {
+            var payout = new CashPayout { Id = 51, RecipientFirstName = "Ann", RecipientLastName = "Lee", Amount = 30m, Notes = "ice", Type = "Tip" };
+            using (var api = new LocalApi("{\"Status\":1}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.EditCashpayoutData(payout, done));
+
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal("/" + RestConfig.EditCashPayout, api.Path);
+                Assert.Equal(51, (long)body["Id"]);
+                Assert.Equal("Ann", (string)body["RecipientFirstName"]);
+                Assert.Equal("Lee", (string)body["RecipientLastName"]);
+                Assert.Equal(30m, (decimal)body["Amount"]);
+                Assert.Equal("ice", (string)body["Notes"]);
+                Assert.Equal("Tip", (string)body["Type"]);
+                Assert.Null(body["Item1"]);
+            }
+        }
+
         [Fact]
         public void AGolferInTheGroupCheckInTakesOnePriceBandAtATime()
         {
