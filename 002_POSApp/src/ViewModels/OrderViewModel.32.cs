@@ -929,9 +929,13 @@ namespace POSApp.ViewModels
                         return;
                     }
                     // The tab is built from the fetched order with its lines, seats, bookings,
-                    // check-ins and punch cards, and keeps the order's employees.
+                    // check-ins and punch cards, and keeps the order's employees, credit vouchers,
+                    // voucher deposits and other lines.
                     var posOrder = await ConvertReopenPrimaryOrder(detail);
                     posOrder.OrderCourseUsers = detail.OrderCourseUsers ?? new List<OrderCourseUser>();
+                    posOrder.CreditVouchers = detail.CreditVouchers ?? posOrder.CreditVouchers;
+                    posOrder.VoucherDeposits = detail.VoucherDeposits ?? posOrder.VoucherDeposits;
+                    posOrder.OrderLineItems = detail.OrderLineItems ?? posOrder.OrderLineItems;
                     posOrder.IsCompleted = false;
                     if (asNewOrder)
                     {
