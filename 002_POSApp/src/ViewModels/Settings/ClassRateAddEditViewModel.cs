@@ -8,6 +8,7 @@ using POSApp.DialogWindows.Settings;
 using POSApp.Models;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
@@ -34,6 +35,11 @@ namespace POSApp.ViewModels.Settings
         public ClassRuleInfo RuleInfo
         {
             get { return GetPropertyValue<ClassRuleInfo>(); }
+            set { SetPropertyValue(value); }
+        }
+        public ObservableCollection<ClassType> ClassTypes
+        {
+            get { return GetPropertyValue<ObservableCollection<ClassType>>(); }
             set { SetPropertyValue(value); }
         }
         public ObservableCollection<MenuItem> GreenFeesMenuItems
@@ -66,6 +72,33 @@ namespace POSApp.ViewModels.Settings
             GreenFeesMenuItems = new ObservableCollection<MenuItem>();
             SaveCommand = new DelegateCommand(OnSave);
             CloseViewCommand = new DelegateCommand(() => this.view.Close());
+            LoadClassTypes();
+        }
+
+        /// <summary>
+        /// The active class types the rate can be for. A rule being edited keeps its class type,
+        /// taken from the loaded list so the picker shows it.
+        /// </summary>
+        private void LoadClassTypes()
+        {
+            POSDataAccess.GetClassTypeSettings(ApplicationData.Instance.SelectedCourse.ID, true, xx =>
+            {
+                if (xx.StatusCode != HttpStatusCode.OK)
+                {
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<ClassTypeResponse>(xx.Content);
+                if (response.Status != 1)
+                {
+                    return;
+                }
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    var list = new ObservableCollection<ClassType>(response.Record.Settings.Where(f => !f.IsArchived));
+                    RuleInfo.SelectClassType = list.FirstOrDefault(t => t.ID == RuleInfo.SelectClassType?.ID) ?? RuleInfo.SelectClassType;
+                    ClassTypes = list;
+                }));
+            });
         }
 
         private void OnSave()
