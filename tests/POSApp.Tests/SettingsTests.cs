@@ -166,5 +166,18 @@ namespace POSApp.Tests
                 Assert.Equal("Deleted", JsonConvert.DeserializeObject<AddLocationResponseBody>(response.Content).Message);
             }
         }
+
+        [Fact]
+        public void ALotteryScheduleKeepsItsPickedDatesAsMonthAndDayAndNamesItsCheckedWeekdaysInWeekOrder()
+        {
+            var lottery = new LotterySystemInfo { Sunday = true, Wednesday = true, Monday = true, StartDate = new System.DateTime(2026, 3, 14), EndDate = null };
+
+            Assert.Equal("M, W, Su", lottery.WeekDisplayText);
+            Assert.Equal(3, lottery.StartMonth);
+            Assert.Equal(14, lottery.StartDay);
+            Assert.Null(lottery.EndMonth);
+            Assert.Null(lottery.EndDay);
+            Assert.Equal("", new LotterySystemInfo().WeekDisplayText);
+        }
     }
 }
