@@ -220,14 +220,20 @@ namespace POSApp.DialogWindows
         }
 
         /// <summary>
+        /// The progress notice shown while the room is charged; the register closes it when the
+        /// answer arrives (OrderViewModel.PlaceOrderWithTswPay).
+        /// </summary>
+        public TSWTransactionProcessPopup TransactionProcessPopup { get; private set; }
+
+        /// <summary>
         /// This window closes first. The progress popup then blocks in ShowDialog until it is
-        /// closed itself.
+        /// closed.
         /// </summary>
         private void OKButton()
         {
             this.Close();
-            TSWTransactionProcessPopup transactionProcessPopup = new TSWTransactionProcessPopup();
-            transactionProcessPopup.ShowDialog();
+            TransactionProcessPopup = new TSWTransactionProcessPopup();
+            TransactionProcessPopup.ShowDialog();
         }
     }
 }

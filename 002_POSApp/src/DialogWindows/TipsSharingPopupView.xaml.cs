@@ -420,6 +420,28 @@ namespace POSApp.DialogWindows
         #endregion
         #region "Binding Grid (Tip Ledger)"
         /// <summary>
+        /// Reloads the ledger from its first page for the picked range; the end day is included.
+        /// </summary>
+        private void btnSearchCustomer_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.APIStartDate = DatePicker.From.ToString("yyyy-MM-dd");
+            viewModel.APIEndDate = DatePicker.To.AddDays(1).ToString("yyyy-MM-dd");
+            currentPageLedger = 0;
+            GetNextPage1();
+        }
+
+        /// <summary>
+        /// Reloads the ledger from its first page for today, the range it opens with.
+        /// </summary>
+        private void btnClearSearchCustomer_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.APIStartDate = DateTime.Today.ToString("yyyy-MM-dd");
+            viewModel.APIEndDate = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd");
+            currentPageLedger = 0;
+            GetNextPage1();
+        }
+
+        /// <summary>
         /// The ledger request covers the one selected staff member for the club and the date range
         /// held by the view model.
         /// </summary>

@@ -252,6 +252,8 @@ namespace POSApp.ViewModels
         /// <param name="alreadyAppliedPayments">Payments already applied to the order</param>
         public void PlaceOrderWithTswPay(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, TSWPaymentOptionViewModel tswPaymentOptionViewModel, Data.DataModels.CreateOrderResponseBody orderResponse, PaymentModeWindow paymentModeWindow, List<PaymentMethods2> alreadyAppliedPayments)
         {
+            // The order's answer has arrived: the room charge's progress notice closes.
+            tSWPaymentOption.TransactionProcessPopup?.Close();
             // The room is read from the tSWPaymentOption field, not from the
             // tswPaymentOptionViewModel parameter. Both must refer to the same selection for the
             // charge to match.
