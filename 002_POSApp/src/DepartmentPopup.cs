@@ -43,9 +43,10 @@ namespace POSApp
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
-            // With no department to pick, the user keeps their own.
             var department = departments.SelectedItem as CourseDepartment;
-            if (department != null && user != null)
+            if (department == null)
+                return;
+            if (user != null)
                 user.DepartmentId = department.DepartmentId;
             Close();
             selectUser(user);

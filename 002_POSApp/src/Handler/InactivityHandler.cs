@@ -66,7 +66,7 @@ namespace POSApp.Handler
 
 		public void InitializeInactivityTracking(Window window)
 		{
-			// Removes actions from any earlier window before hooking the new one.
+			// Removes actions from any earlier window before hooking the thread's input.
 			ClearAllActions();
 			// Input to any window of the thread, popups and the lock screen included, counts as
 			// activity, not only input to the shell.
