@@ -43,10 +43,9 @@ namespace POSApp
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
+            // With no department to pick, the user keeps their own.
             var department = departments.SelectedItem as CourseDepartment;
-            if (department == null)
-                return;
-            if (user != null)
+            if (department != null && user != null)
                 user.DepartmentId = department.DepartmentId;
             Close();
             selectUser(user);
