@@ -94,7 +94,7 @@ namespace POSApp
                     {
                         if (Lockscreen.MultipleUsers == null) UserLoginView.Instance.MultipleUserViewModel.MultipleUsers = new System.Collections.ObjectModel.ObservableCollection<MultipleUser>();
                         var mainWindow = Current.MainWindow as MainWindow;
-                        var terminal = ApplicationData.Instance.Terminal;
+                        var terminal = ApplicationData.Instance.CurrentTerminal;
                         var course = ApplicationData.Instance.Course;
 
                         // Check if the user being processed has a row already in the TerminalCurrenUsers table
