@@ -4,6 +4,6 @@ namespace POSApp.Data.DataModels.Settings
 {
     public class PromoCodesRecord
     {
-        public List<PromoCodeInfo> promoCodes { get; set; }
+        public List<PromoCodesResponseModel> promoCodes { get; set; }
     }
 }

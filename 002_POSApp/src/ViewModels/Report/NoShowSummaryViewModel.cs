@@ -112,8 +112,8 @@ namespace POSApp.ViewModels.Report
             IsBusy = true;
             // The course ID is sent as ClubId. The membership report uses Club.ClubId instead.
             var clubId = ApplicationData.Instance.SelectedCourse.ID;
-            // AddDays(-7) from today spans eight calendar days. With today as the 10th, the span
-            // is the 3rd to the 10th. The span is fixed, and SelectedtDate is not used.
+            // AddDays(-7) from SelectedtDate spans eight calendar days. With the 10th chosen, the
+            // span is the 3rd to the 10th.
             var fromDate = SelectedtDate.AddDays(-7).ToString("yyyy-MM-dd");
             var toDate = SelectedtDate.ToString("yyyy-MM-dd");
             POSDataAccess.GetNoShowSummaryData(new { ClubId = clubId, From = fromDate, To = toDate }, (xx) =>

@@ -25,10 +25,7 @@ namespace POSApp.ViewModels.Settings
         /// </summary>
         public override void OnViewEdit(object obj)
         {
-            var user = obj as CourseUser;
-            if (user == null)
-                return;
-            var window = new AdminUsersAdditionalRoles(user) { Owner = Application.Current.MainWindow };
+            var window = new AdminUsersAdditionalRoles(obj as CourseUser) { Owner = Application.Current.MainWindow };
             window.ShowDialog();
         }
 

@@ -171,8 +171,6 @@ namespace POSApp.Views.Settings
                 // A row's Delete carries its location as DataContext; the delete popup's button
                 // takes the location chosen in its list.
                 var terminalLocation = (sender as FrameworkElement).DataContext as TerminalLocation ?? CmbLocations.SelectedItem as TerminalLocation;
-                if (terminalLocation == null)
-                    return;
                 var id = terminalLocation.Id;
 
                 POSDataAccess.DeleteTerminalLocation(id, xx =>
