@@ -411,7 +411,7 @@ namespace POSApp.ViewModels.Vouchers
 
                 }));
         }
-        private void GenerateReportWithData(ObservableCollection<PunchCard>? collection)
+        internal static void GenerateReportWithData(ObservableCollection<PunchCard>? collection)
         {
             if (collection != null)
             {

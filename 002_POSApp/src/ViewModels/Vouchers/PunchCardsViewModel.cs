@@ -9,7 +9,6 @@ using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json;
-using POSApp.Behaviours;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
@@ -222,17 +221,7 @@ namespace POSApp.ViewModels.Vouchers
                     return;
                 }
                 var result = JsonConvert.DeserializeObject<PunchCardListResponseBody>(xx.Content);
-                var rows = (result.Record ?? new System.Collections.Generic.List<PunchCard>()).Select(punchcard => new
-                {
-                    Id = punchcard.Id,
-                    CardNumber = punchcard.PunchcardNumber,
-                    ExpirationDate = punchcard.ExpirationDate?.ToString("dd MMM yyyy"),
-                    CustomerName = punchcard.CustomerName,
-                    Title = punchcard.Title,
-                    Description = punchcard.Description,
-                    Total = punchcard.Total
-                }).ToList();
-                ExcelUtility.WriteDataTableToExcel(rows.ConvertToDataTable(), "Punchcards", "Punchcards", "Punchcards", null, null, false, null);
+                ArchivePunchCardsViewModel.GenerateReportWithData(new ObservableCollection<PunchCard>(result.Record ?? new System.Collections.Generic.List<PunchCard>()));
             });
         }
     }
