@@ -94,7 +94,6 @@ namespace POSApp.ViewModels.Vouchers
 
         public ICommand ViewLoadedCommand { get; set; }
         public ICommand FilterCommand { get; set; }
-        public ICommand ViewEditCommand { get; set; }
         public ICommand DeleteCommand { get; set; }
         public ICommand NextPageCommand { get; set; }
         public ICommand PreviousPageCommand { get; set; }
