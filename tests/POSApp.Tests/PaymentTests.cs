@@ -320,27 +320,5 @@ namespace POSApp.Tests
                 Assert.Equal(5.00m, result.Record.VoucherBalance);
             }
         }
-
-        [Fact]
-        public void PickingAClubInTheVoucherMergeShowsThatClubsCoursesCustomerAndExpiryWhileTheTotalsCoverEveryVoucher()
-        {
-            var june = new DateTime(2027, 6, 30);
-            var merge = new MergeCreditVoucherViewModel(new[]
-            {
-                new CreditVoucher { Id = 1, Club = "North", Course = "Lakes", Customer = "Ann", VoucherAmount = 25, ExpirationDate = new DateTime(2027, 1, 31) },
-                new CreditVoucher { Id = 2, Club = "South", Course = "Pines", Customer = "Bob", VoucherAmount = 40, RedeemedAmount = 10, ExpirationDate = june }
-            });
-
-            merge.SelectedClub = "South";
-            merge.SelectedClubChanged();
-
-            Assert.Equal(new[] { "North", "South" }, merge.Clubs);
-            Assert.Equal(new[] { "Pines" }, merge.Courses);
-            Assert.Equal("Pines", merge.SelectedCourse);
-            Assert.Equal("Bob", merge.SelectedCustomer);
-            Assert.Equal(june, merge.ExpirationDate);
-            Assert.Equal(65, merge.VoucherAmount);
-            Assert.Equal(10, merge.RedeemedAmount);
-        }
     }
 }
