@@ -286,23 +286,17 @@ namespace POSApp.ViewModels
                 case PaymentDialogResult.FirstPay:
                     POSOrder.isSelectedFirstPayDebitCreditWithoutConvenienceFees = paymentModeWindow.Result == PaymentDialogResult.FirstPayWithoutConvenienceFee;
                     PaymentProcessor = new Handler.FirstPayPaymentProcessor();
-                    ShowTerminalPaymentWindow(new FirstPayPaymentWindow(), "txtFirstPayMessage");
-                    StartTransactionProcessing2();
-                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForSinglePayment);
+                    PayOnTerminal(new FirstPayPaymentWindow(), "txtFirstPayMessage", OrderCreatedForSinglePayment);
                     return paySuccess;
                 case PaymentDialogResult.SoundPaymentsWithoutConvenienceFee:
                 case PaymentDialogResult.SoundPayments:
                     POSOrder.isSelectedSoundPaymentsDebitCreditWithoutConvenienceFees = paymentModeWindow.Result == PaymentDialogResult.SoundPaymentsWithoutConvenienceFee;
-                    ShowTerminalPaymentWindow(new SoundPaymentsPaymentWindow(), "txtSoundPaymentsMessage");
-                    StartTransactionProcessing2();
-                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForSoundPaymentsSinglePayment);
+                    PayOnTerminal(new SoundPaymentsPaymentWindow(), "txtSoundPaymentsMessage", OrderCreatedForSoundPaymentsSinglePayment);
                     return paySuccess;
                 case PaymentDialogResult.POSLinkPaxsWithoutConvenienceFee:
                 case PaymentDialogResult.POSLinkPaxPayments:
                     POSOrder.isSelectedPOSLinkPaxsDebitCreditWithoutConvenienceFees = paymentModeWindow.Result == PaymentDialogResult.POSLinkPaxsWithoutConvenienceFee;
-                    ShowTerminalPaymentWindow(new POSLinkPaxPaymentWindow(), "txtPOSLinkPaxPaymentsMessage");
-                    StartTransactionProcessing2();
-                    new DataAccessHelper.OrderDataAccess().CreateOrder(Order, OrderCreatedForPOSLinkPaxSinglePayment);
+                    PayOnTerminal(new POSLinkPaxPaymentWindow(), "txtPOSLinkPaxPaymentsMessage", OrderCreatedForPOSLinkPaxSinglePayment);
                     return paySuccess;
                 case PaymentDialogResult.CreditVoucher:
                     return DisplayVoucherWindow(registerTabNumber, IsshouldPrintReceipt, IsshouldPrintMarchantReceipt, IsshouldPrintCustomerReceipt, AlreadyAppliedPayments);
@@ -898,7 +892,11 @@ namespace POSApp.ViewModels
         /// </summary>
         private Window terminalPaymentWindow;
 
-        private void ShowTerminalPaymentWindow(Window window, string messageName)
+        /// <summary>
+        /// Shows the terminal's notice window and creates the order; orderCreated takes the
+        /// payment on the terminal.
+        /// </summary>
+        private void PayOnTerminal(Window window, string messageName, Action<CreateOrderResponseBody> orderCreated)
         {
             terminalPaymentWindow = window;
             window.Owner = Application.Current.MainWindow;
@@ -911,6 +909,8 @@ namespace POSApp.ViewModels
                 close.Click += (sender, e) => window.Close();
             }
             window.Show();
+            StartTransactionProcessing2();
+            new DataAccessHelper.OrderDataAccess().CreateOrder(Order, orderCreated);
         }
 
         /// <summary>
