@@ -72,13 +72,10 @@ namespace POSApp.ViewModels
 
         private void OnItemChecked_(object item)
         {
-            // The row's box runs this command on both ticking and unticking; its binding has
-            // already set IsChecked.
             var row = item as MultiOrderedItemDetails;
-            if (row != null && !row.IsChecked)
+            if (row != null)
             {
-                OnItemUnChecked_(item);
-                return;
+                row.IsChecked = true;
             }
             OnCalculateRefundAmount();
         }
