@@ -71,11 +71,8 @@ namespace POSApp.ViewModels.POSTS
 
         public override void OnViewEdit(object obj)
         {
+            // No row (the Add button) opens an empty post, which the popup saves as a new one.
             var post = obj as Post;
-            if (post == null)
-            {
-                return;
-            }
             var addPostPopup = new AddPostPopup(post, (s, e) => RefreshRecordsCommand.Execute(null))
             {
                 Owner = Application.Current.MainWindow
