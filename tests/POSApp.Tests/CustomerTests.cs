@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.CRM;
+using POSApp.Data.DataModels.POSTS;
 using POSApp.Data.DataModels.Report;
 using POSApp.Data.Repository;
 using POSApp.DataAccessHelper;
@@ -267,6 +268,52 @@ namespace POSApp.Tests
                 PunchCard row = Assert.Single(JsonConvert.DeserializeObject<PunchCardListResponseBody>(response.Content).Record);
                 Assert.Equal("Pat Lee", row.CustomerName);
                 Assert.Equal(100m, row.Total);
+            }
+        }
+
+        [Fact]
+        public void ThePostsListAsksForOnePageOfTheClubsPostsAndReadsTheRowsAndPaging()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"Page\":1,\"TotalPages\":2,\"Posts\":[{\"ID\":12,\"PostTitle\":\"Course open\",\"PublishStsatus\":\"Published\",\"IsPinned\":true}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetPostsListByClub(
+                    new { clubId = 7L, searchtext = "open", sorting = "", order = "", itemsPerPage = 25, page = 1 }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.GetPostsList, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(7, (long)body["clubId"]);
+                Assert.Equal("open", (string)body["searchtext"]);
+                Assert.Equal(1, (int)body["page"]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                PostsListResponse posts = JsonConvert.DeserializeObject<PostsListResponse>(response.Content);
+                Assert.Equal(2, posts.Record.TotalPages);
+                Post post = Assert.Single(posts.Record.Posts);
+                Assert.Equal(12, post.ID);
+                Assert.Equal("Published", post.PublishStsatus);
+                Assert.True(post.IsPinned);
+            }
+        }
+
+        [Fact]
+        public void AddingAGroupToAPostPostsTheClubPostAndGroupAndReadsTheStatus()
+        {
+            RestConfig.APIUserTokenValue = "tok-c";
+            using (var api = new LocalApi("{\"Status\":0,\"Message\":\"Group already added\"}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.AddPostGroup(
+                    new { ClubID = 7L, BulletinId = 12L, GroupId = 5L }, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.SavePostGroup, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(12, (long)body["BulletinId"]);
+                Assert.Equal(5, (long)body["GroupId"]);
+                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
+                AddGroupResponse answer = JsonConvert.DeserializeObject<AddGroupResponse>(response.Content);
+                Assert.Equal(0, answer.Status);
+                Assert.Equal("Group already added", answer.Message);
             }
         }
     }

@@ -7,6 +7,7 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Models;
+using POSApp.ViewModels;
 using RestSharp;
 using Xunit;
 
@@ -158,6 +159,31 @@ namespace POSApp.Tests
                 Assert.Equal("/" + RestConfig.GetSynergySyncMessage, api.Path);
                 Assert.Equal("B-77", api.Query["batchId"]);
                 Assert.Equal("7", api.Query["clubId"]);
+            }
+        }
+
+        [Fact]
+        public void TheServiceChargeOrdersPopupPostsTheStaffAndDatesAndReadsOnePageOfOrders()
+        {
+            RestConfig.APIUserTokenValue = "tok-r";
+            var request = new ServiceChargeOrderRequestBody { ClubId = 7, AdminUserId = -1, StartDate = new System.DateTime(2026, 12, 7), EndDate = new System.DateTime(2026, 12, 13), PageSize = 25, Page = 2 };
+            using (var api = new LocalApi("{\"Status\":1,\"Page\":2,\"TotalPages\":3,\"Record\":{\"Orders\":[{\"ID\":900,\"DiscountAmt\":2.5,\"ServiceCharge\":8.75,\"GrandTotal\":60,\"TaxAmount\":4.1}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetServiceChargeOrderData(request, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.GetServiceChargeOrderData, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(-1, (long)body["AdminUserId"]);
+                Assert.Equal(2, (int)body["Page"]);
+                Assert.Equal("tok-r", api.Headers[RestConfig.APIUserTokenKey]);
+                ServiceChargeOrderResponseBody orders = JsonConvert.DeserializeObject<ServiceChargeOrderResponseBody>(response.Content);
+                Assert.Equal(2, orders.Page);
+                Assert.Equal(3, orders.TotalPages);
+                ServiceChargeOrder order = Assert.Single(orders.Record.Orders);
+                Assert.Equal(900, order.ID);
+                Assert.Equal(8.75m, order.ServiceCharge);
+                Assert.Equal(2.5m, order.DiscountAmt);
             }
         }
     }
