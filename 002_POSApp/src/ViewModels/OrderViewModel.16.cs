@@ -845,29 +845,22 @@ namespace POSApp.ViewModels
         /// </summary>
         private void OrderCreatedForSoundPaymentsSinglePayment(CreateOrderResponseBody orderResponse)
         {
-            if (orderResponse?.Record == null)
-            {
-                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
-                return;
-            }
-            Order.ID = orderResponse.Record.ID;
-            var amount = Order.GrandTotal;
-            var orderId = Order.ID;
-            System.Threading.Tasks.Task.Run(() =>
-            {
-                var handler = Handler.SoundPaymentsHandler.instance;
-                var paid = handler.CheckConnection() && handler.ProcessPayment(amount, orderId, CommonConstants.SPTransType.SALE);
-                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    OnPaymentModelEventReceivedFromSubscriber(paid
-                        ? PaymentModelStateChangedEvent.PaymentProcessingSucceeded
-                        : PaymentModelStateChangedEvent.PaymentProcessingFailed, false)));
-            });
+            var handler = Handler.SoundPaymentsHandler.instance;
+            PayCreatedOrderOnTerminal(orderResponse, (amount, orderId) => handler.CheckConnection() && handler.ProcessPayment(amount, orderId, CommonConstants.SPTransType.SALE));
         }
 
         /// <summary>
         /// Takes the payment for the created order on the PAX terminal.
         /// </summary>
         private void OrderCreatedForPOSLinkPaxSinglePayment(CreateOrderResponseBody orderResponse)
+        {
+            PayCreatedOrderOnTerminal(orderResponse, (amount, orderId) => Handler.POSLinkPaxPaymentsHandler.instance.ProcessPayment(amount, orderId, CommonConstants.POSLinkTransType.SALE));
+        }
+
+        /// <summary>
+        /// Runs the terminal's sale for the created order off the UI thread and reports its end.
+        /// </summary>
+        private void PayCreatedOrderOnTerminal(CreateOrderResponseBody orderResponse, Func<decimal, long, bool> sale)
         {
             if (orderResponse?.Record == null)
             {
@@ -879,7 +872,7 @@ namespace POSApp.ViewModels
             var orderId = Order.ID;
             System.Threading.Tasks.Task.Run(() =>
             {
-                var paid = Handler.POSLinkPaxPaymentsHandler.instance.ProcessPayment(amount, orderId, CommonConstants.POSLinkTransType.SALE);
+                var paid = sale(amount, orderId);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     OnPaymentModelEventReceivedFromSubscriber(paid
                         ? PaymentModelStateChangedEvent.PaymentProcessingSucceeded
