@@ -176,5 +176,25 @@ namespace POSApp.Tests
                 Assert.Equal(300m, outing.EventBanquetProfile.DepositedAmount);
             }
         }
+
+        [Fact]
+        public void GolfOutingsImportPostsTheFileForTheClubAndCourseAndReadsImportedAndFailedRows()
+        {
+            byte[] file = System.Text.Encoding.UTF8.GetBytes("Name\tType\nMember Scramble\tGolf Outing\n");
+            using (var api = new LocalApi("{\"Status\":true,\"Record\":{\"Success\":[{\"ID\":44,\"NameOfEvent\":\"Member Scramble\"}],\"Failure\":[{\"LineNumber\":\"3\",\"Error\":\"No date\"}]}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GolfOutingManagerBulkImport(7, 12, file, done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.GolfOutingManagerBulkImport, api.Path);
+                Assert.Equal("7", api.Query["clubId"]);
+                Assert.Equal("12", api.Query["courseId"]);
+                Assert.Contains("Member Scramble\tGolf Outing", api.Body);
+                var result = JsonConvert.DeserializeObject<GolfOutingManagerImport>(response.Content);
+                Assert.True(result.Status);
+                Assert.Equal("Member Scramble", Assert.Single(result.Record.Success).NameOfEvent);
+                Assert.Equal("No date", Assert.Single(result.Record.Failure).Error);
+            }
+        }
     }
 }

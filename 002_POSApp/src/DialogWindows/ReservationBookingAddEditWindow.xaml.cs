@@ -125,7 +125,7 @@ namespace POSApp.DialogWindows
         /// <summary>
         /// Runs the booking command for the mode ("Reserve", "Checkin" or null for a save) and
         /// closes the window once the server has answered without an error. A booking that was
-        /// not sent, or a Status 0 answer, leaves the window open with its ErrorMessage.
+        /// not sent, a refused request or a Status 0 answer leaves the window open.
         /// </summary>
         private void SaveAndClose(string mode)
         {

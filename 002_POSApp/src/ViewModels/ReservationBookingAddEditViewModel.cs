@@ -333,6 +333,7 @@ namespace POSApp.ViewModels
                 }
                 if (x.StatusCode != HttpStatusCode.OK)
                 {
+                    ShowErrorMessage = true;
                     IsTeeBookingBusy = false;
                     HandleUnprocessableResponseErrorMessage(true, x);
                     return;

@@ -2035,7 +2035,8 @@ namespace POSApp.ViewModels
         bool distributionEnginWalkChecked;
 
         /// <summary>
-        /// Wires the commands of the tee sheet to their handlers once MEF has set the imports.
+        /// Wires the commands of the tee sheet to their handlers once MEF has set the imports, and
+        /// reloads the sheet when a booking changes by drag and drop or on the course channel.
         /// </summary>
         public void OnImportsSatisfied()
         {
@@ -2054,6 +2055,7 @@ namespace POSApp.ViewModels
             Is9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(GroupHolesChecked);
             Is18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(GroupHolesChecked);
             BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
+            ApplicationEventsCoordinator.Instance.TeeBookingSlotUpdateRecieved += record => System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(ReloadTeeSheet));
         }
 
         /// <summary>

@@ -554,7 +554,8 @@ namespace POSApp.ViewModels
         public System.Windows.Input.ICommand ExportToPdfCommad { get; set; }
 
         /// <summary>
-        /// Wires the commands of the starter sheet to their handlers once MEF has set the imports.
+        /// Wires the commands of the starter sheet to their handlers once MEF has set the imports, and
+        /// reloads the sheet when a booking changes by drag and drop or on the course channel.
         /// </summary>
         public void OnImportsSatisfied()
         {
@@ -572,6 +573,7 @@ namespace POSApp.ViewModels
             ExportToExcelCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(TeeBookingExportToExcel);
             ExportToPdfCommad = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnExportToPdfTeeSheet);
             BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
+            ApplicationEventsStarterCoordinator.Instance.StarterTeeBookingSlotUpdateRecieved += record => System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(ReloadTeeSheet));
         }
     }
 }
