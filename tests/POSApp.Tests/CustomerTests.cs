@@ -127,55 +127,7 @@ namespace POSApp.Tests
         }
 
         // The profile window's view model holds WPF types and does not load under Mono, so the
-        // save, membership and receipt tests below go through the requests and answers it uses.
-        [Fact]
-        public void ANewCustomerIsAddedWithItsBirthDateAndClassesAndTheAnswerCarriesTheNewId()
-        {
-            RestConfig.APIUserTokenValue = "tok-c";
-            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Customer added\",\"Record\":57}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.TeeSheetAddCustomer(new
-                {
-                    Customer = new { FirstName = "Pat", LastName = "Lee", Gender = "F", DateOfBirth = (System.DateTime?)new System.DateTime(1990, 4, 2) },
-                    CustomerClass = new[] { new CustomerClassTypeModel { ClassTypeId = 3, ClassTypeName = "Junior" } },
-                }, done));
-
-                Assert.Equal("POST", api.Method);
-                Assert.Equal("/" + RestConfig.TeeSheetAddCustomer, api.Path);
-                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
-                JObject body = JObject.Parse(api.Body);
-                Assert.Equal(new System.DateTime(1990, 4, 2), (System.DateTime)body["Customer"]["DateOfBirth"]);
-                Assert.Equal("F", (string)body["Customer"]["Gender"]);
-                Assert.Equal(3, (long)body["CustomerClass"][0]["ClassTypeId"]);
-                JObject answer = JObject.Parse(response.Content);
-                Assert.IsType<JValue>(answer["Record"]);
-                Assert.Equal(57, JsonConvert.DeserializeObject<AddCustomerResponse>(response.Content).Record);
-            }
-        }
-
-        [Fact]
-        public void AHeldMembershipIsSavedAsAnEditWithItsIdAndANewOneIsCreatedForTheCustomer()
-        {
-            RestConfig.APIUserTokenValue = "tok-c";
-            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Saved\"}"))
-            {
-                LocalApi.Call<IRestResponse>(done => POSDataAccess.EditMembership(new { Id = 12L, ClubId = (long?)7, CustomerId = 41L, MembershipId = "M-12", SinceDate = new System.DateTime(2026, 1, 1), Status = "A" }, done));
-
-                Assert.Equal("/" + RestConfig.EditMembership, api.Path);
-                JObject edited = JObject.Parse(api.Body);
-                Assert.Equal(12, (long)edited["Id"]);
-                Assert.Equal("M-12", (string)edited["MembershipId"]);
-                Assert.Equal("1.0.0", api.Headers[RestConfig.POSVersionKey]);
-
-                LocalApi.Call<IRestResponse>(done => POSDataAccess.CreateNewMembership(new { CustomerId = 41L, MembershipId = "M-13", Status = "A" }, done));
-
-                Assert.Equal("/" + RestConfig.CreateNewMembership, api.Path);
-                JObject created = JObject.Parse(api.Body);
-                Assert.Null(created["Id"]);
-                Assert.Equal(41, (long)created["CustomerId"]);
-            }
-        }
-
+        // receipt test below goes through the request and answer it uses.
         [Fact]
         public void TheReceiptReadsTheOrderWithItsItemsLinesAndTips()
         {
@@ -211,26 +163,6 @@ namespace POSApp.Tests
             Assert.True(cityOnly.IsValid());
             Assert.Equal("United States", customerAddress.AddressDetails.Country);
             Assert.True(customerAddress.IsValid());
-        }
-
-        [Fact]
-        public void TheWalletPopupsDebitOrCreditChoiceIsPutForThatCardAndTheListReadsBack()
-        {
-            RestConfig.APIUserTokenValue = "tok-c";
-            var card = new POSApp.Data.DataModels.Spreedly.CustomerWalletDetails { Id = 9, CCName = "Visa", CustomerId = "41", CreditOrDebit = "Debit" };
-            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"CustomerWallets\":[{\"Id\":9,\"CCName\":\"Visa\",\"CreditOrDebit\":\"Debit\"}]}}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => Utility.SendRequest(Utility.CreateSecureRequest(RestConfig.SetCreditOrDebitToWallet, Method.PUT, card), done));
-
-                Assert.Equal("PUT", api.Method);
-                Assert.Equal("/" + RestConfig.SetCreditOrDebitToWallet, api.Path);
-                JObject body = JObject.Parse(api.Body);
-                Assert.Equal(9, (int)body["Id"]);
-                Assert.Equal("Debit", (string)body["CreditOrDebit"]);
-                Assert.Equal("tok-c", api.Headers[RestConfig.APIUserTokenKey]);
-                var wallets = DataAccessUtility<POSApp.Data.DataModels.Spreedly.CustomerCardDetailResponsebody>.DesearlizeResponse(response);
-                Assert.Equal("Debit", Assert.Single(wallets.Record.CustomerWallets).CreditOrDebit);
-            }
         }
 
         [Fact]

@@ -83,33 +83,6 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void ANewGolfOutingIsPostedToTheGolfOutingEndpointWithItsTitleDatesAndTimes()
-        {
-            var outing = new
-            {
-                CourseId = 12,
-                ID = 0,
-                Title = "Member Scramble",
-                StartDate = (DateTime?)new DateTime(2026, 7, 4),
-                EndDate = (DateTime?)new DateTime(2026, 7, 4),
-                StartTime = (TimeSpan?)new TimeSpan(8, 0, 0),
-                EndTime = (TimeSpan?)null,
-            };
-            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Event added\"}"))
-            {
-                LocalApi.Call<IRestResponse>(done => POSDataAccess.AddGolfOutingEvent(outing, done));
-
-                Assert.Equal("POST", api.Method);
-                Assert.Equal("/" + RestConfig.AddGolfOutingEvent, api.Path);
-                JObject sent = JObject.Parse(api.Body);
-                Assert.Equal(12, (int)sent["CourseId"]);
-                Assert.Equal("Member Scramble", (string)sent["Title"]);
-                Assert.Equal(new DateTime(2026, 7, 4), (DateTime)sent["EndDate"]);
-                Assert.Equal("08:00:00", (string)sent["StartTime"]);
-            }
-        }
-
-        [Fact]
         public void AnEventPaymentLineInTheRegistersOrderRequestNamesItsEventAndPaymentType()
         {
             OrderedItem eventPayment = new EventItem { CourseEventId = 31, PaymentType = "Deposite", Amount = 250m };

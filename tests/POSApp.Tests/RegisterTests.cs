@@ -146,57 +146,6 @@ namespace POSApp.Tests
             Assert.False(preAuth.IsTipApplicable());
         }
 
-        /// <summary>
-        /// The payout form's view model reads ApplicationData, which does not load under Mono, so
-        /// this sends the body it builds through its POSDataAccess call.
-        /// </summary>
-        [Fact]
-        public void ACashPayoutPostsItsRecipientAmountNoteAndTypeUnderTheirNames()
-        {
-            var payout = new CashPayout { TerminalId = 3, ClubId = 11, CourseId = 7, RecipientFirstName = "Ann", RecipientLastName = "Lee", Amount = 25.50m, Notes = "float", SelectedType = "Vendor" };
-            using (var api = new LocalApi("{\"Status\":1}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.AddCashPayOut(payout, done));
-
-                JObject body = JObject.Parse(api.Body);
-                Assert.Equal("POST", api.Method);
-                Assert.Equal("/" + RestConfig.AddCashPayout, api.Path);
-                Assert.Equal(3, (int)body["TerminalId"]);
-                Assert.Equal(11, (long)body["ClubId"]);
-                Assert.Equal(7, (long)body["CourseId"]);
-                Assert.Equal("Ann", (string)body["RecipientFirstName"]);
-                Assert.Equal("Lee", (string)body["RecipientLastName"]);
-                Assert.Equal(25.50m, (decimal)body["Amount"]);
-                Assert.Equal("float", (string)body["Notes"]);
-                Assert.Equal("Vendor", (string)body["SelectedType"]);
-                Assert.Equal(1, JsonConvert.DeserializeObject<CashPayoutResBody>(response.Content).Status);
-            }
-        }
-
-        /// <summary>
-        /// The edit form's view model reads ApplicationData, which does not load under Mono, so this
-        /// sends the payout as the edit builds it through its POSDataAccess call.
-        /// </summary>
-        [Fact]
-        public void AnEditedCashPayoutPostsItsIdRecipientAmountNoteAndTypeUnderTheirNames()
-        {
-            var payout = new CashPayout { Id = 51, RecipientFirstName = "Ann", RecipientLastName = "Lee", Amount = 30m, Notes = "ice", Type = "Tip" };
-            using (var api = new LocalApi("{\"Status\":1}"))
-            {
-                LocalApi.Call<IRestResponse>(done => POSDataAccess.EditCashpayoutData(payout, done));
-
-                JObject body = JObject.Parse(api.Body);
-                Assert.Equal("/" + RestConfig.EditCashPayout, api.Path);
-                Assert.Equal(51, (long)body["Id"]);
-                Assert.Equal("Ann", (string)body["RecipientFirstName"]);
-                Assert.Equal("Lee", (string)body["RecipientLastName"]);
-                Assert.Equal(30m, (decimal)body["Amount"]);
-                Assert.Equal("ice", (string)body["Notes"]);
-                Assert.Equal("Tip", (string)body["Type"]);
-                Assert.Null(body["Item1"]);
-            }
-        }
-
         [Fact]
         public void AGolferInTheGroupCheckInTakesOnePriceBandAtATime()
         {

@@ -186,5 +186,15 @@ namespace POSApp.Tests
                 Assert.Equal(2.5m, order.DiscountAmt);
             }
         }
+
+        [Fact]
+        public void AJcmJournalPostTheApiRefusesIsNotTakenAsPosted()
+        {
+            RestConfig.APIUserTokenValue = "tok-r";
+            using (new LocalApi("{\"Status\":\"Error\",\"StatusNote\":\"Period closed\"}", System.Net.HttpStatusCode.BadRequest))
+            {
+                Assert.Null(GlobalClass.SendRequestToJcmAccounting(new JcmJournalEntry { CompanyCode = "CO1" }).Result);
+            }
+        }
     }
 }

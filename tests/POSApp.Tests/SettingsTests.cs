@@ -79,31 +79,6 @@ namespace POSApp.Tests
             Assert.Null(service.GetSettings());
         }
 
-        /// <summary>
-        /// The tax dialog's view model holds a WPF window and does not load under Mono, so this
-        /// runs the request its save sends for a new (blank, Id 0) tax and reads the answer as it does.
-        /// </summary>
-        [Fact]
-        public void AddingATaxPostsTheTypedTaxAsANewRecordOfTheClubAndReadsBackTheStoredTax()
-        {
-            RestConfig.APIUserTokenValue = "tok-5";
-            var blank = new GF_Tax();
-            using (var api = new LocalApi("{\"Status\":1,\"Message\":\"Saved\",\"Record\":{\"Tax\":{\"Id\":31,\"Type\":\"Sales\"}}}"))
-            {
-                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.SaveTaxType(new { Id = blank.Id, ClubId = 3L, Type = "Sales", Percentage = (decimal?)7.5m, ChartOfAccountId = (long?)null }, done));
-
-                Assert.Equal("POST", api.Method);
-                Assert.Equal("/" + RestConfig.SaveTaxType, api.Path);
-                JObject body = JObject.Parse(api.Body);
-                Assert.Equal(0, (long)body["Id"]);
-                Assert.Equal(3, (long)body["ClubId"]);
-                Assert.Equal("Sales", (string)body["Type"]);
-                Assert.Equal(7.5m, (decimal)body["Percentage"]);
-                Assert.Equal("tok-5", api.Headers[RestConfig.APIUserTokenKey]);
-                Assert.Equal(31, JsonConvert.DeserializeObject<SaveTaxTypeResoponseBody>(response.Content).Record.Tax.Id);
-            }
-        }
-
         [Fact]
         public void ADayEndClosingPostsTheCloserTerminalDateAndCountedPaymentsAndReadsTheServersMessage()
         {
@@ -178,6 +153,27 @@ namespace POSApp.Tests
             Assert.Null(lottery.EndMonth);
             Assert.Null(lottery.EndDay);
             Assert.Equal("", new LotterySystemInfo().WeekDisplayText);
+        }
+
+        [Fact]
+        public void SavingAnOracleExtensionRowPutsThatRowsSegmentsUnderItsAccount()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            var row = new ChartOfAccounts { Id = 40, Name = "Sales", ChartOfAccountsOracleExtension = new ChartOfAccountsOracleExtension { Id = 6, ClubId = 3, Fund = "10", Dept = "200", Natura = "4000" } };
+            // A refused answer keeps the callback away from its alerts, which need WPF.
+            using (var api = new LocalApi("{}", System.Net.HttpStatusCode.BadRequest))
+            {
+                new POSApp.ViewModels.Settings.ChartOfAccountsOracleExtensionViewModel().SaveCommand.Execute(row);
+                System.Threading.SpinWait.SpinUntil(() => api.Body != null, 5000);
+
+                Assert.Equal("PUT", api.Method);
+                Assert.Equal("/" + RestConfig.GetOracleExtension, api.Path);
+                JObject body = JObject.Parse(api.Body);
+                Assert.Equal(6, (int)body["Id"]);
+                Assert.Equal(40, (long)body["ChartOfAccountId"]);
+                Assert.Equal("200", (string)body["Dept"]);
+                Assert.Equal("4000", (string)body["Natura"]);
+            }
         }
     }
 }

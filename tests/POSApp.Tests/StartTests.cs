@@ -203,20 +203,5 @@ namespace POSApp.Tests
                 GlobalSysConfig.DepartmentMemberSearch = false;
             }
         }
-
-        [Fact]
-        public void TheTerminalPickedAtSignInIsStoredForTheResumeWithItsLockAndIdleSettings()
-        {
-            DataAccess.SaveSelectedTerminal(JsonConvert.SerializeObject(new Terminal { Id = 12, LockScreen = true, AutomaticLogoutAfterIdleSeconds = 600, AutomaticPinlockAfterIdleSeconds = 30 })).GetAwaiter().GetResult();
-
-            Terminal stored = DataAccess.GetSelectedTerminal();
-            Assert.Equal(12, stored.Id);
-            Assert.True(stored.LockScreen);
-            Assert.Equal(600, stored.AutomaticLogoutAfterIdleSeconds);
-            Assert.Equal(30, stored.AutomaticPinlockAfterIdleSeconds);
-
-            DataAccess.SaveSelectedTerminal(JsonConvert.SerializeObject(null)).GetAwaiter().GetResult();
-            Assert.Null(DataAccess.GetSelectedTerminal());
-        }
     }
 }

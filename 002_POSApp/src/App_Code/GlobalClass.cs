@@ -129,14 +129,15 @@ namespace POSApp.App_Code
         }
 
         /// <summary>
-        /// Posts a journal entry to the JCM ledger through the club API.
+        /// Posts a journal entry to the JCM ledger through the club API; a post the API does not
+        /// accept returns null.
         /// </summary>
         public static async Task<JournalEntrySyncResponse> SendRequestToJcmAccounting(JcmJournalEntry journalEntry)
         {
             var request = NewRequest(RestConfig.SendRequestToJcmAccounting, Method.POST);
             request.AddParameter("application/json", JsonConvert.SerializeObject(journalEntry), ParameterType.RequestBody);
             var response = await new RestClient(RestConfig.EndPoint).ExecuteTaskAsync(request);
-            return JsonConvert.DeserializeObject<JournalEntrySyncResponse>(response.Content);
+            return response.StatusCode == System.Net.HttpStatusCode.OK ? JsonConvert.DeserializeObject<JournalEntrySyncResponse>(response.Content) : null;
         }
 
         /// <summary>

@@ -37,8 +37,8 @@ namespace POSApp.App_Code
         static readonly ILog logger = LogManager.GetLogger(typeof(InsertJournalEntryQuickBooks));
 
         /// <summary>
-        /// Any failure is logged and rethrown, so callers see the exception rather than a failed
-        /// response.
+        /// A post the API refuses returns null; any exception is logged and rethrown, so callers
+        /// see the exception rather than a failed response.
         /// </summary>
         public async Task<JournalEntrySyncResponse> DoJournalEntryAdd(List<Batch> batch, List<ItemBatch> itembatch)
         {
@@ -54,7 +54,7 @@ namespace POSApp.App_Code
 
                 //// Send the request and get the response
                 var response = await GlobalClass.SendRequestToJcmAccounting(request);
-                logger.Info("Received response for the insert request, " + nameof(DoJournalEntryAdd) + ", response: " + response.Status + " : " + response.StatusNote);
+                logger.Info("Received response for the insert request, " + nameof(DoJournalEntryAdd) + ", response: " + response?.Status + " : " + response?.StatusNote);
 
                 return response;
             }

@@ -73,6 +73,8 @@ namespace POSApp.ViewModels.Report
         private string _CategoryMode;
 
         private ObservableCollection<TodaysTeeBookingModel> _TodaysTeeBookingModelItems;
+        private DateTime? _FromDate;
+        private DateTime? _ToDate;
 
         #endregion Private Fields
 
@@ -357,11 +359,29 @@ namespace POSApp.ViewModels.Report
         }
 
         /// <summary>
-        /// These keep the last range sent to the server. They are set before the request, so they
-        /// still change when the request fails.
+        /// These keep the last range sent to the server, or the range chosen on the date pickers
+        /// for Search. They are set before the request, so they still change when the request
+        /// fails.
         /// </summary>
-        public DateTime? ToDate { get; private set; }
-        public DateTime? FromDate { get; private set; }
+        public DateTime? ToDate
+        {
+            get => _ToDate;
+            set
+            {
+                _ToDate = value;
+                RaisePropertyChanged("ToDate");
+            }
+        }
+
+        public DateTime? FromDate
+        {
+            get => _FromDate;
+            set
+            {
+                _FromDate = value;
+                RaisePropertyChanged("FromDate");
+            }
+        }
         #endregion Public Properties
 
         #region Public Methods
@@ -373,6 +393,7 @@ namespace POSApp.ViewModels.Report
         public ICommand MonthViewCommand { get; set; }
         public ICommand WeekViewCommand { get; set; }
         public ICommand YearViewCommand { get; set; }
+        public ICommand SearchCommand { get; set; }
 
         #endregion Commands
         #endregion Public Methods
@@ -388,6 +409,7 @@ namespace POSApp.ViewModels.Report
             MonthViewCommand = new DelegateCommand(GetDataForMonth);
             YearViewCommand = new DelegateCommand(GetDataForYear);
             DayViewCommand = new DelegateCommand(GetDataForDay);
+            SearchCommand = new DelegateCommand(() => GetDashBoardData(FromDate, ToDate));
         }
 
         #endregion Init Command
