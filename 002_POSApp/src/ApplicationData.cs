@@ -316,12 +316,14 @@ namespace POSApp
         }
 
         /// <summary>
-        /// Rebuilds the tab lists from AllPOSOrders and keeps the selected index in range.
+        /// Rebuilds the tab lists from AllPOSOrders and keeps the selected index in range. The tabs
+        /// are refilled in place, so the register's bindings keep them.
         /// </summary>
         public void GenratePOSOrderFromAllOrdersAndSetIndex()
         {
             var primaries = AllPOSOrders.Where(o => o.PrimaryOrderId == null).ToList();
-            POSOrders = new ObservableCollection<POSOrder>(primaries);
+            POSOrders.Clear();
+            primaries.ForEach(POSOrders.Add);
             POSOrdersForMoveOrdersList = new List<POSOrder>(primaries);
             if (SelectedPOSOrderIndex >= POSOrders.Count)
                 SelectedPOSOrderIndex = POSOrders.Count - 1;

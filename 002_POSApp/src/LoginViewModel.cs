@@ -459,6 +459,9 @@ namespace POSApp
             region.Add(landingView);
             region.Activate(landingView);
             landingView.Course = course;
+            // The register's view model is there from sign-in, for the lock screen and the tee
+            // sheet's check-ins, even before the register is shown.
+            ApplicationData.Instance.OrderViewModel = ServiceLocator.GetInstance<Views.OrderView>().viewModel;
             Shell?.ShowLayout();
         }
 

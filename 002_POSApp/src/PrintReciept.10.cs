@@ -96,6 +96,16 @@ namespace POSApp
         }
 
         /// <summary>
+        /// Prints the shift close-out report of an employee's shift summary.
+        /// </summary>
+        public PrintReciept(EmployeeShiftSummary employeeShiftSummary)
+        {
+            this.employeeShiftSummary = employeeShiftSummary;
+            if (this.employeeShiftSummary != null)
+                PrintEmployeeShiftSummary();
+        }
+
+        /// <summary>
         /// Slips of a register order, such as its tips.
         /// </summary>
         public PrintReciept(POSOrder order)

@@ -33,6 +33,21 @@ namespace POSApp
 {
     public partial class PrintReciept
     {
+        private bool PrintEmployeeShiftSummary()
+        {
+            try
+            {
+                PrintDocument printDocument = new PrintDocument();
+                printDocument.PrintPage += generateEmployeeShiftSummary;
+                printDocument.Print();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         /// <summary>
         /// PrintPage handler that lays out the shift close-out report top to bottom on a single
         /// page. `si` is the running y position. Each row advances it by `hi` (row height) plus

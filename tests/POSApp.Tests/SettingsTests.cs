@@ -179,5 +179,28 @@ namespace POSApp.Tests
             Assert.Null(lottery.EndDay);
             Assert.Equal("", new LotterySystemInfo().WeekDisplayText);
         }
+
+        /// <summary>
+        /// The shift close-out screen's view model holds WPF types, so this makes its call for the
+        /// employee's day and reads the answer that the screen and its print show.
+        /// </summary>
+        [Fact]
+        public void TheShiftCloseOutAsksForTheEmployeesDayAndReadsItsTipsAndTotals()
+        {
+            using (var api = new LocalApi("{\"Status\":1,\"Record\":{\"AdminUser\":{\"FirstName\":\"Ann\",\"LastName\":\"Lee\"},\"SelectedDate\":\"2026-03-14\",\"TipBreakUp\":[{\"PaymentMethod\":\"Cash\",\"Tipamount\":4.5,\"TotalAmount\":54.5}],\"tipSummary\":{\"TotalTips\":4.5,\"TotalCashDue\":50}}}"))
+            {
+                IRestResponse response = LocalApi.Call<IRestResponse>(done => POSDataAccess.GetEmployeeShiftsummaryForDay(3, "2026-03-14", 7, done));
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.EmployeeShiftSummaryForDay, api.Path);
+                Assert.Equal("3", api.Query["clubId"]);
+                Assert.Equal("2026-03-14", api.Query["date"]);
+                Assert.Equal("7", api.Query["adminUserId"]);
+                var summary = JsonConvert.DeserializeObject<POSApp.Models.EmployeeshftsummaryResponseBody>(response.Content).Record;
+                Assert.Equal("Ann Lee", summary.AdminUser.FullName);
+                Assert.Equal(54.5m, summary.TipBreakUp.Single().TotalAmount);
+                Assert.Equal(50m, summary.tipSummary.TotalCashDue);
+            }
+        }
     }
 }

@@ -107,6 +107,9 @@ namespace POSApp.ViewModels
 
                 IsEnabledRoster = true;
                 RaisePropertyChanged("SelectedEventobj");
+                // An event picked in the events box brings its balance and customer.
+                if (CurrentEventObject == null && value != null)
+                    GetEventDetails();
             }
         }
 
@@ -456,6 +459,13 @@ namespace POSApp.ViewModels
                     startDate = DateTime.Now > CurrentEventObject.GF_CourseEvents.EndDate ? Convert.ToDateTime(CurrentEventObject.GF_CourseEvents.EndDate) : DateTime.Now;
                 }
             }
+            // Opened from the register without a golfer, the events box offers the club's events
+            // of this kind that are not finalized yet.
+            if (CurrentEventObject == null)
+            {
+                GetNonFinalizeEvents(startDate);
+                return;
+            }
             var eventDetails = new RegisterOtherEvent()
             {
                 Id = CurrentEventObject.GF_CourseEvents.ID,
@@ -471,6 +481,35 @@ namespace POSApp.ViewModels
             }
             SelectedEventobj = eventDetails;
             SelectedEventGolfer = this != null ? CurrentEventObject : null;
+        }
+
+        /// <summary>
+        /// Fills the events box with the club's events of this kind, from the given date on, that
+        /// are not finalized yet.
+        /// </summary>
+        private void GetNonFinalizeEvents(DateTime startDate)
+        {
+            POSDataAccess.GetNonFinalizeEvents(ApplicationData.Instance.SelectedCourse.Club.ClubId, startDate.ToString("yyyy-MM-dd"), null, EventOption.ToString(), new Action<IRestResponse>((xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    var response = JsonConvert.DeserializeObject<BanquetEventResponse>(xx.Content);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        EventsCollection = new ObservableCollection<RegisterOtherEvent>(response.Record.Events.Select(x => new RegisterOtherEvent
+                        {
+                            Id = x.ID,
+                            Title = x.Title,
+                            TitleWithDate = x.Title + "-" + x.StartDate?.ToString("dd MMM yyyy")
+                        }));
+                    }));
+                }
+            }));
         }
 
         private void LoadGolfLeagues()

@@ -96,6 +96,11 @@ namespace POSApp.ViewModels
             // Both loads run off the UI thread. The reopened order must be fetched before it can
             // be placed into the register's order list.
             var reOpenedPosOrder = await System.Threading.Tasks.Task.Run(() => parentUpdate(POSOrder.Get(remoteReopenPrimaryOrder.ID)));
+            // The order keeps its employees, credit vouchers, voucher deposits and other lines.
+            reOpenedPosOrder.OrderCourseUsers = remoteReopenPrimaryOrder.OrderCourseUsers ?? new List<OrderCourseUser>();
+            reOpenedPosOrder.CreditVouchers = remoteReopenPrimaryOrder.CreditVouchers ?? reOpenedPosOrder.CreditVouchers;
+            reOpenedPosOrder.VoucherDeposits = remoteReopenPrimaryOrder.VoucherDeposits ?? reOpenedPosOrder.VoucherDeposits;
+            reOpenedPosOrder.OrderLineItems = remoteReopenPrimaryOrder.OrderLineItems ?? reOpenedPosOrder.OrderLineItems;
             var POSOrders = await System.Threading.Tasks.Task.Run(() => ApplicationData.Instance.POSOrders.ToList());
             // If the reopened order still cannot be found after the replace, the order list is
             // rebuilt and the current index is set again.
@@ -104,6 +109,7 @@ namespace POSApp.ViewModels
             {
                 ApplicationData.Instance.GenratePOSOrderFromAllOrdersAndSetIndex();
             }
+            ApplicationData.Instance.RestructureForOrder2(reOpenedPosOrder);
             // Selection is cleared before the refresh so that views do not keep showing the order
             // that was just replaced.
             EventAggregator.GetEvent<SelectedOrderChanged>().Publish(null);
@@ -120,6 +126,7 @@ namespace POSApp.ViewModels
             {
                 reopenOrdersPopupView2.IsEnabled = true;
                 reopenOrdersPopupView2.CloseWindow();
+                reopenOrdersPopupView2 = null;
             }
 
             await AddReopenedSeatOrders(reOpenedPosOrder);
@@ -140,7 +147,11 @@ namespace POSApp.ViewModels
             foreach (var seatOrder in await GetReopenSeatOrders(remoteReopenSeatOrders))
             {
                 seatOrder.PrimaryOrderId = reOpenedPosOrder.ID;
-                ApplicationData.Instance.AddOrder(seatOrder);
+                // A seat already open under the replaced tab is replaced too.
+                if (ApplicationData.Instance.AllPOSOrders.Any(o => o.ID == seatOrder.ID))
+                    ApplicationData.Instance.UpdatePOSOrder(seatOrder);
+                else
+                    ApplicationData.Instance.AddOrder(seatOrder);
             }
         }
 

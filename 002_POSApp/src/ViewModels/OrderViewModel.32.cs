@@ -691,7 +691,10 @@ namespace POSApp.ViewModels
         {
             DefaultTotalAmount = CalculateDefaultTotal() ?? 0;
             CalculateSubTotalTax();
-            TotalNetAmount = CalculateTotal ?? 0;
+            // A league check-in order has no lines: what is due on it is the check-in amount typed.
+            TotalNetAmount = POSOrder?.TriggersFollowupCheckinOrder == true && golfLeagueCheckinOptionViewModel != null
+                ? Convert.ToDecimal(golfLeagueCheckinOptionViewModel.LeagueCheckinAmount)
+                : CalculateTotal ?? 0;
             PendingAmount = TotalNetAmount - (POSOrder?.PaymentMethods2?.Where(p => p.Status == "success").Sum(p => p.Amount) ?? 0);
             if (POSOrder != null)
             {
@@ -873,8 +876,8 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Reopens a sold or saved order on the register: an open tab with the same ID is simply
-        /// selected; otherwise the order is fetched from the server and put back as a tab.
+        /// Reopens a sold or saved order on the register: the order is fetched from the server and
+        /// put back as a tab, in place of its open tab when there is one.
         /// </summary>
         public void ReopenOrder(CustomerOrder order)
         {
@@ -898,13 +901,9 @@ namespace POSApp.ViewModels
             }
             if (!asNewOrder)
             {
-                var openTab = ApplicationData.Instance.POSOrders.FirstOrDefault(o => o.ID == order.ID);
-                if (openTab != null)
-                {
-                    ApplicationData.Instance.SelectedPOSOrderIndex = ApplicationData.Instance.POSOrders.IndexOf(openTab);
-                    ShowReopenedOrder();
-                    return;
-                }
+                // An open tab of the order is the local copy that the reopen replaces.
+                localPOSOrder = ApplicationData.Instance.POSOrders.FirstOrDefault(o => o.ID == order.ID);
+                existingIndex = ApplicationData.Instance.AllPOSOrders.IndexOf(localPOSOrder);
             }
             POSApp.Data.Repository.POSDataAccess.GetOrderDetails(order.ID.ToString(), response =>
             {
@@ -928,7 +927,16 @@ namespace POSApp.ViewModels
                         System.Windows.MessageBox.Show(body?.Message ?? "The order could not be loaded.", System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
                         return;
                     }
-                    // The tab is built from the fetched order with its lines, seats, bookings,
+                    // The reopen ends in ReOpenRemoteOrder, with the fetched order and its seats.
+                    if (!asNewOrder)
+                    {
+                        remoteReopenPrimaryOrder = detail;
+                        var seatIds = (detail.OrderSeats ?? new List<OrderSeats>()).Select(seat => seat.ID).ToList();
+                        remoteReopenSeatOrders = (await Task.Run(() => seatIds.Select(id => POSOrder.Get(id)).ToList())).Where(seat => seat != null).ToList();
+                        ReOpenRemoteOrder();
+                        return;
+                    }
+                    // The new tab is built from the fetched order with its lines, bookings,
                     // check-ins and punch cards, and keeps the order's employees, credit vouchers,
                     // voucher deposits and other lines.
                     var posOrder = await ConvertReopenPrimaryOrder(detail);
@@ -937,25 +945,16 @@ namespace POSApp.ViewModels
                     posOrder.VoucherDeposits = detail.VoucherDeposits ?? posOrder.VoucherDeposits;
                     posOrder.OrderLineItems = detail.OrderLineItems ?? posOrder.OrderLineItems;
                     posOrder.IsCompleted = false;
-                    if (asNewOrder)
-                    {
-                        posOrder.ID = 0;
-                        posOrder.PrimaryOrderId = null;
-                        posOrder.PaymentMethods2 = null;
-                        posOrder.PaymentList = null;
-                        posOrder.TotalPaid = null;
-                    }
+                    posOrder.ID = 0;
+                    posOrder.PrimaryOrderId = null;
+                    posOrder.PaymentMethods2 = null;
+                    posOrder.PaymentList = null;
+                    posOrder.TotalPaid = null;
                     if (ApplicationData.Instance.CurrentTerminal?.LockScreen == true && ApplicationData.Instance.LockScreenUser != null && ApplicationData.Instance.LockScreenUser.Id != null)
                     {
                         posOrder.OrderCourseUsers = new List<OrderCourseUser> { new OrderCourseUser { AdminUserId = Convert.ToInt64(ApplicationData.Instance.LockScreenUser.Id) } };
                     }
                     ApplicationData.Instance.AddOrder(posOrder);
-                    if (!asNewOrder)
-                    {
-                        var seatIds = (detail.OrderSeats ?? new List<OrderSeats>()).Select(seat => seat.ID).ToList();
-                        remoteReopenSeatOrders = (await Task.Run(() => seatIds.Select(id => POSOrder.Get(id)).ToList())).Where(seat => seat != null).ToList();
-                        await AddReopenedSeatOrders(posOrder);
-                    }
                     ShowReopenedOrder();
                 }));
             });

@@ -74,6 +74,7 @@ namespace POSApp.ViewModels
         public ReopenOrdersPopupViewModel2(POSApp.DialogWindows.ReopenOrdersPopupView2 reOpenedOrdersPopUp, IEventAggregator eventAggregator)
         {
             this.reOpenedOrdersPopUp = reOpenedOrdersPopUp;
+            this.EventAggregator = eventAggregator;
             CheckHasManageOverride();
             InitCommand();
 

@@ -237,5 +237,39 @@ namespace POSApp.Views
             ServiceLocator.GetInstance<POSApp.ViewModels.Vouchers.CreditBookHoldingAccountVouchersViewModel>().AddHoldingAccountCommand.Execute(null);
         }
 
+        /// <summary>
+        /// The final payment of an event of the given kind goes onto the register; the popup
+        /// closes once it is taken.
+        /// </summary>
+        private void OpenEventFinalPayment(EventsOption eventOption)
+        {
+            var popup = new POSApp.DialogWindows.EventPaymentsPopup2(eventOption, PaymentsOption.FinalPayment, EventAggregator, null) { Owner = Application.Current.MainWindow };
+            popup.viewModel.AfterFinalPaymentSuccessfull += (s, args) => popup.Close();
+            popup.ShowDialog();
+        }
+
+        private void banquetfinalpayment_Click(object sender, RoutedEventArgs e)
+        {
+            OpenEventFinalPayment(EventsOption.Banquet);
+        }
+
+        private void golfoutingfinalpayment_Click(object sender, RoutedEventArgs e)
+        {
+            OpenEventFinalPayment(EventsOption.GolfOuting);
+        }
+
+        private void activityoutingfinalpayment_Click(object sender, RoutedEventArgs e)
+        {
+            OpenEventFinalPayment(EventsOption.ActivityOuting);
+        }
+
+        /// <summary>
+        /// Today's shift summary of the employee on the register, with its print.
+        /// </summary>
+        private void ShiftCloseOut_Click(object sender, RoutedEventArgs e)
+        {
+            new POSApp.Views.Settings.EmployeeShiftSummaryView(CurrentEmployee()) { Owner = Application.Current.MainWindow }.ShowDialog();
+        }
+
     }
 }

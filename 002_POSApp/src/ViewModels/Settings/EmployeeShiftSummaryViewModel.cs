@@ -30,6 +30,11 @@ namespace POSApp.ViewModels.Settings
             set { SetPropertyValue(value); }
         }
 
+        /// <summary>
+        /// Prints the loaded summary as the shift close-out report.
+        /// </summary>
+        public System.Windows.Input.ICommand PrintCommand => new Microsoft.Practices.Prism.Commands.DelegateCommand(() => new PrintReciept(ShiftSummary));
+
         public EmployeeShiftSummaryViewModel(long employeeTimeLogEntryId, CourseUser selectedEmployee)
         {
             SelectedEmployee = selectedEmployee;
