@@ -289,11 +289,10 @@ namespace POSApp.ViewModels
                                             ShowSignatureOnCanvas(pm_response);
                                             IsSigned = true;
                                             AlertManager.ShowAlert("Successfully Saved",null, 2000);
-                                            HasSignSaved = true;
+                                            HasTipSaved = true;
                                             // OnFinalize runs only for a single-payment order once
-                                            // both the signature and tip flags are set. The
-                                            // signature save path may set HasTipSaved/HasSignSaved
-                                            // as well.
+                                            // both the signature and tip flags are set; the
+                                            // signature save sets HasSignSaved.
                                             if (shouldFinalizeAfterTip && HasSignSaved && HasTipSaved)
                                             {
                                                 OnFinalize();

@@ -176,6 +176,14 @@ namespace POSApp.ViewModels
             // already refunded.
             if (lineItems != null && lineItems.Count > 0)
             {
+                // The membership id is required when the membership-id option is on and the order
+                // has none of its own. The popup is reopened so it can be entered.
+                if (IsMembershipIdPayment && string.IsNullOrEmpty(Order.MemberShipID) && string.IsNullOrEmpty(_MembershipId))
+                {
+                    HandleResponseMessage("Please enter Membership Id");
+                    ShowPaymentPopup = true;
+                    return;
+                }
                 // A Membership refund is handled by OnMembership, which attaches MembershipId.
                 // Every other type is sent from here without a tender-specific field, so voucher,
                 // check, custom and event-charge data are not added on this path.
@@ -185,16 +193,6 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
-
-                    // The membership id is required only when the membership-id option is on. The
-                    // popup is reopened so it can be entered.
-                    if (IsMembershipIdPayment && string.IsNullOrEmpty(_MembershipId))
-                    {
-                        HandleResponseMessage("Please enter Membership Id");
-                        ShowPaymentPopup = true;
-                        return;
-                    }
-
                     var requestPayment = new
                     {
                         OrderId = OrderId,

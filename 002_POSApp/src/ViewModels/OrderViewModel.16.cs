@@ -755,58 +755,74 @@ namespace POSApp.ViewModels
         /// </summary>
         private void OrderCreatedForManualPayment(CreateOrderResponseBody orderResponse)
         {
-            if (orderResponse?.Record == null)
+            InitiateSinglePayment(orderResponse, PaymentMethodEnum.FirstPayPayment, () =>
             {
-                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
-                return;
-            }
-            Order.ID = orderResponse.Record.ID;
-            var firstPayAccount = Models.CommonFunctions.GetFPAccountForSale();
-            var request = new POSApp.Data.DataModels.FirstPay.FirstPayReqeust
-            {
-                merchantKey = firstPayAccount?.RestAPIMerchantKey,
-                processorId = firstPayAccount?.RestAPIProcessorID,
-                orderId = Order.ID.ToString(),
-                transactionAmount = Order.GrandTotal.ToString(),
-                ownerName = Order.Customer?.FirstName + " " + Order.Customer?.LastName
-            };
-            var firstPayDataAccess = new FirstPayDataAccess();
-            if (PaymentModel.CardData != null)
-            {
-                // An encrypted swipe is sent with its KSN as it is; there is no token step.
-                request.ksn = PaymentModel.CardData.KSN;
-                request.magData = PaymentModel.CardData.MagDataForKSN;
-                firstPayDataAccess.Purchase(request, FirstPaySaleCompleted, FirstPaySaleFailed);
-            }
-            else
-            {
-                request.cardNumber = PaymentModel.CardInfo?.CCNumber;
-                request.cardExpMonth = PaymentModel.CardInfo?.ExpirationMonth;
-                request.cardExpYear = PaymentModel.CardInfo?.ExpirationYear;
+                var firstPayAccount = Models.CommonFunctions.GetFPAccountForSale();
+                var request = new POSApp.Data.DataModels.FirstPay.FirstPayReqeust
+                {
+                    merchantKey = firstPayAccount?.RestAPIMerchantKey,
+                    processorId = firstPayAccount?.RestAPIProcessorID,
+                    orderId = Order.ID.ToString(),
+                    transactionAmount = Order.GrandTotal.ToString(),
+                    ownerName = Order.Customer?.FirstName + " " + Order.Customer?.LastName
+                };
+                var firstPayDataAccess = new FirstPayDataAccess();
+                var card = PaymentModel.CardData;
+                if (card != null && (card.CanAttemptPaymentWithKSN || card.IsHIDSwipeKSNUsable()))
+                {
+                    // An encrypted swipe is sent with its KSN as it is; there is no token step.
+                    request.ksn = card.KSN;
+                    request.magData = card.MagDataForKSN;
+                    firstPayDataAccess.Purchase(request, FirstPaySaleCompleted, FirstPaySaleFailed);
+                    return;
+                }
+                if (card != null)
+                {
+                    // A plain swipe: the expiry is the YYMM at the start of track 1's third '^'
+                    // field, the card number is track 2 before '=' without its ';' sentinel.
+                    var expiry = card.Track1.Split('^')[2];
+                    request.cardNumber = card.Track2.Split('=')[0].TrimStart().Replace(";", "");
+                    request.cardExpYear = expiry.Substring(0, 2);
+                    request.cardExpMonth = expiry.Substring(2, 2);
+                }
+                else
+                {
+                    request.cardNumber = PaymentModel.CardInfo?.CCNumber;
+                    request.cardExpMonth = PaymentModel.CardInfo?.ExpirationMonth;
+                    request.cardExpYear = PaymentModel.CardInfo?.ExpirationYear;
+                }
                 firstPayDataAccess.GenerateFirstPayCCToken(request, token =>
                 {
                     request.cardNumber = null;
                     request.creditCardToken = token.creditCardToken;
                     firstPayDataAccess.Purchase(request, FirstPaySaleCompleted, FirstPaySaleFailed);
                 }, FirstPaySaleFailed);
-            }
+            });
         }
 
         /// <summary>
-        /// The gateway's answer to a FirstPay card sale: an approval completes the order.
+        /// The gateway's answer to a FirstPay card sale is recorded on the order's payment, as the
+        /// split FirstPay tab records it; an approval then completes the order.
         /// </summary>
         private void FirstPaySaleCompleted(POSApp.Data.DataModels.FirstPay.FirstPaySaleResponse response)
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            var status = response?.isSuccess == "true" ? CommonConstants.PaymentMethodStatus.Success : CommonConstants.PaymentMethodStatus.Failed;
+            if (status != CommonConstants.PaymentMethodStatus.Success)
             {
-                if (response?.isSuccess == "true")
-                {
-                    OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingSucceeded, false);
-                    return;
-                }
-                MessageBox.Show(string.Join(Environment.NewLine, response?.errorMessages ?? new List<string>()), Resources.Payment, MessageBoxButton.OK, MessageBoxImage.Hand);
-                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
-            }));
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    MessageBox.Show(string.Join(Environment.NewLine, response?.errorMessages ?? new List<string>()), Resources.Payment, MessageBoxButton.OK, MessageBoxImage.Hand)));
+            }
+            var details = new FirstPayResponseDetails
+            {
+                FirstPaySTIN = "FirstPayToken:",
+                FirstPayJsonResponse = JsonConvert.SerializeObject(response),
+                FirstPayApprovalCode = response?.data?.authCode,
+                FirstPayReferenceNumber = response?.data?.referenceNumber,
+                CardType = response?.data?.cardType,
+                PaymentStatus = status,
+                AmountPaid = Order.GrandTotal
+            };
+            RecordSinglePayment(details, status, PaymentMethodEnum.FirstPayPayment, Models.CommonFunctions.GetFPAccountForSale());
         }
 
         private void FirstPaySaleFailed(POSApp.Data.DataModels.FirstPay.FirstPayErrorResponse error)
@@ -823,21 +839,16 @@ namespace POSApp.ViewModels
         /// </summary>
         private void OrderCreatedForSinglePayment(CreateOrderResponseBody orderResponse)
         {
-            if (orderResponse?.Record == null)
+            InitiateSinglePayment(orderResponse, PaymentMethodEnum.FirstPayPayment, () =>
             {
-                OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false);
-                return;
-            }
-            Order.ID = orderResponse.Record.ID;
-            Handler.WebSocketHelper.FirstPayResponseEvent = (sender, args) =>
-            {
-                var details = sender as FirstPayResponseDetails;
-                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    OnPaymentModelEventReceivedFromSubscriber(string.IsNullOrEmpty(details?.FirstPayApprovalCode)
-                        ? PaymentModelStateChangedEvent.PaymentProcessingFailed
-                        : PaymentModelStateChangedEvent.PaymentProcessingSucceeded, false)));
-            };
-            Handler.WebSocketHelper.instance.ConnectToWebSocket(Order.GrandTotal, Order.ID, FirstPayTerminalType.TerminaliSC250);
+                Handler.WebSocketHelper.FirstPayResponseEvent = (sender, args) =>
+                {
+                    var details = sender as FirstPayResponseDetails;
+                    RecordSinglePayment(details, details?.PaymentStatus == CommonConstants.PaymentMethodStatus.Success ? CommonConstants.PaymentMethodStatus.Success : CommonConstants.PaymentMethodStatus.Failed,
+                        PaymentMethodEnum.FirstPayPayment, Models.CommonFunctions.GetFPAccountForSale());
+                };
+                Handler.WebSocketHelper.instance.ConnectToWebSocket(Order.GrandTotal, Order.ID, FirstPayTerminalType.TerminaliSC250);
+            });
         }
 
         /// <summary>
@@ -846,7 +857,8 @@ namespace POSApp.ViewModels
         private void OrderCreatedForSoundPaymentsSinglePayment(CreateOrderResponseBody orderResponse)
         {
             var handler = Handler.SoundPaymentsHandler.instance;
-            PayCreatedOrderOnTerminal(orderResponse, (amount, orderId) => handler.CheckConnection() && handler.ProcessPayment(amount, orderId, CommonConstants.SPTransType.SALE));
+            Handler.SoundPaymentsHandler.SoundPaymentsResponseEvent = (sender, args) => terminalSaleResponse = sender;
+            PayCreatedOrderOnTerminal(orderResponse, PaymentMethodEnum.SoundPayments, (amount, orderId) => handler.CheckConnection() && handler.ProcessPayment(amount, orderId, CommonConstants.SPTransType.SALE));
         }
 
         /// <summary>
@@ -854,13 +866,38 @@ namespace POSApp.ViewModels
         /// </summary>
         private void OrderCreatedForPOSLinkPaxSinglePayment(CreateOrderResponseBody orderResponse)
         {
-            PayCreatedOrderOnTerminal(orderResponse, (amount, orderId) => Handler.POSLinkPaxPaymentsHandler.instance.ProcessPayment(amount, orderId, CommonConstants.POSLinkTransType.SALE));
+            Handler.POSLinkPaxPaymentsHandler.POSLinkPaxPaymentsResponseEvent = (sender, args) => terminalSaleResponse = sender;
+            PayCreatedOrderOnTerminal(orderResponse, PaymentMethodEnum.POSLinkPayments, (amount, orderId) => Handler.POSLinkPaxPaymentsHandler.instance.ProcessPayment(amount, orderId, CommonConstants.POSLinkTransType.SALE));
         }
 
         /// <summary>
-        /// Runs the terminal's sale for the created order off the UI thread and reports its end.
+        /// What the SoundPayments or PAX handler answered for the running sale (its response event).
         /// </summary>
-        private void PayCreatedOrderOnTerminal(CreateOrderResponseBody orderResponse, Func<decimal, long, bool> sale)
+        private object terminalSaleResponse;
+
+        /// <summary>
+        /// Runs the terminal's sale for the created order off the UI thread and records its answer.
+        /// </summary>
+        private void PayCreatedOrderOnTerminal(CreateOrderResponseBody orderResponse, PaymentMethodEnum paymentMethod, Func<decimal, long, bool> sale)
+        {
+            InitiateSinglePayment(orderResponse, paymentMethod, () =>
+            {
+                var amount = Order.GrandTotal;
+                var orderId = Order.ID;
+                terminalSaleResponse = null;
+                System.Threading.Tasks.Task.Run(() =>
+                {
+                    var paid = sale(amount, orderId);
+                    RecordSinglePayment(terminalSaleResponse, paid ? CommonConstants.PaymentMethodStatus.Success : CommonConstants.PaymentMethodStatus.Failed, paymentMethod, null);
+                });
+            });
+        }
+
+        /// <summary>
+        /// Takes the created order's ID and starts its pending payment, as the split tabs do, so
+        /// the sale's answer can be recorded on it; charge then takes the payment.
+        /// </summary>
+        private void InitiateSinglePayment(CreateOrderResponseBody orderResponse, PaymentMethodEnum paymentMethod, Action charge)
         {
             if (orderResponse?.Record == null)
             {
@@ -868,13 +905,31 @@ namespace POSApp.ViewModels
                 return;
             }
             Order.ID = orderResponse.Record.ID;
-            var amount = Order.GrandTotal;
-            var orderId = Order.ID;
-            System.Threading.Tasks.Task.Run(() =>
+            InitiatePaymentBeforeComplete(SetPaymentMethodsBeforeComplete(paymentMethod, Order.GrandTotal), paymentResponse =>
             {
-                var paid = sale(amount, orderId);
+                if (paymentResponse?.Status != 1 || paymentResponse.Record == null)
+                {
+                    PaymentCompleteEventRaised(paymentResponse);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent.PaymentProcessingFailed, false)));
+                    return;
+                }
+                UpdatePaymentDetailsOnPOS(paymentResponse);
+                charge();
+            });
+        }
+
+        /// <summary>
+        /// Records the sale's answer on the order's pending payment (SetPaymentMethodsAfterComplete
+        /// and UpdatePaymentAfterComplete, as the split tabs do); a successful payment that the
+        /// server recorded then completes the order.
+        /// </summary>
+        private void RecordSinglePayment(object response, string status, PaymentMethodEnum paymentMethod, FirstPayAccount firstPayAccount)
+        {
+            UpdatePaymentAfterComplete(SetPaymentMethodsAfterComplete(response, Order.GrandTotal, status, paymentMethod, firstPayAccount), paymentResponse =>
+            {
+                PaymentCompleteEventRaised(paymentResponse);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    OnPaymentModelEventReceivedFromSubscriber(paid
+                    OnPaymentModelEventReceivedFromSubscriber(status == CommonConstants.PaymentMethodStatus.Success && paymentResponse?.Status == 1
                         ? PaymentModelStateChangedEvent.PaymentProcessingSucceeded
                         : PaymentModelStateChangedEvent.PaymentProcessingFailed, false)));
             });
@@ -974,8 +1029,9 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Completes the order once the card was charged; otherwise (or when cancelled) unwinds the
-        /// transaction state for the register and quick-pay callers.
+        /// Completes the order once the card was charged (a terminal or FirstPay sale once its
+        /// payment is recorded); otherwise (or when cancelled) unwinds the transaction state for the
+        /// register and quick-pay callers.
         /// </summary>
         private void OnPaymentModelEventReceivedFromSubscriber(PaymentModelStateChangedEvent paymentEvent, bool isCancelled)
         {

@@ -443,6 +443,11 @@ namespace POSApp.ViewModels
                 IsshouldPrintCustomerReceipt = window.ShouldPrintCustomerReceipt;
                 SelectPaymentMethodWindow(null, window, AlreadyAppliedPayments, ApplicationData.Instance.SelectedPOSOrderIndex);
             }
+            else
+            {
+                // Cancel releases the quick pays and check-ins waiting for the order.
+                PaymentModeWindow_Cancelled(window, null);
+            }
         }
 
         /// <summary>

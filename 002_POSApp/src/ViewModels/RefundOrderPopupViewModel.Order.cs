@@ -64,7 +64,7 @@ namespace POSApp.ViewModels
             }
             var items = new ObservableCollection<RefundRequestBody>(rows.Select(x => new RefundRequestBody
             {
-                Amount = x.UnitPrice,
+                Amount = (double)RowRefundAmount(x),
                 OrderLineItemId = x.ItemId,
                 OrderLineItemTitle = x.Title ?? x.ItemName,
                 OrderLineItemType = x.ItemType,
@@ -458,10 +458,19 @@ namespace POSApp.ViewModels
         {
             var rows = MenuItemsCollection?.SelectMany(x => x.OrderItem ?? new ObservableCollection<OrderedItemDetails>())
                 .Where(x => x.IsChecked && x.ItemStatus != "Returned").ToList() ?? new List<OrderedItemDetails>();
-            RefundAmount = rows.Sum(x => Convert.ToDecimal(x.UnitPrice));
+            RefundAmount = rows.Sum(RowRefundAmount);
             RefundTax = rows.Sum(x => x.Tax);
             RefundServiceCharge = rows.Sum(x => x.ServiceCharge);
             Totalrefund = RefundAmount + RefundTax + RefundServiceCharge;
+        }
+
+        /// <summary>
+        /// What a row refunds: the amounts on its option lines, as typed in the popup or set from
+        /// the holes returned.
+        /// </summary>
+        private static decimal RowRefundAmount(OrderedItemDetails row)
+        {
+            return row.OrderMenuOptionDetails.Sum(x => x.UnitPrice ?? 0);
         }
 
 

@@ -188,11 +188,11 @@ namespace POSApp.ViewModels
 
         private void poe(IRestResponse xx)
         {
+            // Every answer ends the busy state the refund set.
+            IsBusy = false;
             if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
                 LogoutonUnAuthorizedAccess();
-                // IsBusy is reset here only on the unauthorized path.
-                IsBusy = false;
             }
             else if (xx.StatusCode == System.Net.HttpStatusCode.OK)
             {
@@ -201,7 +201,6 @@ namespace POSApp.ViewModels
                 // alert appears.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
-                    IsBusy = false;
                     var content = JsonConvert.DeserializeObject<RefundOrderResponseBody>(xx.Content);
 
 
