@@ -3,7 +3,7 @@ namespace POSApp.Data.DataModels.Settings
     public class ChartOfAccounts : ResettableRow
     {
         public ChartOfAccountsGreatPlainsExtension ChartOfAccountsGreatPlainsExtension { get; set; }
-        public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get; set; }
+        public ChartOfAccountsOracleExtension ChartOfAccountsOracleExtension { get => GetPropertyValue<ChartOfAccountsOracleExtension>(); set => SetPropertyValue(value); }
         public long? Id { get; set; }
         public string Name { get; set; }
         public bool IsReadOnlyModeRow { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
