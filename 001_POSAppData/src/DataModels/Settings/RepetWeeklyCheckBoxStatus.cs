@@ -1,16 +1,20 @@
+using System.ComponentModel;
+
 namespace POSApp.Data.DataModels.Settings
 {
     /// <summary>
-    /// Which week days a weekly repetition may use: a day is enabled when every rate rule allows it.
+    /// Which week days a weekly repetition may use: a day is enabled when every rate rule allows it,
+    /// so every day is enabled until rate rules are loaded. Each change is announced, because the
+    /// rules arrive after the repeat window shows its day boxes.
     /// </summary>
-    public class RepetWeeklyCheckBoxStatus
+    public class RepetWeeklyCheckBoxStatus : Bindable
     {
-        public bool IsMondayEnable { get; set; }
-        public bool IsTuesdayEnable { get; set; }
-        public bool IsWednesdayEnable { get; set; }
-        public bool IsThursdayEnable { get; set; }
-        public bool IsFridayEnable { get; set; }
-        public bool IsSaturdayEnable { get; set; }
-        public bool IsSundayEnable { get; set; }
+        [DefaultValue(true)] public bool IsMondayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
+        [DefaultValue(true)] public bool IsTuesdayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
+        [DefaultValue(true)] public bool IsWednesdayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
+        [DefaultValue(true)] public bool IsThursdayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
+        [DefaultValue(true)] public bool IsFridayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
+        [DefaultValue(true)] public bool IsSaturdayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
+        [DefaultValue(true)] public bool IsSundayEnable { get => GetPropertyValue<bool>(); set => SetPropertyValue(value); }
     }
 }
