@@ -68,6 +68,20 @@ namespace POSApp.Views.VoucherSection
             }
         }
 
+        /// <summary>
+        /// Loads the next archived page when the grid is scrolled to the bottom, or when all rows
+        /// fit without a scrollbar, while pages remain.
+        /// </summary>
+        private void Scr_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            ScrollViewer scrollViewer = e.OriginalSource as ScrollViewer;
+            double maxVerticalOffset = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight;
+            if ((maxVerticalOffset < 0 || scrollViewer.VerticalOffset == maxVerticalOffset) && viewModel.CurrentPage < viewModel.TotalPages)
+            {
+                viewModel.GetNextPage();
+            }
+        }
+
         private void TxtSearch_KeyDown(object sender, KeyEventArgs e)
         {
             // Only Enter triggers filtering. Key.Return and Key.Enter are the same key.

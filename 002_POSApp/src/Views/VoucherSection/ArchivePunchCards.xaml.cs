@@ -53,6 +53,22 @@ namespace POSApp.Views.VoucherSection
 
         }
 
+        /// <summary>
+        /// Loads the next archived page when the grid is scrolled to the bottom, or when all rows
+        /// fit without a scrollbar, while pages remain.
+        /// </summary>
+        private void Scr_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            ScrollViewer scrollViewer = e.OriginalSource as ScrollViewer;
+            double maxVerticalOffset = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight;
+            if ((maxVerticalOffset < 0 || scrollViewer.VerticalOffset == maxVerticalOffset) && viewModel.CurrentPage < viewModel.TotalPages)
+            {
+                // PopulateRecords fetches the page in CurrentPage and adds its rows to the list.
+                viewModel.CurrentPage += 1;
+                _ = viewModel.PopulateRecords();
+            }
+        }
+
         private void TxtSearch_KeyDown(object sender, KeyEventArgs e)
         {
             // Only Return starts a search. The box text is copied into SearchText before
@@ -97,6 +113,20 @@ namespace POSApp.Views.VoucherSection
         private void radgridview_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
 
+        }
+
+        /// <summary>
+        /// Loads the next archived page when the grid is scrolled to the bottom, or when all rows
+        /// fit without a scrollbar, while pages remain.
+        /// </summary>
+        private void Scr_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            ScrollViewer scrollViewer = e.OriginalSource as ScrollViewer;
+            double maxVerticalOffset = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight;
+            if ((maxVerticalOffset < 0 || scrollViewer.VerticalOffset == maxVerticalOffset) && viewModel.CurrentPage < viewModel.TotalPages)
+            {
+                viewModel.GetNextPage();
+            }
         }
 
         private void TxtSearch_KeyDown(object sender, KeyEventArgs e)

@@ -36,6 +36,9 @@ namespace POSApp.Views.VoucherSection
 
         private void WatermarkTextBox_KeyDown(object sender, KeyEventArgs e)
         {
+            // Enter searches the usages for the typed text, which the box binds to UsageSearchTerm.
+            if (e.Key == Key.Return)
+                viewModel.SearchCommand.Execute(null);
         }
 
         private void LedgerDataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
@@ -78,9 +81,6 @@ namespace POSApp.Views.VoucherSection
                         // false and no page is requested.
                         if (viewModel.UsageCurrentPage < viewModel.UsageTotalPages && (viewModel.UsageCurrentPage.HasValue && viewModel.UsageTotalPages.HasValue))
                         {
-                            // The page number is raised before the call, so LedgerGetNextPage sees
-                            // the page it is to fetch.
-                            viewModel.UsageCurrentPage++;
                             viewModel.LedgerGetNextPage();
                         }
                     }

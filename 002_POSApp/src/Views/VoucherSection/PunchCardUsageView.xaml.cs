@@ -84,9 +84,6 @@ namespace POSApp.Views.VoucherSection
                     // scroll bar is at the end of its scrolling range
                     if (!viewModel.IsBusy && viewModel.UsageCurrentPage < viewModel.UsageTotalPages)
                     {
-                        // The page number is advanced before the fetch, so LedgerGetNextPage sees
-                        // the page it should load.
-                        viewModel.UsageCurrentPage += 1;
                         viewModel.LedgerGetNextPage();
                     }
                     return;
