@@ -17,7 +17,7 @@ namespace POSApp.ViewModels.Report
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class EmployeeIndividualTimeLogEntryViewModel : ViewModelBase
     {
-        private int _totalPages = 1;
+        private int _totalPages;
         private int _currentPage;
         private ObservableCollection<ClockTab> timeCards = new ObservableCollection<ClockTab>();
 
@@ -70,11 +70,11 @@ namespace POSApp.ViewModels.Report
         }
 
         /// <summary>
-        /// Loads the next page of the employee's time cards.
+        /// Loads the next page of the employee's time cards within the report row's date range.
         /// </summary>
         public void GetNextPageTimeCard()
         {
-            POSDataAccess.GetTimeCardListData(Employee.AdminUserId ?? 0, CurrentPage + 1, PageSize, ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
+            POSDataAccess.GetFindUserLog(Employee.AdminUserId, ApplicationData.Instance.SelectedCourse.Club.ClubId, Employee.FromDate.ToString("yyyy-MM-dd"), Employee.ToDate.ToString("yyyy-MM-dd"), CurrentPage + 1, PageSize, x =>
             {
                 if (x.StatusCode == HttpStatusCode.Unauthorized)
                 {

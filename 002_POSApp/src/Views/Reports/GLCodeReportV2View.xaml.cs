@@ -32,12 +32,13 @@ namespace POSApp.Views.Reports
             }
         }
         /// <summary>
-        /// The chosen group-by item's content becomes the button caption, and the dropdown is
-        /// closed once a choice is made.
+        /// The chosen group-by item's content becomes the button caption and the view model's
+        /// grouping, and the dropdown is closed once a choice is made.
         /// </summary>
         private void ListBoxItem_Selected(object sender, RoutedEventArgs e)
         {
             RadDropDownButtonGroupBy.Content = ((ListBoxItem)sender).Content;
+            viewModel.GroupBySelectionCommand.Execute(RadDropDownButtonGroupBy);
             this.RadDropDownButtonGroupBy.IsOpen = false;
         }
         #endregion
