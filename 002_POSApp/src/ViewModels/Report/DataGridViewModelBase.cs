@@ -163,9 +163,7 @@ namespace POSApp.ViewModels.Report
 		public ObservableCollection<dynamic> DataSource
 		{
 			get { return _DataSource; }
-			// The event name "Datasource" differs in case from the property name, so bindings on
-			// DataSource are not told when the collection is replaced.
-			set { _DataSource = value; RaisePropertyChanged("Datasource"); }
+			set { _DataSource = value; RaisePropertyChanged("DataSource"); }
 		}
 
 		private Visibility _DataGridVisibility;
