@@ -20,6 +20,14 @@ namespace POSApp.ViewModels.Settings
     {
         public CommonModifierCategoryViewModel(long? id, IEventAggregator eventAggregator) : base(id.GetValueOrDefault(), eventAggregator)
         {
+        }
+
+        /// <summary>
+        /// The base constructor and every save or delete reload through this, so the dialog always
+        /// lists the club's common categories.
+        /// </summary>
+        protected override void OnLoadModiferCategory()
+        {
             LoadCommonModifierCategories();
         }
 

@@ -152,7 +152,7 @@ namespace POSApp.ViewModels.Settings
         /// Replaces CategoryList with a fresh collection on every call, so rows being edited or
         /// added and not yet saved are dropped on reload.
         /// </summary>
-        private void OnLoadModiferCategory()
+        protected virtual void OnLoadModiferCategory()
         {
             IsBusy = true;
             POSDataAccess.GetModifierCategories(ApplicationData.Instance.SelectedCourse.Club.ClubId, courseFoodItemId,

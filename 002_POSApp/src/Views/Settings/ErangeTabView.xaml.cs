@@ -39,13 +39,12 @@ namespace POSApp.Views.Settings
         }
 
         /// <summary>
-        /// The password is read from the PasswordBox directly, not through binding. The
-        /// null-conditional passes null if the box is missing. SelectedCourse and its Club must be
-        /// set, or this throws.
+        /// The password is the one the Password box shows, loaded from the saved setting or typed
+        /// over it. SelectedCourse and its Club must be set, or this throws.
         /// </summary>
         private void SaveErange_click(object sender, System.Windows.RoutedEventArgs e)
         {
-            viewModel.SaveErangeSettings(viewModel.UserName, this.PasswordBoxPassword?.Password, ApplicationData.Instance.SelectedCourse.Club.ClubId);
+            viewModel.SaveErangeSettings(viewModel.UserName, viewModel.Password, ApplicationData.Instance.SelectedCourse.Club.ClubId);
         }
 
         /// <summary>
