@@ -66,6 +66,7 @@ namespace POSApp
                 // selection.
                 await DataAccess.SaveSelectedCourse(JsonConvert.SerializeObject(Model.Record));
                 ApplicationData.Instance.SelectedCourse = Model.Record;
+                App.CourseId = Model.Record.ID.ToString();
 
                 ApplicationData.Instance.ClubVoucherTypes = Model.Record.ClubVoucherTypes;
                 ApplicationData.Instance.HqClubVoucherTypes = Model.Record.HqClubVoucherTypes;
@@ -197,6 +198,7 @@ namespace POSApp
                 RefreshTopBarWithCourseDetails(System.DateTime.Today, System.DateTime.Today);
                 await DataAccess.SaveSelectedCourse(JsonConvert.SerializeObject(Model.Record));
                 ApplicationData.Instance.SelectedCourse = Model.Record;
+                App.CourseId = Model.Record.ID.ToString();
                 ApplicationData.Instance.NineUiValue = "9";
                 ApplicationData.Instance.EighteenUiValue = "18";
                 ApplicationData.Instance.Holes = Model.Record.Holes;

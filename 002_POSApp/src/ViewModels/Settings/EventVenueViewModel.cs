@@ -244,6 +244,7 @@ namespace POSApp.ViewModels.Settings
                                     DataSource.Clear();
                                 }
                                 DataSource.AddRange(data);
+                                EventVenues = new ObservableCollection<EventVenue>(result.Record.EventVenues);
                                 OnLoad();
                             }
                            
@@ -338,8 +339,7 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
-            // If an edit lost its selection, the venue is looked up again by title. EventVenues is
-            // never assigned in the code here, so it can be null.
+            // If an edit lost its selection, the venue is looked up again by title.
             if (isClickedOnEdit && SelectedEventVenue == null)
             {
                 SelectedEventVenue = EventVenues.FirstOrDefault(x => x.Title == EventVenueTitle);

@@ -68,15 +68,14 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// Only a department opens the dialog; any other parameter, such as the empty text the
-        /// view's button sends, does nothing.
+        /// Only a department row opens the dialog; any other parameter does nothing.
         /// </summary>
         private void OpenSettingDialog(object prm)
         {
-            var department = prm as NewDepartment;
+            var department = prm as ManageDepartment;
             if (department == null)
                 return;
-            var settingPopup = new ManageSubDepartmentSettingPopup(department);
+            var settingPopup = new ManageSubDepartmentSettingPopup(new NewDepartment { Id = department.Id, Name = department.Name });
             settingPopup.Owner = Application.Current.MainWindow;
             settingPopup.ShowDialog();
         }

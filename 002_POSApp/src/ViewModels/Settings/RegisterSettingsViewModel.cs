@@ -44,7 +44,7 @@ namespace POSApp.ViewModels.Settings
         private void LoadSettings()
         {
             IsBusy = true;
-            DataAccess.GetAppSettings(ApplicationData.Instance.SelectedCourse.ID, x =>
+            DataAccess.GetAppSettings(ApplicationData.Instance.SelectedCourse.Club.ClubId, x =>
             {
                 IsBusy = false;
                 if (x.StatusCode == HttpStatusCode.Unauthorized)

@@ -32,10 +32,7 @@ namespace POSApp.Views.Settings
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            // The command is passed an empty string rather than null, and the view model receives
-            // exactly that value.
-            string param = @"";
-            viewModel.OpenSettingDialogByEnableDisableSettingCommand.Execute(param);
+            viewModel.OpenSettingDialogByEnableDisableSettingCommand.Execute(itemsGrid.SelectedItem);
         }
     }
 }

@@ -34,6 +34,7 @@ namespace POSApp.Views.Settings
             if (seasonlst.SelectedIndex > 0)
             {
                 seasonlst.SelectedIndex -= 1;
+                viewModel.SectionChangedCommand.Execute(null);
             }
             // Scrolling runs even when the index did not change, so the current item is brought
             // back into sight.
@@ -49,6 +50,7 @@ namespace POSApp.Views.Settings
             if (seasonlst.SelectedIndex < seasonlst.Items.Count - 1)
             {
                 seasonlst.SelectedIndex += 1;
+                viewModel.SectionChangedCommand.Execute(null);
             }
             seasonlst.ScrollIntoView(seasonlst.SelectedItem);
         }

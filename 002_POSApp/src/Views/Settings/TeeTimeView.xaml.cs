@@ -43,6 +43,11 @@ namespace POSApp.Views.Settings
             e.Handled = true;
         }
 
+        private void periods_listbox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            viewModel.TeePeriodChangedCommand.Execute(null);
+        }
+
         private void TextBoxSetTime_KeyUp(object sender, KeyEventArgs e)
         {
             var tb = ((TextBox)sender);
