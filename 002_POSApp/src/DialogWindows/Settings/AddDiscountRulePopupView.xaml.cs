@@ -32,5 +32,10 @@ namespace POSApp.DialogWindows.Settings
         {
             Close();
         }
+
+        private void ComboBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            viewModel.DepartmentSelectionChange();
+        }
     }
 }

@@ -201,18 +201,17 @@ namespace POSApp.ViewModels.Settings
                 AlertManager.ShowAlert("Please select the Identifier");
                 return;
             }
-            // Values are positional, so their order must match what UpdatePaymentTypes expects.
             // Club and terminal come from application state, not from the edited record.
-            POSDataAccess.UpdatePaymentTypes(new object[]
+            POSDataAccess.UpdatePaymentTypes(new
             {                    
-                ID,
-                ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SelectedIdentifier.Identifier,
-                string.IsNullOrEmpty(Title) || string.IsNullOrWhiteSpace(Title)? SelectedIdentifier.DefaultTitle:Title,
+                Id = ID,
+                ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                Identifier = SelectedIdentifier.Identifier,
+                Title = string.IsNullOrEmpty(Title) || string.IsNullOrWhiteSpace(Title)? SelectedIdentifier.DefaultTitle:Title,
                 DisplayOrder,
-                ApplicationData.Instance.TerminalLocationId,
-                ApplicationData.Instance.TerminalId,
-                SelectedIdentifier.CustomPaymentTypeId                
+                TerminalLocationId = ApplicationData.Instance.TerminalLocationId,
+                TerminalId = ApplicationData.Instance.TerminalId,
+                CustomPaymentTypeId = SelectedIdentifier.CustomPaymentTypeId                
             }, new Action<IRestResponse>((xx) =>
             {
                 // Any status other than Unauthorized or OK is ignored with no message.

@@ -35,7 +35,7 @@ namespace POSApp.ViewModels.Settings
         protected override void OnSaved(InventoryManagementUpdateResponseBody response)
         {
             SavedInventoryProduct = response.Record ?? Product;
-            AfterSave?.Invoke(this, EventArgs.Empty);
+            AfterSave?.Invoke(true, EventArgs.Empty);
         }
     }
 }

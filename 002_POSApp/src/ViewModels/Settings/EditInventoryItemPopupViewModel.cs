@@ -22,7 +22,7 @@ namespace POSApp.ViewModels.Settings
 
         protected override void OnSaved(InventoryManagementUpdateResponseBody response)
         {
-            AfterEditInventory?.Invoke(this, EventArgs.Empty);
+            AfterEditInventory?.Invoke(response.Record ?? Product, EventArgs.Empty);
         }
     }
 }
