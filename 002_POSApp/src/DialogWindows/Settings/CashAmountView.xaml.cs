@@ -75,6 +75,16 @@ namespace POSApp.DialogWindows.Settings
 
         }
 
+        private void Count_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            viewModel.TextChangeCommand.Execute(sender);
+        }
+
+        private void EuroCount_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            viewModel.EuroTextChangeCommand.Execute(sender);
+        }
+
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
             // This tests the text as it would look after the typed characters are inserted at the

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
-using POSApp.Data.DataModels.EventManager;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows;
@@ -14,8 +14,8 @@ using POSApp.DialogWindows;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>
-    /// The club's departments; the setting command opens the settings dialog of the department
-    /// it is given.
+    /// The club's departments with their sub-departments; the setting command opens the settings
+    /// dialog of the sub-department it is given.
     /// </summary>
     [Export(typeof(NewDepartmentViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
@@ -24,8 +24,8 @@ namespace POSApp.ViewModels.Settings
         public ICommand ViewLoadedCommand { get; set; }
         public ICommand OpenSettingDialogByEnableDisableSettingCommand { get; set; }
 
-        private ObservableCollection<ManageDepartment> departments = new ObservableCollection<ManageDepartment>();
-        public ObservableCollection<ManageDepartment> Departments
+        private ObservableCollection<NewDepartment> departments = new ObservableCollection<NewDepartment>();
+        public ObservableCollection<NewDepartment> Departments
         {
             get { return departments; }
             set { departments = value; RaisePropertyChanged("Departments"); }
@@ -48,7 +48,7 @@ namespace POSApp.ViewModels.Settings
         private void LoadDepartments()
         {
             IsBusy = true;
-            POSDataAccess.GetDepartments(ApplicationData.Instance.SelectedCourse.Club.ClubId, xx =>
+            POSDataAccess.GetCourseDepartment(ApplicationData.Instance.SelectedCourse.Club.ClubId, xx =>
             {
                 IsBusy = false;
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
@@ -58,24 +58,32 @@ namespace POSApp.ViewModels.Settings
                 }
                 if (xx.StatusCode != HttpStatusCode.OK)
                     return;
-                var response = JsonConvert.DeserializeObject<DepartmentResponseBody>(xx.Content);
+                var response = JsonConvert.DeserializeObject<GetDepartmentResponse>(xx.Content);
                 if (response.Status == 1 && response.Record != null)
                 {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                        Departments = new ObservableCollection<ManageDepartment>(response.Record.DepartmentList)));
+                    var list = new ObservableCollection<NewDepartment>();
+                    foreach (var item in response.Record.Departments)
+                    {
+                        var d = new NewDepartment { Name = item.Department, Settings = item.Settings, Icon = item.Icon, IconId = item.IconId, Order = item.Order, Predefined = item.Predefined, SubDepartments = new ObservableCollection<NewDepartment>() };
+                        foreach (var subDept in item.SubDepartments.OrderBy(s => s.Order))
+                            d.SubDepartments.Add(new NewDepartment { Id = subDept.Id, Name = subDept.SubDepartment, CourseMenuId = subDept.CourseMenuID, Settings = subDept.Settings, IsActive = subDept.IsActive, Order = subDept.Order, Predefined = subDept.Predefined });
+                        if (d.SubDepartments.Any())
+                            list.Add(d);
+                    }
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => Departments = list));
                 }
             });
         }
 
         /// <summary>
-        /// Only a department row opens the dialog; any other parameter does nothing.
+        /// Only a sub-department row opens the dialog; any other parameter does nothing.
         /// </summary>
         private void OpenSettingDialog(object prm)
         {
-            var department = prm as ManageDepartment;
+            var department = prm as NewDepartment;
             if (department == null)
                 return;
-            var settingPopup = new ManageSubDepartmentSettingPopup(new NewDepartment { Id = department.Id, Name = department.Name });
+            var settingPopup = new ManageSubDepartmentSettingPopup(department);
             settingPopup.Owner = Application.Current.MainWindow;
             settingPopup.ShowDialog();
         }

@@ -32,7 +32,7 @@ namespace POSApp.Views.Settings
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            viewModel.OpenSettingDialogByEnableDisableSettingCommand.Execute(itemsGrid.SelectedItem);
+            viewModel.OpenSettingDialogByEnableDisableSettingCommand.Execute(subDepartmentsGrid.SelectedItem);
         }
     }
 }
