@@ -42,7 +42,7 @@ namespace POSApp.Data.DataModels.Settings
         public string SubDepartmentName { get; set; }
         public string Vendor { get; set; }
         public string FullName { get; set; }
-        public bool IsEditable { get; set; }
+        public bool IsEditable { get; set; } = true;
         public TaxGroup TaxGroup { get; set; }
         public TaxGroup ServiceChargeTaxGroup { get; set; }
         public long? TaxGroupId { get; set; }

@@ -97,6 +97,11 @@ namespace POSApp.DialogWindows.Settings
 
         }
 
+        private void AutoCompleteBox_SelectionChanged_Item(object sender, SelectionChangedEventArgs e)
+        {
+            viewModel.OnAddSearchItem();
+        }
+
         private void AutoCompleteBox_PreviewMouseDown_Item(object sender, MouseButtonEventArgs e)
         {
             (sender as AutoCompleteBox).SelectedItem = null;

@@ -6,9 +6,11 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Common;
 using POSApp.Data.DataModels;
+using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.DialogWindows.Settings;
 using RestSharp;
@@ -39,6 +41,20 @@ namespace POSApp.ViewModels.Settings
         {
             get { return purchaseInvoiceItems; }
             set { purchaseInvoiceItems = value; RaisePropertyChanged("PurchaseInvoiceItems"); }
+        }
+
+        private ObservableCollection<InventoryProducts> items;
+        public ObservableCollection<InventoryProducts> Items
+        {
+            get { return items; }
+            set { items = value; RaisePropertyChanged("Items"); }
+        }
+
+        private InventoryProducts selectedItem;
+        public InventoryProducts SelectedItem
+        {
+            get { return selectedItem; }
+            set { selectedItem = value; RaisePropertyChanged("SelectedItem"); }
         }
 
         private string supplierName;
@@ -127,6 +143,66 @@ namespace POSApp.ViewModels.Settings
             this.eventAggregator = eventAggregator;
             SaveCommand = new DelegateCommand(Save);
             RemoveItemCommand = new DelegateCommand<object>(RemoveItem);
+            LoadItems();
+        }
+
+        /// <summary>
+        /// The products offered in the item box, without combos and services, sorted by name.
+        /// </summary>
+        private void LoadItems()
+        {
+            POSDataAccess.GetProducts(new { ApplicationData.Instance.SelectedCourse.Club.ClubId }, delegate (IRestResponse xx)
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (xx.StatusCode != HttpStatusCode.OK)
+                    return;
+                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    var response = JsonConvert.DeserializeObject<InventoryManagementResponseBody>(xx.Content);
+                    if (response?.Record?.Products != null)
+                        Items = new ObservableCollection<InventoryProducts>(response.Record.Products.Where(x => x.InventoryType != "COMBO" && x.InventoryType != "SERV").OrderBy(x => x.Name));
+                }));
+            });
+        }
+
+        /// <summary>
+        /// Adds the product chosen in the item box as a line with no quantity or unit cost yet.
+        /// </summary>
+        public void OnAddSearchItem()
+        {
+            if (SelectedItem == null)
+                return;
+            if (PurchaseInvoiceItems.Any(i => i.CourseFoodItemDetailId == SelectedItem.ID && i.Title == SelectedItem.Name))
+            {
+                System.Windows.Forms.MessageBox.Show("Item already exist", "Fenvoria", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                SelectedItem = null;
+                return;
+            }
+            PurchaseInvoiceItems.Add(new PurchaseOrderInvoiceItem
+            {
+                VendorItemId = ((long)SelectedItem.ID).ToString(),
+                CourseFoodItemDetailId = SelectedItem.ID,
+                Title = SelectedItem.Name,
+                InStockQuantity = (long?)SelectedItem.Quantity,
+                TotalQuantity = (long?)SelectedItem.Quantity,
+                CurrentUnitCost = SelectedItem.PurchasePrice,
+                PLU = SelectedItem.PLU,
+                Barcode = SelectedItem.Barcode,
+                BarcodeType = SelectedItem.BarcodeType,
+                Id = (long)SelectedItem.ID,
+                SellingPrice = SelectedItem.SellingPrice,
+            });
+            if (!string.IsNullOrWhiteSpace(SelectedItem.Barcode))
+            {
+                uncheck = 1;
+                (receiveInventoryInvoice.dataGrid.Columns[0].Header as System.Windows.Controls.CheckBox).IsChecked = false;
+            }
+            SelectedItem = null;
+            receiveInventoryInvoice.CalculateTotals();
         }
 
         private void RemoveItem(object obj)
