@@ -109,7 +109,7 @@ namespace POSApp.ViewModels
                 }
             }
 
-            if (PlayerList.Any(p => p.IsAnonymous))
+            if (PlayerList.Any(p => p.IsAnonymous && p.SelectPricePlan.RuleId == null))
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -121,7 +121,7 @@ namespace POSApp.ViewModels
             }
 
 
-            if (PlayerList.Any(p => !p.IsAnonymous))
+            if (PlayerList.Any(p => !p.IsAnonymous && p.SelectPricePlan.RuleId == null))
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {

@@ -114,10 +114,11 @@ namespace POSApp.ViewModels
                            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                            {
                                IsBusy = false;
-                               // Only the record whose Id equals CheckGiftVoucherId is shown. If
+                               // Only the record whose Id equals CheckGiftVoucherId is shown, or,
+                               // with no voucher picked, the one with the typed or swiped number. If
                                // no record matches, or the list is empty, an alert is shown
                                // instead of the popup.
-                               Voucher = res.Record.Where(x => x.Id == CheckGiftVoucherId).FirstOrDefault();
+                               Voucher = res.Record.Where(x => CheckGiftVoucherId == 0 ? x.VoucherNumber == CheckGiftVoucherNo : x.Id == CheckGiftVoucherId).FirstOrDefault();
                                if (Voucher != null)
                                {
                                    var dialog = new DialogWindows.ViewCreditVoucherPopup(Voucher);

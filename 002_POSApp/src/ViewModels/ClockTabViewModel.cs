@@ -89,8 +89,6 @@ namespace POSApp.ViewModels
             ClockInCommand = new DelegateCommand(ClockIn);
             ClockOutCommand = new DelegateCommand(ClockOut);
             LoadEntriesOfTheDay();
-            NextPageCommandHandler();
-            GetNextPageTimeCard();
         }
 
         private long? ClubId => ApplicationData.Instance.SelectedCourse.Club.ClubId;

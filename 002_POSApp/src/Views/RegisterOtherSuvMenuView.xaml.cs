@@ -229,7 +229,7 @@ namespace POSApp.Views
 
         private void CreditBookDistributionBtn_Click(object sender, RoutedEventArgs e)
         {
-            new POSApp.DialogWindows.CreditBookDistributionWindow(new Voucher(), EventAggregator) { Owner = Application.Current.MainWindow }.ShowDialog();
+            new POSApp.DialogWindows.CreditBookDistributionWindow(new Voucher { VoucherType = "CreditBook" }, EventAggregator) { Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
         private void CreditBookHoldingAccountVoucher_Click(object sender, RoutedEventArgs e)
