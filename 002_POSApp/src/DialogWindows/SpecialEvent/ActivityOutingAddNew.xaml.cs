@@ -796,6 +796,14 @@ namespace POSApp.DialogWindows.SpecialEvent
                 }
             }
         }
+        private void menuqty_LostFocus(object sender, RoutedEventArgs e)
+        {
+            viewModel.TextChangedCommand.Execute(null);
+        }
+        private void addonqty_LostFocus(object sender, RoutedEventArgs e)
+        {
+            viewModel.OnTextAddOnsChanged();
+        }
         private void addonrate_LostFocus(object sender, RoutedEventArgs e)
         {
             TextBox txt = sender as TextBox;

@@ -96,6 +96,7 @@ namespace POSApp.ViewModels.CRM
         public ICommand LedgerExcelExportAllCommand { get; set; }
         public ICommand LedgerFilterCommand { get; set; }
         public ICommand MakeAdjustmentCommand { get; set; }
+        public ICommand MakeLoyaltyAdjustmentCommand { get; set; }
         public ICommand MemberSaveCommand { get; set; }
         public ICommand OnAddBankCommand { get; set; }
         public ICommand OnAddCardsCommand { get; set; }

@@ -185,6 +185,7 @@ namespace POSApp.ViewModels.CRM
                     LoadCustomerTags();
                     LoadCustomerNotes();
                     LoadCustomerEmail();
+                    LoadMembershipFlagTypes();
                     if (!string.IsNullOrEmpty(CustomerProfileDetails.MembershipId))
                     {
                         GetMembershipProfile();

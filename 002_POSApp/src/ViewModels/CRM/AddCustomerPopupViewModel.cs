@@ -358,6 +358,7 @@ namespace POSApp.ViewModels.CRM
             OnAuthBoltCommand = new DelegateCommand(OnAddCardAuthBolt);
             OnCloseCommand = new DelegateCommand(OnClose);
             MakeAdjustmentCommand = new DelegateCommand<object>(OnMakeLedgerAdjustment);
+            MakeLoyaltyAdjustmentCommand = new DelegateCommand<object>(OnMakeLoyaltyAdjustment);
             RemoveCardCommand = new DelegateCommand<object>(OnRemoveCard);
             SetDefaultCardCommand = new DelegateCommand<object>(OnDefaultCard);
             SetCreditOrDebitOnSavedCardCommand = new DelegateCommand<object>(OnSavedCardSetCreditOrDebit);

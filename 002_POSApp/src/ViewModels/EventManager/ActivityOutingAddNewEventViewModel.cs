@@ -1109,6 +1109,7 @@ namespace POSApp.ViewModels.EventManager
             this.activityOutingAddNewEventWindow = activityOutingAddNewEventWindow;
             this.EventAggregator = eventAggregator;
             this.Eventobj = eventobj;
+            MealType = new ObservableCollection<string> { "Breakfast", "Lunch", "Dinner" };
             if (eventAggregator != null)
             {
                 this.OnImportsSatisfied();

@@ -1170,6 +1170,8 @@ namespace POSApp.ViewModels.EventManager
                 this.OnImportsSatisfied();
             }
             InitCommand();
+            DeleteInstructionVisibility = Visibility.Collapsed;
+            InstructionListPopulate();
         }
 
         /// <summary>

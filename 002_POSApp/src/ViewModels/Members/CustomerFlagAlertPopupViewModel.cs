@@ -264,6 +264,8 @@ namespace POSApp.ViewModels.Members
 
         public void OnDeactivateFlag()
         {
+            // Ids is rebuilt from the ticked flags, so Select All and Clear All are counted too.
+            OnSelectFlag(null);
             // With nothing selected, no request is made and staff only see a prompt.
             if (Ids.Count > 0)
             {

@@ -90,6 +90,7 @@ namespace POSApp.ViewModels.Members
         public DetailInvoicePopupViewModel(POSApp.Data.DataModels.Settings.MembershipInvoice selectedMember)
         {
             this.SelectedMember = selectedMember;
+            MembershipInvoiceData = new ObservableCollection<MembershipInvoice> { selectedMember };
             InitCommands();
         }
         // Initialize Commands

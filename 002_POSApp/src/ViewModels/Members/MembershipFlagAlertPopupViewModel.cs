@@ -196,6 +196,8 @@ namespace POSApp.ViewModels.Members
         /// </summary>
         public void OnDeactivateFlag()
         {
+            // Ids is rebuilt from the ticked flags, so Select All and Clear All are counted too.
+            OnSelectFlag(null);
             if (Ids.Count > 0)
             {
                 var args = new
@@ -263,7 +265,7 @@ namespace POSApp.ViewModels.Members
         }
         /// <summary>
         /// Removes only the one ID, so this relies on Ids having been rebuilt by OnSelectFlag after
-        /// earlier ticks. A flag ticked through OnCheckAllFlag alone is never added to Ids.
+        /// earlier ticks.
         /// </summary>
         private void OnUnselectFlag(object obj)
         {
