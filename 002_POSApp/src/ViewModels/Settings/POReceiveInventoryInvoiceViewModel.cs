@@ -1385,20 +1385,7 @@ namespace POSApp.ViewModels.Settings
                 }
                 // Searched items get no received quantity or unit cost, so they are skipped on
                 // save until both are entered.
-                PurchaseOrderReceiveItems.Add(new PurchaseOrderInvoiceItem
-                {
-                    VendorItemId = ((long)SelectedItem.ID).ToString(),
-                    CourseFoodItemDetailId = SelectedItem.ID,
-                    Title = SelectedItem.Name,
-                    InStockQuantity = (long?)SelectedItem.Quantity,
-                    TotalQuantity = (long?)SelectedItem.Quantity,
-                    CurrentUnitCost = SelectedItem.PurchasePrice,
-                    PLU = SelectedItem.PLU,
-                    Barcode = SelectedItem.Barcode,
-                    BarcodeType = SelectedItem.BarcodeType,
-                    Id = (long)SelectedItem.ID,
-                    SellingPrice = SelectedItem.SellingPrice,
-                });
+                PurchaseOrderReceiveItems.Add(NewReceiveLine(SelectedItem));
                 if (!string.IsNullOrWhiteSpace(SelectedItem.Barcode))
                 {
                     uncheck = 1;
@@ -1410,6 +1397,27 @@ namespace POSApp.ViewModels.Settings
                 // and empty-selection paths leave them unchanged.
                 poreceiveInventoryInvoice.CalculateTotals();
             }
+        }
+
+        /// <summary>
+        /// A received line for the product, with no received quantity or unit cost yet.
+        /// </summary>
+        internal static PurchaseOrderInvoiceItem NewReceiveLine(InventoryProducts product)
+        {
+            return new PurchaseOrderInvoiceItem
+            {
+                VendorItemId = ((long)product.ID).ToString(),
+                CourseFoodItemDetailId = product.ID,
+                Title = product.Name,
+                InStockQuantity = (long?)product.Quantity,
+                TotalQuantity = (long?)product.Quantity,
+                CurrentUnitCost = product.PurchasePrice,
+                PLU = product.PLU,
+                Barcode = product.Barcode,
+                BarcodeType = product.BarcodeType,
+                Id = (long)product.ID,
+                SellingPrice = product.SellingPrice,
+            };
         }
 
         private void OnPrintLabel(object obj)

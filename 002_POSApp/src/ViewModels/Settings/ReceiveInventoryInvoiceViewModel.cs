@@ -182,20 +182,7 @@ namespace POSApp.ViewModels.Settings
                 SelectedItem = null;
                 return;
             }
-            PurchaseInvoiceItems.Add(new PurchaseOrderInvoiceItem
-            {
-                VendorItemId = ((long)SelectedItem.ID).ToString(),
-                CourseFoodItemDetailId = SelectedItem.ID,
-                Title = SelectedItem.Name,
-                InStockQuantity = (long?)SelectedItem.Quantity,
-                TotalQuantity = (long?)SelectedItem.Quantity,
-                CurrentUnitCost = SelectedItem.PurchasePrice,
-                PLU = SelectedItem.PLU,
-                Barcode = SelectedItem.Barcode,
-                BarcodeType = SelectedItem.BarcodeType,
-                Id = (long)SelectedItem.ID,
-                SellingPrice = SelectedItem.SellingPrice,
-            });
+            PurchaseInvoiceItems.Add(POReceiveInventoryInvoiceViewModel.NewReceiveLine(SelectedItem));
             if (!string.IsNullOrWhiteSpace(SelectedItem.Barcode))
             {
                 uncheck = 1;
