@@ -202,6 +202,7 @@ namespace POSApp
                 ApplicationData.Instance.NineUiValue = "9";
                 ApplicationData.Instance.EighteenUiValue = "18";
                 ApplicationData.Instance.Holes = Model.Record.Holes;
+                ApplicationData.Instance.CurrentVersion = POSApp.Config.RestConfig.POSVersionValue + "@" + POSApp.Data.DataModels.Helpers.CommonFunctions.GetEnvironment();
 
                 //Update local cache
                 LoadAllUsers();

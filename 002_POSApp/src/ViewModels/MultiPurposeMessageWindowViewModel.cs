@@ -66,11 +66,7 @@ namespace POSApp.ViewModels
 
     }
 
-    /// <summary>
-    /// Exported under ReserveTeeViewModel rather than this class, so a MEF import of this view
-    /// model's own type does not find this part.
-    /// </summary>
-    [Export(typeof(ReserveTeeViewModel))]
+    [Export(typeof(MultiPurposeMessageWindowViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class MultiPurposeMessageWindowViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {

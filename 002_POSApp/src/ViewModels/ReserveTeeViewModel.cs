@@ -2055,6 +2055,8 @@ namespace POSApp.ViewModels
             Is9holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(GroupHolesChecked);
             Is18holeCheckedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(GroupHolesChecked);
             BlockBookingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(SaveBlockedSlot);
+            LoadMultipleCheckinCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<POSApp.Models.TeeBlockSlot>(LoadMultiCheckinUi);
+            ViewCheckInCountsCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<POSApp.Models.TeeBlockSlot>(ViewCheckInCounts);
             ApplicationEventsCoordinator.Instance.TeeBookingSlotUpdateRecieved += record => System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(ReloadTeeSheet));
         }
 

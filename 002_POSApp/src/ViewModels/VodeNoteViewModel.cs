@@ -9,11 +9,7 @@ using POSApp.Services;
 
 namespace POSApp.ViewModels
 {
-    /// <summary>
-    /// Exported under ReserveTeeViewModel, not its own type, so MEF imports of VodeNoteViewModel do
-    /// not resolve to this part.
-    /// </summary>
-    [Export(typeof(ReserveTeeViewModel))]
+    [Export(typeof(VodeNoteViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class VodeNoteViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {

@@ -232,6 +232,21 @@ namespace POSApp.Views
             new POSApp.DialogWindows.CreditBookDistributionWindow(new Voucher { VoucherType = "CreditBook" }, EventAggregator) { Owner = Application.Current.MainWindow }.ShowDialog();
         }
 
+        /// <summary>
+        /// A deposit into the chosen holding account goes onto a new order, as a new holding
+        /// account voucher does.
+        /// </summary>
+        private void CreditBookDepositbtn_Click(object sender, RoutedEventArgs e)
+        {
+            var popup = new POSApp.DialogWindows.CreditBookDepositsView(new Voucher { VoucherType = "CreditBookHoldingAccount" }, EventAggregator) { Owner = Application.Current.MainWindow };
+            popup.ShowDialog();
+            if (popup.Result != CreditVoucherPopup.Ok)
+                return;
+            var deposit = popup.vm.Voucher;
+            var customer = deposit.CustomerId > 0 ? new POSApp.Data.DataModels.Customer { CustomerId = deposit.CustomerId.GetValueOrDefault(), Email = "", FirstName = deposit.FirstName, LastName = deposit.LastName, MobileNo = "", Gender = "M" } : null;
+            ApplicationData.Instance.OrderViewModel.CreditBookHoldingBookQuickPayment(customer, new System.Collections.Generic.List<Voucher> { deposit }, popup.vm.SelectedVoucher.VoucherNumber, EventAggregator);
+        }
+
         private void CreditBookHoldingAccountVoucher_Click(object sender, RoutedEventArgs e)
         {
             ServiceLocator.GetInstance<POSApp.ViewModels.Vouchers.CreditBookHoldingAccountVouchersViewModel>().AddHoldingAccountCommand.Execute(null);
