@@ -243,10 +243,10 @@ namespace POSApp.ViewModels
 
             if (popUpWindow.viewModel.IsSaveSuccess)
             {
-                this.Address = popUpWindow.viewModel.AddressDetails;
                 // FullAddress is built here because the address validation in
                 // SaveMembershipHandler relies on it.
-                Address.FullAddress = popUpWindow.viewModel.AddressDetails.GetFullAddress();
+                popUpWindow.viewModel.AddressDetails.FullAddress = popUpWindow.viewModel.AddressDetails.GetFullAddress();
+                this.Address = popUpWindow.viewModel.AddressDetails;
             }
         }
 

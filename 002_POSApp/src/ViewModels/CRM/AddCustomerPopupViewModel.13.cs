@@ -639,7 +639,7 @@ namespace POSApp.ViewModels.CRM
         public ActionStatus MinimumSelectedActionItem
         {
             get { return m_MinimumSelectedActionItem; }
-            set { m_MinimumSelectedActionItem = value; RaisePropertyChanged("MinimumSelectedActionItem"); }
+            set { m_MinimumSelectedActionItem = value; RaisePropertyChanged("MinimumSelectedActionItem"); DoOnActionMinimumSelection(); }
         }
 
         private string m_Name;

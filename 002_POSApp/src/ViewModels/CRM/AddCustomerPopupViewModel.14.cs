@@ -167,6 +167,7 @@ namespace POSApp.ViewModels.CRM
                     IsMale = CustomerProfileDetails.Gender?.Trim() == "M";
                     IsFemale = CustomerProfileDetails.Gender?.Trim() == "F";
                     IsOther = !IsMale && !IsFemale;
+                    TOEmail = CustomerProfileDetails.Email;
                     // An existing customer opens every tab.
                     IsPlayingHistoryEnable = true;
                     IsPurchaseHistoryEnable = true;
@@ -227,6 +228,7 @@ namespace POSApp.ViewModels.CRM
                         RequiresPhysicalInvoice = CourseMemberShip.RequiresPhysicalInvoice;
                         PopulateRecordManagePayment(CourseMemberShip);
                         GetMembershipRecurringBillingItems();
+                        MemberGroupSitterPopulateData();
                     }
                     else if (response.Status == 404)
                     {
@@ -583,7 +585,7 @@ namespace POSApp.ViewModels.CRM
                 PaymentHistoryShouldScrollToTop = true;
                 PaymentHistoryMembershipLedgerList = new ObservableCollection<MembershipLedger>();
             }
-            POSDataAccess.GetMembershipListByClubId(PaymentHistorySearchTerm, CourseMemberShip.Id, clubId, entityType, currentPage, pageSize, fromDate, toDate, 1, xx =>
+            POSDataAccess.GetMembershipListByClubId(PaymentHistorySearchTerm, CourseMemberShip.Id, clubId, "GF_MembershipPayment", currentPage, pageSize, fromDate, toDate, 1, xx =>
             {
                 IsBusy = false;
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
@@ -635,12 +637,12 @@ namespace POSApp.ViewModels.CRM
             if (CourseMemberShip == null)
                 return;
             IsBusy = true;
-            POSDataAccess.GetMembershipLedgerList(SearchAllPurchaseHistoryOrderId, CourseMemberShip.Id, ApplicationData.Instance.SelectedCourse.Club.ClubId, AllPurchaseHistoryCourseMembershipGroupType, AllPurchaseHistoryEntityType, AllPurchaseHistoryPage, PurchaseHistoryPageSize, DateParam(PurchaseHistoryStartDate), DateParam(PurchaseHistoryEndDate), null, xx =>
+            POSDataAccess.GetMembershipPurchaseHistory(SearchAllPurchaseHistoryOrderId, null, CourseMemberShip.Id, ApplicationData.Instance.SelectedCourse.Club.ClubId, AllPurchaseHistoryCourseMembershipGroupType, AllPurchaseHistoryEntityType, AllPurchaseHistoryPage, PurchaseHistoryPageSize, DateParam(PurchaseHistoryStartDate), DateParam(PurchaseHistoryEndDate), null, xx =>
             {
                 IsBusy = false;
                 if (xx.StatusCode != HttpStatusCode.OK)
                     return;
-                var orders = JObject.Parse(xx.Content).SelectToken("Record.Orders")?.ToObject<List<CustomerOrder>>();
+                var orders = JsonConvert.DeserializeObject<CustomerOrderResponseBody>(xx.Content)?.Record;
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     MemberOrders = new ObservableCollection<CustomerOrder>(orders ?? new List<CustomerOrder>());
@@ -1398,6 +1400,7 @@ namespace POSApp.ViewModels.CRM
                 {
                     ChatData = new ObservableCollection<MessagesList>(messages ?? new List<MessagesList>());
                     MsgShouldScrollToBottom = true;
+                    IsSendBtnEnable = true;
                 }));
             });
         }

@@ -391,6 +391,7 @@ namespace POSApp.ViewModels.CRM
             PaymentHistoryStartDate = null;
             PaymentHistoryEndDate = null;
             PaymentHistorySearchTerm = null;
+            PaymentHistoryPageSize = paymentHistorypagesize;
             PaymentHistoryMembershipLedgerList = new ObservableCollection<POSApp.Data.DataModels.Member.MembershipLedger>();
             // Starting true makes the first page of payment history scroll to the top when it is
             // shown.
