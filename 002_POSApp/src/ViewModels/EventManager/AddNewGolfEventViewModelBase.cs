@@ -429,6 +429,7 @@ namespace POSApp.ViewModels.EventManager
             IEventAddOnsViewModel vm = (IEventAddOnsViewModel)this;
             vm.IsEditModeOnAddOns = true;
             vm.SelectedAddOnsEventProduct = itemevent as EventProductsClass;
+            SelectedEvent = vm.SelectedAddOnsEventProduct;
             vm.SelectedAddOnsDepartment = vm.Department.FirstOrDefault(x => x.Name == vm.SelectedAddOnsEventProduct.Department);
             vm.SelectedAddOnsSubDepartment = vm.SubDepartment.FirstOrDefault(x => x.Name == vm.SelectedAddOnsEventProduct.SubDepartment);
             vm.SelectedAddOnsCategory = vm.Category.FirstOrDefault(x => x.Name == vm.SelectedAddOnsEventProduct.Category);

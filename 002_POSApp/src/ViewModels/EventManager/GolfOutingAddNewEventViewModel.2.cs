@@ -589,9 +589,10 @@ namespace POSApp.ViewModels.EventManager
         }
         public bool IsScheduleSelected1 {
             get { return _isScheduleSelected1; }
-            // The schedule is reloaded each time this flag turns true; setting it to false does
-            // nothing except raise the notification.
-            set { _isScheduleSelected1 = value; if (_isScheduleSelected1) { LoadSchedule(); }; RaisePropertyChanged("IsScheduleSelected1"); }
+            // The schedule and the course resources its Resources popup needs are reloaded each
+            // time this flag turns true; setting it to false does nothing except raise the
+            // notification.
+            set { _isScheduleSelected1 = value; if (_isScheduleSelected1) { LoadSchedule(); GetTeeSheetRecourseSettings(); }; RaisePropertyChanged("IsScheduleSelected1"); }
         }
         public ObservableCollection<GolfLeagueScheduleData> SchedulesList {
             get { return _schedulesList; }

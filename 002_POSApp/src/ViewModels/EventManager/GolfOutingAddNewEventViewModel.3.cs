@@ -137,7 +137,7 @@ namespace POSApp.ViewModels.EventManager
             SelectedMenuSubDepartment = MenuSubDepartment.FirstOrDefault(x => x.Name == subdept);
             SelectedMenuCategory = MenuCategory.FirstOrDefault(x => x.Name == category);
             SelectedMenuProduct = MenuProduct.FirstOrDefault(x => x.Name == item);
-            SelectedTimelineItem = TimelineItem.FirstOrDefault(x => x.Title == timelineitem);
+            SelectedTimelineItem = TimelineItem?.FirstOrDefault(x => x.Title == timelineitem);
             SelectedTaxExemptMenu = SelectedMenuItem.TaxExempt;
             // Quantity and TotalCost are set before SellingPrice, and the stored unit price is
             // applied last, so it wins over any price worked out from the total.

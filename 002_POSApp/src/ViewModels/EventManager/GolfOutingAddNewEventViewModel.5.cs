@@ -361,6 +361,7 @@ namespace POSApp.ViewModels.EventManager
                             EventProductsList.AddRange(addonTypeProduct.Products);
                         }
                     }
+                    EventAddOnsProducts = EventProductsList;
 
                     decimal? total = EventAddOnProductsList.Sum(x => x.Total);
                     decimal gratuityTax = EventAddOnssResponseBody.Record.AddOn.GratuityTax;

@@ -153,7 +153,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
             // in the active order.
             EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
             // Runs before Close, while the window and its bindings still exist.
-            AfterEdit(null, null);
+            AfterEdit?.Invoke(null, null);
             golfOutingAddNewEventWindow.Close();
         }
         else
@@ -212,7 +212,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
         paymentEvent.Customer = eventobj.Customers.FirstOrDefault();
         paymentEvent.Publish(OrderLineItemObj);
         EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
-        AfterEdit(null, null);
+        AfterEdit?.Invoke(null, null);
         golfOutingAddNewEventWindow.Close();
     }
 

@@ -107,6 +107,23 @@ namespace POSApp.ViewModels.EventManager
             popup.ShowDialog();
         }
 
+        void GetTeeSheetRecourseSettings()
+        {
+            POSDataAccess.GetTeeSheetRecourseSettings(ApplicationData.Instance.SelectedCourse.Club.ClubId, (xx) =>
+            {
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    // Kept for the manage-resources popup, which receives the whole response.
+                    teeSheetCourseResourceResponce = JsonConvert.DeserializeObject<TeeSheetCourseResourceResponce>(xx.Content);
+                }
+            });
+        }
+
         void LoadEventLedgers()
         {
             POSDataAccess.GetEventLedgerDetails(Eventobj.ID, (System.Action<RestSharp.IRestResponse>)(xx =>
@@ -470,7 +487,7 @@ namespace POSApp.ViewModels.EventManager
             // The venue is searched only within its own venue type's resources. A VenueId that
             // belongs to another type resolves to null.
             eventVenueData.SelectEventVenue = EventVenueResourcesAndTypesList?.FirstOrDefault(x => x.Id == venue.VenueTypeId)?.EventVenueResources?.FirstOrDefault(x => x.Id == venue.VenueId);
-            eventVenueData.SelectEventTimeline = GolfEventTimeLine.Where(x => x.Id == venue.EventTimelineId).FirstOrDefault();
+            eventVenueData.SelectEventTimeline = GolfEventTimeLine?.Where(x => x.Id == venue.EventTimelineId).FirstOrDefault();
             eventVenueData.StartDate = venue.StartDateTime.Date;
             eventVenueData.StartTime = venue.StartDateTime.TimeOfDay;
             eventVenueData.EndDate = venue.EndDateTime.Date;

@@ -479,6 +479,7 @@ namespace POSApp.ViewModels.EventManager
                 _isVenueScheduleSelected = value;
                 if (_isVenueScheduleSelected == true)
                 {
+                    LoadVenueAndVenuType();
                     LoadEventVenueSchedule();
                     
                 }
@@ -950,6 +951,7 @@ namespace POSApp.ViewModels.EventManager
             this.golfOutingAddNewEventWindow = golfOutingAddNewEventWindow;
             this.EventAggregator = eventAggregator;
             this.Eventobj = eventobj;
+            MealType = new ObservableCollection<string> { "Breakfast", "Lunch", "Dinner" };
             if (eventAggregator != null)
             {
                 this.OnImportsSatisfied();
@@ -1089,6 +1091,10 @@ namespace POSApp.ViewModels.EventManager
             CheckedHolesSelectionCommand = new DelegateCommand(CheckedHolesSelection);
             DownloadBEOCommand = new DelegateCommand(OnDownloadBEO);
             VenueTimeLineCommand = new DelegateCommand<object>(OnVenueTimeLine);
+            MakeAdjustmentCommand = new DelegateCommand<object>(OnMakeVoucherAdjustment);
+            OpenLedgerReceiptCommand = new DelegateCommand<EventLedgerData>(OpenLedgerReceiptDetails);
+            RestcEventScheduleCommand = new DelegateCommand(OnResetEventSchedule);
+            OpenEventTrackingOrderReceiptCommand = new DelegateCommand<EventTrackingOrderData>(OpenEventTrackingOrderReceiptDetails);
         }
 
         private string customerName1;
@@ -1242,7 +1248,7 @@ namespace POSApp.ViewModels.EventManager
         public bool IsMenuSelected
         {
             get { return isMenuSelected; }
-            set { isMenuSelected = value; RaisePropertyChanged("IsMenuSelected"); }
+            set { isMenuSelected = value; if (isMenuSelected) { MenuListPopulate(); } RaisePropertyChanged("IsMenuSelected"); }
         }
 
         private string bEO_NO;
