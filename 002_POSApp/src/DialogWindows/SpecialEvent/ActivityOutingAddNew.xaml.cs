@@ -352,9 +352,12 @@ namespace POSApp.DialogWindows.SpecialEvent
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if ((ActivityOutingEvent.SelectedItem as TabItem).Name == "FloorPlan")
+            // Selection changes of the grids and combo boxes inside the tabs bubble up here too;
+            // only the tab control's own selection loads the floor plan and its templates.
+            if (e.Source == ActivityOutingEvent && (ActivityOutingEvent.SelectedItem as TabItem).Name == "FloorPlan")
             {
                 LoadFloorPlan();               
+                viewModel.LoadFloorPlanTemplist();
             }
         }
 
@@ -890,7 +893,7 @@ namespace POSApp.DialogWindows.SpecialEvent
 
         private void Copy_Click(object sender, RoutedEventArgs e)
         {
-            // NavigateUri is null until a link is bound, and ToString would then throw.
+            // NavigateUri comes from the payment link the view model sets when the window opens.
             string isValidURL = OnlinePaymentLink.NavigateUri.ToString();
             if (!(string.IsNullOrWhiteSpace(isValidURL)))
             {

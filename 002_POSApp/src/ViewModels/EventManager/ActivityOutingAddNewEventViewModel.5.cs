@@ -124,7 +124,7 @@ namespace POSApp.ViewModels.EventManager
             SelectedMenuSubDepartment =  MenuSubDepartment.FirstOrDefault(x => x.Name == SubDepartment);
             SelectedMenuCategory = MenuCategory.FirstOrDefault(x => x.Name == Category);
             SelectedMenuProduct = MenuProduct.FirstOrDefault(x => x.Name == item);
-            SelectedTimelineItem = TimelineItem.FirstOrDefault(x => x.Title == timelineItem);
+            SelectedTimelineItem = TimelineItem?.FirstOrDefault(x => x.Title == timelineItem);
             SelectedTaxExemptMenu = SelectedMenuItem.TaxExempt;
             Quantity = SelectedMenuItem.Quantity;
             TotalCost = SelectedMenuItem.SubTotal;

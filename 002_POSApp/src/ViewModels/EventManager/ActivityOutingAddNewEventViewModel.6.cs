@@ -81,6 +81,24 @@ namespace POSApp.ViewModels.EventManager
 			set;
 		}
 
+		private bool isOrderTrackingSelected;
+		public bool IsOrderTrackingSelected
+		{
+			get { return isOrderTrackingSelected; }
+			set
+			{
+				isOrderTrackingSelected = value;
+				// Orders and terminal locations are fetched each time the tracking tab is set to
+				// selected. Setting it to false fetches nothing.
+				if (isOrderTrackingSelected == true)
+				{
+					LoadEventOrderTracking();
+					PopulateTerminalLocations();
+				}
+				this.RaisePropertyChanged(nameof(IsOrderTrackingSelected));
+			}
+		}
+
 
         private void LoadEventOrderTracking()
         {

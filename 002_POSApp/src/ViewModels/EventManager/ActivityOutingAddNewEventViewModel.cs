@@ -1114,7 +1114,97 @@ namespace POSApp.ViewModels.EventManager
             {
                 this.OnImportsSatisfied();
             }
+            CustomerList = new ObservableCollection<GF_Customer>();
             InitCommand();
+            DeleteInstructionVisibility = Visibility.Collapsed;
+            LoadOnEdit(Eventobj);
+            GolfOutingEventTitle = "EDIT ACTIVITY OUTING EVENT";
+            GenerateOnlinePaymentLink();
+            ViewLoadEventTimeLineCommand.Execute(null);
+            LoadVenueAndVenuType();
+        }
+
+        /// <summary>
+        /// Fills the event fields (title, dates, times, type, statuses, venue, gratuity, guest block
+        /// and the two contacts) from the stored event, so that saving the details sends them back.
+        /// The contact with Sequence 1 fills contact 1; any other fills contact 2.
+        /// </summary>
+        private void LoadOnEdit(BanquetEvent eventObj)
+        {
+            POSDataAccess.GetGolfOutingGolfersDetailData(eventObj.ID, (responseOnEdit) =>
+            {
+                if (responseOnEdit.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                    return;
+                }
+                if (responseOnEdit.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        GolfOutingEditResponseBody GE = JsonConvert.DeserializeObject<GolfOutingEditResponseBody>(responseOnEdit.Content);
+                        GolfEvent = GE.Record.Event;
+                        EditCustomerList = new ObservableCollection<GF_Customer>(GolfEvent.Customers);
+                        EditBanquetProfile = GolfEvent.EventBanquetProfile;
+                        EventTitle = GolfEvent.Title;
+                        EventStartDate = GolfEvent.StartDate;
+                        EventEndDate = GolfEvent.EndDate;
+                        EventStartTime = GolfEvent.StartTime;
+                        EventEndTime = GolfEvent.EndTime;
+                        EventType = GolfEvent.Type;
+                        EventStatus = GolfEvent.Status;
+                        ConfirmationStatus = GolfEvent.ConfirmationStatus;
+                        EventVenue = GolfEvent.Venue;
+                        Gratuity = GolfEvent.Gratuity;
+                        TaxExempt = GolfEvent.IsTaxExempt;
+                        BEO = GolfEvent.BEO;
+                        if (EditBanquetProfile != null)
+                        {
+                            PreliminaryGuestCount = EditBanquetProfile.PreliminaryGuestCount;
+                            FinalGuestCount = EditBanquetProfile.FinalGuestCount;
+                            GuestCountVerified = EditBanquetProfile.GuestCountVerified;
+                            DepositedAmount = EditBanquetProfile.DepositedAmount;
+                            BalanceAmount = EditBanquetProfile.BalanceAmount;
+                            AccountManager = EditBanquetProfile.AccountManager;
+                        }
+                        foreach (var item in EditCustomerList)
+                        {
+                            if (EditCustomer1 == null && item.Sequence.GetValueOrDefault() == 1)
+                            {
+                                EditCustomer1 = item;
+                                CustomerId1 = Convert.ToInt64(item.ID);
+                                CustomerName1 = item.Name;
+                                Address1 = item.Address;
+                                Email1 = item.Email;
+                                MobileNo1 = item.MobileNo;
+                                Sequence1 = item.Sequence;
+                            }
+                            else
+                            {
+                                EditCustomer2 = item;
+                                CustomerId2 = Convert.ToInt64(item.ID);
+                                CustomerName2 = item.Name;
+                                Address2 = item.Address;
+                                Email2 = item.Email;
+                                MobileNo2 = item.MobileNo;
+                                Sequence2 = item.Sequence;
+                            }
+                        }
+                        IsBusy = false;
+                    }), new object[0]);
+                    return;
+                }
+                MessageBox.Show("Something went wrong");
+            });
+        }
+
+        public void GenerateOnlinePaymentLink()
+        {
+            // ClientKey selects which payment portal host the link points to.
+            string stagingOrProduction = RestConfig.ClientKey;
+
+            OnlinePaymentLink = @"https://iframes-" + stagingOrProduction + ".paymentportal.example/eventpayment/" + this.Eventobj.ID;
+            OnlinePaymentLink1 = OnlinePaymentLink;
         }
 
         /// <summary>
@@ -1136,6 +1226,8 @@ namespace POSApp.ViewModels.EventManager
             UpdateGolfOutingEventDetailsCommand = new DelegateCommand(OnUpdateGolfOutingEventDetails);
             SubmitCommand = new DelegateCommand(OnSubmit);
             ViewCustomerProfileCommand = new DelegateCommand<object>(ViewCustomerProfile);
+            ViewCustomerProfileCommandSecond = new DelegateCommand<object>(ViewCustomerProfileSecond);
+            OpenEventTrackingOrderReceiptCommand = new DelegateCommand<EventTrackingOrderData>(OpenEventTrackingOrderReceiptDetails);
             CheckedHolesSelectionCommand = new DelegateCommand(CheckedHolesSelection);
             SaveEventTimeLineCommand = new DelegateCommand<object>(OnSaveEventTimeLine);
             InstructionTimeLineCommand = new DelegateCommand<object>(OnInstructionTimeLine);
@@ -1242,9 +1334,9 @@ namespace POSApp.ViewModels.EventManager
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         EventVenueScheduleResponseBody response = JsonConvert.DeserializeObject<EventVenueScheduleResponseBody>(xx.Content);
+                        EventVenueSchedulesList = new ObservableCollection<EventVenueScheduleData>();
                         if (response.Status == 1 && response.Record.EventVenueSchedules != null)
                         {
-                            EventVenueSchedulesList = new ObservableCollection<EventVenueScheduleData>();
                             response.Record.EventVenueSchedules.ToList().ToList().ForEach(AddReadOnlyEventVenueSchedule);
                         }
                     }));
@@ -1255,6 +1347,46 @@ namespace POSApp.ViewModels.EventManager
                 }
 
             });
+        }
+
+        /// <summary>
+        /// Loads venues and venue types for the selected club. The try block covers only the
+        /// request call, not the callback.
+        /// </summary>
+        public void LoadVenueAndVenuType()
+        {
+            try
+            {
+                POSDataAccess.GetEventVenueAndType(ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                  (xx) =>
+                  {
+                      if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                      {
+                          LogoutonUnAuthorizedAccess();
+                          return;
+                      }
+                      else if (xx.StatusCode == HttpStatusCode.OK)
+                      {
+                          Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                          {
+                              EventVenueResourcesAndTypeResponse response = JsonConvert.DeserializeObject<EventVenueResourcesAndTypeResponse>(xx.Content);
+                              if (response.Status == 1 && response.Record.EventVenueResourceTypes != null)
+                              {
+                                  EventVenueResourcesAndTypesList = new ObservableCollection<EventVenueResourcesAndTypes>();
+                                  EventVenueResourcesAndTypesList.AddRange(response.Record.EventVenueResourceTypes);
+                              }
+                          }));
+                      }
+                      else
+                      {
+                          MessageBox.Show(xx.ErrorMessage);
+                      }
+
+                  });
+            }
+            catch (Exception)
+            {
+            }
         }
 
         
@@ -1935,8 +2067,9 @@ namespace POSApp.ViewModels.EventManager
             // Switches to the POS tab before this window closes, so the published line item lands
             // in the active order.
             EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
-            // Runs before Close, while the window and its bindings still exist.
-            AfterEdit(null, null);
+            // Runs before Close, while the window and its bindings still exist. Nothing listens
+            // when the venue center opened the window.
+            AfterEdit?.Invoke(null, null);
             activityOutingAddNewEventWindow.Close();
         }
 

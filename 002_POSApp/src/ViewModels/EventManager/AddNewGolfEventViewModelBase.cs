@@ -77,19 +77,19 @@ namespace POSApp.ViewModels.EventManager
                     }
                     vm.MenuDepartment = new ObservableCollection<Department>(EventAddOnssResponseBody.Record.AddOn.Departments);
                     vm.SelectedMenuDepartment = vm.MenuDepartment.FirstOrDefault();
-                    vm.EventProductsList = new ObservableCollection<EventProductsClass>();
+                    vm.EventAddOnsProducts = new ObservableCollection<EventProductsClass>();
                     foreach (AddOnTypeProducts addonTypeProduct in vm.EventAddOnProductsList)
                     {
                         // The group total sums the per-item totals sent by the server, and Sum
                         // skips null values.
                         addonTypeProduct.Total = addonTypeProduct.Products.Sum(x => x.Total);
-                        if (vm.EventProductsList == null)
+                        if (vm.EventAddOnsProducts == null)
                         {
-                            vm.EventProductsList = addonTypeProduct.Products;
+                            vm.EventAddOnsProducts = addonTypeProduct.Products;
                         }
                         else
                         {
-                            vm.EventProductsList.AddRange(addonTypeProduct.Products);
+                            vm.EventAddOnsProducts.AddRange(addonTypeProduct.Products);
                         }
                     }
 
@@ -121,8 +121,8 @@ namespace POSApp.ViewModels.EventManager
         }
 
         /// <summary>
-        /// Same flow as the add-on load, but over meal groups. It writes the same shared Total,
-        /// MenuDepartment and EventProductsList properties, so whichever load finishes last wins.
+        /// Same flow as the add-on load, but over meal groups. It writes the same shared Total and
+        /// MenuDepartment properties, so whichever load finishes last wins.
         /// </summary>
         public void MenuListPopulate()
         {

@@ -25,6 +25,7 @@ namespace POSApp.ViewModels.EventManager
         ObservableCollection<AddOnTypeProducts> EventAddOnProductsList { get; set; }
         ObservableCollection<MealTypeProducts> MenuProductsList { get; set; }
         ObservableCollection<EventProductsClass> EventProductsList { get; set; }
+        ObservableCollection<EventProductsClass> EventAddOnsProducts { get; set; }
         ObservableCollection<Department> MenuDepartment { get; set; }
         Department SelectedMenuDepartment { get; set; }
         ObservableCollection<InventoryProducts> ListOfSearchItem { get; set; }
