@@ -3,6 +3,7 @@ using POSApp.Data.DataModels.EventManager;
 using POSApp.ViewModels.EventManager;
 using System;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace POSApp.DialogWindows.SpecialEvent
 {
@@ -32,6 +33,41 @@ namespace POSApp.DialogWindows.SpecialEvent
         private void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
             Close();
+        }
+
+        /// <summary>
+        /// True when a downward scroll has reached the end of the list.
+        /// </summary>
+        private static bool IsScrolledToEnd(ScrollChangedEventArgs e)
+        {
+            return e.VerticalChange > 0 && e.VerticalOffset + e.ViewportHeight >= e.ExtentHeight;
+        }
+
+        private void Roster_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            if (IsScrolledToEnd(e) && viewModel.CurrentPage2 < viewModel.TotalPages2)
+            {
+                viewModel.CurrentPage2++;
+                viewModel.GetEventGolfers();
+            }
+        }
+
+        private void Checkins_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            // LoadNextGolfLeagueCheckins asks for CurrentPage1 as it stands, so the page is advanced here.
+            if (IsScrolledToEnd(e) && !viewModel.IsAllDataLoaded && viewModel.CurrentPage1 < viewModel.TotalPages1)
+            {
+                viewModel.CurrentPage1++;
+                viewModel.LoadNextGolfLeagueCheckins();
+            }
+        }
+
+        private void Communication_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            if (IsScrolledToEnd(e) && !viewModel.IsBusy && viewModel.CurrentPage < viewModel.TotalPages)
+            {
+                viewModel.GetNextPage();
+            }
         }
     }
 }

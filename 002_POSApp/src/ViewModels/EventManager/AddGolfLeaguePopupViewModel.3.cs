@@ -440,6 +440,7 @@ namespace POSApp.ViewModels.EventManager
                                     Eventobj = eventResponse.Record.Event;
                                     ApplicationData.Instance.CurrentSelectedEventId = Eventobj.ID;
                                     IsEditMode = true;
+                                    AfterAdd?.Invoke(null, null);
                                 }
                             // Edit mode is set by the block above, so both the first save and
                             // later ones notify AfterEdit and the tee sheet listener.
@@ -544,6 +545,34 @@ namespace POSApp.ViewModels.EventManager
             POSDataAccess.UpdateGolfLeagueSchedule(leagueScheduleData, delegate (IRestResponse xx)
             {
                 IsBusy = false;
+                if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                }
+                else if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    Application.Current.Dispatcher.BeginInvoke((Action)delegate
+                    {
+                        var vr = JObject.Parse(xx.Content);
+                        var vStatus = long.Parse(vr.SelectToken("Status").Value<JValue>().ToString());
+                        var vMessage = vr.SelectToken("Message").Value<JValue>().ToString();
+                        if (vStatus == 1)
+                        {
+                            // The row was sent with the hole group key; it shows the lower-cased value again.
+                            leagueScheduleobj.HoleGroup = ApplicationData.Instance.TeeSheetResource.Where(x => x.Key.ToLower() == leagueScheduleobj.HoleGroup.ToLower()).FirstOrDefault().Value?.ToLower() ?? leagueScheduleobj.HoleGroup;
+                            AlertManager.ShowAlert(vMessage, null, 2000);
+                        }
+                        else
+                        {
+                            HandleResponseMessage(vMessage);
+                        }
+                        leagueScheduleobj.IsReadOnlyModeRow = true;
+                    });
+                }
+                else
+                {
+                    MessageBox.Show("Something went wrong");
+                }
             });
 
         }
@@ -551,7 +580,7 @@ namespace POSApp.ViewModels.EventManager
         private void OnResetEventSchedule()
         {
             IsBusy = true;
-            POSDataAccess.ResetGolfLeagueSchedule(new BaseBanquetEvents(Eventobj.ID), delegate (IRestResponse xx)
+            POSDataAccess.ResetGolfLeagueSchedule(new { eventId = Eventobj.ID }, delegate (IRestResponse xx)
             {
                 IsBusy = false;
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)

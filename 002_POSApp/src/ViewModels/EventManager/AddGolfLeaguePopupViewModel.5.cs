@@ -613,9 +613,9 @@ namespace POSApp.ViewModels.EventManager
                 eventPayment.Publish(OrderLineItemObj);
                 EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
                 IsPaymentMode = true;
-                // Unlike the deposit, this keeps the popup open and raises AfterEdit, which throws
-                // if no handler is attached.
-                AfterEdit(null, null);
+                // Unlike the deposit, this keeps the popup open and raises AfterEdit when a handler
+                // is attached.
+                AfterEdit?.Invoke(null, null);
             }
         }
 
