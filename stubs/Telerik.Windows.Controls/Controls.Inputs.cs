@@ -98,8 +98,6 @@ namespace Telerik.Windows.Controls
         StartsWith,
     }
 
-    public delegate bool AutoCompleteFilterPredicate<T>(string search, T item);
-
     /// <summary>Finds the items whose text (the property at textSearchPath, or the item itself) starts with the search text, ignoring case.</summary>
     public class FilteringBehavior
     {

@@ -206,7 +206,9 @@ namespace POSApp.Views
         {
             e.Handled = true;
             var button = sender as System.Windows.Controls.Button;
+            viewModel.SelectedOrder = button.DataContext as POSApp.Data.DataModels.CustomerOrder;
             ContextMenu contextMenu = this.FindResource("cmButton") as ContextMenu;
+            contextMenu.DataContext = viewModel;
             contextMenu.PlacementTarget = button;
             contextMenu.IsOpen = true;
         }

@@ -1470,28 +1470,18 @@ namespace POSApp.ViewModels.Settings
                 else
                 {
                     int TotalQuantity = 0;
-                    // Cells are read by fixed column position: 0 is the selection check box, 1, 2
-                    // and 4 are fetched, and 10 holds the received-quantity text box. Reordering
-                    // the grid's columns changes what this loop reads.
+                    // The selection and received quantity are read from each row itself, which the
+                    // grid's check box and received-quantity box are bound to.
                     for (int i = 0; i < PurchaseOrderReceiveItems.Count; i++)
                     {
-                        DataGridCell n = GetCell(i, 1);
-                        DataGridCell p = GetCell(i, 2);
-                        DataGridCell _checkBox = GetCell(i, 0);
-                        DataGridCell q = GetCell(i, 4);
-                        DataGridCell r = GetCell(i, 10);
-                        Xceed.Wpf.Toolkit.WatermarkTextBox t = GetVisualChild<Xceed.Wpf.Toolkit.WatermarkTextBox>(r);
-                        CheckBox checkBox = GetVisualChild<CheckBox>(_checkBox) as CheckBox;
-                        if (checkBox.IsChecked == true)
+                        if (PurchaseOrderReceiveItems[i].IsCheckedCheckBox == true)
                         {
                             long ReceivedQunatity = 0;
                             // A checked row with an empty received quantity is still added with 0,
                             // but it sets searched, which stops the popup from opening.
-                            if (t.Text != null && t.Text != "")
+                            if (PurchaseOrderReceiveItems[i].PurchaseQuantity != null)
                             {
-                                // Convert.ToInt32 throws on non-numeric text. The exception leaves
-                                // the method through the catch below with no popup.
-                                ReceivedQunatity = Convert.ToInt32(t.Text);
+                                ReceivedQunatity = PurchaseOrderReceiveItems[i].PurchaseQuantity.Value;
                             }
                             else
                             {
