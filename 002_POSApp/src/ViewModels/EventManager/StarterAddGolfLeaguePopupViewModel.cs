@@ -2070,6 +2070,7 @@ namespace POSApp.ViewModels.EventManager
                             if (response.Record != null && Eventobj == null)
                             {
                                 Eventobj = response.Record.Event;
+                                AfterAdd?.Invoke(null, null);
                             }
                             if (IsEditMode)
                             {
@@ -3107,9 +3108,7 @@ namespace POSApp.ViewModels.EventManager
                 golfLeagueEventPayment.Publish(OrderLineItemObj);
                 EventAggregator.GetEvent<TopMenuSelectEvent>().Publish(TopMenuTab.POS);
                 IsPaymentMode = true;
-                // AfterEdit must have a subscriber here, because it is invoked without a null
-                // check.
-                AfterEdit(null, null);
+                AfterEdit?.Invoke(null, null);
             }
         }
         private void LoadPayments()
