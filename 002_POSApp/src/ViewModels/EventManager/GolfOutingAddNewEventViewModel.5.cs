@@ -346,22 +346,21 @@ namespace POSApp.ViewModels.EventManager
                     }
                     MenuDepartment = new ObservableCollection<Department>(EventAddOnssResponseBody.Record.AddOn.Departments);
                     SelectedMenuDepartment = MenuDepartment.FirstOrDefault();
-                    EventProductsList = new ObservableCollection<EventProductsClass>();
+                    EventAddOnsProducts = new ObservableCollection<EventProductsClass>();
                     foreach (AddOnTypeProducts addonTypeProduct in EventAddOnProductsList)
                     {
                         // The group total sums the per-item totals sent by the server, and Sum
                         // skips null values.
                         addonTypeProduct.Total = addonTypeProduct.Products.Sum(x => x.Total);
-                        if (EventProductsList == null)
+                        if (EventAddOnsProducts == null)
                         {
-                            EventProductsList = addonTypeProduct.Products;
+                            EventAddOnsProducts = addonTypeProduct.Products;
                         }
                         else
                         {
-                            EventProductsList.AddRange(addonTypeProduct.Products);
+                            EventAddOnsProducts.AddRange(addonTypeProduct.Products);
                         }
                     }
-                    EventAddOnsProducts = EventProductsList;
 
                     decimal? total = EventAddOnProductsList.Sum(x => x.Total);
                     decimal gratuityTax = EventAddOnssResponseBody.Record.AddOn.GratuityTax;
@@ -415,8 +414,8 @@ namespace POSApp.ViewModels.EventManager
         }
 
         /// <summary>
-        /// Same flow as the add-on load, but over meal groups. It writes the same shared Total,
-        /// MenuDepartment and EventProductsList properties, so whichever load finishes last wins.
+        /// Same flow as the add-on load, but over meal groups. It writes the same shared Total and
+        /// MenuDepartment properties, so whichever load finishes last wins.
         /// </summary>
         public void MenuListPopulate()
         {
