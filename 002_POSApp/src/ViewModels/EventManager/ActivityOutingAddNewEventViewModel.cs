@@ -1349,46 +1349,6 @@ namespace POSApp.ViewModels.EventManager
             });
         }
 
-        /// <summary>
-        /// Loads venues and venue types for the selected club. The try block covers only the
-        /// request call, not the callback.
-        /// </summary>
-        public void LoadVenueAndVenuType()
-        {
-            try
-            {
-                POSDataAccess.GetEventVenueAndType(ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                  (xx) =>
-                  {
-                      if (xx.StatusCode == HttpStatusCode.Unauthorized)
-                      {
-                          LogoutonUnAuthorizedAccess();
-                          return;
-                      }
-                      else if (xx.StatusCode == HttpStatusCode.OK)
-                      {
-                          Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                          {
-                              EventVenueResourcesAndTypeResponse response = JsonConvert.DeserializeObject<EventVenueResourcesAndTypeResponse>(xx.Content);
-                              if (response.Status == 1 && response.Record.EventVenueResourceTypes != null)
-                              {
-                                  EventVenueResourcesAndTypesList = new ObservableCollection<EventVenueResourcesAndTypes>();
-                                  EventVenueResourcesAndTypesList.AddRange(response.Record.EventVenueResourceTypes);
-                              }
-                          }));
-                      }
-                      else
-                      {
-                          MessageBox.Show(xx.ErrorMessage);
-                      }
-
-                  });
-            }
-            catch (Exception)
-            {
-            }
-        }
-
         
         protected override ObservableCollection<EventTimeLineDetails> AddOnsTimeline
         {

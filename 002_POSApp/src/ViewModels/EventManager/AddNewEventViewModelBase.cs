@@ -22,6 +22,47 @@ namespace POSApp.ViewModels.EventManager
     public abstract class AddNewEventViewModelBase : ViewModelBase
     {
         /// <summary>
+        /// Loads venues and venue types for the selected club. The try block covers only the
+        /// request call, not the callback.
+        /// </summary>
+        public void LoadVenueAndVenuType()
+        {
+            IEventSheetViewModel vm = (IEventSheetViewModel)this;
+            try
+            {
+                POSDataAccess.GetEventVenueAndType(ApplicationData.Instance.SelectedCourse.Club.ClubId,
+                  (xx) =>
+                  {
+                      if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                      {
+                          LogoutonUnAuthorizedAccess();
+                          return;
+                      }
+                      else if (xx.StatusCode == HttpStatusCode.OK)
+                      {
+                          Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                          {
+                              EventVenueResourcesAndTypeResponse response = JsonConvert.DeserializeObject<EventVenueResourcesAndTypeResponse>(xx.Content);
+                              if (response.Status == 1 && response.Record.EventVenueResourceTypes != null)
+                              {
+                                  vm.EventVenueResourcesAndTypesList = new ObservableCollection<EventVenueResourcesAndTypes>();
+                                  vm.EventVenueResourcesAndTypesList.AddRange(response.Record.EventVenueResourceTypes);
+                              }
+                          }));
+                      }
+                      else
+                      {
+                          MessageBox.Show(xx.ErrorMessage);
+                      }
+
+                  });
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
         /// Fetches the event's function sheet and rebuilds the meal, instruction, add-on, course
         /// and customer properties from one response. IsBusy is cleared only on the OK path.
         /// </summary>

@@ -28,6 +28,7 @@ namespace POSApp.ViewModels.EventManager
         ObservableCollection<EventLedgerData> EventLedgerList { get; set; }
         ObservableCollection<EventTransaction> EventTransactionsList { get; set; }
         ObservableCollection<EventTypeDepartment> EventTypeDepartments { get; set; }
+        ObservableCollection<EventVenueResourcesAndTypes> EventVenueResourcesAndTypesList { get; set; }
         BanquetEvent Eventobj { get; set; }
         DateTime? FinalPaymentDate { get; set; }
         ObservableCollection<AddOnTypeProducts> FunctionSheetAddOns { get; set; }
