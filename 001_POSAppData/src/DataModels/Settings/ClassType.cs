@@ -242,7 +242,7 @@ namespace POSApp.Data.DataModels.Settings
         /// </summary>
         public void Reset()
         {
-            SelectClassType = SelectClassType;
+            SelectClassType = _backup?.SelectClassType;
             Rate = _backup?.Rate;
             Holes = _backup.Holes;
             IsCart = _backup.IsCart;
@@ -306,7 +306,7 @@ namespace POSApp.Data.DataModels.Settings
         {
             get
             {
-                return GetPropertyValue<int>(() => MinimumGroupSizeForOnlineBookings);
+                return GetPropertyValue<int?>(() => MinimumGroupSizeForOnlineBookings);
             }
             set
             {
@@ -438,7 +438,7 @@ namespace POSApp.Data.DataModels.Settings
         {
             get
             {
-                return GetPropertyValue<bool>(() => EligibleForLoyalty);
+                return GetPropertyValue<bool?>(() => EligibleForLoyalty);
             }
             set
             {
