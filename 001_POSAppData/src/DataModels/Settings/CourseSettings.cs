@@ -318,7 +318,7 @@ namespace POSApp.Data.DataModels.Settings
         public int Order { get; set; }
     }
 
-    public class NewDepartmentClone
+    public class NewDepartmentClone : INotifyPropertyChanged
     {
         public long? IconId { get; set; }
 
