@@ -48,9 +48,9 @@ namespace POSApp.Data.DataModels.Settings
     {
         public long ID { get { return GetPropertyValue<long>(); } set { SetPropertyValue(value); } }
         public string Name { get { return GetPropertyValue<string>(); } set { SetPropertyValue(value); } }
-        public long? RackrateId { get { return GetPropertyValue<long>(); } set { SetPropertyValue(value); } }
-        public long? ClassRuleId { get { return GetPropertyValue<long>(); } set { SetPropertyValue(value); } }
-        public long? OverrideRuleId { get { return GetPropertyValue<long>(); } set { SetPropertyValue(value); } }
+        public long? RackrateId { get { return GetPropertyValue<long?>(); } set { SetPropertyValue(value); } }
+        public long? ClassRuleId { get { return GetPropertyValue<long?>(); } set { SetPropertyValue(value); } }
+        public long? OverrideRuleId { get { return GetPropertyValue<long?>(); } set { SetPropertyValue(value); } }
         /// <summary>
         /// Amount is text and must be parsed before use.
         /// </summary>
