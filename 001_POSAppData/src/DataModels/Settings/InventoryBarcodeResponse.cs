@@ -36,10 +36,10 @@ namespace POSApp.Data.DataModels.Settings
         } 
         public int Id { get; set; }
         /// <summary>
-        /// Nullable property read through a non-nullable getter type.
+        /// Nullable property read through a nullable getter type.
         /// </summary>
-        public long? CourseFoodItemDetailId { get { return GetPropertyValue<long>(); } set { SetPropertyValue(value); } }
-        public long? ClubId { get { return GetPropertyValue<long>(); } set { SetPropertyValue(value); } }
+        public long? CourseFoodItemDetailId { get { return GetPropertyValue<long?>(); } set { SetPropertyValue(value); } }
+        public long? ClubId { get { return GetPropertyValue<long?>(); } set { SetPropertyValue(value); } }
         public string Barcode { get { return GetPropertyValue<string>(); } set { SetPropertyValue(value); } }
         public DateTime CreatedAt { get; set; }
         public DateTime UpdatedAt { get; set; }
