@@ -258,8 +258,8 @@ namespace POSApp.Data.DataModels
             request.AddHeader("Content-Type", "application/json");
             // A new RestClient is created for each call.
             IRestResponse response = new RestClient(RestConfig.EndPoint).Execute(request);
-            VoucherDetails result = JsonConvert.DeserializeObject<VoucherDetails>(response.Content);
-            return result.Record;
+            VoucherDetails result = string.IsNullOrEmpty(response.Content) ? null : JsonConvert.DeserializeObject<VoucherDetails>(response.Content);
+            return result != null ? result.Record : null;
 
         }
 
