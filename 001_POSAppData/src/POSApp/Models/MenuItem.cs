@@ -146,9 +146,9 @@ namespace POSApp.Models
 
         /// <summary>
         /// Same order as GetCurrenAmount, except that the customer's rules are appended after the
-        /// item's own rules before evaluation. Both lists are passed to AddRange, which throws on a
-        /// null list, so callers must pass a non-null customer list. The item's
-        /// MultipleInventoryPricingSchedule must also be non-null in this path.
+        /// item's own rules before evaluation. The customer list is passed to AddRange, which throws
+        /// on a null list, so callers must pass a non-null customer list. A null item
+        /// MultipleInventoryPricingSchedule is skipped.
         /// </summary>
         public decimal GetCurrentAmountForCustomer(List<MultipleInventoryPricingSchedule> multipleInventoryPricingScheduleForCustomer)
         {
@@ -168,7 +168,8 @@ namespace POSApp.Models
             if (!amountIsEvaluated)
             {
                 var combinedPricingSchedule = new List<MultipleInventoryPricingSchedule>();
-                combinedPricingSchedule.AddRange(this.MultipleInventoryPricingSchedule);
+                if (this.MultipleInventoryPricingSchedule != null)
+                    combinedPricingSchedule.AddRange(this.MultipleInventoryPricingSchedule);
                 combinedPricingSchedule.AddRange(multipleInventoryPricingScheduleForCustomer);
                 currentAmount = this.EvaluateCurrentAmountForMenuItemFromMultipleInventoryPricingSchedule(combinedPricingSchedule) ?? currentAmount;
             }
