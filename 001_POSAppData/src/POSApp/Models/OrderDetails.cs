@@ -117,17 +117,15 @@ namespace POSApp.Models
                     });
                 }
             }
-            // Categories are rebuilt from the full MenuOptionCategory list, not from
-            // SelectedOptionCategories, so the clone only keeps options flagged
-            // ShouldApplyByDefault and loses any other choices made in those categories.
-            var OptionCategories = MenuOptionCategory;
+            // Categories are rebuilt from SelectedOptionCategories, so the clone keeps the
+            // options chosen in each category.
+            var OptionCategories = SelectedOptionCategories;
             if(OptionCategories != null) {
                 foreach (var item in OptionCategories)
                 {
-                    // Throws if a category has a null MenuOption list; Where never returns null,
-                    // so the null check before ToList has no effect.
-                    var selectedoptions = item.MenuOption.Where(x => x.ShouldApplyByDefault == true)?.ToList();
-                    // Categories with no default options are left out of the clone entirely.
+                    // Throws if a category has a null MenuOption list.
+                    var selectedoptions = item.MenuOption.ToList();
+                    // Categories with no chosen options are left out of the clone entirely.
                     if (selectedoptions.Any())
                     {
                         orderDetails.SelectedOptionCategories.Add(new MenuOptionCategory()
