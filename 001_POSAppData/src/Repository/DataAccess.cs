@@ -664,8 +664,8 @@ namespace POSApp.Data.Repository
         }
 
         /// <summary>
-        /// Any failure to store offline orders is swallowed, so the caller gets no signal that the
-        /// save failed.
+        /// An exception thrown while storing offline orders reaches the caller, so it knows the save
+        /// failed.
         /// </summary>
         public static void SaveOrdersOffline(string serializedData)
         {
@@ -676,6 +676,7 @@ namespace POSApp.Data.Repository
             }
             catch (Exception)
             {
+                throw;
             }
 
 
