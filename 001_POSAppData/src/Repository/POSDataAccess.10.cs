@@ -460,9 +460,9 @@ namespace POSApp.Data.Repository
         public static void AddEventAttachment(long clubId, long eventId, string eventType, byte[] fileStream, string extension, string fileName, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
-            // The query string is built by plain concatenation. Whatever the caller puts in
-            // eventType, extension or fileName is placed into the URL exactly as given.
-            var request = new RestRequest(RestConfig.EventAttachment + "?clubId=" + clubId + "&eventId=" + eventId + "&eventType=" + eventType + "&extension=" + extension + "&fileName=" + fileName, Method.POST);
+            // The query string is built by plain concatenation. The values of eventType,
+            // extension and fileName are percent-encoded before they are placed into the URL.
+            var request = new RestRequest(RestConfig.EventAttachment + "?clubId=" + clubId + "&eventId=" + eventId + "&eventType=" + Uri.EscapeDataString(eventType ?? "") + "&extension=" + Uri.EscapeDataString(extension ?? "") + "&fileName=" + Uri.EscapeDataString(fileName ?? ""), Method.POST);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -483,8 +483,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             // The query string is concatenated by hand exactly as in AddEventAttachment, so the
-            // caller's values go into the URL as given.
-            var request = new RestRequest(RestConfig.CustomerAttachment + "?clubId=" + clubId + "&CustomerId=" + customerId + "&eventType=" + FenvoriaEventType + "&extension=" + extension + "&fileName=" + fileName, Method.POST);
+            // caller's string values are percent-encoded before they go into the URL.
+            var request = new RestRequest(RestConfig.CustomerAttachment + "?clubId=" + clubId + "&CustomerId=" + customerId + "&eventType=" + Uri.EscapeDataString(FenvoriaEventType ?? "") + "&extension=" + Uri.EscapeDataString(extension ?? "") + "&fileName=" + Uri.EscapeDataString(fileName ?? ""), Method.POST);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
