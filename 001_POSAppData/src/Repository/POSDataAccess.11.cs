@@ -1,6 +1,7 @@
 using POSApp.Config;
 using RestSharp;
 using System;
+using System.Globalization;
 
 namespace POSApp.Data.Repository
 {
@@ -382,8 +383,8 @@ namespace POSApp.Data.Repository
             client.ExecuteAsync(request, callback);
         }
         /// <summary>
-        /// The closing date is handed to AddParameter as a DateTime? and formatted by RestSharp's
-        /// default conversion, so the text sent follows the client machine's culture settings. The
+        /// The closing date is formatted with the invariant culture before it is handed to
+        /// AddParameter, so the text sent does not depend on the client machine's culture settings. The
         /// terminalId tells the service which terminal performed the close.
         /// </summary>
         public static void CloseBanquetEvent(long? id, DateTime? closingDate, long terminalId, Action<IRestResponse> callback)
@@ -391,7 +392,7 @@ namespace POSApp.Data.Repository
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.CloseBanquetEvent, Method.GET);
             request.AddParameter("id", id);
-            request.AddParameter("closingDate", closingDate);
+            request.AddParameter("closingDate", closingDate?.ToString(CultureInfo.InvariantCulture));
             request.AddParameter("terminalId", terminalId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
