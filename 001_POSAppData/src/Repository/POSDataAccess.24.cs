@@ -453,12 +453,12 @@ namespace POSApp.Data.Repository
 		}
 		/// <summary>
 		/// Builds the same request as SaveRoleManagementCompanySubGroupList does with IsAdd set to
-		/// true.
+		/// false.
 		/// </summary>
 		public static void EditRoleManagementCompanySubGroupList(object requestBody, Action<IRestResponse> callback)
 		{
 			var jsonRequestBody = JsonConvert.SerializeObject(requestBody);
-			var request = new RestRequest(RestConfig.AddRoleManagementCompanySubGroupList, Method.POST);
+			var request = new RestRequest(RestConfig.EditRoleManagementCompanySubGroupList, Method.POST);
 			request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
 			request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
 			request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
