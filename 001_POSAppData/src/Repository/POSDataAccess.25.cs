@@ -65,7 +65,7 @@ namespace POSApp.Data.Repository
         public  static void EditVoucherTypeManagementCompanySubGroupList(object requestBody, Action<IRestResponse> callback)
         {
             var json = JsonConvert.SerializeObject(requestBody);
-            var request = new RestRequest(RestConfig.AddVoucherTypeManagementCompanySubGroupList, Method.POST);
+            var request = new RestRequest(RestConfig.EditVoucherTypeManagementCompanySubGroupList, Method.POST);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
