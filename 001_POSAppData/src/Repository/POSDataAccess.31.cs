@@ -483,6 +483,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient("https://meetings.example/");
             RestRequest request = new RestRequest(RestConfig.GetOnlineMeetingLink, Method.POST);
+            string jsonToSend = JsonConvert.SerializeObject(Body);
+            request.AddParameter("application/json", jsonToSend, ParameterType.RequestBody);
             request.AddHeader("Authorization", "YOUR_MEETING_API_KEY");
             request.AddHeader("Content-Type", "application/json");
             client.ExecuteAsync(request, callback);
