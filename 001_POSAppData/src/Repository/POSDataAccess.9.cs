@@ -149,7 +149,7 @@ namespace POSApp.Data.Repository
             request.AddParameter("searchText", searchText);
             request.AddParameter("fromDate", fromDate);
             request.AddParameter("toDate", toDate);
-            request.AddParameter("type", "");
+            request.AddParameter("type", type);
             request.AddParameter("page", page);
             request.AddParameter("pageSize", pageSize);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
