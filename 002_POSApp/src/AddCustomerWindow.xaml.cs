@@ -112,12 +112,20 @@ namespace POSApp
                 // The Male radio button is checked by default in the XAML, so IsChecked always has
                 // a value here.
                 customerModel.Gender = RadioButtonMale.IsChecked.Value == true ? "M" : "F";
-                var response = await ClientPostRequest("Customers/Add", customerModel);
-                // A status code that is not a success throws here. That exception escapes this
-                // async void handler, and the IsSuccessStatusCode check that follows is then
-                // always true.
-                response.EnsureSuccessStatusCode();//Checking if the response is succussfull or not
-                                                   //initial checking to see if it is succussfull or not
+                HttpResponseMessage response;
+                try
+                {
+                    response = await ClientPostRequest("Customers/Add", customerModel);
+                    // A status code that is not a success throws here and is reported below, so
+                    // the IsSuccessStatusCode check that follows is then always true.
+                    response.EnsureSuccessStatusCode();//Checking if the response is succussfull or not
+                                                       //initial checking to see if it is succussfull or not
+                }
+                catch (Exception ex)
+                {
+                    AlertManager.ShowAlert(ex.Message);
+                    return;
+                }
                 if (response.IsSuccessStatusCode)
                 {
                     //Read the contents of the response
