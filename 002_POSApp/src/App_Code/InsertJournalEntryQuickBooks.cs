@@ -425,6 +425,11 @@ namespace POSApp.App_Code
                         MessageBox.Show(statusMessage, "Sync With QuickBooks", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     }
                 }
+                else
+                {
+                    logger.Error("Transaction not synced successfully, JournalEntryAddRs not found in response: " + response);
+                    syncsuccess = false;
+                }
             }
             catch (Exception ex)
             {
