@@ -83,7 +83,7 @@ namespace POSApp.Behaviours
                               .Where(prop => prop.Title.ToLower() == destResourceType)
                               .Select(res => res.ReservationResources)
                               .FirstOrDefault()
-                              .Where(prop => prop.Title.ToLower() == destResource)
+                              ?.Where(prop => prop.Title.ToLower() == destResource)
                               .Select(res => res.ID)
                               .FirstOrDefault();
             DateTime endTime = state.DestinationSlots.FirstOrDefault().End;
@@ -130,7 +130,7 @@ namespace POSApp.Behaviours
                     EventAggregator?.GetEvent<ResevationTeeBookingRefreshEvent>().Publish("Refresh");
                     return;
                 }
-                // Non-OK responses with content raise neither the stop signal nor a refresh.
+                // Non-OK responses with content also end the drag and refresh the calendar.
                 if (x.StatusCode == HttpStatusCode.OK)
                 {
                     ApplicationEventsCoordinator.Instance.OnDragDropStop();
@@ -157,6 +157,11 @@ namespace POSApp.Behaviours
                            MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
 
+                }
+                else
+                {
+                    ApplicationEventsCoordinator.Instance.OnDragDropStop();
+                    EventAggregator?.GetEvent<ResevationTeeBookingRefreshEvent>().Publish("Refresh");
                 }
             });
             // The base drop runs right after the request is started, without waiting for the
