@@ -379,6 +379,12 @@ namespace POSApp.Behaviours
                         EventAggregator?.GetEvent<ViewModelCommunicationEvent>().Publish("");
                     }
                 }
+                else
+                {
+                    ApplicationEventsCoordinator.Instance.OnDragDropStop();
+                    ApplicationEventsCoordinator.Instance.OnTeeBookingSlotUpdate(null);
+                    EventAggregator?.GetEvent<ViewModelCommunicationEvent>().Publish("");
+                }
             });
 
             // Runs right after the request is sent, without waiting for the reply, so the control
