@@ -134,16 +134,19 @@ namespace POSApp.Behaviours
                     ApplicationEventsCoordinator.Instance.OnDragDropStop();
                     return;
                 }
-                TimeSpan prefStartTimeC = Convert.ToDateTime(appointment.LotteryRequest.EarliestStartTime).TimeOfDay;
-                TimeSpan prefEndTimeC = Convert.ToDateTime(appointment.LotteryRequest.LatestStartTime).TimeOfDay;
-                // Only the time of day is compared, and both ends of the window are inclusive. For
-                // example, with a window of 07:00 to 09:00, a slot starting at 09:00 is accepted
-                // and one starting at 09:10 is rejected.
-                if (state.DestinationSlots.First().Start.TimeOfDay > prefEndTimeC || state.DestinationSlots.First().Start.TimeOfDay < prefStartTimeC)
+                if (appointment.LotteryRequest != null)
                 {
-                    AlertManager.ShowAlert("Can move this request only within the preferred times!");
-                    ApplicationEventsCoordinator.Instance.OnDragDropStop();
-                    return;
+                    TimeSpan prefStartTimeC = Convert.ToDateTime(appointment.LotteryRequest.EarliestStartTime).TimeOfDay;
+                    TimeSpan prefEndTimeC = Convert.ToDateTime(appointment.LotteryRequest.LatestStartTime).TimeOfDay;
+                    // Only the time of day is compared, and both ends of the window are inclusive. For
+                    // example, with a window of 07:00 to 09:00, a slot starting at 09:00 is accepted
+                    // and one starting at 09:10 is rejected.
+                    if (state.DestinationSlots.First().Start.TimeOfDay > prefEndTimeC || state.DestinationSlots.First().Start.TimeOfDay < prefStartTimeC)
+                    {
+                        AlertManager.ShowAlert("Can move this request only within the preferred times!");
+                        ApplicationEventsCoordinator.Instance.OnDragDropStop();
+                        return;
+                    }
                 }
                 // A slot counts as occupied only when a front tee-time booking already starts at
                 // exactly the destination start time. Bookings that overlap it but start at a
