@@ -150,9 +150,21 @@ namespace POSApp.Behaviours
                             });
                         }
                     }
+                    else
+                    {
+                        ApplicationEventsStarterCoordinator.Instance.OnDragDropStop();
+                        ApplicationEventsStarterCoordinator.Instance.OnStarterTeeBookingSlotUpdate(null);
+                        EventAggregator?.GetEvent<ViewModelCommunicationEvent>().Publish(string.Empty);
+                    }
                 }
                 catch (Exception)
                 {
+                    Application.Current.Dispatcher.BeginInvoke((Action)delegate ()
+                    {
+                        ApplicationEventsStarterCoordinator.Instance.OnDragDropStop();
+                        ApplicationEventsStarterCoordinator.Instance.OnStarterTeeBookingSlotUpdate(null);
+                        EventAggregator?.GetEvent<ViewModelCommunicationEvent>().Publish(string.Empty);
+                    });
                 }
             });
             // base.Drop runs right after the request is issued, without waiting for the response.
