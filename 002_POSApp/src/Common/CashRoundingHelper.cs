@@ -35,9 +35,9 @@ namespace POSApp.Common
                     rounded = Math.Round(total / d, MidpointRounding.AwayFromZero) * d;
                     break;
                 case "RoundMidpointDown":
-                    // ToEven only differs on exact midpoints: 10.025 becomes 200.5 steps and
+                    // Exact midpoints go to the lower step: 10.025 becomes 200.5 steps and
                     // rounds to 200, which is 10.00, while AwayFromZero gives 10.05.
-                    rounded = Math.Round(total / d, MidpointRounding.ToEven) * d;
+                    rounded = Math.Ceiling(total / d - 0.5m) * d;
                     break;
                 default:
                     // Unknown rule names leave the total unchanged, so the adjustment is zero.
