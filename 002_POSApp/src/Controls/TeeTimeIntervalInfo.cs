@@ -234,6 +234,7 @@ namespace POSApp.Controls
                     }
                     else
                     {
+                        App.Current.Dispatcher.BeginInvoke(new Action(() => IsControlsEnabled = true));
                         HandleUnprocessableResponseErrorMessage();
                     }
                 });
