@@ -20,9 +20,9 @@ namespace POSApp.Converter
                 ObservableCollection<OrderedItemDetails> OrderItemData = values[0] as ObservableCollection<OrderedItemDetails>;
                 bool isReviewCart = (bool)values[2];
 
-                // The check passes with four values, yet values[4] needs five; with exactly four
-                // the index throws and the catch returns false.
-                if (values.Length >= 4)
+                // The exclusions below read values[4], so they run only when at least five values
+                // are bound.
+                if (values.Length >= 5)
                 {
                     var orderDetail = (POSApp.Data.DataModels.Sales.OrderDetail)values[4];
 
