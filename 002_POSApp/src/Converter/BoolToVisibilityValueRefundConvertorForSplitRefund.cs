@@ -24,9 +24,8 @@ namespace POSApp.Converter
                 var OrderItemData = (ObservableCollection<MultiOrderedItemDetails>)values[0];
                 var isGroupSplitTransaction = (bool)values[2];
 
-                // A length of exactly 4 passes this check, so values[4] throws and the catch
-                // returns false.
-                if (values.Length >= 4)
+                // The order detail checks run only when values[4] is supplied.
+                if (values.Length >= 5)
                 {
                     var orderDetails = (OrderDetail)values[4];
                     // Tee bookings already linked to a reservation resource are never offered a
