@@ -18,8 +18,12 @@ namespace POSApp.Converter
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             List<TeeBookingGroupMember> bookingGroupMembers = (List<TeeBookingGroupMember>)value;
+            if (bookingGroupMembers == null)
+            {
+                return "Transparent";
+            }
            
-            // An assigned cart number takes priority over the ride class; a null list or a member
+            // An assigned cart number takes priority over the ride class; a member
             // with a null ClassName throws.
             if (!string.IsNullOrEmpty(bookingGroupMembers.Where(y => !string.IsNullOrEmpty(y.CartNumber)).Select(x => x.CartNumber).FirstOrDefault()))
             {
