@@ -32,7 +32,7 @@ namespace POSApp.Converter
                         {
                             // Options nested inside combo lines count too, so combo options also
                             // get an amount.
-                            result1 = item.ComboOrderDetails.Any(a => a.ComboMenuOptionDetail.Any(b => b.ID == menuOptionDetial.ID));
+                            result1 = item.ComboOrderDetails != null && item.ComboOrderDetails.Any(a => a.ComboMenuOptionDetail.Any(b => b.ID == menuOptionDetial.ID));
                         }
                         if(result1)
                         {
