@@ -14,8 +14,7 @@ namespace POSApp.Converter
             if (value is POSApp.Data.DataModels.POSOrder)
             {
                 POSApp.Data.DataModels.POSOrder order = (POSApp.Data.DataModels.POSOrder)value;
-                // With a primary order and no Customer, nothing in this branch returns, so control
-                // falls through to the empty string.
+                // With a primary order and no Customer, the tab, table and name fallbacks still apply.
                 if (order.PrimaryOrderId != null)
                 {
                     if (order.Customer != null)
@@ -42,6 +41,22 @@ namespace POSApp.Converter
                         {
                             return "Anonymous Guest";
                         }
+                    }
+                    else if (!String.IsNullOrWhiteSpace(order.TabName))
+                    {
+                        return order.TabName;
+                    }
+                    else if (!String.IsNullOrWhiteSpace(order.TableNumber))
+                    {
+                        return order.TableNumber;
+                    }
+                    else if (!String.IsNullOrWhiteSpace(order.CustomerName))
+                    {
+                        return order.CustomerName;
+                    }
+                    else
+                    {
+                        return "Anonymous Guest";
                     }
                 }
                 else
