@@ -46,7 +46,7 @@ namespace POSApp.Converter
             }
             else if (pieChart != null)
             {
-                index = pieChart.Series.IndexOf((PieSeries)series);
+                index = dp.Index;
             }
             else
             {
