@@ -31,14 +31,17 @@ namespace POSApp.Converter
                 // own paid date.
                 if (appt.IsTeeTurn)
                 {
-                    // The first slot whose booking id matches and whose ID differs is taken; with
-                    // none found, or a slot with no bookings, this throws.
-                    var parentTerminalAppt = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == appt.TeeBookingId).Where(s => s.ID != appt.ID).FirstOrDefault();
+                    // The first slot whose booking id matches and whose ID differs is taken; slots
+                    // with no bookings are skipped, and with none found the paid date is kept.
+                    var parentTerminalAppt = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == appt.TeeBookingId).Where(s => s.ID != appt.ID).FirstOrDefault();
 
-                    // The sibling slot's start time string is put on the booking's tee date, e.g.
-                    // date 5 May plus "08:30" gives 5 May 08:30.
-                    teeTimeDate = parentTerminalAppt.TeeBooking.FirstOrDefault().TeeDate.Date + DateTime.Parse(parentTerminalAppt.StartTime).TimeOfDay;
-                    isNoShow = noShowThreshold.CompareTo(teeTimeDate) > 0;
+                    if (parentTerminalAppt != null)
+                    {
+                        // The sibling slot's start time string is put on the booking's tee date, e.g.
+                        // date 5 May plus "08:30" gives 5 May 08:30.
+                        teeTimeDate = parentTerminalAppt.TeeBooking.FirstOrDefault().TeeDate.Date + DateTime.Parse(parentTerminalAppt.StartTime).TimeOfDay;
+                        isNoShow = noShowThreshold.CompareTo(teeTimeDate) > 0;
+                    }
                 }
 
                 // An explicit NoShow flag overrides the time check.
