@@ -268,9 +268,22 @@ namespace POSApp.DataAccessHelper
                         };
                         switch (x.StatusCode)
                         {
-                            // Success here assumes a parsed body whose data holds the token.
+                            // Success needs a parsed body with a data object, whose token is
+                            // handed back; a reply without one goes to errorCallback.
                             case HttpStatusCode.OK:
                             case HttpStatusCode.Created:
+                                if (saleResponse == null || saleResponse.data == null)
+                                {
+                                    errResponse.errors.Add(new FirstPayErrorDetails
+                                    {
+                                        attribute = "",
+                                        key = "response_message",
+                                        message = "Error in generating token"
+                                    });
+                                    if (errorCallback != null)
+                                        errorCallback(errResponse);
+                                    break;
+                                }
                                 if (callback != null)
                                 {
                                     // The token is written onto the caller's own request object,
