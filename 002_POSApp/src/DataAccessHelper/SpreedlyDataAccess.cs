@@ -67,8 +67,8 @@ namespace POSApp.DataAccessHelper
                                     Utility.CreateAuthenticator(RestConfig.SpreedlyKey, RestConfig.SpreedlyAccessSecret),
                                     x =>
                                     {
-                                        // Only 201 and 422 reach a callback; any other status,
-                                        // including 200, calls neither callback.
+                                        // 201 reaches callback; 422 and any other status,
+                                        // including 200, reach errorCallback.
                                         if (x.StatusCode == HttpStatusCode.Created)
                                         {
                                             ISpreedlyPaymentMethodResponse data;
@@ -94,10 +94,16 @@ namespace POSApp.DataAccessHelper
                                         }
 
                                         //422 is code for an error
-                                        if (x.StatusCode == (HttpStatusCode)422)
+                                        else if (x.StatusCode == (HttpStatusCode)422)
                                         {
                                             SpreedlyErrorResponse data = DataAccessUtility<SpreedlyErrorResponse>.DesearlizeResponse(x);
                                             errorCallback(data);
+                                        }
+                                        else
+                                        {
+                                            var unexpected = new SpreedlyErrorResponse() { errors = new List<SpreedlyErrorDetails>() };
+                                            unexpected.errors.Add(new SpreedlyErrorDetails() { attribute = "", key = "error", message = "Unexpected response status: " + (int)x.StatusCode });
+                                            errorCallback(unexpected);
                                         }
                                     });
             }
@@ -146,8 +152,8 @@ namespace POSApp.DataAccessHelper
                                        // key.
                                        SpreedlyAuthorizationResponse data = DataAccessUtility<SpreedlyAuthorizationResponse>.DesearlizeResponse(x);
 
-                                       // As with payment methods, only 201 and 422 are handled;
-                                       // other statuses call nothing.
+                                       // As with payment methods, 201 reaches callback and every
+                                       // other status reaches errorCallback.
                                        if (x.StatusCode == HttpStatusCode.Created)
                                        {
                                            if (callback != null)
@@ -157,7 +163,7 @@ namespace POSApp.DataAccessHelper
 
                                        }
                                        //422 is code for an error
-                                       if (x.StatusCode == (HttpStatusCode)422)
+                                       else if (x.StatusCode == (HttpStatusCode)422)
                                        {
                                            SpreedlyErrorResponse err = new SpreedlyErrorResponse() { errors = new List<SpreedlyErrorDetails>() };
                                            err.errors.Add(new SpreedlyErrorDetails()
@@ -170,6 +176,15 @@ namespace POSApp.DataAccessHelper
                                            if (errorCallback != null)
                                            {
                                                errorCallback(err);
+                                           }
+                                       }
+                                       else
+                                       {
+                                           var unexpected = new SpreedlyErrorResponse() { errors = new List<SpreedlyErrorDetails>() };
+                                           unexpected.errors.Add(new SpreedlyErrorDetails() { attribute = "", key = "error", message = "Unexpected response status: " + (int)x.StatusCode });
+                                           if (errorCallback != null)
+                                           {
+                                               errorCallback(unexpected);
                                            }
                                        }
                                    });
@@ -205,8 +220,8 @@ namespace POSApp.DataAccessHelper
         }
 
         /// <summary>
-        /// The merchant account lookup only checks that an account exists; the request itself goes
-        /// to the gateway token from RestConfig.
+        /// The merchant account lookup selects the account; the request itself goes to that
+        /// account's gateway token.
         /// </summary>
         public void Purchase(AuthorizeCreditCardRequest requestBody, Action<SpreedlyAuthorizationResponse> callback, Action<SpreedlyErrorResponse> errorCallback)
         {
@@ -234,7 +249,7 @@ namespace POSApp.DataAccessHelper
                     throw new KeyNotFoundException("FirstPay Merchant Account Not Configured");
                 }
 
-                string gatewayToken = RestConfig.SpreedlyGatewayToken;
+                string gatewayToken = fpAccount.SpreedlyGatewayToken;
                 string endpoint = string.Format(RestConfig.SpreedlyPurchase, gatewayToken);
 
                 Utility.SendRequest(
@@ -246,7 +261,7 @@ namespace POSApp.DataAccessHelper
                                        SpreedlyAuthorizationResponse data = DataAccessUtility<SpreedlyAuthorizationResponse>.DesearlizeResponse(x);
                                        SpreedlyErrorResponse err = new SpreedlyErrorResponse() { errors = new List<SpreedlyErrorDetails>() };
 
-                                       // Unlike the other calls, every status reaches exactly one
+                                       // As with the other calls, every status reaches exactly one
                                        // callback.
                                        switch (x.StatusCode)
                                        {
