@@ -1078,8 +1078,8 @@ namespace POSApp.DialogWindows
                             var CustomerCardWalletRequest = BuildCardConnectCardWalletRequest(paymentResponse);
                             var walletResponse = await AddWalletAgainstOrder1(CustomerCardWalletRequest);
                             // walletResponse.Content is parsed before the status code is checked.
-                            // A body that is empty or not JSON ends in the empty catch with no
-                            // message shown.
+                            // A body that is empty or not JSON ends in the catch, which shows an
+                            // error message.
                             var lstandardPOSAPIResponse = JsonConvert.DeserializeObject<POSApp.Models.StandardPOSAPIResponse>(walletResponse.Content);
 
                             // Only HTTP OK with Status 1 counts as stored. The order is then
@@ -1133,14 +1133,15 @@ namespace POSApp.DialogWindows
                     EnabledInsertSwipeTapOnReader(true);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Unable to save the card: " + ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 
             }
             finally
             {
                 // This runs whether or not the store succeeded, so the controls become usable
-                // again after any failure, including one swallowed by the catch.
+                // again after any failure, including one handled by the catch.
                 await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     IsEnabled = true;
@@ -1348,8 +1349,9 @@ namespace POSApp.DialogWindows
                     EnabledEnterManuallyOnReaderAuth(true);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Unable to save the card: " + ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 
             }
             finally
@@ -1865,9 +1867,9 @@ namespace POSApp.DialogWindows
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                System.Windows.Forms.MessageBox.Show("Unable to save the card: " + ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
             finally
             {
@@ -2172,9 +2174,9 @@ namespace POSApp.DialogWindows
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                System.Windows.Forms.MessageBox.Show("Unable to save the card: " + ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
             finally
             {
