@@ -450,7 +450,7 @@ namespace POSApp.DialogWindows
         }
 
         /// <summary>
-        /// This is an async void callback, so any exception is swallowed by the empty catch. The
+        /// This is an async void callback, so any exception is caught here and its message shown. The
         /// finally block always re-enables the window, on the dispatcher thread, whatever the
         /// outcome.
         /// </summary>
@@ -514,8 +514,12 @@ namespace POSApp.DialogWindows
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    MessageBox.Show(ex.Message);
+                }));
             }
             finally
             {
@@ -547,7 +551,7 @@ namespace POSApp.DialogWindows
             // Every card added through this dialog is marked as the default wallet card.
             bool isDefault = true;
             // The response is expected to be a FirstPayCreditRequestBody. Any other type gives
-            // null and throws below, which the caller's catch swallows.
+            // null and throws below, which the caller's catch reports.
             FirstPayCreditRequestBody obj = FirstPayResponseBody as FirstPayCreditRequestBody;
             OrderCardWalletRequestBody walletRequestBody = new OrderCardWalletRequestBody()
             {
