@@ -212,9 +212,10 @@ namespace POSApp.DialogWindows
         {
             viewModel.DeleteRowCommand.Execute(viewModel.SelectedPlayer);
             // After the row is deleted, the count-button matching the new number of players is
-            // checked. This assumes at least one player remains and no more than the number of
-            // buttons.
-            viewModel.PlrSerialNumLst[viewModel.PlayerList.Count - 1].IsChecked = true;
+            // checked when such a button exists.
+            var countIndex = viewModel.PlayerList.Count - 1;
+            if (countIndex >= 0 && countIndex < viewModel.PlrSerialNumLst.Count())
+                viewModel.PlrSerialNumLst[countIndex].IsChecked = true;
         }
 
         private void CancelPopUp_Click(object sender, RoutedEventArgs e)
@@ -243,10 +244,10 @@ namespace POSApp.DialogWindows
         private void TextBox_TextChanged(Object sender, TextChangedEventArgs e)
         {
             var val = 0;
-            // Any text that is not a whole number makes Convert.ToInt32 throw. Empty text counts
+            // Any text that is not a whole number counts as zero. Empty text counts
             // as zero, and values of zero or below are ignored.
             if (!string.IsNullOrEmpty((sender as TextBox).Text))
-                val = Convert.ToInt32((sender as TextBox).Text);
+                int.TryParse((sender as TextBox).Text, out val);
             if (val >= 1)
             {
                 if (val > 100)
