@@ -70,16 +70,18 @@ namespace POSApp.DialogWindows
                 decimal tipAmount = 0.0m;
 
                 // "No Tip" and "Custom" clear the box and the intended amount first. Execution
-                // then still reaches the parsing below.
+                // then stops before the parsing below.
                 if (tag == "No Tip")
                 {
                     TipTextbox.Text = null;
                     this.viewModel.IntentedTipAmount = null;
+                    return;
                 }
                 else if (tag == "Custom")
                 {
                     TipTextbox.Text = null;
                     this.viewModel.IntentedTipAmount = null;
+                    return;
                 }
 
                 if (this.viewModel.SelectedTipType == "Percentage")
