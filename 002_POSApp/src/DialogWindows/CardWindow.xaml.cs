@@ -217,11 +217,11 @@ namespace POSApp.DialogWindows
 
 		private void RadWatermarkTextBoxCCNumber_KeyDown(object sender, KeyEventArgs e)
         {
-			// Once the box holds 19 characters, every key is swallowed, including Backspace and
-			// Delete.
+			// Once the box holds 19 characters, every key is swallowed except the editing and
+			// navigation keys.
 			if (this.RadWatermarkTextBoxCCNumber.Text.Length == 19)
             {
-                e.Handled = true;
+                e.Handled = !isEditingKey(e.Key);
 				return;
             }
 			else
@@ -231,14 +231,14 @@ namespace POSApp.DialogWindows
         }
 
 		/// <summary>
-		/// Lets only top-row and numpad digit keys through. Every other key, including Backspace
-		/// and the arrow keys, is marked handled and never reaches the box.
+		/// Lets only top-row and numpad digit keys and the editing and navigation keys through.
+		/// Every other key is marked handled and never reaches the box.
 		/// </summary>
 		public void handleForNonNumericKey(KeyEventArgs e)
 		{
 			bool isAllowedKey = false;
 
-			if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))
+			if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9) || isEditingKey(e.Key))
 			{
 				isAllowedKey = true;
 			}
@@ -247,6 +247,12 @@ namespace POSApp.DialogWindows
 			{
 				e.Handled = true;
 			}
+		}
+
+		private static bool isEditingKey(Key key)
+		{
+			return key == Key.Back || key == Key.Delete || key == Key.Left || key == Key.Right ||
+				key == Key.Home || key == Key.End || key == Key.Tab;
 		}
 
 		private void RadWatermarkTextBoxCVV2_KeyDown(object sender, KeyEventArgs e)
