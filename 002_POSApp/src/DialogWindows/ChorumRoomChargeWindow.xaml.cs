@@ -317,14 +317,18 @@ namespace POSApp.DialogWindows
                             this.IsBusy = false;
                         }));
 
-                        // Only a 200 response reaches the result handling. Any other status just
-                        // clears IsBusy and shows no message.
+                        // Only a 200 response reaches the result handling. Any other status
+                        // clears IsBusy, shows an error and clears the guest grid.
                         return;
                     }
 
                     // Handle error response
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        ShowError("Error searching for guests: " + (x.ErrorMessage ?? x.StatusCode.ToString()));
+                        this.HotelGuestSearchDataGrid.Visibility = Visibility.Collapsed;
+                        this.SearchResults = new ObservableCollection<HotelGuest>();
+                        this.HotelGuestSearchDataGrid.ItemsSource = null;
                         this.IsBusy = false;
                     }));
                 });
