@@ -67,6 +67,13 @@ namespace POSApp.DialogWindows
                         }
                     }));
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        MessageBox.Show("Save failed. Please try again.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }));
+                }
             });
         }
 
