@@ -67,9 +67,12 @@ namespace POSApp.DialogWindows
                 var localDiff = localTime.Subtract(viewModel1.LocaltimeAPI);
                 if (!string.IsNullOrEmpty(timeZoneId))
                 {
-                     // The server value is treated as UTC. FindSystemTimeZoneById throws if this
-                     // machine does not know the id.
-                     var time = TimeZoneInfo.ConvertTimeFromUtc(viewModel1.ServerClockTimer + localDiff, TimeZoneInfo.FindSystemTimeZoneById(timeZoneId));
+                     // The server value is treated as UTC. An id that this machine does not know
+                     // falls back to this machine's zone.
+                     TimeZoneInfo zone;
+                     try { zone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneId); }
+                     catch (TimeZoneNotFoundException) { zone = TimeZoneInfo.Local; }
+                     var time = TimeZoneInfo.ConvertTimeFromUtc(viewModel1.ServerClockTimer + localDiff, zone);
                     var culture = System.Globalization.CultureInfo.InvariantCulture;
                     // "hh:mm:ss tt" with the invariant culture gives 12-hour time with AM/PM, e.g.
                     // "02:00:05 PM".
