@@ -343,6 +343,7 @@ namespace POSApp.DialogWindows
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -369,12 +370,14 @@ namespace POSApp.DialogWindows
                             else if (result.Record.Count() > 1)
                             {
                                 AlertManager.ShowAlert("Multiple Vouchers match criteria. Please select one.");
+                                StopSwipeDetection();
                                 InitiateSearch(TextBoxVoucherNo.Text);
                             }
                         }));
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
