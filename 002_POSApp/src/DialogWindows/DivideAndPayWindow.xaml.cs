@@ -267,6 +267,9 @@ namespace POSApp.DialogWindows
             }
             else if (RadioButtonManualCardCardConnect.IsChecked == true || RadioButtonManualCardConnectDebit.IsChecked == true)
             {
+                viewModel.IsselectedCardWithoutConvFee = false;
+                if(RadioButtonManualCardCardConnect.IsChecked == true && !Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee)) { viewModel.IsselectedCardWithoutConvFee = true; }
+                else if(RadioButtonManualCardConnectDebit.IsChecked == true && !Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard)) { viewModel.IsselectedCardWithoutConvFee = true; }
                 viewModel.AddManualCardCommandCardConnect.Execute(null);
             }
             else if (RadioButtonGiftVoucher.IsChecked == true)
