@@ -209,9 +209,11 @@ namespace POSApp.DialogWindows
 
         public void handleForNonNumericKey(KeyEventArgs e)
         {
-            // Lets through only the top-row and keypad digits; every other key, Tab included, is
-            // swallowed.
+            // Lets through the top-row and keypad digits and the editing and navigation keys;
+            // every other key is swallowed.
             if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))
+                return;
+            else if (e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Home || e.Key == Key.End || e.Key == Key.Tab)
                 return;
             else
                 e.Handled = true;
