@@ -98,9 +98,10 @@ namespace POSApp.DialogWindows.Members
 
             if (!string.IsNullOrEmpty(textBox.Text))
             {
-                // Convert.ToDecimal throws on text it cannot parse, such as a lone "." or text
-                // pasted past the preview filter.
-                decimal percentage = Convert.ToDecimal(textBox.Text);
+                // Text that cannot be parsed, such as a lone "." or text pasted past the preview
+                // filter, is skipped until it forms a number.
+                if (!decimal.TryParse(textBox.Text, out decimal percentage))
+                    return;
                 // The service charge is recomputed first, because the service charge tax below
                 // depends on it.
                 viewModel.CalculateServiceCharge(percentage);
