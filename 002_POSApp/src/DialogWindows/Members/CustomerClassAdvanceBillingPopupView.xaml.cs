@@ -1,5 +1,6 @@
 using POSApp.ViewModels.Members;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
@@ -64,7 +65,15 @@ namespace POSApp.DialogWindows.Members
             else
             {
                 // Rounds to three decimals, so "12.34567" becomes "12.346".
-                wtxt.Text = Math.Round(double.Parse(wtxt.Text), 3).ToString();
+                double value;
+                if (double.TryParse(wtxt.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                {
+                    wtxt.Text = Math.Round(value, 3).ToString(CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    wtxt.Text = "0";
+                }
             }
             viewModel.BillingPriceChangeCommand.Execute(wtxt);
         }
