@@ -3,6 +3,7 @@ using POSApp.Data.DataModels.Settings;
 using POSApp.ViewModels.Members;
 using System;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
@@ -87,9 +88,11 @@ namespace POSApp.DialogWindows.Members
 
             if (!String.IsNullOrEmpty(textBox.Text))
             {
-                // Convert.ToDecimal throws on text the preview filter let through, such as a lone
-                // ".".
-                decimal value = (Convert.ToDecimal(textBox.Text));
+                // Text that does not parse, such as a lone ".", is ignored until it does.
+                if (!Decimal.TryParse(textBox.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value))
+                {
+                    return;
+                }
                 viewModel.CalculateServiceCharge(value);
                 if(viewModel.ServiceChargeTaxGroupSelected != null)
                     viewModel.CalculateServiceChargeTax();
