@@ -71,8 +71,8 @@ namespace POSApp.DialogWindows.Members
             {
                 if (viewModel.CurrentPage > 1)
                 {
-                    // Only the page counter goes back; rows already loaded stay in the grid.
-                    viewModel.currentpage -= 1;
+                    // Rows already loaded stay in the grid, so the page counter stays on the last loaded page.
+                    return;
                 }
             }
         }
