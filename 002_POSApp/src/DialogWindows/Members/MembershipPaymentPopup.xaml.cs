@@ -65,8 +65,8 @@ namespace POSApp.DialogWindows.Members
         /// <summary>
         /// The amount is bounded by the closing balance only when one is known: 0 &lt; amount &lt;=
         /// ClosingBalance, e.g. balance 50 accepts 50 and rejects 50.01. With no balance, any
-        /// non-empty amount is submitted. Convert.ToDecimal throws on text like "." that the input
-        /// filter allows.
+        /// non-empty amount is submitted. Text like "." that the input filter allows is rejected
+        /// as not positive when a balance is known.
         /// </summary>
         public void AddMembershipPaymentBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -74,7 +74,8 @@ namespace POSApp.DialogWindows.Members
             {
                 if (vm.ClosingBalance != null)
                 {
-                    if (Convert.ToDecimal(MembershipAmount.Text.ToString().Trim()) <= 0)
+                    decimal amount;
+                    if (!decimal.TryParse(MembershipAmount.Text.ToString().Trim(), out amount) || amount <= 0)
                     {
                         MessageBox.Show("Amount should not zero or negative");
                         return;
@@ -174,7 +175,7 @@ namespace POSApp.DialogWindows.Members
             if (AddSelectCustomerPopupView.Customer != null)
             {
                 // A one-row grid source is built from the picker's selection. The membership id is
-                // read without a null check on CourseMemberShip, unlike the line that sets the
+                // read with a null check on CourseMemberShip, like the line that sets the
                 // text box.
                 var Record = new CourseCustomerList()
                 {
@@ -185,7 +186,7 @@ namespace POSApp.DialogWindows.Members
                     MobileNo = AddSelectCustomerPopupView.SelectedCourseMember?.MobileNo,
                     CourseMembership = new CourseMembership()
                     {
-                        MemberShipId = AddSelectCustomerPopupView.SelectedCourseMember?.CourseMemberShip.MembershipId
+                        MemberShipId = AddSelectCustomerPopupView.SelectedCourseMember?.CourseMemberShip?.MembershipId
                     }
                 };
                 var Data = new List<CourseCustomerList>();
@@ -265,7 +266,7 @@ namespace POSApp.DialogWindows.Members
             var cancellationTokenSource = new System.Threading.CancellationTokenSource();
             var response = await rclient.ExecuteTaskAsync(request, cancellationTokenSource.Token);
             var result = JsonConvert.DeserializeObject<CustomerProfileResponseBody>(response.Content);
-            if (result.Record != null)
+            if (result?.Record != null)
             {
                 try
                 {
