@@ -43,9 +43,9 @@ namespace POSApp.DialogWindows.Members
 
            
             // The parameterless form passes the user field, which nothing in this class ever
-            // assigns, so it is always null here; viewmodel stays unset and EditSubmit_Click would
-            // fail on a submit.
-            this.DataContext = new PasswordMembershipPopupViewModel(user);
+            // assigns, so it is always null here.
+            viewmodel = new PasswordMembershipPopupViewModel(user);
+            this.DataContext = viewmodel;
         }
         public PasswordMembershipPopup(long? iD)
         {
