@@ -85,13 +85,13 @@ namespace POSApp.DialogWindows
         /// </summary>
         private void fromDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            var fromDateModified = Convert.ToDateTime((sender as DatePicker).SelectedDate.ToString());
+            var fromDateModified = Convert.ToDateTime((sender as DatePicker).SelectedDate?.ToString());
             selectedFromDate = fromDateModified;
         }
 
         private void toDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            var toDateModified = Convert.ToDateTime((sender as DatePicker).SelectedDate.ToString());
+            var toDateModified = Convert.ToDateTime((sender as DatePicker).SelectedDate?.ToString());
             selectedToDate = toDateModified;
         }
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
