@@ -161,7 +161,7 @@ namespace POSApp.DialogWindows
         /// <summary>
         /// Blank or whitespace search text skips the lookup and hides the spinner. Otherwise the
         /// text must parse as a whole number in Int32 range, e.g. "1024"; letters or a larger
-        /// number make Convert.ToInt32 throw.
+        /// number skip the lookup and hide the spinner.
         /// </summary>
         public async void GetMemeber(string searchText)
         {
@@ -172,7 +172,12 @@ namespace POSApp.DialogWindows
             }
 
 
-            int membershipid = Convert.ToInt32(searchText);
+            int membershipid;
+            if (!int.TryParse(searchText, out membershipid))
+            {
+                this.refreshLogo.Visibility = Visibility.Collapsed;
+                return;
+            }
 
             await GetMemberDetails(membershipid);
         }
@@ -199,7 +204,7 @@ namespace POSApp.DialogWindows
 
             // A null Record ends the lookup silently with no alert, even when Status would have
             // carried a message.
-            if (response.Record != null)
+            if (response?.Record != null)
             {
                 try
                 {
