@@ -184,11 +184,11 @@ namespace POSApp.DialogWindows
                 var item = (OrderMenuOptionDetail)textbox.Tag;
 
                 OrderMenuOptionDetail indexMatchedItem = (OrderMenuOptionDetail)combobox.Tag;
-                // The Name check lets a Tag-less "UnitPriceTextBox" through, and item.ID then
-                // throws on the null item.
+                // The Name check lets a Tag-less "UnitPriceTextBox" through, and only its source
+                // is then updated.
                 if (item != null || textbox.Name == "UnitPriceTextBox")
                 {
-                    if (item.ID == indexMatchedItem.ID)
+                    if (item != null && item.ID == indexMatchedItem.ID)
                     {
                         decimal? originalAmount = (Convert.ToDecimal(indexMatchedItem.MenuOptionPrice) - indexMatchedItem.UnitDiscount);
 
