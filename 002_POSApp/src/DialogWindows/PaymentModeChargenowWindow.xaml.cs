@@ -184,17 +184,18 @@ namespace POSApp.DialogWindows
 		{
 			PaymentProvider provider = PaymentProvider.Unknown;
 
-			this.ShouldShowAuthorizeNetSwipe = this.CourseHasAuthorizeNetHIDSwipe();
-			this.ShouldShowAuthorizeNetManualCardEntry = this.CourseHasAuthorizeNetManualCardEntry();
-			this.ShouldShowBluePaySwipe = this.CourseHasBluePayKeyboardModeSwipe();
-			this.ShouldShowBluePayManualCardEntry = this.CourseHasBluePayManualCardEntry();
+			bool hasCourse = ApplicationData.Instance.SelectedCourse != null;
+			this.ShouldShowAuthorizeNetSwipe = hasCourse && this.CourseHasAuthorizeNetHIDSwipe();
+			this.ShouldShowAuthorizeNetManualCardEntry = hasCourse && this.CourseHasAuthorizeNetManualCardEntry();
+			this.ShouldShowBluePaySwipe = hasCourse && this.CourseHasBluePayKeyboardModeSwipe();
+			this.ShouldShowBluePayManualCardEntry = hasCourse && this.CourseHasBluePayManualCardEntry();
 
 			// Precedence is FirstPay, then Basys, then Authorize.Net, then BluePay. Only one
 			// provider's buttons are ever shown. The four flags are set above, before any early
 			// return, so they always match the current course.
 			if (this.CourseHasFirstPayAccount()) return PaymentProvider.FirstPay;
 
-			if (this.CourseHasBasysAccount()) return PaymentProvider.Basys;
+			if (hasCourse && this.CourseHasBasysAccount()) return PaymentProvider.Basys;
 
 			if (this.ShouldShowAuthorizeNetSwipe || this.ShouldShowAuthorizeNetManualCardEntry) return PaymentProvider.AuthorizeNet;
 
