@@ -46,7 +46,14 @@ namespace POSApp.DialogWindows
                 return;
             }
             refundAmount = enteredAmount;
-            // Equal to the order amount is allowed, so a full refund passes; only amounts above it
+            if (refundAmount < 0)
+            {
+                AlertManager.ShowAlert("Refund amount cannot be negative!");
+                refundAmounttxt.Text = orderamount.ToString();
+                refundAmount = 0;
+                return;
+            }
+            // Equal to the order amount is allowed, so a full refund passes; amounts above it
             // are rejected.
             if(refundAmount> orderamount)
             {
