@@ -45,7 +45,7 @@ namespace POSApp.DialogWindows
         {
             InitializeComponent();
             // DataContext must be set before event wireups happen
-            viewModel = new ReservationTeeBookingViewModel(RegionManager,  ServiceLocator, eventAggregator, reserveTeeViewModel);
+            viewModel = new ReservationTeeBookingViewModel(Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IRegionManager>(), Microsoft.Practices.ServiceLocation.ServiceLocator.Current, eventAggregator, reserveTeeViewModel);
         }
         [Import]
         public ReservationTeeBookingViewModel viewModel
@@ -80,9 +80,8 @@ namespace POSApp.DialogWindows
                     }
                     viewModel.SelectedPlayer.SelectedCustomer = customer;
                 }
-                // Runs for every Enter key, even when no player is selected; the player is
-                // converted to text and passed in the first argument.
-                viewModel.GetCustomerPrice(Convert.ToString(viewModel.SelectedPlayer), null, false);
+                // Runs for every Enter key, even when no player is selected.
+                viewModel.GetCustomerPrice(Convert.ToString(viewModel.ResourseTypeid), viewModel.SelectedPlayer, false);
             }
         }
         private void AutocompleteRadgrid_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
@@ -96,9 +95,9 @@ namespace POSApp.DialogWindows
                 {
                     viewModel.SelectedPlayer.Search = null;
                 }
-                // The null check above covers only Search; this line throws when no player is
-                // selected.
-                viewModel.SelectedPlayer.SelectedCustomer = customer;
+                // The customer is set only when a player is selected.
+                if (viewModel?.SelectedPlayer != null)
+                    viewModel.SelectedPlayer.SelectedCustomer = customer;
                 viewModel.GetCustomerPrice(Convert.ToString(viewModel.ResourseTypeid), viewModel?.SelectedPlayer, false);
             }
         }
