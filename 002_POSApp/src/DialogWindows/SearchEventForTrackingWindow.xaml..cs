@@ -118,6 +118,7 @@ namespace POSApp.DialogWindows
         /// </summary>
         private int currentPage;
         private int totalPage;
+        private bool isLoadingPage;
 
         private string searchTextBoxVar = "";
         #endregion
@@ -251,6 +252,7 @@ namespace POSApp.DialogWindows
                 return;
             }
 
+            isLoadingPage = true;
             clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
 
             EventSerachRequestModel eventSearchRequest = new EventSerachRequestModel();
@@ -269,6 +271,7 @@ namespace POSApp.DialogWindows
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
+                    isLoadingPage = false;
                     LogoutonUnAuthorizedAccess();
 
                 }
@@ -300,6 +303,7 @@ namespace POSApp.DialogWindows
                         // request, and drive the arrows and the infinite scroll.
                         currentPage = response.Page;
                         totalPage = response.TotalPages;
+                        isLoadingPage = false;
 
                         // A checked arrow marks the first or last page: page 1 of 3 checks up and
                         // unchecks down.
@@ -328,6 +332,7 @@ namespace POSApp.DialogWindows
                 }
                 else
                 {
+                    isLoadingPage = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
@@ -358,9 +363,8 @@ namespace POSApp.DialogWindows
         }
 
         /// <summary>
-        /// Reaching the exact bottom offset loads the next page while more remain. Because requests
-        /// are asynchronous, repeated scroll events can fire Search again before currentPage
-        /// updates.
+        /// Reaching the exact bottom offset loads the next page while more remain and no page
+        /// request is still waiting for its response.
         /// </summary>
         private void Scr_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
@@ -369,7 +373,7 @@ namespace POSApp.DialogWindows
             double a = (scrollViewer.ExtentHeight - scrollViewer.ViewportHeight);
             if (aa == a)
             {
-                if (currentPage < totalPage)
+                if (currentPage < totalPage && !isLoadingPage)
                 {
                     Search();
                 }
