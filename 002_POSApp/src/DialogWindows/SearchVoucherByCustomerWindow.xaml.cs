@@ -200,6 +200,8 @@ namespace POSApp.DialogWindows
         }
         private async void getCustomersRequest(VoucherSerachRequestModel creditBookRequestModel)
         {
+            try
+            {
             HttpResponseMessage responseMessage = await ClientPostRequest("CreditVoucher/GetByClub", creditBookRequestModel);
             // EnsureSuccessStatusCode throws on a non-success status, so the IsSuccessStatusCode
             // branch below only runs on success.
@@ -243,6 +245,12 @@ namespace POSApp.DialogWindows
                 lblCurrentPage.Content = "|  Current Page:" + currentPage;
                 lblTotalPage.Content = "Total Page:" + totalPage;
                 refreshLogo.Visibility = System.Windows.Visibility.Hidden;
+            }
+            }
+            catch (Exception)
+            {
+                refreshLogo.Visibility = System.Windows.Visibility.Hidden;
+                MessageBox.Show("Something went wrong");
             }
         }
         private static async Task<HttpResponseMessage> ClientPostRequest(string RequestURI, VoucherSerachRequestModel Obj)
@@ -289,6 +297,7 @@ namespace POSApp.DialogWindows
         {
             this.radgridview.SelectedCells.Clear();
             radgridview.SelectedItem = null;
+            searchTextBoxVar = "";
             currentPage = 0;
             totalPage = 0;
             // pageSize is set here but not read. Both request builders send a PageSize of 50.
