@@ -40,6 +40,7 @@ namespace POSApp.DialogWindows
         private ObservableCollection<Voucher> listRecord;
         private Voucher newvoucher;
         private string _serachString;
+        private bool isLoadingPage;
 
         [Import]
         public IRegionManager RegionManager { get; set; }
@@ -223,9 +224,18 @@ namespace POSApp.DialogWindows
             
             HttpResponseMessage response1 = await ClientPostRequest($"CreditVoucher/GetByCustomer", creditBookRequestModel);
             // EnsureSuccessStatusCode throws on a non-success status, so the IsSuccessStatusCode
-            // check below is only reached when it is true; the exception escapes the async void
-            // method.
-            response1.EnsureSuccessStatusCode();
+            // check below is only reached when it is true; the exception is caught here and
+            // reported.
+            try
+            {
+                response1.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                this.refreshLogo.Visibility = Visibility.Hidden;
+                MessageBox.Show("Something went wrong");
+                return;
+            }
             if (response1.IsSuccessStatusCode == true)
             {
                 CreditVoucherResponseBody VoucherResult = response1.Content.ReadAsAsync<CreditVoucherResponseBody>().Result;
@@ -307,6 +317,7 @@ namespace POSApp.DialogWindows
         {
             this.radgridview.SelectedCells.Clear();
             this.radgridview.SelectedItem = null;
+            this.SelectedVoucher = null;
             // Resetting the counters makes the next request fetch page 1 for the same search
             // string.
             currentPage = 0;
@@ -338,6 +349,7 @@ namespace POSApp.DialogWindows
             resmodel.VoucherType = "CreditBook";
             resmodel.PageSize = 50;
 
+            isLoadingPage = true;
             POSDataAccess.GetCreditVoucherListByCustomer(resmodel, x =>
             {
 
@@ -345,6 +357,7 @@ namespace POSApp.DialogWindows
                 if (x.StatusCode == HttpStatusCode.Unauthorized)
                 {
 
+                    isLoadingPage = false;
                     LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -357,6 +370,7 @@ namespace POSApp.DialogWindows
                     {
 
                         IsBusy = false;
+                        isLoadingPage = false;
                         var NewResponse = new ObservableCollection<Voucher>(CreaditVoucherData.Record.ToList<Voucher>());
 
                         if (ListRecord.Count == 0)
@@ -396,6 +410,7 @@ namespace POSApp.DialogWindows
 
                 else
                 {
+                    isLoadingPage = false;
                     MessageBox.Show("Something went wrong");
 
                     return;
@@ -446,7 +461,7 @@ namespace POSApp.DialogWindows
             {
                 // Each page appended grows the extent, so reaching the bottom again loads one more
                 // page until currentPage equals totalPage.
-                if (currentPage < totalPage)
+                if (currentPage < totalPage && !isLoadingPage)
                 {
                     Search();
                 }
