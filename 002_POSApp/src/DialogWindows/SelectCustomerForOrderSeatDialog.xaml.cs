@@ -604,6 +604,7 @@ namespace POSApp.DialogWindows
             this.radgridview.SelectedCells.Clear();
             this.radgridview.SelectedItem = null;
 
+            this.ListRecord.Clear();
             currentPage = 0;
             totalPage = 0;
             pageSize = 50;
