@@ -567,6 +567,7 @@ namespace POSApp.DialogWindows
             this.searchTextBoxVar = string.Empty;
             this.radgridview.SelectedCells.Clear();
             this.radgridview.SelectedItem = null;
+            this.Customer = null;
             this.NewCustomer = new CustomerData
             {
                 CustomerId = null,
@@ -721,7 +722,7 @@ namespace POSApp.DialogWindows
         /// <summary>
         /// Opens the profile dialog for the row. After it closes, Customer is rebuilt from
         /// CustomerProfileDetails, which the UpdateCustomerWihMemberEvent subscription fills. If no
-        /// event arrived, the text fields are null or hold an earlier profile.
+        /// event arrived, the text fields come from the selected row.
         /// </summary>
         private void radgridview_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
@@ -738,18 +739,20 @@ namespace POSApp.DialogWindows
                     var profiledetails = (CourseCustomerList)item;
                     AddCustomerPopUp inputCustomer = new AddCustomerPopUp(CustomerId, this.EventAggregator);
                     inputCustomer.viewModel.ModalTitle = "CUSTOMER PROFILE";
+                    CustomerProfileDetails = null;
                     inputCustomer.ShowDialog();
                     crossClickedToClose = false;
+                    CourseCustomerList details = CustomerProfileDetails ?? customerProfile;
                     Customer = new Customer()
                     {
                         GolferId = GolflerId,
                         CustomerId = CustomerId,
-                        Email = CustomerProfileDetails?.Email,
-                        FirstName = CustomerProfileDetails?.FirstName,
-                        LastName = CustomerProfileDetails?.LastName,
-                        MobileNo = CustomerProfileDetails?.MobileNo,
-                        Gender = CustomerProfileDetails?.Gender,
-                        Address = CustomerProfileDetails?.Address
+                        Email = details.Email,
+                        FirstName = details.FirstName,
+                        LastName = details.LastName,
+                        MobileNo = details.MobileNo,
+                        Gender = details.Gender,
+                        Address = details.Address
                     };
                     NewCustomer = new CustomerData
                     {
