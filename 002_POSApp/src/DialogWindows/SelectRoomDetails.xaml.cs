@@ -247,10 +247,11 @@ namespace POSApp.DialogWindows
             string searchTerm = txtSearchBox.Text.Trim();
             // The counter is reset so that the following OnSearch starts again at page 1.
             currentPage = 0;
-            // With both fields empty, ListRecord is not replaced, so the first page of the
-            // unfiltered list is appended to the rows already shown.
+            // With both fields empty, ListRecord is replaced, so the first page of the
+            // unfiltered list replaces the rows already shown.
             if (String.IsNullOrEmpty(txtSearchBox.Text) && String.IsNullOrEmpty(txtSearchBoxLastName.Text))
             {
+                this.ListRecord = new ObservableCollection<TSWResponseBody>();
                 OnSearch();
                 return;
             }
@@ -266,6 +267,8 @@ namespace POSApp.DialogWindows
             {
                 TextBox txtSearch = sender as TextBox;
                  searchRoomDetailsViewModel.SearchRoomNumber = txtSearch.Text;
+                currentPage = 0;
+                this.ListRecord = new ObservableCollection<TSWResponseBody>();
                 OnSearch();
             }
         }
