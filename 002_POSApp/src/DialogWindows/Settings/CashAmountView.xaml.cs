@@ -1,6 +1,7 @@
 using POSApp.ViewModels.Settings;
 using System;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
@@ -39,7 +40,7 @@ namespace POSApp.DialogWindows.Settings
             if (string.IsNullOrEmpty(txt100.Text))
                 txt100.Text = value;
             else
-                txt100.Text = (Convert.ToInt32(txt100.Text) - Convert.ToInt32(value)).ToString();
+                txt100.Text = (Convert.ToDecimal(txt100.Text, CultureInfo.InvariantCulture) - Convert.ToDecimal(value, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
             // The total box copies the count text as it is, with no multiplication by the
             // denomination.
@@ -57,7 +58,7 @@ namespace POSApp.DialogWindows.Settings
                 if (string.IsNullOrEmpty(txt100.Text))
                     txt100.Text = value;
                 else
-                    txt100.Text = (Convert.ToInt32(value) + Convert.ToInt32(txt100.Text)).ToString();
+                    txt100.Text = (Convert.ToDecimal(value, CultureInfo.InvariantCulture) + Convert.ToDecimal(txt100.Text, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
                 txt100total.Text = txt100.Text;
             }
@@ -67,7 +68,7 @@ namespace POSApp.DialogWindows.Settings
                 if (string.IsNullOrEmpty(txt50.Text))
                     txt50.Text = value;
                 else
-                    txt50.Text = (Convert.ToInt32(value) + Convert.ToInt32(txt50.Text)).ToString();
+                    txt50.Text = (Convert.ToDecimal(value, CultureInfo.InvariantCulture) + Convert.ToDecimal(txt50.Text, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
                 txt50total.Text = txt50.Text;
             }
