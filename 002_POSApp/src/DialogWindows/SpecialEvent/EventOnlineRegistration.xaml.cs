@@ -72,9 +72,11 @@ namespace POSApp.DialogWindows.SpecialEvent
 
         private void CopyButton_Click(object sender, RoutedEventArgs e)
         {
-            // Throws if Link has no content yet, which is the case before GetData has filled it
-            // in.
-            Clipboard.SetText(Link.Content.ToString());
+            // Link has no content until GetData has filled it in; nothing is copied before then.
+            if (Link.Content != null)
+            {
+                Clipboard.SetText(Link.Content.ToString());
+            }
         }
 
         private void UploadImageButton_Click(object sender, RoutedEventArgs e)
@@ -128,12 +130,16 @@ namespace POSApp.DialogWindows.SpecialEvent
                                 delegate (RestSharp.IRestResponse xx)
                                 {
                                     // The callback is not marshalled here, so MessageBox runs on
-                                    // whatever thread RestSharp calls back on. On this path the
-                                    // busy indicator is never hidden.
+                                    // whatever thread RestSharp calls back on; the busy indicator
+                                    // is hidden through the dispatcher.
                                     if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                                     {
                                         // you are not allowed.
                                         MessageBox.Show("Unauthorized access!");
+                                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                        {
+                                            BusyIndicator.Visibility = Visibility.Hidden;
+                                        }));
                                         return;
                                     }
                                     else if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -161,11 +167,12 @@ namespace POSApp.DialogWindows.SpecialEvent
                                     }
                                     else
                                     {
-                                        // These run on the callback thread. Setting
-                                        // BusyIndicator.Visibility from a thread other than the UI
-                                        // thread throws.
-                                        MessageBox.Show("Something went wrong");
-                                        BusyIndicator.Visibility = Visibility.Hidden;
+                                        // These are marshalled to the UI thread through the dispatcher.
+                                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                        {
+                                            MessageBox.Show("Something went wrong");
+                                            BusyIndicator.Visibility = Visibility.Hidden;
+                                        }));
                                     }
                                 }
                             );
@@ -188,10 +195,10 @@ namespace POSApp.DialogWindows.SpecialEvent
                     {
                         if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
-                            // On Unauthorized the busy indicator stays visible.
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 MessageBox.Show("Error in loading data");
+                                BusyIndicator.Visibility = Visibility.Hidden;
                             }));
                         }
                         else if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -223,10 +230,13 @@ namespace POSApp.DialogWindows.SpecialEvent
                         }
                         else
                         {
-                            // This is the callback thread, so touching BusyIndicator here has the
-                            // same thread problem as in the upload handler.
-                            MessageBox.Show("Something went wrong while retrieving the setting");
-                            BusyIndicator.Visibility = Visibility.Hidden;
+                            // This is the callback thread, so BusyIndicator is touched through the
+                            // dispatcher.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                MessageBox.Show("Something went wrong while retrieving the setting");
+                                BusyIndicator.Visibility = Visibility.Hidden;
+                            }));
                         }
                     }
                 );
@@ -296,9 +306,12 @@ namespace POSApp.DialogWindows.SpecialEvent
                         }
                         else
                         {
-                            // This runs on the callback thread, not through the dispatcher.
-                            MessageBox.Show("Something went wrong while the saving setting");
-                            BusyIndicator.Visibility = Visibility.Hidden;
+                            // This is marshalled from the callback thread through the dispatcher.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                MessageBox.Show("Something went wrong while the saving setting");
+                                BusyIndicator.Visibility = Visibility.Hidden;
+                            }));
                         }
                     }
                 );
