@@ -87,8 +87,11 @@ namespace POSApp.DialogWindows.SpecialEvent
         private void CopyButton_Click(object sender, RoutedEventArgs e)
         {
             // Link.Content is only set once a setting has loaded or saved; before that it is null
-            // and ToString throws.
-            Clipboard.SetText(Link.Content.ToString());
+            // and nothing is copied.
+            if (Link.Content != null)
+            {
+                Clipboard.SetText(Link.Content.ToString());
+            }
         }
         private void UploadImageButton_Click(object sender, RoutedEventArgs e)
         {
@@ -136,16 +139,18 @@ namespace POSApp.DialogWindows.SpecialEvent
                             // every branch there must hide it or it stays visible.
                             BusyIndicator.Visibility = Visibility.Visible;
 
-                            // The callback may run off the UI thread; only the OK branch marshals
-                            // to the dispatcher, while the other branches show messages and touch
-                            // BusyIndicator directly.
+                            // The callback may run off the UI thread, so every branch hides
+                            // BusyIndicator through the dispatcher.
                             POSDataAccess.UploadEventOnlineRegistrationImage(ApplicationData.Instance.CurrentSelectedEventId, "OnlineRegistrationEventBanner", fileExtension, fileNameWithExtension, fileContent, (xx) =>
                             {
                                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                                 {
-                                    // This branch shows a message but leaves the busy indicator
-                                    // visible.
+                                    // This branch shows a message and hides the busy indicator.
                                     MessageBox.Show("Unauthorized access!");
+                                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                    {
+                                        BusyIndicator.Visibility = Visibility.Hidden;
+                                    }));
                                 }
                                 else
                                 {
@@ -170,8 +175,11 @@ namespace POSApp.DialogWindows.SpecialEvent
                                     }
                                     else
                                     {
-                                        MessageBox.Show("Something went wrong");
-                                        BusyIndicator.Visibility = Visibility.Hidden;
+                                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                        {
+                                            MessageBox.Show("Something went wrong");
+                                            BusyIndicator.Visibility = Visibility.Hidden;
+                                        }));
                                     }
                                 }
                             });
@@ -199,6 +207,7 @@ namespace POSApp.DialogWindows.SpecialEvent
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         MessageBox.Show("Error in loading data");
+                        BusyIndicator.Visibility = Visibility.Hidden;
                     }));
                 }
                 else
@@ -231,8 +240,11 @@ namespace POSApp.DialogWindows.SpecialEvent
                     }
                     else
                     {
-                        MessageBox.Show("Something went wrong while retrieving the setting");
-                        BusyIndicator.Visibility = Visibility.Hidden;
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            MessageBox.Show("Something went wrong while retrieving the setting");
+                            BusyIndicator.Visibility = Visibility.Hidden;
+                        }));
                     }
                 }
             });
@@ -258,8 +270,7 @@ namespace POSApp.DialogWindows.SpecialEvent
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        // This is the only branch that hides the busy indicator for an
-                        // unauthorized reply.
+                        // This branch hides the busy indicator for an unauthorized reply.
                         MessageBox.Show("Error in setting loading");
                         BusyIndicator.Visibility = Visibility.Hidden;
                     }));
@@ -294,10 +305,12 @@ namespace POSApp.DialogWindows.SpecialEvent
                     }
                     else
                     {
-                        MessageBox.Show("Something went wrong while the saving setting");
-                        // Runs in the callback's own context, not through the dispatcher as the OK
-                        // branch does.
-                        BusyIndicator.Visibility = Visibility.Hidden;
+                        // Marshalled through the dispatcher like the OK branch.
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            MessageBox.Show("Something went wrong while the saving setting");
+                            BusyIndicator.Visibility = Visibility.Hidden;
+                        }));
                     }
                 }
             });
