@@ -111,13 +111,16 @@ namespace POSApp.DialogWindows.SpecialEvent
         {
             InitializeComponent();
             this.eventobj = eventobj;
-            currentpage = viewModel.CurrentPage;
-            totalpages = viewModel.TotalPages;
+            if (viewModel != null)
+            {
+                currentpage = viewModel.CurrentPage;
+                totalpages = viewModel.TotalPages;
+            }
         }
 
         /// <summary>
         /// This constructor builds its own view model and loads the plan. The other constructor
-        /// relies on viewModel already being set through the MEF import.
+        /// reads the page counters only when the MEF import has already set viewModel.
         /// </summary>
         public StarterGolfOutingAddNewEventWindow(BanquetEvent eventobj, IEventAggregator eventAggregator)
         {
@@ -397,6 +400,7 @@ namespace POSApp.DialogWindows.SpecialEvent
                       enc.Frames.Add(BitmapFrame.Create(bmp));
                       // The PNG goes to a fixed path and is overwritten each time. The PDF step
                       // below reads it back from that same path.
+                      Directory.CreateDirectory("C:\\temp");
                       using (var stream = File.Create("C:\\temp\\FloorPlanForEvent.png"))
                       {
                           enc.Save(stream);
