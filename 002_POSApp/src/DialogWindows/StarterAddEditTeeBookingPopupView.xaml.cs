@@ -250,9 +250,11 @@ namespace POSApp.DialogWindows
         {
             viewModel.DeleteRowCommand.Execute(viewModel.SelectedPlayer);
             // Runs after the delete so it can use the reduced PlayerList count. With three players
-            // left this checks PlrSerialNumLst[2]. If the list is now empty the index is -1 and
-            // this throws.
-            viewModel.PlrSerialNumLst[viewModel.PlayerList.Count - 1].IsChecked = true;
+            // left this checks PlrSerialNumLst[2]. If the list is now empty nothing is checked.
+            if (viewModel.PlayerList.Count > 0)
+            {
+                viewModel.PlrSerialNumLst[viewModel.PlayerList.Count - 1].IsChecked = true;
+            }
         }
 
         private void CancelPopUp_Click(object sender, RoutedEventArgs e)
