@@ -73,6 +73,7 @@ namespace POSApp.DialogWindows
         int totalPageLedger = 0;
         int currentPageCashTip = 0;
         int totalPageCashTip = 0;
+        ObservableCollection<dynamic> cashTipData = new ObservableCollection<dynamic>();
         /// <summary>
         /// One page size is shared by all three grids; all their requests send this same value.
         /// </summary>
@@ -242,15 +243,24 @@ namespace POSApp.DialogWindows
         }
 
         /// <summary>
-        /// async void, so an exception thrown here, including the one from EnsureSuccessStatusCode,
-        /// is not seen by any caller.
+        /// async void, so no caller sees an exception; a failed request or a non-success status is
+        /// caught here and reported.
         /// </summary>
         private async void getTipsSharingRequest(TipSharingRequestModel tipSharingRequestModel)
         {
-            HttpResponseMessage response = await ClientPostRequest("TipsSharing/GetTipSharingData", tipSharingRequestModel);
-            // EnsureSuccessStatusCode throws for any status outside 200-299, so the check below is
-            // reached only on success.
-            response.EnsureSuccessStatusCode();
+            HttpResponseMessage response;
+            try
+            {
+                response = await ClientPostRequest("TipsSharing/GetTipSharingData", tipSharingRequestModel);
+                // EnsureSuccessStatusCode throws for any status outside 200-299, so the check below is
+                // reached only on success.
+                response.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                MessageBox.Show("Something went wrong");
+                return;
+            }
             if (response.IsSuccessStatusCode)
             {
                 TipsSharingResponseBody4 tipsSharingList = response.Content.ReadAsAsync<TipsSharingResponseBody4>().Result;
@@ -470,8 +480,17 @@ namespace POSApp.DialogWindows
 
         private async void getTipLedgerRequest(TipLedgerRequestBody tipLedgerRequestBody)
         {
-            HttpResponseMessage response = await ClientPostRequest1("Report/GetTipLedgerDetails", tipLedgerRequestBody);
-            response.EnsureSuccessStatusCode();
+            HttpResponseMessage response;
+            try
+            {
+                response = await ClientPostRequest1("Report/GetTipLedgerDetails", tipLedgerRequestBody);
+                response.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                MessageBox.Show("Something went wrong");
+                return;
+            }
             if (response.IsSuccessStatusCode)
             {
                 TipLedgerReportResponseBody tipLedgerHistory = response.Content.ReadAsAsync<TipLedgerReportResponseBody>().Result;
@@ -700,18 +719,27 @@ namespace POSApp.DialogWindows
 
         private async void getCashTipDataRequest(CashTipRequestBody cashTipRequestBody)
         {
-            HttpResponseMessage response = await ClientPostRequest2("TipsSharing/GetCashTip", cashTipRequestBody);
-            response.EnsureSuccessStatusCode();
+            HttpResponseMessage response;
+            try
+            {
+                response = await ClientPostRequest2("TipsSharing/GetCashTip", cashTipRequestBody);
+                response.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                MessageBox.Show("Something went wrong");
+                return;
+            }
             if (response.IsSuccessStatusCode)
             {
                 CashTipsResponseBody cashTipHistory = response.Content.ReadAsAsync<CashTipsResponseBody>().Result;
 
-                // DataSource is the same view model property the ledger grid is bound to, so this
-                // assignment and the ledger's replace each other.
-                viewModel.DataSource = new ObservableCollection<dynamic>(cashTipHistory.record);
+                // The cash tip rows are kept apart from viewModel.DataSource, which the ledger grid
+                // uses.
+                cashTipData = new ObservableCollection<dynamic>(cashTipHistory.record);
 
                 radgridview2.ItemsSource = null;
-                radgridview2.ItemsSource = viewModel.DataSource;
+                radgridview2.ItemsSource = cashTipData;
                 currentPageCashTip = cashTipHistory.Page;
                 totalPageCashTip = cashTipHistory.TotalPages;
                 lblCurrentPage2.Content = "|  Current Page:" + currentPageCashTip.ToString();
@@ -734,7 +762,7 @@ namespace POSApp.DialogWindows
             return await client.PostAsJsonAsync(RequestURI, Obj);
         }
         /// <summary>
-        /// Loads the next cash tip page and appends it to viewModel.DataSource.
+        /// Loads the next cash tip page and appends it to the cash tip rows.
         /// </summary>
         public void Search2()
         {
@@ -783,11 +811,11 @@ namespace POSApp.DialogWindows
                     {
                         IsBusy = false;
                         ObservableCollection<dynamic> cashTipList = new ObservableCollection<dynamic>(cashTipHistory.record);
-                        if (viewModel.TipsSharingData.Count == 0)
+                        if (cashTipData.Count == 0)
                         {
-                            radgridview2.ItemsSource = viewModel.TipsSharingData;
+                            radgridview2.ItemsSource = cashTipData;
                         }
-                        viewModel.DataSource.AddRange(cashTipList);
+                        cashTipData.AddRange(cashTipList);
                         currentPageCashTip = cashTipHistory.Page;
                         totalPageCashTip = cashTipHistory.TotalPages;
 
