@@ -80,9 +80,10 @@ namespace POSApp.DialogWindows
             // An amount that is only whitespace is treated as missing, not as zero.
             if (DepositAmount.Text.Trim() != "")
             {
-                // Convert.ToDecimal throws on text such as "." which the input filter lets
-                // through; the filter allows any digits with at most one dot.
-                if (Convert.ToDecimal(DepositAmount.Text.ToString().Trim()) <= 0)
+                // Text such as "." which the input filter lets through does not parse and is
+                // rejected here; the filter allows any digits with at most one dot.
+                decimal depositValue;
+                if (!decimal.TryParse(DepositAmount.Text.ToString().Trim(), out depositValue) || depositValue <= 0)
                 {
                     MessageBox.Show("Amount should not zero or negative");
                     return;
