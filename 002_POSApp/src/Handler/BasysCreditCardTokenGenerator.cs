@@ -72,9 +72,9 @@ namespace POSApp.Handler
             var request = xmlResponse.Descendants(ns + "Response");
             var result = request.FirstOrDefault()?.Descendants(ns + "Result").FirstOrDefault().Value;
             var resp = request.FirstOrDefault()?.Descendants(ns + "RespMSG").FirstOrDefault().Value;
-            var extraData = request.FirstOrDefault().Descendants(ns + "ExtData").FirstOrDefault();
+            var extraData = request.FirstOrDefault()?.Descendants(ns + "ExtData").FirstOrDefault();
             string token = string.Empty;
-            if (extraData.Value != null)
+            if (extraData?.Value != null)
             {
                 try
                 {
@@ -109,7 +109,7 @@ namespace POSApp.Handler
                 return null;
             }
             // Null when no CustomerKey element is present under RecurringResult.
-            customerKey = recurringResult.FirstOrDefault()?.Descendants(ns + "CustomerKey").FirstOrDefault().Value;
+            customerKey = recurringResult.FirstOrDefault()?.Descendants(ns + "CustomerKey").FirstOrDefault()?.Value;
             return customerKey;
         }
     }
