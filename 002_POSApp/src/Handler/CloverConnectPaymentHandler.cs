@@ -200,8 +200,9 @@ namespace POSApp.Handler
             if (string.IsNullOrWhiteSpace(track))
                 return voucherNumber;
             
-            // A non-empty track without '?' throws here, since index 1 does not exist.
-            var track2 = track.Split('?')[1];
+            // Uses the segment after the first '?' when it holds a ';' start, else the first segment.
+            var trackParts = track.Split('?');
+            var track2 = trackParts.Length > 1 && trackParts[1].Contains(";") ? trackParts[1] : trackParts[0];
             ApplicationLogger.Info("CloverConnectPaymentHandler - GetVoucherNumber- track2-1");
             // Turns empty-field endings into '#' so the following splits still find a ';' start.
             track2 = track2.Replace(";;", "#;");
@@ -210,7 +211,8 @@ namespace POSApp.Handler
             ApplicationLogger.Info("CloverConnectPaymentHandler - GetVoucherNumber- track2-1");
             var card_number = track2.Split('=')[0];
             ApplicationLogger.Info("CloverConnectPaymentHandler - GetVoucherNumber- card_number-1");
-            card_number = card_number.Split(';')[1];
+            var cardParts = card_number.Split(';');
+            card_number = cardParts.Length > 1 ? cardParts[1] : "";
             ApplicationLogger.Info("CloverConnectPaymentHandler - GetVoucherNumber- card_number-2");
             card_number = card_number.TrimStart();
             ApplicationLogger.Info("CloverConnectPaymentHandler - GetVoucherNumber- card_number-3");
