@@ -93,6 +93,12 @@ namespace POSApp.Handler
 			// Unsubscribe before resubscribing so the handler is never attached twice.
 			ComponentDispatcher.ThreadIdle -= DispatcherQueueEmptyHandler;
 			// Next idle pass builds a new timer and counts from zero.
+			if (_timer != null)
+			{
+				_timer.Stop();
+				_timer.Tick -= _timer_Tick;
+				_timer.Dispose();
+			}
 			_timer = null;
 			_inactivityPeroid = 0;
 			ComponentDispatcher.ThreadIdle += DispatcherQueueEmptyHandler;
