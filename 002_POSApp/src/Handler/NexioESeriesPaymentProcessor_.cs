@@ -129,9 +129,8 @@ namespace POSApp.Handler
             }
         }
         /// <summary>
-        /// Runs on each swipe. A masked track 1 that parses is tried first, and those handlers get
-        /// null event args, so no receipt flag is passed. Raw track data is tried next, and only
-        /// that path passes the receipt flag.
+        /// Runs on each swipe. A masked track 1 that parses is tried first, and raw track data is
+        /// tried next. Both paths pass the receipt flag.
         /// </summary>
         private void OnDataReceived(object sender, MTLIB.IMTCardData cardData)
         {
@@ -148,7 +147,7 @@ namespace POSApp.Handler
             {
                 if(this.CardSwipeDetectedEventHandler != null)
                 {
-                    this.CardSwipeDetectedEventHandler.Invoke(this.swipeCardData, null);                    
+                    this.CardSwipeDetectedEventHandler.Invoke(this.swipeCardData, new SwipeEventHandlerArguments(printReceipt));
                 }
             }
             else if ((this.swipeCardData.Track1 != null && this.swipeCardData.Track1.Length > 0) || (this.swipeCardData.Track2 != null && this.swipeCardData.Track2.Length > 0))
