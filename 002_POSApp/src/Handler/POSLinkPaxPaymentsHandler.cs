@@ -101,10 +101,8 @@ namespace POSApp.Handler
         {
             LogManagement lm = new LogManagement();
 
-            // SingleOrDefault throws if the course has more than one POSLink account. In that case
-            // the error goes to the caller's catch and the transaction is aborted. This differs
-            // from the highest-Id pick used elsewhere.
-            if (ApplicationData.Instance?.SelectedCourse?.POSLinkPaymentAccounts?.SingleOrDefault()?.LogOnOff == true)
+            // Uses the account with the highest Id, the same pick used elsewhere.
+            if (ApplicationData.Instance?.SelectedCourse?.POSLinkPaymentAccounts?.OrderByDescending(x => x.Id).FirstOrDefault()?.LogOnOff == true)
             {
 
                 lm.LogSwitchMode = true;
