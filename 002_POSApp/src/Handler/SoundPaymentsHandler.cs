@@ -2,6 +2,7 @@ using MTSCRANET;
 using MTLIB;
 using PusherClient;
 using System;
+using System.Globalization;
 using System.Linq;
 using POSApp.ApplicationModules.Logging;
 using POSApp.Data.DataModels.Settings;
@@ -100,6 +101,7 @@ namespace POSApp.Handler
         /// </summary>
         public bool ProcessPayment(decimal AmountCharged, long OrderId, string TransactionType)
         {
+            bool responseRaised = false;
             try
             {
                 
@@ -107,9 +109,9 @@ namespace POSApp.Handler
                 ApplicationLogger.Debug("Amount : " + AmountCharged.ToString() + " | OrderId : " + OrderId.ToString() + " | TransactionType : " + TransactionType);
                 SoundPaymentAccounts soundPaymentAccounts = GetSoundPaymentsAccountForCardPresentTransaction();
 
-                // The amount is sent in the current culture's decimal format, for example 12.50
+                // The amount is sent in the invariant culture's decimal format, for example 12.50
                 // becomes "12.50". OrderId is sent as the reference.
-                var result = SPClient.SimpleTransact(soundPaymentAccounts.POSUsername, soundPaymentAccounts.POSPassword, soundPaymentAccounts.POSId, soundPaymentAccounts.SerialNo, "", "300", "Credit", TransactionType, AmountCharged.ToString(), "", "", "", "", OrderId.ToString(), "", "T", "", "", "");
+                var result = SPClient.SimpleTransact(soundPaymentAccounts.POSUsername, soundPaymentAccounts.POSPassword, soundPaymentAccounts.POSId, soundPaymentAccounts.SerialNo, "", "300", "Credit", TransactionType, AmountCharged.ToString(CultureInfo.InvariantCulture), "", "", "", "", OrderId.ToString(), "", "T", "", "", "");
 
                 ApplicationLogger.Debug("Status ResultCode" + result.ResultCode);
                 ApplicationLogger.Debug("Status ResultMsg" + result.ResultMsg);
@@ -138,6 +140,7 @@ namespace POSApp.Handler
 
                 if (SoundPaymentsResponseEvent != null)
                 {
+                    responseRaised = true;
                     SoundPaymentsResponseEvent(result, null);
                 }
                 DisplayMessage(displayMsg);
@@ -147,6 +150,10 @@ namespace POSApp.Handler
             {
                 ApplicationLogger.Error(e.Message);
                 DisplayMessage(e.Message.ToString());
+                if (!responseRaised && SoundPaymentsResponseEvent != null)
+                {
+                    SoundPaymentsResponseEvent(null, null);
+                }
                 return false;
             }
         }
