@@ -114,7 +114,7 @@ namespace POSApp
             {
                 var topMenuVieww = this.ServiceLocator.GetInstance(typeof(Views.TopMenuView));
                 var activeTopToDelete = RegionManager.Regions[RegionEnums.TopRegion.ToString()];
-                foreach (var view in activeTopToDelete.ActiveViews)
+                foreach (var view in new List<object>(activeTopToDelete.ActiveViews))
                 {
                     RegionManager.Regions[RegionEnums.TopRegion.ToString()].Remove(view);
                 }
