@@ -211,7 +211,7 @@ namespace POSApp
                                 var connectionItem = connection[0];
 
 
-                                ListOfPrinters lst = new ListOfPrinters();
+                                ListOfPrinters lst = new ListOfPrinters { PrinterName = connectionItem.PrinterName };
 
 
                                 ApplicationData.Instance.Terminal.PrintHostWindows = connectionItem.Host;
