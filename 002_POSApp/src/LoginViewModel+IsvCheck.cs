@@ -114,7 +114,7 @@ namespace POSApp
                             {
                                 if (GlobalSysConfig.IsInMaintenance)
                                 {
-                                    var (result, exception) = HelperMethod.UpdateSystemConfig("Offline", term.TerminalPconName, "1");
+                                    var (result, exception) = HelperMethod.UpdateSystemConfig("Offline", term?.TerminalPconName ?? Terminal.TerminalPconName, "1");
                                 }
                                 else
                                 {
@@ -141,7 +141,7 @@ namespace POSApp
                 }
                 catch(Exception ex)
                 {
-                   
+                    TerminalError(ex.ToString());
                 }
             }
             // The lock screen is opened and the alert shown on every path, including after errors.
