@@ -145,7 +145,15 @@ namespace POSApp
         /// </summary>
         private async void OnUniquePinResponse(IRestResponse xx)
         {
-            UniquePinModel2 Model = JsonConvert.DeserializeObject<UniquePinModel2>(xx.Content);
+            UniquePinModel2 Model;
+            try
+            {
+                Model = JsonConvert.DeserializeObject<UniquePinModel2>(xx.Content);
+            }
+            catch (JsonException)
+            {
+                Model = null;
+            }
 
             await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
