@@ -33,7 +33,11 @@ namespace POSApp
                 Model = null;
             // Whatever the status code, the body is parsed here; an empty body gives null and
             // falls into the failure alert below.
-            Model = JsonConvert.DeserializeObject<RootObject>(courseData);
+            try
+            {
+                Model = JsonConvert.DeserializeObject<RootObject>(courseData);
+            }
+            catch (Exception) { Model = null; }
 
             if (Model == null)
             {
