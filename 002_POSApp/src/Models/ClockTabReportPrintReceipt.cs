@@ -11,6 +11,8 @@ namespace POSApp.Models
     {
         public LogListOfAll printData { get; set; }
 
+        private int nextRow;
+
         public ClockTabReportPrintReceipt(LogListOfAll Summary)
         {
             this.printData = Summary;
@@ -33,8 +35,8 @@ namespace POSApp.Models
             try
             {
                 PrintDocument doc = new PrintDocument();
-                // Only one page is produced, since HasMorePages is never set. Rows past the page
-                // bottom are not printed.
+                // Rows past the page bottom continue on further pages via HasMorePages.
+                nextRow = 0;
                 doc.PrintPage += new PrintPageEventHandler(GenerateReceipt);
                 doc.Print();
                 return true;
@@ -158,8 +160,16 @@ namespace POSApp.Models
 
             // Throws NullReferenceException if printData or its ClockTabReport list is null. The
             // exception surfaces through PrintReceipt as false.
+            int row = 0;
             foreach (ClockTabReport campanyPayrollDetailsList in printData.ClockTabReport)
             {
+                if (row++ < nextRow) continue;
+                if (row - 1 > nextRow && offset + LineSpace > e.PageBounds.Bottom)
+                {
+                    nextRow = row - 1;
+                    e.HasMorePages = true;
+                    return;
+                }
                 string intime = campanyPayrollDetailsList.ClockInTime;
                 string outtime = campanyPayrollDetailsList.ClockOutTime;
                 string diff = campanyPayrollDetailsList.Diff;
