@@ -120,13 +120,17 @@ namespace POSApp.Models
         {
             try
             {
-                // MailAddress throws FormatException for text that is not an address. Only that
-                // exception is turned into false.
+                // MailAddress throws FormatException for text that is not an address, and
+                // ArgumentException for null or empty text. Only those exceptions are turned into false.
                 var m = new System.Net.Mail.MailAddress(emailaddress);
 
                 return true;
             }
             catch (FormatException)
+            {
+                return false;
+            }
+            catch (ArgumentException)
             {
                 return false;
             }
