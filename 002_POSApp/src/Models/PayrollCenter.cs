@@ -154,7 +154,7 @@ namespace POSApp.Models
             set
             {
                 selectedStatusList = value;
-                this.RaisePropertyChanged("SelectedStatus");
+                this.RaisePropertyChanged("SelectedStatusList");
             }
         }
 
