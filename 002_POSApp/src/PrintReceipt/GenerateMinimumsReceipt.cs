@@ -36,12 +36,13 @@ namespace POSApp.PrintReceipt
 
         }
         /// <summary>
-        /// This constructor prints straight away but only fills CustomerMinimumSpendRule, while the
-        /// page handler reads MinimumSpenRuleWithCustomer.
+        /// This constructor prints straight away, filling CustomerMinimumSpendRule and wrapping the
+        /// same rules in MinimumSpenRuleWithCustomer, which the page handler reads.
         /// </summary>
         public GenerateMinimumsReceipt(List<CustomerMinimumSpendRule> customerMinimumSpendRule)
         {
             CustomerMinimumSpendRule = customerMinimumSpendRule;
+            MinimumSpenRuleWithCustomer = new MinimumSpenRuleWithCustomer() { MinimumSpendRules = customerMinimumSpendRule };
             PrintMinimumsCopy();
         }
         /// <summary>
