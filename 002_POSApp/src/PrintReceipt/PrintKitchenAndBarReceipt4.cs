@@ -115,9 +115,13 @@ namespace POSApp.PrintReceipt
 					item.newQuantityToBeSent = 0;
 					item.printerIdentifier = null;
 					// The item's menu is found through the menu item whose Id matches
-					// CourseFoodItemDetailID. If no menu matches, menu is null, and the department
-					// lookup on the next line throws.
+					// CourseFoodItemDetailID. If no menu matches, the item is skipped with a null
+					// printer and zero, like an item with no printer.
 					Menu menu = menus.Where((Menu a) => a.SubCategory.Any((SubCategory b) => b.MenuItems.Any((MenuItem c) => c.Id == item.CourseFoodItemDetailID))).FirstOrDefault();
+					if (menu == null)
+					{
+						continue;
+					}
 					// Single throws unless exactly one department matches the menu's department.
 					// The same rule applies to the sub-department lookup by CategoryID.
 					DepartmentNode department = selectedCourse.Departments.Single((DepartmentNode x) => x.Department == menu.Department);
