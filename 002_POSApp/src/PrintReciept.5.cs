@@ -186,8 +186,8 @@ namespace POSApp
                 y += height + yMargin;
                 // A null member list is treated as empty, so no starter lines are printed for it.
                 var startersList = booking.TeeBookingGroupMember != null ? booking.TeeBookingGroupMember.ToList() : new List<TeeBookingGroupMember>();
-                var bookingMember = booking.TeeBookingGroupMember[0];
-                var fullName = (!string.IsNullOrEmpty(bookingMember.FirstName) ? bookingMember.FirstName : string.Empty) + " " + (!string.IsNullOrEmpty(bookingMember.LastName) ? bookingMember.LastName : string.Empty);
+                var bookingMember = startersList.FirstOrDefault();
+                var fullName = (!string.IsNullOrEmpty(bookingMember?.FirstName) ? bookingMember.FirstName : string.Empty) + " " + (!string.IsNullOrEmpty(bookingMember?.LastName) ? bookingMember.LastName : string.Empty);
                 fullName = fullName.Trim();
                 // Starters with no name are numbered per booking: "Guest 1", "Guest 2". They are
                 // prefixed with the first group member's name when that member has one.
@@ -304,7 +304,7 @@ namespace POSApp
                 {
                     if (!bookingCheckin.Price.HasValue)
                     {
-                        var groupPricingPlan = bookingCheckin.TeeGroupBooking.TeeGroupBookingPricingOptions.Where(x => x.ID == bookingCheckin.TeeGroupBookingPricingOptionId);
+                        var groupPricingPlan = bookingCheckin.TeeGroupBooking?.TeeGroupBookingPricingOptions.Where(x => x.ID == bookingCheckin.TeeGroupBookingPricingOptionId);
                         rate = groupPricingPlan?.Select(x => x.Price).FirstOrDefault()?.ToString();
                     }
                     else
