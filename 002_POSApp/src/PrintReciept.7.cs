@@ -35,6 +35,7 @@ namespace POSApp
                 // Tips belonging to this payment. PaymentMethodId is converted to Int64 so both
                 // sides compare as numbers.
                 var currentTip = orderTips.Where(x => x.PaymentMethodId == Convert.ToInt64(paymenthod.Payment.PaymentMethodId)).ToList();
+                var printTip = currentTip.Count > 0 ? currentTip[0] : orderTips[0];
                 ReceiptPrintDtoViewModel = ReceiptPrintDtoViewModel ?? new ReceiptPrintDto();
                 StringBuilder receiptAreaDetails = new StringBuilder();
 
@@ -75,21 +76,21 @@ namespace POSApp
 
                 #region Credit Card Type
 
-                // Card type, trace number and cardholder name always come from the first entry of
-                // orderTips, not from currentTip.
+                // Card type, trace number and cardholder name come from the first tip of this
+                // payment, or from the first entry of orderTips when none matches.
                 receiptAreaDetails = PrintLabelAndValue(receiptAreaDetails,
                     Constants.AveilableString(ReceiptPrintDtoViewModel.StoreSettings.PrintLabel.Card),
-                    orderTips[0].PaymentMethod.card_type.ToCamelCase());
+                    printTip.PaymentMethod.card_type.ToCamelCase());
 
                 #endregion
 
                 #region Trace Number
 
-                if (!string.IsNullOrEmpty(orderTips[0].PaymentMethod.trace_number))
+                if (!string.IsNullOrEmpty(printTip.PaymentMethod.trace_number))
                 {
                     receiptAreaDetails = PrintLabelAndValue(receiptAreaDetails,
                         ReceiptPrintDtoViewModel.StoreSettings.PrintLabel.TraceNumber,
-                        Constants.AveilableString(orderTips[0].PaymentMethod.trace_number));
+                        Constants.AveilableString(printTip.PaymentMethod.trace_number));
                 }
 
                 #endregion
@@ -99,12 +100,12 @@ namespace POSApp
                 receiptAreaDetails.AppendLine(" ".ToStringBufferWithWidth(receiptPrinterType.LineWidth, "-"));
               
                 // If no tip matches this payment, all of the order's tips are used instead. The
-                // check below still keeps only those whose payment method matches the first
-                // orderTips entry.
+                // check below still keeps only those whose payment method matches the tip
+                // chosen for this receipt.
                 foreach (var tip in currentTip!=null && currentTip.Count>0 ?currentTip:ReceiptPrintDtoViewModel.OrderTips)
                 {
                     if (tip.PaymentMethodId != null && tip.PaymentMethodId.ToInt64() ==
-                        orderTips.FirstOrDefault()?.PaymentMethodId.ToInt64())
+                        printTip.PaymentMethodId.ToInt64())
                     {
                         receiptAreaDetails = PrintLabelAndValue(receiptAreaDetails, tip.CustomLabel,
                             (Constants.CurrencySymbol +
@@ -121,11 +122,11 @@ namespace POSApp
 
                 #region CardHolder Name
 
-                if (!string.IsNullOrEmpty(orderTips[0].PaymentMethod.card_holder_name))
+                if (!string.IsNullOrEmpty(printTip.PaymentMethod.card_holder_name))
                 {
                     receiptAreaDetails = PrintLabelAndValue(receiptAreaDetails,
                         Constants.AveilableString(ReceiptPrintDtoViewModel.StoreSettings.PrintLabel.CardHolder + ""),
-                        Constants.AveilableString(orderTips[0].PaymentMethod.card_holder_name));
+                        Constants.AveilableString(printTip.PaymentMethod.card_holder_name));
                 }
 
                 #endregion
