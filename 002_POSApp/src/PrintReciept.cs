@@ -40,7 +40,7 @@ namespace POSApp
                 List<PaymentMethods2> clonedPaymentMethods = new List<PaymentMethods2>();
                 // Voided charges are removed from this copy, so printData.PaymentMethods2 itself
                 // keeps every entry.
-                clonedPaymentMethods.AddRange(printData.PaymentMethods2);
+                clonedPaymentMethods.AddRange(printData.PaymentMethods2 ?? new List<PaymentMethods2>());
                 // Only successful voids count. A failed void leaves its charge in place, so that
                 // charge still gets a merchant copy. The void entry stays in the list and is left
                 // out later only if its own TransactionType is neither "sale" nor "resale".
