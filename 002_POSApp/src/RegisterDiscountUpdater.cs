@@ -109,6 +109,7 @@ namespace POSApp
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 TimeUpdater.Instance.Stop();
+                Stop();
                 WeatherUpdater.Instance.Stop();
                 InventoryPricingScheduleManager.Instance.StopTimer();
                 PusherHandler.Instance.unsubscribeClub();
