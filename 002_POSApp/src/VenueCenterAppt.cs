@@ -148,6 +148,10 @@ public class VenueCenterAppt : Appointment, INotifyPropertyChanged
             this.AppointmentDate = prayer.AppointmentDate;
             this.Notes = prayer.Notes;
             this.Status = prayer.Status;
+            this.EventId = prayer.EventId;
+            this.IsChecked = prayer.IsChecked;
+            this.ReservationResourceId = prayer.ReservationResourceId;
+            this.Title = prayer.Title;
         }
         base.CopyFrom(other);
     }
