@@ -131,10 +131,10 @@ namespace POSApp
                 if (regionManager.Regions.ContainsRegionWithName(regionName))
                 {
                     IRegion region = regionManager.Regions[regionName];
-                    // This removes entries from the region while enumerating its ActiveViews. Any
-                    // exception, including one from doing that, is swallowed by the empty catch,
-                    // and the new view is then not added.
-                    foreach (object item in region.ActiveViews)
+                    // This removes entries from the region while enumerating a copy of its
+                    // ActiveViews. Any exception is reported to the user, and the new view is
+                    // then not added.
+                    foreach (object item in region.ActiveViews.ToList())
                     {
                         regionManager.Regions[regionName].Remove(item);
                     }
@@ -144,6 +144,7 @@ namespace POSApp
             }
             catch (Exception exception)
             {
+                HandleExceptionErrorMessage(true, exception);
             }
 
             
