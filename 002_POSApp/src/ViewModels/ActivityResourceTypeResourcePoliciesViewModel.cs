@@ -80,8 +80,8 @@ namespace POSApp.ViewModels {
                 }
                 if (x1.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    // Only a 200 OK body is parsed; any status other than 401 or 200 leaves IsBusy
-                    // as it was and shows nothing.
+                    // Only a 200 OK body is parsed; any status other than 401 or 200 clears IsBusy
+                    // and shows a generic message.
                     ReservationResourceTypeSaveResponse response = JsonConvert.DeserializeObject<ReservationResourceTypeSaveResponse>(x1.Content);
                     // Status 1 is treated as success; any other value keeps the dialog open and
                     // shows the server's message.
@@ -102,6 +102,11 @@ namespace POSApp.ViewModels {
                     else {
                         AlertManager.ShowAlert(response.Message, null, 2000);
                     }
+                    IsBusy = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert("Unable to save the resource policies. Please try again.", null, 2000);
                     IsBusy = false;
                 }
             });
