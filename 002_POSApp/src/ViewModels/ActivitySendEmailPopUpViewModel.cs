@@ -5,6 +5,7 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using POSApp.Common;
 using System.Linq;
+using System.Globalization;
 using POSApp.Data.Repository;
 using POSApp.Data.DataModels;
 using POSApp.Views;
@@ -373,7 +374,7 @@ namespace POSApp.ViewModels
 
          List<ResourceTypeIds> resourceTypeIds = new List<ResourceTypeIds>();
 
-         foreach (var item in ReservationResourceTypes)
+         foreach (var item in ReservationResourceTypes ?? new ObservableCollection<ReservationResourceType>())
          {
             // For each selected real type, the request carries the resources ticked for email.
             // When none are ticked, it carries every resource of that type, so an empty tick list
@@ -403,7 +404,7 @@ namespace POSApp.ViewModels
          // Selecting the synthetic "All" type sends every type known in ApplicationData with all
          // of its resources, on top of any entries built above. The "All" row is only ever added
          // first by LoadReservationResourceTypes, so only FirstOrDefault is checked.
-         if (ReservationResourceTypes.FirstOrDefault()?.Title == "All" && ReservationResourceTypes.FirstOrDefault().IsSelected == true)
+         if (ReservationResourceTypes?.FirstOrDefault()?.Title == "All" && ReservationResourceTypes.FirstOrDefault().IsSelected == true)
          {
             foreach (var item in ApplicationData.Instance.ReservationResourceTypes)
             {
@@ -421,7 +422,7 @@ namespace POSApp.ViewModels
          // property names of this anonymous object form the JSON body, so renaming them changes
          // the request.
          POSDataAccess.SendActivityNotificationMail(data: new { ClubID = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                                                                EmailDate = SelectedDate.ToString("yyyy/MM/dd"), EmailMessage = htmlData,
+                                                                EmailDate = SelectedDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture), EmailMessage = htmlData,
                                                                 FromTime = StartTime, ToTime = EndTime, subject = SubjectText , Resource = resourceTypeIds},
            callback: ((x) =>
            {
