@@ -47,9 +47,8 @@ namespace POSApp.ViewModels
 
                 CourseID = ApplicationData.Instance.SelectedCourse.ID;
 
-                // A null reservedTeeBooking throws here, and the empty catch below swallows it.
-                // The constructor then ends with IsBusy still true and no commands set.
-                if (typeof(TeeBooking) == reservedTeeBooking.GetType())
+                // A null reservedTeeBooking keeps the selected course.
+                if (reservedTeeBooking != null && typeof(TeeBooking) == reservedTeeBooking.GetType())
                 {
                     TeeBooking teeBookingToBeUsed = (reservedTeeBooking as TeeBooking);
 
@@ -84,7 +83,7 @@ namespace POSApp.ViewModels
                         reserveTeeViewModelObj = new ReserveTeeViewModel();
                         EditObj = new customAppt();
 
-                        if (typeof(TeeBooking) == reservedTeeBooking.GetType())
+                        if (reservedTeeBooking != null && typeof(TeeBooking) == reservedTeeBooking.GetType())
                         {
                             TeeBooking booking = (reservedTeeBooking as TeeBooking);
 
@@ -181,9 +180,9 @@ namespace POSApp.ViewModels
             int courseID = ApplicationData.Instance.SelectedCourse.ID;
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.TeeTimeConfigration, Method.GET);
-            // The date is sent as year/month/day with slashes. The "/" character is the culture's
-            // date separator in .NET format strings.
-            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd"));
+            // The date is sent as year/month/day with slashes. The invariant culture keeps "/" as
+            // the date separator whatever the machine culture.
+            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
             request.AddParameter("courseId", courseID);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
@@ -390,12 +389,9 @@ namespace POSApp.ViewModels
                         TimeSpan startTimeA = filteredTeeTimeIntervals.FirstOrDefault().StartTime.Value;
                         TimeSpan endTimeB = filteredTeeTimeIntervals.FirstOrDefault().EndTime.Value;
                         TimeSpan intervalValue = new TimeSpan(0, filteredTeeTimeIntervals.FirstOrDefault().Interval.Value, 0);
-                        // Slot count uses only the Hours parts of the start and end times, so
-                        // minutes are dropped. For 06:30 to 18:00 with a 10-minute interval it
-                        // gives (18-6)*60/10 = 72 slots. TimeSpan.Minutes is only the minute
-                        // component, so an interval of 60 or more yields 0 here and the division
-                        // throws.
-                        int modVal = ((endTimeB.Hours - startTimeA.Hours) * 60) / (intervalValue.Minutes);
+                        // Slot count uses the total minutes between the start and end times. For
+                        // 06:30 to 18:00 with a 10-minute interval it gives 690/10 = 69 slots.
+                        int modVal = (int)(endTimeB - startTimeA).TotalMinutes / (int)intervalValue.TotalMinutes;
                         TeeScheduleSlotFromDate = new List<DateTime[]>();
                         DateTime currDate = teeBookingdate.Date + startTimeA;
                         for (int k = 1; k <= modVal; k++)
@@ -424,10 +420,9 @@ namespace POSApp.ViewModels
                     break;
                 }
 
-                // The step grows each pass (adds 1, then 2, then 3 days), so the dates tried are
-                // start+1, +3, +6, +10 and so on, not consecutive days. Up to 30 candidate dates
+                // Each pass moves to the next day, so consecutive days are tried. Up to 30 candidate dates
                 // are checked; if none has a rack rate or class rule, an empty list is returned.
-                teeBookingdate = teeBookingdate.AddDays(i);
+                teeBookingdate = teeBookingdate.AddDays(1);
             }
             return slotResponceData;
         }
