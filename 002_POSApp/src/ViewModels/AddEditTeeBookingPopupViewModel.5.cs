@@ -93,7 +93,7 @@ namespace POSApp.ViewModels
             long teeBookingId = BookingId == null ? 0 : (int)BookingId;
             // The hole group is matched by display value, ignoring case, and the server gets its
             // key in lower case.
-            var teesheetResourceEntry = SelectedTeesheetResourcesList.Where(a => a.Value.ToLower() == SelectedTeeBookingHoleGroup.ToLower())?.FirstOrDefault().Key.ToLower();
+            var teesheetResourceEntry = SelectedTeesheetResourcesList.Where(a => a.Value?.ToLower() == SelectedTeeBookingHoleGroup?.ToLower())?.FirstOrDefault().Key?.ToLower();
             string teesheetResource = teesheetResourceEntry;
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.TeeBookingPrice, Method.GET);
@@ -114,7 +114,8 @@ namespace POSApp.ViewModels
             var cancellationTokenSource = new CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
             var result = JsonConvert.DeserializeObject<GetTeeBookingPriceresponse>(response.Content);
-            if (result.Record != null)
+            IsBusy = false;
+            if (result?.Record != null)
             {
                 try
                 {
