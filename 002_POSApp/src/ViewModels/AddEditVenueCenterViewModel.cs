@@ -437,7 +437,7 @@ namespace POSApp.ViewModels
             var body = acResponse.Content;
             var eventResourcesInfo = JsonConvert.DeserializeObject<EventVenueResourcesAndTypeResponse>(body);
             // Without a Record nothing is replaced and IsBusy stays true from the constructor.
-            if (eventResourcesInfo.Record != null)
+            if (eventResourcesInfo != null && eventResourcesInfo.Record != null)
             {
                 // ResourceTypes and EventVenueResourcesAndTypes are recreated, but
                 // TempReservationResourcesAndTypesCollection is not, so each load adds its types
@@ -484,9 +484,9 @@ namespace POSApp.ViewModels
 
         public void GenerateReservationResourceAndType(object obj)
         {
-            // The list is recreated on every call, so resCount below is always 0. A null argument
-            // builds one row (Id 1); an argument of 3 builds rows with Ids 1, 2 and 3.
-            EventVenueResourcesAndTypesDetailList = new ObservableCollection<EventVenueResourcesAndTypesDetail>();
+            // The list is kept between calls, so resCount below is the current row count. A null
+            // argument adds one row; an argument of 3 builds rows up to Id 3.
+            EventVenueResourcesAndTypesDetailList = EventVenueResourcesAndTypesDetailList ?? new ObservableCollection<EventVenueResourcesAndTypesDetail>();
             var resapi = ApplicationData.Instance.EventVenueResourcesAndTypes;
             if (resapi != null)
             {
@@ -693,8 +693,26 @@ namespace POSApp.ViewModels
                              return;
                          }
                          var body = x.Content;
-                         var bodyobj = JsonConvert.DeserializeObject<JContainer>(body);
-                         JObject o = JObject.Parse(body);
+                         JContainer bodyobj;
+                         JObject o;
+                         try
+                         {
+                             bodyobj = JsonConvert.DeserializeObject<JContainer>(body);
+                             o = JObject.Parse(body);
+                         }
+                         catch (Exception)
+                         {
+                             bodyobj = null;
+                             o = null;
+                         }
+                         if (bodyobj == null || o == null)
+                         {
+                             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                             {
+                                 this.IsTeeBookingBusy = false;
+                             }));
+                             return;
+                         }
                          var record = o.Value<JObject>("Record");
                          // Json.NET stores JSON integers as long, so this unboxing cast needs
                          // Status to be an integer; a missing or non-integer Status throws. Status
@@ -722,17 +740,16 @@ namespace POSApp.ViewModels
                                  {
                                      // Each row's local VenueId is replaced with the Id the server
                                      // returned for the same venue. A row whose venue has no entry
-                                     // in the response gets null from FirstOrDefault and throws on
-                                     // the next line.
+                                     // in the response keeps its VenueId.
                                      var _CustomReservation = venueCenterResponseObj.Record.VenueCenter.Where(y => y.VenueId == reservationResourcesAndTypesList.SelectEventVenueResources.Id).FirstOrDefault();
-                                     reservationResourcesAndTypesList.VenueId = _CustomReservation.Id;
+                                     if (_CustomReservation != null)
+                                         reservationResourcesAndTypesList.VenueId = _CustomReservation.Id;
                                  }
                              }
                              AlertManager.ShowAlert(bodyobj.SelectToken("Message").Value<JValue>().ToString());
-                             // Only "Reserve" publishes VenueCenterEvent. The two flags are set
-                             // from the same string, so IsCheckinRequired is always null when this
-                             // runs.
-                             if (isReserveOnly == "Y")
+                             // "Reserve" and "Checkin" both publish VenueCenterEvent, with
+                             // IsCheckinRequired as "Y" for a check-in and null for a reserve.
+                             if (isReserveOnly == "Y" || IsCheckinRequired == "Y")
                              {
                                  Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                                  {
@@ -779,8 +796,26 @@ namespace POSApp.ViewModels
                              return;
                          }
                          var body = x.Content;
-                         var bodyobj = JsonConvert.DeserializeObject<JContainer>(body);
-                         JObject o = JObject.Parse(body);
+                         JContainer bodyobj;
+                         JObject o;
+                         try
+                         {
+                             bodyobj = JsonConvert.DeserializeObject<JContainer>(body);
+                             o = JObject.Parse(body);
+                         }
+                         catch (Exception)
+                         {
+                             bodyobj = null;
+                             o = null;
+                         }
+                         if (bodyobj == null || o == null)
+                         {
+                             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                             {
+                                 this.IsTeeBookingBusy = false;
+                             }));
+                             return;
+                         }
                          var record = o.Value<JObject>("Record");
                          if ((long)bodyobj.SelectToken("Status").Value<JValue>().Value == 0)
                          {
@@ -803,14 +838,15 @@ namespace POSApp.ViewModels
                                  foreach (var reservationResourcesAndTypesList in this.EventVenueResourcesAndTypesDetailList)
                                  {
                                      var _CustomReservation = venueCenterResponseObj.Record.VenueCenter.Where(y => y.VenueId == reservationResourcesAndTypesList.SelectEventVenueResources.Id).FirstOrDefault();
-                                     reservationResourcesAndTypesList.VenueId = _CustomReservation.Id;
+                                     if (_CustomReservation != null)
+                                         reservationResourcesAndTypesList.VenueId = _CustomReservation.Id;
                                  }
                              }
 
 
                              AlertManager.ShowAlert(bodyobj.SelectToken("Message").Value<JValue>().ToString());
 
-                             if (isReserveOnly == "Y")
+                             if (isReserveOnly == "Y" || IsCheckinRequired == "Y")
                              {
                                  Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                                  {
