@@ -512,11 +512,16 @@ namespace POSApp.ViewModels
                     { RestConfig.POSVersionKey, RestConfig.POSVersionValue }
                 }
                     };
-                    // IsBusy is cleared and "Export complete" shown when the download ends. The
-                    // event arguments are not inspected.
+                    // IsBusy is cleared when the download ends. A failed download shows its error;
+                    // otherwise "Export complete" is shown.
                     client.DownloadFileCompleted += (sender, e) =>
                     {
                         this.IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", null, 2000);
                         try
                         {
@@ -741,6 +746,11 @@ namespace POSApp.ViewModels
                     client.DownloadFileCompleted += (sender, e) =>
                     {
                         this.IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", null, 2000);
                         try
                         {
@@ -875,6 +885,11 @@ namespace POSApp.ViewModels
                     client.DownloadFileCompleted += (sender, e) =>
                     {
                         this.IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", null, 2000);
                         try
                         {
@@ -1009,6 +1024,11 @@ namespace POSApp.ViewModels
                     client.DownloadFileCompleted += (sender, e) =>
                     {
                         this.IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", null, 2000);
                         try
                         {
