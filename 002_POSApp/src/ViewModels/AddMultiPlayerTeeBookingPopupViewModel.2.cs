@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -24,9 +25,9 @@ namespace POSApp.ViewModels
 
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.TeeTimeConfigration, Method.GET);
-            // In the "yyyy/MM/dd" format, "/" is replaced by the current culture's date separator,
-            // so the text sent depends on the machine culture.
-            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd"));
+            // The invariant culture keeps "/" as the date separator in the "yyyy/MM/dd" format,
+            // so the text sent does not depend on the machine culture.
+            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture));
             request.AddParameter("courseId", courseId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
@@ -36,7 +37,7 @@ namespace POSApp.ViewModels
             var GetCourseResModel = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
 
             // A null Record is treated as an empty schedule whatever the status is.
-            if (GetCourseResModel.Record != null)
+            if (GetCourseResModel?.Record != null)
             {
 
                 try
@@ -263,10 +264,9 @@ namespace POSApp.ViewModels
                     TimeSpan ScheduleEndTime = (TimeSpan)TimeIntervalsList.FirstOrDefault().EndTime;
 
                     TimeSpan SchduleInterval = new TimeSpan(0, (int)TimeIntervalsList.FirstOrDefault().Interval, 0);
-                    // Only whole hours of the start and end times and the minute part of the
-                    // interval count here. For example, 07:00 to 18:00 with a 10-minute interval
-                    // gives (18 - 7) * 60 / 10 = 66 slots.
-                    int totalslots = (ScheduleEndTime.Hours - SchduleStartTime.Hours) * 60 / SchduleInterval.Minutes;
+                    // The schedule length in minutes is divided by the interval in minutes. For
+                    // example, 07:00 to 18:00 with a 10-minute interval gives 660 / 10 = 66 slots.
+                    int totalslots = (int)((ScheduleEndTime - SchduleStartTime).TotalMinutes / SchduleInterval.TotalMinutes);
 
 
                     TeeScheduleSlotFromDate = new List<DateTime[]>();
@@ -387,6 +387,12 @@ namespace POSApp.ViewModels
                         // The lookup compares only the time of day, so the date part of the slots
                         // has no effect here.
                         DateTime[] slotChanged = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (slotChanged == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = slotChanged.FirstOrDefault();
                         currentSlotEndTime = slotChanged.LastOrDefault();
                     }
@@ -435,10 +441,10 @@ namespace POSApp.ViewModels
                 schduleStartTime = (TimeSpan)TeeTimeIntervals.FirstOrDefault().StartTime;
                 scheduleEndTime = (TimeSpan)TeeTimeIntervals.FirstOrDefault().EndTime;
                 selectedTeeDate = teeDate;
-                // Same rule as in GetSlotListFromDate: whole hours times 60, divided by the
-                // interval's minutes. For example, 06:00 to 14:00 at 8 minutes gives 8 * 60 / 8 =
+                // Same rule as in GetSlotListFromDate: the schedule length in minutes divided by
+                // the interval's minutes. For example, 06:00 to 14:00 at 8 minutes gives 480 / 8 =
                 // 60 slots.
-                totalslots = (scheduleEndTime.Hours - schduleStartTime.Hours) * 60 / schduleInterval.Minutes;
+                totalslots = (int)((scheduleEndTime - schduleStartTime).TotalMinutes / schduleInterval.TotalMinutes);
 
                 schduleInterval = new TimeSpan(0, (int)reserveTeeViewModelObj.TeeTimeInterval.Interval, 0);
 
@@ -483,6 +489,12 @@ namespace POSApp.ViewModels
                         // The following slot is found by matching its start time of day to the end
                         // of the current slot.
                         DateTime[] slotChanged = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (slotChanged == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = slotChanged.FirstOrDefault();
                         currentSlotEndTime = slotChanged.LastOrDefault();
                     }
