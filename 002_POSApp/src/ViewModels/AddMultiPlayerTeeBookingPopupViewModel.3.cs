@@ -41,7 +41,7 @@ namespace POSApp.ViewModels
                     // Of all the slots belonging to this booking, the one with the earliest start
                     // time is used. Slots are matched on the Id of their first TeeBooking.
                     var slotRecord = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                        .Where(x => x.TeeBooking.FirstOrDefault().Id == bookingData.Id).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).FirstOrDefault();
+                        .Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingData.Id).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).FirstOrDefault();
 
                     var Title = "Information\n";
                     customAppt custAppt = new customAppt();
@@ -72,7 +72,7 @@ namespace POSApp.ViewModels
                         custAppt.BookingSource = slotRecord.TeeBooking[0].BookingSource;
                     }
 
-                    custAppt.CartNumber = slotRecord.TeeBookingGroupMember.First().CartNumber;
+                    custAppt.CartNumber = slotRecord.TeeBookingGroupMember.FirstOrDefault()?.CartNumber;
 
                     custAppt.OrderId = slotRecord.TeeBooking != null && slotRecord.TeeBooking.Count > 0 ? slotRecord.TeeBooking.First().OrderId : (long?)null;
                     custAppt.Orderdate = slotRecord.TeeBooking != null && slotRecord.TeeBooking.Count > 0 ? slotRecord.TeeBooking.First().Orderdate : string.Empty;
@@ -123,7 +123,7 @@ namespace POSApp.ViewModels
                     // Takes the same booking's slots again, this time latest start first. The
                     // first entry is the later slot and the last entry is the earliest.
                     List<TeeBookingSlot> teeBookingTimeInterval = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                        .Where(x => x.TeeBooking.FirstOrDefault().Id == slotRecord.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                        .Where(x => x.TeeBooking.FirstOrDefault()?.Id == slotRecord.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
 
 
 
@@ -162,7 +162,7 @@ namespace POSApp.ViewModels
                     // and cart lines appear only when present. A turn slot adds the starting hole
                     // group and time of the earliest slot, for example "(Blocked Turn Time from
                     // the FRONT at 08:00 AM)".
-                    Title = (!slotRecord.TeeBookingGroupMember.First().IsAnonymous ? "Name:" + name + "\n" : "") + "Status: " +
+                    Title = (slotRecord.TeeBookingGroupMember.FirstOrDefault()?.IsAnonymous != true ? "Name:" + name + "\n" : "") + "Status: " +
                     custAppt.Status + "\nPayment Status: " + custAppt.PaymentStatus + "\nTotal:$" + slotRecord.TeeBooking.FirstOrDefault().BookingTotal.ToString() +
                                         "\n" + (custAppt.Notes != null ? "Notes:" + custAppt.Notes + "\n" : "") + (strCartNumbers != "" ? "Cart Number:" + strCartNumbers + "\n" : "") +
                                         (custAppt.IsTeeTurn == true ? "\n(Blocked Turn Time from the " + teeBookingTimeInterval.LastOrDefault().HoleGroup.ToUpper() + " at " +
@@ -204,7 +204,7 @@ namespace POSApp.ViewModels
 
             POSApp.Data.DataModels.RootObject itemRow = JsonConvert.DeserializeObject<POSApp.Data.DataModels.RootObject>(response.Content);
 
-            if (itemRow.Record != null)
+            if (itemRow?.Record != null)
             {
 
                 try
@@ -263,7 +263,7 @@ namespace POSApp.ViewModels
             // All slots of the edited booking: the selected slot and, for a turn booking, its
             // paired slot.
             TeeBookingSlotsforTeeTurnExistingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                .Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId).ToList();
+                .Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
 
             SelectedTeeBookingSlotsforTeeTurn = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
                 .Where(x => x.ID == reserveTeeViewModelObj.SelectedAppointment.ID).FirstOrDefault();
@@ -275,7 +275,7 @@ namespace POSApp.ViewModels
 
 
             ExistingTeeBookingSlotsList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-               .Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId).ToList();
+               .Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
 
             SelectedTeeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
                 .Where(x => x.ID == reserveTeeViewModelObj.SelectedAppointment.ID).FirstOrDefault();
@@ -387,10 +387,9 @@ namespace POSApp.ViewModels
                 // Members that already carry a pricing plan id are marked as history bookings.
                 this.PlayerList[icnt - 1].IsHistoryBooking = sortedMembers[icnt - 1].TeePricingPlanId != null;
 
-                // StartNew with an async lambda returns a nested task. Awaiting it waits only
-                // until the lambda reaches its first await, so price lookups for later players can
-                // overlap and finish after this loop.
-                await Task.Factory.StartNew(async () => { await this.GetCustomerPrice(this.PlayerList[icnt - 1], true, true); });
+                // Each price lookup is awaited before the next row, so all lookups finish before
+                // this loop ends.
+                await this.GetCustomerPrice(this.PlayerList[icnt - 1], true, true);
             }
 
             // Set after all rows are filled, so the row updates above happen before the first-time
