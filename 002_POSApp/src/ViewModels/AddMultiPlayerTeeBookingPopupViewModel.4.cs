@@ -198,7 +198,7 @@ namespace POSApp.ViewModels
                 await Task.Factory.StartNew(async () =>
                 {
                     await GetCustomerPrice(PlayerList[icnt - 1], true, true);
-                });
+                }).Unwrap();
             }
 
             // Every player is flagged as first-time after the member data is copied in, then the
