@@ -89,7 +89,7 @@ namespace POSApp.ViewModels
                                             SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(ApplicationData.Instance.Settings.BackImplementation));
                                         }
                                     }
-                                    else if (ApplicationData.Instance.Settings.TeeSheetResource == "Front")
+                                    else if (ApplicationData.Instance.Settings.TeeSheetResourceImplementation == "Front")
                                     {
                                         SelectedExsitingTeesheetHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(ApplicationData.Instance.Settings.FrontImplementation));
                                         SelectedTeeBookingHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(ApplicationData.Instance.Settings.FrontImplementation));
