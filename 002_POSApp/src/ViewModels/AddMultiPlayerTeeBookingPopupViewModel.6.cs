@@ -343,12 +343,11 @@ namespace POSApp.ViewModels
                         CourseMemberShip = customerPopup.viewModel.CourseMemberShip
                     };
 
-                    // The new customer goes onto SelectedPlayer, which is not necessarily the
-                    // player passed in. That player is then repriced, or the whole list is
-                    // refreshed when it is the first player.
-                    if (SelectedPlayer != null)
+                    // The new customer goes onto the player passed in. That player is then
+                    // repriced, or the whole list is refreshed when it is the first player.
+                    if (player != null)
                     {
-                        SelectedPlayer.SelectedCustomer = saveCustomerPostData;
+                        player.SelectedCustomer = saveCustomerPostData;
                     }
 
                     if (player.GId == 1)
