@@ -77,7 +77,8 @@ namespace POSApp.ViewModels
             var response = await client.ExecuteTaskAsync(request, cancelToken.Token);
 
             var res = JsonConvert.DeserializeObject<GetTeeBookingPriceresponse>(response.Content);
-            if (res.Record != null)
+            IsBusy = false;
+            if (res?.Record != null)
             {
                 try
                 {
