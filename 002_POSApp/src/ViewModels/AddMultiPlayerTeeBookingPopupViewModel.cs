@@ -1124,7 +1124,7 @@ namespace POSApp.ViewModels
                 addEditTeeBookingPopupView = addEditTeeBookingPopupViews;
                 this.TeeTimeIntervals = teeTimeIntervals;
                 // Unlike the add constructor, openFrom must be non-null here. A null throws, and
-                // the catch below ends construction before the commands are created.
+                // the catch below reports it before the commands are created.
                 OpenFromWhichView = openFrom.ToString();
                 this.EventAggregator = Event;
                 ReservedTeeBooking = reservedTeeBooking;
@@ -1155,7 +1155,7 @@ namespace POSApp.ViewModels
                     this.reserveTeeViewModelObj = new ReserveTeeViewModel();
                     this.EditObj = new customAppt();
                     // The reserved booking must be non-null here, or GetType throws and the catch
-                    // below swallows it. This is an exact type match, so a subclass of TeeBooking
+                    // below reports it. This is an exact type match, so a subclass of TeeBooking
                     // is not loaded. Any other type leaves EditObj as the empty customAppt created
                     // above.
                     if (typeof(TeeBooking) == reservedTeeBooking.GetType())
@@ -1174,14 +1174,14 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
-                    // Same rule as in the add constructor. Here a FormatException is swallowed by
+                    // Same rule as in the add constructor. Here a FormatException is reported by
                     // the catch below, after the commands have already been created.
                     IssqueezeVisible = Convert.ToBoolean(ApplicationData.Instance.Settings.TeeTimesSqueeze.ToString());
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                HandleExceptionErrorMessage(true, ex);
             }
         }
 
