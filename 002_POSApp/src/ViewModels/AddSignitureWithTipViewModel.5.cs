@@ -470,6 +470,10 @@ namespace POSApp.ViewModels
                     }
                 }
             }
+            catch (IOException ex)
+            {
+                ApplicationLogger.Info("AddSignatureAndTip File.Delete failed : " + ex.Message);
+            }
             finally
             {
                 IsBusy = false;
