@@ -100,7 +100,7 @@ namespace POSApp.ViewModels
                         {
                             Tip = Convert.ToDecimal(str_tip);
                         }
-                        if (Tip > 0)
+                        if (nUmerictip > 0)
                         {
                             // The terminal reports the tip in cents, so 1250 becomes 12.50. A zero
                             // or unparsed response leaves Tip unchanged.
@@ -146,7 +146,7 @@ namespace POSApp.ViewModels
                     {
                         Tip = Convert.ToDecimal(str_tip);
                     }
-                    if (Tip > 0)
+                    if (nUmerictip > 0)
                     {
                         // CardConnect also returns the tip in cents; 300 becomes 3.00.
                         Tip = Tip / 100;
