@@ -107,7 +107,7 @@ namespace POSApp.ViewModels.CRM
                                     AlertManager.ShowAlert("Minimum Spend Rule Updated Successfully");
                                 }
                                 //Add the new item.
-                                else
+                                else if (rule.Id == null)
                                 {
                                     rule.Id = record.Id;
                                     rule.ClassTypeID = record.ClassTypeID;
