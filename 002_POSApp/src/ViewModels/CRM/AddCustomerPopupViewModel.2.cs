@@ -215,20 +215,22 @@ namespace POSApp.ViewModels.CRM
 
         bool isMessageTabSelected;
         /// <summary>
-        /// The setter forces the Chat tab selected in the view and then reloads the chat list on
-        /// every assignment, including false.
+        /// When set true, the setter forces the Chat tab selected in the view and then reloads the
+        /// chat list.
         /// </summary>
         public bool IsMessageTabSelected
         {
             get { return isMessageTabSelected; }
             set
             {
-                addCustomerPopUp.ChatTab.IsSelected = true;
+                if (value)
+                    addCustomerPopUp.ChatTab.IsSelected = true;
                 isMessageTabSelected = value;
                 RaisePropertyChanged("IsMessageTabSelected");
                 // The chat list is fetched after the change is raised, so bindings observe the
                 // selection first.
-                OnGetChatList();
+                if (value)
+                    OnGetChatList();
             }
         }
 
@@ -610,8 +612,8 @@ namespace POSApp.ViewModels.CRM
 
         bool isDiscountSelected;
         /// <summary>
-        /// Unlike the other tabs, a ValidateMonitor(1) failure here reloads only the customer
-        /// classes and does not call GetMembershipProfile.
+        /// As on the other tabs, a ValidateMonitor(1) failure here reloads the membership profile
+        /// and the customer classes.
         /// </summary>
         public bool IsDiscountSelected
         {
@@ -630,6 +632,7 @@ namespace POSApp.ViewModels.CRM
                             return;
                         }
                         IsFlag = false;
+                        GetMembershipProfile();
                         LoadCustomerClasses();
                         isDiscountSelected = value;
                         RaisePropertyChanged("IsDiscountSelected");
