@@ -251,10 +251,10 @@ namespace POSApp.ViewModels.CRM
 
                 IsSearchModePurchaseHistory = true;
                 PurchaseHistoryCurrentPage = 1;
-                // A null PaymentHistoryStartDate sends no lower bound. Otherwise the value comes
+                // A null StartDateLoyalty sends no lower bound. Otherwise the value comes
                 // from StartDateLoyalty.
-                this.paymentHistoryFromDate = this.PaymentHistoryStartDate == null ? null : Convert.ToDateTime(StartDateLoyalty).ToString("yyyy-MM-dd");
-                this.paymentHistoryToDate = this.PaymentHistoryEndDate == null ? null : Convert.ToDateTime(EndDateLoyalty).ToString("yyyy-MM-dd");
+                this.paymentHistoryFromDate = StartDateLoyalty == null ? null : Convert.ToDateTime(StartDateLoyalty).ToString("yyyy-MM-dd");
+                this.paymentHistoryToDate = EndDateLoyalty == null ? null : Convert.ToDateTime(EndDateLoyalty).ToString("yyyy-MM-dd");
 
                 this.LoyaltyHistoryPopulateRecords(ApplicationData.Instance.SelectedCourse.Club.ClubId,
                                          this.paymenthistoryurrentPage,
