@@ -254,8 +254,8 @@ namespace POSApp.ViewModels.CRM
             InvoicePopulateRecords();
         }
         /// <summary>
-        /// The page counter moves forward only when there is no search term; with a term set it
-        /// still increments but nothing is loaded.
+        /// The page counter moves forward and the next page is loaded, with or without a search
+        /// term.
         /// </summary>
         public void InvoiceGetNextPage()
         {
@@ -270,6 +270,10 @@ namespace POSApp.ViewModels.CRM
                 {
                     InvoicePopulateRecords();
                 }
+            }
+            else
+            {
+                InvoicePopulateRecords();
             }
         }
         /// <summary>
@@ -371,8 +375,8 @@ namespace POSApp.ViewModels.CRM
         }
         /// <summary>
         /// Reloads the list filtered by the invoice's account type and is used for cash invoices
-        /// from EditChargeNow. Unlike InvoicePopulateRecords it changes the bound collection
-        /// directly inside the callback, without the Dispatcher.
+        /// from EditChargeNow. Like InvoicePopulateRecords it changes the bound collection
+        /// through the Dispatcher.
         /// </summary>
         private void ChargeCash(MembershipInvoice invoice)
         {
@@ -410,6 +414,8 @@ namespace POSApp.ViewModels.CRM
                         // invoice array sets InvoiceIsRecordNull instead of throwing.
                         if (response.Record != null && response.Record.MembershipInvoices != null)
                         {
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
                             if (InvoiceMembershipList == null)
                                 InvoiceMembershipList = new ObservableCollection<MembershipInvoice>();
                             InvoiceMembershipList.AddRange(response.Record.MembershipInvoices.ToList());
@@ -443,6 +449,7 @@ namespace POSApp.ViewModels.CRM
                             {
                                 invoiceIsSearchMode = false;
                             }
+                            }));
                         }
                         else
                         {
@@ -577,8 +584,9 @@ namespace POSApp.ViewModels.CRM
 
                         AlertManager.ShowAlert("download complete");
                         // Once the download finishes, the saved PDF is opened with the default
-                        // viewer. The handler does not check e.Error first.
-                        Process.Start(pathDownload);
+                        // viewer, but only when the download succeeded.
+                        if (e.Error == null && !e.Cancelled)
+                            Process.Start(pathDownload);
                         IsDownloadEnable = true;
                     };
                     webClient.DownloadFileAsync(new Uri(UrlRequest), pathDownload);
