@@ -137,11 +137,15 @@ namespace POSApp.ViewModels.CRM
                     IsBusy = true;
                     POSDataAccess.GetPlayingHistoryDetails(ApplicationData.Instance.SelectedCourse.Club.ClubId, PlayingHistorySearchTerm, (long)CustomerId, PlayingHistoryCurrentPage, playinghistorypagesize, startdateplayinghistory, enddateplayinghistory, xx =>
                     {
+                        if (xx.StatusCode != HttpStatusCode.OK)
+                        {
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() => { IsBusy = false; }));
+                        }
                         if (xx.StatusCode == HttpStatusCode.OK)
                         {
                             // The merge runs through the dispatcher because the list and IsBusy
                             // are bound to the UI. If the status is not OK, this block never runs
-                            // and IsBusy stays true.
+                            // and IsBusy is cleared above instead.
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 var responseBody = JsonConvert.DeserializeObject<CustomerPlayingHistoryResponseBody>(xx.Content);
@@ -211,8 +215,11 @@ namespace POSApp.ViewModels.CRM
 
                                 // The server's page and total pages replace the local values. This
                                 // keeps the pager in step with what was actually returned.
-                                PlayingHistoryCurrentPage = responseBody.Page;
-                                PlayingHistoryTotalPages = responseBody.TotalPages;
+                                if (responseBody != null)
+                                {
+                                    PlayingHistoryCurrentPage = responseBody.Page;
+                                    PlayingHistoryTotalPages = responseBody.TotalPages;
+                                }
 
                                 IsBusy = false;
                             }));
