@@ -383,7 +383,15 @@ namespace POSApp.ViewModels.CRM
                             IsBusy = false;
                             var result = JsonConvert.DeserializeObject<MembershipFlagResponseBody>(xx.Content);
                             // The server message is shown whatever the result status is. The row
-                            // is not reloaded and its edit mode is not changed here.
+                            // is not reloaded. On Status 1 its snapshot is refreshed and edit mode ends.
+                            if (result.Status == 1)
+                            {
+                                flagobj.OriginalFlagDate = flagobj.CreatedDate;
+                                flagobj.OriginalFlagNote = flagobj.FlagNote;
+                                flagobj.OriginalSelectedFlagType = flagobj.SelectedFlagType;
+                                flagobj.OriginalFlagStatus = flagobj.Status;
+                                flagobj.IsEditMode = false;
+                            }
                             HandleResponseMessage(result.Message);
                         }), null);
 
