@@ -594,8 +594,12 @@ namespace POSApp.ViewModels.CRM
                                 var jObject = JObject.Parse(x.Content);
                                 var statusCode = long.Parse(jObject.SelectToken("Status").Value<JValue>().ToString());
                                 var message = jObject.SelectToken("Message").Value<JValue>().ToString();
-                                // Both fields are cleared on any HTTP 200, whatever the body
-                                // status.
+                                if (statusCode != 1)
+                                {
+                                    AlertManager.ShowAlert(message);
+                                    return;
+                                }
+                                // Both fields are cleared only when the body status is 1.
                                 Password = "";
                                 ConfirmPassword = "";
                                 if (AfterUpdate != null)
