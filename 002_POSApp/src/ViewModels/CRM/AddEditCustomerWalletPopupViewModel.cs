@@ -40,16 +40,15 @@ namespace POSApp.ViewModels.CRM
             InitCommand();
         }
 
-        [ImportingConstructor]
         public AddEditCustomerWalletPopupViewModel(AddEditCustomerWalletPopup addCustomerWalletPopUp, IEventAggregator eventAggregator)
         {
             InitCommand();
+            EventAggregator = eventAggregator;
         }
         /// <summary>
-        /// Only this constructor copies the wallet record and keeps the event aggregator; the other
-        /// two just build the command and the option list.
+        /// Only this constructor copies the wallet record; the other two build the command and the
+        /// option list, and the two-argument one also keeps the event aggregator.
         /// </summary>
-        [ImportingConstructor]
         public AddEditCustomerWalletPopupViewModel(AddEditCustomerWalletPopup addCustomerWalletPopUp, CustomerWalletDetails obj, IEventAggregator eventAggregator)
         {
             InitCommand();
