@@ -209,9 +209,14 @@ namespace POSApp.ViewModels.CRM
                     {
                         SpinnerVisibility = Visibility.Collapsed;
                     }
+                    return;
                 }
-                // A non-OK status other than Unauthorized does nothing here, so the spinner stays
-                // visible.
+                // A non-OK status other than Unauthorized clears the spinner and shows an error.
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    SpinnerVisibility = Visibility.Collapsed;
+                    MessageBox.Show("Something went wrong");
+                }));
                 return;
             }));
         }
