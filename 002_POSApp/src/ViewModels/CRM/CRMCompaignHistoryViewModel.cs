@@ -201,12 +201,12 @@ namespace POSApp.ViewModels.CRM
                                  // The collection is replaced rather than refilled, so the view
                                  // rebinds through the property change notification.
                                  MailChimpHistory = new ObservableCollection<MailchimpCampaign>(responseBody.Record.Campaigns);
-                                 // On page 1, Next is shown whatever TotalPages says. Only the
-                                 // forward step ever hides it.
+                                 // On page 1, Next is shown only when TotalPages says a later
+                                 // page exists.
                                  if (CurrentPage == 1)
                                  {
                                      IsPrevButtonVisible = Visibility.Collapsed;
-                                     IsNextButtonVisible = Visibility.Visible;
+                                     IsNextButtonVisible = CurrentPage < TotalPages ? Visibility.Visible : Visibility.Collapsed;
                                  }
                                  else
                                  {
@@ -220,10 +220,10 @@ namespace POSApp.ViewModels.CRM
                              {
                                  HandleResponseMessage(responseBody.Message);
                              }
-                             // IsBusy is cleared only inside the OK branch, after the status has
-                             // been handled.
-                             IsBusy = false;
                          }
+                         // IsBusy is cleared once the response has been handled, whatever its
+                         // status.
+                         IsBusy = false;
                      })
                 );
             }
@@ -268,8 +268,8 @@ namespace POSApp.ViewModels.CRM
                              {
                                  MessageBox.Show(result.Message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Information);
                              }
-                             IsBusy = false;
                          }
+                         IsBusy = false;
                      }));
             }
             catch (Exception exx)
@@ -318,8 +318,8 @@ namespace POSApp.ViewModels.CRM
                              {
                                  MessageBox.Show(result.Message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Information);
                              }
-                             IsBusy = false;
                          }
+                         IsBusy = false;
                      }));
             }
             catch (Exception exx)
@@ -366,7 +366,7 @@ namespace POSApp.ViewModels.CRM
                         if (CurrentPage == 1)
                         {
                             IsPrevButtonVisible = Visibility.Collapsed;
-                            IsNextButtonVisible = Visibility.Visible;
+                            IsNextButtonVisible = CurrentPage < TotalPages ? Visibility.Visible : Visibility.Collapsed;
                         }
                         else
                         {
@@ -380,8 +380,8 @@ namespace POSApp.ViewModels.CRM
                     {
                         MessageBox.Show(responseBody.Message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
-                    IsBusy = false;
                 }
+                IsBusy = false;
             })
            );
         }
