@@ -879,7 +879,7 @@ namespace POSApp.ViewModels.CRM
 					MailChimpHtmlResponseBody response = JsonConvert.DeserializeObject<MailChimpHtmlResponseBody>(xx.Content);
 
 					// Status 1 is the service's success flag. When the HTML is empty or the status
-					// is not 1, IsBusy stays true.
+					// is not 1, IsBusy is cleared without updating the editor.
 					if (response.Status == 1)
 					{
 						MailChimpHtmlFile = response.Record;
@@ -898,9 +898,14 @@ namespace POSApp.ViewModels.CRM
 								IsBusy = false;
 							}));
 						}
+						else
+						{
+							IsBusy = false;
+						}
 					}
 					else
 					{
+						IsBusy = false;
 						MessageBox.Show(response.Message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
 					}
 				}
@@ -1139,7 +1144,7 @@ namespace POSApp.ViewModels.CRM
 									}
 									else
 									{
-										var value = TempRecipients.Where(x => x.Equals(data)).Select(s => s).FirstOrDefault();
+										var value = TempRecipients.OfType<CustomersGroup>().Where(x => x.Id == data.Id).FirstOrDefault();
 										TempRecipients.Remove(value);
 										return;
 									}
@@ -1209,7 +1214,7 @@ namespace POSApp.ViewModels.CRM
 									}
 									else
 									{
-										var value = TempRecipients.Where(x => x.Equals(data)).Select(s => s).FirstOrDefault();
+										var value = TempRecipients.OfType<Customer>().Where(x => x.CustomerId == data.CustomerId).FirstOrDefault();
 										TempRecipients.Remove(value);
 										return;
 									}
@@ -1236,10 +1241,10 @@ namespace POSApp.ViewModels.CRM
 			{
 				// Turns the pending picks into Recipients. Customers become Member entries keyed
 				// by e-mail, and anything else is treated as a group keyed by its Id. Recipients
-				// is not cleared first, so running this again appends the same entries a second
-				// time.
+				// is cleared first, so running this again rebuilds it from the current picks.
 				if (TempRecipients?.Count > 0)
 				{
+					Recipients.Clear();
 					foreach (var item in TempRecipients)
 					{
 						if (item.GetType() == typeof(Customer))
@@ -1534,15 +1539,14 @@ namespace POSApp.ViewModels.CRM
 
 				if (dlg.ShowDialog() == true)
 				{
-					// Splitting on "px" and joining with "" removes every occurrence of that text,
-					// not just CSS units. For example "width:10px" becomes "width:10", and "pt" is
-					// removed the same way ("12pt" becomes "12", and also inside words such as
-					// "script").
+					// Splitting on "px" directly after a digit and joining with "" removes only that
+					// CSS unit, for example "width:10px" becomes "width:10", and "pt" is removed the
+					// same way ("12pt" becomes "12"). The same letters inside words are kept.
 					string fileName = File.ReadAllText(dlg.FileName);
-					resultAboutHtmlToXaml = fileName.Split(stringSeparators, StringSplitOptions.None);
+					resultAboutHtmlToXaml = Regex.Split(fileName, @"(?<=\d)" + Regex.Escape(stringSeparators[0]) + @"\b");
 					fullxaml = string.Join("", resultAboutHtmlToXaml);
 
-					resultAboutHtmlToXaml = fullxaml.Split(stringSeparators1, StringSplitOptions.None);
+					resultAboutHtmlToXaml = Regex.Split(fullxaml, @"(?<=\d)" + Regex.Escape(stringSeparators1[0]) + @"\b");
 					fullxaml = string.Join("", resultAboutHtmlToXaml);
 
 					TemplateHtml = fullxaml;
@@ -1645,6 +1649,7 @@ namespace POSApp.ViewModels.CRM
 							if (response.Status == 0)
 							{
 								MessageBox.Show(response.Message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+								IsBusy = false;
 								return;
 							}
 							else
