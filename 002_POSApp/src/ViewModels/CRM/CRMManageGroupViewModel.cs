@@ -309,7 +309,7 @@ namespace POSApp.ViewModels.CRM
         /// </summary>
         private void OnEditGroup(object obj)
         {
-            if (!string.IsNullOrEmpty(this.GroupName.Trim()) && !string.IsNullOrEmpty(this.GroupDescription.Trim()))
+            if (!string.IsNullOrWhiteSpace(this.GroupName) && !string.IsNullOrWhiteSpace(this.GroupDescription))
             {
                 ErrorMessage = string.Empty;
 
@@ -365,14 +365,14 @@ namespace POSApp.ViewModels.CRM
             this.IsMainView = true;
             ErrorMessage = string.Empty;
             IsCreateGroupButtonEnable = true;
-            // IsBusy is cleared only on success; after an unauthorized or failed response it stays
-            // true.
+            // IsBusy is cleared when the response arrives, whatever its status.
             this.IsBusy = true;
 
             POSDataAccess.CustomersGroups(new { ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId }, _CustomersGroup =>
             {
                 if (_CustomersGroup.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    this.IsBusy = false;
                     this.LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -392,6 +392,7 @@ namespace POSApp.ViewModels.CRM
                 }
                 else
                 {
+                    this.IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
