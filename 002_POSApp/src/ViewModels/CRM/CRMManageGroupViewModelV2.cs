@@ -241,9 +241,9 @@ namespace POSApp.ViewModels.CRM
 
         private void OnEditGroup(object obj)
         {
-            // The values are trimmed only for this check; the untrimmed name and description are
-            // sent. A null name or description throws here rather than showing the error message.
-            if (!string.IsNullOrEmpty(this.GroupName.Trim()) && !string.IsNullOrEmpty(this.GroupDescription.Trim()))
+            // Whitespace counts as empty only for this check; the untrimmed name and description
+            // are sent. A null name or description shows the error message.
+            if (!string.IsNullOrWhiteSpace(this.GroupName) && !string.IsNullOrWhiteSpace(this.GroupDescription))
             {
                 this.ErrorMessage = string.Empty;
                 this.IsCreateGroupButtonEnable = false;
