@@ -324,10 +324,15 @@ namespace POSApp.ViewModels.CRM
                         };
 
                     // The handler is attached before the download starts so that completion is not
-                    // missed. It runs even when the download failed or was cancelled, because
-                    // e.Error is not checked.
+                    // missed. It runs even when the download failed or was cancelled, so
+                    // e.Error and e.Cancelled are checked first.
                     client.DownloadFileCompleted += (sender, e) =>
                     {
+                        if (e.Cancelled || e.Error != null)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "The export was cancelled.", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete");
                         try
                         {
