@@ -754,6 +754,10 @@ namespace POSApp.ViewModels.CRM
                 Selectedcustomer =
                            GroupMembers.Where(x => x.CustomerId == customer.ID).Select(s => s).FirstOrDefault();
                 GroupMembers.Remove(Selectedcustomer);
+                if (TempGroupMembers != null)
+                {
+                    TempGroupMembers.Remove(TempGroupMembers.Where(x => x.CustomerId == customer.ID).FirstOrDefault());
+                }
 
                 // Deletes by the membership ID carried on the customer row, not by the customer
                 // ID.
@@ -771,6 +775,7 @@ namespace POSApp.ViewModels.CRM
                         if (cgMem.Record != null)
                         {
                             GroupMembers = new ObservableCollection<CustomersGroupMember>(cgMem.Record.CustomersGroupMembers);
+                            TempGroupMembers = new ObservableCollection<CustomersGroupMember>(cgMem.Record.CustomersGroupMembers);
                         }
                         SelectedCustomers = new ObservableCollection<CustomersGroupMember>();
                         foreach (var item in GroupMembers)
