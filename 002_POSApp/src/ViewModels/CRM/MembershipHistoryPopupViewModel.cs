@@ -1011,10 +1011,10 @@ namespace POSApp.ViewModels.CRM
                                         LedgerMembershipHistoryList = new ObservableCollection<MembershipLedger>();
                                     }
 
-                                    // MembershipLedgers must be non-null here, because ToList on
-                                    // null throws inside the Dispatcher callback rather than the
-                                    // surrounding try.
-                                    Telerik.Windows.Controls.CollectionExtensions.AddRange(LedgerMembershipHistoryList, response.Record.MembershipLedgers.ToList());
+                                    // A missing MembershipLedgers list is treated as empty, because
+                                    // ToList on null would throw inside the Dispatcher callback
+                                    // rather than the surrounding try.
+                                    Telerik.Windows.Controls.CollectionExtensions.AddRange(LedgerMembershipHistoryList, response.Record.MembershipLedgers?.ToList() ?? new List<MembershipLedger>());
 
 
                                     // De-duplicates by Id after appending and keeps the first
