@@ -619,6 +619,11 @@ namespace POSApp.ViewModels.CRM
                     (object sender, System.ComponentModel.AsyncCompletedEventArgs e) =>
                     {
 
+                        if (e.Error != null)
+                        {
+                            System.Windows.MessageBox.Show(e.Error.Message, System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], System.Windows.MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         POSApp.Common.AlertManager.ShowAlert("Export complete");
                         try
                         {
@@ -689,6 +694,11 @@ namespace POSApp.ViewModels.CRM
                     (object sender, System.ComponentModel.AsyncCompletedEventArgs e) =>
                     {
 
+                        if (e.Error != null)
+                        {
+                            System.Windows.MessageBox.Show(e.Error.Message, System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"], System.Windows.MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         POSApp.Common.AlertManager.ShowAlert("Export complete");
                         try
                         {
