@@ -99,8 +99,9 @@ namespace POSApp.ViewModels.CRM
         {
             try
             {
-                // Subscribes on every load, including each page load, so repeated calls add the
-                // same handler again and a push is then handled once per subscription.
+                // Subscribes on every load, including each page load; the handler is removed first
+                // so a push is handled once.
+                PusherHandler.Instance.MessageReceived -= PusherHandler_OnMessagingCenterUpdate2;
                 PusherHandler.Instance.MessageReceived += PusherHandler_OnMessagingCenterUpdate2;
                 SpinnerVisibility = Visibility.Visible;
                 // Each request asks for 25 conversations.
