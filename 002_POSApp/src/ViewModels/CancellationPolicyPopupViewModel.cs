@@ -69,8 +69,8 @@ namespace POSApp.ViewModels
                     this.IsBusy = false;
                     return;
                 }
-                // Only a 200 reply is parsed; any other status leaves IsBusy unchanged and shows
-                // nothing.
+                // Only a 200 reply is parsed; any other status clears IsBusy and shows an error
+                // message.
                 if (dataResponse.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     UpdateClassTypeResponse post = JsonConvert.DeserializeObject<UpdateClassTypeResponse>(dataResponse.Content);
@@ -90,6 +90,12 @@ namespace POSApp.ViewModels
                         AlertManager.ShowAlert(post.Message,
                         header: null, duration: 2000);
                     }
+                    this.IsBusy = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert("Unable to save the cancellation policy.",
+                    header: null, duration: 2000);
                     this.IsBusy = false;
                 }
             });
