@@ -510,14 +510,16 @@ namespace POSApp.ViewModels
 
 
         /// <summary>
-        /// These two guards keep the page within 1..TotalPages. LoadData then appends the requested
-        /// page to the list already shown.
+        /// These two guards keep the page within 1..TotalPages. Next appends the requested page to
+        /// the list already shown; Previous shows the requested page on its own.
         /// </summary>
         public void PreviousPageCommandHandler()
         {
             if (CurrentPage > 1)
             {
                 CurrentPage = CurrentPage - 1;
+                ChangeLogs = null;
+                ShouldScrollToTop = true;
                 LoadData();
             }
         }
