@@ -276,12 +276,12 @@ namespace POSApp.ViewModels
                     CloverConnectPaymentResponse CCP_REPSONSE = new CloverConnectPaymentResponse
                     {
                         CloverConnectApprovalCode = CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction?.authCode ?? "N/A",
-                        CloverConnectRetref = CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction.referenceId ?? "N/A",
+                        CloverConnectRetref = CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction?.referenceId ?? "N/A",
                         CloverConnectJsonResponse = JsonConvert.SerializeObject(CloverConnectPaymentsResponse?.paymentResponse) ?? "N/A",
                         CloverConnectSTIN = "CloverConnectToken:" + CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction?.token,
                         CloverConnectToken = CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction?.token,
                         AmountPaid = Convert.ToDecimal(CloverConnectPaymentsResponse?.paymentResponse?.amount),
-                        CardType = CloverConnectPaymentHandler.GetCardBrand(CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction.cardType),
+                        CardType = CloverConnectPaymentHandler.GetCardBrand(CloverConnectPaymentsResponse?.paymentResponse?.payment?.cardTransaction?.cardType),
                         CardPresentType = cardPresentType,
                         tipAmount = tipamount
                     };
