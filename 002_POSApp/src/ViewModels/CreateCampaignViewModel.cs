@@ -79,9 +79,9 @@ namespace POSApp.ViewModels
             // depends on that view's export policy.
             CRMView view = (CRMView)ServiceLocator.GetInstance(typeof(CRMView));
             IRegion targetRegion = RegionManager.Regions[RegionEnums.LayOutRegion.ToString()];
-            // Removes views while iterating ActiveViews, a live view of the region; this relies on
-            // the region's collection tolerating removal during enumeration.
-            foreach (var v in targetRegion.ActiveViews)
+            // Removes views while iterating a snapshot of ActiveViews, a live view of the region,
+            // so removal does not disturb the enumeration.
+            foreach (var v in new List<object>(targetRegion.ActiveViews))
             {
                 RegionManager.Regions[RegionEnums.LayOutRegion.ToString()].Remove(v);
             }
