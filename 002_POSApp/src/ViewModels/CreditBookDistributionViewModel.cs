@@ -906,6 +906,8 @@ namespace POSApp.ViewModels
                                                 MessageBox.Show(" Voucher already Exist", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                                                 return;
                                             }
+
+                                            orderViewModel.CreditBookDistributionQuickPayment(this, customer, voucher, null, EventAggregator);
                                         }
                                     }
                                     else if (_response.Status == 0)
@@ -915,7 +917,7 @@ namespace POSApp.ViewModels
                                     }
                                     else
                                     {
-                                        // A new voucher with the specified number is created only
+                                        // A new voucher with the specified number is also created
                                         // when the lookup comes back with no records and a status
                                         // other than 0.
                                         orderViewModel.CreditBookDistributionQuickPayment(this, customer, voucher, null, EventAggregator);
