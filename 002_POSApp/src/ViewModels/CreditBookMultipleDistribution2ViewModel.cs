@@ -297,7 +297,7 @@ namespace POSApp.ViewModels
                     },
                     VoucherNumberType = SpecifyVoucherType.FirstOrDefault().SelectedVoucherNumberType,
                     ValidityStartDate = DateTime.Now.Date,
-                    VoucherDepartments = AssignedDepartments
+                    VoucherDepartments = (AssignedDepartments ?? new ObservableCollection<ManageDepartment>())
                     .Select(x =>
                         new VoucherDepartment()
                         {
@@ -837,7 +837,7 @@ namespace POSApp.ViewModels
                                                 var selExpMonth = selectedStrategy.ExpiresOnSpecificDateEachYearMonth.Value;
                                                 var selExpDay = selectedStrategy.ExpiresOnSpecificDateEachYearDay.Value;
                                                 var year = DateTime.Now.Year;
-                                                DateTime customDate = new DateTime(year, selExpMonth, selExpDay);
+                                                DateTime customDate = new DateTime(year, selExpMonth, Math.Min(selExpDay, DateTime.DaysInMonth(year, selExpMonth)));
 
                                                 // A yearly date of today or earlier moves to next
                                                 // year. For example, on 30 June a 30 June date
