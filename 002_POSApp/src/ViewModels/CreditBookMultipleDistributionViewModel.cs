@@ -384,7 +384,7 @@ namespace POSApp.ViewModels
                                        int? month = et.ExpiresOnSpecificDateEachYearMonth;
                                        int? day = et.ExpiresOnSpecificDateEachYearDay;
                                        int currentYear = DateTime.Now.Year;
-                                       DateTime date = new DateTime(currentYear, month.Value, day.Value);
+                                       DateTime date = new DateTime(currentYear, month.Value, Math.Min(day.Value, DateTime.DaysInMonth(currentYear, month.Value)));
                                        // The date that is due on or before today rolls to next
                                        // year. For month 3, day 31: on 10 May it becomes 31 March
                                        // next year, on 1 March it stays 31 March this year, and on
@@ -428,7 +428,7 @@ namespace POSApp.ViewModels
                 // Every row takes the expiry date and assigned departments as they are at this
                 // moment. Each row gets its own department list, so editing one row does not
                 // change the others. The number type defaults to the first entry, "Auto".
-                VouchersList.Add(new Voucher { SeqNo = i, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, VoucherType = "CreditBook", SelectedClubVoucherType = new ClubVoucherTypeValues { Id = 0, Name = "" }, VoucherNumberType = SpecifyVoucherType.FirstOrDefault().SelectedVoucherNumberType, ValidityStartDate = DateTime.Now.Date, ValidityEndDate = ExpiresOnSpecificDate, VoucherDepartments = AssignedDepartments.Select(x => new VoucherDepartment { DepartmentId = x.Id }).ToList() });
+                VouchersList.Add(new Voucher { SeqNo = i, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, VoucherType = "CreditBook", SelectedClubVoucherType = new ClubVoucherTypeValues { Id = 0, Name = "" }, VoucherNumberType = SpecifyVoucherType.FirstOrDefault().SelectedVoucherNumberType, ValidityStartDate = DateTime.Now.Date, ValidityEndDate = ExpiresOnSpecificDate, VoucherDepartments = (AssignedDepartments ?? new ObservableCollection<ManageDepartment>()).Select(x => new VoucherDepartment { DepartmentId = x.Id }).ToList() });
             }
             UpdateTotalAmount();
         }
