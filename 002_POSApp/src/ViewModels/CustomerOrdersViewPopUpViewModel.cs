@@ -345,6 +345,7 @@ namespace POSApp.ViewModels
                     // Unauthorized only shows a generic message.
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
+                        IsBusy = false;
                         LogoutonUnAuthorizedAccess();
                     }
                     else if (xx.StatusCode == HttpStatusCode.OK)
@@ -375,6 +376,7 @@ namespace POSApp.ViewModels
                     }
                     else
                     {
+                        IsBusy = false;
                         System.Windows.MessageBox.Show("Something went wrong");
                     }
                 }
@@ -408,6 +410,7 @@ namespace POSApp.ViewModels
                {
                    if (xx.StatusCode == HttpStatusCode.Unauthorized)
                    {
+                       IsBusy = false;
                        LogoutonUnAuthorizedAccess();
                    }
                    else if (xx.StatusCode == HttpStatusCode.OK)
@@ -435,6 +438,7 @@ namespace POSApp.ViewModels
                    }
                    else
                    {
+                       IsBusy = false;
                        System.Windows.MessageBox.Show("Something went wrong");
                    }
                }
@@ -559,9 +563,10 @@ namespace POSApp.ViewModels
             CurrentPage -= 1;
             if (string.IsNullOrEmpty(SearchText))
             {
-                // Loads with the stored ViewOption, so SetStartEndDates works out the range again
-                // from the current time before the request.
-                LoadCustomerOrders(ViewOption);
+                // ViewOptions.None reuses the StartDate and EndDate already set. The shown rows are
+                // dropped first so the loaded page replaces them instead of being appended.
+                CustomerOrders = null;
+                LoadCustomerOrders(ViewOptions.None);
             }
         }
 
@@ -584,6 +589,8 @@ namespace POSApp.ViewModels
         private void OnClearSearch()
         {
             // Goes back to the default week view; CurrentPage 1 makes the load replace the rows.
+            ViewOption = ViewOptions.WeekView;
+            IsDayViewSelected = IsMonthViewSelected = IsYearViewSelected = false;
             IsWeekViewSelected = true;
             SearchText = string.Empty;
             CurrentPage = 1;
@@ -611,6 +618,7 @@ namespace POSApp.ViewModels
                 {
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
+                        IsBusy = false;
                         LogoutonUnAuthorizedAccess();
                     }
                     else if (xx.StatusCode == HttpStatusCode.OK)
@@ -642,6 +650,7 @@ namespace POSApp.ViewModels
                     }
                     else
                     {
+                        IsBusy = false;
                         System.Windows.MessageBox.Show("Something went wrong");
                     }
                 }
