@@ -141,7 +141,7 @@ namespace POSApp.ViewModels
             IRegion targetRegion = RegionManager.Regions[RegionEnums.LayOutRegion.ToString()];
             // Every active view is removed from the layout region first, so only the new view
             // stays active there.
-            foreach (var v in targetRegion.ActiveViews)
+            foreach (var v in new List<object>(targetRegion.ActiveViews))
             {
                 RegionManager.Regions[RegionEnums.LayOutRegion.ToString()].Remove(v);
             }
