@@ -230,13 +230,20 @@ namespace POSApp.ViewModels.EventManager
                     client.Headers.Add(RestConfig.ApiKey, RestConfig.ApiKeyValue);
                     client.Headers.Add(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
                     client.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
-                    // This handler runs once the transfer ends. It opens the saved file with
-                    // whatever program the shell associates with .pdf.
+                    // This handler runs once the transfer ends. On success it opens the saved file
+                    // with whatever program the shell associates with .pdf.
                     client.DownloadFileCompleted += (sender, e) =>
                     {
                         IsBusy = false;
-                        AlertManager.ShowAlert("download complete");
-                        Process.Start(pathDownload);
+                        if (e.Error == null && !e.Cancelled)
+                        {
+                            AlertManager.ShowAlert("download complete");
+                            Process.Start(pathDownload);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
                         IsDownloadEnable = true;
                     };
                     client.DownloadFileAsync(new Uri(url), pathDownload);
@@ -743,8 +750,8 @@ namespace POSApp.ViewModels.EventManager
             if (ReservationResources == null)
                 ReservationResources = new ObservableCollection<ReservationResource>();
             
-            // Save stays disabled until a response arrives. On OK both branches re-enable it; on
-            // other statuses it stays disabled.
+            // Save stays disabled until a response arrives. On OK both branches re-enable it, as
+            // does any other status except Unauthorized.
             IsSaveEnable = false;
             // Property names here become the JSON keys of the update request. ReservationType and
             // ReservationResource are null when nothing is selected.
@@ -815,6 +822,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsSaveEnable = true;
                 }
             });
         }
