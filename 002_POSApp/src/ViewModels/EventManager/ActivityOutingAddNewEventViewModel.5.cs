@@ -93,7 +93,7 @@ namespace POSApp.ViewModels.EventManager
 
         public void OnTextMenuChanged()
         {
-            if (Quantity != 0)
+            if (Quantity.GetValueOrDefault() != 0)
             {
                 // This works the other way round from OnTextChanged: the unit price is derived
                 // from the total. For example, a total of 30 for 3 units gives 10. A quantity of 0
@@ -153,7 +153,7 @@ namespace POSApp.ViewModels.EventManager
                 POSApp.Models.MenuItem allMenuItems = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(menu =>
                 menu.SubCategory.SelectMany(subCategory => subCategory.MenuItems.Where(menuItem => menuItem.CourseFoodItemDetailID == SelectedMenuProduct.ID))).FirstOrDefault();
 
-                if (allMenuItems.ComboInventoryDetails != null && allMenuItems.ComboInventoryDetails.Count > 0)
+                if (allMenuItems?.ComboInventoryDetails != null && allMenuItems.ComboInventoryDetails.Count > 0)
                 {
                     foreach (ComboDetail comboInventoryDetail in allMenuItems.ComboInventoryDetails)
                     {
@@ -490,6 +490,8 @@ namespace POSApp.ViewModels.EventManager
                         for (int i = GolfleagueFeeTypesList.Count - 1; i >= TypeOfGolfers; i--)
                         {
                             GolfLeagueEditResponse.GolfleagueFeeType feeType = GolfleagueFeeTypesList[i];
+                            feetypeGolferFee = 0;
+                            feetypeTotalLeagueFee = 0;
                             if (feeType.PricePerGolfer != null)
                             {
                                 decimal? TotalWeeks = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek);
