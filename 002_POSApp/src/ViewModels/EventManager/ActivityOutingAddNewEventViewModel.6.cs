@@ -171,8 +171,8 @@ namespace POSApp.ViewModels.EventManager
 							{
 								// Copied into a new list before being handed on, so later changes
 								// to the response object do not change the list passed in.
-								var terminalLocationsList = new List<Data.DataModels.Settings.TerminalLocation>(
-									terminalResponse.Record.TerminalLocations);
+								var terminalLocationsList = terminalResponse.Record.TerminalLocations == null ? null
+									: new List<Data.DataModels.Settings.TerminalLocation>(terminalResponse.Record.TerminalLocations);
 								if (terminalLocationsList != null)
 								{
 									GetEventTrackingTerminalLocationList(terminalLocationsList);
@@ -321,6 +321,8 @@ namespace POSApp.ViewModels.EventManager
 					if (response.Status == 1)
 					{
 						AlertManager.ShowAlert(response.Message);
+						// The list is reloaded so the new row carries its saved Id.
+						Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(PopulateTerminalLocations));
 					}
 				}
 				else
