@@ -1234,8 +1234,8 @@ namespace POSApp.ViewModels.EventManager
                             }
                             IsSaveEnable = true;
                             // After a successful save the form is cleared for the next event, but
-                            // Refresh does not clear remarks, activities, gratuity, tax settings,
-                            // BEO, sequences, customer ids or resource selections, so those carry
+                            // Refresh does not clear activities, gratuity, tax settings,
+                            // BEO or resource selections, so those carry
                             // over into the next save.
                             Refresh();
                         }
@@ -1333,6 +1333,12 @@ namespace POSApp.ViewModels.EventManager
             DepositedAmount = null;
             BalanceAmount = null;
             AccountManager = String.Empty;
+            this.CustomerId1 = null;
+            this.CustomerId2 = null;
+            this.Sequence1 = null;
+            this.Sequence2 = null;
+            this.Remarks1 = null;
+            this.Remarks2 = null;
         }
         /// <summary>
         /// Always sends two customer entries, even when the second contact was never filled in or
