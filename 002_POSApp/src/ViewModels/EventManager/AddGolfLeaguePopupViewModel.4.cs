@@ -122,9 +122,10 @@ namespace POSApp.ViewModels.EventManager
                     for (int i = GolfleagueFeeTypesList.Count - 1; i >= TypeOfGolfers; i--)
                     {
                         var itemToDelete = GolfleagueFeeTypesList[i];
-                        // The two running values are declared outside the loop and are not reset
-                        // per row. A row with a null price or golfer count reuses the previous
-                        // row's figure and subtracts it again.
+                        // The two running values are reset per row, so a row with a null price or
+                        // golfer count does not reuse the previous row's figure.
+                        getPricePerGolfer = 0m;
+                        getTotalLeagueFee = 0m;
                         if (itemToDelete.PricePerGolfer != null)
                         {
                             // Season price per golfer is weeks times days per week times the
@@ -162,16 +163,15 @@ namespace POSApp.ViewModels.EventManager
             {
                 decimal? getPricePerGolfer = default;
                 decimal? getTotalLeagueFee = default;
-                // A row with a null price or golfer count gives a null product, and subtracting
-                // null sets TotalLeagueFee to null.
+                // A row with a null price or golfer count gives a null product, which is taken
+                // as zero.
                 getPricePerGolfer = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek) * item.PricePerGolfer;
 
                 getTotalLeagueFee = getPricePerGolfer * (decimal?)(item.TotalGolfers);
-                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - getTotalLeagueFee;
+                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - (getTotalLeagueFee ?? 0m);
             }
-            // Runs even when no matching row is found, and a null TotalGolfers makes
-            // GolfersPerWeek null.
-            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
+            // Runs even when no matching row is found; a null TotalGolfers is taken as zero.
+            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - (selectedobj.TotalGolfers ?? 0);
 
             selectedobj.Title = null;
             selectedobj.TotalGolfers = null;
@@ -300,9 +300,8 @@ namespace POSApp.ViewModels.EventManager
 
                         if (rawData.Record is object)
                         {
-                            // A null RackRates list gives null, and null != 0 is true, so the next
-                            // line would dereference null.
-                            if (rawData.Record.RackRates?.Count != 0)
+                            // A null RackRates list is skipped in the same way as an empty one.
+                            if (rawData.Record.RackRates != null && rawData.Record.RackRates.Count != 0)
                             {
                                 var filterdRate = rawData.Record.RackRates.AsEnumerable();
                                 // The display name is appended to in place, so running this twice
@@ -320,7 +319,7 @@ namespace POSApp.ViewModels.EventManager
                         if (rawData.Record is object)
                         {
                             // The same null case applies here as for RackRates.
-                            if (rawData.Record.ClassRules?.Count != 0)
+                            if (rawData.Record.ClassRules != null && rawData.Record.ClassRules.Count != 0)
                             {
                                 var filterdRate = rawData.Record.ClassRules.AsEnumerable();
                                 filterdRate.ToList().ForEach(item =>
