@@ -32,7 +32,7 @@ namespace POSApp.Converter
                       data.OrderMenuOptionDetail.Where(b => b.CourseFoodItemOptionCategoryId == null || b.CourseFoodItemOptionCategoryId == 0).Sum(a => a.UnitDiscount);
 
                     decimal? selectedOrderTotalPrice;
-                    selectedOrderTotalPrice = data.DiscountAmount + selectedMenuOptionTotalDiscount;
+                    selectedOrderTotalPrice = selectedMenuOptionTotalDiscount;
 
 
 
