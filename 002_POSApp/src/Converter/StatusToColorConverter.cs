@@ -108,17 +108,20 @@ namespace POSApp.Converter
                 var isNoShow = fromNow.CompareTo(tempDate) > 0;
 
                 // For a tee turn the time comes from the other slot of the same booking, built
-                // from its tee date plus StartTime; this needs that slot to exist and StartTime to
-                // parse, or it throws.
+                // from its tee date plus StartTime; slots with no bookings are skipped, and with
+                // no such slot the booking's own date is kept. StartTime must parse, or it throws.
                 if (appt.IsTeeTurn)
                 {
-                    var prevAppt = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == appt.TeeBookingId)
+                    var prevAppt = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == appt.TeeBookingId)
                         .FirstOrDefault(s => s.ID != appt.ID);
 
-                    currentDate = prevAppt.TeeBooking.FirstOrDefault().TeeDate.Date;
-                    tempDate = currentDate + DateTime.Parse(prevAppt.StartTime).TimeOfDay;
+                    if (prevAppt != null)
+                    {
+                        currentDate = prevAppt.TeeBooking.FirstOrDefault().TeeDate.Date;
+                        tempDate = currentDate + DateTime.Parse(prevAppt.StartTime).TimeOfDay;
 
-                    isNoShow = fromNow.CompareTo(tempDate) > 0;
+                        isNoShow = fromNow.CompareTo(tempDate) > 0;
+                    }
                 }
 
                 if (isNoShow)
