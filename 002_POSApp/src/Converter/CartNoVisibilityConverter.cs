@@ -15,7 +15,7 @@ namespace POSApp.Converter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // A null list is collapsed here, whereas CartColorConverter would throw on it.
+            // A null list is collapsed here, as CartColorConverter gives Transparent for it.
             if (value == null)
             {
                 return Visibility.Collapsed;
