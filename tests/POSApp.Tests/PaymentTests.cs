@@ -8,6 +8,7 @@ using POSApp.Common;
 using POSApp.Config;
 using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
+using POSApp.Data.DataModels.Spreedly;
 using POSApp.Data.Repository;
 using POSApp.DataAccessHelper;
 using POSApp.Handler;
@@ -54,12 +55,13 @@ namespace POSApp.Tests
         }
 
         [Fact]
-        public void AlwaysRoundUpAndDownGoToTheNextDenominationAndAnExactMidpointRoundsAwayFromZeroOrToTheEvenStep()
+        public void AlwaysRoundUpAndDownGoToTheNextDenominationAndAnExactMidpointRoundsAwayFromZeroOrToTheLowerStep()
         {
             CashRoundingResult up = CashRoundingHelper.Calculate(10.21m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "AlwaysRoundUp" });
             CashRoundingResult down = CashRoundingHelper.Calculate(10.24m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "AlwaysRoundDown" });
             CashRoundingResult midpointUp = CashRoundingHelper.Calculate(10.025m, Nickel);
             CashRoundingResult midpointDown = CashRoundingHelper.Calculate(10.025m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "RoundMidpointDown" });
+            CashRoundingResult midpointDownFromAnEvenStep = CashRoundingHelper.Calculate(10.075m, new CashRoundingRule { Denomination = 0.05m, RoundingRule = "RoundMidpointDown" });
 
             Assert.Equal(10.25m, up.RoundedTotal);
             Assert.Equal(0.04m, up.Adjustment);
@@ -67,6 +69,7 @@ namespace POSApp.Tests
             Assert.Equal(-0.04m, down.Adjustment);
             Assert.Equal(10.05m, midpointUp.RoundedTotal);
             Assert.Equal(10.00m, midpointDown.RoundedTotal);
+            Assert.Equal(10.05m, midpointDownFromAnEvenStep.RoundedTotal);
         }
 
         [Fact]
@@ -144,6 +147,20 @@ namespace POSApp.Tests
             Assert.Null(failed.paymentResponse);
             Assert.Equal("gateway unavailable", failed.errorResponse.errorMessage);
             Assert.Equal("gateway unavailable", failed.Message);
+        }
+
+        [Fact]
+        public void ACardTheGatewayFailsToStoreWithAServerErrorComesBackAsAnError()
+        {
+            using (var api = new LocalApi("{}", HttpStatusCode.InternalServerError))
+            {
+                SpreedlyErrorResponse error = LocalApi.Call<SpreedlyErrorResponse>(done =>
+                    new SpreedlyDataAccess().CreatePaymentMethod(new SpreedlyCreditRequestBody(), method => done(null), done));
+
+                Assert.Equal("/SpreedlyPaymentMethod", api.Path);
+                Assert.NotNull(error);
+                Assert.NotEmpty(error.errors);
+            }
         }
 
         [Fact]
