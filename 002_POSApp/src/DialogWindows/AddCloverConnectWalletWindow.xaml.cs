@@ -294,6 +294,10 @@ namespace POSApp.DialogWindows
             }
             catch (Exception ex)
             {
+                await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    MessageBox.Show(ex.Message);
+                }));
             }
             finally
             {
