@@ -41,6 +41,7 @@ namespace POSApp.DialogWindows
         private double nonSearchModeVerticalOffset;
         private int currentPage;
         private int totalPage;
+        private bool isLoadingPage;
 
         [Import]
         public IRegionManager RegionManager { get; set; }
@@ -244,6 +245,7 @@ namespace POSApp.DialogWindows
         {
 
             refreshLogo.Visibility = Visibility.Visible;
+            isLoadingPage = true;
             EventSerachRequestModel eventSearchRequest = new EventSerachRequestModel();
             eventSearchRequest.SearchTerm = searchTextBoxVar;
             eventSearchRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
@@ -258,6 +260,7 @@ namespace POSApp.DialogWindows
                 // stays visible.
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
+                    isLoadingPage = false;
                     this.LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -283,6 +286,7 @@ namespace POSApp.DialogWindows
                         // or empty page still advances the position.
                         currentPage = result.Page;
                         this.totalPage = result.TotalPages;
+                        isLoadingPage = false;
 
                         // The arrow buttons are checked as a disabled look at either end: Up stays
                         // checked on page 1, Down on the last page.
@@ -312,6 +316,7 @@ namespace POSApp.DialogWindows
                 else
                 {
                     // Any other status shows the message, and refreshLogo is left visible.
+                    isLoadingPage = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
@@ -357,9 +362,9 @@ namespace POSApp.DialogWindows
             ScrollViewer Scr = GetVisualChild<ScrollViewer>(radgridview);
             var fff = Scr.VerticalOffset;
             Double vOffset1 = Scr.ExtentHeight - Scr.ViewportHeight;
-            // A second bottom hit before the reply arrives sends the same page request again,
-            // because currentPage only moves on a response.
-            if (fff == vOffset1 && currentPage < totalPage)
+            // A second bottom hit before the reply arrives is ignored, because currentPage only
+            // moves on a response.
+            if (fff == vOffset1 && currentPage < totalPage && !isLoadingPage)
             {
                 Search();
             }
