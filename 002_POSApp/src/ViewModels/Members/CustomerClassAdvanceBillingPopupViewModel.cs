@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Windows;
@@ -591,53 +592,53 @@ namespace POSApp.ViewModels.Members
                 {
                     if (item.FromDate.Value.Month == 1 && textBox.Name == "JanuaryText")
                     {
-                        // Convert.ToDecimal uses the current culture, so text that does not parse
-                        // throws FormatException and leaves the rows unchanged.
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        // The text is read with the invariant culture, as the view writes it, so text
+                        // that does not parse throws FormatException and leaves the rows unchanged.
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 2 && textBox.Name == "FebruaryText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 3 && textBox.Name == "MarchText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 4 && textBox.Name == "AprilText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 5 && textBox.Name == "MayText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 6 && textBox.Name == "JuneText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 7 && textBox.Name == "JulyText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 8 && textBox.Name == "AugustText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 9 && textBox.Name == "SeptemberText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 10 && textBox.Name == "OctoberText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 11 && textBox.Name == "NovemberText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                     else if (item.FromDate.Value.Month == 12 && textBox.Name == "DecemberText")
                     {
-                        item.BilledAmount = Convert.ToDecimal(price);
+                        item.BilledAmount = Convert.ToDecimal(price, CultureInfo.InvariantCulture);
                     }
                 }
                 // Month fields and the total are rebuilt from the edited rows. Fields that were
