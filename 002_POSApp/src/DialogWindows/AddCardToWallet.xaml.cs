@@ -139,10 +139,11 @@ namespace POSApp.DialogWindows
         private void RadWatermarkTextBoxCCNumber_KeyDown(object sender, KeyEventArgs e)
         {       
             
-            // Once the box holds 19 characters, every further key is swallowed.
+            // Once the box holds 19 characters, every further key is swallowed except the
+            // editing and navigation keys.
             if(RadWatermarkTextBoxCCNumber.Text.Length == 19)
             {
-                e.Handled = true;
+                e.Handled = !isEditingKey(e.Key);
                 return;
             }
 
@@ -156,15 +157,22 @@ namespace POSApp.DialogWindows
         /// </summary>
         public void handleForNonNumericKey(KeyEventArgs e)
         {
-            //Only digit keys of the main keyboard and the numeric key pad pass
+            //Only digit keys of the main keyboard and the numeric key pad, and the editing and navigation keys, pass
             if ((
                  (e.Key >= Key.D0 && e.Key <= Key.D9) ||
-                 (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
+                 (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9) ||
+                 isEditingKey(e.Key)
                 ) == false
             )
             {
                 e.Handled = true;
             }
+        }
+
+        private static bool isEditingKey(Key key)
+        {
+            return key == Key.Back || key == Key.Delete || key == Key.Left || key == Key.Right ||
+                key == Key.Home || key == Key.End || key == Key.Tab;
         }
 
         private void RadWatermarkTextBoxCVV2_KeyDown(object sender, KeyEventArgs e)
