@@ -149,8 +149,17 @@ namespace POSApp.Views.CRM
 
         private async void getCustomersRequest(CourseCustomerRequestModel courseCustomerRequestModel)
         {
-            var response = await ClientPostRequest("Customers/CourseCutomers", courseCustomerRequestModel);
-            response.EnsureSuccessStatusCode();
+            HttpResponseMessage response;
+            try
+            {
+                response = await ClientPostRequest("Customers/CourseCutomers", courseCustomerRequestModel);
+                response.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                MessageBox.Show("Something went wrong");
+                return;
+            }
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsAsync<JContainer>();
