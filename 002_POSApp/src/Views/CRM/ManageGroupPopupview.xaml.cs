@@ -102,17 +102,27 @@ namespace POSApp.Views.CRM
         }
 
         /// <summary>
-        /// async void, so callers cannot await it and an exception from EnsureSuccessStatusCode is
-        /// not returned to them; ListRecord and the buttons change only after the response arrives.
+        /// async void, so callers cannot await it; a failed request or a non-success status is
+        /// caught and reported here. ListRecord and the buttons change only after the response
+        /// arrives.
         /// </summary>
         private async void getCustomersRequest(CourseCustomerRequestModel courseCustomerRequestModel)
         {
 
-            HttpResponseMessage response = await ClientPostRequest("Customers/CourseCutomers", courseCustomerRequestModel);
+            HttpResponseMessage response;
+            try
+            {
+                response = await ClientPostRequest("Customers/CourseCutomers", courseCustomerRequestModel);
 
-            // A non-success status throws here, so the IsSuccessStatusCode test below always holds
-            // when reached.
-            response.EnsureSuccessStatusCode();
+                // A non-success status throws here, so the IsSuccessStatusCode test below always holds
+                // when reached.
+                response.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                MessageBox.Show("Something went wrong");
+                return;
+            }
 
             if (response.IsSuccessStatusCode)
             {
