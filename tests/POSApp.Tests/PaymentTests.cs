@@ -199,6 +199,13 @@ namespace POSApp.Tests
         }
 
         [Fact]
+        public void TheCloverReadersVoucherNumberIsReadFromBothTracksOrFromTrackTwoAlone()
+        {
+            Assert.Equal("6035001234", CloverConnectPaymentHandler.GetVoucherNumber("%B6035001234^GIFT^4912?;6035001234=4912?"));
+            Assert.Equal("6035001234", CloverConnectPaymentHandler.GetVoucherNumber(";6035001234=4912?"));
+        }
+
+        [Fact]
         public void AnApprovalOnTheIPP320TerminalEndsTheCardSaleWithTheGatewaysReferences()
         {
             var answers = Terminal(FirstPayTerminalType.TerminaliPP320, TerminalApproval);
