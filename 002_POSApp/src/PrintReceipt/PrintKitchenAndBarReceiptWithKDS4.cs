@@ -125,6 +125,12 @@ namespace POSApp.PrintReceipt
                     // or only a blank one, stays null. The page handler never prints such an item.
                     orderDetails.printerIdentifier = null;
                     var menu = courseMenus.Where(a => a.SubCategory.Any(b => b.MenuItems.Any(c => orderDetails.CourseFoodItemDetailID == c.Id))).FirstOrDefault();
+                    // An item whose menu item is in none of the course menus keeps the null
+                    // printer, like an item with no printer.
+                    if (menu == null)
+                    {
+                        continue;
+                    }
                     // Single throws unless exactly one department matches the menu's department.
                     // The same rule applies at the next lookup, where exactly one sub-department
                     // must match the menu's category.
