@@ -317,7 +317,7 @@ namespace POSApp.ViewModels
             POSDataAccess.SendNotificationMail(new
             {
                 ClubID = ApplicationData.Instance.SelectedCourse.ID,
-                BookingDate = SelectedDate.ToString("yyyy/MM/dd"),
+                BookingDate = SelectedDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture),
 
                 Comment = AboutCourseHtml,
                 StartTime = StartTime,
