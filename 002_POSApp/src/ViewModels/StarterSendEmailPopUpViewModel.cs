@@ -350,7 +350,7 @@ namespace POSApp.ViewModels
             // optional time range. Null StartTime and EndTime mean the whole day ("All"); both set
             // mean the chosen range. The callback may run off the UI thread, so UI work is
             // marshalled through the dispatcher below.
-            POSDataAccess.SendNotificationMail(new { CourseId = ApplicationData.Instance.SelectedCourse.ID, SelectedDate = SelectedDate.ToString("yyyy/MM/dd"), Description = aboutCourseEmail, StartTime = StartTime, EndTime = EndTime,SubjectText= SubjectText }, x =>
+            POSDataAccess.SendNotificationMail(new { CourseId = ApplicationData.Instance.SelectedCourse.ID, SelectedDate = SelectedDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), Description = aboutCourseEmail, StartTime = StartTime, EndTime = EndTime,SubjectText= SubjectText }, x =>
              {
                  if (x.StatusCode == HttpStatusCode.Unauthorized)
                  {
