@@ -1113,15 +1113,15 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Loads the tee-time interval for the given day. The date is sent as yyyy/MM/dd using the
-        /// current culture's date separator.
+        /// Loads the tee-time interval for the given day. The date is sent as yyyy/MM/dd with "/"
+        /// as the separator whatever the machine culture.
         /// </summary>
         public async Task LoadIntervalsData(DateTime dateTime)
         {
             int courseId = ApplicationData.Instance.SelectedCourse.ID;
             RestClient restClient = new RestClient(RestConfig.EndPoint);
             RestRequest restRequest = new RestRequest(RestConfig.TeeTimeConfigration, Method.GET);
-            restRequest.AddParameter("date", dateTime.ToString("yyyy/MM/dd"));            
+            restRequest.AddParameter("date", dateTime.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));            
             restRequest.AddParameter("courseId", courseId);
             restRequest.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             restRequest.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
