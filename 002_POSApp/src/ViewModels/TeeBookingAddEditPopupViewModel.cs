@@ -301,9 +301,9 @@ namespace POSApp.ViewModels
             int courseId = ApplicationData.Instance.SelectedCourse.ID;
             RestClient client = new RestClient(RestConfig.EndPoint);
             RestRequest request = new RestRequest(RestConfig.TeeTimeConfigration, Method.GET);
-            // "yyyy/MM/dd" uses the current culture's date separator in place of '/', so the sent
-            // text follows the machine's regional settings.
-            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd"));
+            // The invariant culture keeps '/' as the date separator in "yyyy/MM/dd", so the sent
+            // text does not follow the machine's regional settings.
+            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
             request.AddParameter("courseId", courseId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
@@ -503,10 +503,10 @@ namespace POSApp.ViewModels
                     var startTimee = tee_itnvlist.FirstOrDefault().StartTime.Value;
                     var endTime = tee_itnvlist.FirstOrDefault().EndTime.Value;
                     var interval = new TimeSpan(0, tee_itnvlist.FirstOrDefault().Interval.Value, 0);
-                    // Only the Hours parts of the start and end times are used, so any minutes in
-                    // them are not counted. Example: start 06:00, end 18:00 and a 10 minute
-                    // interval give (18 - 6) * 60 / 10 = 72 slots.
-                    var count = (endTime.Hours - startTimee.Hours) * 60 / interval.Minutes;
+                    // The schedule length in minutes is divided by the interval in minutes.
+                    // Example: start 06:00, end 18:00 and a 10 minute interval give 720 / 10 = 72
+                    // slots.
+                    var count = (int)((endTime - startTimee).TotalMinutes / interval.TotalMinutes);
                     TeeScheduleSlotFromDate = new List<DateTime[]>();
                     var time = teeBookingdate.Date + startTimee;
                     // Each slot is a pair of [start, start + interval]. One slot's end is the next
