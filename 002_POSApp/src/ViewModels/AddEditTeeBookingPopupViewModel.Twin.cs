@@ -72,10 +72,9 @@ namespace POSApp.ViewModels
                 PlayTimeEnd = (TimeSpan)TeeTimeIntervals.FirstOrDefault().EndTime;
 
                 DateMonth = teeDate;
-                // The slot count uses only the whole hours of the start and end times and the
-                // minutes part of the interval. With 07:00–18:00 and a 10-minute interval,
-                // (18-7)*60/10 = 66 slots.
-                numberOfIntervals = ((PlayTimeEnd.Hours - PlayTimeStart.Hours)) * 60 / pickedTimeIntervals.Minutes;
+                // The slot count is the schedule length in minutes divided by the interval in
+                // minutes. With 07:00–18:00 and a 10-minute interval, 660/10 = 66 slots.
+                numberOfIntervals = (int)((PlayTimeEnd - PlayTimeStart).TotalMinutes / pickedTimeIntervals.TotalMinutes);
 
                 pickedTimeIntervals = new TimeSpan(0, (int)reserveTeeViewModelObj.TeeTimeInterval.Interval, 0);
                 SelectedDate = teeDate;
