@@ -32,9 +32,9 @@ namespace POSApp.ViewModels
             int courseId = ApplicationData.Instance.SelectedCourse.ID;
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.TeeTimeConfigration, Method.GET);
-            // In a custom .NET format string "/" is the culture's date separator, so the text sent
-            // depends on the current culture unless that culture uses "/".
-            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd"));
+            // The invariant culture keeps "/" as the date separator, so the text sent does not
+            // depend on the current culture.
+            request.AddParameter("date", dateTime.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
             request.AddParameter("courseId", courseId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
@@ -274,11 +274,10 @@ namespace POSApp.ViewModels
 
                     TimeSpan SelectedDateScheduleInterval = new TimeSpan(0, _FilteredWorkingHrs.FirstOrDefault().Interval.Value, 0);
 
-                    // Only the hour parts of start and end are used. For example, 06:30 to 18:00
-                    // at 10 minutes gives (18 - 6) * 60 / 10 = 72 slots, starting at 06:30.
-                    // Interval.Minutes is the minutes component, so an interval of 60 gives 0
-                    // here.
-                    int totalEventPerDay = (((selectedDateScheduleEndTime.Hours - (startTimefromTo.Value.Hours))) * 60) / SelectedDateScheduleInterval.Minutes;
+                    // The schedule length in minutes is divided by the interval in minutes. For
+                    // example, 06:30 to 18:00 at 10 minutes gives 690 / 10 = 69 slots, starting at
+                    // 06:30.
+                    int totalEventPerDay = (int)((selectedDateScheduleEndTime - startTimefromTo.Value).TotalMinutes / SelectedDateScheduleInterval.TotalMinutes);
 
                     TeeScheduleSlotFromDate = new List<DateTime[]>();
 
@@ -472,9 +471,9 @@ namespace POSApp.ViewModels
 
                 DateTime teeBookingdate = teeDate;
 
-                // The same hour-only count as in GetSlotListFromDate applies. For example, 07:00
-                // to 17:00 at 15 minutes gives 10 * 60 / 15 = 40 slots.
-                totalEventPerDay = (((selectedDateScheduleEndTime.Hours - (selectedDateScheduleStartTime.Hours))) * 60) / SelectedDateScheduleInterval.Minutes;
+                // The same count as in GetSlotListFromDate applies. For example, 07:00 to 17:00
+                // at 15 minutes gives 600 / 15 = 40 slots.
+                totalEventPerDay = (int)((selectedDateScheduleEndTime - selectedDateScheduleStartTime).TotalMinutes / SelectedDateScheduleInterval.TotalMinutes);
                 SelectedDateScheduleInterval = new TimeSpan(0, starterViewModelObj.TeeTimeInterval.Interval.Value, 0);
                 SelectedDate = teeDate;
                 starterViewModelObj.SelectedDate = teeBookingdate;
