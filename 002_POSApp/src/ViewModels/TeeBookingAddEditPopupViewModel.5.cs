@@ -378,9 +378,9 @@ namespace POSApp.ViewModels
                     CustomerId = (int)win.viewModel.CustomerId,
                     CourseMemberShip = win.viewModel.CourseMemberShip,
                 };
-                if (SelectedPlayer != null)
+                if (player != null)
                 {
-                    SelectedPlayer.SelectedCustomer = customer;
+                    player.SelectedCustomer = customer;
                 }
                 // The first row triggers a full player list refresh. Other rows are repriced
                 // synchronously, and this blocks the caller until GetCustomerPrice completes.
