@@ -180,11 +180,11 @@ namespace POSApp.ViewModels
                         cd.GolferID = 0;
                         cd.CustomerId = (int)addCustomer.viewModel.CustomerId;
                         cd.CourseMemberShip = addCustomer.viewModel.CourseMemberShip;
-                        if (SelectedPlayer != null)
+                        if (player != null)
                         {
-                            // The new customer is assigned to SelectedPlayer, while prices are
-                            // fetched for the player that was passed in.
-                            SelectedPlayer.SelectedCustomer = cd;
+                            // The new customer is assigned to the player that was passed in,
+                            // the one whose prices are fetched next.
+                            player.SelectedCustomer = cd;
                         }
                         await GetCustomerPrice(player, false, false);
                     }
