@@ -55,7 +55,8 @@ namespace POSApp.ViewModels
 
             var response = await client.ExecuteTaskAsync(request, cts.Token);
             var data = JsonConvert.DeserializeObject<GetTeeBookingPriceresponse>(response.Content);
-            if (data.Record != null)
+            IsBusy = false;
+            if (data?.Record != null)
             {
                 try
                 {
