@@ -677,13 +677,14 @@ namespace POSApp.ViewModels.Members
                         }
                     }
                     };
-                    // Runs even when the download fails or is cancelled; e.Error is not checked,
-                    // so the alert and Process.Start still happen.
+                    // Runs even when the download fails or is cancelled, so the saved file is
+                    // opened only when the download succeeded.
                     webClient.DownloadFileCompleted += (sender, e) =>
                     {
                         IsBusy = false;
                         AlertManager.ShowAlert("download complete");
-                        System.Diagnostics.Process.Start(pathDownload);
+                        if (e.Error == null && !e.Cancelled)
+                            System.Diagnostics.Process.Start(pathDownload);
                     };
                     webClient.DownloadFileAsync(new Uri(url), pathDownload);
                 }));
