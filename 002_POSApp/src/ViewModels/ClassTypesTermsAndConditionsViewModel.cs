@@ -87,8 +87,11 @@ namespace POSApp.ViewModels
                     {
                         AlertManager.ShowAlert(data.Message);
                     }
-                    // IsBusy is cleared only for OK and Unauthorized responses. Any other status
-                    // leaves it as it was.
+                    IsBusy = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert("Unable to save the terms and conditions.");
                     IsBusy = false;
                 }
             });
