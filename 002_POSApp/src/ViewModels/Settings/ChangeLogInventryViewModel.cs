@@ -388,13 +388,16 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// Moves one page back, but PopulateData appends rather than replaces for pages above 1.
+        /// Moves one page back. The shown list is dropped first, so the earlier page replaces it
+        /// instead of being appended.
         /// </summary>
         public void PreviousPageCommandHandler()
         {
             if (CurrentPage > 1)
             {
                 CurrentPage -= 1;
+                ChangeLogs = null;
+                ShouldScrollToTop = true;
                 LoadData();
             }
         }
