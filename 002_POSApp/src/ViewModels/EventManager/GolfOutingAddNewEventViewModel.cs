@@ -1724,13 +1724,20 @@ namespace POSApp.ViewModels.EventManager
                             client.Headers.Add(RestConfig.ApiKey, RestConfig.ApiKeyValue);
                             client.Headers.Add(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
                             client.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
-                            // This handler runs once the transfer ends. It opens the saved file with
-                            // whatever program the shell associates with .pdf.
+                            // This handler runs once the transfer ends. On success it opens the saved file
+                            // with whatever program the shell associates with .pdf.
                             client.DownloadFileCompleted += (sender, e) =>
                             {
                                 IsBusy = false;
-                                AlertManager.ShowAlert("download complete");
-                                Process.Start(pathDownload);
+                                if (e.Error == null && !e.Cancelled)
+                                {
+                                    AlertManager.ShowAlert("download complete");
+                                    Process.Start(pathDownload);
+                                }
+                                else
+                                {
+                                    MessageBox.Show("Something went wrong");
+                                }
                                 IsDownloadEnable = true;
                             };
                             client.DownloadFileAsync(new Uri(url), pathDownload);
