@@ -100,11 +100,11 @@ namespace POSApp.ViewModels.EventManager
 
         public void OnTextMenuChanged()
         {
-            if (Quantity != 0)
+            if ((Quantity ?? 0) != 0)
             {
                 // Works the unit price back from the total. A total of 100 for 4 items gives 25.
-                // The zero check keeps the division from failing, but a null Quantity passes that
-                // check and then divides by zero.
+                // The zero check, which counts a null Quantity as 0, keeps the division from
+                // failing.
                 SellingPrice = (TotalCost ?? 0) / (Quantity ?? 0);
             }
             else
@@ -485,27 +485,24 @@ namespace POSApp.ViewModels.EventManager
                     for (int i = GolfleagueFeeTypesList.Count - 1; i >= TypeOfGolfers; i--)
                     {
                         var obj = GolfleagueFeeTypesList[i];
+                        feeType = 0;
+                        removeAmount = 0;
 
                         if (obj.PricePerGolfer != null)
                         {
                             // The fee for one golfer over the whole league is weeks times days per
                             // week times the price per golfer. With 10 weeks, 1 day a week and a
-                            // price of 25, that is 250. feeType keeps its last value when
-                            // PricePerGolfer is null, so an entry with no price reuses the fee
-                            // worked out for the entry handled before it.
+                            // price of 25, that is 250.
                             feeType = (GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek) * obj.PricePerGolfer;
                         }
                         if (obj.TotalGolfers != null)
                         {
                             // The amount taken off the league total is that fee times the entry's
                             // golfer count. With a fee of 250 and 4 golfers, 1000 is removed.
-                            // removeAmount also carries over between entries when TotalGolfers is
-                            // null.
                             removeAmount = feeType * (decimal)(obj.TotalGolfers);
                         }
-                        // This runs for every removed entry, even one with no price or golfer
-                        // count, so the carried-over amount is taken off again. If TotalLeagueFee
-                        // is null the result stays null.
+                        // This runs for every removed entry; one with no price or golfer count
+                        // takes off 0. If TotalLeagueFee is null the result stays null.
                         GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - removeAmount;
                         if (obj.TotalGolfers != null)
                         {
