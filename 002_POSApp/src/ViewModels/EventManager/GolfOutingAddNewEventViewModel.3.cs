@@ -173,7 +173,7 @@ namespace POSApp.ViewModels.EventManager
                 decimal? subTotalMenuTax = 0;
                 // A combo's tax comes from its parts, and the product's own tax group is then
                 // ignored.
-                if (selectedMenu.ComboInventoryDetails != null && selectedMenu.ComboInventoryDetails.Count > 0)
+                if (selectedMenu?.ComboInventoryDetails != null && selectedMenu.ComboInventoryDetails.Count > 0)
                 {
                     foreach (var comboItem in selectedMenu.ComboInventoryDetails)
                     {
@@ -547,6 +547,8 @@ namespace POSApp.ViewModels.EventManager
                         {
 
                             var item = GolfleagueFeeTypesList[i];
+                            temp = 0;
+                            temp1 = 0;
 
                             if (item.PricePerGolfer != null)
                             {
@@ -566,8 +568,7 @@ namespace POSApp.ViewModels.EventManager
                             }
 
                             // The league total is reduced by temp1 whether or not this row set a
-                            // price or a golfer count, so temp1 keeps the value set by an earlier
-                            // row.
+                            // price or a golfer count; temp1 is 0 for a row without them.
                             GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - temp1;
 
                             if (item.TotalGolfers != null)
