@@ -307,7 +307,8 @@ namespace POSApp.ViewModels.EventManager
                         // follow-up step adds rows to the bound TerminalLocations.
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            var terminalLocationsList = new List<TerminalLocation>(terminalResponse.Record.TerminalLocations);
+                            var terminalLocationsList = terminalResponse.Record.TerminalLocations == null ? null
+                                : new List<TerminalLocation>(terminalResponse.Record.TerminalLocations);
                             if (terminalLocationsList != null)
                             {
                                 GetEventTrackingTerminalLocationList(terminalLocationsList);
@@ -400,8 +401,8 @@ namespace POSApp.ViewModels.EventManager
         void OnAddEventTrackingTerminalLocation(EventTrackingTerminalLocation eventTrackingTerminalLocationData)
         {
             IsBusy = true;
-            // The new tracking row is posted without an Id. The Id returned by the server is not
-            // written back to this object here.
+            // The new tracking row is posted without an Id. After a successful add the list is
+            // reloaded, so the row carries its saved Id.
             POSDataAccess.AddEventTrackingTerminalLocation(eventTrackingTerminalLocationData, xx =>
             {
                 IsBusy = false;
@@ -415,6 +416,7 @@ namespace POSApp.ViewModels.EventManager
                     if (response.Status == 1)
                     {
                         AlertManager.ShowAlert(response.Message, null, 2000);
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(PopulateTerminalLocations));
                     }
                 }
                 else
