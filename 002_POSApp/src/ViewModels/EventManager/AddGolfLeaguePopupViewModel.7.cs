@@ -141,7 +141,8 @@ namespace POSApp.ViewModels.EventManager
                     {
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            List<TerminalLocation> terminalLocations = new List<TerminalLocation>(terminalResponse.Record.TerminalLocations);
+                            List<TerminalLocation> terminalLocations = terminalResponse.Record.TerminalLocations == null ? null
+                                : new List<TerminalLocation>(terminalResponse.Record.TerminalLocations);
                             if (terminalLocations != null)
                             {
                                 GetEventTrackingTerminalLocationList(terminalLocations);
@@ -270,6 +271,8 @@ namespace POSApp.ViewModels.EventManager
                     if (resp.Status == 1)
                     {
                         AlertManager.ShowAlert(resp.Message);
+                        // The list is reloaded so the new row carries its saved Id.
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(PopulateTerminalLocations));
                     }
                 }
                 else
