@@ -487,16 +487,15 @@ namespace POSApp.ViewModels.EventManager
             {
                 decimal? getPricePerGolfer = default;
                 decimal? getTotalLeagueFee = default;
-                // A row with a null price or golfer count gives a null product, and subtracting
-                // null sets TotalLeagueFee to null.
+                // A row with a null price or golfer count gives a null product, which is taken
+                // as zero.
                 getPricePerGolfer = (vm.GolfLeagueGolfer.NumberOfWeeks * vm.GolfLeagueGolfer.DaysPerWeek) * item.PricePerGolfer;
 
                 getTotalLeagueFee = getPricePerGolfer * (decimal?)(item.TotalGolfers);
-                vm.GolfLeagueGolfer.TotalLeagueFee = vm.GolfLeagueGolfer.TotalLeagueFee - getTotalLeagueFee;
+                vm.GolfLeagueGolfer.TotalLeagueFee = vm.GolfLeagueGolfer.TotalLeagueFee - (getTotalLeagueFee ?? 0m);
             }
-            // Runs even when no matching row is found, and a null TotalGolfers makes
-            // GolfersPerWeek null.
-            vm.GolfLeagueGolfer.GolfersPerWeek = vm.GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
+            // Runs even when no matching row is found; a null TotalGolfers is taken as zero.
+            vm.GolfLeagueGolfer.GolfersPerWeek = vm.GolfLeagueGolfer.GolfersPerWeek - (selectedobj.TotalGolfers ?? 0);
 
             selectedobj.Title = null;
             selectedobj.TotalGolfers = null;
