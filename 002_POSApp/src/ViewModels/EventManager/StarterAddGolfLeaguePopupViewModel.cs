@@ -2590,6 +2590,8 @@ namespace POSApp.ViewModels.EventManager
                     for (int i = GolfleagueFeeTypesList.Count - 1; i >= TypeOfGolfers; i--)
                     {
                         GolfleagueFeeType golfleagueFeeType = GolfleagueFeeTypesList[i];
+                        feeTypeTotal = 0;
+                        totalQuantity = 0;
                         if (golfleagueFeeType.PricePerGolfer != null)
                         {
                             // A row's fee is weeks × days per week × price per golfer × golfers.
@@ -2629,11 +2631,11 @@ namespace POSApp.ViewModels.EventManager
                 feeTotal = GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek;
                 amount = feeTotal * feeType.PricePerGolfer;
                 amount = amount * feeType.TotalGolfers;
-                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - amount;
+                GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - (amount ?? 0);
             }
 
             // GolfersPerWeek is reduced before the row's TotalGolfers is set to null below.
-            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - selectedobj.TotalGolfers;
+            GolfLeagueGolfer.GolfersPerWeek = GolfLeagueGolfer.GolfersPerWeek - (selectedobj.TotalGolfers ?? 0);
 
             selectedobj.Title = null;
             selectedobj.TotalGolfers = null;
