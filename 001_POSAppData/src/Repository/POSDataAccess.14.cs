@@ -93,7 +93,7 @@ namespace POSApp.Data.Repository
             // The query string starts with "?&". That puts an empty key in front of eventId, and
             // the rest of the keys follow in order.
             var request = new RestRequest(Config.RestConfig.EventOnlineRegistrationImage
-                + "?&eventId=" + eventId + "&attachmentType=" + attachmentType + "&extension=" + extension + "&fileName=" + fileName,
+                + "?&eventId=" + eventId + "&attachmentType=" + Uri.EscapeDataString(attachmentType ?? "") + "&extension=" + Uri.EscapeDataString(extension ?? "") + "&fileName=" + Uri.EscapeDataString(fileName ?? ""),
                Method.POST);
 
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
