@@ -487,7 +487,7 @@ namespace POSApp.Data.DataModels.Settings
         }
         public long? CourseFoodItemId
         {
-            get { return this.GetPropertyValue<long>("CourseFoodItemId"); }
+            get { return this.GetPropertyValue<long?>("CourseFoodItemId"); }
             set { this.SetPropertyValue<long?>(value, "CourseFoodItemId"); }
         }
 
