@@ -156,5 +156,13 @@ namespace POSApp.Tests
             golfer.IsThirdPriceBandChecked = false;
             Assert.False(golfer.IsFirstPriceBandChecked || golfer.IsSecondPriceBandChecked || golfer.IsThirdPriceBandChecked || golfer.IsFourthPriceBandChecked);
         }
+
+        [Fact]
+        public void ACustomersPriceForAnItemWithoutPricingRulesIsTheItemsAmount()
+        {
+            var item = new POSApp.Models.MenuItem { Amount = 9.50m, InventoryType = "INVENTORY" };
+
+            Assert.Equal(9.50m, item.GetCurrentAmountForCustomer(new List<MultipleInventoryPricingSchedule>()));
+        }
     }
 }
