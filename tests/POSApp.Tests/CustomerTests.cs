@@ -248,5 +248,20 @@ namespace POSApp.Tests
                 Assert.Equal("Group already added", answer.Message);
             }
         }
+
+        [Fact]
+        public void ACustomerAttachmentIsUploadedUnderItsWholeFileName()
+        {
+            using (var api = new LocalApi("{\"Status\":1}"))
+            {
+                LocalApi.Call<IRestResponse>(done => POSDataAccess.AddCustomerAttachment(7, 42, "GF_Customer", new byte[] { 1, 2, 3 }, ".pdf", "R&D plan #2.pdf", done));
+
+                Assert.Equal("POST", api.Method);
+                Assert.Equal("/" + RestConfig.CustomerAttachment, api.Path);
+                Assert.Equal("42", api.Query["CustomerId"]);
+                Assert.Equal(".pdf", api.Query["extension"]);
+                Assert.Equal("R&D plan #2.pdf", api.Query["fileName"]);
+            }
+        }
     }
 }
