@@ -315,14 +315,21 @@ namespace POSApp.ViewModels.EventManager
                     // The API key, user token and POS version are sent as headers on this raw
                     // WebClient call, just as the REST client requests send them.
                     WebClient webClient = new WebClient { Headers = { { RestConfig.ApiKey, RestConfig.ApiKeyValue }, { RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue }, { RestConfig.POSVersionKey, RestConfig.POSVersionValue } } };
-                    // The handler runs whether the download succeeded, failed or was cancelled. It
-                    // always announces completion and opens the file path, then turns Download
-                    // back on.
+                    // The handler runs whether the download succeeded, failed or was cancelled. On
+                    // success it announces completion and opens the file path; either way it turns
+                    // Download back on.
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler((object sender, AsyncCompletedEventArgs e) =>
                     {
                         IsBusy = false;
-                        AlertManager.ShowAlert("download complete", null, 2000);
-                        System.Diagnostics.Process.Start(pathDownload);
+                        if (e.Error == null && !e.Cancelled)
+                        {
+                            AlertManager.ShowAlert("download complete", null, 2000);
+                            System.Diagnostics.Process.Start(pathDownload);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
 
                         IsDownloadEnable = true;
                         return;
