@@ -645,13 +645,20 @@ namespace POSApp.ViewModels.EventManager
                             webClient.Headers.Add(RestConfig.ApiKey, RestConfig.ApiKeyValue);
                             webClient.Headers.Add(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
                             webClient.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
-                            // The handler clears the busy flag, alerts the user and opens the
-                            // saved PDF with the system's default handler for that file type.
+                            // The handler clears the busy flag and, on success, alerts the user and
+                            // opens the saved PDF with the system's default handler for that file type.
                             webClient.DownloadFileCompleted += new AsyncCompletedEventHandler((object sender, AsyncCompletedEventArgs e) =>
                             {
                                 IsBusy = false;
-                                AlertManager.ShowAlert("download complete");
-                                System.Diagnostics.Process.Start(pathDownload);
+                                if (e.Error == null && !e.Cancelled)
+                                {
+                                    AlertManager.ShowAlert("download complete");
+                                    System.Diagnostics.Process.Start(pathDownload);
+                                }
+                                else
+                                {
+                                    MessageBox.Show("Something went wrong");
+                                }
                                 IsDownloadEnable = true;
                             });
 
