@@ -40,7 +40,7 @@ namespace POSApp.ViewModels.EventManager
 
                 // A combo item is taxed from the tax groups of its components, not from the group
                 // of the selected product.
-                if (FoodItem.ComboInventoryDetails != null && FoodItem.ComboInventoryDetails.Count > 0)
+                if (FoodItem?.ComboInventoryDetails != null && FoodItem.ComboInventoryDetails.Count > 0)
                 {
                     foreach (var item in FoodItem.ComboInventoryDetails)
                     {
