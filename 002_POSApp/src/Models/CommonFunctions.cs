@@ -105,7 +105,7 @@ namespace POSApp.Models
                 }
 
                 // The list is copied first, then the match is removed from the original list.
-                var teeslot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.ToList().Where(slot => slot.IsVirtual && slot.TeeBooking.FirstOrDefault().Id == teeBookingRepetitionId).FirstOrDefault();
+                var teeslot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.ToList().Where(slot => slot.IsVirtual && slot.TeeBooking.FirstOrDefault()?.Id == teeBookingRepetitionId).FirstOrDefault();
                 if (teeslot != null)
                 {
 
