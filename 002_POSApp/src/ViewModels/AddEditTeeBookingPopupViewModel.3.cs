@@ -49,9 +49,8 @@ namespace POSApp.ViewModels
             SelectedLotteryEarliestStartingTime = SelectedDate.Date.Add(SelectedDateScheduleStartTime).ToString("HH:mm", CultureInfo.InvariantCulture);
             SelectedLotteryLatestStartingTime = StartTime;
             // Every slot on the date that belongs to this booking, matched through the first
-            // TeeBooking of each slot. A slot with an empty TeeBooking list throws inside the
-            // predicate.
-            TeeBookingSlotsforTeeTurnExistingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId).ToList();
+            // TeeBooking of each slot. A slot with an empty TeeBooking list is skipped.
+            TeeBookingSlotsforTeeTurnExistingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
             
             //Bug fix 1.7689
             SelectedTeeBookingSlotsforTeeTurn = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
@@ -61,7 +60,7 @@ namespace POSApp.ViewModels
             SelectedTeeTurnSlot = TeeBookingSlotsforTeeTurnExistingList.FirstOrDefault(s => s.ID != reserveTeeViewModelObj.SelectedAppointment.ID);
             //End of Bug fix 1.7689
 
-            ExistingTeeBookingSlotsList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId).ToList();
+            ExistingTeeBookingSlotsList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
             SelectedTeeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.FirstOrDefault(x => x.ID == reserveTeeViewModelObj.SelectedAppointment.ID);
             // Only "18" and "9" set the holes. Any other value leaves both options as they were
             // and skips the price refresh in HolesChecked.
