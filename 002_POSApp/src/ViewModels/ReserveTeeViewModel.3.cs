@@ -131,7 +131,7 @@ namespace POSApp.ViewModels
                     // with the latest start first. A booking split across the two nines shows up
                     // here as more than one slot.
                     var TeeBookings = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.
-                        Where(x => x.TeeBooking.FirstOrDefault().Id == item.TeeBooking[0].Id).
+                        Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id).
                         OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
 
                     // Once sorted by descending start, the first and last entries share a time of
