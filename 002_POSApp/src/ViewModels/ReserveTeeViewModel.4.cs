@@ -140,7 +140,7 @@ namespace POSApp.ViewModels
                     // start time descending puts the latest leg, the turn, first. For example,
                     // legs at 07:30 and 09:45 sort as 09:45, 07:30.
                     List<TeeBookingSlot> _teeTurns = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                     .Where(x => x.TeeBooking.FirstOrDefault().Id == item.TeeBooking[0].Id)
+                     .Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id)
                      .OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                     // When every leg has the same start time, the time sort cannot decide, so the
                     // highest slot ID is taken as the turn leg instead.
