@@ -39,7 +39,7 @@ namespace POSApp.ViewModels
                     // read without a null check, so a booking missing from the day's response
                     // throws and is swallowed below.
                     var bookingSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                                        .Where(x => x.TeeBooking.FirstOrDefault().Id == bookingData.Id)
+                                        .Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingData.Id)
                                       .OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay)
                                       .FirstOrDefault();
                     var notes = "Information" + "\n";
@@ -122,7 +122,7 @@ namespace POSApp.ViewModels
                     // latest start time first, so the first entry is the later tee and the last is
                     // the earlier one.
                     var teeturninfo = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                                        .Where(x => x.TeeBooking.FirstOrDefault().Id == bookingSlot.TeeBooking[0].Id)
+                                        .Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingSlot.TeeBooking[0].Id)
                                         .OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                     DateTime startDateTime = Convert.ToDateTime(teeturninfo.FirstOrDefault().StartTime);
                     TimeSpan startTimeOfDay = startDateTime.TimeOfDay;
@@ -258,12 +258,12 @@ namespace POSApp.ViewModels
             // All slots of the booking being edited; the other slot besides the selected one
             // becomes the turn-time slot.
             this.TeeBookingSlotsforTeeTurnExistingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                                        .Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId).ToList();
+                                        .Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
             SelectedTeeBookingSlotsforTeeTurn = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
                                         .Where(x => x.ID == starterViewModelObj.SelectedAppointment.ID).FirstOrDefault();
             SelectedTeeTurnSlot = TeeBookingSlotsforTeeTurnExistingList.Where(s => s.ID != starterViewModelObj.SelectedAppointment.ID).FirstOrDefault();
             ExistingTeeBookingSlotsList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                                                                    .Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId).ToList();
+                                                                    .Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
             SelectedTeeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
                                         .Where(x => x.ID == starterViewModelObj.SelectedAppointment.ID).FirstOrDefault();
             // Only "18" and "9" set a hole choice; any other value leaves both unchecked.
