@@ -336,7 +336,7 @@ namespace POSApp.ViewModels
                     starterTeeBooking.IsVirtual = item.IsVirtual;
 
                     //Tee Turn
-                    var teeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == item.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                    var teeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
 
                     // When every slot starts at the same time of day the time sort cannot pick the
                     // turn leg, so the higher slot ID is taken as the later one instead.
