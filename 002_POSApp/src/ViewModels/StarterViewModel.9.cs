@@ -104,7 +104,7 @@ namespace POSApp.ViewModels
                     // one; more than one means the booking is split into turns. Sorted latest
                     // start first, so the first entry is the later turn and the last is the
                     // earlier one.
-                    List<TeeBookingSlot> turnTeeBookingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == item.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                    List<TeeBookingSlot> turnTeeBookingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                     // When all turns share one start time the time sort cannot tell them apart, so
                     // the higher slot ID is treated as the later turn instead.
                     if (Convert.ToDateTime(turnTeeBookingList.FirstOrDefault().StartTime).TimeOfDay == Convert.ToDateTime(turnTeeBookingList.LastOrDefault().StartTime).TimeOfDay) {
