@@ -135,7 +135,7 @@ namespace POSApp.ViewModels
                     // summary model.
                     TeeBooking bookingData = reservedTeeBooking as TeeBooking;
                     // Getting one slot for quick model initialization
-                    TeeBookingSlot teeBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == bookingData.Id)?.OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).FirstOrDefault();
+                    TeeBookingSlot teeBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingData.Id)?.OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).FirstOrDefault();
 
                     string subjectArrow = "Information" + "\n";
                     customAppt model = new customAppt();
@@ -199,7 +199,7 @@ namespace POSApp.ViewModels
                     }
                     model.TeeBookingRepetitionRule = teeBooking.TeeBookingRepetitionRule;
                     model.IsVirtual = teeBooking.IsVirtual;
-                    var teeslots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == teeBooking.TeeBooking[0].Id)?.OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                    var teeslots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == teeBooking.TeeBooking[0].Id)?.OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                     // After the descending sort, if the first and last slots start at the same
                     // time of day, the slots are ordered by descending ID instead. The first entry
                     // is then either the latest slot or the one with the highest ID.
