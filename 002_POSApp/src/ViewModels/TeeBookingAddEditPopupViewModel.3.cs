@@ -57,10 +57,9 @@ namespace POSApp.ViewModels
             // the booking's own start time.
             SelectedLotteryEarliestStartingTime = SelectedDate.Date.Add(SelectedDateScheduleStartTime).ToString("HH:mm", CultureInfo.InvariantCulture);
             SelectedLotteryLatestStartingTime = StartTime;
-            // Every slot on the date must hold at least one nested TeeBooking, because
-            // FirstOrDefault().Id is read on each one and an empty list throws here.
+            // A slot on the date without a nested TeeBooking is skipped.
             TeeBookingSlotsforTeeTurnExistingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                   .Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId)
+                   .Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId)
                    .ToList();
 
             SelectedTeeBookingSlotsforTeeTurn = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
@@ -72,7 +71,7 @@ namespace POSApp.ViewModels
 
 
             ExistingTeeBookingSlotsList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                  .Where(x => x.TeeBooking.FirstOrDefault().Id == EditObj.TeeBookingId)
+                  .Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId)
                   .ToList();
 
             SelectedTeeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
