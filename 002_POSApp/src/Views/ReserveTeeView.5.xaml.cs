@@ -164,9 +164,9 @@ namespace POSApp.Views
                         customAppt front = vm.Appointments.Where(a => a.ID == FrontAppId).FirstOrDefault();
                         vm.SelectedAppointment = front;
                         // This collects every slot of the same tee booking for the day, ordered by
-                        // start time of day. The earliest slot is the booking's starting leg. Each
-                        // slot must have at least one TeeBooking entry, or the filter throws.
-                        var existSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == vm.SelectedAppointment.TeeBookingId).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                        // start time of day. The earliest slot is the booking's starting leg. A
+                        // slot without a TeeBooking entry is skipped.
+                        var existSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == vm.SelectedAppointment.TeeBookingId).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                         // A tee-turn slot is the second leg of a booking. The booking is
                         // re-selected from its earliest slot, so the editor opens at the leg where
                         // play starts, which may be in another hole group's list.
@@ -302,7 +302,7 @@ namespace POSApp.Views
                         vm.SelectedAppointment = middle;
                         // The booking's slots are ordered by time of day. The first one is the leg
                         // where play starts, used for tee-turn redirection.
-                        var existSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == vm.SelectedAppointment.TeeBookingId).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                        var existSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == vm.SelectedAppointment.TeeBookingId).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                         if (middle.IsTeeTurn == true)
                         {
                             if (existSlot.FirstOrDefault().HoleGroup.ToLower() == "back")
@@ -430,7 +430,7 @@ namespace POSApp.Views
                         vm.SelectedAppointment = back;
                         // Each slot's StartTime must parse with Convert.ToDateTime under the
                         // current culture, or the ordering throws.
-                        var existSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault().Id == vm.SelectedAppointment.TeeBookingId).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                        var existSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == vm.SelectedAppointment.TeeBookingId).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                         if (back.IsTeeTurn == true)
                         {
                             if (existSlot.FirstOrDefault().HoleGroup.ToLower() == "back")
