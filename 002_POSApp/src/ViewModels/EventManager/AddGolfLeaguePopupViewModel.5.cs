@@ -385,14 +385,12 @@ namespace POSApp.ViewModels.EventManager
                     }
                 }
 
-                // This update sends SelectedDepartmentInstruction rather than the typed
-                // DepartmentName, so the department saved is whatever is selected in the list, not
-                // the trimmed text entered.
+                // This update sends the typed DepartmentName, trimmed, as the department saved.
                 POSDataAccess.AddGetGolfLeagueInstructionData(new
                 {
                     Id = InstructionId,
                     eventId = Eventobj.ID,
-                    department = SelectedDepartmentInstruction,
+                    department = DepartmentName.Trim(),
                     instructions = Instruction.Trim()
                 }, delegate (IRestResponse xx)
                 {
@@ -402,6 +400,7 @@ namespace POSApp.ViewModels.EventManager
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         LogoutonUnAuthorizedAccess();
+                        IsSaveEnable = true;
                     }
                     else
                     {
@@ -420,6 +419,7 @@ namespace POSApp.ViewModels.EventManager
                             _ = MessageBox.Show("Something went wrong");
                         }
 
+                        IsSaveEnable = true;
                         InstructionListPopulate();
                         Reset();
                     }
