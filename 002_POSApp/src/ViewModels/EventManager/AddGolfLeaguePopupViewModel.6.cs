@@ -701,14 +701,18 @@ namespace POSApp.ViewModels.EventManager
                             }
 
                             //Now newFilePath contains the new path name
-                            Client.DownloadFileAsync(Download, newFilePath);
-
-                            IsBusy = false;
-
-                            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                            Client.DownloadFileCompleted += (s, e) =>
                             {
-                                AlertManager.ShowAlert("File Downloaded Successfully ...!");
-                            }));
+                                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                                {
+                                    IsBusy = false;
+                                    if (e.Error != null)
+                                        MessageBox.Show(e.Error.Message);
+                                    else if (!e.Cancelled)
+                                        AlertManager.ShowAlert("File Downloaded Successfully ...!");
+                                }));
+                            };
+                            Client.DownloadFileAsync(Download, newFilePath);
 
                         }
                         catch (Exception msg)
