@@ -319,6 +319,7 @@ namespace POSApp.ViewModels.EventManager
                 if (yy.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     this.LogoutonUnAuthorizedAccess();
+                    IsBusy = false;
                     return;
                 }
                 if (yy.StatusCode == System.Net.HttpStatusCode.OK)
@@ -370,12 +371,13 @@ namespace POSApp.ViewModels.EventManager
 
                                 ));
 
-                        // This runs right after the update is queued, so the busy flag can clear
-                        // before the list has actually changed.
-                        IsBusy = false;
                     }
+                    // This runs right after the update is queued, so the busy flag can clear
+                    // before the list has actually changed.
+                    IsBusy = false;
                     return;
                 }
+                IsBusy = false;
                 System.Windows.MessageBox.Show("Something went wrong");
                 return;
             });
@@ -400,6 +402,7 @@ namespace POSApp.ViewModels.EventManager
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     this.LogoutonUnAuthorizedAccess();
+                    IsBusy = false;
                     return;
                 }
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -445,6 +448,7 @@ namespace POSApp.ViewModels.EventManager
 
                     return;
                 }
+                IsBusy = false;
                 System.Windows.MessageBox.Show("Something went wrong");
                 return;
             });
@@ -464,6 +468,7 @@ namespace POSApp.ViewModels.EventManager
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     this.LogoutonUnAuthorizedAccess();
+                    IsBusy = false;
                     return;
                 }
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -501,6 +506,7 @@ namespace POSApp.ViewModels.EventManager
 
                     return;
                 }
+                IsBusy = false;
                 System.Windows.MessageBox.Show("Something went wrong");
                 return;
             });
@@ -520,6 +526,7 @@ namespace POSApp.ViewModels.EventManager
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     this.LogoutonUnAuthorizedAccess();
+                    IsBusy = false;
                     return;
                 }
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -556,6 +563,7 @@ namespace POSApp.ViewModels.EventManager
 
                     return;
                 }
+                IsBusy = false;
                 System.Windows.MessageBox.Show("Something went wrong");
                 return;
             });
@@ -804,6 +812,7 @@ namespace POSApp.ViewModels.EventManager
                                    // After a restore, the list for the event's own kind is
                                    // reloaded starting from page 1.
                                    CurrentPage = 1;
+                                   isOnlineLoadedFirstTime = isBanquetLoadedFirstTime = isOutingLoadedFirstTime = isLeagueLoadedFirstTime = true;
                                    if (courseEvent == null)
                                    {
                                        if (eventobj.FenvoriaEventType == "Banquet")
