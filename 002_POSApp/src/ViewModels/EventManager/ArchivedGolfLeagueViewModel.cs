@@ -354,7 +354,7 @@ namespace POSApp.ViewModels.EventManager
                 var data = DataSource.OfType<BanquetEvent>().Where(x => x.ID == response.EventId).FirstOrDefault();
 
 
-                if (data!=null)
+                if (data!=null && data.EventBanquetProfile != null)
                 {
                     // The total becomes the league fee the editor reported. The balance below is
                     // recomputed from it so the row stays consistent without a reload.
