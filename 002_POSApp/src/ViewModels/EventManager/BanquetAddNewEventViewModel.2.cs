@@ -35,6 +35,7 @@ namespace POSApp.ViewModels.EventManager
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    this.IsBusy = false;
                     this.LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -56,14 +57,15 @@ namespace POSApp.ViewModels.EventManager
                             else
                                 MessageBox.Show(response.Message);
                         }
-                        // IsBusy is cleared only on the OK path; the Unauthorized and error paths
-                        // leave it as it is.
+                        // IsBusy is cleared here on the OK path; the Unauthorized and error paths
+                        // clear it themselves.
                         IsBusy = false;
                     }));
                 }
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
@@ -152,6 +154,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
 
