@@ -255,7 +255,7 @@ namespace POSApp.ViewModels.EventManager
         private void LoadChartOfAccounts()
         {
             // This catch covers only setting up the call; exceptions thrown inside the dispatched
-            // callback, such as a null response body, are not caught here.
+            // callback are not caught here.
             try
             {
                 var Id = ApplicationData.Instance.SelectedCourse.Club.ClubId;
@@ -263,7 +263,9 @@ namespace POSApp.ViewModels.EventManager
                 {
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        var data = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content);
+                        var data = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content ?? string.Empty);
+                        if (data == null)
+                            return;
                         if (data.Status == 1)
                         {
                             if (data.Record.ChartOfAccounts != null)
@@ -296,7 +298,9 @@ namespace POSApp.ViewModels.EventManager
                 {
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        var data = JsonConvert.DeserializeObject<CustomQBVendorsBody>(x.Content);
+                        var data = JsonConvert.DeserializeObject<CustomQBVendorsBody>(x.Content ?? string.Empty);
+                        if (data == null)
+                            return;
                         if (data.Status == 1)
                         {
                             if (data.Record.QBVendorList != null)
@@ -381,7 +385,15 @@ namespace POSApp.ViewModels.EventManager
             var response = await client.ExecuteTaskAsync(request, token);
             // A null or empty response body deserializes to null, which skips all handling and
             // only clears IsBusy, so the user sees no message in that case.
-            var data = JsonConvert.DeserializeObject<ObjectResponseBody>(response.Content);
+            ObjectResponseBody data = null;
+            try
+            {
+                data = JsonConvert.DeserializeObject<ObjectResponseBody>(response.Content);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+            }
             if (data != null)
             {
                 try
