@@ -215,6 +215,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
@@ -283,6 +284,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
 
