@@ -86,12 +86,14 @@ namespace POSApp.ViewModels.EventManager
                     // removing from the end keeps the remaining indexes valid while the loop runs.
                     for (int i = GolfleagueFeeTypesList_v2.Count - 1; i >= TypeOfGolfers_v2; i--)
                     {
+                        NumberOfGolfReductionOfWeeks = 0;
+                        TotalLeagueFeesReductionOfWeeks = 0;
                         var obj = GolfleagueFeeTypesList_v2[i];
                         if (obj.PricePerGolfer != null)
                         {
                             // The reduction is NumberOfWeeks * DaysPerWeek * PricePerGolfer, e.g.
                             // 10 weeks * 2 days * 25 = 500 per golfer; a null PricePerGolfer
-                            // leaves the value from the previous removed row in place.
+                            // leaves it at 0 for this row.
                             var weeks = GolfLeagueGolfer.NumberOfWeeks * GolfLeagueGolfer.DaysPerWeek;
                             NumberOfGolfReductionOfWeeks = weeks * obj.PricePerGolfer;
                         }
@@ -99,14 +101,14 @@ namespace POSApp.ViewModels.EventManager
                         {
                             // Multiplying the per-golfer amount by the row's golfer count gives
                             // the fee to take off, e.g. 500 * 4 = 2000; a null TotalGolfers leaves
-                            // the previous row's amount to be subtracted again.
+                            // it at 0 for this row.
                             var weeks = NumberOfGolfReductionOfWeeks;
                             var totalGolfers = (decimal)obj.TotalGolfers;
                             TotalLeagueFeesReductionOfWeeks = weeks * totalGolfers;
                         }
                         // This runs for every removed row, including rows with no price or golfer
-                        // count, so it subtracts whatever the two accumulators last held; both
-                        // start at 0, so a first row with nothing filled in subtracts nothing.
+                        // count; both accumulators are reset to 0 for each row, so a row with
+                        // nothing filled in subtracts nothing.
                         GolfLeagueGolfer.TotalLeagueFee = GolfLeagueGolfer.TotalLeagueFee - TotalLeagueFeesReductionOfWeeks;
 
                         if (obj.TotalGolfers != null)
@@ -230,6 +232,10 @@ namespace POSApp.ViewModels.EventManager
                         }
                     }
                 });
+            }
+            else
+            {
+                IsSaveEnable = true;
             }
         }
 
@@ -387,6 +393,10 @@ namespace POSApp.ViewModels.EventManager
                         }
                     }
                 });
+            }
+            else
+            {
+                IsSaveEnable = true;
             }
         }
         /// <summary>
