@@ -471,8 +471,9 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    // On a failed load IsBusy is left set.
+                    // On a failed load IsBusy is cleared.
                     System.Windows.MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
             SelectedSearchedMenuItem = null;
@@ -547,12 +548,11 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    // The Id is looked up by the selected department's name, not the typed one. If
-                    // names repeat, the last match wins. If nothing matches, the previous
-                    // InstructionId is reused.
+                    // The Id is looked up by the typed department name. If names repeat, the last
+                    // match wins. If nothing matches, the previous InstructionId is reused.
                     foreach (var x in FunctionSheetInstructionsList)
                     {
-                        if (x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase))
+                        if (x.Department.Equals(departmentName, StringComparison.OrdinalIgnoreCase))
                         {
                             InstructionId = x.Id;
                         }
@@ -636,6 +636,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     HandleResponseMessage("Something went wrong", null);
+                    IsBusy = false;
                 }
             });
         }
