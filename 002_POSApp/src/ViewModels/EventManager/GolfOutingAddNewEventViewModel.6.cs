@@ -241,7 +241,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
         var result = System.Windows.MessageBox.Show("Are you sure, you want close event?", "Close Confirmation", MessageBoxButton.YesNo);
         if (result == MessageBoxResult.Yes)
         {
-            // IsBusy is cleared on 401 and after the reload on success.
+            // IsBusy is cleared on 401, on any other failure, and after the reload on success.
             IsBusy = true;
             // Sends the finalization date and terminal id along with the event id.
             POSDataAccess.CloseBanquetEvent(id, SelectedFinalizationDate, ApplicationData.Instance.CurrentTerminal.Id, xx =>
@@ -270,6 +270,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                 }
                 else
                 {
+                    IsBusy = false;
                     System.Windows.MessageBox.Show("Something went wrong");
                 }
             });
@@ -326,6 +327,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                 }
                 else
                 {
+                    IsBusy = false;
                     System.Windows.MessageBox.Show("Something went wrong");
                 }
             });
@@ -368,6 +370,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                 }
                 else
                 {
+                    IsBusy = false;
                     System.Windows.MessageBox.Show("Something went wrong");
                 }
             });
@@ -463,6 +466,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                             if (xx.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 LogoutonUnAuthorizedAccess();
+                                IsBusy = false;
                                 return;
                             }
 
@@ -487,6 +491,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                             }
                             else
                             {
+                                IsBusy = false;
                                 System.Windows.MessageBox.Show("Something went wrong");
                             }
                         });
@@ -594,12 +599,20 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                             path = System.IO.Path.Combine(directory, tempFileName + extension);
                         }
                         // DownloadFileAsync returns as soon as the transfer starts.
-                        webClient.DownloadFileAsync(uri, path);
-                        IsBusy = false;
-                        Application.Current.Dispatcher.BeginInvoke(() =>
+                        webClient.DownloadFileCompleted += (s, e) =>
                         {
-                            AlertManager.ShowAlert("File Downloaded Successfully ...!");
-                        }, null);
+                            Application.Current.Dispatcher.BeginInvoke(() =>
+                            {
+                                IsBusy = false;
+                                if (e.Error != null || e.Cancelled)
+                                {
+                                    HandleResponseMessage("Download not Successful...!", null);
+                                    return;
+                                }
+                                AlertManager.ShowAlert("File Downloaded Successfully ...!");
+                            }, null);
+                        };
+                        webClient.DownloadFileAsync(uri, path);
                     }
                     catch (Exception ex)
                     {
