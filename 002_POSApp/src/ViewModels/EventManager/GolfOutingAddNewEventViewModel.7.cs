@@ -26,7 +26,7 @@ namespace POSApp.ViewModels.EventManager
 
         /// <summary>
         /// Fetches the event's function sheet and rebuilds the meal, instruction, add-on, course
-        /// and customer properties from one response. IsBusy is cleared only on the OK path.
+        /// and customer properties from one response. IsBusy is cleared on every path except Unauthorized.
         /// </summary>
         private void LoadFunctionSheet()
         {
@@ -59,11 +59,11 @@ namespace POSApp.ViewModels.EventManager
                             {
                                 if (item.MealType == "Lunch")
                                 {
-                                    // On the first match the collection is the meal's own Products
-                                    // list. Later meals of the same type are appended to it.
+                                    // On the first match the collection is a copy of the meal's
+                                    // Products list. Later meals of the same type are appended to it.
                                     if (FunctionSheetLunchCollection == null)
                                     {
-                                        FunctionSheetLunchCollection = item.Products;
+                                        FunctionSheetLunchCollection = new ObservableCollection<EventProductsClass>(item.Products);
                                     }
                                     else
                                     {
@@ -74,7 +74,7 @@ namespace POSApp.ViewModels.EventManager
                                 {
                                     if (FunctionSheetDinnerCollection == null)
                                     {
-                                        FunctionSheetDinnerCollection = item.Products;
+                                        FunctionSheetDinnerCollection = new ObservableCollection<EventProductsClass>(item.Products);
                                     }
                                     else
                                     {
@@ -85,7 +85,7 @@ namespace POSApp.ViewModels.EventManager
                                 {
                                     if (FunctionSheetBreakfastCollection == null)
                                     {
-                                        FunctionSheetBreakfastCollection = item.Products;
+                                        FunctionSheetBreakfastCollection = new ObservableCollection<EventProductsClass>(item.Products);
                                     }
                                     else
                                     {
@@ -195,6 +195,7 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
