@@ -159,8 +159,8 @@ namespace POSApp.ViewModels.EventManager
                 request.AddParameter("serial", OutingScheduleobj.Serial);
             }
 
-            // IsBusy is cleared on 401 and on any parsed OK response, but not on other status
-            // codes, so those leave the busy state set.
+            // IsBusy is cleared on 401, on any parsed OK response, and on other status codes or
+            // transport failures.
             this.IsBusy = true;
 
             var requestAsync = httpClient.ExecuteAsync(request, response =>
@@ -203,6 +203,11 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.IsBusy = false;
+                        OutingScheduleobj.IsReadOnlyModeRow = true;
+                    }));
                     MessageBox.Show("Something went wrong");
                 }
             });
