@@ -315,6 +315,7 @@ namespace POSApp.ViewModels.EventManager
                     // Any status other than OK or Unauthorized ends here, including a failed
                     // request. This call runs directly in the callback, not through the
                     // dispatcher.
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
