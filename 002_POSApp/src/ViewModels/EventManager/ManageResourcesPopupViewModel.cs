@@ -113,8 +113,7 @@ namespace POSApp.ViewModels.EventManager
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     ReservationResourceTypeResponse response = JsonConvert.DeserializeObject<ReservationResourceTypeResponse>(xx.Content);
-                    // A non-OK HTTP status leaves IsBusy set, because only this Status check and
-                    // the dispatcher block clear it.
+                    // A non-OK Status clears IsBusy here; otherwise the dispatcher block clears it.
                     if (response.Status != 1)
                     {
                         IsBusy = false;
@@ -130,6 +129,10 @@ namespace POSApp.ViewModels.EventManager
                         }
                         IsBusy = false;
                     }), null);
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }
@@ -160,6 +163,10 @@ namespace POSApp.ViewModels.EventManager
                         IsBusy = false;
                     }), null);
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             });
         }
         /// <summary>
@@ -172,10 +179,10 @@ namespace POSApp.ViewModels.EventManager
             IsBusy = true;
             POSDataAccess.GetEventScheduleResources(ScheduleData.ID, (xx) =>
             {
-                // On Unauthorized or any other failure IsBusy stays true, because only the OK
-                // branch clears it.
+                // Every branch clears IsBusy, whether the load succeeds or fails.
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     LogoutonUnAuthorizedAccess();
                 }
                 else if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -193,6 +200,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
@@ -269,6 +277,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
