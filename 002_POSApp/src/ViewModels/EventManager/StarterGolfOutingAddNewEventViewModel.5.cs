@@ -407,10 +407,15 @@ namespace POSApp.ViewModels.EventManager
                                                IsBusy = false;
                                                AlertManager.ShowAlert(response.Message);
                                            }
+                                           else
+                                           {
+                                               IsBusy = false;
+                                           }
                                        }));
                                    }
                                    else
                                    {
+                                       IsBusy = false;
                                        System.Windows.MessageBox.Show("Something went wrong");
                                    }
                                }));
@@ -523,14 +528,23 @@ namespace POSApp.ViewModels.EventManager
                                 newFullPath = System.IO.Path.Combine(path, tempFileName + ext);
                             }
                             // DownloadFileAsync only starts the transfer. The busy flag is cleared
-                            // and the success alert is queued right away, without waiting for the
-                            // file to finish.
+                            // and the result is reported once the transfer completes.
+                            webClient.DownloadFileCompleted += (s, args) =>
+                            {
+                                App.Current.Dispatcher.BeginInvoke((Action)(() =>
+                                 {
+                                     IsBusy = false;
+                                     if (args.Error != null)
+                                     {
+                                         System.Windows.MessageBox.Show(args.Error.Message);
+                                     }
+                                     else if (!args.Cancelled)
+                                     {
+                                         AlertManager.ShowAlert("File Downloaded Successfully ...!");
+                                     }
+                                 }));
+                            };
                             webClient.DownloadFileAsync(uri, newFullPath);
-                            IsBusy=false;
-                            App.Current.Dispatcher.BeginInvoke((Action)(() =>
-                             {
-                                 AlertManager.ShowAlert("File Downloaded Successfully ...!");
-                             }));
                         }
                         catch(Exception ex)
                         {
