@@ -59,6 +59,9 @@ namespace POSApp.ViewModels.EventManager
                         FunctionSheetMeals = new ObservableCollection<MealTypeProducts>(dd.Record.Details.Menu.Meals);
 
                         FunctionSheetMenus = new ObservableCollection<EventProductsClass>();
+                        FunctionSheetLunchCollection = null;
+                        FunctionSheetDinnerCollection = null;
+                        FunctionSheetBreakfastCollection = null;
 
                         foreach (var Functionitem in FunctionSheetMeals)
                         {
@@ -67,11 +70,11 @@ namespace POSApp.ViewModels.EventManager
                             // one, goes to the breakfast collection.
                             if (Functionitem.MealType == "Lunch")
                             {
-                                // The first matching meal's Products list is adopted by reference,
-                                // so later AddRange calls also grow that meal's own Products.
+                                // The first matching meal's Products are copied into a new
+                                // collection, so later AddRange calls leave that meal's own Products as they are.
                                 if (FunctionSheetLunchCollection == null)
                                 {
-                                    FunctionSheetLunchCollection = Functionitem.Products;
+                                    FunctionSheetLunchCollection = new ObservableCollection<EventProductsClass>(Functionitem.Products);
                                 }
                                 else
                                 {
@@ -83,7 +86,7 @@ namespace POSApp.ViewModels.EventManager
                             {
                                 if (FunctionSheetDinnerCollection == null)
                                 {
-                                    FunctionSheetDinnerCollection = Functionitem.Products;
+                                    FunctionSheetDinnerCollection = new ObservableCollection<EventProductsClass>(Functionitem.Products);
                                 }
                                 else
                                 {
@@ -95,7 +98,7 @@ namespace POSApp.ViewModels.EventManager
                             {
                                 if (FunctionSheetBreakfastCollection == null)
                                 {
-                                    FunctionSheetBreakfastCollection = Functionitem.Products;
+                                    FunctionSheetBreakfastCollection = new ObservableCollection<EventProductsClass>(Functionitem.Products);
                                 }
                                 else
                                 {
@@ -191,7 +194,8 @@ namespace POSApp.ViewModels.EventManager
                 }
 
                 // Any status other than OK or Unauthorized shows a generic message, and IsBusy
-                // stays true.
+                // is cleared.
+                IsBusy = false;
                 MessageBox.Show("Something went wrong");
 
             }));
@@ -414,7 +418,8 @@ namespace POSApp.ViewModels.EventManager
                     return;
                 }
 
-                // As in the other loaders, IsBusy is not cleared on this path.
+                // IsBusy is cleared on this path as well.
+                IsBusy = false;
                 MessageBox.Show("Something went wrong");
             });
         }
