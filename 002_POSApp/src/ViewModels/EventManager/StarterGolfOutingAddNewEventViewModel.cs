@@ -24,7 +24,7 @@ using System.Windows.Input;
 
 namespace POSApp.ViewModels.EventManager
 {
-    [Export(typeof(GolfOutingAddNewEventViewModel))]
+    [Export(typeof(StarterGolfOutingAddNewEventViewModel))]
     public partial class StarterGolfOutingAddNewEventViewModel: AddNewGolfEventViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification, IEventAddOnsViewModel
     {
         #region IPartImportSatisfiedNotification Implementation
