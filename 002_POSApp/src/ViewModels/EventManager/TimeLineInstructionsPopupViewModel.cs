@@ -204,9 +204,12 @@ namespace POSApp.ViewModels.EventManager
         {
             var clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             // The delete target is the first saved instruction whose department matches the
-            // selected one (trimmed, case-insensitive) and whose text equals the TextBox exactly;
-            // if the text was edited since loading, nothing matches and the id sent is 0.
-            var instructionId = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase) && x.Instructions == Instruction).Select(s => s.Id).FirstOrDefault();
+            // selected one (trimmed, case-insensitive); if there is none, nothing is deleted.
+            var instructionId = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase)).Select(s => s.Id).FirstOrDefault();
+            if (instructionId == 0)
+            {
+                return;
+            }
 
             POSApp.Data.Repository.POSDataAccess.DeleteInstruction(instructionId, xx =>
             {
@@ -320,7 +323,7 @@ namespace POSApp.ViewModels.EventManager
             // An Id of 0 is sent when no saved instruction is selected for the department;
             // otherwise the selected instruction's Id is sent with the trimmed department name and
             // text.
-            var arg = new dw<long, long, string, string, long>(SelectedEventInstruction?.Id ?? 0, Eventobj.ID, DepartmentName.Trim(), Instruction.Trim(), TimelineObj.Id);
+            var arg = new dw<long, long, string, string, long>(SelectedEventInstruction != null && string.Equals(SelectedEventInstruction.Department, DepartmentName.Trim(), StringComparison.OrdinalIgnoreCase) ? SelectedEventInstruction.Id : 0, Eventobj.ID, DepartmentName.Trim(), Instruction.Trim(), TimelineObj.Id);
            POSDataAccess.AddEventTimelineInstructionData(arg, xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
