@@ -111,6 +111,8 @@ namespace POSApp.ViewModels
                              {
                                  if (xx.StatusCode == HttpStatusCode.OK)
                                  {
+                                     Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                                     {
                                      var res = JsonConvert.DeserializeObject<POSApp.Data.DataModels.EventNotesResponseBody>(xx.Content);
                                      if (!res.Status)
                                      {
@@ -121,6 +123,7 @@ namespace POSApp.ViewModels
                                      // Listeners receive a null sender and null args, and the
                                      // event is raised only when the service reports success.
                                      After_UpdateNotes?.Invoke(null, null);
+                                     }));
                                  }
 
                              }
