@@ -31,6 +31,7 @@ namespace POSApp.ViewModels
     {
 
         private ObservableCollection<LSItemsAssociation> items;
+        private readonly Dictionary<LSItemsAssociation, decimal?> editPrices = new Dictionary<LSItemsAssociation, decimal?>();
         public ICommand AddItemCommand { get; set; }
         public ICommand DeleteCommand { get; set; }
         public ICommand ViewLoadedCommand { get; set; }
@@ -206,6 +207,7 @@ namespace POSApp.ViewModels
                 // error handler.
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     LogoutonUnAuthorizedAccess();
                 }
                 else if (xx.StatusCode == HttpStatusCode.OK)
@@ -225,15 +227,19 @@ namespace POSApp.ViewModels
                            loadlsitemslist();
 
 
-                           // IsBusy is cleared only on this path. An empty Record or an error
-                           // response leaves it set.
+                           // IsBusy is cleared here once the rows are in.
                            IsBusy = false;
                        }), new object[0]);
 
                     }
+                    else
+                    {
+                        IsBusy = false;
+                    }
                 }
                 else
                 {
+                    IsBusy = false;
                     HandleUnprocessableResponseErrorMessage(true);
                 }
 
@@ -303,6 +309,7 @@ namespace POSApp.ViewModels
                 // The total is adjusted here rather than recomputed. A null Price on either side
                 // makes the total null.
                 TotalItemPrice = TotalItemPrice - item.Price;
+                IsBusy = false;
             }
         }
 
@@ -316,11 +323,23 @@ namespace POSApp.ViewModels
                 // shows an empty value while editing.
                 item.SelectedLsItem = LsItemList.Where(X => X.itemID == "0").FirstOrDefault();
             }
+            if (!editPrices.ContainsKey(item))
+            {
+                editPrices[item] = item.Price;
+            }
             item.IsReadOnlyModeRow = false;
         }
 
         private void CancelHandler(LSItemsAssociation item)
         {
+            decimal? originalPrice;
+            if (editPrices.TryGetValue(item, out originalPrice))
+            {
+                item.Price = originalPrice;
+                editPrices.Remove(item);
+            }
+            item.SelectedLsItem = null;
+            loadlsitemslist();
             SelectedLsItem1 = null;
             ItemPrice = null;
             item.IsReadOnlyModeRow = true;
@@ -363,6 +382,7 @@ namespace POSApp.ViewModels
                 var index = Items.ToList().IndexOf(item);
                 Items.Remove(item);
                 Items.Insert(index, item);
+                editPrices.Remove(item);
                 loadlsitemslist();
                 SelectedLsItem1 = null;
                 ItemPrice = null;
@@ -405,7 +425,7 @@ namespace POSApp.ViewModels
                 Lsitems.Add(new LSItemsAssociation()
                 {
                     Id = item.Id,
-                    LSItemId = Convert.ToInt64(item.SelectedLsItem.itemID),
+                    LSItemId = item.LSItemId,
 
                     Price = item.Price
 
@@ -443,6 +463,7 @@ namespace POSApp.ViewModels
                             // Cleared first because PopulateItems adds to the rows already there,
                             // and would otherwise duplicate them.
                             Items.Clear();
+                            editPrices.Clear();
                             PopulateItems();
                             SelectedLsItem1 = null;
                             ItemPrice = null;
