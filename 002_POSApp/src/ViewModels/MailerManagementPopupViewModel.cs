@@ -249,9 +249,8 @@ namespace POSApp.ViewModels
         }
         public void OnDelete(CommunicationsMailer communicationsMailer)
         {
-            // With a null argument the lifted comparison is false, so the guard does not stop it
-            // and the next line dereferences null.
-            if (communicationsMailer?.Id <= 0)
+            // A missing mailer or a non-positive id is rejected before any request is sent.
+            if (communicationsMailer == null || communicationsMailer.Id <= 0)
             {
                 AlertManager.ShowAlert("Commnication MailerId is required", null, 2000);
                 return;
