@@ -125,7 +125,7 @@ namespace POSApp.ViewModels
             set
             {
                 currentpassword = value;
-                RaisePropertyChanged("Currentpassword");
+                RaisePropertyChanged("CurrentPassword");
             }
         }
         private string newpassword;
@@ -135,7 +135,7 @@ namespace POSApp.ViewModels
             set
             {
                 newpassword = value;
-                RaisePropertyChanged("Newpassword");
+                RaisePropertyChanged("NewPassword");
             }
         }
 
@@ -301,8 +301,8 @@ namespace POSApp.ViewModels
         private void SaveNewPassword()
         {
             
-            // The response handler acts only when the status is OK; the inner status checks follow
-            // the same order as the profile save.
+            // The response handler parses the body only when the status is OK; the inner status
+            // checks follow the same order as the profile save.
             DataAccess.AddUpdatePassword(GetPasswordInfo(), async x =>
             {
 
@@ -364,6 +364,19 @@ namespace POSApp.ViewModels
 
 
 
+                }
+                else if (x.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                }
+                else
+                {
+                    HandleUnprocessableResponseErrorMessage();
+                    await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        RadWindow.Alert("Failed to Save Course User Information. Try again later.");
+                        IsControlsEnabled = true;
+                    }));
                 }
 
                 return;
@@ -529,6 +542,7 @@ namespace POSApp.ViewModels
             DataAccess.GetCourseUsers(ApplicationData.Instance.SelectedCourse.Club.ClubId, async x =>
             {
                 CourseUsersResponse courseUsersResponse = null;
+                IsBusy = false;
                 if (x.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
@@ -577,6 +591,10 @@ namespace POSApp.ViewModels
                     // Matches the service record whose ID equals the signed-in user's Id converted
                     // to a long. The service returns every user of the club, not just this one.
                     CourseUser currentuser = courseUsersResponse.Record.Where(xx => xx.ID == Convert.ToInt64(user.Id)).FirstOrDefault();
+                    if (currentuser == null)
+                    {
+                        return;
+                    }
                     // These assignments run inside the dispatcher call because they raise
                     // PropertyChanged on bound properties and must happen on the UI thread.
                     ID = currentuser.ID;
