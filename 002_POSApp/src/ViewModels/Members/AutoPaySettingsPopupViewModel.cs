@@ -1150,7 +1150,7 @@ namespace POSApp.ViewModels.Members
                     if (this.firstPayAccount.WithSpreedly == null || this.firstPayAccount.WithSpreedly == false)
                     {
                         //// add card to customer wallet as firstpay
-                        var isDefault = this.CustomerWallets.Count == 0 ? true : false;
+                        var isDefault = this.CustomerWallets == null || this.CustomerWallets.Count == 0 ? true : false;
 
                         CustomerCardWalletRequestBody customerCardWalletRequestBody = new CustomerCardWalletRequestBody()
                         {
@@ -1238,10 +1238,11 @@ namespace POSApp.ViewModels.Members
         /// <param name="customeKey">The customer key.</param>
         public void AfterBasysCustomerKey(string customeKey)
         {
-            // An empty customer key stops the card-token step here. SaveBasysToken then keeps its
-            // previous value, which is null unless an earlier add on this instance set it.
+            // An empty customer key stops the card-token step here. SaveBasysToken is then
+            // cleared, so no earlier card's token is reused.
             if (string.IsNullOrEmpty(customeKey))
             {
+                this.SaveBasysToken = null;
                 return;
             }
 
