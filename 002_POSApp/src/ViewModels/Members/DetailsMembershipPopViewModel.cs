@@ -168,9 +168,9 @@ namespace POSApp.ViewModels.Members
                 return;
             }
 
-            // Submission happens only when all four fields differ from ""; any other combination
+            // Submission happens only when all four fields are neither null nor ""; any other combination
             // returns silently, with no message.
-            if (FirstName != "" && LastName != "" && Email != "" && MembershipId != "")
+            if (!string.IsNullOrEmpty(FirstName) && !string.IsNullOrEmpty(LastName) && !string.IsNullOrEmpty(Email) && !string.IsNullOrEmpty(MembershipId))
             {
                
                 // MemberShipId carries the existing membership's ID (null when none) so the
