@@ -107,6 +107,7 @@ namespace POSApp.ViewModels.Members
                   else
                   {
                       this.HandleUnprocessableResponseErrorMessage(true);
+                      IsBusy = false;
                   }
                   return;
               });
