@@ -337,6 +337,7 @@ namespace POSApp.ViewModels.Members
                 }
                 else
                 {
+                    IsBusy = false;
                     HandleUnprocessableResponseErrorMessage(true, null);
                 }
             });
