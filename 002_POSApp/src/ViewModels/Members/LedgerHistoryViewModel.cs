@@ -150,8 +150,8 @@ namespace POSApp.ViewModels.Members
                         // "No Data found" even though the HTTP call returned OK.
                         if (response.Status == 1)
                         {
-                            // On success with a null Record, IsBusy is never reset, so the busy
-                            // indicator stays on.
+                            // On success with a null Record, nothing is added and only the busy
+                            // indicator and search-mode flag are reset.
                             if (response.Record != null)
                             {
                                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -178,6 +178,11 @@ namespace POSApp.ViewModels.Members
 
                                     IsBusy = false;
                                 }));
+                            }
+                            else
+                            {
+                                isSearchMode = false;
+                                IsBusy = false;
                             }
                         }
                         else
