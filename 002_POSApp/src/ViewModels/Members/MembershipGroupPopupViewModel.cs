@@ -209,10 +209,8 @@ namespace POSApp.ViewModels.Members
                         ? null
                         : JsonConvert.DeserializeObject<BaseResponseBody>(x.Content);
 
-                    // A 404 gives a null response and the generic failure alert. Otherwise it is
-                    // treated as an error only when Status is non-zero and Message is not
-                    // "success", so either a zero Status or a "success" Message counts as a
-                    // delete.
+                    // A 404 gives a null response and the generic failure alert. Otherwise a zero
+                    // Status is treated as an error, and any non-zero Status counts as a delete.
                     if (response == null)
                     {
                         await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -220,7 +218,7 @@ namespace POSApp.ViewModels.Members
                             RadWindow.Alert("Failed to Delete Membership. Try again later.");
                         }));
                     }
-                    else if (response.Status != 0 && response.Message != "success")
+                    else if (response.Status == 0)
                     {
                         await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
@@ -519,6 +517,7 @@ namespace POSApp.ViewModels.Members
             }
             else
             {
+                IsBusy = false;
                 MessageBox.Show("This feature is not avvailable for this membeship");
             }
 
