@@ -507,9 +507,10 @@ namespace POSApp.ViewModels.Members
                     }
                     , (xx) =>
                      {
-                         // A 401 logs the user out and returns without clearing IsBusy.
+                         // A 401 clears IsBusy, logs the user out and returns.
                          if (xx.StatusCode == HttpStatusCode.Unauthorized)
                          {
+                             IsBusy = false;
                              this.LogoutonUnAuthorizedAccess();
                              return;
                          }
@@ -517,8 +518,8 @@ namespace POSApp.ViewModels.Members
                          {
                              var response = JsonConvert.DeserializeObject<MembershipHistoryResponseBody>(xx.Content);
                              // A status other than 1 means the server refused the request, and its
-                             // message is shown. A status of 1 with null Orders changes nothing
-                             // and leaves IsBusy set to true.
+                             // message is shown. A status of 1 with null Orders only clears
+                             // IsBusy.
                              if (response.Status == 1)
                              {
                                  if (response.Record.Orders != null)
@@ -550,13 +551,16 @@ namespace POSApp.ViewModels.Members
                                      {
                                          // GetNextPage sends currentpage as it stands. After this
                                          // assignment it equals the page just loaded, not the
-                                         // following one.
+                                         // following one; the window's scroll handler advances it
+                                         // before calling GetNextPage.
                                          currentpage = (CurrentPage = response.Page);
                                          TotalPages = response.TotalPages;
                                      }
 
 
                                  }
+                                 else
+                                     IsBusy = false;
                              }
                              else
                              {
@@ -568,7 +572,8 @@ namespace POSApp.ViewModels.Members
                          else
                          {
                              // Any status other than 200 or 401 is passed to the shared error
-                             // handler. IsBusy is not cleared on this path.
+                             // handler. IsBusy is cleared first.
+                             IsBusy = false;
                              HandleUnprocessableResponseErrorMessage();
                          }
                      }
