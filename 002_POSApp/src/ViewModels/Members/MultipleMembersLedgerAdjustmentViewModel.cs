@@ -244,8 +244,8 @@ namespace POSApp.ViewModels.Members
         }
 
         /// <summary>
-        /// Page number for the next request. Only OnViewLoaded, OnClear and OnSearch set it, each
-        /// to 1.
+        /// Page number for the next request. OnViewLoaded, OnClear and OnSearch set it to 1, and
+        /// the window's scroll handlers advance it before calling GetNextPage.
         /// </summary>
         public int currentPage = 1;
         /// <summary>
@@ -807,11 +807,19 @@ namespace POSApp.ViewModels.Members
 
                                 }));
                             }
+                            else
+                            {
+                                IsBusy = false;
+                            }
                         }
                         else
                         {
                             IsBusy = false;
                         }
+                    }
+                    else
+                    {
+                        IsBusy = false;
                     }
                 });
             }
@@ -896,6 +904,10 @@ namespace POSApp.ViewModels.Members
                                 IsBusy = false;
                             }));
                         }
+                        else
+                        {
+                            IsBusy = false;
+                        }
 
                     }
                     else
@@ -904,6 +916,10 @@ namespace POSApp.ViewModels.Members
 
                     }
 
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
 
