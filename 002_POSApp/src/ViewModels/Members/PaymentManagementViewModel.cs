@@ -348,14 +348,18 @@ namespace POSApp.ViewModels.Members
                 type = this.SelectedAccountType;
             }
 
-            // Starts the search from the first page, and clears the paging info shown while the
-            // request runs.
-            currentPage = 1;
-            CurrentPage = null;
-            TotalPages = null;
-            // Memberships is set to null so the callback builds a new collection. AddRange then
-            // yields only this search's results instead of appending them to the old list.
-            Memberships = null;
+            if (!isLoadingNextSearchPage)
+            {
+                // Starts the search from the first page, and clears the paging info shown while the
+                // request runs.
+                currentPage = 1;
+                CurrentPage = null;
+                TotalPages = null;
+                // Memberships is set to null so the callback builds a new collection. AddRange then
+                // yields only this search's results instead of appending them to the old list.
+                Memberships = null;
+            }
+            isSearchActive = true;
 
             // Sends pageSize, which is the same value PageSize holds. After a clear or a view load
             // that value is 50, not the initial 30.
@@ -400,8 +404,8 @@ namespace POSApp.ViewModels.Members
                                    {
                                        Memberships = new ObservableCollection<Data.DataModels.Settings.Membership>();
                                    }
-                                   // Appends rather than replaces. That is correct here only
-                                   // because Memberships was null when the request started.
+                                   // Appends rather than replaces. A new search starts from a
+                                   // null list, and a next page extends the current results.
                                    Memberships.AddRange(response.Record);
                                    CurrentPage = response.Page;
                                    TotalPages = response.TotalPages;
@@ -428,6 +432,7 @@ namespace POSApp.ViewModels.Members
             PageSize = 50;
             SearchText = string.Empty;
             SelectedAccountType = this.AccountType.First();
+            isSearchActive = false;
             // Set to null so RefreshAllMemberships starts a new list instead of appending to the
             // search results.
             Memberships = null;
@@ -500,6 +505,7 @@ namespace POSApp.ViewModels.Members
             // The page size is forced to 50 on every load, whatever the user chose before.
             PageSize = 50;
             // Cleared so that re-entering the view does not append a second copy of page one.
+            isSearchActive = false;
             Memberships = null;
             RefreshAllMemberships();
         }
@@ -621,8 +627,16 @@ namespace POSApp.ViewModels.Members
 
             if (window.viewModel.IsValid)
             {
-                RefreshAllMemberships();
+                ReloadFirstPage();
             }
+        }
+
+        private void ReloadFirstPage()
+        {
+            isSearchActive = false;
+            currentPage = 1;
+            Memberships = null;
+            RefreshAllMemberships();
         }
 
         private void ViewModel_AfterAdd(object sender, EventArgs e)
@@ -642,7 +656,7 @@ namespace POSApp.ViewModels.Members
             popup.ShowDialog();
             if (popup.viewModel.IsValid)
             {
-                RefreshAllMemberships();
+                ReloadFirstPage();
                 popup.Close();
             }
         }
@@ -788,7 +802,7 @@ namespace POSApp.ViewModels.Members
                 popup.ShowDialog();
                 if (popup.viewModel.IsSuccess)
                 {
-                    RefreshAllMemberships();
+                    ReloadFirstPage();
                 }
             }
             else
@@ -808,7 +822,7 @@ namespace POSApp.ViewModels.Members
             popup.ShowDialog();
             if (popup.viewModel.IsSuccess)
             {
-                RefreshAllMemberships();
+                ReloadFirstPage();
             }
         }
 
@@ -1037,11 +1051,10 @@ namespace POSApp.ViewModels.Members
                         System.Windows.MessageBox.Show("User Restored Successfully!", "Fenvoria");
                         IsControlsEnabled = true;
                         IsBusy = false;
+                        // The reload runs only after the server has confirmed the restore.
+                        ReloadFirstPage();
                     }));
                 });
-                // This runs right after the restore request is sent, not after its callback. The
-                // reload is therefore not ordered after the server's answer.
-                RefreshAllMemberships();
             }
         }
 
@@ -1076,14 +1089,23 @@ namespace POSApp.ViewModels.Members
 
 
         /// <summary>
-        /// Requests the page after the last one requested. RefreshAllMemberships appends that
-        /// page's records to Memberships rather than replacing them, so the list grows as pages are
-        /// loaded.
+        /// Requests the page after the last one requested. RefreshAllMemberships, or the search
+        /// when one is active, appends that page's records to Memberships rather than replacing
+        /// them, so the list grows as pages are loaded.
         /// </summary>
         public void GetNextPage()
         {
             this.currentPage = this.currentPage + 1;
-            RefreshAllMemberships();
+            if (isSearchActive)
+            {
+                isLoadingNextSearchPage = true;
+                OnSearch();
+                isLoadingNextSearchPage = false;
+            }
+            else
+            {
+                RefreshAllMemberships();
+            }
         }
 
         /// <summary>
@@ -1092,6 +1114,9 @@ namespace POSApp.ViewModels.Members
         /// one.
         /// </summary>
         public int? currentPage = 1;
+
+        private bool isSearchActive;
+        private bool isLoadingNextSearchPage;
 
     }
 
