@@ -1556,7 +1556,7 @@ namespace POSApp.ViewModels.Members
         /// When called from the UI thread, ContinueWith with no scheduler runs AssignResult on the
         /// default pool scheduler, so AssignResult must not change UI-bound collections directly. A
         /// failed post makes t.Result throw. That exception, like any from AssignResult, comes out
-        /// of the await and is swallowed by the catch.
+        /// of the await, and the catch clears IsBusy and shows a status message.
         /// </summary>
         public async void GetOrdersRequest(ListOfCourseOrderRequestModel OrderRequestObj)
         {
@@ -1572,6 +1572,11 @@ namespace POSApp.ViewModels.Members
             }
             catch (Exception ex)
             {
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    IsBusy = false;
+                    OrdersListingStatus = "Something went wrong";
+                }));
             }
         }
         /// <summary>
