@@ -644,6 +644,10 @@ namespace POSApp.ViewModels
                 // These values are written back into the sale object that was passed in. When
                 // isAdd is "true" it is published to subscribers, and then the window closes with
                 // a positive result.
+                if (membershipClassSale == null)
+                {
+                    membershipClassSale = new MembershipClassSale();
+                }
                 membershipClassSale.CustomerId = customerId;
                 membershipClassSale.ClubId = clubId;
                 membershipClassSale.FirstName = FirstName;
