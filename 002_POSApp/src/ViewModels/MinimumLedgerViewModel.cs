@@ -103,8 +103,7 @@ namespace POSApp.ViewModels
                     else if (xx.StatusCode == HttpStatusCode.OK)
                     {
                         var result = JsonConvert.DeserializeObject<MinimumLedgerListResponse>(xx.Content);
-                        // On any status other than 0 or 1, or a non-OK reply other than 401,
-                        // IsBusy is never cleared.
+                        // IsBusy is cleared on every reply except a 401.
                         if (result.Status == 0)
                         {
                             IsBusy = false;
@@ -133,6 +132,11 @@ namespace POSApp.ViewModels
                             }
                             IsBusy = false;
                         }
+                        IsBusy = false;
+                    }
+                    else
+                    {
+                        IsBusy = false;
                     }
                 });
             }
