@@ -342,9 +342,10 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
-                // An exception thrown while sending shows the error but leaves the busy state set
+                // An exception thrown while sending shows the error and ends the busy state set
                 // by StartRefundProcessing.
                 MessageBox.Show("Internal Server Error Occurred");
+                RefundProcessingFinished();
             }
         }
         private void OnLoyalty(ObservableCollection<MultiRefundRequestBody> lineItems)
