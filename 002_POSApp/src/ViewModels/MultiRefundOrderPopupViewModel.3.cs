@@ -194,7 +194,6 @@ namespace POSApp.ViewModels
             MultiOrderedItemDetails selectedItem = obj as MultiOrderedItemDetails;
             IsUncheckFromEvent = true;
             IsCheckAll = false;
-            OnCalculateRefundAmount();
 
             double totalRefundedPrice = 0;
             List<OrderMenuOptionDetail> orderMenuOptionDetails = selectedItem.OrderMenuOptionDetails?.ToList();
@@ -219,7 +218,7 @@ namespace POSApp.ViewModels
                         {
                             foreach (MultiOrderedItemDetails multiorderitem in x.OrderItem)
                             {
-                                foreach(OrderMenuOptionDetail omd in multiorderitem.OrderMenuOptionDetails)
+                                foreach(OrderMenuOptionDetail omd in multiorderitem.OrderMenuOptionDetails ?? Enumerable.Empty<OrderMenuOptionDetail>())
                                 {
 
                                     if(omd.ID == item.ID)
@@ -248,6 +247,7 @@ namespace POSApp.ViewModels
                     totalRefundedPrice = totalRefundedPrice + (item.UnitPrice == null ? 0 : Convert.ToDouble(item.UnitPrice));
                 }
             }
+            OnCalculateRefundAmount();
         }
 
         private void OnCheckOrder(object obj)
