@@ -172,7 +172,7 @@ namespace POSApp.ViewModels
         {
             // The print-receipt choice starts from the stored setting. The clerk can change it
             // before refunding.
-            ShouldRefundReceiptPrint = Convert.ToBoolean(ApplicationData.Instance.Settings.PrintReceiptDefault);
+            ShouldRefundReceiptPrint = Convert.ToBoolean(ApplicationData.Instance.Settings?.PrintReceiptDefault);
             LoadOrderDetails();
         }
 
