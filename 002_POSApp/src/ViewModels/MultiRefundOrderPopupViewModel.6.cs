@@ -62,6 +62,7 @@ namespace POSApp.ViewModels
 
         private void HandleRefundResponse(IRestResponse response)
         {
+            RefundProcessingFinished();
             RefundOrderResponseBody result = JsonConvert.DeserializeObject<RefundOrderResponseBody>(response.Content);
             ApplicationLogger.Info("Refunded transaction response : ");
             ApplicationLogger.Info(response.Content);
