@@ -95,9 +95,9 @@ namespace POSApp.ViewModels
                          if (cbresult != null)
                          {
                              dynamic rsp = JsonConvert.DeserializeObject(cbresult.Value);
-                             // Unlike the branch above, there is no null-conditional read here, so
-                             // a response without MaskedPAN throws inside the callback.
-                             string acctNum = rsp.MaskedPAN.ToString();
+                             // As in the branch above, the null-conditional reads leave CardNum
+                             // null when MaskedPAN is missing.
+                             string acctNum = rsp?.MaskedPAN?.ToString();
                              CardNum = acctNum;
 
                              HideCreditCardNum = Visibility.Visible;
@@ -162,10 +162,9 @@ namespace POSApp.ViewModels
                                      tbItems.Add(item.Item.TeeBookingId);
                                  }
                              }
-                             // This is a separate if, not an else-if. A tee-booking member line
-                             // therefore also falls through to the final else below and is added a
-                             // second time as a plain goods line, under its own ID.
-                             if (item.ItemType == "GF_TeeGroupBookingCheckin")
+                             // This is an else-if, so a tee-booking member line does not fall
+                             // through to the final else below as a plain goods line.
+                             else if (item.ItemType == "GF_TeeGroupBookingCheckin")
                              {
                                  if (tbgItems.Count == 0)
                                  {
