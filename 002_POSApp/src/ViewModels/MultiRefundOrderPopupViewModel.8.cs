@@ -380,7 +380,7 @@ namespace POSApp.ViewModels
                 // With no known payments there is nothing to split across, so multi-payment refund
                 // is switched off before the single fallback entry is added.
                 IsRefundByMultiplePayments = false;
-                if (refundPays != null)
+                if (refundPays != null && refundPays.Any())
                 {
                     RefundPaysCollection.Add(refundPays.FirstOrDefault());
                 }
