@@ -222,9 +222,11 @@ namespace POSApp.ViewModels
                     }
 
                     IsOpen = false;
-                    // OrdersForCurrentMode can return null before any page has loaded. The
-                    // ObservableCollection constructor throws on null, unlike the guarded tip
-                    // handler below.
+                    // OrdersForCurrentMode can return null before any page has loaded, so the
+                    // rebuild is skipped then, as in the tip handler below.
+                    if (OrdersForCurrentMode() == null)
+                        return;
+
                     OrderList = new ObservableCollection<CustomerOrder>(OrdersForCurrentMode());
                 });
             TipOrderAvailableEventToken = EventAggregator.GetEvent<TipUpdatedOrderEvent>().Subscribe(
@@ -1203,6 +1205,13 @@ namespace POSApp.ViewModels
                         }
                     }), null);
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                    }), null);
+                }
             }));
         }
         /// <summary>
@@ -1292,9 +1301,8 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Results are added to OrderList, so SearchOrder sets it to null first and this method
-        /// makes a fresh collection. Paging in search mode calls this too, so it appends to the
-        /// rows already shown.
+        /// Results replace OrderList, so each page is shown on its own. Paging in search mode
+        /// calls this too.
         /// </summary>
         private async void SearchCustomerOrdersRequest(ListOfCourseOrderRequestModel courseOrderRequest)
         {
@@ -1314,11 +1322,7 @@ namespace POSApp.ViewModels
                         SearchCustomerOrdersDetail.pageSize = results.PageSize;
                         SearchCustomerOrdersDetail.totalPage = results.TotalPages;
                         SearchCustomerOrdersDetail.orderList = results.Record.ToList();
-                        if (OrderList == null)
-                        {
-                            OrderList = new ObservableCollection<CustomerOrder>();
-                        }
-                        OrderList.AddRange(results.Record.ToList());
+                        OrderList = new ObservableCollection<CustomerOrder>(results.Record.ToList());
                         SetActionVisibilities();
                         TotalPages = results.TotalPages;
                         CurrentPage = results.Page;
@@ -1849,6 +1853,7 @@ namespace POSApp.ViewModels
                     {
                         if (xx.StatusCode == HttpStatusCode.Unauthorized)
                         {
+                            VoidProcessingFinished();
                             LogoutonUnAuthorizedAccess();
                         }
                         else
@@ -1906,11 +1911,13 @@ namespace POSApp.ViewModels
                                 }
                                 else
                                 {
+                                    VoidProcessingFinished();
                                     HandleUnprocessableResponseErrorMessage(true);
                                 }
                             }
                             else
                             {
+                                VoidProcessingFinished();
                                 HandleUnprocessableResponseErrorMessage(true);
                             }
                         }
@@ -2119,7 +2126,7 @@ namespace POSApp.ViewModels
             {
                 ApplicationLogger.Error(e);
                 MessageBox.Show(e.Message);
-
+                failureCount++;
             }
 
             MessageListObj.failureCount = failureCount;
@@ -2187,16 +2194,18 @@ namespace POSApp.ViewModels
                                     MessageBox.Show(response.Message);
                                     ApplicationLogger.Info(response.Message);
                                 }), null);
-
+                                VoidProcessingFinished();
                             }
                         }
                         else
                         {
+                            VoidProcessingFinished();
                             HandleUnprocessableResponseErrorMessage(true);
                         }
                     }
                     else
                     {
+                        VoidProcessingFinished();
                         HandleUnprocessableResponseErrorMessage(true);
                     }
                 }));
@@ -2504,7 +2513,7 @@ namespace POSApp.ViewModels
                     POSDataAccess.GetRefundData(new
                     {
                         orderID = selectedorder.ID,
-                        refundAmount = Convert.ToInt32(RefundAmount),
+                        refundAmount = Convert.ToDecimal(RefundAmount),
                         refundType = "Cash",
                         refundReason = ReasonOfRefund
                     }, new Action<IRestResponse>(x =>
@@ -2535,7 +2544,7 @@ namespace POSApp.ViewModels
                     POSDataAccess.GetRefundData(new
                     {
                         orderID = selectedorder.OrderId,
-                        refundAmount = Convert.ToInt32(RefundAmount),
+                        refundAmount = Convert.ToDecimal(RefundAmount),
                         refundType = "Credit Voucher",
                         refundReason = ReasonOfRefund,
                         validFrom = FromDateRefund.ToString("yyyy-MM-dd"),
@@ -2777,18 +2786,20 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                OrdersListingStatus = "Something went wrong";
             }
         }
 
         /// <summary>
         /// Runs on a thread pool continuation. The cache and paging fields are set straight away,
-        /// but OrderList is added to on the dispatcher. Results are appended, not replaced, so
-        /// callers clear OrderList before the first page.
+        /// but OrderList is set on the dispatcher. Results replace the rows shown, so each page
+        /// is shown on its own.
         /// </summary>
         private void AssignResult(HttpResponseMessage responsePostMethod)
         {
-            // A non-success status throws here. The async void caller swallows that, so IsBusy
-            // stays true after a failed recent-orders load.
+            // A non-success status throws here. The async void caller catches that, clears
+            // IsBusy and shows a failure status.
             responsePostMethod.EnsureSuccessStatusCode();
             if (responsePostMethod.IsSuccessStatusCode)
             {
@@ -2801,7 +2812,7 @@ namespace POSApp.ViewModels
                     RecentOrdersDetail.orderList = results.Record.ToList();
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        OrderList.AddRange(results.Record.ToList());
+                        OrderList = new ObservableCollection<CustomerOrder>(results.Record.ToList());
                         SetActionVisibilities();
                     }), null);
                     TotalPages = results.TotalPages;
