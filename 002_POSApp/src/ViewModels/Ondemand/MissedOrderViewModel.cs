@@ -243,10 +243,11 @@ namespace POSApp.ViewModels.Ondemand
 
     private void OnSearch()
     {
-      // A range that begins and ends on the same day has its end moved to the current time. The
+      // A range that begins and ends on the same day has its end moved to the current time when
+      // that day is today, else to the end of that day, so the end is not before the start. The
       // request itself only uses the date part.
       if (this.StartDate.Date == this.EndDate.Date)
-        this.EndDate = DateTime.Now;
+        this.EndDate = this.EndDate.Date == DateTime.Now.Date ? DateTime.Now : this.EndDate.Date.AddDays(1.0).AddTicks(-1L);
       // None tells SetStartEndDates to keep the user's chosen StartDate and EndDate instead of
       // replacing them with a preset range.
       this.ViewOption = ViewOptions.None;
@@ -380,6 +381,7 @@ namespace POSApp.ViewModels.Ondemand
           }
           else
           {
+            Application.Current.Dispatcher.BeginInvoke((Delegate) new Action(() => this.IsBusy = false));
             MessageBox.Show("Something went wrong");
           }
         }));
@@ -387,10 +389,13 @@ namespace POSApp.ViewModels.Ondemand
 
     private void ExportMissingOrderIntoExcel()
     {
-      // If there are no orders to export, this returns early and leaves IsBusy set.
+      // If there are no orders to export, this clears IsBusy and returns early.
       this.IsBusy = true;
       if (this.MissedOrders == null)
+      {
+        this.IsBusy = false;
         return;
+      }
       // Exports only the rows currently loaded, which is the current page and not every page in
       // the range. OrderDate becomes local-time text.
       DataTable dataTable1 = ListToDatatableConvertUtility.ConvertToDataTable(this.MissedOrders.Select(x => new
