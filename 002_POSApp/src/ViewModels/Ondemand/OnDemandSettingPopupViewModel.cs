@@ -498,14 +498,13 @@ namespace POSApp.ViewModels.Ondemand
                 return;
             }
 
-            // Rejects the row when another row's dates cover this row's start or end date and that
-            // row's times strictly straddle this row's start or end time. Example: an existing row
+            // Rejects the row when another row's date range and time range both overlap this
+            // row's. Example: an existing row
             // runs 06:00 to 19:00 and a new row runs 08:00 to 10:00. Because 06:00 < 08:00 <
             // 19:00, the new row is rejected. Boundaries that only touch, such as 19:00 to 21:00
             // next to 06:00 to 19:00, are accepted.
-            if (OnDemandDeliveryScheduleForDate.Any(p => p.StartDate <= item.StartDate && p.EndDate >= item.StartDate || p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)
-                && OnDemandDeliveryScheduleForDate.Where(p => p.StartDate <= item.StartDate && p.EndDate >= item.StartDate || p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID).Any(p =>
-                (p.StartTime < item.StartTime && p.EndTime > item.StartTime) || (p.StartTime < item.EndTime && p.EndTime > item.EndTime)))
+            if (OnDemandDeliveryScheduleForDate.Any(p => p.ID != item.ID && p.StartDate <= item.EndDate && p.EndDate >= item.StartDate
+                && p.StartTime < item.EndTime && p.EndTime > item.StartTime))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Date and Time range already exists");
                 return;
@@ -587,9 +586,8 @@ namespace POSApp.ViewModels.Ondemand
 
             // The overlap rule is the same as for delivery. Example: existing 06:00 to 19:00 and
             // new 18:00 to 20:00. Because 06:00 < 18:00 < 19:00, the new row is rejected.
-            if (OnDemandpickupScheduleForDate.Any(p => p.StartDate <= item.StartDate && p.EndDate >= item.StartDate || p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)
-                && OnDemandpickupScheduleForDate.Where(p => p.StartDate <= item.StartDate && p.EndDate >= item.StartDate || p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID).Any(p =>
-                (p.StartTime < item.StartTime && p.EndTime > item.StartTime) || (p.StartTime < item.EndTime && p.EndTime > item.EndTime)))
+            if (OnDemandpickupScheduleForDate.Any(p => p.ID != item.ID && p.StartDate <= item.EndDate && p.EndDate >= item.StartDate
+                && p.StartTime < item.EndTime && p.EndTime > item.StartTime))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Date and Time range already exists");
                 return;
@@ -841,7 +839,7 @@ namespace POSApp.ViewModels.Ondemand
         /// </summary>
         private void OnCurrentOnDemandUpdate()
         {
-            var requestBodyObj = new { CourseId = ApplicationData.Instance.SelectedCourse.Club.ClubId, UserId = userId, OnDemandOrdering = SelectedCurrentOnDemand.ToString() };
+            var requestBodyObj = new { CourseId = ApplicationData.Instance.SelectedCourse.Club.ClubId, UserId = Convert.ToInt64(ApplicationData.Instance.CurrentUser.Id), OnDemandOrdering = SelectedCurrentOnDemand.ToString() };
             UpdateAppSettings(requestBodyObj);
         }
         /// <summary>
@@ -905,8 +903,7 @@ namespace POSApp.ViewModels.Ondemand
             // 06:00 < 07:00 < 19:00, the new row is rejected.
             if (OnDemandDeliveryScheduleForDay.Any(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID)
                 && OnDemandDeliveryScheduleForDay.Where(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID).Any(p =>
-                    (p.StartTime < item.StartTime && p.EndTime > item.StartTime) ||
-                    (p.StartTime < item.EndTime && p.EndTime > item.EndTime)))
+                    p.StartTime < item.EndTime && p.EndTime > item.StartTime))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Time range already exists");
                 return;
@@ -989,8 +986,7 @@ namespace POSApp.ViewModels.Ondemand
             // Pickup weekday overlap check. It compares only rows with the same DayOfWeek.
             if (OnDemandpickupScheduleForDay.Any(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID)
                 && OnDemandpickupScheduleForDay.Where(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID).Any(p =>
-                    (p.StartTime < item.StartTime && p.EndTime > item.StartTime) ||
-                    (p.StartTime < item.EndTime && p.EndTime > item.EndTime)))
+                    p.StartTime < item.EndTime && p.EndTime > item.StartTime))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Time range already exists");
                 return;
@@ -1146,6 +1142,11 @@ namespace POSApp.ViewModels.Ondemand
 
                     }));
                 }
+                else
+                {
+                    IsBusy = false;
+                    HandleUnprocessableResponseErrorMessage(true, null);
+                }
             });
         }
 
@@ -1182,6 +1183,11 @@ namespace POSApp.ViewModels.Ondemand
                         }
 
                     }));
+                }
+                else
+                {
+                    IsBusy = false;
+                    HandleUnprocessableResponseErrorMessage(true, null);
                 }
             });
         }
@@ -1257,7 +1263,7 @@ namespace POSApp.ViewModels.Ondemand
                        }
                        else
                        {
-                           System.Windows.Forms.MessageBox.Show(response.Message, "Fenvoria", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                           System.Windows.Forms.MessageBox.Show(response?.Message ?? "Unable to update order cancellation time.", "Fenvoria", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                            GetOrderCancellationTime();
                        }
                    }));
