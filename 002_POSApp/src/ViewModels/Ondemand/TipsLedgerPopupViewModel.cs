@@ -22,7 +22,7 @@ namespace POSApp.ViewModels.Ondemand
     /// Tips ledger popup. It pages through the same on-demand order history as
     /// OrderHistoryViewModel between the two constructor dates.
     /// </summary>
-    [Export(typeof(OrderHistoryViewModel))]
+    [Export(typeof(TipsLedgerPopupViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class TipsLedgerPopupViewModel: DataGridViewModelBase
     {
