@@ -31,9 +31,8 @@ namespace POSApp.ViewModels
                 managementCompany = value;
                 if (managementCompany != null)
                 {
-                    // CurrentClub is never assigned here, so this lookup needs it set first or it
-                    // throws on a null reference.
-                    Club club = managementCompany.Clubs.Where(p => p.ClubId == CurrentClub.ClubId).FirstOrDefault();
+                    // CurrentClub is never assigned here; while it is unset no club matches.
+                    Club club = managementCompany.Clubs.Where(p => CurrentClub != null && p.ClubId == CurrentClub.ClubId).FirstOrDefault();
                     if (club != null)
                     {
                         this.CourseList = club.Courses.ToList();
@@ -79,6 +78,7 @@ namespace POSApp.ViewModels
         [ImportingConstructor]
         public OpenCourseMenuPopupViewModel()
         {
+            InitCommand();
 
             List<ManagementCompany> list = DataAccess.GetManagementCompany();
             if ((byte)ApplicationData.Instance.ShowGlobalView == (byte)Models.ShowGlobalView.No && list != null && list.Count > 0)
