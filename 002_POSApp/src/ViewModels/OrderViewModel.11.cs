@@ -142,6 +142,7 @@ namespace POSApp.ViewModels
                             if (baaa.Status == 1 && baaa.Record.Count > 1)
                             {
                                 MessageBox.Show("More than one voucher found. Please use search to select one voucher", "Fairway Desk", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                                voucherModeWindow.ButtonOk.IsEnabled = true;
                                 return;
                             }
 
