@@ -303,7 +303,7 @@ namespace POSApp.ViewModels
             //single member
             if (resultReservationGroupOrder.Count == 1)
             {
-                SetPaymentAmount(resultReservation.paxMembers, resultReservation.GuestLevel, 1, 0, 0, resultReservation.ReservationId);
+                SetPaymentAmount(resultReservation.paxMembers, resultReservation.GuestLevel, 1, 0, resultReservation.ReservationId);
             }
             else
             {
@@ -379,7 +379,7 @@ namespace POSApp.ViewModels
                         packagesVipFee.Add(
                              new PackageVipFee
                              {
-                                 VipLevel = AllReservation[0].GuestType,
+                                 VipLevel = guestPayType,
                                  Amount = vipAmount
                              });
                     }
@@ -427,9 +427,9 @@ namespace POSApp.ViewModels
                 // MenuPredefinedAmount below keeps the unrounded total.
                 paymentMethod.CustomerPaid = round(AllReservation[x].OneTimeBuyIn + AllReservation[x].ExtraBuyIn + AllReservation[x].GreenFee + bookingFee + AllReservation[x].TravelLotionFee + AllReservation[x].BuggyFee + (AllReservation[x].TrolleyFee.HasValue ? AllReservation[x].TrolleyFee.Value : 0) + AllReservation[x].FnbVoucherValue);
                 paymentMethod.BalanceAmount = paymentMethod.CustomerPaid;
-                // When orders exist and the first order has no split line, the number is the order
+                // When no orders exist or the first order has no split line, the number is the order
                 // count plus 1. Otherwise it is the first order's payment line count.
-                paymentMethod.PaymentMethodlineItemnumber = _session.OrdersList.Count > 0 && !_session.OrdersList[0].PaymentMethodlist.Any(p => p.IsSplitPayment == true) ? _session.OrdersList.Count + 1 : _session.OrdersList[0].PaymentMethodlist.Count();
+                paymentMethod.PaymentMethodlineItemnumber = _session.OrdersList.Count == 0 || !_session.OrdersList[0].PaymentMethodlist.Any(p => p.IsSplitPayment == true) ? _session.OrdersList.Count + 1 : _session.OrdersList[0].PaymentMethodlist.Count();
                 paymentMethod.BookingPaxSelected = (int)BookingPaxSelected;
                 paymentMethod.ABFees = AllReservation[x].AmenitiesBuggyFee;
                 paymentMethod.IsFbVoucherUsed = AllReservation[x].FnbVoucherValue > 0 ? true : false;
