@@ -51,9 +51,9 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Chooses how the member's outstanding membership flags are handled for a split payment,
         /// then places the order. With DeleteAll it places the order at once and skips flag
-        /// validation. The other options delete flags first and then fall through to server
-        /// validation. The order can therefore be placed from several callbacks, and nothing here
-        /// prevents more than one of them from running.
+        /// validation. The other options delete flags first and, unless the selected flags are
+        /// deleted through the popup, then fall through to server validation. The order can be
+        /// placed from several callbacks, but only one of them runs per call.
         /// </summary>
         private void SplitPayByWeb(POSApp.Data.DataModels.CreateOrderRequestBody orderRequestBody, bool finalizeOrder, bool? isIntendedAsAPartialPayment)
         {
@@ -70,13 +70,12 @@ namespace POSApp.ViewModels
                     // order goes ahead with whatever flags are still active.
                     PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment); return;
                 }
-                else if (SplitPaymentModeWindowViewModel.selectedDeleteOption == DeleteMembershipFlagOptions.DeleteFlagsOnlyWithNotEnoughBalance && POSOrder != null)
+                else if (SplitPaymentModeWindowViewModel.selectedDeleteOption == DeleteMembershipFlagOptions.DeleteFlagsOnlyWithNotEnoughBalance && POSOrder != null && (isSelectedGuest || POSOrder.ReservedMembershipDetail != null))
                 {
                     // For a guest the customer ID is used as the member key; otherwise the
                     // reserved membership's member ID is used. The
-                    // DeleteFlagsOnlyWithNotEnoughBalance branch checks only that POSOrder is
-                    // non-null, so ReservedMembershipDetail can be null when the member is not a
-                    // guest.
+                    // DeleteFlagsOnlyWithNotEnoughBalance branch requires
+                    // ReservedMembershipDetail when the member is not a guest.
                     string uniqueMember = isSelectedGuest ? POSOrder.Customer.CustomerId.ToString() : Convert.ToString(POSOrder.ReservedMembershipDetail.MemberID);
                     // The grand total is passed as a double, so flags are judged against the whole
                     // order amount rather than this split's share. Execution then continues on to
@@ -110,14 +109,14 @@ namespace POSApp.ViewModels
                             }
                         }
                         // The selected flags are sent with the club ID. Once the delete responds,
-                        // the order is placed from the callback whatever the response status.
-                        // Execution also continues on to ValidateMemberFlags, which can place the
-                        // order a second time.
+                        // the order is placed from the callback whatever the response status,
+                        // and ValidateMemberFlags is not run.
                         Data.Repository.POSDataAccess.DeleteMembershipFlag(new Tuple<long, object>(ApplicationData.Instance.SelectedCourse.Club.ClubId, memberships),
                             (response) =>
                             {
                                 PlaceSplitOrder2(orderRequestBody, this.splitPaymentModeWindow.ShouldPrintReciept, this.splitPaymentModeWindow.ShouldPrintMerchantReceipt, this.splitPaymentModeWindow.ShouldPrintCustomerReceipt, finalizeOrder, isIntendedAsAPartialPayment);
                             });                       
+                        return;
                     }
                     
                 }
@@ -127,8 +126,7 @@ namespace POSApp.ViewModels
 
                 // The server checks the active flags of every ID in MembershipsIds against the
                 // grand total. Every outcome below ends in PlaceSplitOrder2, except the case where
-                // the user does not deactivate the flags, or where the record's MembershipFlags is
-                // null.
+                // the user does not deactivate the flags.
                 OrderDataAccess.ValidateMemberFlags((requestBody), (System.Action<RestSharp.IRestResponse>)(x =>
                 {
                     if (x.StatusCode == System.Net.HttpStatusCode.OK)
@@ -142,7 +140,7 @@ namespace POSApp.ViewModels
                             // The order is held back only when the request succeeds with Status 1,
                             // the record is available and flags are returned. Any other Status or
                             // availability skips the popup and places the order.
-                            if (flagMemberResponse.Status == 1 && flagMemberResponse.Record.Availabilty)
+                            if (flagMemberResponse.Status == 1 && flagMemberResponse.Record.Availabilty && flagMemberResponse.Record.MembershipFlags != null)
                             {
                                 if (flagMemberResponse.Record.MembershipFlags != null)
                                 {
@@ -642,7 +640,7 @@ namespace POSApp.ViewModels
                                  ((x) =>
                                  {
                                      var membershipIdAvailabilityResponse = JsonConvert.DeserializeObject<CreditVoucherAvailabilityResponse>(x.Content);
-                                     if (membershipIdAvailabilityResponse.Status == 1 && membershipIdAvailabilityResponse.Record.Availabilty == true)
+                                     if (membershipIdAvailabilityResponse != null && membershipIdAvailabilityResponse.Status == 1 && membershipIdAvailabilityResponse.Record.Availabilty == true)
                                      {
                                          var membershipIdpaymentMethods = CreatePaymentMethodForOrder3("membership_id");
 
@@ -661,9 +659,9 @@ namespace POSApp.ViewModels
                                              var flagMemberResponse = JsonConvert.DeserializeObject<FlagMemberResponse>(response.Content);
                                              // Any non-success Status or an unavailable record
                                              // skips the popup and places the order. A record
-                                             // whose MembershipFlags is null places nothing and
-                                             // gives no feedback.
-                                             if (flagMemberResponse.Status == 1 && flagMemberResponse.Record.Availabilty)
+                                             // whose MembershipFlags is null also places the
+                                             // order.
+                                             if (flagMemberResponse.Status == 1 && flagMemberResponse.Record.Availabilty && flagMemberResponse.Record.MembershipFlags != null)
                                              {
                                                  if (flagMemberResponse.Record.MembershipFlags != null)
                                                  {
@@ -685,7 +683,14 @@ namespace POSApp.ViewModels
                                                          {
                                                              // If the flags were not deactivated the order is
                                                              // abandoned here, and the processing state and
-                                                             // quick-pay waiters are not released.
+                                                             // quick-pay waiters are released.
+                                                             EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
+                                                             if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
+                                                             {
+                                                                 if (EventAggregator != null)
+                                                                 { EventAggregator.GetEvent<POSOrderPlacedSuccessfullyEvent>().Publish(null); }
+                                                             }
+                                                             TransactionProcessingFinished2();
                                                              return;
                                                          }
                                                      }
@@ -703,7 +708,7 @@ namespace POSApp.ViewModels
                                          // An unavailable ID is reported with the server's
                                          // message, and the transaction state is unwound for the
                                          // register and quick-pay callers.
-                                         MessageBox.Show(membershipIdAvailabilityResponse.Message, Resources.Fenvoria, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                                         MessageBox.Show(membershipIdAvailabilityResponse?.Message, Resources.Fenvoria, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                                          EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
                                          if (POSOrder.ISQuickPayFromTeeSheet || POSOrder.ISCashChargeNowPayment)
                                          {
