@@ -437,7 +437,7 @@ namespace POSApp.ViewModels
                         var response2 = JsonConvert.DeserializeObject<CreditVoucherAvailabilityResponse2>(response.Content);
                         // The order is placed only when there is exactly one matching voucher and
                         // the server message is not the insufficient-balance text. Zero or several
-                        // vouchers, or any other failure, fall through with no alert and no event.
+                        // vouchers, or any other failure, show the server message and end the transaction.
                         if (response2.Status == 1 && response2.Record.Count == 1 && response2.Message != "Voucher balance insufficient")
                         {
                             // The voucher ID goes both on the request body and in the
@@ -459,6 +459,11 @@ namespace POSApp.ViewModels
                             // StartTransactionProcessing is called after PlaceOrder2 returns, not
                             // before it.
                             StartTransactionProcessing();
+                        }
+                        else
+                        {
+                            AlertManager.ShowAlert(response2.Message);
+                            EventBroadcastManager.Instance.EventAggregator.GetEvent<TransactionProcessEvent>().Publish(false);
                         }
 
                     }));
