@@ -370,6 +370,8 @@ namespace POSApp.ViewModels
 
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
+                    HandleUnprocessableResponseErrorMessage(true, null);
+                    TransactionProcessingFinished();
                     return;
                 }
 
@@ -394,9 +396,12 @@ namespace POSApp.ViewModels
                             });
                             PlaceOrder2(orderRequestBody, paymentModeWindow.ShouldPrintReciept, paymentModeWindow.ShouldPrintMerchantReceipt, paymentModeWindow.ShouldPrintCustomerReceipt, AlreadyAppliedPayments);
                             StartTransactionProcessing();
+                            return;
                         }
                     }
                 }
+                MessageBox.Show(creditVoucherResponse.Message ?? "Voucher validation failed", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Warning);
+                TransactionProcessingFinished();
             }
             else if (ApplicationData.Instance.CurrentCourseSettings.VoucherConfiguration.CheckValidVoucherId != true)
             {
@@ -417,6 +422,8 @@ namespace POSApp.ViewModels
 
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
+                    HandleUnprocessableResponseErrorMessage(true, null);
+                    TransactionProcessingFinished();
                     return;
                 }
 
@@ -438,8 +445,11 @@ namespace POSApp.ViewModels
                         });
                         PlaceOrder2(orderRequestBody, paymentModeWindow.ShouldPrintReciept, paymentModeWindow.ShouldPrintMerchantReceipt, paymentModeWindow.ShouldPrintCustomerReceipt, AlreadyAppliedPayments);
                         StartTransactionProcessing();
+                        return;
                     }
                 }
+                MessageBox.Show(creditVoucherResponse.Message ?? "Voucher validation failed", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Warning);
+                TransactionProcessingFinished();
             }
         }
 
@@ -574,6 +584,10 @@ namespace POSApp.ViewModels
                                                             return;
                                                         }
                                                     }
+                                                    PlaceOrder2(orderRequestBody, paymentModeWindow.ShouldPrintReciept, paymentModeWindow.ShouldPrintMerchantReceipt, paymentModeWindow.ShouldPrintCustomerReceipt, AlreadyAppliedPayments);
+                                                }
+                                                else
+                                                {
                                                     PlaceOrder2(orderRequestBody, paymentModeWindow.ShouldPrintReciept, paymentModeWindow.ShouldPrintMerchantReceipt, paymentModeWindow.ShouldPrintCustomerReceipt, AlreadyAppliedPayments);
                                                 }
                                             }
