@@ -39,8 +39,8 @@ namespace POSApp.ViewModels
                 return;
             }
             ApplicationLogger.Info("Place Order Response Body :");
-            // The whole response object is serialized into the log, not only its body.
-            ApplicationLogger.Info(JsonConvert.SerializeObject(x));
+            // Only the response body is written to the log.
+            ApplicationLogger.Info(x.Content);
             if (x.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 // Parsing, the follow-up flow and the message box run on the UI dispatcher because
@@ -165,8 +165,7 @@ namespace POSApp.ViewModels
             request.AddParameter("application/json", vouU, RestSharp.ParameterType.RequestBody);
             restClientUpdate.ExecuteAsync(request, xx =>
             {
-                // Only an OK reply is handled; on any other status IsBusy stays true and nothing
-                // is shown to the cashier.
+                // An OK reply is processed; any other status clears IsBusy and shows an error.
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)delegate
@@ -210,6 +209,14 @@ namespace POSApp.ViewModels
                         {
                             System.Windows.MessageBox.Show(Msgst);
                         }
+                    });
+                }
+                else
+                {
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)delegate
+                    {
+                        this.IsBusy = false;
+                        this.HandleUnprocessableResponseErrorMessage();
                     });
                 }
             });
