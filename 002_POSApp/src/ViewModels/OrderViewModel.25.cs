@@ -41,13 +41,20 @@ namespace POSApp.ViewModels
             var cancellationTokenSource = new CancellationTokenSource();
             IRestResponse response = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
 
-            // The response content is deserialized before any check of the HTTP status, and this
-            // line and the request sit outside the try block. A failed call therefore throws to
-            // the caller instead of reaching the message box.
-            var customerContacts = JsonConvert.DeserializeObject<AssociateCustomerToOrderResponse>(response.Content);
-            // When Record is null nothing runs, so a Status 0 message that comes without a record
-            // is never shown.
-            if (customerContacts.Record != null)
+            // The response content is deserialized before any check of the HTTP status. A failed
+            // call is reported in the message box.
+            AssociateCustomerToOrderResponse customerContacts;
+            try
+            {
+                customerContacts = JsonConvert.DeserializeObject<AssociateCustomerToOrderResponse>(response.Content);
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.ToString());
+                return;
+            }
+            // A Status 0 message is shown even when it comes without a record.
+            if (customerContacts != null)
             {
                 try
                 {
@@ -55,7 +62,7 @@ namespace POSApp.ViewModels
                     {
                         AlertManager.ShowAlert(customerContacts.Message);
                     }
-                    if (customerContacts.Status == 1)
+                    if (customerContacts.Status == 1 && customerContacts.Record != null)
                     {
                         // Each of these fields is overwritten, including with null, whenever
                         // Status is 1.
