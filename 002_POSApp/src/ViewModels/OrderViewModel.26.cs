@@ -190,13 +190,17 @@ namespace POSApp.ViewModels
 						{
 							// The matching pricing option is copied into a PriceInfo by a JSON
 							// round trip, so only properties with the same JSON names carry over.
-							// If no option matches, this yields null and d.Price below fails.
+							// If no option matches, this yields null and the check-in is left as fetched.
 							POSApp.Data.DataModels.PriceInfo d = JsonConvert.DeserializeObject<POSApp.Data.DataModels.PriceInfo>(JsonConvert.SerializeObject(teeGroupBookingCheckin.TeeGroupBooking.TeeGroupBookingPricingOptions.Where((POSApp.Data.DataModels.TeeGroupBookingPricingOption x) =>
 							{
 								long optionId = x.ID;
 								long? teeGroupBookingPricingOptionId = teeGroupBookingCheckin.TeeGroupBookingPricingOptionId;
 								return optionId == teeGroupBookingPricingOptionId.GetValueOrDefault() & teeGroupBookingPricingOptionId != null;
 							}).FirstOrDefault<POSApp.Data.DataModels.TeeGroupBookingPricingOption>()));
+							if (d == null)
+							{
+								continue;
+							}
 							teeGroupBookingCheckin.TeeTimeInventory = AddTeeTimeInventory2(Convert.ToInt64(teeGroupBookingCheckin.CourseFoodItemId), teeGroupBookingCheckin.Players, d, new double?(Convert.ToDouble(d.Price)), false);
 							double? optionPrice = teeGroupBookingCheckin.TeeGroupBooking.TeeGroupBookingPricingOptions.Where((POSApp.Data.DataModels.TeeGroupBookingPricingOption x) =>
 							{
