@@ -26,8 +26,8 @@ namespace POSApp.ViewModels
     {
         /// <summary>
         /// Builds a new sale order for the current pin-lock user and loads the booking's unpaid tee
-        /// times into it. Every failure is swallowed by the catch, so the caller gets no error and
-        /// the order may be left half-filled.
+        /// times into it. Every failure is caught, logged and shown to the user in an alert, and
+        /// the order is then not added.
         /// </summary>
         public async void AddCustomerToTeeBooking(ReserveTeeViewModel reserveTeeViewModel, IEventAggregator eventAggregator, Customer customer = null, List<TeeBooking> teeBooking = null)
         {
@@ -132,7 +132,11 @@ namespace POSApp.ViewModels
                     this.EventAggregator.GetEvent<Events.TopMenuSelectEvent>().Publish(TopMenuTab.POS);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                ApplicationLogger.Warn($"AddCustomerToTeeBooking failed: {ex}");
+                AlertManager.ShowAlert(ex.Message);
+            }
         }
 
         /// <summary>
