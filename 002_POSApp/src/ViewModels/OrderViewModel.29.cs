@@ -23,8 +23,8 @@ namespace POSApp.ViewModels
     {
         /// <summary>
         /// Builds a sales order from tee-sheet bookings and shows it in the POS tab. Runs as async
-        /// void, so callers cannot await it, and any exception is swallowed by the empty catch, so
-        /// a failure leaves no order and no message.
+        /// void, so callers cannot await it, and any exception is logged, so a failure leaves no
+        /// order and no alert.
         /// </summary>
         public async void LaunchOrderWizard(StarterViewModel starterViewModel, IEventAggregator eventAggregator, Customer customer = null, List<TeeBooking> teeBooking = null)
         {
@@ -120,11 +120,11 @@ namespace POSApp.ViewModels
                         }
                     }
 
-                    // If any booking is PENDING, every booking is attached, paid ones included.
-                    // Compare the per-booking filter in the other overloads.
+                    // Only PENDING bookings are attached, so bookings already paid are not charged
+                    // again.
                     if(teeBooking.Any(x=>x.PaymentStatus == TeeBookingPaymentStatus.PENDING))
                     {
-                        pOSOrder.TeeBookings.AddRange(teeBooking);
+                        pOSOrder.TeeBookings.AddRange(teeBooking.Where(x => x.PaymentStatus == TeeBookingPaymentStatus.PENDING));
                     }
                     
                     ApplicationData.Instance.AddOrder(pOSOrder);
@@ -134,8 +134,9 @@ namespace POSApp.ViewModels
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ApplicationLogger.Error(ex);
             }
         }
 
@@ -258,7 +259,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Quick-pay variant: it builds the order the same way, then goes straight to payment
         /// instead of the sales screen. The order is created with the final argument true, and
-        /// errors are swallowed.
+        /// errors are logged.
         /// </summary>
         public async void LaunchOrderWizardAsQuickPayment(StarterViewModel starterViewModel, IEventAggregator eventAggregator, Customer customer = null, List<TeeBooking> teeBooking = null)
         {
@@ -312,7 +313,7 @@ namespace POSApp.ViewModels
                 }
 
                     // Unlike the other overloads, there is no null check here, so a null booking
-                    // list throws into the empty catch and no order is kept.
+                    // list throws into the logged catch and no order is kept.
                     foreach (var bk in teeBooking)
                     {
                         foreach (var mem in bk.TeeBookingGroupMember)
@@ -353,8 +354,9 @@ namespace POSApp.ViewModels
                     LaunchPaymentMethodOptionsWindow(false);
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ApplicationLogger.Error(ex);
             }
         }
     }
