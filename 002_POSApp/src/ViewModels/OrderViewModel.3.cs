@@ -220,10 +220,9 @@ namespace POSApp.ViewModels
             }
             if(order != null)
             {
-                // A customer pricing schedule replaces the default price. A customer with a null
-                // schedule throws here, because null > 0 is false only after
-                // MultipleInventoryPricingSchedule is read.
-                if (order.Customer?.MultipleInventoryPricingSchedule.Count > 0 && !menuItem.AllowPriceOverrideInRegister)
+                // A customer pricing schedule replaces the default price. A null customer or a
+                // null schedule leaves the default price in place.
+                if (order.Customer?.MultipleInventoryPricingSchedule?.Count > 0 && !menuItem.AllowPriceOverrideInRegister)
                 {
                     var amount = menuItem.GetCurrentAmountForCustomer(order.Customer.MultipleInventoryPricingSchedule);
                     menuItemObj.IndivisualUnitPrice = amount;
