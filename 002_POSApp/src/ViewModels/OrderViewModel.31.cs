@@ -26,7 +26,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Builds a new order from a tee-sheet booking and goes straight to payment. With no
         /// customer, a blank walk-in customer with Id 0 is used. GolferId is always 0 here. Any
-        /// exception is caught and dropped, so failures give no alert.
+        /// exception is caught and shown to the cashier as an alert.
         /// </summary>
         public async void QuickPayFromTeeSheet(ReserveTeeViewModel reserveTeeViewModel, IEventAggregator eventAggregator, POSApp.Data.DataModels.Customer customer, TeeBooking teeBooking)
         {
@@ -63,7 +63,7 @@ namespace POSApp.ViewModels
                     {
                         // Only the first slot's start time is used to price every member.
                         // FirstOrDefault returns null on an empty slot list, and reading StartTime
-                        // then throws; the empty catch below swallows that.
+                        // then throws; the catch below reports that as an alert.
                         string teeStartTime = teeBooking.TeeBookingSlots.FirstOrDefault().StartTime;
 
                         await GetCustomerPrice(item.CustomerId, teeBooking.TeeDate, teeBooking.Holes, item, teeStartTime, Convert.ToInt64(teeBooking.CourseId));
@@ -124,6 +124,7 @@ namespace POSApp.ViewModels
             }
             catch (Exception e)
             {
+                AlertManager.ShowAlert(e.Message);
             }
         }
 
