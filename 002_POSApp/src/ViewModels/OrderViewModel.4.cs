@@ -301,6 +301,7 @@ namespace POSApp.ViewModels
             }
             catch (Exception exp)
             {
+                TransactionProcessingFinished2();
                 MessageBox.Show("Internal Server Error Occurred");
                 ApplicationLogger.Error("Exception");
                 ApplicationLogger.Error(exp.Message);
@@ -390,11 +391,10 @@ namespace POSApp.ViewModels
             var cancellationToken = source.Token;
             var response = await client.ExecuteTaskAsync(request, cancellationToken);
 
-            // An empty or non-JSON body makes orderResponse null and the next line throws, outside
-            // the try block.
+            // An empty or non-JSON body makes orderResponse null, and then nothing is printed.
             RefundOrderResponseBody orderResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<RefundOrderResponseBody>(response.Content);
 
-            if (orderResponse.Record != null)
+            if (orderResponse?.Record != null)
             {
                 try
                 {
