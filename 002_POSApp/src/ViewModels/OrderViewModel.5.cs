@@ -112,13 +112,13 @@ namespace POSApp.ViewModels
                     var response = client.Execute<SelectPiPinGenrateResponseBody>(request);
                     // A status of zero is treated as a failure and shows the server message
                     // instead of a slip. Any other status prints.
-                    if (response?.Data.Status != 0) {
+                    if (response?.Data != null && response.Data.Status != 0) {
                         var msg = new PrintReciept(item.MenuItemName, response?.Data?.Record, true);
                         msg.PrintSelectPiPin();
                     }
                     else
                     {
-                        MessageBox.Show("Error: " + response.Data.Message, "Greenside POS");
+                        MessageBox.Show("Error: " + (response?.Data?.Message ?? response?.ErrorMessage), "Greenside POS");
                     }
                   
                 }
@@ -164,14 +164,14 @@ namespace POSApp.ViewModels
                     // The Range Express response is read with the ERange body type, and the slip
                     // uses the ERange print layout.
                     var response = client.Execute<ERangePinGenrateResponseBody>(request);
-                    if (response?.Data.Status != 0)
+                    if (response?.Data != null && response.Data.Status != 0)
                     {
                         var msg = new PrintReciept(item.MenuItemName, response?.Data?.Record?.ToString());
                         msg.PrintErangePin();
                     }
                     else
                     {
-                        MessageBox.Show("Error: " + response.Data.Message, "Greenside POS");
+                        MessageBox.Show("Error: " + (response?.Data?.Message ?? response?.ErrorMessage), "Greenside POS");
                     }
                 }
             }
@@ -219,14 +219,14 @@ namespace POSApp.ViewModels
                     // Each unit is a separate blocking call, so a line with a large quantity makes
                     // that many round trips before the method returns.
                     var response = client.Execute<InRangePinGenrateResponseBody>(request);
-                    if (response?.Data.Status != 0)
+                    if (response?.Data != null && response.Data.Status != 0)
                     {
                         var msg = new PrintReciept(item.MenuItemName, response?.Data?.Record?.ToString(), "InRange");
                         msg.PrintInRangePin();
                     }
                     else
                     {
-                        MessageBox.Show("Error: " + response.Data.Message, "Greenside POS");
+                        MessageBox.Show("Error: " + (response?.Data?.Message ?? response?.ErrorMessage), "Greenside POS");
                     }
                 }
             }
