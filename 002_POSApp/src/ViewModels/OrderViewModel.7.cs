@@ -794,11 +794,13 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// This method has no try/catch. Because it is async void, an exception thrown here is not
-        /// caught inside the method.
+        /// Because this method is async void, any exception thrown here is caught inside the
+        /// method and shown in an alert.
         /// </summary>
         public async void TeeBookingQuickCheckinPayment(ReserveTeeViewModel reserveTeeViewModel, Customer customer, TeeBooking teeBooking, decimal Price, IEventAggregator eventAggregator)
         {
+            try
+            {
 
             this.reserveTeeViewModel = reserveTeeViewModel;
             this.EventAggregator = eventAggregator;
@@ -841,16 +843,23 @@ namespace POSApp.ViewModels
             {
                 var slotStartTime = teeBooking.TeeBookingSlots.FirstOrDefault().StartTime;
                 var CustomerId = 0;
-                // Pricing here uses customer 0 and the first group member only. SpaceAvailed is
-                // passed as the course id.
-                await GetCustomerPrice(CustomerId, teeBooking.TeeDate, teeBooking.Holes, teeBooking.TeeBookingGroupMember.FirstOrDefault(), slotStartTime, teeBooking.SpaceAvailed);
+                // Pricing here uses customer 0 and the first group member only. The selected
+                // course's id is passed as the course id.
+                await GetCustomerPrice(CustomerId, teeBooking.TeeDate, teeBooking.Holes, teeBooking.TeeBookingGroupMember.FirstOrDefault(), slotStartTime, ApplicationData.Instance.SelectedCourse.ID);
                 if (teeBooking.PaymentStatus == TeeBookingPaymentStatus.PENDING)
                 {
                     NewOrder.TeeBookings.Add(teeBooking);
                 }
-                // The new order is not registered with ApplicationData before the payment window
-                // opens, unlike the quick reservation path.
+                // The new order is registered with ApplicationData before the payment window
+                // opens, as in the quick reservation path.
+                ApplicationData.Instance.AddOrder(NewOrder);
+                RefreshSelectedOrder();
                 LaunchPaymentMethodOptionsWindow(false);
+            }
+            }
+            catch (Exception exception)
+            {
+                AlertManager.ShowAlert(exception.Message);
             }
         }
 
@@ -904,9 +913,9 @@ namespace POSApp.ViewModels
                     {
                         var slotStartTime = teeBookings_to_save.TeeBookingSlots.FirstOrDefault().StartTime;
                         var CustomerId = 0;
-                        // Every booking is priced against the first member of the first booking in
-                        // the list, so that member's plans are overwritten on each pass.
-                        await GetCustomerPrice(CustomerId, teeBookings_to_save.TeeDate, teeBookings_to_save.Holes, teeBooking.FirstOrDefault().TeeBookingGroupMember.FirstOrDefault(), slotStartTime, teeBookings_to_save.SpaceAvailed);
+                        // Each booking is priced against its own first member, for the selected
+                        // course.
+                        await GetCustomerPrice(CustomerId, teeBookings_to_save.TeeDate, teeBookings_to_save.Holes, teeBookings_to_save.TeeBookingGroupMember.FirstOrDefault(), slotStartTime, ApplicationData.Instance.SelectedCourse.ID);
                         if (teeBookings_to_save.PaymentStatus == TeeBookingPaymentStatus.PENDING)
                         {
                             NewOrder.TeeBookings.Add(teeBookings_to_save);
@@ -914,6 +923,8 @@ namespace POSApp.ViewModels
                     }
                     // All pending bookings share one order, and a single payment window opens for
                     // all of them.
+                    ApplicationData.Instance.AddOrder(NewOrder);
+                    RefreshSelectedOrder();
                     LaunchPaymentMethodOptionsWindow(false);
                 }
             }
