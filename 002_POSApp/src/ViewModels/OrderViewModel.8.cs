@@ -365,12 +365,18 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Builds an order for one membership charge, checks its limits, and then takes cash, check
         /// or card through the charge-now dialog. Unlike the quick payments, this method has no
-        /// surrounding try block, so a parse failure here propagates to the caller.
+        /// surrounding try block; an amount that is not a number is refused with an alert first.
         /// </summary>
         public async void ChargeNowPayment(POSApp.ViewModels.CRM.AddCustomerPopupViewModel addCustomerPopupViewModel,
             MembershipPaymentEvent membershipPayment, string MemberShipId, string MemberShipAmount, int? InvoiceId = null)
         {
             this.addCustomerPopupViewModel = addCustomerPopupViewModel;
+            decimal parsedMemberShipAmount;
+            if (MemberShipAmount != null && !decimal.TryParse(MemberShipAmount, out parsedMemberShipAmount))
+            {
+                AlertManager.ShowAlert("Invalid membership amount");
+                return;
+            }
             // A membership customer supplies its ID as the CustomerId. GolferId is always zero
             // here, and a missing customer gets blank fields with Gender "M".
             var customerData = (membershipPayment.Customer == null) ? new Customer
@@ -412,7 +418,7 @@ namespace POSApp.ViewModels
             var payment = new MembershipPayment();
             payment.MembershipId = MemberShipId;
             // MemberShipAmount is parsed with Convert.ToDecimal, which uses the current culture. A
-            // null string gives zero, and text that is not a number throws.
+            // null string gives zero, and text that is not a number was refused at the start.
             payment.PaymentAmount = Convert.ToDecimal(MemberShipAmount);
             payment.Total = Convert.ToDecimal(MemberShipAmount);
 
