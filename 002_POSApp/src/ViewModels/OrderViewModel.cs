@@ -215,7 +215,8 @@ namespace POSApp.ViewModels
                             double newPrice = 0;
                             foreach (var item in teeBookingSlot)
                             {
-                                item.EndTime = Convert.ToDateTime(item.StartTime).AddMinutes(TeeBookingGroupMember.SelectedCustomerPricingPlans?.Duration ?? 0).ToString("HH:mm", CultureInfo.InvariantCulture);
+                                var slotDuration = TeeBookingGroupMember.SelectedCustomerPricingPlans?.Duration ?? 0;
+                                item.EndTime = Convert.ToDateTime(item.StartTime).AddMinutes(slotDuration == 0 ? 60 : slotDuration).ToString("HH:mm", CultureInfo.InvariantCulture);
                                 var hours = (Convert.ToDateTime(item.EndTime) - Convert.ToDateTime(item.StartTime)).TotalHours;
                                 var priceValue = Convert.ToDouble(TeeBookingGroupMember.SelectedCustomerPricingPlans?.Price);
                                 if (teeBooking.ReservationResourceId > 0)
