@@ -417,8 +417,7 @@ namespace POSApp.ViewModels.POSTS
                 ExpirePostAt = this.ExpirePostAt
             }, (xx =>
             {
-                // IsBusy is cleared only for 401 and 200; any other status leaves the busy state
-                // set.
+                // IsBusy is cleared for every status.
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
@@ -469,6 +468,10 @@ namespace POSApp.ViewModels.POSTS
                     {
                         AlertManager.ShowAlert(response.Message, null, 2000);
                     }
+                    IsBusy = false;
+                }
+                else
+                {
                     IsBusy = false;
                 }
             }));
@@ -550,13 +553,13 @@ namespace POSApp.ViewModels.POSTS
 
         /// <summary>
         /// Runs only for a saved post (ID not 0) whose status is exactly "Published"; otherwise it
-        /// does nothing, though IsBusy has already been set to true.
+        /// does nothing.
         /// </summary>
         private void SendNotification()
         {
-            IsBusy = true;
             if (ID != 0 && SelectedPublishStatus == "Published")
             {
+                IsBusy = true;
                 POSDataAccess.SendPostNotification(new
                 {
                     ClubID = ApplicationData.Instance.SelectedCourse.Club.ClubId,
@@ -579,6 +582,10 @@ namespace POSApp.ViewModels.POSTS
                         {
                             AlertManager.ShowAlert(response.Message, null, 2000);
                         }
+                        IsBusy = false;
+                    }
+                    else
+                    {
                         IsBusy = false;
                     }
                 }));
@@ -699,6 +706,7 @@ namespace POSApp.ViewModels.POSTS
                 if (xxx.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
+                    IsBusy = false;
                     return;
                 }
                 if (xxx.StatusCode == HttpStatusCode.OK)
@@ -718,6 +726,8 @@ namespace POSApp.ViewModels.POSTS
                     }));
 
                 }
+                else
+                    IsBusy = false;
 
 
             }));
