@@ -544,7 +544,7 @@ namespace POSApp.ViewModels
                             else
                             {
                                 view.Login.IsEnabled = true;
-                                if (System.Windows.Forms.MessageBox.Show(Model.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
+                                if (System.Windows.Forms.MessageBox.Show(Model?.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
                                 {
                                     view.ClearBtn_Click(null, null);
                                 }
@@ -610,7 +610,7 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Asks how many seats to add and creates them under the order. The entered text goes
-        /// through Convert.ToInt32, so non-numeric input throws in the click handler.
+        /// through int.TryParse, and non-numeric input leaves the popup open.
         /// </summary>
         public void AddSeatsOrder(POSOrder primaryOrder)
         {
@@ -618,7 +618,9 @@ namespace POSApp.ViewModels
             var view = new ManageSeatsPopup();
             view.Login.Click += (async (s, ewg) =>
             {
-                var intendedSeatCount = Convert.ToInt32(view.Pin);
+                int intendedSeatCount;
+                if (!int.TryParse(view.Pin, out intendedSeatCount))
+                    return;
                 this.CreateSeatsOrder(primaryOrder, intendedSeatCount);
                 view.Close();
             });
@@ -761,7 +763,7 @@ namespace POSApp.ViewModels
                             else
                             {
                                 view.Login.IsEnabled = true;
-                                if (System.Windows.Forms.MessageBox.Show(Model.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
+                                if (System.Windows.Forms.MessageBox.Show(Model?.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
                                 {
                                     view.ClearBtn_Click(null, null);
                                 }
@@ -1469,7 +1471,7 @@ namespace POSApp.ViewModels
                             else
                             {
                                 view.Login.IsEnabled = true;
-                                if (System.Windows.Forms.MessageBox.Show(Model.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
+                                if (System.Windows.Forms.MessageBox.Show(Model?.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
                                 {
                                     view.ClearBtn_Click(null, null);
                                 }
@@ -1631,7 +1633,7 @@ namespace POSApp.ViewModels
                             else
                             {
                                 view.Login.IsEnabled = true;
-                                if (System.Windows.Forms.MessageBox.Show(Model.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
+                                if (System.Windows.Forms.MessageBox.Show(Model?.Message, "EllaRex", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.OK)
                                 {
                                     view.ClearBtn_Click(null, null);
                                 }
@@ -2077,7 +2079,7 @@ namespace POSApp.ViewModels
 						// user. Otherwise it comes from the application-wide CanOrderDelete flag.
 						if (ApplicationData.Instance.CurrentTerminal.LockScreen.GetValueOrDefault())
                         {
-                            userHasManagerOverride = ApplicationData.Instance.LockScreenUser.HasManagerOvrride();
+                            userHasManagerOverride = ApplicationData.Instance.LockScreenUser?.HasManagerOvrride() == true;
                         }
                         else
                         {
@@ -2240,9 +2242,9 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Clears every tab's selection and seat marks, then marks the selected tab. With
-        /// AssociateEmpToOrders on, a selected tab with no employees gets the current user. That
-        /// step indexes POSOrders by SelectedPOSOrderIndex without a range check, while the later
-        /// step checks the range and publishes null when it is out of range.
+        /// AssociateEmpToOrders on, a selected tab with no employees gets the current user. Both
+        /// steps check SelectedPOSOrderIndex against the range, and the later step publishes null
+        /// when it is out of range.
         /// </summary>
         public void RefreshSelectedOrder()
         {
@@ -2251,7 +2253,7 @@ namespace POSApp.ViewModels
 
             if (Convert.ToBoolean(ApplicationData.Instance.Settings.AssociateEmpToOrders))
             {
-                if (ApplicationData.Instance.POSOrders.Count > 0 && ApplicationData.Instance.POSOrders.ElementAt(ApplicationData.Instance.SelectedPOSOrderIndex).OrderCourseUsers.Count == 0)
+                if (ApplicationData.Instance.POSOrders.Count > 0 && ApplicationData.Instance.SelectedPOSOrderIndex >= 0 && ApplicationData.Instance.SelectedPOSOrderIndex < ApplicationData.Instance.POSOrders.Count && ApplicationData.Instance.POSOrders.ElementAt(ApplicationData.Instance.SelectedPOSOrderIndex).OrderCourseUsers.Count == 0)
                 {
                     var courseUser = ApplicationData.Instance.CurrentUser;
                     var oderCourseUsers = new List<OrderCourseUser>();
@@ -2308,9 +2310,8 @@ namespace POSApp.ViewModels
 				{
 					for (int i = 0; i < ApplicationData.Instance.AllPOSOrders.Count(); i++)
 					{
-						// Customer is read without a null check, so every order in AllPOSOrders is
-						// expected to have one.
-						if (ApplicationData.Instance.AllPOSOrders[i].Customer.CustomerId == CustomerProfileDetails.ID)
+						// Orders without a customer are skipped here.
+						if (ApplicationData.Instance.AllPOSOrders[i].Customer != null && ApplicationData.Instance.AllPOSOrders[i].Customer.CustomerId == CustomerProfileDetails.ID)
 						{
 							Customer customerObj = new Customer()
 							{
@@ -2419,7 +2420,7 @@ namespace POSApp.ViewModels
 
 			var region = this.RegionManager.Regions[RegionEnums.SubRegionsRight.ToString()];
 			// Removal is done on the region found once above.
-			foreach (var v in region.ActiveViews)
+			foreach (var v in region.ActiveViews.ToList())
 				this.RegionManager.Regions[RegionEnums.SubRegionsRight.ToString()].Remove(v);
 
 			region.Add(view); // Add a booked view to region
