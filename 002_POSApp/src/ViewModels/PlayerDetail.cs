@@ -75,7 +75,9 @@ namespace POSApp.ViewModels
                 // last name when no customer is chosen, and the booking is marked dirty.
                 LastName = value;
                 // Text shorter than SearchLenght is passed on as empty. GetCustomerSearchData
-                // reads Search again and does not use its parameter.
+                // reads Search again and does not use its parameter. A typed change always starts
+                // from page 1.
+                pageToLoad = 1;
                 GetCustomerSearchData(!string.IsNullOrEmpty(value) && value.Length >= SearchLenght ? value : string.Empty);
 
             }
@@ -221,9 +223,9 @@ namespace POSApp.ViewModels
             // a pick that matches the typed text from starting a new lookup.
             if (!string.IsNullOrEmpty(Search) && Search.Length >= SearchLenght && (SelectedCustomer == null || SelectedCustomer.LastName != Search))
             {
-                // A longer query starts again from page 1. A shorter or equal one keeps
-                // pageToLoad, which is how LoadNextPage fetches the next page of the same query
-                // after SetNextPageToLoad.
+                // A longer query starts again from page 1, and the Search setter resets paging for
+                // any typed change. Otherwise pageToLoad is kept, which is how LoadNextPage fetches
+                // the next page of the same query after SetNextPageToLoad.
                 if (Search.Length > LastSearchLength)
                 {
                     pageToLoad = 1;
