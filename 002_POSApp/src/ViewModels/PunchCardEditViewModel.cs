@@ -247,6 +247,10 @@ namespace POSApp.ViewModels
             if ((punchCard != null) && (punchCard.PunchcardNumberType != null))
             {
                 PunchcardNumberType = SpecifyPunchcardNumberType.Where(x => x.SelectedVoucherNumberType == punchCard.PunchcardNumberType).FirstOrDefault();
+                if (IsPunchcardNumber)
+                {
+                    punchCard.PunchcardNumber = PunchcardNumber;
+                }
             }
             else
             {
@@ -487,8 +491,8 @@ namespace POSApp.ViewModels
                 customerProfilePopUp.viewModel.ModalTitle = "ADD CUSTOMER";
                 customerProfilePopUp.viewModel.IsGeneralTabSelected = true;
                 var result = customerProfilePopUp.ShowDialog();
-                // A new customer counts as created when the popup's CustomerId is positive. Only
-                // the id is written to the card here; its first and last name are not.
+                // A new customer counts as created when the popup's CustomerId is positive. The
+                // id and the first and last name are written to the card here.
                 if (result == false)
                 {
                     if (customerProfilePopUp.viewModel.CustomerId > 0)
@@ -501,6 +505,8 @@ namespace POSApp.ViewModels
                         this.Email = customerProfilePopUp.viewModel.Customer.Email;
                         this.Address = customerProfilePopUp.viewModel.Address.GetFullAddress().ToString();
                         this.PunchCardData.CustomerId = this.CustomerId;
+                        this.PunchCardData.FirstName = this.FirstName;
+                        this.PunchCardData.LastName = this.LastName;
 
                     }
                 }
