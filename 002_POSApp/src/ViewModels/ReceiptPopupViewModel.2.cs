@@ -43,9 +43,8 @@ namespace POSApp.ViewModels
         /// </summary>
         private MessageList VoidTransactionPAXPaymentMethod(List<RefundTransaction> lst)
         {
-            // This count covers the whole batch and is never reset between items. One failure
-            // therefore marks every later refund entry as "can not voided", even when that entry
-            // succeeded.
+            // This count covers the whole batch and is never reset between items. Each refund
+            // entry's message is set from that entry's own result code.
             int failureCount = 0;
             MessageList _MessageList = new MessageList();
             List<string> _List = new List<string>();
@@ -97,7 +96,7 @@ namespace POSApp.ViewModels
                             // Prefers the terminal's own message. If that is null or empty, it
                             // falls back to the wrapper's message.
                             string strErrorMessage = (response.paymentResponse?.Message != null && response.paymentResponse?.Message != "") ? response.paymentResponse?.Message : response.Message;
-                            if (failureCount == 0)
+                            if (response.paymentResponse.ResultCode == "000000")
                             {
                                 tr.ResultMsg = "Order has been voided !";
                             }
@@ -170,9 +169,8 @@ namespace POSApp.ViewModels
                         {
                             failureCount++;
                             tr.ResultMsg = "Order can not voided !";
-                            // If response itself is null, this line throws and the outer catch
-                            // ends the whole loop.
-                            string strErrorMessage = (response.paymentResponse?.Message != null && response.paymentResponse?.Message != "") ? response.paymentResponse?.Message : response.Message;
+                            // If response itself is null, the message is null and the loop goes on.
+                            string strErrorMessage = (response?.paymentResponse?.Message != null && response?.paymentResponse?.Message != "") ? response?.paymentResponse?.Message : response?.Message;
                             _List.Add(strErrorMessage + " (APPROVAL # " + forapproval + ")");
                         }
                         // Like the refund path, only responses with terminal data are saved to the
@@ -425,10 +423,15 @@ namespace POSApp.ViewModels
                     client.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
 
                     // Runs even when the download failed or was cancelled. It opens the target
-                    // path without checking e.Error.
+                    // path only when the download finished without error.
                     client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) =>
                     {
                         this.IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            this.HandleUnprocessableResponseErrorMessage(true);
+                            return;
+                        }
                         Common.AlertManager.ShowAlert("download complete");
                         Process.Start(pathDownload);
                     });
