@@ -74,7 +74,7 @@ namespace POSApp.ViewModels
                                     var courseDetail = clubData.Courses.Where(a => a.ID == tBooking.CourseId.ToString()).FirstOrDefault();
                                     // courseDetail is the first course whose ID matches CourseId
                                     // as a string. It is null when no course matches.
-                                    var timeDetail = tBooking.Holes.ToString() + " Holes Tee Time @ " + courseDetail.COURSE_NAME + "\n" + tBooking.TeeDate.ToString("dd MMM yyyy") + " | ";
+                                    var timeDetail = tBooking.Holes.ToString() + " Holes Tee Time @ " + courseDetail?.COURSE_NAME + "\n" + tBooking.TeeDate.ToString("dd MMM yyyy") + " | ";
                                     // The first slot gives the start time and hole group. For an
                                     // 18-hole booking with two or more slots, the last slot is
                                     // added as a second leg.
@@ -276,11 +276,11 @@ namespace POSApp.ViewModels
                 }
                 // PushChaseHistoryVoid is true for status "A" and false for "V". For any other
                 // status it keeps its earlier value.
-                if (this.OrderDetail.Status == "A")
+                if (this.OrderDetail?.Status == "A")
                 {
                     this.PushChaseHistoryVoid = true;
                 }
-                if (this.OrderDetail.Status == "V")
+                if (this.OrderDetail?.Status == "V")
                 {
                     this.PushChaseHistoryVoid = false;
                 }
