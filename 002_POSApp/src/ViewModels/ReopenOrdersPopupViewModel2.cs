@@ -290,6 +290,7 @@ namespace POSApp.ViewModels
                                         pinview.Close();
 
                                     }));
+                                    return;
                                 }
                                 else
                                 {
@@ -422,8 +423,8 @@ namespace POSApp.ViewModels
                     applicationUser = APIEmployeeID
                 };
 
-                // After an OK reply with Status 1 the list reloads. Other replies give no
-                // feedback, and the spinner is never hidden on those paths.
+                // After an OK reply with Status 1 the list reloads. Other replies hide the
+                // spinner and report an error.
                 POSDataAccess.GetRemoveAllList(args, x =>
                 {
                     if (x.StatusCode == HttpStatusCode.Unauthorized)
@@ -444,10 +445,19 @@ namespace POSApp.ViewModels
                             {
                                 RefreshRecords();
                             }
+                            else
+                            {
+                                SpinnerVisibility = Visibility.Collapsed;
+                                HandleUnprocessableResponseErrorMessage(true);
+                            }
                             return;
                         }));
                     }
-                    else { return; }
+                    else
+                    {
+                        SpinnerVisibility = Visibility.Collapsed;
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
 
                 });
             }
