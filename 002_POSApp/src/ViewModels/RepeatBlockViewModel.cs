@@ -846,11 +846,12 @@ namespace POSApp.ViewModels
        
         private void APIResponse(IRestResponse response)
         {
-            // A 401 response ends the session. Only the OK branch clears IsBusy and raises
-            // AfterDone, so the busy state stays set on every other status.
+            // A 401 response ends the session. Every status clears IsBusy, and every status
+            // other than 401 raises AfterDone.
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 LogoutonUnAuthorizedAccess();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { IsBusy = false; }));
             }
             else if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -881,6 +882,11 @@ namespace POSApp.ViewModels
             else
             {
                 ShowWarningMessage(response.StatusDescription);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    IsBusy = false;
+                    AfterDone.Invoke(null, null);
+                }));
             }
         }
 
