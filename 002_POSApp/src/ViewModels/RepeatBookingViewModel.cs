@@ -716,13 +716,13 @@ namespace POSApp.ViewModels
                                     }
                                 }
                             }
-                            // IsBusy is cleared only on an OK response. A 200 with an empty or
-                            // failed body still clears it.
+                            // A 200 with an empty or failed body still clears IsBusy.
                             this.IsBusy = false;
                         }));
                     }
                     else
                     {
+                        this.IsBusy = false;
                         ShowWarningMessage("Something went wrong");
                     }
                 });
@@ -1023,12 +1023,16 @@ namespace POSApp.ViewModels
                 totalCount += d * daysOfWeek.Count;
 
 
-                secondDate = tmpDate.AddDays(7 * Convert.ToInt32(SelectedNoOfWeeks));
-                if (endDate >= secondDate)
+                secondDate = secondDate.AddDays(d * 7 * Convert.ToInt32(SelectedNoOfWeeks));
+                if (endDate < secondDate.AddDays(7))
                 {
-                    // The days of the last partial period up to the end weekday are added once the
-                    // end lies at least one interval after the start date.
+                    // The last partial period ends inside its repeating week, so the days up to
+                    // the end weekday are added.
                     totalCount += daysOfWeek.Where(x => x <= endDayOfWeek).Count();
+                }
+                else
+                {
+                    totalCount += daysOfWeek.Count;
                 }
             }
             if (noOfOccurrences > totalCount)
@@ -1055,8 +1059,8 @@ namespace POSApp.ViewModels
         {
             // Runs when the server answers. On success it hands the result to the UI thread,
             // clears the busy state, raises AfterDone for the owner and shows the server's
-            // message. On 401 the user is logged out instead. IsBusy is not cleared on other
-            // failures.
+            // message. On 401 the user is logged out instead. Other failures clear IsBusy and
+            // show a warning.
             void AfterAddOrUpdated(IRestResponse response)
             {
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -1077,6 +1081,7 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     ShowWarningMessage("Something went wrong");
                 }
             }
@@ -1131,6 +1136,7 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     ShowWarningMessage("Something went wrong");
                 }
             }
