@@ -229,7 +229,8 @@ namespace POSApp.ViewModels.Report
                                        {
                                            var res = xx.Content;
                                            var result = JsonConvert.DeserializeObject<ActivityResponse>(res);
-                                           ActivityBookings.AddRange(result.Record);
+                                           if (result?.Record != null)
+                                               ActivityBookings.AddRange(result.Record);
 
                                            if (ActivityBookings != null)
                                            {
