@@ -643,8 +643,7 @@ namespace POSApp.ViewModels.Report
         /// <param name="cashPayoutRequestBody"></param>
         public void PopulateRecords(CashPayoutRequestBody cashPayoutRequestBody)
         {
-            // The callback replaces the whole list. This is unlike GetPagingData, which appends to
-            // it.
+            // The callback replaces the whole list, as GetPagingData does.
             POSDataAccess.GetCashpayoutsListData(cashPayoutRequestBody, (xx) =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
@@ -709,12 +708,12 @@ namespace POSApp.ViewModels.Report
         /// </summary>
         public void GetNextPage()
         {
-            // Paging always sends an empty search term, so next and previous pages are not
-            // filtered by SearchText.
+            // Paging sends the current search term, so next and previous pages stay filtered
+            // by SearchText.
             var ss = new CashPayoutRequestBody
             {
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SearchTerm = string.Empty,
+                SearchTerm = SearchText,
                 FromDate = FromDate,
                 ToDate = ToDate,
                 PageIndex = ++CurrentPage,
@@ -732,7 +731,7 @@ namespace POSApp.ViewModels.Report
             var ss = new CashPayoutRequestBody
             {
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SearchTerm = string.Empty,
+                SearchTerm = SearchText,
                 FromDate = FromDate,
                 ToDate = ToDate,
                 PageIndex = --CurrentPage,
@@ -759,26 +758,24 @@ namespace POSApp.ViewModels.Report
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
                         var record = JsonConvert.DeserializeObject<CashPayoutsResponseBody>(xx.Content);
-                        // A body Status other than 1 is dropped silently, and the busy flag stays
-                        // set.
+                        // A body Status other than 1 is dropped silently, and the busy flag is
+                        // cleared.
                         if (record.Status == 1)
                         {
                             try
                             {
-                                // If there is no list yet, an empty one is created and this page's
-                                // records are not added.
+                                // If there is no list yet, an empty one is created first.
                                 if (CashPayoutList == null)
                                     CashPayoutList = new ObservableCollection<Data.DataModels.CashPayout>();
-                                else
-                                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                                    {
-                                        IsBusy = false;
-                                        // Records are appended, not swapped. Each page fetched is
-                                        // added below the ones already shown.
-                                        CashPayoutList.AddRange(record.Record.CashPayoutSummary.ToList());
-                                        TotalPages = record.TotalPages;
-                                        CurrentPage = (record.Page <= TotalPages) ? record.Page : CurrentPage;
-                                    }));
+                                Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                                {
+                                    IsBusy = false;
+                                    // Records are swapped, not appended. Each page fetched
+                                    // replaces the one shown.
+                                    CashPayoutList = new ObservableCollection<Data.DataModels.CashPayout>(record.Record.CashPayoutSummary);
+                                    TotalPages = record.TotalPages;
+                                    CurrentPage = (record.Page <= TotalPages) ? record.Page : CurrentPage;
+                                }));
                                 // This runs right away, before the queued dispatcher work has
                                 // updated TotalPages and CurrentPage.
                                 SetControlVisibility();
@@ -787,6 +784,13 @@ namespace POSApp.ViewModels.Report
                             {
                                 System.Windows.MessageBox.Show(ex.Message);
                             }
+                        }
+                        else
+                        {
+                            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                            {
+                                IsBusy = false;
+                            }));
                         }
                     }
                     else
