@@ -440,6 +440,9 @@ namespace POSApp.ViewModels.Report
                         if (response.paymentResponse != null && response.paymentResponse.payment.result == "SUCCESS")
                         {
                             AlertManager.ShowAlert("Payment refunded Successfully!", duration: 2000);
+                            this.pageToLoad = 1;
+                            this.DataSource?.Clear();
+                            this.ExecuteDataLoad();
                             return;
                         }
                     }
@@ -460,9 +463,7 @@ namespace POSApp.ViewModels.Report
                         }
                     }
                 });
-                // The reload is started right after the refund request is issued, not from its
-                // callback.
-                this.ExecuteDataLoad();
+                // The reload is started from the refund callback once the refund succeeds.
             }
         }
         /// <summary>
@@ -508,6 +509,9 @@ namespace POSApp.ViewModels.Report
                     if (response.paymentResponse != null && response.paymentResponse.payment.result == "SUCCESS")
                     {
                         AlertManager.ShowAlert("Payment voided.", duration: 2000);
+                        this.pageToLoad = 1;
+                        this.DataSource?.Clear();
+                        this.ExecuteDataLoad();
                         return;
                     }
                 }
@@ -528,9 +532,7 @@ namespace POSApp.ViewModels.Report
                     }
                 }
             });
-            // As with refunds, the reload starts right after the void request is issued, not from
-            // its callback.
-            this.ExecuteDataLoad();
+            // As with refunds, the reload starts from the void callback once the void succeeds.
         }
         private void OnCloverPaymentsReportExport()
         {
