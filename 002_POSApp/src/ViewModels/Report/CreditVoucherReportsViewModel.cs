@@ -542,6 +542,7 @@ namespace POSApp.ViewModels.Report
             }
             else
             {
+                VouchersList = new ObservableCollection<Voucher>();
                 this.PopulateRecords(ViewOption);
             }
         }
@@ -931,9 +932,12 @@ namespace POSApp.ViewModels.Report
             };
             POSDataAccess.GetCreditVoucherSummaryStatistics(statisticsRequestBody, (xx) =>
             {
-                // The statistics response is parsed whatever its status code.
-                var result = JsonConvert.DeserializeObject<CreditVoucherStatisticsResponseBody>(xx.Content);
-                Stats = new ObservableCollection<CreditVoucherStatistics>(result.Record.CreditVouchersReport);
+                // The statistics response is parsed only when its status code is OK.
+                if (xx.StatusCode == HttpStatusCode.OK)
+                {
+                    var result = JsonConvert.DeserializeObject<CreditVoucherStatisticsResponseBody>(xx.Content);
+                    Stats = new ObservableCollection<CreditVoucherStatistics>(result.Record.CreditVouchersReport);
+                }
             });
             var requestBody = new
             {
