@@ -167,10 +167,10 @@ namespace POSApp.ViewModels.Report
                 var downloadedData = new ObservableCollection<POSApp.Data.DataModels.Spreedly.CustomerFlagData>();
                 try
                 {
-                    // A 401 logs the user out and returns before any workbook is built, so IsBusy
-                    // stays true on this path.
+                    // A 401 logs the user out and returns before any workbook is built.
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
+                        IsBusy = false;
                         LogoutonUnAuthorizedAccess();
                         return;
                     }
@@ -186,12 +186,14 @@ namespace POSApp.ViewModels.Report
                     }
                     else
                     {
-                        // Failures here are shown as a message box and IsBusy is not reset.
+                        // Failures here are shown as a message box and IsBusy is reset.
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
                 }
                 catch (Exception ex)
                 {
+                    IsBusy = false;
                     MessageBox.Show(ex.Message);
                 }
             });
