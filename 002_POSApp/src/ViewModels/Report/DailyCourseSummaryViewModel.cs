@@ -166,6 +166,10 @@ namespace POSApp.ViewModels.Report
                 }
                 else
                 {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                    }));
                     HandleUnprocessableResponseErrorMessage(true);
                 }
             });
@@ -312,6 +316,10 @@ namespace POSApp.ViewModels.Report
             }
             catch (Exception)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
@@ -326,7 +334,7 @@ namespace POSApp.ViewModels.Report
         /// </summary>
         public static void FormattingExcelCells(XL.Range range, string HTMLcolorCode, Color fontColor, bool IsFontbool)
         {
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             // Bold is only ever switched on here. Passing false leaves the existing bold setting
             // unchanged.
