@@ -636,14 +636,14 @@ namespace POSApp.ViewModels.Report
                     var Departments = new List<DashboardDepartmentModel>();
                     // The first four tiles reuse the department tile shape: ItemsSold, GrossSales
                     // and ProfitMargin are just the three slot captions here, not their literal
-                    // meanings. The middle slot is captioned "Cost Of Goods" but shows NetSales.
+                    // meanings. The middle slot is captioned "Net Sales" and shows NetSales.
                     Departments.Add(new DashboardDepartmentModel()
                     {
                         ItemsSold = "Gross Sale",
                         ItemsSoldValue = "$" + GrossSales.ToString(),
                         ItemsSoldColor = "#8cc051",
 
-                        GrossSales = "Cost Of Goods",
+                        GrossSales = "Net Sales",
                         GrossSalesValue = "$" + NetSales.ToString(),
                         GrossSalesColor = "#bfee86",
 
