@@ -412,10 +412,13 @@ namespace POSApp.ViewModels.Report
                     // when every sale is smaller. Each department then adds its largest single
                     // amount. For example, department peaks of 40 and 75, a total peak of 90 and a
                     // tee-time peak of 60 give a ChartMaximum of 100. Max throws on an empty
-                    // sequence, so every department's ItemSales must hold at least one entry.
+                    // sequence, so departments with no item sales are skipped here.
                     foreach (var item in data.Record.DepartmentSolds)
                     {
-                        MaxResult.Add(new ObservableCollection<DailySale>(item.ItemSales).Max(d => d.Amount));
+                        if (item.ItemSales.Any())
+                        {
+                            MaxResult.Add(new ObservableCollection<DailySale>(item.ItemSales).Max(d => d.Amount));
+                        }
                     }
 
 
