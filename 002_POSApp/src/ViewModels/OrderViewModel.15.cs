@@ -394,14 +394,11 @@ namespace POSApp.ViewModels
                                     // The server message is written at error level whatever Status
                                     // it reports.
                                     ApplicationLogger.Error(record.Message);
-                                    // Flags are checked only when Status is 1 and the membership
-                                    // is available. Any other result places the order without a
-                                    // popup.
-                                    if (record.Status == 1 && record.Record.Availabilty)
+                                    // Flags are checked only when Status is 1, the membership
+                                    // is available and flags are returned. Any other result
+                                    // places the order without a popup.
+                                    if (record.Status == 1 && record.Record.Availabilty && record.Record.MembershipFlags != null)
                                     {
-                                        // When Availabilty is true but MembershipFlags is null,
-                                        // nothing is placed: the order is not sent and
-                                        // PaymentComplete stays false.
                                         if (record.Record.MembershipFlags != null)
                                         {
                                             if (record.Record.MembershipFlags.Count > 0)
