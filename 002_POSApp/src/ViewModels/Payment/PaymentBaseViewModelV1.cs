@@ -815,7 +815,7 @@ namespace POSApp.ViewModels.Payment
                     }
 
                     ApplicationLogger.Info("Place Order Response Body :");
-                    ApplicationLogger.Info(JsonConvert.SerializeObject(x));
+                    ApplicationLogger.Info(x.Content);
 
                     if (x.StatusCode == HttpStatusCode.OK)
                     {
@@ -919,7 +919,7 @@ namespace POSApp.ViewModels.Payment
                     }
 
                     ApplicationLogger.Info("Place Order Response Body :");
-                    ApplicationLogger.Info(JsonConvert.SerializeObject(x));
+                    ApplicationLogger.Info(x.Content);
 
                     if (x.StatusCode == HttpStatusCode.OK)
                     {
