@@ -291,9 +291,9 @@ namespace POSApp.ViewModels
             if (order != null)
             {
                 // A customer price schedule replaces the default price, but never an overridden
-                // price. With a null Customer the null-conditional makes the comparison false, so
-                // this is skipped.
-                if (order.Customer?.MultipleInventoryPricingSchedule.Count > 0)
+                // price. With a null Customer or a null schedule the null-conditional makes the
+                // comparison false, so this is skipped.
+                if (order.Customer?.MultipleInventoryPricingSchedule?.Count > 0)
                 {
                     if (!menuItem.AllowPriceOverrideInRegister)
                     {
