@@ -207,7 +207,7 @@ namespace POSApp.ViewModels
                     ApplicationLogger.Info($"Refunded transaction response : ");
                     ApplicationLogger.Info(xx.Content);
                     ApplicationLogger.Info(JsonConvert.SerializeObject(content?.Record?.RefundedOrder?.PaymentMethods));
-                    ApplicationLogger.Info(content.Message);
+                    ApplicationLogger.Info(content?.Message);
 
                     if (content != null)
                     {
