@@ -2112,7 +2112,7 @@ namespace POSApp.ViewModels
 											PinModel Model;
 											Model = JsonConvert.DeserializeObject<PinModel>(apiResponse);
 											// A valid PIN deletes and closes the popup. An invalid
-											// one re-enables the submit button and returns, so the
+											// one re-enables the submit button. Both return, so the
 											// OK-status branch below runs only when Status is not
 											// 1 or the model is null.
 											if (Model != null && Model.Status == 1)
@@ -2124,7 +2124,7 @@ namespace POSApp.ViewModels
 														DeleteMainTabOrder(selectedOrder, intentionIsToArchivePermanently);
 														pinview.Close();
 													}));
-
+													return;
 												}
 												else
 												{
