@@ -203,7 +203,7 @@ namespace POSApp.ViewModels.Vouchers
                                         }
                                         pinview.Close();
                                     }));
-
+                                    return;
                                 }
                                 else
                                 {
