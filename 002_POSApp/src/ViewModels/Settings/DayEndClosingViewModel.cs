@@ -678,6 +678,7 @@ namespace POSApp.ViewModels.Settings
                                                                         pinview.Close();
 
                                                                     }));
+                                                                    return;
                                                                 }
                                                                 else
                                                                 {
