@@ -203,6 +203,7 @@ namespace POSApp.ViewModels
                                             pinview.Close();
                                         }
                                     ));
+                                    return;
                                 }
                                 else
                                 {
@@ -292,6 +293,7 @@ namespace POSApp.ViewModels
                                                 pinview.Close();
                                             }
                                         ));
+                                        return;
                                     }
                                     else
                                     {
@@ -380,6 +382,7 @@ namespace POSApp.ViewModels
                                                 pinview.Close();
                                             }
                                         ));
+                                        return;
                                     }
                                     else
                                     {
@@ -480,6 +483,7 @@ namespace POSApp.ViewModels
                                                 pinview.Close();
                                             }
                                         ));
+                                        return;
                                     }
                                     else
                                     {
@@ -577,6 +581,7 @@ namespace POSApp.ViewModels
                                             pinview.Close();
                                         }
                                     ));
+                                    return;
                                 }
                                 else
                                 {
