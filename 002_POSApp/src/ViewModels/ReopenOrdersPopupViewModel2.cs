@@ -246,7 +246,7 @@ namespace POSApp.ViewModels
             // come from CanOrderDelete. CheckHasManageOverride uses the same rule.
             if (ApplicationData.Instance.CurrentTerminal.LockScreen.GetValueOrDefault())
             {
-                hasManagerOverity = ApplicationData.Instance.LockScreenUser.HasManagerOvrride();
+                hasManagerOverity = ApplicationData.Instance.LockScreenUser?.HasManagerOvrride() == true;
             }
             else
             {
@@ -390,7 +390,7 @@ namespace POSApp.ViewModels
             bool hasManagerOverity = false;
             if (ApplicationData.Instance.CurrentTerminal.LockScreen.GetValueOrDefault())
             {
-                hasManagerOverity = ApplicationData.Instance.LockScreenUser.HasManagerOvrride();
+                hasManagerOverity = ApplicationData.Instance.LockScreenUser?.HasManagerOvrride() == true;
             }
             else
             {
