@@ -150,7 +150,7 @@ namespace POSApp.ViewModels.Vouchers
             bool IsManagerOverridden = false;
             if (ApplicationData.Instance.CurrentTerminal.LockScreen.GetValueOrDefault())
             {
-                IsManagerOverridden = ApplicationData.Instance.LockScreenUser.HasManagerOvrride();
+                IsManagerOverridden = ApplicationData.Instance.LockScreenUser?.HasManagerOvrride() == true;
             }
             else
             {
