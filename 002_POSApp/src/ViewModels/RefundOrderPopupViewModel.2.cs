@@ -281,7 +281,7 @@ namespace POSApp.ViewModels
                                     var hasOverrideRight = false;
                                     if (ApplicationData.Instance.CurrentTerminal.LockScreen == true)
                                     {
-                                        hasOverrideRight = ApplicationData.Instance.LockScreenUser.HasManagerOvrride();
+                                        hasOverrideRight = ApplicationData.Instance.LockScreenUser?.HasManagerOvrride() == true;
                                     }
                                     else
                                     {
