@@ -354,7 +354,7 @@ namespace POSApp.ViewModels
                                      // order-delete permission does.
                                      if (ApplicationData.Instance.CurrentTerminal.LockScreen == true)
                                      {
-                                         delete = ApplicationData.Instance.LockScreenUser.HasManagerOvrride();
+                                         delete = ApplicationData.Instance.LockScreenUser?.HasManagerOvrride() == true;
                                      }
                                      else
                                      {
