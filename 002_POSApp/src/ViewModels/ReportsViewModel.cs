@@ -218,7 +218,7 @@ namespace POSApp.ViewModels
             // The report region holds one report at a time: active views are removed before the
             // new view is added and activated.
             IRegion region = RegionManager.Regions[RegionEnums.ReportNavigationRegion.ToString()];
-            foreach (var view in region.ActiveViews)
+            foreach (var view in region.ActiveViews.ToList())
             {
                 RegionManager.Regions[RegionEnums.ReportNavigationRegion.ToString()].Remove((object)view);
             }
