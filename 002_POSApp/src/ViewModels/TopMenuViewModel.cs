@@ -630,7 +630,7 @@ namespace POSApp.ViewModels
                 Type T = Type.GetType(Assembly.GetExecutingAssembly().GetName().Name + ".Views.ReserveTeeView");
                 object viewobj = ServiceLocator.GetInstance(T);
                 var region = RegionManager.Regions[RegionEnums.LayOutRegion.ToString()];
-                foreach (var v in region.ActiveViews)
+                foreach (var v in new List<object>(region.ActiveViews))
                 {
                     RegionManager.Regions[RegionEnums.LayOutRegion.ToString()].Remove(v);
                 }
@@ -645,7 +645,7 @@ namespace POSApp.ViewModels
                 Type T = Type.GetType(Assembly.GetExecutingAssembly().GetName().Name + ".Views.StarterView");
                 object viewobj = ServiceLocator.GetInstance(T);
                 var region = RegionManager.Regions[RegionEnums.LayOutRegion.ToString()];
-                foreach (var v in region.ActiveViews)
+                foreach (var v in new List<object>(region.ActiveViews))
                 {
                     RegionManager.Regions[RegionEnums.LayOutRegion.ToString()].Remove(v);
                 }
@@ -663,7 +663,7 @@ namespace POSApp.ViewModels
         {
             object viewobj = ServiceLocator.GetInstance(T);
             var region = RegionManager.Regions[RegionEnums.LayOutRegion.ToString()];
-            foreach (var v in region.ActiveViews)
+            foreach (var v in new List<object>(region.ActiveViews))
             {
                 // Leaving the on-demand section disposes the view model of its on-demand view, which
                 // stops the order polling. The cast requires its DataContext to be an
