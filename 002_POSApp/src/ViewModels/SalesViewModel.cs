@@ -1546,7 +1546,7 @@ namespace POSApp.ViewModels
                             // null or empty.
                             var Message = (responseinfo.paymentResponse?.Message == null || responseinfo.paymentResponse?.Message == "") ? responseinfo.Message : responseinfo.paymentResponse?.Message;
 
-                            if (failureCount == 0)
+                            if (responseinfo.paymentResponse.ResultCode == "000000")
                             {
                                 voidTransaction.ResultMsg = "Order has been voided !";
                             }
@@ -1616,7 +1616,7 @@ namespace POSApp.ViewModels
                         {
                             failureCount = failureCount + 1;
                             voidTransaction.ResultMsg = "Order can not be voided !";
-                            var Message = (posLinkResponse.paymentResponse?.Message == null || posLinkResponse.paymentResponse?.Message == "") ? posLinkResponse.Message : posLinkResponse.paymentResponse?.Message;
+                            var Message = (posLinkResponse?.paymentResponse?.Message == null || posLinkResponse?.paymentResponse?.Message == "") ? posLinkResponse?.Message : posLinkResponse?.paymentResponse?.Message;
                             var approvalNo = (string)respOfflinePAXValidation["AuthCode"];
                             MessageListArray.Add(Message + " (APPROVAL # " + approvalNo + ")");
                         }
