@@ -1986,10 +1986,9 @@ namespace POSApp.ViewModels
                             var Message = objPax.paymentResponse?.Message != null && objPax.paymentResponse?.Message != "" ? objPax.paymentResponse?.Message : objPax.Message;
 
 
-                            // failureCount is cumulative across the loop. Once one earlier payment
-                            // has failed, every later successful refund in the batch is also
-                            // reported with the "can not voided" message.
-                            if (failureCount == 0)
+                            // Each refund entry's message is set from that entry's own result
+                            // code.
+                            if (objPax.paymentResponse.ResultCode == "000000")
                             {
                                 objRefund.ResultMsg = "Order has been voided !";
                             }
@@ -2041,7 +2040,7 @@ namespace POSApp.ViewModels
                                  }
                              }));
                         }
-                        else if (objPax.posLink != null)
+                        else if (objPax?.posLink != null)
                         {
                             strList.Add(objPax?.posLink?.Msg);
                         }
@@ -2072,7 +2071,7 @@ namespace POSApp.ViewModels
                             // This line runs when objCompletedPax has no paymentResponse or is not
                             // successful. The message falls back to objCompletedPax.Message when
                             // the terminal message is empty.
-                            var Message = objCompletedPax.paymentResponse?.Message != null && objCompletedPax.paymentResponse?.Message != "" ? objCompletedPax.paymentResponse?.Message : objCompletedPax.Message;
+                            var Message = objCompletedPax?.paymentResponse?.Message != null && objCompletedPax?.paymentResponse?.Message != "" ? objCompletedPax?.paymentResponse?.Message : objCompletedPax?.Message;
                             strList.Add(Message + " (APPROVAL # " + AuthCode + ")");
                         }
 
