@@ -211,8 +211,7 @@ namespace POSApp.ViewModels
             {
                 return;
             }
-            // IsBusy is set only after validation passes. On success or a server-side failure it
-            // is cleared in APIResponse, but an HTTP error or a 401 leaves it true.
+            // IsBusy is set only after validation passes. APIResponse clears it for every status.
             IsBusy = true;
             if (IsCheckedEndsAfterDaily)
             {
@@ -253,14 +252,15 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// Completion callback for both add and edit. Only the OK path switches to the UI
-        /// dispatcher, so the 401 and non-OK branches run on whichever thread invoked the callback.
+        /// Completion callback for both add and edit. The OK result and every IsBusy reset are
+        /// handled on the UI dispatcher.
         /// </summary>
         private void APIResponse(IRestResponse response)
         {
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 LogoutonUnAuthorizedAccess();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { IsBusy = false; }));
                 return;
             }
             if (response.StatusCode == HttpStatusCode.OK)
@@ -290,6 +290,11 @@ namespace POSApp.ViewModels
             else
             {
                 ShowWarningMessage(response.StatusDescription);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    IsBusy = false;
+                    AfterDone(null, null);
+                }));
             }
         }
 
