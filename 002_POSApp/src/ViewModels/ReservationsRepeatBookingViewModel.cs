@@ -755,6 +755,7 @@ namespace POSApp.ViewModels
                     }
                     else
                     {
+                        IsBusy = false;
                         ShowWarningMessage("Something went wrong");
                     }
                     });
@@ -1001,13 +1002,17 @@ namespace POSApp.ViewModels
                 // Sunday: floor(20 / 7) = 2 cycles, adding 6.
                 int indeterminatelyOccurrencesCount = Convert.ToInt32(Math.Floor((endDate - nextOccurrencesDate).TotalDays / (7 * Convert.ToInt32(SelectedNoOfWeeks))));
                 availableDays += indeterminatelyOccurrencesCount * dayOfweeks.Count;
-                // This date is measured from the start date, not from the Sunday used above. If
-                // the end date reaches it, the chosen weekdays up to the end date's weekday are
-                // added.
-                nextOccurrencesDate = startDate.AddDays(7 * Convert.ToInt32(SelectedNoOfWeeks));
-                if (endDate >= nextOccurrencesDate)
+                // The last repeating week starts after the full cycles. If the end date falls
+                // inside it, the chosen weekdays up to the end date's weekday are added;
+                // otherwise that week counts in full.
+                nextOccurrencesDate = nextOccurrencesDate.AddDays(indeterminatelyOccurrencesCount * 7 * Convert.ToInt32(SelectedNoOfWeeks));
+                if (endDate < nextOccurrencesDate.AddDays(7))
                 {
                     availableDays += dayOfweeks.Where(x => x <= endDayOfWeek).Count();
+                }
+                else
+                {
+                    availableDays += dayOfweeks.Count;
                 }
             }
             
@@ -1051,6 +1056,7 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     ShowWarningMessage("Something went wrong");
                 }
             }
@@ -1115,6 +1121,7 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     ShowWarningMessage("Something went wrong");
                 }
             }
