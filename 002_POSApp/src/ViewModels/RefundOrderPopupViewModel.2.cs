@@ -57,9 +57,9 @@ namespace POSApp.ViewModels
                         dynamic jData = refundOrderResponseBody.Record.Order.PaymentMethods2.FirstOrDefault().Payment.JsonResponse;
                         if (jData != null)
                         {
-                            // There is no null-conditional here, so a response without MaskedPAN
-                            // throws. The outer catch then ends the whole load.
-                            CardNum = JsonConvert.DeserializeObject<dynamic>(jData.Value).MaskedPAN.ToString();
+                            // As in the branch above, the null-conditional chain leaves CardNum
+                            // null when MaskedPAN is missing.
+                            CardNum = JsonConvert.DeserializeObject<dynamic>(jData.Value)?.MaskedPAN?.ToString();
                             HideCreditCardNum = Visibility.Visible;
                             UiInstructionIsEnabled = true;
                             
