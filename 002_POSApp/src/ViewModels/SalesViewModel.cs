@@ -631,7 +631,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// Property imports such as EventAggregator are assigned only after this constructor
         /// returns, so nothing here may use them. OrderList must exist before the first page is
-        /// appended to it. Employees and locations arrive later through callbacks, and SearchOrder
+        /// shown. Employees and locations arrive later through callbacks, and SearchOrder
         /// dereferences SelectedLocation, selectedTerminal and SelectedEmployee, so a search works
         /// only after those callbacks have set them.
         /// </summary>
@@ -722,8 +722,7 @@ namespace POSApp.ViewModels
                     }
                 }               
                 IsOpen = false;
-                // Rebuilds the grid from the cached page of the current mode. Rows appended from
-                // other pages drop out of view.
+                // Rebuilds the grid from the cached page of the current mode.
                 OrderList = new ObservableCollection<CustomerOrder>(OrdersForCurrentMode());
             });
 
@@ -850,8 +849,8 @@ namespace POSApp.ViewModels
             this.PageSize = SearchCustomerOrdersDetail.pageSize;
             this.CurrentPage = SearchCustomerOrdersDetail.currentPage;
             this.TotalPages = SearchCustomerOrdersDetail.totalPage;
-            // Null marks a fresh search. SearchCustomerOrdersRequest then creates a new collection
-            // instead of appending to the old rows.
+            // Null clears the grid for a fresh search. SearchCustomerOrdersRequest then creates a
+            // new collection.
             OrderList = null;
             SetControlVisibility();
             Record course = ApplicationData.Instance.SelectedCourse;
@@ -905,14 +904,9 @@ namespace POSApp.ViewModels
                         // The cache keeps only the latest page. OrdersForCurrentMode and the local
                         // replace and remove helpers work on this list.
                         SearchCustomerOrdersDetail.orderList = result.Record.ToList();
-                        if (OrderList == null)
-                        {
-                            OrderList = new ObservableCollection<CustomerOrder>();
-                        }
-                        // Appends. Page requests made through GetNextPage or GetPreviousPage do
-                        // not clear OrderList, so the grid grows by one page per request while the
-                        // cache above holds only the newest page.
-                        OrderList.AddRange(result.Record.ToList());
+                        // Replaces the rows shown, so each page is shown on its own, like the cache
+                        // above.
+                        OrderList = new ObservableCollection<CustomerOrder>(result.Record.ToList());
                         // Runs over every row in OrderList, including rows already flagged. Flags
                         // are only ever turned on.
                         SetActionVisibilities();
@@ -1421,6 +1415,7 @@ namespace POSApp.ViewModels
                     {
                         if (xx.StatusCode == HttpStatusCode.Unauthorized)
                         {
+                            VoidProcessingFinished();
                             LogoutonUnAuthorizedAccess();
                             return;
                         }
@@ -1474,11 +1469,13 @@ namespace POSApp.ViewModels
                             }
                             else
                             {
+                                VoidProcessingFinished();
                                 HandleUnprocessableResponseErrorMessage(true, null);
                             }
                         }
                         else
                         {
+                            VoidProcessingFinished();
                             HandleUnprocessableResponseErrorMessage(true, null);
                         }
                     });
@@ -1496,8 +1493,8 @@ namespace POSApp.ViewModels
         /// Reverses each payment on the terminal and returns the failure count with the messages to
         /// show. Status true uses RefundTransaction with the amount and RefNum. Status false uses
         /// VoidTransaction with the stored AuthCode. PAXResponse must be JSON with an AuthCode
-        /// field, or JObject.Parse throws. An exception ends the loop, and the counts gathered so
-        /// far are returned.
+        /// field, or JObject.Parse throws. An exception ends the loop and counts as a failure, so
+        /// the void is not saved.
         /// </summary>
         private MessageList VoidTransactionPAXPaymentMethod(List<RefundTransaction> lst)
         {
@@ -1662,6 +1659,7 @@ namespace POSApp.ViewModels
             {
                 ApplicationLogger.Error(e);
                 MessageBox.Show(e.Message);
+                failureCount++;
             }
             message.failureCount = failureCount;
             message.MessageListArray = MessageListArray;
@@ -1716,15 +1714,18 @@ namespace POSApp.ViewModels
                                     MessageBox.Show(response.Message);
                                     ApplicationLogger.Info(response.Message);
                                 }));
+                                VoidProcessingFinished();
                             }
                         }
                         else
                         {
+                            VoidProcessingFinished();
                             HandleUnprocessableResponseErrorMessage(true, null);
                         }
                     }
                     else
                     {
+                        VoidProcessingFinished();
                         HandleUnprocessableResponseErrorMessage(true, null);
                     }
                 });
@@ -2003,8 +2004,8 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Closes the refund popup as soon as the request is sent, without waiting for the
-        /// response. RefundAmount must parse as a whole number: "12" works, while "12.50" or "abc"
-        /// makes Convert.ToInt32 throw here.
+        /// response. RefundAmount must parse as a number: "12" and "12.50" work, while "abc" makes
+        /// Convert.ToDecimal throw here.
         /// </summary>
         private void OnRefund()
         {
@@ -2014,7 +2015,7 @@ namespace POSApp.ViewModels
                 if (IsCash){
                     // The cash refund is keyed by order.ID, while the voucher branch below uses
                     // order.OrderId.
-                    POSDataAccess.GetRefundData(new ef<long?, int, string, string>(order.ID, Convert.ToInt32(RefundAmount), "Cash", ReasonOfRefund), (x) => {
+                    POSDataAccess.GetRefundData(new ef<long?, decimal, string, string>(order.ID, Convert.ToDecimal(RefundAmount), "Cash", ReasonOfRefund), (x) => {
 
                         if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
@@ -2039,7 +2040,7 @@ namespace POSApp.ViewModels
                 }
                 else if (!IsCard)
                 {
-                    POSDataAccess.GetRefundData(new eg<object, int, string, string, string, string>(order.OrderId, Convert.ToInt32(RefundAmount), "Credit Voucher", ReasonOfRefund, FromDateRefund.ToString("yyyy-mm-dd"), ToDateRefund.ToString("yyyy-mm-dd")), (x) => {
+                    POSDataAccess.GetRefundData(new eg<object, decimal, string, string, string, string>(order.OrderId, Convert.ToDecimal(RefundAmount), "Credit Voucher", ReasonOfRefund, FromDateRefund.ToString("yyyy-mm-dd"), ToDateRefund.ToString("yyyy-mm-dd")), (x) => {
 
                         if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
@@ -2273,8 +2274,8 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// ContinueWith runs AssignResult on a pool thread, which is why AssignResult marshals UI
-        /// work to the dispatcher. Any failure, including a non-2xx status, is swallowed here and
-        /// IsBusy keeps its current value.
+        /// work to the dispatcher. Any failure, including a non-2xx status, is caught here, clears
+        /// IsBusy and shows a failure status.
         /// </summary>
         public async void GetOrdersRequest(ListOfCourseOrderRequestModel OrderRequestObj)
         {
@@ -2288,6 +2289,8 @@ namespace POSApp.ViewModels
             }
             catch(Exception)
             {
+                IsBusy = false;
+                OrdersListingStatus = $"Something went wrong";
             }
         }
 
@@ -2306,7 +2309,7 @@ namespace POSApp.ViewModels
                     RecentOrdersDetail.orderList = result.Record.ToList();
                     Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                     {
-                        OrderList.AddRange(result.Record.ToList());
+                        OrderList = new ObservableCollection<CustomerOrder>(result.Record.ToList());
                         SetActionVisibilities();
                         TotalPages = result.TotalPages;
                         CurrentPage = result.Page;
