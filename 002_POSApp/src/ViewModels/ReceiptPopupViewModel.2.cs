@@ -224,9 +224,10 @@ namespace POSApp.ViewModels
             {
                 ApplicationLogger.Error(ex);
                 MessageBox.Show(ex.Message);
+                failureCount++;
             }
-            // These are reached even after an exception, so the caller gets whatever was gathered
-            // up to that point.
+            // These are reached even after an exception, which counts as a failure, so the caller
+            // does not save the void.
             _MessageList.failureCount = failureCount;
             _MessageList.MessageListArray = _List;
             return _MessageList;
