@@ -33,7 +33,7 @@ using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace POSApp.ViewModels.EventManager
 {
-    [Export(typeof(POSApp.ViewModels.EventManager.AddGolfLeaguePopupViewModel))]
+    [Export(typeof(StarterAddGolfLeaguePopupViewModel))]
     public class StarterAddGolfLeaguePopupViewModel : ViewModelBase,IPartImportsSatisfiedNotification
     {        
         SubscriptionToken UpdateCustomerSubscribeToken;
