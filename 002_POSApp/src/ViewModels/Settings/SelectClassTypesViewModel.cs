@@ -13,7 +13,7 @@ namespace POSApp.ViewModels.Settings {
     using POSApp.Data.Repository;
     using RestSharp;
 
-    [Export(typeof(AddEditRackRateViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
+    [Export(typeof(SelectClassTypesViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
     public class SelectClassTypesViewModel : ViewModelBase, IPartImportsSatisfiedNotification {
         private ClassRuleInfo classRuleInfo;
         private ClassType selectedClassType;
