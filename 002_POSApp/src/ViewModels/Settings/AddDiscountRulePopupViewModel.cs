@@ -20,10 +20,9 @@ using System.Windows.Input;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>
-    /// Exported under DiscountRulePopupViewModel rather than its own type, so MEF resolves it by
-    /// that contract; the popup edits one discount rule for the class type held in Discountobj.
+    /// The popup edits one discount rule for the class type held in Discountobj.
     /// </summary>
-    [Export(typeof(DiscountRulePopupViewModel))]
+    [Export(typeof(AddDiscountRulePopupViewModel))]
     public class AddDiscountRulePopupViewModel : ViewModelBase
     {
         #region --Member variables--
