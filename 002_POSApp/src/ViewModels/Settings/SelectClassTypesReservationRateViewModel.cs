@@ -19,7 +19,7 @@ using System.Windows.Input;
 
 namespace POSApp.ViewModels.Settings
 {
-    [Export(typeof(AddEditRackRateViewModel))]
+    [Export(typeof(SelectClassTypesReservationRateViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class SelectClassTypesReservationRateViewModel : ViewModelBase, System.ComponentModel.Composition.IPartImportsSatisfiedNotification
     {
