@@ -18,10 +18,9 @@ using POSApp.Common;
 namespace POSApp.ViewModels.Settings
 {
     /// <summary>
-    /// The class is exported under the AddEditRackRateViewModel contract, not under its own type.
     /// It is normally built with its constructor, which takes a rate and a class rule.
     /// </summary>
-    [Export(typeof(AddEditRackRateViewModel))]
+    [Export(typeof(ChannelPartnerRateAvailabilityPopupViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ChannelPartnerRateAvailabilityPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
