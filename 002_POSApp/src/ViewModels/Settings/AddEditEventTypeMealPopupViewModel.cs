@@ -21,7 +21,7 @@ namespace POSApp.ViewModels.Settings
     /// Popup view model for adding or editing one event service type; a supplied record means edit
     /// mode, null means add mode.
     /// </summary>
-    [Export(typeof(AddEditMealCourseViewModel))]
+    [Export(typeof(AddEditEventTypeMealPopupViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class AddEditEventTypeMealPopupViewModel : ViewModelBase
     {
