@@ -19,11 +19,7 @@ using static POSApp.Data.Repository.POSDataAccess;
 
 namespace POSApp.ViewModels.Settings
 {
-    /// <summary>
-    /// Exported under the AddDiscountPopupViewModel contract rather than its own type, so MEF
-    /// consumers that import AddDiscountPopupViewModel receive this class.
-    /// </summary>
-    [Export(typeof(AddDiscountPopupViewModel))]
+    [Export(typeof(AddDepartmentRulePopupViewModel))]
     public class AddDepartmentRulePopupViewModel : ViewModelBase
     {
         #region member  fields
