@@ -5,11 +5,7 @@ using System.ComponentModel.Composition;
 
 namespace POSApp.ViewModels
 {
-    /// <summary>
-    /// The export contract is TSWPaymentOptionViewModel, not this class, so a MEF import of this
-    /// type by its own name will not resolve to it.
-    /// </summary>
-    [Export(typeof(TSWPaymentOptionViewModel))]
+    [Export(typeof(SearchRoomDetailsViewModel))]
     public class SearchRoomDetailsViewModel : ViewModelBase
     {
         private bool isBusy = false;
