@@ -427,11 +427,12 @@ namespace POSApp.ViewModels.Members
 
         /// <summary>
         /// Each view handler nulls the list so the next response replaces it instead of appending.
-        /// CurrentPage is not reset here, so it keeps its current value.
+        /// CurrentPage is reset to 1 so the new list starts from the first page.
         /// </summary>
         private void OnAllView()
         {
             MembershipInvoiceData = null;
+            CurrentPage = 1;
             ViewOption = ViewOptions.All;
             PopulateRecords(ViewOption);
         }
@@ -439,6 +440,7 @@ namespace POSApp.ViewModels.Members
         private void OnDayView()
         {
             MembershipInvoiceData = null;
+            CurrentPage = 1;
             ViewOption = ViewOptions.DayView;
             PopulateRecords(ViewOption);
         }
@@ -446,6 +448,7 @@ namespace POSApp.ViewModels.Members
         private void OnWeekViewView()
         {
             MembershipInvoiceData = null;
+            CurrentPage = 1;
             ViewOption = ViewOptions.WeekView;
             PopulateRecords(ViewOption);
         }
@@ -453,6 +456,7 @@ namespace POSApp.ViewModels.Members
         private void OnMonthView()
         {
             MembershipInvoiceData = null;
+            CurrentPage = 1;
             ViewOption = ViewOptions.MonthView;
             PopulateRecords(ViewOption);
         }
@@ -460,6 +464,7 @@ namespace POSApp.ViewModels.Members
         private void OnYearView()
         {
             MembershipInvoiceData = null;
+            CurrentPage = 1;
             ViewOption = ViewOptions.YearView;
             PopulateRecords(ViewOption);
         }
@@ -516,6 +521,7 @@ namespace POSApp.ViewModels.Members
                         TotalPages = response.TotalPages;
                         CurrentPage = response.Page;
                         IsBusy = false;
+                        IsRecordNull = false;
 
                     }
                     else
@@ -531,7 +537,7 @@ namespace POSApp.ViewModels.Members
                         var message = obj2Token.Value<JValue>().ToString();
                         HandleResponseMessage(message);
                         // Marks the result as empty, so the view can show a no-records state;
-                        // nothing in this class sets it back to false.
+                        // a later response with records sets it back to false.
                         IsRecordNull = true;
                     }
 
@@ -677,14 +683,20 @@ namespace POSApp.ViewModels.Members
                         }
                     }
                     };
-                    // Runs even when the download fails or is cancelled, so the saved file is
-                    // opened only when the download succeeded.
+                    // Runs even when the download fails or is cancelled, so completion is
+                    // reported and the saved file opened only when the download succeeded.
                     webClient.DownloadFileCompleted += (sender, e) =>
                     {
                         IsBusy = false;
-                        AlertManager.ShowAlert("download complete");
                         if (e.Error == null && !e.Cancelled)
+                        {
+                            AlertManager.ShowAlert("download complete");
                             System.Diagnostics.Process.Start(pathDownload);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
                     };
                     webClient.DownloadFileAsync(new Uri(url), pathDownload);
                 }));
