@@ -133,6 +133,7 @@ namespace POSApp.ViewModels.CRM
 
                         if (response.Record != null)
                         {
+                            InvoiceIsRecordNull = false;
                             //Begin Invoke
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
@@ -414,6 +415,7 @@ namespace POSApp.ViewModels.CRM
                         // invoice array sets InvoiceIsRecordNull instead of throwing.
                         if (response.Record != null && response.Record.MembershipInvoices != null)
                         {
+                            InvoiceIsRecordNull = false;
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
                             if (InvoiceMembershipList == null)
@@ -582,11 +584,17 @@ namespace POSApp.ViewModels.CRM
                     {
                         IsBusy = false;
 
-                        AlertManager.ShowAlert("download complete");
-                        // Once the download finishes, the saved PDF is opened with the default
-                        // viewer, but only when the download succeeded.
+                        // Once the download finishes, completion is reported and the saved PDF is
+                        // opened with the default viewer, but only when the download succeeded.
                         if (e.Error == null && !e.Cancelled)
+                        {
+                            AlertManager.ShowAlert("download complete");
                             Process.Start(pathDownload);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
                         IsDownloadEnable = true;
                     };
                     webClient.DownloadFileAsync(new Uri(UrlRequest), pathDownload);
