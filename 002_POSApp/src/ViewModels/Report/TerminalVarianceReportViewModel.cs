@@ -406,13 +406,20 @@ namespace POSApp.ViewModels.Report
                             { RestConfig.POSVersionKey,RestConfig.POSVersionValue }
                         }
                         };
-                        // On completion the file is opened with whatever program the system has
-                        // set for PDFs.
+                        // On a successful completion the file is opened with whatever program the
+                        // system has set for PDFs.
                         websi.DownloadFileCompleted += (sender, e) =>
                         {
                             IsBusy = false;
-                            AlertManager.ShowAlert("download complete", null, 2000);
-                            System.Diagnostics.Process.Start(pathDownload);
+                            if (e.Error == null && !e.Cancelled)
+                            {
+                                AlertManager.ShowAlert("download complete", null, 2000);
+                                System.Diagnostics.Process.Start(pathDownload);
+                            }
+                            else
+                            {
+                                MessageBox.Show("Something went wrong");
+                            }
                         };
                         websi.DownloadFileAsync(new Uri(url), pathDownload);
                     // The button is turned back on as soon as the download starts, not when it
