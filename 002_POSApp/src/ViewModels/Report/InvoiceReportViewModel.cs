@@ -251,14 +251,21 @@ namespace POSApp.ViewModels.Report
 
                                  },
                     };
-                    // Runs even when the download failed or was cancelled; the completed-args
-                    // error is not checked before opening the file.
+                    // Runs even when the download failed or was cancelled, so completion is
+                    // reported and the file opened only when the download succeeded.
                     webClient.DownloadFileCompleted += (object sender, System.ComponentModel.AsyncCompletedEventArgs e) =>
                     {
                         IsBusy = false;
                         SpinnerVisibility = Visibility.Collapsed;
-                        AlertManager.ShowAlert("Download Complete");
-                        System.Diagnostics.Process.Start(pathDownload);
+                        if (e.Error == null && !e.Cancelled)
+                        {
+                            AlertManager.ShowAlert("Download Complete");
+                            System.Diagnostics.Process.Start(pathDownload);
+                        }
+                        else
+                        {
+                            MessageBox.Show("Something went wrong");
+                        }
                     };
                     webClient.DownloadFileAsync(new Uri(url), pathDownload);
                 }));
