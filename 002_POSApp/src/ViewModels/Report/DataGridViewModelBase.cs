@@ -467,12 +467,16 @@ namespace POSApp.ViewModels.Report
 					PdfExportClient.DownloadFileCompleted += new AsyncCompletedEventHandler((sender, e) =>
 					{
 						this.SpinnerVisibility = Visibility.Collapsed;
-						// A cancelled download neither alerts nor opens the file; the spinner is
-						// hidden either way.
-						if (!e.Cancelled)
+						// A cancelled download neither alerts nor opens the file, and a failed one
+						// reports the failure; the spinner is hidden either way.
+						if (!e.Cancelled && e.Error == null)
 						{
 							AlertManager.ShowAlert("PDF Export complete", null, 2000);
 							Process.Start(downloadPath);
+						}
+						else if (!e.Cancelled)
+						{
+							MessageBox.Show("Something went wrong");
 						}
 					});
 					PdfExportClient.DownloadFileAsync(new Uri(url), downloadPath);
