@@ -58,16 +58,22 @@ namespace POSApp.ViewModels
                     client.Headers.Add(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
                     client.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
                     // The completion handler runs whether the download succeeded, failed or was
-                    // cancelled; e.Error is not checked, so the alert and Process.Start run in
-                    // every case.
+                    // cancelled, so the alert and Process.Start run only on success.
                     client.DownloadFileCompleted +=
                         new AsyncCompletedEventHandler((sender, e) =>
                         {
                             IsBusy = false;
-                            AlertManager.ShowAlert("download complete");
-                            // Process.Start on a .pdf path opens it with whatever application the
-                            // shell has registered for PDF files.
-                            Process.Start(pathDownload);
+                            if (e.Error == null && !e.Cancelled)
+                            {
+                                AlertManager.ShowAlert("download complete");
+                                // Process.Start on a .pdf path opens it with whatever application
+                                // the shell has registered for PDF files.
+                                Process.Start(pathDownload);
+                            }
+                            else
+                            {
+                                MessageBox.Show("Something went wrong");
+                            }
                             // The download button is re-enabled only from this handler, so it
                             // stays disabled until the download completes.
                             IsDownloadEnable = true;
