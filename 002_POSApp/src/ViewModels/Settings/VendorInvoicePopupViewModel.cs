@@ -191,10 +191,17 @@ namespace POSApp.ViewModels.Settings
                     ((sender, e) =>
                     {
                         this.IsBusy = false;
-                        AlertManager.ShowAlert("download complete", null, 2000);
-                        // Opens the saved file with the shell's default handler for .pdf, using
-                        // the path built before the download started.
-                        System.Diagnostics.Process.Start(pathDownload);
+                        if (e.Error == null && !e.Cancelled)
+                        {
+                            AlertManager.ShowAlert("download complete", null, 2000);
+                            // Opens the saved file with the shell's default handler for .pdf,
+                            // using the path built before the download started.
+                            System.Diagnostics.Process.Start(pathDownload);
+                        }
+                        else
+                        {
+                            System.Windows.MessageBox.Show("Something went wrong");
+                        }
                     });
                     webClient.DownloadFileAsync(new Uri(url), pathDownload);
                 }));
