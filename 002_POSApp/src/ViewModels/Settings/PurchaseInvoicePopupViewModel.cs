@@ -175,13 +175,21 @@ namespace POSApp.ViewModels.Settings
                         client.Headers.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
 
                         // The handler is attached before DownloadFileAsync starts, so the
-                        // completion event cannot be missed. It clears IsBusy and opens the saved
-                        // file with the default program for PDFs.
+                        // completion event cannot be missed. It clears IsBusy and, when the
+                        // download succeeded, opens the saved file with the default program for
+                        // PDFs.
                         client.DownloadFileCompleted += delegate (object sender, System.ComponentModel.AsyncCompletedEventArgs e)
                         {
                             IsBusy = false;
-                            AlertManager.ShowAlert("download complete", null, 2000);
-                            System.Diagnostics.Process.Start(pathDownload);
+                            if (e.Error == null && !e.Cancelled)
+                            {
+                                AlertManager.ShowAlert("download complete", null, 2000);
+                                System.Diagnostics.Process.Start(pathDownload);
+                            }
+                            else
+                            {
+                                MessageBox.Show("Something went wrong");
+                            }
                         };
 
                         client.DownloadFileAsync(new Uri(url), pathDownload);
