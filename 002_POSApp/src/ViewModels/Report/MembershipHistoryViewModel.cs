@@ -465,6 +465,7 @@ namespace POSApp.ViewModels.Report
                     // the shared error handler.
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
+                        IsBusy = false;
                         LogoutonUnAuthorizedAccess();
                         return;
                     }
@@ -472,7 +473,7 @@ namespace POSApp.ViewModels.Report
                     {
                         var responseObj = JsonConvert.DeserializeObject<MembershipHistoryResponseBody>(xx.Content);
                         // A reply with no Record is treated as a server error and its Message is
-                        // shown. A Record with no Orders changes nothing and leaves IsBusy set.
+                        // shown. A Record with no Orders only clears IsBusy.
                         if (responseObj.Record != null)
                         {
                             if (responseObj.Record.Orders != null)
@@ -495,6 +496,8 @@ namespace POSApp.ViewModels.Report
                                 CurrentPage = responseObj.Page;
                                 TotalPages = responseObj.TotalPages;
                             }
+                            else
+                                IsBusy = false;
                         }
                         else
                         {
@@ -504,6 +507,7 @@ namespace POSApp.ViewModels.Report
                     }
                     else
                     {
+                        IsBusy = false;
                         HandleUnprocessableResponseErrorMessage(true);
                     }
                 });
