@@ -480,6 +480,7 @@ namespace POSApp.ViewModels.Members
                 else// If some other than unauthorized status code is been sent then show unprocessable error
                 {
                     this.HandleUnprocessableResponseErrorMessage(true);
+                    IsBusy = false;
                     return;
                 }
             }));
