@@ -414,7 +414,8 @@ namespace POSApp.ViewModels.Report
                         TeeResponse teeResponse = JsonConvert.DeserializeObject<TeeResponse>(response.Content);
                         // The full result set is placed in the bound list, so the spreadsheet is
                         // built from every matching record and not just the pages loaded so far.
-                        this.TeeBookings.AddRange(teeResponse.Record);
+                        if (teeResponse?.Record != null)
+                            this.TeeBookings.AddRange(teeResponse.Record);
                         if (TeeBookings != null)
                         {
                             ExcelUtility.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable((from s in this.TeeBookings
