@@ -807,7 +807,7 @@ namespace POSApp.ViewModels.Members
                             // Column 9 is the RefundTotal column, given the order of the anonymous
                             // type in the export. Reordering those fields moves this red
                             // highlight.
-                            excelWorkSheet.Cells[i, 9].Font.Color = System.Drawing.Color.Red;
+                            excelWorkSheet.Cells[i, 9].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                         }
 
                         i++;
@@ -864,7 +864,7 @@ namespace POSApp.ViewModels.Members
         /// </summary>
         public static void FormattingExcelCells(Excel.Range range, string HTMLcolorCode, System.Drawing.Color fontColor, bool IsFontbool)
         {
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             if (IsFontbool == true)
             {
