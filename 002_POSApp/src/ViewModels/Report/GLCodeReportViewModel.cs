@@ -276,7 +276,7 @@ namespace POSApp.ViewModels.Report
                         if (digitData < 0)
                         {
                             worksheet.Cells[iRow, i] = "$ " + dataRow[i - 1].ToString();
-                            cell.Cells.Font.Color = Drawing.Color.Red;
+                            cell.Cells.Font.Color = Drawing.ColorTranslator.ToOle(Drawing.Color.Red);
                         }
                         if (digitData > 0)
                         {
@@ -335,7 +335,7 @@ Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
         /// </summary>
         public static void FormattingExcelCells(Excel.Range range, string HTMLcolorCode, Drawing.Color fontColor, bool IsFontbool)
         {
-            range.Interior.Color = Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = Drawing.ColorTranslator.ToOle(Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = Drawing.ColorTranslator.ToOle(fontColor);
             if (IsFontbool)
             {
