@@ -949,7 +949,7 @@ namespace POSApp.ViewModels.Report
         {
             // The fill colour takes an HTML hex string and the font colour takes a Color. The font
             // is made bold only when the flag is true and is never cleared here.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             if (IsFontbool)
             {
