@@ -679,7 +679,7 @@ namespace POSApp.ViewModels.Report
         {
             // Colours are given as HTML hex strings and converted here. The font colour goes
             // through ToOle because Excel expects an OLE colour value.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             // When false is passed, the bold setting already on the range is left as it is, rather
             // than being turned off.
