@@ -306,9 +306,9 @@ namespace POSApp.ViewModels.Report
 
         public static void FormattingExcelCells(Microsoft.Office.Interop.Excel.Range range, string HTMLcolorCode, System.Drawing.Color fontColor, bool IsFontbool)
         {
-            // Interior.Color accepts the System.Drawing.Color object, while the font colour is
-            // converted to an OLE colour value first.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            // Interior.Color and the font colour both take OLE colour values, so each colour is
+            // converted first.
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             // Bold is only ever switched on here, never cleared, so passing false leaves existing
             // bold formatting as it is.
