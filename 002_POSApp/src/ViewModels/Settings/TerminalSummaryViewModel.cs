@@ -234,9 +234,9 @@ namespace POSApp.ViewModels.Settings
         }
         public static void FormattingExcelCells(Microsoft.Office.Interop.Excel.Range range, string HTMLcolorCode, System.Drawing.Color fontColor, bool IsFontbool)
         {
-            // The fill uses a System.Drawing.Color, while the font colour is converted to an OLE
-            // colour value for the Excel Range API.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            // The fill and the font colour are both converted to OLE colour values for the Excel
+            // Range API.
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             if (IsFontbool == true)
             {
