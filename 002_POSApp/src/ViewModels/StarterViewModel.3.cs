@@ -192,9 +192,9 @@ namespace POSApp.ViewModels
         /// </summary>
         public static void FormattingExcelCells(Microsoft.Office.Interop.Excel.Range range, string HTMLcolorCode, System.Drawing.Color fontColor, bool IsFontbool)
         {
-            // ColorTranslator.FromHtml parses the "#RRGGBB" string into a System.Drawing.Color for
-            // the cell background.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            // ColorTranslator.FromHtml parses the "#RRGGBB" string, which is then converted to an
+            // OLE colour value for the cell background.
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             // The font colour is converted to an OLE colour value, the form Excel accepts for this
             // property.
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
