@@ -409,7 +409,7 @@ namespace POSApp.Views.CRM
         {
             // The fill colour is parsed from an HTML hex code such as "#000099"; the font colour
             // is converted to the OLE form Excel expects.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             // Bold is only ever switched on here; false leaves the existing font weight unchanged.
             if (IsFontbool == true)
