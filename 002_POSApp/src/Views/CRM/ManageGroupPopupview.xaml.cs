@@ -445,7 +445,7 @@ namespace POSApp.Views.CRM
         {
             // The fill takes an HTML code such as "#000099", while the font colour is converted to
             // an OLE value.
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             // Bold is only ever set, never cleared, so passing false leaves the range's existing
             // weight.
