@@ -438,7 +438,7 @@ namespace POSApp.Views
         public static void FormattingExcelCells(Microsoft.Office.Interop.Excel.Range range, string HTMLcolorCode, System.Drawing.Color fontColor, bool IsFontbool)
         {
             // The fill colour is parsed from an HTML colour string such as "#000099".
-            range.Interior.Color = System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode);
+            range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(HTMLcolorCode));
             // Excel font colours take an OLE colour integer, hence the conversion.
             range.Font.Color = System.Drawing.ColorTranslator.ToOle(fontColor);
             if (IsFontbool == true)
