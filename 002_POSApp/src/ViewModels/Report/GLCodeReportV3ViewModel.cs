@@ -232,7 +232,7 @@ namespace POSApp.ViewModels.Report
                         else if (_cellvalue < 0.0M)
                         {
                             excelSheet.Cells[i, j] = "$ " + row[j - 1].ToString();
-                            cel.Cells.Font.Color = System.Drawing.Color.Red;
+                            cel.Cells.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                         }
                         else
                         {
