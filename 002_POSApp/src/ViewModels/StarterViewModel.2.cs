@@ -227,19 +227,19 @@ namespace POSApp.ViewModels
                                 // inside a blocked period keep a plain background.
                                 if (!hasBookings)
                                 {
-                                    worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(114, 108, 112);
+                                    worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(114, 108, 112));
                                 }
                             }
                             else if (blockSlot.Type.ToString() == "GroupBooking")
                             {
                                 // Group bookings are coloured green whether or not players are
                                 // listed.
-                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(34, 139, 34);
+                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(34, 139, 34));
                             }
                             else
                             {
                                 // Every other special slot type is coloured red.
-                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(222, 83, 88);
+                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(222, 83, 88));
                             }
                             // A blocked slot that already has bookings gets no description. This
                             // keeps the player names visible instead of writing over them.
@@ -258,7 +258,7 @@ namespace POSApp.ViewModels
                                     range.Merge(Type.Missing);
                                     // The description is shown in light grey, not bold, which sets
                                     // it apart from the bold player names.
-                                    worksheet.Cells[row, slotColumn].Font.Color = System.Drawing.Color.FromArgb(190, 190, 190);
+                                    worksheet.Cells[row, slotColumn].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(190, 190, 190));
                                     worksheet.Cells[row, slotColumn].Font.Bold = false;
                                     describedSlot = slotsAtTime.FirstOrDefault<Slot>() as TeeBlockSlot;
                                 }
@@ -383,16 +383,16 @@ namespace POSApp.ViewModels
                             {
                                 if (!hasBookings)
                                 {
-                                    worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(114, 108, 112);
+                                    worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(114, 108, 112));
                                 }
                             }
                             else if (blockSlot.Type.ToString() == "GroupBooking")
                             {
-                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(34, 139, 34);
+                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(34, 139, 34));
                             }
                             else
                             {
-                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(222, 83, 88);
+                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(222, 83, 88));
                             }
                             if (blockSlot != null && !(blockSlot.Type.ToString() == "BlockedSlot" & hasBookings))
                             {
@@ -401,7 +401,7 @@ namespace POSApp.ViewModels
                                     worksheet.Cells[row, slotColumn] = (slotsAtTime.FirstOrDefault<Slot>() as TeeBlockSlot).Description;
                                     range = worksheet.Range[worksheet.Cells[row, "C"], worksheet.Cells[row, Convert.ToChar(lastColumnCode - 2).ToString()]];
                                     range.Merge(Type.Missing);
-                                    worksheet.Cells[row, slotColumn].Font.Color = System.Drawing.Color.FromArgb(190, 190, 190);
+                                    worksheet.Cells[row, slotColumn].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(190, 190, 190));
                                     worksheet.Cells[row, slotColumn].Font.Bold = false;
                                     describedSlot = slotsAtTime.FirstOrDefault<Slot>() as TeeBlockSlot;
                                 }
@@ -529,16 +529,16 @@ namespace POSApp.ViewModels
                             {
                                 if (!hasBookings)
                                 {
-                                    worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(114, 108, 112);
+                                    worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(114, 108, 112));
                                 }
                             }
                             else if (blockSlot.Type.ToString() == "GroupBooking")
                             {
-                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(34, 139, 34);
+                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(34, 139, 34));
                             }
                             else
                             {
-                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.Color.FromArgb(222, 83, 88);
+                                worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(222, 83, 88));
                             }
                             if (blockSlot != null && !(blockSlot.Type.ToString() == "BlockedSlot" & hasBookings))
                             {
@@ -547,7 +547,7 @@ namespace POSApp.ViewModels
                                     worksheet.Cells[row, slotColumn] = (slotsAtTime.FirstOrDefault<Slot>() as TeeBlockSlot).Description;
                                     range = worksheet.Range[worksheet.Cells[row, "C"], worksheet.Cells[row, Convert.ToChar(lastColumnCode - 2).ToString()]];
                                     range.Merge(Type.Missing);
-                                    worksheet.Cells[row, slotColumn].Font.Color = System.Drawing.Color.FromArgb(190, 190, 190);
+                                    worksheet.Cells[row, slotColumn].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(190, 190, 190));
                                     worksheet.Cells[row, slotColumn].Font.Bold = false;
                                     describedSlot = slotsAtTime.FirstOrDefault<Slot>() as TeeBlockSlot;
                                 }
