@@ -723,7 +723,7 @@ namespace POSApp.ViewModels.Members
         /// </summary>
         public static bool WriteDataTableToExcel(DataTable dataTable, string worksheetName, string saveAsLocation, String ReporType, string fromDate, string toDate)
         {
-            Excel.Application excel;
+            Excel.Application excel = null;
             Excel.Workbook excelWorkBook;
             Excel.Worksheet excelWorkSheet;
             Excel.Range excelCellrange;
@@ -847,6 +847,10 @@ namespace POSApp.ViewModels.Members
             }
             catch (Exception EX)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
