@@ -176,7 +176,7 @@ namespace POSApp.ViewModels.Report
         /// <param name="saveAsLocation">The save as location.</param>
         public override bool WriteDataTableToExcel(System.Data.DataTable dataTable,string worksheetName, string saveAsLocation, string ReporType, string fromDate, string toDate)
         {
-            Microsoft.Office.Interop.Excel.Application excel;
+            Microsoft.Office.Interop.Excel.Application excel = null;
             Microsoft.Office.Interop.Excel.Workbook excelworkBook;
             Worksheet excelSheet;
 
@@ -285,6 +285,10 @@ namespace POSApp.ViewModels.Report
             }
             catch (Exception ex)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
