@@ -204,7 +204,7 @@ namespace POSApp.ViewModels.Report
         }
         public override bool WriteDataTableToExcel(System.Data.DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType, string fromDate, string toDate)
         {
-            Excel.Application excel;
+            Excel.Application excel = null;
             Excel.Workbook workbook;
             Excel.Worksheet worksheet;
             try
@@ -321,6 +321,10 @@ Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             {
                 // Any failure, including a missing Excel installation, returns false without a
                 // message to the user.
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
@@ -358,7 +362,7 @@ Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
         }
         public bool WriteDataTableToBannerExcel(System.Data.DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType, string fromDate, string toDate)
         {
-            Excel.Application excel;
+            Excel.Application excel = null;
             Excel.Workbook workbook;
             Excel.Worksheet worksheet;
             try
@@ -407,6 +411,10 @@ Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             }
             catch (Exception)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
