@@ -936,6 +936,10 @@ namespace POSApp.ViewModels.Report
             }
             catch (Exception ex)
             {
+                if (excelApp != null)
+                {
+                    excelApp.Quit();
+                }
                 return false;
             }
             finally
