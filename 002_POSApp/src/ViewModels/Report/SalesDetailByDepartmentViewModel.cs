@@ -666,6 +666,10 @@ namespace POSApp.ViewModels.Report
 
                 // Any failure while building or saving the sheet is reported only as false to the
                 // caller.
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
