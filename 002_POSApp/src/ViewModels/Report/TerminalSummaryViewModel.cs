@@ -555,7 +555,7 @@ namespace POSApp.ViewModels.Report
         /// </summary>
         public static bool WriteDataTableToExcel(System.Data.DataTable TerminalSummaryData, System.Data.DataTable exportPaymentSummary, string worksheetName, string saveAsLocation, string ReporType, string fromDate, string toDate, string selectedLocation, string selectedTerminal)
         {
-            Excel.Application excel;
+            Excel.Application excel = null;
             Excel.Workbook wbWorkBook;
             Excel.Worksheet wsWorkSheet;
             try
@@ -673,6 +673,10 @@ namespace POSApp.ViewModels.Report
             }
             catch (Exception)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
