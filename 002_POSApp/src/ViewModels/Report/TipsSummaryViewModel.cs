@@ -177,7 +177,7 @@ namespace POSApp.ViewModels.Report
         public override bool WriteDataTableToExcel(System.Data.DataTable dataTable,
                                         string worksheetName, string saveAsLocation, string ReporType, string fromDate, string toDate)
         {
-            Microsoft.Office.Interop.Excel.Application excel;
+            Microsoft.Office.Interop.Excel.Application excel = null;
             Microsoft.Office.Interop.Excel.Workbook excelworkBook;
             Microsoft.Office.Interop.Excel.Worksheet excelSheet;
             try
@@ -292,7 +292,11 @@ namespace POSApp.ViewModels.Report
             catch (Exception ex)
             {
                 // Any failure, including a failed save, is reduced to false with no message; the
-                // Excel instance created before the failure is not closed.
+                // Excel instance created before the failure is quit.
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
