@@ -224,6 +224,10 @@ namespace POSApp.ViewModels.Settings
                 // Any exception from Excel automation, including a missing Office install, ends up
                 // here as a false return. ExportTerminalMannagementSummaryIntoExcel ignores that
                 // result, so nothing reports the failure.
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
