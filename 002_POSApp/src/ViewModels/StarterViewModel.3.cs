@@ -96,7 +96,7 @@ namespace POSApp.ViewModels
         public static bool WriteDataTableToExcel(System.Data.DataTable dataTable, string worksheetName,
                                                  string saveAsLocation,string ReportType,string date)
         {
-            Microsoft.Office.Interop.Excel.Application excel;
+            Microsoft.Office.Interop.Excel.Application excel = null;
             Microsoft.Office.Interop.Excel._Workbook workbook;
             Microsoft.Office.Interop.Excel._Worksheet worksheet;
             try
@@ -175,6 +175,10 @@ namespace POSApp.ViewModels
             catch (Exception ex)
             {
                 ApplicationLogger.Error(ex);
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
