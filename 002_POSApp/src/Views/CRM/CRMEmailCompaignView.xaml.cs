@@ -395,6 +395,10 @@ namespace POSApp.Views.CRM
             }
             catch (System.Exception ex)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
