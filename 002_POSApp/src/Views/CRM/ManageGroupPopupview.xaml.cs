@@ -368,11 +368,11 @@ namespace POSApp.Views.CRM
         /// <summary>
         /// Writes dataTable to a new hidden Excel workbook: row 1 holds the report type and the two
         /// dates, row 2 the column names, data from row 3. Returns false on any exception,
-        /// including bad dates, with Excel possibly left running.
+        /// including bad dates, after quitting the hidden Excel.
         /// </summary>
         public static bool WriteDataTableToExcel(System.Data.DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType, string startDate, string endDate)
         {
-            Microsoft.Office.Interop.Excel.Application excel;
+            Microsoft.Office.Interop.Excel.Application excel = null;
             Microsoft.Office.Interop.Excel.Workbook excelworkBook;
             Microsoft.Office.Interop.Excel.Worksheet excelSheet;
             try
@@ -427,12 +427,16 @@ namespace POSApp.Views.CRM
                 excelworkBook.SaveAs(fileName, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
                 // Excel is shown only after a good save, so the user sees the finished workbook;
-                // on failure it stays hidden.
+                // on failure it is quit.
                 excel.Visible = true;
                 return true;
             }
             catch (Exception ex)
             {
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
