@@ -358,7 +358,7 @@ namespace POSApp.Views
         /// </summary>
         public static bool WriteDataTableToExcel(System.Data.DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType, string startDate, string endDate)
         {
-            Microsoft.Office.Interop.Excel.Application excel;
+            Microsoft.Office.Interop.Excel.Application excel = null;
             Microsoft.Office.Interop.Excel.Workbook excelworkBook;
             Microsoft.Office.Interop.Excel.Worksheet excelSheet;
             Microsoft.Office.Interop.Excel.Range excelCellrange;
@@ -426,6 +426,10 @@ namespace POSApp.Views
             catch (Exception)
             {
 
+                if (excel != null)
+                {
+                    excel.Quit();
+                }
                 return false;
             }
             finally
