@@ -389,6 +389,7 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
+                VouchersList = null;
                 Application.Current.Dispatcher.BeginInvoke((Action)(async () =>
                     await PopulateRecords()));
             }
