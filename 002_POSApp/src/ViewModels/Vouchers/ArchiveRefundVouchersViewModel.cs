@@ -428,6 +428,7 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
+                VouchersList = null;
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () => { await PopulateRecords(); }));
             }
         }
