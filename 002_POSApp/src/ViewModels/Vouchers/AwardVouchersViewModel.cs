@@ -642,8 +642,8 @@ namespace POSApp.ViewModels.Vouchers
 
         public void GetPreviousPage()
         {
-            // Same flow as GetNextPage. In the unfiltered path, stepping back to page 1 clears the
-            // list and any other page is appended.
+            // Same flow as GetNextPage, except that in the unfiltered path the list is cleared
+            // first, so the earlier page replaces the rows shown.
             CurrentPage = CurrentPage - 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
@@ -651,6 +651,7 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
+                VouchersList = null;
                 Application.Current.Dispatcher.BeginInvoke((Action)(async () =>
                 {
                     await PopulateRecords();
