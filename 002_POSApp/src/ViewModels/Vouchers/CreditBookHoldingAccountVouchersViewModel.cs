@@ -851,6 +851,7 @@ namespace POSApp.ViewModels.Vouchers
                 FilterRecordsAndSearch(CurrentPage);
             else
             {
+                VouchersList = null;
                 Application.Current.Dispatcher.BeginInvoke(new System.Action(async () =>
                 {
                     await PopulateRecords();
