@@ -689,6 +689,7 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
+                VouchersList = null;
                 Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
                     await PopulateRecords();
