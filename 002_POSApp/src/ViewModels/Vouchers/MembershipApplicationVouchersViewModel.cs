@@ -575,8 +575,8 @@ namespace POSApp.ViewModels.Vouchers
 
         public void GetPreviousPage()
         {
-            // This follows the same flow as GetNextPage: without search text, the earlier page is
-            // appended to what is already listed rather than replacing it.
+            // This follows the same flow as GetNextPage, except that without search text the list
+            // is cleared first, so the earlier page replaces what is listed.
             CurrentPage = CurrentPage - 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
@@ -584,6 +584,7 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
+                VouchersList = null;
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
                     await PopulateRecords();
