@@ -616,6 +616,7 @@ namespace POSApp.ViewModels.Vouchers
                 FilterRecordsAndSearch(CurrentPage);
                 return;
             }
+            VouchersList = null;
             Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
             {
                 await PopulateRecords();
