@@ -682,6 +682,7 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
+                VouchersList = null;
                 Application.Current.Dispatcher.BeginInvoke(new Action(async () => await PopulateRecords()), new object[] { });
             }
         }
