@@ -413,6 +413,7 @@ namespace POSApp.ViewModels.EventManager
                             IsBusy = false;
                             Refresh();
                             IsEditModeOn = false;
+                            SelectedMenuItem = new EventProductsClass();
 
                             JObject jObject = JObject.Parse(xx.Content);
                             var message = jObject.SelectToken("Message").Value<JValue>().ToString();
