@@ -393,6 +393,7 @@ namespace POSApp.ViewModels.EventManager
                             IsBusy = false;
                             Refresh();
                             IsEditModeOn = false;
+                            SelectedMenuItem = new EventProductsClass();
                             AlertManager.ShowAlert("Item deleted successfully");
                         }), new object[0]);
                     }
