@@ -330,7 +330,7 @@ namespace POSApp.ViewModels.EventManager
                 // binding. A missing ID member or an edited league that is not on the loaded pages
                 // leaves selected null and nothing changes.
                 dynamic selected = DataSource.Where(x => ((dynamic)x).ID == golferDetails.EventId).FirstOrDefault();
-                if (selected != null)
+                if (selected != null && selected.EventBanquetProfile != null)
                 {
                     // The new total comes from the golfer edit dialog's own figure, so the row
                     // updates without a reload and keeps the pages already loaded.
