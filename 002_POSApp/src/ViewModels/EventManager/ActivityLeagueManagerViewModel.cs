@@ -112,7 +112,7 @@ public class ActivityLeagueManagerViewModel : DataGridViewModelBase
     // The matching row is updated in place on the loaded page without reloading. If the event is
     // not on the current page, nothing changes.
     dynamic banquetEvent = this.DataSource.Where<object>((Func<object, bool>) (x => ((dynamic) x).ID == golferDetailRootObject.EventId)).FirstOrDefault<object>();
-    if (banquetEvent != null)
+    if (banquetEvent != null && banquetEvent.EventBanquetProfile != null)
     {
       banquetEvent.EventBanquetProfile.TotalAmount = golferDetailRootObject.TotalLeagueFee;
       // Balance is the new total minus the deposit, with a null deposit counted as zero. A total
