@@ -682,7 +682,7 @@ namespace POSApp.ViewModels.EventManager
             if (xx != null)
             {
                 BanquetEvent EditedItem = this.CalendarEvents.Where(x => x.ID == xx.EventId).FirstOrDefault();
-                if (EditedItem != null)
+                if (EditedItem != null && EditedItem.EventBanquetProfile != null)
                 {
                     EditedItem.EventBanquetProfile.TotalAmount = xx.TotalLeagueFee;
                     decimal? bl = EditedItem.EventBanquetProfile.TotalAmount - (EditedItem.EventBanquetProfile.DepositedAmount ?? 0);
