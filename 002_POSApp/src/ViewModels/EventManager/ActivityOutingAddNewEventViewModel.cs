@@ -1377,6 +1377,7 @@ namespace POSApp.ViewModels.EventManager
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    this.IsBusy = false;
                     this.LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -1398,14 +1399,15 @@ namespace POSApp.ViewModels.EventManager
                             else
                                 MessageBox.Show(response.Message);
                         }
-                        // IsBusy is cleared only on the OK path; the Unauthorized and error paths
-                        // leave it as it is.
+                        // IsBusy is cleared here on the OK path; the Unauthorized and error paths
+                        // clear it themselves.
                         IsBusy = false;
                     }));
                 }
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
@@ -2506,6 +2508,7 @@ namespace POSApp.ViewModels.EventManager
                         else
                         {
                             MessageBox.Show("Something went wrong");
+                            IsBusy = false;
                         }
                     });
         
