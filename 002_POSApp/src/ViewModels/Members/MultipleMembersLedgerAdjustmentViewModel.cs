@@ -513,7 +513,9 @@ namespace POSApp.ViewModels.Members
                          // Parsed inside the dispatcher call, so ChartOfAccountsList is always
                          // assigned on the UI thread. A null list from the server becomes an empty
                          // collection, so the binding never receives null.
-                         CustomPaymentTypeChartOfAccountsBody customPaymentTypeChartOfAccountsBody = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content);
+                         CustomPaymentTypeChartOfAccountsBody customPaymentTypeChartOfAccountsBody = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content ?? string.Empty);
+                         if (customPaymentTypeChartOfAccountsBody == null)
+                             return;
                          if (customPaymentTypeChartOfAccountsBody.Status == 1)
                          {
                              if (customPaymentTypeChartOfAccountsBody.Record.ChartOfAccounts != null)
@@ -550,7 +552,9 @@ namespace POSApp.ViewModels.Members
                     {
                         // A null vendor list from the server becomes an empty collection. A failed
                         // status keeps the previous list and only shows an alert.
-                        CustomQBVendorsBody customQBVendorsBody = JsonConvert.DeserializeObject<CustomQBVendorsBody>(x.Content);
+                        CustomQBVendorsBody customQBVendorsBody = JsonConvert.DeserializeObject<CustomQBVendorsBody>(x.Content ?? string.Empty);
+                        if (customQBVendorsBody == null)
+                            return;
                         if (customQBVendorsBody.Status == 1)
                         {
                             if (customQBVendorsBody.Record.QBVendorList != null)
@@ -666,9 +670,16 @@ namespace POSApp.ViewModels.Members
             var cancellationTokenSource = new System.Threading.CancellationTokenSource();
             var response = await restClient.ExecuteTaskAsync(request, cancellationTokenSource.Token);
 
-            // If the content does not deserialize to an object, nothing is shown and the window
-            // still closes below.
-            var responseBody = JsonConvert.DeserializeObject<ObjectResponseBody>(response.Content);
+            // If the content does not deserialize to an object, the window still closes below.
+            ObjectResponseBody responseBody = null;
+            try
+            {
+                responseBody = JsonConvert.DeserializeObject<ObjectResponseBody>(response.Content);
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.ToString());
+            }
             if (responseBody != null)
             {
                 try
