@@ -116,7 +116,9 @@ namespace POSApp.ViewModels.Settings
 
                     await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                     {
-                        var response = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content);
+                        var response = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content ?? string.Empty);
+                        if (response == null)
+                            return;
                         // On a non-success status the row list is never loaded, so
                         // ClassTypeClubList stays null and Add, Edit and the count check below
                         // would fail.
