@@ -102,7 +102,9 @@ namespace POSApp.ViewModels.Settings
                 {
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        var result = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content);
+                        var result = JsonConvert.DeserializeObject<CustomPaymentTypeChartOfAccountsBody>(x.Content ?? string.Empty);
+                        if (result == null)
+                            return;
                         // Status 1 means success; anything else shows the server message and
                         // leaves the existing account list untouched.
                         if (result.Status == 1)
