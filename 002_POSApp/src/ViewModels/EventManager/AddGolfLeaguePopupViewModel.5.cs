@@ -45,8 +45,7 @@ namespace POSApp.ViewModels.EventManager
                 IsSaveEnable = true;
                 return;
             }
-            // When the fee type list is null, nothing is saved and IsSaveEnable stays false,
-            // because only the validation branches and the callback turn it back on.
+            // When the fee type list is null, nothing is saved and IsSaveEnable is turned back on.
             if (GolfleagueFeeTypesList != null)
             {
                 // Validation stops at the first invalid row. Rows before it may already have had
@@ -186,6 +185,10 @@ namespace POSApp.ViewModels.EventManager
                         }
                     }
                 });
+            }
+            else
+            {
+                IsSaveEnable = true;
             }
         }
 
