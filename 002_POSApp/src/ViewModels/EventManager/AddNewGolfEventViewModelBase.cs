@@ -626,6 +626,10 @@ namespace POSApp.ViewModels.EventManager
                     }
                 });
             }
+            else
+            {
+                vm.IsSaveEnable = true;
+            }
         }
 
         /// <summary>
