@@ -2792,6 +2792,10 @@ namespace POSApp.ViewModels.EventManager
                     }
                 });
             }
+            else
+            {
+                IsSaveEnable = true;
+            }
 
         }
 
