@@ -2922,7 +2922,7 @@ namespace POSApp.ViewModels.EventManager
                 return;
             }
             // A department name not yet in the list is created. Otherwise the instruction of the
-            // selected department is updated.
+            // typed department is updated.
             if (EventInstructionList.Count(a => a.Department == DepartmentName.Trim()) == 0)
             {
 
@@ -2957,22 +2957,23 @@ namespace POSApp.ViewModels.EventManager
             }
             else
             {
-                // Picks the id of the selected department's instruction. If several rows share the
+                // Picks the id of the typed department's instruction. If several rows share the
                 // department, the last one wins.
                 foreach (var data in EventInstructionList)
                 {
-                    if (data.Department == SelectedDepartmentInstruction)
+                    if (data.Department == DepartmentName.Trim())
                     {
                         InstructionId = data.Id;
                     }
                 }
                 // On update, the existing instruction id is sent in the clubId field, and the
-                // department comes from the selection rather than the typed name.
-                POSDataAccess.AddGetGolfLeagueInstructionData(new { clubId = this.InstructionId, eventId = Eventobj.ID, department = SelectedDepartmentInstruction, instructions = this.Instruction.Trim() }, (IRestResponse xx) =>
+                // department is the typed name, trimmed.
+                POSDataAccess.AddGetGolfLeagueInstructionData(new { clubId = this.InstructionId, eventId = Eventobj.ID, department = this.DepartmentName.Trim(), instructions = this.Instruction.Trim() }, (IRestResponse xx) =>
                 {
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         LogoutonUnAuthorizedAccess();
+                        IsSaveEnable = true;
                         return;
                     }
                     if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -2991,6 +2992,7 @@ namespace POSApp.ViewModels.EventManager
                         MessageBox.Show("Something went wrong");
                     }
 
+                    IsSaveEnable = true;
                     this.InstructionListPopulate();
                     this.Reset();
                 });
