@@ -1702,12 +1702,11 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    // The Id is looked up by the selected department's name, not the typed one. If
-                    // names repeat, the last match wins. If nothing matches, the previous
-                    // InstructionId is reused.
+                    // The Id is looked up by the typed department name. If names repeat, the last
+                    // match wins. If nothing matches, the previous InstructionId is reused.
                     foreach (var x in FunctionSheetInstructionsList)
                     {
-                        if (x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase))
+                        if (x.Department.Equals(departmentName, StringComparison.OrdinalIgnoreCase))
                         {
                             InstructionId = x.Id;
                         }
