@@ -43,7 +43,7 @@ namespace POSApp.ViewModels.EventManager
                 IsBusy = false; IsInstructionSaveEnable = true; return; }
 
             // A department not yet in the list is sent with Id 0 and so added as new. A department
-            // already listed is sent as an update, using the id of the selected department.
+            // already listed is sent as an update, using the id of the typed department.
             if (FunctionSheetInstructionsList.Count(a => a.Department == DepartmentName.Trim()) == 0)
             {
                 // Both names are trimmed before they are sent, so " Kitchen " and "Kitchen" count
@@ -93,12 +93,12 @@ namespace POSApp.ViewModels.EventManager
                 // whatever value it had before.
                 foreach (var item in FunctionSheetInstructionsList)
                 {
-                    if (item.Department == SelectedDepartmentInstruction)
+                    if (item.Department == DepartmentName.Trim())
                     {
                         InstructionId = item.Id;
                     }
                 }
-                POSDataAccess.AddEventInstructionData(new { Id = InstructionId , EventId = Eventobj.ID, department = SelectedDepartmentInstruction, instruction = Instruction.Trim() }, (xx =>
+                POSDataAccess.AddEventInstructionData(new { Id = InstructionId , EventId = Eventobj.ID, department = DepartmentName.Trim(), instruction = Instruction.Trim() }, (xx =>
                 {
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
