@@ -461,8 +461,8 @@ namespace POSApp.ViewModels.EventManager
                     }
                     else
                     {
-                        // On failure IsBusy stays true.
                         _ = MessageBox.Show("Something went wrong");
+                        IsBusy = false;
                     }
                 }
             });
