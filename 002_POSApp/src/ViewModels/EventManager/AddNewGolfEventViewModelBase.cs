@@ -179,8 +179,9 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    // On a failed load IsBusy is left set.
+                    // On a failed load IsBusy is cleared.
                     System.Windows.MessageBox.Show("Something went wrong");
+                    vm.IsBusy = false;
                 }
             });
             vm.SelectedSearchedMenuItem = null;
