@@ -414,6 +414,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     HandleResponseMessage("Something went wrong", null);
+                    vm.IsBusy = false;
                 }
             });
         }
