@@ -3029,6 +3029,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
