@@ -135,8 +135,8 @@ namespace POSApp.ViewModels.EventManager
 
         public void InstructionListPopulate()
         {
-            // IsBusy is cleared only on an OK response, so the busy state stays on after an error
-            // or an Unauthorized response.
+            // IsBusy is cleared on an OK or a failed response; it stays on after an Unauthorized
+            // response.
             IsBusy = true;
             POSDataAccess.GetEventInstructionList(new { EventId = Eventobj.ID }, (xx =>
             {
@@ -159,6 +159,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
 
 
                 }
