@@ -1903,12 +1903,20 @@ namespace POSApp.ViewModels.EventManager
                                 path = System.IO.Path.Combine(directory, tempFileName + extension);
                             }
                             // DownloadFileAsync returns as soon as the transfer starts.
-                            webClient.DownloadFileAsync(uri, path);
-                            IsBusy = false;
-                            Application.Current.Dispatcher.BeginInvoke(() =>
+                            webClient.DownloadFileCompleted += (s, e) =>
                             {
-                                AlertManager.ShowAlert("File Downloaded Successfully ...!");
-                            }, null);
+                                Application.Current.Dispatcher.BeginInvoke(() =>
+                                {
+                                    IsBusy = false;
+                                    if (e.Error != null || e.Cancelled)
+                                    {
+                                        HandleResponseMessage("Download not Successful...!", null);
+                                        return;
+                                    }
+                                    AlertManager.ShowAlert("File Downloaded Successfully ...!");
+                                }, null);
+                            };
+                            webClient.DownloadFileAsync(uri, path);
                         }
                         catch (Exception ex)
                         {
