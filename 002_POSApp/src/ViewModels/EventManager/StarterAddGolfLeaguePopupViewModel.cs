@@ -3636,14 +3636,22 @@ namespace POSApp.ViewModels.EventManager
                                 string suffix = string.Format("({0})", fileNameIndex++);
                                 saveFileName = System.IO.Path.Combine(savePath, saveFileNameWithoutExt + suffix + ext);
                             }
-                            // DownloadFileAsync returns at once, so the lines below run while the
-                            // file is still downloading.
-                            webClient.DownloadFileAsync(attchmenturl, saveFileName);
-                            IsBusy = false;
-                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            // DownloadFileAsync returns at once, so the result is reported once
+                            // the transfer completes.
+                            webClient.DownloadFileCompleted += (s, e) =>
                             {
-                                AlertManager.ShowAlert("File Downloaded Successfully ...!", duration: 2000);
-                            }));
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    IsBusy = false;
+                                    if (e.Error != null || e.Cancelled)
+                                    {
+                                        HandleResponseMessage("Download not Successful...!");
+                                        return;
+                                    }
+                                    AlertManager.ShowAlert("File Downloaded Successfully ...!", duration: 2000);
+                                }));
+                            };
+                            webClient.DownloadFileAsync(attchmenturl, saveFileName);
                         }
                         catch (Exception exc)
                         {
