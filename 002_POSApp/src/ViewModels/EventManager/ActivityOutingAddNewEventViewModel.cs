@@ -1625,6 +1625,7 @@ namespace POSApp.ViewModels.EventManager
                                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                                 {
                                     LogoutonUnAuthorizedAccess();
+                                    IsBusy = false;
                                     return;
                                 }
 
@@ -1649,6 +1650,7 @@ namespace POSApp.ViewModels.EventManager
                                 }
                                 else
                                 {
+                                    IsBusy = false;
                                     System.Windows.MessageBox.Show("Something went wrong");
                                 }
                             });
@@ -2379,9 +2381,9 @@ namespace POSApp.ViewModels.EventManager
         }
 
         /// <summary>
-        /// IsBusy is cleared on 401 and after the reload on success. The payments are reloaded after
-        /// the server accepts the request, so the Close, Post Revenue and Reopen buttons reflect the
-        /// new server state.
+        /// IsBusy is cleared on 401, on any other failure, and after the reload on success. The
+        /// payments are reloaded after the server accepts the request, so the Close, Post Revenue and
+        /// Reopen buttons reflect the new server state.
         /// </summary>
         private void ConfirmEventStatusRequest(string question, Action<Action<RestSharp.IRestResponse>> request)
         {
@@ -2413,6 +2415,7 @@ namespace POSApp.ViewModels.EventManager
                     }
                     else
                     {
+                        IsBusy = false;
                         System.Windows.MessageBox.Show("Something went wrong");
                     }
                 });
