@@ -556,6 +556,7 @@ namespace POSApp.ViewModels.EventManager
                                       {
                                           LogoutonUnAuthorizedAccess();
                                           IsEnabledAdd = true;
+                                          IsBusy = false;
                                           return;
                                       }
                                       if (response.StatusCode == HttpStatusCode.OK)
@@ -582,6 +583,7 @@ namespace POSApp.ViewModels.EventManager
                                       {
                                           MessageBox.Show("Something went wrong");
                                           IsEnabledAdd = true;
+                                          IsBusy = false;
                                       }
                                   });
                         }
