@@ -3507,6 +3507,7 @@ namespace POSApp.ViewModels.EventManager
                             {
                                 LogoutonUnAuthorizedAccess();
                                 IsEnabledAdd = true;
+                                IsBusy = false;
                                 return;
                             }
                             if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -3532,6 +3533,7 @@ namespace POSApp.ViewModels.EventManager
                             {
                                 MessageBox.Show("Something went wrong");
                                 IsEnabledAdd = true;
+                                IsBusy = false;
                             }
                         });
                     }
