@@ -64,7 +64,8 @@ namespace POSApp.ViewModels.EventManager
 
         /// <summary>
         /// Fetches the event's function sheet and rebuilds the meal, instruction, add-on, course
-        /// and customer properties from one response. IsBusy is cleared only on the OK path.
+        /// and customer properties from one response. IsBusy is cleared on every path except
+        /// Unauthorized.
         /// </summary>
         protected void LoadFunctionSheet()
         {
@@ -98,11 +99,11 @@ namespace POSApp.ViewModels.EventManager
                             {
                                 if (item.MealType == "Lunch")
                                 {
-                                    // On the first match the collection is the meal's own Products
-                                    // list. Later meals of the same type are appended to it.
+                                    // On the first match the collection is a copy of the meal's
+                                    // Products list. Later meals of the same type are appended to it.
                                     if (vm.FunctionSheetLunchCollection == null)
                                     {
-                                        vm.FunctionSheetLunchCollection = item.Products;
+                                        vm.FunctionSheetLunchCollection = new ObservableCollection<EventProductsClass>(item.Products);
                                     }
                                     else
                                     {
@@ -113,7 +114,7 @@ namespace POSApp.ViewModels.EventManager
                                 {
                                     if (vm.FunctionSheetDinnerCollection == null)
                                     {
-                                        vm.FunctionSheetDinnerCollection = item.Products;
+                                        vm.FunctionSheetDinnerCollection = new ObservableCollection<EventProductsClass>(item.Products);
                                     }
                                     else
                                     {
@@ -124,7 +125,7 @@ namespace POSApp.ViewModels.EventManager
                                 {
                                     if (vm.FunctionSheetBreakfastCollection == null)
                                     {
-                                        vm.FunctionSheetBreakfastCollection = item.Products;
+                                        vm.FunctionSheetBreakfastCollection = new ObservableCollection<EventProductsClass>(item.Products);
                                     }
                                     else
                                     {
@@ -234,6 +235,7 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
+                    vm.IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
