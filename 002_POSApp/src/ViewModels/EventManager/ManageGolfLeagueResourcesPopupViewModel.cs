@@ -185,6 +185,10 @@ namespace POSApp.ViewModels.EventManager
                         IsBusy = false;
                     }));
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }));
         }
 
@@ -300,6 +304,10 @@ namespace POSApp.ViewModels.EventManager
                         IsBusy = false;
                     }));
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }));
         }
 
@@ -315,6 +323,7 @@ namespace POSApp.ViewModels.EventManager
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     LogoutonUnAuthorizedAccess();
                 }
                 else if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -350,6 +359,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
