@@ -203,6 +203,10 @@ namespace POSApp.ViewModels.EventManager
                         IsBusy = false;
                     }));
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             });
         }
 
@@ -346,6 +350,10 @@ namespace POSApp.ViewModels.EventManager
                         IsBusy = false;
                     }));
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             });
         }
 
@@ -364,6 +372,7 @@ namespace POSApp.ViewModels.EventManager
                 // An unauthorized reply logs the user out and leaves the grid empty.
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     this.LogoutonUnAuthorizedAccess();
 
                 }
@@ -406,6 +415,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
@@ -485,6 +495,7 @@ namespace POSApp.ViewModels.EventManager
                 else
                 {
                     MessageBox.Show("Something went wrong");
+                    IsBusy = false;
                 }
             });
         }
