@@ -620,8 +620,9 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    // Any status other than OK or Unauthorized shows a generic message and leaves
-                    // IsBusy and the Save/Edit visibility as they were.
+                    // Any status other than OK or Unauthorized clears IsBusy, shows a generic
+                    // message and leaves the Save/Edit visibility as it was.
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
