@@ -1096,9 +1096,10 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    // Any status other than OK or Unauthorized only shows a generic message.
+                    // Any status other than OK or Unauthorized clears IsBusy and shows a generic message.
                     // GolfOutingGolfer stays as the empty placeholder and both visibilities keep
                     // their previous values.
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             }));
