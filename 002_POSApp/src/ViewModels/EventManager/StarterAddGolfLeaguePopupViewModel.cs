@@ -1139,6 +1139,7 @@ namespace POSApp.ViewModels.EventManager
                 {
                     // A new empty list makes CommunicationListPopulate replace the list with page
                     // 1 rather than append to old messages.
+                    this.CurrentPage = 1;
                     this.CommunicationList = new ObservableCollection<POSApp.Data.DataModels.EventManager.EventMessages>();
                     this.CommunicationListPopulate();
                 }
@@ -1904,7 +1905,7 @@ namespace POSApp.ViewModels.EventManager
                             this.IsRotateFrontAndBack = EditGolfLeagueProfile.RotateFrontAndBack;
                             this.SelectedWeekAllHoleGrouop = ApplicationData.Instance.TeeSheetResource
                             .Where(x => x.Key == EditGolfLeagueProfile.RotateHoleGroup).FirstOrDefault().Value;
-                            this.SelectedWeekAllHoleGrouop = EditGolfLeagueProfile.RotateHoleGroup;
+                            this.SelectedWeekAllHoleGrouop = this.SelectedWeekAllHoleGrouop ?? EditGolfLeagueProfile.RotateHoleGroup;
                             // The stored value is a comma-separated list of day names, for example
                             // "Monday,Thursday". Each name ticks its checkbox, and each tick
                             // appends the name to WeeklyOccurrences again.
@@ -1999,13 +2000,10 @@ namespace POSApp.ViewModels.EventManager
                 selectedWeekHoleGroup = ApplicationData.Instance.Settings.Front;
             }
 
-            // This overwrites the bound property with the key. After a save with rotation on,
-            // SelectedWeekAllHoleGrouop holds a key such as "back" rather than the label.
-            if (IsRotateFrontAndBack)
-            {
-                SelectedWeekAllHoleGrouop = ApplicationData.Instance.TeeSheetResource
-                           .Where(x => x.Value == SelectedWeekAllHoleGrouop).FirstOrDefault().Key;
-            }
+            // The rotate hole group label is mapped to its key for sending, and a value with no
+            // matching label is sent as it is; the bound property keeps the label.
+            string rotateHoleGroupKey = ApplicationData.Instance.TeeSheetResource
+                       .Where(x => x.Value == SelectedWeekAllHoleGrouop).FirstOrDefault().Key ?? SelectedWeekAllHoleGrouop;
 
             // An id of 0 tells the server to create a league; an existing Eventobj sends its ID to
             // update it.
@@ -2024,7 +2022,7 @@ namespace POSApp.ViewModels.EventManager
                     firstWeekHoleGroup = selectedWeekHoleGroup,
                     rotateFrontAndBack = IsRotateFrontAndBack,
                     weeklyOccurrence = WeeklyOccurrences,
-                    rotateHoleGroup = this.SelectedWeekAllHoleGrouop
+                    rotateHoleGroup = rotateHoleGroupKey
                 },
                 banquetprofile = new
                 {
