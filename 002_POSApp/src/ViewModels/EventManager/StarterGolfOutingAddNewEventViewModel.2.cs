@@ -881,6 +881,7 @@ namespace POSApp.ViewModels.EventManager
                     // A new collection is assigned before the messages are populated, so messages
                     // from an earlier load are not mixed with the new ones. Each time the tab is
                     // selected, the messages are fetched again.
+                    CurrentPage = 1;
                     CommunicationList = new ObservableCollection<EventMessages>();
                     CommunicationListPopulate();
                 }
