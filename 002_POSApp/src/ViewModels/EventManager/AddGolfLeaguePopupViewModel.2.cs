@@ -85,6 +85,7 @@ namespace POSApp.ViewModels.EventManager
                 isCommunicationSelected = value;
                 if (isCommunicationSelected)
                 {
+                    CurrentPage = 1;
                     CommunicationList = new ObservableCollection<EventMessages>();
                     CommunicationListPopulate();
                 }
