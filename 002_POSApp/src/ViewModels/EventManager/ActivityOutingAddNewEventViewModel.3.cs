@@ -91,6 +91,7 @@ namespace POSApp.ViewModels.EventManager
                 // place.
                 if (isCommunicationSelected)
                 {
+                    CurrentPage = 1;
                     CommunicationList = new ObservableCollection<EventMessages>();
                     CommunicationListPopulate();
                 }
