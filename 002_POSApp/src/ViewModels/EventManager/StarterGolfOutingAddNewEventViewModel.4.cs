@@ -184,7 +184,7 @@ namespace POSApp.ViewModels.EventManager
                 SelectedEventProduct = new POSApp.Data.DataModels.EventManager.EventProducts();
                 // An Id of 0 marks a new line. When an existing item is being edited, its Id and
                 // EventId are sent so the service updates that line.
-                SelectedEventProduct.Id = SelectedMenuItem?.Id ?? 0;
+                SelectedEventProduct.Id = IsEditModeOn ? (SelectedMenuItem?.Id ?? 0) : 0;
                 SelectedEventProduct.EventId = SelectedMenuItem?.EventId ?? 0;
 
                 SelectedEventProduct.MealType = SelectedMealType;
@@ -558,8 +558,8 @@ namespace POSApp.ViewModels.EventManager
                     GolfleagueFeeTypesList = GolfleagueFeeTypesList,
                 };
                 IsBusy = true;
-                // IsBusy is set to true here but cleared only on the OK path. It stays true after
-                // Unauthorized or any other error status.
+                // IsBusy is set to true here and cleared on the OK path and on other error
+                // statuses. It stays true after Unauthorized.
                 POSDataAccess.AddEditGolfLeagueGolfersDetail(InputElement, (xx) =>
                 {
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
@@ -598,6 +598,7 @@ namespace POSApp.ViewModels.EventManager
                     {
                         MessageBox.Show("Something went wrong");
                         IsSaveEnable = true;
+                        IsBusy = false;
                         return;
                     }
                 });
