@@ -2787,6 +2787,7 @@ namespace POSApp.ViewModels.EventManager
                     {
                         MessageBox.Show("Something went wrong");
                         IsSaveEnable = true;
+                        IsBusy = false;
                     }
                 });
             }
