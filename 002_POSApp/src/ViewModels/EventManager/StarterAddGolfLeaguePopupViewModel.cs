@@ -3525,6 +3525,7 @@ namespace POSApp.ViewModels.EventManager
                                     else
                                     {
                                         IsEnabledAdd = true;
+                                        IsBusy = false;
                                     }
                                 }));
                             }
