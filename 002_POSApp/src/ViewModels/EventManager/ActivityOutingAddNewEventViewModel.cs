@@ -1647,6 +1647,10 @@ namespace POSApp.ViewModels.EventManager
                                             IsBusy = false;
                                             AlertManager.ShowAlert(CreatedObj.Message);
                                         }
+                                        else
+                                        {
+                                            IsBusy = false;
+                                        }
                                     }, null);
                                 }
                                 else
