@@ -564,9 +564,9 @@ namespace POSApp.ViewModels.EventManager
                                           Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                                           {
                                               var r = JsonConvert.DeserializeObject<RootObject>(response.Content);
-                                              // Only a parsed response refreshes the list and
-                                              // clears busy; otherwise the Add button is
-                                              // re-enabled but the spinner stays.
+                                              // Only a parsed response refreshes the list;
+                                              // otherwise the Add button is re-enabled and busy
+                                              // is cleared.
                                               if (r != null)
                                               {
                                                   LoadAttachmentsCollection();
@@ -576,7 +576,10 @@ namespace POSApp.ViewModels.EventManager
                                                   AlertManager.ShowAlert(r.Message);
                                               }
                                               else
+                                              {
                                                   IsEnabledAdd = true;
+                                                  IsBusy = false;
+                                              }
                                           }));
                                       }
                                       else
