@@ -487,6 +487,10 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
                                         IsBusy = false;
                                         AlertManager.ShowAlert(CreatedObj.Message);
                                     }
+                                    else
+                                    {
+                                        IsBusy = false;
+                                    }
                                 }, null);
                             }
                             else
