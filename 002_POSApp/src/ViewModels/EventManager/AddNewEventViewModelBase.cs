@@ -92,6 +92,9 @@ namespace POSApp.ViewModels.EventManager
                             FunctionSheetResponseBody response = JsonConvert.DeserializeObject<FunctionSheetResponseBody>(xx.Content);
                             vm.FunctionSheetMeals = new ObservableCollection<MealTypeProducts>(response.Record.Details.Menu.Meals);
                             vm.FunctionSheetMenus = new ObservableCollection<EventProductsClass>();
+                            vm.FunctionSheetLunchCollection = null;
+                            vm.FunctionSheetDinnerCollection = null;
+                            vm.FunctionSheetBreakfastCollection = null;
                             // Meals are sorted by their MealType text. "Lunch" and "Dinner" must
                             // match exactly, including case. Every other value, including an empty
                             // or unknown type, goes to the breakfast collection.
