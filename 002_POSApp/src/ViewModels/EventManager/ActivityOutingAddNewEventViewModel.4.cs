@@ -287,9 +287,13 @@ namespace POSApp.ViewModels.EventManager
 
 
             var courseId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            // The record is found by department name (trimmed, case-insensitive) plus the exact
-            // instruction text. If nothing matches, FirstOrDefault yields 0 and that id is sent.
-            var id = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase) && x.Instructions == Instruction).Select(s => s.Id).FirstOrDefault();
+            // The record is found by department name (trimmed, case-insensitive). If nothing
+            // matches, nothing is deleted.
+            var id = EventInstructionList.Where(x => x.Department.Equals(SelectedDepartmentInstruction.DeprtmentName.Trim(), StringComparison.OrdinalIgnoreCase)).Select(s => s.Id).FirstOrDefault();
+            if (id == 0)
+            {
+                return;
+            }
 
             var eventId = InstructionId;
             // The list is reloaded and the inputs reset only on OK, and only on the UI thread.
