@@ -2040,7 +2040,7 @@ namespace POSApp.ViewModels
                 }
                 else if (!IsCard)
                 {
-                    POSDataAccess.GetRefundData(new eg<object, decimal, string, string, string, string>(order.OrderId, Convert.ToDecimal(RefundAmount), "Credit Voucher", ReasonOfRefund, FromDateRefund.ToString("yyyy-mm-dd"), ToDateRefund.ToString("yyyy-mm-dd")), (x) => {
+                    POSDataAccess.GetRefundData(new eg<object, decimal, string, string, string, string>(order.OrderId, Convert.ToDecimal(RefundAmount), "Credit Voucher", ReasonOfRefund, FromDateRefund.ToString("yyyy-MM-dd"), ToDateRefund.ToString("yyyy-MM-dd")), (x) => {
 
                         if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
