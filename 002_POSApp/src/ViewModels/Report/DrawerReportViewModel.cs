@@ -445,16 +445,16 @@ namespace POSApp.ViewModels.Report
                 return;
             }
             isSearchMode = true;
-            // SelectedTerminal, SelectedLocation and SelectedEmployee are dereferenced without
-            // null checks, so searching before the lookups finish throws.
+            // SelectedTerminal, SelectedLocation and SelectedEmployee may still be null before the
+            // lookups finish, so missing selections are sent as null.
             var requestBody1 = new
             {
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 StartDate = (FromDate != null) ? ((DateTime)FromDate).ToString("yyyy-MM-dd") : string.Empty,
                 EndDate = (ToDate != null) ? ((DateTime)ToDate).ToString("yyyy-MM-dd") : string.Empty,
-                TerminalId = SelectedTerminal.Id,
-                TerminalLocationId = SelectedLocation.Id,
-                EmployeeID = Convert.ToInt64(SelectedEmployee.ID),
+                TerminalId = SelectedTerminal?.Id,
+                TerminalLocationId = SelectedLocation?.Id,
+                EmployeeID = Convert.ToInt64(SelectedEmployee?.ID),
 
                 PageSize,
                 Page = CurrentPage,
@@ -560,9 +560,9 @@ namespace POSApp.ViewModels.Report
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 StartDate = FromDate.HasValue ? FromDate.Value.ToString("yyyy-MM-dd") : string.Empty,
                 EndDate =  ToDate.HasValue ? ToDate.Value.ToString("yyyy-MM-dd") : string.Empty,
-                TerminalId = SelectedTerminal.Id,
-                TerminalLocationId = SelectedLocation.Id,
-                EmployeeID = Convert.ToInt64(SelectedEmployee.ID),
+                TerminalId = SelectedTerminal?.Id,
+                TerminalLocationId = SelectedLocation?.Id,
+                EmployeeID = Convert.ToInt64(SelectedEmployee?.ID),
                 PageSize,
                 Page = CurrentPage,
 
@@ -606,9 +606,9 @@ namespace POSApp.ViewModels.Report
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 StartDate = FromDate != null ? ((DateTime)FromDate).ToString("yyyy-MM-dd") : string.Empty,
                 EndDate = ToDate != null ? ((DateTime)ToDate).ToString("yyyy-MM-dd") : string.Empty,
-                TerminalId = SelectedTerminal.Id,
+                TerminalId = SelectedTerminal?.Id,
                 TerminalLocationId = SelectedLocation?.Id,
-                EmployeeID = Convert.ToInt64(SelectedEmployee.ID),
+                EmployeeID = Convert.ToInt64(SelectedEmployee?.ID),
                 PageSize,
                 Page = CurrentPage,
 
@@ -661,9 +661,9 @@ namespace POSApp.ViewModels.Report
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 StartDate = FromDate != null ? ((DateTime)FromDate).ToString("yyyy-MM-dd") : string.Empty,
                 EndDate = ToDate != null ? ((DateTime)ToDate).ToString("yyyy-MM-dd") : string.Empty,
-                TerminalId = SelectedTerminal.Id,
+                TerminalId = SelectedTerminal?.Id,
                 TerminalLocationId = SelectedLocation?.Id,
-                EmployeeID = Convert.ToInt64(SelectedEmployee.ID),
+                EmployeeID = Convert.ToInt64(SelectedEmployee?.ID),
                 PageSize,
                 Page = CurrentPage,
 
@@ -682,9 +682,9 @@ namespace POSApp.ViewModels.Report
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 StartDate = FromDate != null ? ((DateTime)FromDate).ToString("yyyy-MM-dd") : string.Empty,
                 EndDate = ToDate != null ? ((DateTime)ToDate).ToString("yyyy-MM-dd") : string.Empty,
-                TerminalId = SelectedTerminal.Id,
+                TerminalId = SelectedTerminal?.Id,
                 TerminalLocationId = SelectedLocation?.Id,
-                EmployeeID = Convert.ToInt64(SelectedEmployee.ID),
+                EmployeeID = Convert.ToInt64(SelectedEmployee?.ID),
                 PageSize,
                 Page = CurrentPage,
 
