@@ -59,18 +59,17 @@ namespace POSApp.ViewModels.Report
         }
 
         /// <summary>
-        /// Exports only the rows of the most recently received page, since EventChargeList is
-        /// replaced on every response. The date range comes from the last search, not from the
-        /// pickers.
+        /// Exports all rows loaded into DataSource across the received pages. The date range
+        /// comes from the last search, not from the pickers.
         /// </summary>
         public void OnExcelExport()
         {
             this.SpinnerVisibility = Visibility.Visible;
 
-            if (EventChargeList != null)
+            if (this.DataSource != null)
             {
 
-                var query = (from c in EventChargeList
+                var query = (from c in this.DataSource.OfType<EventChargeSummaryModel>()
                              select new { c.EventStartDate, c.EventName, c.EventType, c.AddonCharges, c.MenuCharges, c.GolferCharges, c.EventCharges, c.SubTotal, c.ServiceCharge, c.Tax, c.TotalCharges, c.PaymentReceived,c.BalanceDue }).ToList();
 
                 ExcelUtility.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(query.ToList()), "Event Charge Summary", "EventChargeSummary", "EventChargeSummary", this.APIStartDate, this.APIEndDate);
@@ -109,13 +108,11 @@ namespace POSApp.ViewModels.Report
                     if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         var response = JsonConvert.DeserializeObject<EventChargeSummaryModelResponce>(xx.Content);
-                        // These are assigned on the callback thread, before the Status check, so a
-                        // failing response still replaces the list and totals.
-                        EventChargeList = new ObservableCollection<EventChargeSummaryModel>(response.Record.EventCharges);
-                        Totals= response.Record.Totals;
-
                         if (response.Status == 1)
                         {
+                            // These are assigned on the callback thread, after the Status check.
+                            EventChargeList = new ObservableCollection<EventChargeSummaryModel>(response.Record.EventCharges);
+                            Totals= response.Record.Totals;
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 if (this.DataSource != null && this.DataSource.Count > 0)
