@@ -67,7 +67,7 @@ namespace POSApp.ViewModels.Report
         public void OnExcelExport()
         {
             SpinnerVisibility = Visibility.Visible;
-            EventPaymentsList.Clear();
+            EventPaymentsList?.Clear();
             POSDataAccess.GetEventPaymentsReportListData(
                    new
                    {
@@ -93,7 +93,7 @@ namespace POSApp.ViewModels.Report
                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                            {
                                var jsonContent = JsonConvert.DeserializeObject<EventPaymentsReportModelResponce>(response.Content);
-                               EventPaymentsList = new ObservableCollection<EventPaymentsReportModel>(jsonContent.Record.EventPaymentsReport);
+                               EventPaymentsList = jsonContent.Record != null ? new ObservableCollection<EventPaymentsReportModel>(jsonContent.Record.EventPaymentsReport) : null;
                                if (EventPaymentsList != null)
                                {
 
@@ -149,7 +149,8 @@ namespace POSApp.ViewModels.Report
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             var jsonContent = JsonConvert.DeserializeObject<EventPaymentsReportModelResponce>(response.Content);
-                            EventPaymentsList = new ObservableCollection<EventPaymentsReportModel>(jsonContent.Record.EventPaymentsReport);
+                            if (jsonContent.Record != null)
+                                EventPaymentsList = new ObservableCollection<EventPaymentsReportModel>(jsonContent.Record.EventPaymentsReport);
 
 
                             // Only Status 1 adds rows; any other status just restores the view
