@@ -154,7 +154,13 @@ namespace POSApp.ViewModels.Report
                              // not reach the grid until the next load.
                              DataSource = new ObservableCollection<object>(EventTrackingReportDataToDisplayList);
                              ShowViewComponents();
+                             if (_exportPending)
+                             {
+                                 _exportPending = false;
+                                 WriteExport();
+                             }
                          }
+                             _exportPending = false;
                              SpinnerVisibility = Visibility.Collapsed;
                      }));
 
@@ -162,6 +168,7 @@ namespace POSApp.ViewModels.Report
                 else
                 {
                     // Runs on the callback's thread, unlike the dispatched path above.
+                    _exportPending = false;
                     SpinnerVisibility = Visibility.Collapsed;
                     HandleUnprocessableResponseErrorMessage();
                 }
@@ -189,33 +196,37 @@ namespace POSApp.ViewModels.Report
                 }
                 ShouldScrollTop = true;
 
-                // ExecuteDataLoad returns before the response arrives, so the export below reads
-                // whatever DataSource holds at this moment, which may be the rows of the previous
-                // load.
+                // ExecuteDataLoad returns before the response arrives, so the file is written
+                // from the load callback once DataSource holds the fresh rows.
+                _exportPending = true;
                 ExecuteDataLoad();
                 SpinnerVisibility = Visibility.Visible;
-
-
-                // Each row is read through dynamic, so every DataSource item must expose these
-                // seven members or the export throws at run time.
-                DataTable dataTable = ListToDatatableConvertUtility.ConvertToDataTable(this.DataSource.Select(x => new
-                {
-                    FenvoriaEventType = ((dynamic)x).FenvoriaEventType,
-                    Title = ((dynamic)x).Title,
-                    OrderId = ((dynamic)x).CustomerName,
-                    CoctailWaiter = ((dynamic)x).TerminalLocationName,
-                    Date = ((dynamic)x).Date,
-                    PaymentType = ((dynamic)x).PaymentType,
-                    Amount = ((dynamic)x).Amount
-                }).ToList());
-
-                // Passed as the last argument to the Excel helper.
-                bool openLocation = false;
-                ExcelUtility.WriteDataTableToExcel(dataTable, "EventTracking ", "EventTracking",
-                        "EventTracking", APIStartDate, APIEndDate, openLocation);
-
-                SpinnerVisibility = Visibility.Collapsed;
             }
+        }
+
+        private bool _exportPending;
+
+        private void WriteExport()
+        {
+            // Each row is read through dynamic, so every DataSource item must expose these
+            // seven members or the export throws at run time.
+            DataTable dataTable = ListToDatatableConvertUtility.ConvertToDataTable(this.DataSource.Select(x => new
+            {
+                FenvoriaEventType = ((dynamic)x).FenvoriaEventType,
+                Title = ((dynamic)x).Title,
+                OrderId = ((dynamic)x).CustomerName,
+                CoctailWaiter = ((dynamic)x).TerminalLocationName,
+                Date = ((dynamic)x).Date,
+                PaymentType = ((dynamic)x).PaymentType,
+                Amount = ((dynamic)x).Amount
+            }).ToList());
+
+            // Passed as the last argument to the Excel helper.
+            bool openLocation = false;
+            ExcelUtility.WriteDataTableToExcel(dataTable, "EventTracking ", "EventTracking",
+                    "EventTracking", APIStartDate, APIEndDate, openLocation);
+
+            SpinnerVisibility = Visibility.Collapsed;
         }
 
 
