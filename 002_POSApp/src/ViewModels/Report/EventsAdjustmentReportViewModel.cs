@@ -160,7 +160,7 @@ namespace POSApp.ViewModels.Report
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             var response = JsonConvert.DeserializeObject<LedgerAdjustmentResponce>(xx.Content);
-                            EventLedgerList = new ObservableCollection<LedgerAdjustment>(response.Record);
+                            EventLedgerList = response.Record != null ? new ObservableCollection<LedgerAdjustment>(response.Record) : null;
                             if (EventLedgerList != null)
                             {
                                 ExcelUtility.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(EventLedgerList.Select(x => new
@@ -256,7 +256,7 @@ namespace POSApp.ViewModels.Report
                         var response = JsonConvert.DeserializeObject<LedgerAdjustmentResponce>(xx.Content);
                         // EventLedgerList holds only the latest page, while DataSource accumulates
                         // every page for the grid.
-                        EventLedgerList = new ObservableCollection<LedgerAdjustment>(response.Record);
+                        EventLedgerList = new ObservableCollection<LedgerAdjustment>(response.Record ?? Enumerable.Empty<LedgerAdjustment>());
                         if (response.Status == 1)
                         {
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
