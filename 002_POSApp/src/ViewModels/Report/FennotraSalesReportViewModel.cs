@@ -136,10 +136,16 @@ namespace POSApp.ViewModels.Report
 
                                  },
                 };
-                // Opening in Excel is attempted regardless of download success; its failure is
+                // Opening in Excel is attempted only after a successful download; its failure is
                 // reported separately from the export.
                 webClient.DownloadFileCompleted += (object sender, System.ComponentModel.AsyncCompletedEventArgs e) =>
                 {
+                    if (e.Error != null || e.Cancelled)
+                    {
+                        MessageBox.Show(e.Error != null ? e.Error.Message : "The export was cancelled.", System.Configuration.ConfigurationManager.AppSettings["AppDisplayName"],
+                               MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
                     AlertManager.ShowAlert("Export complete");
                     try
                     {
