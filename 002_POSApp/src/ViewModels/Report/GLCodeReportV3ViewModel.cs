@@ -325,6 +325,12 @@ namespace POSApp.ViewModels.Report
                 // cannot be missed. It hides the spinner whatever the outcome of opening the file.
                 myWebClient.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) =>
                 {
+                    if (e.Error != null || e.Cancelled)
+                    {
+                        MessageBox.Show(e.Error?.Message ?? "Export failed.", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Error);
+                        SpinnerVisibility = Visibility.Collapsed;
+                        return;
+                    }
                     AlertManager.ShowAlert("Export complete", null, 2000);
                     try
                     {
