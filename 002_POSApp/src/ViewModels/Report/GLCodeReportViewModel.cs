@@ -261,7 +261,8 @@ namespace POSApp.ViewModels.Report
                         // A value that does not parse as a decimal leaves digitData at 0, so text
                         // such as an account name goes through the plain-text branch below.
                         decimal digitData = default(decimal);
-                        Decimal.TryParse(dataRow[i - 1].ToString(), out digitData);
+                        if (dataTable.Columns[i - 1].ColumnName != "Account")
+                            Decimal.TryParse(dataRow[i - 1].ToString(), out digitData);
                         // This range runs from the current column to the last column of the row. A
                         // red font or highlight set from column i therefore also covers every
                         // later column. For example, -12.50 in column 3 of 4 colours columns 3 and
