@@ -205,7 +205,7 @@ namespace POSApp.ViewModels.Report
                     {
                         if (result.Status == (int)Enums.APIResponseStatus.Success)
                         {
-                            ObservableCollection<object> records = new ObservableCollection<object>(result.Record.ToList());
+                            ObservableCollection<object> records = new ObservableCollection<object>(result.Record?.Cast<object>().ToList() ?? Enumerable.Empty<object>());
                             // Page 1 starts a new list so a fresh search replaces old rows; later
                             // pages append to what is already shown.
                             if (DataSource == null || pageToLoad == 1)
