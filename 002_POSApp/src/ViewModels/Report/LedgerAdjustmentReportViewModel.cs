@@ -154,7 +154,7 @@ namespace POSApp.ViewModels.Report
                         var response = JsonConvert.DeserializeObject<ChartOfAccountsBody>(x.Content);
 
                         // Any other status leaves ChartOfAccountList holding only "All".
-                        if (response.Status == 1)
+                        if (response != null && response.Status == 1)
                         {
                             if (response.Record.ChartOfAccounts != null)
                             {
