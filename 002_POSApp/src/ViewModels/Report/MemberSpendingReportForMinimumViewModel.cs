@@ -250,6 +250,7 @@ namespace POSApp.ViewModels.Report
                 // the busy flag.
                 POSDataAccess.GetMemberSpendingReportForMinimumV2(clubId, Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), Convert.ToDateTime(SelectedDate), SearchText, CurrentPage, pageSize, (xx) =>
                 {
+                    IsBusy = false;
                     // An unauthorized reply logs the session out and skips all other handling.
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
