@@ -203,8 +203,8 @@ namespace POSApp.ViewModels.Report
                 IsBusy = true;
                 SetStartEndDates(ViewOption);
 
-                // The request is sent with a callback. IsBusy is cleared only when the response is
-                // 200 OK, so any other status leaves the busy flag set. The catch below only
+                // The request is sent with a callback. IsBusy is cleared for every response, and
+                // any status other than 200 OK is reported to the user. The catch below only
                 // covers exceptions thrown while the request is being sent, not errors inside the
                 // callback.
                 POSDataAccess.MembershipDetails(new { LocationId = ApplicationData.Instance.SelectedCourse.ID, StartDate, EndDate }, xx =>
@@ -231,6 +231,11 @@ namespace POSApp.ViewModels.Report
                         {
                             HandleResponseMessage(response.Message, null);
                         }
+                    }
+                    else
+                    {
+                        IsBusy = false;
+                        HandleUnprocessableResponseErrorMessage(true, null);
                     }
                 });
             }
