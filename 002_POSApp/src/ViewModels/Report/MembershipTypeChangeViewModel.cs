@@ -70,6 +70,7 @@ namespace POSApp.ViewModels.Report
         /// Not read anywhere in this class; paging goes through CurrentPage.
         /// </summary>
         public int page = 1;
+        private int loadRequestId;
         private long pageSize = 50;
         public long PageSize
         {
@@ -320,6 +321,7 @@ namespace POSApp.ViewModels.Report
             try
             {
                 IsBusy = true;
+                int requestId = ++loadRequestId;
                 // A first-page load drops the old list so results replace it, and the grid is
                 // scrolled back to the top.
                 if (CurrentPage == 1)
@@ -342,8 +344,9 @@ namespace POSApp.ViewModels.Report
                     PageSize = 50
                 }, (xx) =>
                 {
-                    // Non-OK responses and Status values other than 1 are ignored, so IsBusy stays
-                    // true in those cases.
+                    // Responses to an older request are dropped; non-OK responses and Status
+                    // values other than 1 only clear IsBusy.
+                    if (requestId != loadRequestId) return;
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
                         MembershipTypeChangeResponse response = JsonConvert.DeserializeObject<MembershipTypeChangeResponse>(xx.Content);
@@ -353,6 +356,7 @@ namespace POSApp.ViewModels.Report
                             // are marshalled to the dispatcher because the grid is bound to them.
                             App.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
+                                if (requestId != loadRequestId) return;
                                 IsBusy = false;
                                 // Null here means a first-page load cleared the list, so a new
                                 // collection is started before appending.
@@ -370,6 +374,14 @@ namespace POSApp.ViewModels.Report
                             // page 1 of 1.
                             TotalPages = (response.TotalPages == 0) ? 1 : response.TotalPages;
                         }
+                        else
+                        {
+                            IsBusy = false;
+                        }
+                    }
+                    else
+                    {
+                        IsBusy = false;
                     }
                 });
             }
@@ -515,6 +527,16 @@ namespace POSApp.ViewModels.Report
                         ExcelUtility.WriteDataTableToExcel(data, "Membership Type Change Report", "ItemReport", "ItemReport", StartDate.ToString("yyyy-MM-dd"), EndDate.ToString("yyyy-MM-dd"), false);
                         IsBusy = false;
                     }
+                    else
+                    {
+                        IsBusy = false;
+                        HandleUnprocessableResponseErrorMessage(true, xx);
+                    }
+                }
+                else
+                {
+                    IsBusy = false;
+                    HandleUnprocessableResponseErrorMessage(true, xx);
                 }
             });
         }
