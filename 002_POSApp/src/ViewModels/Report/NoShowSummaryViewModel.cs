@@ -118,6 +118,8 @@ namespace POSApp.ViewModels.Report
             var toDate = SelectedtDate.ToString("yyyy-MM-dd");
             POSDataAccess.GetNoShowSummaryData(new { ClubId = clubId, From = fromDate, To = toDate }, (xx) =>
             {
+                if (xx.StatusCode != HttpStatusCode.OK)
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     LogoutonUnAuthorizedAccess();
                 else if (xx.StatusCode == HttpStatusCode.OK)
