@@ -347,7 +347,7 @@ namespace POSApp.ViewModels.Report
                                                            }
 
 
-                                                           if (this.DataSource == null)
+                                                           if (this.DataSource == null || this.DataSource.Count > 0)
                                                            {
                                                                this.DataSource = new ObservableCollection<object>();
                                                            }
@@ -578,6 +578,12 @@ namespace POSApp.ViewModels.Report
                     //Clover
                     if (selectedorder.Type == "cloverconnect")
                     {
+                        if (string.IsNullOrEmpty(selectedorder.TransactionKey))
+                        {
+                            MessageBox.Show("TransactionKey is empty");
+                            this.SpinnerVisibility = Visibility.Collapsed;
+                            return;
+                        }
                         CloverConnectDataAccess cloverConnectDataAccess = new CloverConnectDataAccess();
                         CloverConnectResponsecustom clovercardauthCustom = await cloverConnectDataAccess.GetPaymentDetailsByTransactionKeyAsync(selectedorder?.TransactionKey.ToString());
 
