@@ -192,10 +192,12 @@ namespace POSApp.ViewModels.Report
                     PastDueFilter = SelectedPastDueFilter ?? "All Past Due",
                     SortOrder = SelectedSortOrder ?? "Member Last Name Ascending"
                 };
+
+                IsBusy = false;
             }
             catch (Exception ex)
             {
-                // IsBusy is cleared only on failure here; the success path leaves it set.
+                // IsBusy is cleared on failure here as well as on the success path.
                 IsBusy = false;
                 AlertManager.ShowAlert($"Error loading data: {ex.Message}", null, 2000);
             }
