@@ -140,6 +140,7 @@ namespace POSApp.ViewModels.Report
 			IsBusy = true;
 			POSDataAccess.GetPlaysSummaryData(playsSummaryRequestBody, (xx) =>
 			{
+				Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
 				if (xx.StatusCode == HttpStatusCode.Unauthorized)
 					LogoutonUnAuthorizedAccess();
 				else if (xx.StatusCode == HttpStatusCode.OK)
