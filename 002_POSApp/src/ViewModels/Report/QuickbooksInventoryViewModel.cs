@@ -1004,7 +1004,10 @@ namespace POSApp.ViewModels.Report
 
                     var response = Newtonsoft.Json.JsonConvert.DeserializeObject<QBCustomerExportResponseBody>(xx.Content);
 
-                    QBCustomerExportData = new ObservableCollection<QBCustomerExport>(response.Record.QBCustomerExport);
+                    if (response.Record != null)
+                    {
+                        QBCustomerExportData = new ObservableCollection<QBCustomerExport>(response.Record.QBCustomerExport);
+                    }
                 }
             }
             );
