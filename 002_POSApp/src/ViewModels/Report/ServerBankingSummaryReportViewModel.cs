@@ -597,8 +597,8 @@ namespace POSApp.ViewModels.Report
             this.PopulateRecords(ServerBankingRequestBody);
             this.SetControlVisibility();
             this.RefreshAllUsers();
-            // startDate and endDate label the Excel export. They are updated only by the preset
-            // and filter paths, not by GetByDateSelection or paging.
+            // startDate and endDate label the Excel export. They are updated by the preset,
+            // filter and date-range paths, not by paging.
             this.startDate = FromDate.ToString("yyyy-MM-dd");
             this.endDate = ToDate.ToString("yyyy-MM-dd");
         }
@@ -625,6 +625,7 @@ namespace POSApp.ViewModels.Report
                 else
                 {
                     HandleUnprocessableResponseErrorMessage(true);
+                    return;
                 }
                 // The user list is rebuilt on the UI thread because AllUsers is bound to the view.
                 // This block dereferences response, which is only assigned when the status is OK.
@@ -650,6 +651,10 @@ namespace POSApp.ViewModels.Report
         public void ExportServerBankingReportIntoExcel()
         {
             var obj = ServerBanktablist;
+            if (obj == null)
+            {
+                return;
+            }
             // Each amount is prefixed with a '$' character and uses the current culture's default
             // decimal format. A null amount therefore exports as a lone "$".
             var aa = obj.Select(x => new { EmployeeName = x.FullName, CashCollected = '$' + x.CashCollected.ToString(), NonCashTips = '$' + x.NonCashTips.ToString(), CashTips = '$' + x.CashTip.ToString(), TipShared = '$' + x.TipShared.ToString(), TipBalance = '$' + x.TipBalance.ToString(), OwedBy = '$' + x.CashOwed.ToString() }).ToList();
@@ -740,8 +745,7 @@ namespace POSApp.ViewModels.Report
             {
                 IsBusy = true;
                 // This request sets neither PageSize nor PageIndex, so the model's defaults for
-                // those are sent. It also skips SetControlVisibility and does not update startDate
-                // or endDate used by the export.
+                // those are sent. It also skips SetControlVisibility.
                 ServerBankingReport ServerBankingRequestBody = new Models.ServerBankingReport()
                 {
                     MultipleUser = this.LogSelectedUser,
@@ -751,6 +755,8 @@ namespace POSApp.ViewModels.Report
                     courseId = ApplicationData.Instance.SelectedCourse.ID,
                 };
                 this.PopulateRecords(ServerBankingRequestBody);
+                this.startDate = FromDate.ToString("yyyy-MM-dd");
+                this.endDate = ToDate.ToString("yyyy-MM-dd");
             }
 
         }
@@ -981,8 +987,9 @@ namespace POSApp.ViewModels.Report
             ServerBankingRequestBody.PageIndex = CurrentPage;
             ServerBankingRequestBody.MultipleUser = LogSelectedUser;
             ServerBankingRequestBody.PageSize = this.PageSize;
-            // Unlike the previous-page request, this request does not set courseId.
+            // Like the previous-page request, this request sets courseId.
             ServerBankingRequestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+            ServerBankingRequestBody.courseId = ApplicationData.Instance.SelectedCourse.ID;
             IsBusy = true;
             GetPagingData(ServerBankingRequestBody);
         }
@@ -1060,12 +1067,12 @@ namespace POSApp.ViewModels.Report
                         {
                             this.ServerBanktablist = new ObservableCollection<ServerBankingReport>();
                         }
-                        // Rows from the fetched page are appended to the rows already shown, so
-                        // paging forward grows the list instead of replacing it.
+                        // Rows from the fetched page replace the rows already shown.
+                        this.ServerBanktablist.Clear();
                         this.ServerBanktablist.AddRange(SalesTransactionByDateRangeResponse.Record.ServerBankingReport.ToList());
                         // Only the first row per AdminUserId survives, in the order rows were
-                        // first added. A row from a later page whose AdminUserId already appeared
-                        // is discarded rather than merged into the earlier one.
+                        // first added. A later row whose AdminUserId already appeared is
+                        // discarded rather than merged into the earlier one.
                         var results = ServerBanktablist.Select(z => z.AdminUserId).Distinct();
                         var records = new ObservableCollection<ServerBankingReport>();
                         foreach (var id in results)
