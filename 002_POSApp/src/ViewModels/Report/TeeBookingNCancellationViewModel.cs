@@ -13,6 +13,7 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using RestSharp;
 using System.Net;
+using System.Globalization;
 
 namespace POSApp.ViewModels.Report
 {
@@ -335,54 +336,54 @@ namespace POSApp.ViewModels.Report
                     // example, at 3:40 PM on the 10th, the range is the 10th 00:00 to the 10th
                     // 3:40 PM.
                     this.fDate = DateTime.Now.ToString("yyyy-MM-dd");
-                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt");
+                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt", CultureInfo.InvariantCulture);
                     FromDate = Convert.ToDateTime(this.fDate);
-                    ToDate = Convert.ToDateTime(this.tDate);
+                    ToDate = Convert.ToDateTime(this.tDate, CultureInfo.InvariantCulture);
                     // The FromDate and ToDate setters reset ViewOption to None, so the chosen view
                     // is assigned again after both dates are set. Each case below relies on this.
                     ViewOption = viewType;
                     break;
                 case ViewOptions.WeekView:
                     IsWeekSelected = true;
-                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt");
+                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt", CultureInfo.InvariantCulture);
                     // Week view starts six days back at midnight. Together with today, this covers
                     // seven calendar days.
                     this.fDate = DateTime.Now.AddDays(-6).ToString("yyyy-MM-dd");
                     FromDate = Convert.ToDateTime(this.fDate);
-                    ToDate = Convert.ToDateTime(this.tDate);
+                    ToDate = Convert.ToDateTime(this.tDate, CultureInfo.InvariantCulture);
                     ViewOption = viewType;
                     break;
                 case ViewOptions.MonthView:
-                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt");
+                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt", CultureInfo.InvariantCulture);
                     // Month view covers 30 calendar days: 29 days back plus today.
                     this.fDate = DateTime.Now.AddDays(-29).ToString("yyyy-MM-dd");
                     FromDate = Convert.ToDateTime(this.fDate);
-                    ToDate = Convert.ToDateTime(this.tDate);
+                    ToDate = Convert.ToDateTime(this.tDate, CultureInfo.InvariantCulture);
                     ViewOption = viewType;
                     break;
                 case ViewOptions.YearView:
-                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt");
+                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt", CultureInfo.InvariantCulture);
                     // Year view covers 365 calendar days: 364 days back plus today.
                     this.fDate = DateTime.Now.AddDays(-364).ToString("yyyy-MM-dd");
                     FromDate = Convert.ToDateTime(this.fDate);
-                    ToDate = Convert.ToDateTime(this.tDate);
+                    ToDate = Convert.ToDateTime(this.tDate, CultureInfo.InvariantCulture);
                     ViewOption = viewType;
                     break;
                 case ViewOptions.None:
                     // For a custom range, the dates are written out and parsed back. This drops
                     // the time of day from FromDate, so the range always starts at midnight.
                     // ToDate keeps its hour and minute.
-                    this.tDate = ToDate.ToString("yyyy-MM-dd h:mm tt");
+                    this.tDate = ToDate.ToString("yyyy-MM-dd h:mm tt", CultureInfo.InvariantCulture);
                     this.fDate = FromDate.ToString("yyyy-MM-dd");
                     FromDate = Convert.ToDateTime(this.fDate);
-                    ToDate = Convert.ToDateTime(this.tDate);
+                    ToDate = Convert.ToDateTime(this.tDate, CultureInfo.InvariantCulture);
                     ViewOption = viewType;
                     break;
                 default:
                     this.fDate = DateTime.Now.ToString("yyyy-MM-dd");
-                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt");
+                    this.tDate = DateTime.Now.ToString("yyyy-MM-dd h:mm tt", CultureInfo.InvariantCulture);
                     FromDate = Convert.ToDateTime(this.fDate);
-                    ToDate = Convert.ToDateTime(this.tDate);
+                    ToDate = Convert.ToDateTime(this.tDate, CultureInfo.InvariantCulture);
                     ViewOption = viewType;
                     break;
             }
