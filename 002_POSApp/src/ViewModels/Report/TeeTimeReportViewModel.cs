@@ -536,10 +536,10 @@ namespace POSApp.ViewModels.Report
                         var totalSaleTeeBookingHole_18 = result.Record.TotalSaleHole_18;
 
 
-                        // This denominator adds the overall total to the 9-hole and 18-hole
-                        // totals. For example, with 100 overall, 40 for 9 holes and 60 for 18
-                        // holes, the denominator is 200, so the slices come out as 20% and 30%.
-                        var totalSaleTeeBookingAllHoles = totalSaleTeeBooking + totalSaleTeeBookingHole_9 +
+                        // This denominator adds the 9-hole and 18-hole totals. For example, with
+                        // 40 for 9 holes and 60 for 18 holes, the denominator is 100, so the
+                        // slices come out as 40% and 60%.
+                        var totalSaleTeeBookingAllHoles = totalSaleTeeBookingHole_9 +
                                                           totalSaleTeeBookingHole_18;
 
                         TotalSales = result.Record.TotalSales;
@@ -590,8 +590,8 @@ namespace POSApp.ViewModels.Report
                         PieChartItems = new ObservableCollection<PieChartData>(pieChartItems);
                         var todayBookings = result.Record.TodaysTeeBookings;
 
-                        // When there are no bookings today, TodaysTeeBookingModelItems is left as
-                        // it was, so rows from an earlier load stay visible.
+                        // When there are no bookings today, TodaysTeeBookingModelItems is set to
+                        // an empty collection, so rows from an earlier load are removed.
                         if (todayBookings.Count > 0)
                         {
                             // Each booking becomes one row per slot. A booking with two slots
@@ -613,6 +613,10 @@ namespace POSApp.ViewModels.Report
                                                .LastName
                                 }));
                             TodaysTeeBookingModelItems = new ObservableCollection<TodaysTeeBookingModel>(bookings);
+                        }
+                        else
+                        {
+                            TodaysTeeBookingModelItems = new ObservableCollection<TodaysTeeBookingModel>();
                         }
                     }
                     else
@@ -763,15 +767,15 @@ namespace POSApp.ViewModels.Report
         #region Helpers
 
         /// <summary>
-        /// This walks back to the Sunday on or before today, then starts the week on the following
-        /// Monday. On a Sunday, delta is zero, so the seven days run from tomorrow to the next
-        /// Sunday. On a Wednesday, delta is -3, so the week runs from the Monday two days earlier
-        /// to the coming Sunday.
+        /// This walks back to the Sunday before this week's Monday, then starts the week on the
+        /// following Monday. On a Sunday, delta is -7, so the seven days run from the Monday six
+        /// days earlier to today. On a Wednesday, delta is -3, so the week runs from the Monday two
+        /// days earlier to the coming Sunday.
         /// </summary>
         private List<DateTime> GetCurrentWeekDates()
         {
             var today = DateTime.Today;
-            int delta = DayOfWeek.Sunday - today.DayOfWeek;
+            int delta = -(((int)today.DayOfWeek + 6) % 7) - 1;
             var sunday = today.AddDays(delta);
             var monday = sunday.AddDays(1);
             var week = Enumerable.Range(0, 7).Select(days => monday.AddDays(days)).ToList();
