@@ -237,8 +237,7 @@ namespace POSApp.ViewModels.Report
         }
 
         /// <summary>
-        /// IsBusy is set here and cleared only after a 200 response has been handled on the
-        /// dispatcher.
+        /// IsBusy is set here and cleared once the response has been handled, whatever its status.
         /// </summary>
         private void PopulateRecords(TerminalSummaryRequestBody TerminalSummaryRequestBody )
         {
@@ -247,6 +246,7 @@ namespace POSApp.ViewModels.Report
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -271,6 +271,7 @@ namespace POSApp.ViewModels.Report
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             }));
