@@ -282,6 +282,10 @@ namespace POSApp.ViewModels.Report
 
         private void OnLoadTerminalData()
         {
+            if (SelectedTerminal == null)
+            {
+                MessageBox.Show("Please Select Terminal", "Fenvoria"); return;
+            }
             // A non-zero Id means one terminal, so the request carries just that id.
             if (SelectedTerminal.Id != 0)
             {
@@ -357,6 +361,10 @@ namespace POSApp.ViewModels.Report
 
         private void PopulateRecords(TerminalSummaryRequestBody TerminalSummaryRequestBody)
         {
+            if (SelectedLocation == null || SelectedTerminal == null)
+            {
+                MessageBox.Show("Please Select Terminal", "Fenvoria"); return;
+            }
             IsBusy = true;
             // Virtual summaries come from a separate endpoint that is scoped by club id instead of
             // by terminal list alone.
@@ -496,13 +504,12 @@ namespace POSApp.ViewModels.Report
         }
 
         /// <summary>
-        /// Both titles are dereferenced here, so printing requires a selected location and
-        /// terminal.
+        /// The location title is dereferenced here, so printing requires a selected location.
         /// </summary>
         private void PrintTerminalSummaryReportReceipt()
         {
             var selectedLocation = SelectedLocation.Title;
-            var selectedTerminal = SelectedTerminal.Title;
+            var selectedTerminal = SelectedTerminal?.Title;
             // The receipt is produced by constructing the object; no reference to it is kept.
             new PrintTerminalSummaryReceipt(TerminalSummaryCollection, PaymentSummaryCollection, null, selectedLocation, selectedTerminal, FromDate.ToString("yyyy-MM-dd"), ToDate.ToString("yyyy-MM-dd"));
         }
@@ -545,7 +552,10 @@ namespace POSApp.ViewModels.Report
 
             // The dates pass through the current culture's default format and are parsed back in
             // `WriteDataTableToExcel` with the same culture on the same machine.
-            WriteDataTableToExcel(terminalData, paymentData, "Terminal Summary", "TerminalSummary", "TERMINALSUMMARY", FromDate.ToString(), ToDate.ToString(), selectedLocation, selectedTerminal);
+            if (!WriteDataTableToExcel(terminalData, paymentData, "Terminal Summary", "TerminalSummary", "TERMINALSUMMARY", FromDate.ToString(), ToDate.ToString(), selectedLocation, selectedTerminal))
+            {
+                MessageBox.Show("Unable to export the report", "Fenvoria");
+            }
         }
 
         /// <summary>
