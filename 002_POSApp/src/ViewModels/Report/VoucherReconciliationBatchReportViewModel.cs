@@ -147,7 +147,7 @@ namespace POSApp.ViewModels.Report
                     {
                         if (response.Status == 1)
                         {
-                            ObservableCollection<object> sampleData = new ObservableCollection<object>(response.Record.ToList());
+                            ObservableCollection<object> sampleData = new ObservableCollection<object>(response.Record?.Cast<object>() ?? Enumerable.Empty<object>());
                             // A first page replaces the grid; later pages are appended, so
                             // scrolling accumulates rows until the next page-1 load.
                             if (DataSource == null || pageToLoad == 1)
