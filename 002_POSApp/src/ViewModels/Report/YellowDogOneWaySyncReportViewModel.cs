@@ -244,10 +244,15 @@ namespace POSApp.ViewModels.Report
                 // without them the export endpoint would not identify the caller.
                 WebClient myWebClient = new WebClient { Headers = { { RestConfig.ApiKey, RestConfig.ApiKeyValue }, { RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue }, { RestConfig.POSVersionKey, RestConfig.POSVersionValue } } };
 
-                // This fires on failure or cancellation too, since neither e.Error nor e.Cancelled
-                // is checked, so the alert and the Excel open run either way.
+                // This fires on failure or cancellation too, so those are reported and return
+                // before the alert and the Excel open.
                 myWebClient.DownloadFileCompleted += (sender, e) =>
                 {
+                    if (e.Error != null || e.Cancelled)
+                    {
+                        MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Hand);
+                        return;
+                    }
                     Common.AlertManager.ShowAlert("Export complete", null, 2000);
                     try
                     {
