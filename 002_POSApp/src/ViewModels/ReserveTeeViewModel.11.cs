@@ -41,21 +41,21 @@ namespace POSApp.ViewModels
             request.AddHeader("SYSTEMNAME", POSApp.Models.CommonFunctions.GetClubName());
             client.ExecuteAsync(request, xx =>
             {
+                // All result collections are replaced with new empty ones before the response
+                // is parsed. A load with a bad status or no Record therefore leaves the view
+                // with empty lists, not the previous date's data.
+                DistributionClass = new ObservableCollection<ClassType>();
+                DistributionClassRule = new ObservableCollection<ClassRuleInfo>();
+                DistributionSlots = new ObservableCollection<ChannelSlot>();
+                DistributionRackRate = new ObservableCollection<RACKRate>();
+                ChannelRackRateOverrideRules = new ObservableCollection<ReservationRateOverrideRules>();
+                ChannelClassRuleOverrideRules = new ObservableCollection<ReservationRateOverrideRules>();
+                RackRateScheduleDistributionEngineList = new ObservableCollection<RackRateSchedule>();
+                ClassRateScheduleDistributionEngineList = new ObservableCollection<ClassRateSchedule>();
+                NonFilterDistributionClassRule = new ObservableCollection<ClassRuleInfo>();
+                NonFilterDistributionRackRate = new ObservableCollection<RACKRate>();
                 if(xx.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    // All result collections are replaced with new empty ones before the response
-                    // is parsed. A load with a bad status or no Record therefore leaves the view
-                    // with empty lists, not the previous date's data.
-                    DistributionClass = new ObservableCollection<ClassType>();
-                    DistributionClassRule = new ObservableCollection<ClassRuleInfo>();
-                    DistributionSlots = new ObservableCollection<ChannelSlot>();
-                    DistributionRackRate = new ObservableCollection<RACKRate>();
-                    ChannelRackRateOverrideRules = new ObservableCollection<ReservationRateOverrideRules>();
-                    ChannelClassRuleOverrideRules = new ObservableCollection<ReservationRateOverrideRules>();
-                    RackRateScheduleDistributionEngineList = new ObservableCollection<RackRateSchedule>();
-                    ClassRateScheduleDistributionEngineList = new ObservableCollection<ClassRateSchedule>();
-                    NonFilterDistributionClassRule = new ObservableCollection<ClassRuleInfo>();
-                    NonFilterDistributionRackRate = new ObservableCollection<RACKRate>();
                     // Parsing and filling run on the UI dispatcher because these collections and
                     // IsBusy are bound to the view. The ExecuteAsync callback does not run on the
                     // UI thread.
@@ -247,6 +247,10 @@ namespace POSApp.ViewModels
                         LoadChannelDataEvent?.Invoke(this, new LoadEventArgs());
                         IsBusy = false;
                     }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => IsBusy = false));
                 }
             });
         }
