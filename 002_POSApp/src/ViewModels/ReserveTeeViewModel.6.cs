@@ -23,7 +23,8 @@ namespace POSApp.ViewModels
             TeeGroupBookingSlot teeSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookingSlots.Where(x => x.ID == slot.Id).FirstOrDefault();
             // The group price plans are fetched before the booking's own pricing options are
             // applied below.
-            GetGroupPircePlans(Group2PricePlan, teeSlot.TeeGroupBooking.Holes, Convert.ToDateTime(teeSlot.StartTime).TimeOfDay, Convert.ToDateTime(teeSlot.EndTime).TimeOfDay, teeSlot.TeeGroupBooking.TeeDate, null, null, teeGroupBooking.ID);
+            if (teeBooking != null)
+                GetGroupPircePlans(Group2PricePlan, teeSlot.TeeGroupBooking.Holes, Convert.ToDateTime(teeSlot.StartTime).TimeOfDay, Convert.ToDateTime(teeSlot.EndTime).TimeOfDay, teeSlot.TeeGroupBooking.TeeDate, null, null, teeGroupBooking.ID);
             // The panel opens only when a booking owning the slot was found. If none was found,
             // the panel stays closed and nothing is reset.
             if (teeBooking != null)
@@ -87,7 +88,7 @@ namespace POSApp.ViewModels
                         // wins.
                         if (item.GroupId == 1)
                         {
-                            // A group row with no price leaves that property as it was.
+                            // A group row with no price gets a placeholder below.
                             if (item.Price != null)
                             {
                                 DefaultSelectedTeeGroupBookingPricingOption1 = new TeeGroupBookingPricingOption()
@@ -155,10 +156,10 @@ namespace POSApp.ViewModels
                             }
                         }
                     }
-                    // Any group the booking returned no row for gets a placeholder with no price
+                    // Any group the booking returned no priced row for gets a placeholder with no price
                     // and DefaultPrice false. This keeps all four option properties non-null for
                     // the headers, the band prices and the per-golfer defaults.
-                    List<long?> groupList = res.Select(s=>s.GroupId).ToList();
+                    List<long?> groupList = res.Where(s => s.Price != null).Select(s=>s.GroupId).ToList();
                     if (groupList.Contains(1) == false)
                     {
                         DefaultSelectedTeeGroupBookingPricingOption1 = new TeeGroupBookingPricingOption()
