@@ -278,8 +278,8 @@ namespace POSApp.ViewModels
                             else
                             {
                                 // For a slot that is not 18 holes, drop one other cached slot of
-                                // the same booking whose ID differs from this slot.
-                                var teeGroupBookingSlotToRemove = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookingSlots.Where(x => x.TeeGroupBooking.ID == item.TeeGroupBooking.ID).Where(x => x.ID != item.ID).FirstOrDefault();
+                                // the same booking whose ID is not among the returned slots.
+                                var teeGroupBookingSlotToRemove = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookingSlots.Where(x => x.TeeGroupBooking.ID == item.TeeGroupBooking.ID).Where(x => !teeGroupBookingResponseRecord.TeeGroupBookingSlots.Any(y => y.ID == x.ID)).FirstOrDefault();
                                 ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookingSlots.Remove(teeGroupBookingSlotToRemove);
                             }
                         }
