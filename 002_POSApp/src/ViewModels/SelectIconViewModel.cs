@@ -137,7 +137,8 @@ namespace POSApp.ViewModels
                 return;
             }
 
-            POSDataAccess.DeleteSvgIcon(SelectedIcon.Id, (rsp) =>
+            SvgIcon iconToDelete = SelectedIcon;
+            POSDataAccess.DeleteSvgIcon(iconToDelete.Id, (rsp) =>
             {
                 if (rsp.StatusCode == HttpStatusCode.Unauthorized)
                 {
@@ -152,11 +153,14 @@ namespace POSApp.ViewModels
                     {
                         Application.Current.Dispatcher.Invoke(() =>
                         {
-                            // Removes whatever is selected when the response arrives, so a
-                            // selection change during the request changes which item goes.
-                            Icons.Remove(SelectedIcon);
+                            // Removes the icon that was selected when the request was sent, even
+                            // if the selection changed during the request.
+                            Icons.Remove(iconToDelete);
                         });
-                        SelectedIcon = null;
+                        if (SelectedIcon == iconToDelete)
+                        {
+                            SelectedIcon = null;
+                        }
                     }
                     else
                     {
