@@ -538,6 +538,11 @@ namespace POSApp.ViewModels.Settings
                         }
                     }));
                     }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                        IsBusy = false;
+                    }
                 });
             }
             catch (Exception exception)
@@ -675,10 +680,15 @@ namespace POSApp.ViewModels.Settings
                         { RestConfig.POSVersionKey, RestConfig.POSVersionValue}
                     };
                 // This handler runs when the download ends, whether it succeeded, failed or was
-                // cancelled, because e.Error and e.Cancelled are not checked before the alert and
+                // cancelled, so e.Error and e.Cancelled are checked before the alert and
                 // the Excel step.
                 client.DownloadFileCompleted += (sender, e) =>
                 {
+                    if (e.Cancelled || e.Error != null)
+                    {
+                        System.Windows.MessageBox.Show(e.Error != null ? e.Error.Message : "The export was cancelled.", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Hand);
+                        return;
+                    }
                     AlertManager.ShowAlert("Export complete");
                     try
                     {
