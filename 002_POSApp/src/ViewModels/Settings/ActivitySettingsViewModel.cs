@@ -222,8 +222,8 @@ namespace POSApp.ViewModels.Settings
                             if (data.Record != null)
                             {
                                 DefaultAppSetting = data.Record;
-                                // DefaultAppSetting stays null until this first successful load.
-                                // SaveUpdatedSettings dereferences it.
+                                // DefaultAppSetting stays null until this first successful load;
+                                // SaveUpdatedSettings skips the copy while it is null.
                                 LoadUISettings();
                             }
                         }
@@ -268,13 +268,18 @@ namespace POSApp.ViewModels.Settings
         /// </summary>
         private void SaveUpdatedSettings(RegisterSettingsResponse response)
         {
+            if (DefaultAppSetting == null)
+            {
+                return;
+            }
             DefaultAppSetting.DefaultActivityDuration = response.DefaultActivityDuration;
             DefaultAppSetting.ActivitiesDurationAvailableOnline = response.ActivitiesDurationAvailableOnline;
             DefaultAppSetting.RequireCreditCardToHoldActivityReservationsForSpecificDays = response.RequireCreditCardToHoldActivityReservationsForSpecificDays;
         }
 
         /// <summary>
-        /// Shared by the duration, online-lengths and card-days saves. Only an OK reply is handled.
+        /// Shared by the duration, online-lengths and card-days saves. Any other reply than OK
+        /// clears IsBusy, and unauthorized logs out.
         /// The server's Message is shown whatever the Status is.
         /// </summary>
         private void UpdateAppSettings(object requestBody)
@@ -284,6 +289,12 @@ namespace POSApp.ViewModels.Settings
             requestBody,
              (xx) =>
              {
+                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                 {
+                     LogoutonUnAuthorizedAccess();
+                     IsBusy = false;
+                     return;
+                 }
                  if (xx.StatusCode == HttpStatusCode.OK)
                  {
                      System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -311,6 +322,11 @@ namespace POSApp.ViewModels.Settings
                              IsSaveEnabled = true;
                          }
                      }));
+                 }
+                 else
+                 {
+                     IsBusy = false;
+                     HandleUnprocessableResponseErrorMessage();
                  }
              });
         }
@@ -350,8 +366,8 @@ namespace POSApp.ViewModels.Settings
         private void OnActivityOnlineBookingPercentage()
         {
             IsBusy = true;
-            // This disables the percentage input while the request runs. It is re-enabled after an
-            // OK reply whatever the Status is.
+            // This disables the percentage input while the request runs. It is re-enabled after any
+            // reply but unauthorized, whatever the Status is.
             IsPercentageEnabled = false;
             var loggedInUser = DataAccess.GetLoggedInUser();
             var staffId = Convert.ToDouble(loggedInUser.Id);
@@ -391,6 +407,11 @@ namespace POSApp.ViewModels.Settings
                         }));
 
                     }
+                    else
+                    {
+                        IsBusy = false;
+                        IsPercentageEnabled = true;
+                    }
                 });
         }
 
@@ -426,6 +447,10 @@ namespace POSApp.ViewModels.Settings
                                 ApplicationData.Instance.Settings.CardDetailsRequiredforPartiallyPaidActivityBookings = data.Record.CardDetailsRequiredforPartiallyPaidActivityBookings;
                             }
                         }));
+                    }
+                    else
+                    {
+                        IsBusy = false;
                     }
                 });
         }
@@ -475,6 +500,11 @@ namespace POSApp.ViewModels.Settings
                             }
                         }));
 
+                    }
+                    else
+                    {
+                        IsBusy = false;
+                        IsPercentageEnabled = true;
                     }
                 });
         }
