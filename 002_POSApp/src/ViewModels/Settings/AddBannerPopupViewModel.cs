@@ -348,6 +348,11 @@ namespace POSApp.ViewModels.Settings
 
 					 IsBusy = false;
 				 }
+				 else
+				 {
+					 MessageBox.Show("The banner could not be saved. Status: " + xx.StatusCode);
+					 IsBusy = false;
+				 }
 			 });
 		}
 
