@@ -324,7 +324,7 @@ namespace POSApp.ViewModels.Settings
 
         /// <summary>
         /// Save is skipped without any message when no real department (Id 0 or null) is selected,
-        /// and IsSaveEnable stays false in that case.
+        /// and IsSaveEnable is restored in that case.
         /// </summary>
         private void OnSaveCommand(DiscountRule discountRule)
         {
@@ -341,8 +341,8 @@ namespace POSApp.ViewModels.Settings
                     (response) =>
                     {
                         // An unauthorised reply logs out and leaves IsBusy true; a status other
-                        // than OK or Unauthorized is ignored and likewise leaves IsBusy true and
-                        // Save disabled.
+                        // than OK or Unauthorized shows an error, clears IsBusy and re-enables
+                        // Save.
                         if (response.StatusCode == HttpStatusCode.Unauthorized) { LogoutonUnAuthorizedAccess(); return; }
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
@@ -381,6 +381,7 @@ namespace POSApp.ViewModels.Settings
                                 else { IsSaveEnable = true; IsBusy = false; }
                             }));
                         }
+                        else { HandleUnprocessableResponseErrorMessage(true, null); IsBusy = false; IsSaveEnable = true; }
                     });
                 }
                 else
@@ -388,6 +389,7 @@ namespace POSApp.ViewModels.Settings
                     AlertManager.ShowAlert("ClassTypeID is invalid");
                 }
             }
+            else { this.IsSaveEnable = true; }
         }
 
         /// <summary>
