@@ -143,13 +143,15 @@ namespace POSApp.ViewModels.Settings
         {
             IsBusy = true;
             // The IsNullOrWhiteSpace test alone covers all three conditions. Both early returns
-            // leave IsBusy true.
+            // clear IsBusy.
             if (Title == null || Title == "" || string.IsNullOrWhiteSpace(Title))
             {
+                IsBusy = false;
                 MessageBox.Show("Title is Empty,Must be required","ClubCustomerTags"); return;
             }
             if (Description == null || Description == "" || string.IsNullOrWhiteSpace(Description))
             {
+                IsBusy = false;
                 MessageBox.Show("Description is Empty,Must be required", "ClubCustomerTags"); return;
             }
             // Sends the current field values; id 0 is sent for a new tag.
@@ -197,6 +199,11 @@ namespace POSApp.ViewModels.Settings
                         AlertManager.ShowAlert(responseRecord1.Message);
                     }
                         
+                    IsBusy = false;
+                }
+                else
+                {
+                    HandleUnprocessableResponseErrorMessage(true);
                     IsBusy = false;
                 }
             });
