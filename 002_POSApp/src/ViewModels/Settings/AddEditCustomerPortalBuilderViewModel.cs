@@ -104,7 +104,7 @@ namespace POSApp.ViewModels.Settings
         public ICommand SaveCommand { get; set; }
         AddEditCustomerPortalBuilder addEditCustomerPortalBuilder;
         /// <summary>
-        /// Stored but never invoked in this class, so a save does not refresh the caller's list.
+        /// Invoked after a successful save so the caller's list is refreshed.
         /// </summary>
         private EventHandler refreshCustomerPortalBuilderListEvent { get; set; }
 
@@ -168,6 +168,7 @@ namespace POSApp.ViewModels.Settings
                         // not a refresh handler exists.
                         Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                         {
+                            refreshCustomerPortalBuilderListEvent?.Invoke(this, EventArgs.Empty);
                             addEditCustomerPortalBuilder.Close();
                         }));                        
                     }
