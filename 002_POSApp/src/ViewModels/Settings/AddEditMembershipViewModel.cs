@@ -167,6 +167,10 @@ namespace POSApp.ViewModels.Settings
 
         public void Submit()
         {
+            if (!Validate())
+            {
+                return;
+            }
             SaveMembership();
         }
 
@@ -221,7 +225,7 @@ namespace POSApp.ViewModels.Settings
         {
             // The request body is an anonymous object with ButtonID "0", the selected club's
             // ClubId, and the name, email and membership id. Password, ConfirmPassword and the
-            // edited record's ID are not sent, and Validate is not called first.
+            // edited record's ID are not sent.
             POSDataAccess.OnSubmit(new { ButtonID = "0" , ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, FirstName = FirstName, LastName = LastName, Email = Email, MembershipId = MembershipId}, (xx) =>
             {
                 // On Unauthorized it returns straight away, skipping the final IsValid assignment.
