@@ -761,17 +761,17 @@ namespace POSApp.ViewModels.Settings
                         if (resData.Status == 1)
                         {
                             AlertManager.ShowAlert("Pricing Schedule Saved Successfully!");
+
+                            // The flag and the published event let the caller refresh its list. They
+                            // run only when the save succeeded.
+                            IsPriceScheduleSaved = true;
+                            EventAggregator.GetEvent<EventMenuItemUpdated>().Publish(true);
+                            addEditMultipleInventoryPricingScheduleView.Close();
                         }
                         else
                         {
                             MessageBox.Show(resData.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                         }
-
-                        // The flag and the published event let the caller refresh its list. They
-                        // run on both branches of the status check.
-                        IsPriceScheduleSaved = true;
-                        EventAggregator.GetEvent<EventMenuItemUpdated>().Publish(true);
-                        addEditMultipleInventoryPricingScheduleView.Close();
                     }));
                 }
             });
@@ -807,7 +807,7 @@ namespace POSApp.ViewModels.Settings
 
                     // Get all valid sub-departments after removing the department
                     var validSubDepartments = SelectedDepartmentList
-                                                    .SelectMany(department => department.SubDepartments)
+                                                    .SelectMany(department => department.SubDepartments ?? Enumerable.Empty<MultipleInventorySubDepartment>())
                                                     .ToList();
 
                     #endregion
@@ -822,7 +822,7 @@ namespace POSApp.ViewModels.Settings
                         // Update IsSelected properties in SubDepartments collection
                         foreach (var department in FilteredDepartments)
                         {
-                            foreach (var subDepartment in department.SubDepartments)
+                            foreach (var subDepartment in department.SubDepartments ?? Enumerable.Empty<MultipleInventorySubDepartment>())
                             {
                                 if (!SelectedSubDepartmentList.Contains(subDepartment))
                                 {
