@@ -1038,7 +1038,7 @@ namespace POSApp.ViewModels.Settings
             // With no Record nothing happens, not even the status message. Status 0 shows the
             // server message. Status 1 replaces all three lookups wholesale. Other statuses leave
             // the lookups as they were.
-            if (dataResponseBody.Record != null)
+            if (dataResponseBody?.Record != null)
             {
                 try
                 {
