@@ -218,10 +218,10 @@ namespace POSApp.ViewModels.Settings
                 this.Saturday = rackRateSchedule.Saturday;
                 this.Sunday = rackRateSchedule.Sunday;
                 // Use DateTime.Now as year is required while creating DateTime
-                this.StartDate = new DateTime(DateTime.Now.Year, rackRateSchedule.StartMonth ?? 1, rackRateSchedule.StartDay ?? 1);
+                this.StartDate = BuildDate(rackRateSchedule.StartMonth ?? 1, rackRateSchedule.StartDay ?? 1);
                 // A missing month or day falls back to 1, so an unset end becomes 1 January of
                 // this year.
-                this.EndDate = new DateTime(DateTime.Now.Year, rackRateSchedule.EndMonth ?? 1, rackRateSchedule.EndDay ?? 1);
+                this.EndDate = BuildDate(rackRateSchedule.EndMonth ?? 1, rackRateSchedule.EndDay ?? 1);
                 this.StartTime = rackRateSchedule.StartTime;
                 this.EndTime = rackRateSchedule.EndTime;
             }
@@ -234,6 +234,14 @@ namespace POSApp.ViewModels.Settings
             this.ViewLoadedCommand = new DelegateCommand(ViewLoadedHandler);
             CloseScheduleCommand = new DelegateCommand(OnClose);
             AddEditScheduleCommand = new DelegateCommand(OnAddSchedule);
+        }
+
+        private static DateTime BuildDate(int month, int day)
+        {
+            int year = DateTime.Now.Year;
+            while (month == 2 && day == 29 && !DateTime.IsLeapYear(year))
+                year++;
+            return new DateTime(year, month, day);
         }
 
         private void ViewLoadedHandler()
