@@ -361,6 +361,10 @@ namespace POSApp.ViewModels.Settings
                             }
                         }));
                     }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 }
                 catch (Exception exp)
                 {
@@ -420,6 +424,9 @@ namespace POSApp.ViewModels.Settings
 
             // Get selected class types
             var selectedClassTypes = ClassTypeList?.Where(c => c.IsSelected).Select(c => c.ID).ToList();
+            // A class list that did not load keeps the stored rule's class types.
+            if (selectedClassTypes == null)
+                selectedClassTypes = _editingRule.ClassTypes?.Select(c => c.ClassTypeId).ToList();
             // No selected class types is allowed and is sent as an empty list, not null.
             if (selectedClassTypes == null)
                 selectedClassTypes = new List<long>();
