@@ -202,9 +202,8 @@ namespace POSApp.ViewModels.Settings
         /// </summary>
         public void OnSave()
         {
-            // Set true before validation, so it reads true as soon as checks pass, before the
-            // server has answered.
-            IsSaveSuccessful = true;
+            // Set true only once the server has answered OK, which then closes the dialog.
+            IsSaveSuccessful = false;
 
             if (string.IsNullOrWhiteSpace(Code))
             {
@@ -231,15 +230,24 @@ namespace POSApp.ViewModels.Settings
                 {
                     POSDataAccess.EditPromoCodesManagement(args, response =>
                     {
-                        // Non-OK replies are ignored in both branches, so the dialog gets no event
-                        // and shows no message.
+                        // Non-OK replies show the error message in both branches; the dialog gets
+                        // no event and stays open.
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
-                            // Unlike the add branch, the update alert and After_Update run on the
-                            // callback thread without the dispatcher.
-                            var value = JsonConvert.DeserializeObject<PromoCodesResponse>(response.Content);
-                            AlertManager.ShowAlert(value.Message, null, 2000);
-                            After_Update?.Invoke(null, null);
+                            // As in the add branch, the update alert and After_Update run on the
+                            // dispatcher.
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                var value = JsonConvert.DeserializeObject<PromoCodesResponse>(response.Content);
+                                AlertManager.ShowAlert(value.Message, null, 2000);
+                                After_Update?.Invoke(null, null);
+                                IsSaveSuccessful = true;
+                                addpromocodesview.Close();
+                            }));
+                        }
+                        else
+                        {
+                            HandleUnprocessableResponseErrorMessage();
                         }
                     });
                 }
@@ -254,7 +262,13 @@ namespace POSApp.ViewModels.Settings
                                 var val = JsonConvert.DeserializeObject<PromoCodesResponse>(response.Content);
                                 AlertManager.ShowAlert(val.Message, null, 2000);
                                 After_Add?.Invoke(null, null);
+                                IsSaveSuccessful = true;
+                                addpromocodesview.Close();
                             }));
+                        }
+                        else
+                        {
+                            HandleUnprocessableResponseErrorMessage();
                         }
                     });
                 }
