@@ -1714,13 +1714,14 @@ namespace POSApp.ViewModels.Settings
                             }));
                         }
 
-                        // This runs after the BeginInvoke has only been queued, and it also runs
-                        // for non-OK responses. So Busy is cleared and AfterUpdate can fire before
-                        // the queued success handler has run.
-                        IsBusy = false;
-                        IsSaveEnabled = true;
-                        // Notify listeners once the request has been answered
-                        RaiseAfterUpdate();
+                        else
+                        {
+                            // Any other status is a failed save, so the error is shown and
+                            // listeners are not told of an update.
+                            IsBusy = false;
+                            IsSaveEnabled = true;
+                            HandleUnprocessableResponseErrorMessage();
+                        }
                     });
             }
             catch (Exception ex)
