@@ -201,8 +201,8 @@ namespace POSApp.ViewModels.Settings
             }
             POSDataAccess.UpdateRegisterNotes(new { Id = this.Id, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, CourseId = ApplicationData.Instance.SelectedCourse.ID, NoteEndDate = this.RegisterNote.NoteEndDate, NoteStartDate = this.RegisterNote.NoteStartDate, Note = this.RegisterNote.Note, Monday = this.RegisterNote.Monday, Tuesday = this.RegisterNote.Tuesday, Wednesday = this.RegisterNote.Wednesday, Thursday = this.RegisterNote.Thursday, Friday = this.RegisterNote.Friday, Saturday = this.RegisterNote.Saturday, Sunday = this.RegisterNote.Sunday }, xx =>
             {
-                // IsBusy is cleared on unauthorized and OK replies only; any other status leaves
-                // it set.
+                // IsBusy is cleared on every reply; a status other than unauthorized or OK shows
+                // an error alert.
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
@@ -237,6 +237,11 @@ namespace POSApp.ViewModels.Settings
                     {
                         AlertManager.ShowAlert(response.Message, null, 2000);
                     }
+                    IsBusy = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert("Unable to save note, please try again", null, 2000);
                     IsBusy = false;
                 }
             });
