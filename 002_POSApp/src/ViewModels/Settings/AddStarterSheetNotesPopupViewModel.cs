@@ -199,8 +199,8 @@ namespace POSApp.ViewModels.Settings
             }
             POSDataAccess.UpdateStarterNotes(new { Id = this.Id, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, CourseId = ApplicationData.Instance.SelectedCourse.ID, NoteEndDate = this.StarterSheetNote.NoteEndDate, NoteStartDate = this.StarterSheetNote.NoteStartDate, Note = this.StarterSheetNote.Note, Monday = this.StarterSheetNote.Monday, Tuesday = this.StarterSheetNote.Tuesday, Wednesday = this.StarterSheetNote.Wednesday, Thursday = this.StarterSheetNote.Thursday, Friday = this.StarterSheetNote.Friday, Saturday = this.StarterSheetNote.Saturday, Sunday = this.StarterSheetNote.Sunday }, xx =>
             {
-                // IsBusy is cleared on unauthorized and OK replies only; any other status leaves
-                // it set.
+                // IsBusy is cleared for every reply; any status other than unauthorized or OK
+                // shows an alert.
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
@@ -235,6 +235,11 @@ namespace POSApp.ViewModels.Settings
                     {
                         AlertManager.ShowAlert(response.Message, null, 2000);
                     }
+                    IsBusy = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert("Unable to save note, please try again", null, 2000);
                     IsBusy = false;
                 }
             });
