@@ -174,15 +174,18 @@ namespace POSApp.ViewModels.Settings
 
         public void AddAdditionalRoles()
         {
+            if (AdminUserAdditionalRoleList == null)
+                AdminUserAdditionalRoleList = new ObservableCollection<AdminUserAdditionalRoleListResponse>();
+
             foreach (var item in AdminUserAdditionalRoleList)
             {
                 // Narrows Roles to those not already on a row, so the new row starts on a role the
                 // employee lacks. Roles stays narrowed until GetAdditionalRolesList puts it back.
                 Roles = Roles.Where(s => s.ID != item.RoleId).ToList();
             }
-            // When every role is already assigned, this is null and the new row starts with no
-            // role chosen.
-            RoleResponse SelectedRole = Roles.FirstOrDefault();
+            // When every role is already assigned, or roles have not loaded, this is null and the
+            // new row starts with no role chosen.
+            RoleResponse SelectedRole = Roles?.FirstOrDefault();
 
             var newRow = new AdminUserAdditionalRoleListResponse
             {
@@ -216,8 +219,13 @@ namespace POSApp.ViewModels.Settings
         {
             requestBody.AdminUserId = AdminUserId;
             requestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            // RoleId is taken from the dropdown selection at save time. A null selection throws
-            // here.
+            // RoleId is taken from the dropdown selection at save time. A null selection is
+            // refused with a message.
+            if (requestBody.SelectedAdditionalRole == null)
+            {
+                AlertManager.ShowAlert("Please select a role.");
+                return;
+            }
             requestBody.RoleId = requestBody.SelectedAdditionalRole.ID;
 
             POSDataAccess.SaveAdditionalRoles(requestBody, x =>
