@@ -228,8 +228,8 @@ namespace POSApp.ViewModels.Settings
             }
             var info = GetSettings();
             IsControlsEnabled = false;
-            // Only the OK branch re-enables the controls; after an unauthorized or other error
-            // response they stay disabled.
+            // The OK and error branches re-enable the controls; after an unauthorized response
+            // they stay disabled.
             DataAccess.SaveAppSettings(info, async x =>
             {
                 if (x.StatusCode == HttpStatusCode.Unauthorized)
@@ -254,6 +254,7 @@ namespace POSApp.ViewModels.Settings
                 else
                 {
                     HandleUnprocessableResponseErrorMessage(true);
+                    IsControlsEnabled = true;
                 }
             });
         }
@@ -286,6 +287,7 @@ namespace POSApp.ViewModels.Settings
                 else
                 {
                     HandleUnprocessableResponseErrorMessage(true);
+                    clubId = 0;
                 }
             });
         }
