@@ -69,6 +69,7 @@ namespace POSApp.ViewModels.Settings
 			{
 				if (x.StatusCode == HttpStatusCode.Unauthorized)
 				{
+					this.IsControlsEnabled=true;
 					LogoutonUnAuthorizedAccess();
 					return;
 				}
@@ -80,9 +81,8 @@ namespace POSApp.ViewModels.Settings
 					 {	
 						var response = x.FetchResponse<BTSubMerchantIdUpdateResponse>("Update BT Sub Merchant Id");
 						
-                     // Controls are re-enabled only on this path; on Unauthorized or any non-OK
-                     // status they stay disabled, and if the response cannot be read they come
-                     // back on with no message shown.
+                     // On an OK status the controls are re-enabled here; if the response cannot
+                     // be read they come back on with no message shown.
                      this.IsControlsEnabled=true;
 					if(response!=null)
 					{
@@ -98,6 +98,7 @@ namespace POSApp.ViewModels.Settings
 				}
 				else
 				{
+					this.IsControlsEnabled=true;
 					this.HandleUnprocessableResponseErrorMessage(true, null);
 				}
 			});
