@@ -190,8 +190,15 @@ namespace POSApp.ViewModels.Settings
 							ClientId = response.Record.campaignIntegration.ClientId;
 							DefaultCampaignMonitorListId = response.Record.campaignIntegration.DefaultCampaignMonitorListId;
 						}
-						// IsBusy is cleared only on this path, inside the dispatched action after
+						// On this path IsBusy is cleared inside the dispatched action after
 						// the fields are set.
+						this.IsBusy = false;
+					}));
+				}
+				else
+				{
+					Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+					{
 						this.IsBusy = false;
 					}));
 				}
