@@ -124,8 +124,12 @@ namespace POSApp.ViewModels.Settings
                         if (response.Status == 1 && response.Record != null)
                         {
                             // A successful status with an empty Record list leaves record null
-                            // here, so the next line would throw inside the dispatcher callback.
+                            // here, in which case nothing is shown.
                             CartAgreementSignature record = response.Record.FirstOrDefault();
+                            if (record == null)
+                            {
+                                return;
+                            }
 
                             // Title reads "Id | ReservationId | First Last", e.g. "12 | 340 | Ann
                             // Lee"; a null ReservationId renders as an empty segment.
