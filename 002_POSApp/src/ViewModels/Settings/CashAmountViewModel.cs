@@ -399,8 +399,8 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// Counts have no lower bound, so pressing decrease at zero gives -1. That negative count
-        /// then multiplies into a negative total.
+        /// Counts stop at zero, so pressing decrease at zero leaves the count at 0. A count therefore
+        /// never multiplies into a negative total.
         /// </summary>
         private void OnDecrease(object obj)
         {
@@ -408,37 +408,37 @@ namespace POSApp.ViewModels.Settings
             if (note == "100")
             {
                 var xx = Convert.ToDecimal(note);
-                Text100 = Text100 - 1;
+                Text100 = Math.Max(0, Text100 - 1);
             }
             else if (note == "50")
             {
                 var xx = Convert.ToDecimal(note);
-                Text50 = Text50 - 1;
+                Text50 = Math.Max(0, Text50 - 1);
             }
             else if (note == "20")
             {
                 var xx = Convert.ToDecimal(note);
-                Text20 = Text20 - 1;
+                Text20 = Math.Max(0, Text20 - 1);
             }
             else if (note == "10")
             {
                 var xx = Convert.ToDecimal(note);
-                Text10 = Text10 - 1;
+                Text10 = Math.Max(0, Text10 - 1);
             }
             else if (note == "5")
             {
                 var xx = Convert.ToDecimal(note);
-                Text5 = Text5 - 1;
+                Text5 = Math.Max(0, Text5 - 1);
             }
             else if (note == "2")
             {
                 var xx = Convert.ToDecimal(note);
-                Text2 = Text2 - 1;
+                Text2 = Math.Max(0, Text2 - 1);
             }
             else if (note == "1")
             {
                 var xx = Convert.ToDecimal(note);
-                Text1 = Text1 - 1;
+                Text1 = Math.Max(0, Text1 - 1);
             }
         }
 
@@ -452,22 +452,22 @@ namespace POSApp.ViewModels.Settings
             if (note == "25")
             {
                 var xx = Convert.ToDecimal(note);
-                TextEuro25 = TextEuro25 - 1;
+                TextEuro25 = Math.Max(0, TextEuro25 - 1);
             }
             else if (note == "10")
             {
                 var xx = Convert.ToDecimal(note);
-                TextEuro10 = TextEuro10 - 1;
+                TextEuro10 = Math.Max(0, TextEuro10 - 1);
             }
             else if (note == "5")
             {
                 var xx = Convert.ToDecimal(note);
-                TextEuro5 = TextEuro5 - 1;
+                TextEuro5 = Math.Max(0, TextEuro5 - 1);
             }
             else if (note == "1")
             {
                 var xx = Convert.ToDecimal(note);
-                TextEuro1 = TextEuro1 - 1;
+                TextEuro1 = Math.Max(0, TextEuro1 - 1);
             }
         }
 
