@@ -231,9 +231,9 @@ namespace POSApp.ViewModels.Settings
 						foreach (CharityContribution temp in CharityContributionList)
 						{
 							// Needs ChartOfAccountsList to be loaded already; if it is still null
-							// this throws. A row whose account Id has no match gets a null
+							// the selection stays null. A row whose account Id has no match gets a null
 							// selection.
-							temp.SelectedChartOfAccount = ChartOfAccountsList.Where((CharityContributionChartOfAccounts x) => x.Id == temp.CreditChartOfAccountId).FirstOrDefault();
+							temp.SelectedChartOfAccount = ChartOfAccountsList == null ? null : ChartOfAccountsList.Where((CharityContributionChartOfAccounts x) => x.Id == temp.CreditChartOfAccountId).FirstOrDefault();
 						}
 						// The accounts are fetched again after matching, so this pass uses the
 						// previous account list.
@@ -250,7 +250,7 @@ namespace POSApp.ViewModels.Settings
 			{
 				AlertManager.ShowAlert("Charity cannot be empty");
 			}
-			else if (CharityContributionList.Where((CharityContribution x) => x.Name.Contains(charityContribution.Name) && x.Id != charityContribution.Id).FirstOrDefault() != null)
+			else if (CharityContributionList.Where((CharityContribution x) => x.Name == charityContribution.Name && x.Id != charityContribution.Id).FirstOrDefault() != null)
 			{
 				AlertManager.ShowAlert("Charity already exists");
 			}
@@ -281,7 +281,7 @@ namespace POSApp.ViewModels.Settings
 						{
 							// The selection is re-linked from the saved id so the row shows its
 							// account before OnLoad replaces the list.
-							charityContribution.SelectedChartOfAccount = ChartOfAccountsList.Where((CharityContributionChartOfAccounts x) => x.Id == charityContribution.CreditChartOfAccountId).FirstOrDefault();
+							charityContribution.SelectedChartOfAccount = ChartOfAccountsList == null ? null : ChartOfAccountsList.Where((CharityContributionChartOfAccounts x) => x.Id == charityContribution.CreditChartOfAccountId).FirstOrDefault();
 							charityContribution.IsReadOnlyModeRow = true;
 							OnLoad();
 							AlertManager.ShowAlert(charityContributionResponse.Message);
