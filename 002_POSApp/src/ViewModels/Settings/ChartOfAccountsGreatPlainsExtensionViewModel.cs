@@ -203,7 +203,7 @@ namespace POSApp.ViewModels.Settings
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             var response = JsonConvert.DeserializeObject<GreatPlainsExtensionResponseBody>(x.Content);
-                            // On failure the message is shown but the busy flag stays set.
+                            // On failure the message is shown and the busy flag is cleared.
                             if (response.Status)
                             {
                                 AlertManager.ShowAlert(response.Message);
@@ -213,10 +213,15 @@ namespace POSApp.ViewModels.Settings
                             else
                             {
                                 AlertManager.ShowAlert(response.Message);
-
+                                IsBusy = false;
                             }
 
                         }));
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                        IsBusy = false;
                     }
                 });
             }
@@ -306,9 +311,14 @@ namespace POSApp.ViewModels.Settings
 
                 POSDataAccess.UpdateGreatPainsExtension(obj, async (x) =>
                 {
-                    // Cleared at once for every reply, including 401, and no logout is done on
-                    // this path.
+                    // Cleared at once for every reply; a 401 reply logs out.
                     IsBusy = false;
+                    if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        return;
+                    }
+
                     if (x.StatusCode == HttpStatusCode.OK)
                     {
                             var response = JsonConvert.DeserializeObject<GreatPlainsExtensionResponseBody>(x.Content);
@@ -331,6 +341,10 @@ namespace POSApp.ViewModels.Settings
 
 
                             }
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
                     }
 
 
