@@ -229,7 +229,7 @@ namespace POSApp.ViewModels.Settings
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             var updateOracleExtension = JsonConvert.DeserializeObject<OracleExtensionResponseBody>(xx.Content);
-                            // On failure IsBusy stays true and the row stays in edit mode, so the
+                            // On failure IsBusy is cleared and the row stays in edit mode, so the
                             // user can correct the values and save again.
                             if (updateOracleExtension.Status)
                             {
@@ -243,9 +243,15 @@ namespace POSApp.ViewModels.Settings
                             else
                             {
                                 POSApp.Common.AlertManager.ShowAlert(updateOracleExtension.Message, null, 2000);
+                                this.IsBusy = false;
                                 return;
                             }
                         }), new object[0]);
+                    }
+                    else
+                    {
+                        this.HandleUnprocessableResponseErrorMessage(true);
+                        this.IsBusy = false;
                     }
                 }));
             }
@@ -352,6 +358,14 @@ namespace POSApp.ViewModels.Settings
                             return;
                         }
                         POSApp.Common.AlertManager.ShowAlert(updateOracleExtension.Message, null, 2000);
+                    }
+                    else if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    {
+                        this.LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        this.HandleUnprocessableResponseErrorMessage(true);
                     }
                 }));
             }
