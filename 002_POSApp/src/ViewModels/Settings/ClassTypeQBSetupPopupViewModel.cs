@@ -24,8 +24,8 @@ namespace POSApp.ViewModels.Settings
     [Export(typeof(ClassTypeQBSetupPopupViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
     public class ClassTypeQBSetupPopupViewModel : ViewModelBase, IPartImportsSatisfiedNotification
     {
-        private ObservableCollection<ClassTypeClub> _ClassTypeClubList;
-         private ObservableCollection<CustomPaymentTypeChartOfAccounts> chartOfAccountsList;
+        private ObservableCollection<ClassTypeClub> _ClassTypeClubList = new ObservableCollection<ClassTypeClub>();
+         private ObservableCollection<CustomPaymentTypeChartOfAccounts> chartOfAccountsList = new ObservableCollection<CustomPaymentTypeChartOfAccounts>();
 
         #region EventAggregator
         [Import]
@@ -113,6 +113,16 @@ namespace POSApp.ViewModels.Settings
                 // The callback marshals to the UI thread because it replaces a bound collection.
                 POSDataAccess.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId, async x =>
                 {
+                    if (x.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                        return;
+                    }
+                    if (x.StatusCode != HttpStatusCode.OK)
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                        return;
+                    }
 
                     await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                     {
@@ -120,8 +130,7 @@ namespace POSApp.ViewModels.Settings
                         if (response == null)
                             return;
                         // On a non-success status the row list is never loaded, so
-                        // ClassTypeClubList stays null and Add, Edit and the count check below
-                        // would fail.
+                        // ClassTypeClubList stays empty.
                         if (response.Status == 1)
                         {
                             // A null account list from the server becomes an empty collection, so
@@ -203,8 +212,8 @@ namespace POSApp.ViewModels.Settings
                                 return;
                             }
                         }));
-                        // Runs once the dispatcher call finishes; if Record was null and no
-                        // earlier load set the list, ClassTypeClubList is null here.
+                        // Runs once the dispatcher call finishes; if Record was null, ClassTypeClubList
+                        // is the previous or initial empty list here.
                         IsBusy = false;
                         if (ClassTypeClubList.Count > 0)
                         {
@@ -255,13 +264,18 @@ namespace POSApp.ViewModels.Settings
         
         /// <summary>
         /// ID 0 creates a record and a positive ID updates one; SelectedChartOfAccount must be set
-        /// or reading its Id throws.
+        /// or nothing is saved.
         /// </summary>
         private void Save(ClassTypeClub classTypeClub)
         {
             if (classTypeClub.ClassTypeID <= 0)
             {
                 AlertManager.ShowAlert("ClassTypeID is invalid", null, 2000);
+                return;
+            }
+            if (classTypeClub.SelectedChartOfAccount == null)
+            {
+                AlertManager.ShowAlert("Chart of Account is not selected", null, 2000);
                 return;
             }
             IsBusy = true;
