@@ -203,9 +203,8 @@ namespace POSApp.ViewModels.Settings
                 if (string.IsNullOrWhiteSpace(SearchText))
                 {
                     var communicationsEmailRequest = new CommunicationsEmailRequestBody();
-                    // Uses the selected course ID as ClubId, unlike OnViewLoaded, which uses the
-                    // club's ClubId.
-                    communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+                    // Uses the club's ClubId, as OnViewLoaded does.
+                    communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                     communicationsEmailRequest.PageSize = pageSize;
                     communicationsEmailRequest.Page = currentPage;
                     GetCommunicationsEmailRequest(communicationsEmailRequest);
@@ -214,7 +213,7 @@ namespace POSApp.ViewModels.Settings
                 {
                     var communicationsEmailRequest = new CommunicationsEmailRequestBody();
                     communicationsEmailRequest.SearchTerm = SearchText;
-                    communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+                    communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                     communicationsEmailRequest.PageSize = pageSize;
                     communicationsEmailRequest.Page = currentPage;
                     GetCommunicationsEmailRequest(communicationsEmailRequest);
@@ -248,9 +247,8 @@ namespace POSApp.ViewModels.Settings
                 if (xx.StatusCode == HttpStatusCode.OK)
                 {
                     var response = JsonConvert.DeserializeObject<CommunicationsEmailListResponse>(xx.Content);
-                    // When the status is not success or Record is null, nothing resets IsBusy on
-                    // the 200 path only for the null-Record case; non-OK HTTP statuses never clear
-                    // it.
+                    // When the status is not success or Record is null, IsBusy is reset here;
+                    // non-OK HTTP statuses reset it below.
                     if (response.Status == 1)
                     {
                         if (response.Record != null)
@@ -270,11 +268,19 @@ namespace POSApp.ViewModels.Settings
                                 IsBusy = false;
                             }));
                         }
+                        else
+                        {
+                            IsBusy = false;
+                        }
                     }
                     else
                     {
                         IsBusy = false;
                     }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }
@@ -287,7 +293,7 @@ namespace POSApp.ViewModels.Settings
         {
             IsBusy = true;
             var communicationsEmailRequest = new CommunicationsEmailRequestBody();
-            communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+            communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             communicationsEmailRequest.PageSize = pageSize;
             communicationsEmailRequest.Page = currentPage - 1;
             GetCommunicationsEmailRequest(communicationsEmailRequest);
@@ -333,7 +339,7 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// Also reloads page 1, but by course ID rather than the club ID used in OnViewLoaded.
+        /// Also reloads page 1 by the club ID, as OnViewLoaded does.
         /// </summary>
         public void OnClear()
         {
@@ -343,7 +349,7 @@ namespace POSApp.ViewModels.Settings
                 SearchText = string.Empty;
                 var communicationsEmailRequest = new CommunicationsEmailRequestBody();
                 communicationsEmailRequest.SearchTerm = SearchText;
-                communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+                communicationsEmailRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                 communicationsEmailRequest.PageSize = pageSize;
                 currentPage = 1;
                 communicationsEmailRequest.Page = currentPage;
