@@ -164,7 +164,7 @@ namespace POSApp.ViewModels.Settings
             {
                 Id = 0,
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SelectedDepartment = DepartmentNodeList.FirstOrDefault(),
+                SelectedDepartment = DepartmentNodeList?.FirstOrDefault(),
                 CreatedAt = DateTime.UtcNow,
                 IsReadOnlyModeRow = false
             };
