@@ -240,7 +240,7 @@ namespace POSApp.ViewModels.Settings
                 // dispatcher. The first entry is always the "-- Select --" placeholder with a null
                 // Id, so a voucher type with no account id matches it. Server accounts are added
                 // only when Record is present; otherwise the server message is shown.
-                POSDataAccess.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId, async x => { await Application.Current.Dispatcher.BeginInvoke(new Action(() => { var data = JsonConvert.DeserializeObject<ClubVoucherTypeChartOfAccountsBody>(x.Content); ChartOfAccountsList = new ObservableCollection<ClubVoucherTypeChartOfAccounts>(); ChartOfAccountsList.Add(new ClubVoucherTypeChartOfAccounts { CodeAndName = "-- Select --", Id = null }); SelectedChartOfAccount = ChartOfAccountsList.FirstOrDefault(); if (data.Record != null) { foreach (var temp in data.Record.ChartOfAccounts) { ChartOfAccountsList.Add(temp); } } else { AlertManager.ShowAlert(data.Message); } })); });
+                POSDataAccess.GetChartOfAccounts(ApplicationData.Instance.SelectedCourse.Club.ClubId, async x => { await Application.Current.Dispatcher.BeginInvoke(new Action(() => { var data = JsonConvert.DeserializeObject<ClubVoucherTypeChartOfAccountsBody>(x.Content); ChartOfAccountsList = new ObservableCollection<ClubVoucherTypeChartOfAccounts>(); ChartOfAccountsList.Add(new ClubVoucherTypeChartOfAccounts { CodeAndName = "-- Select --", Id = null }); SelectedChartOfAccount = ChartOfAccountsList.FirstOrDefault(); if (data?.Record != null) { foreach (var temp in data.Record.ChartOfAccounts) { ChartOfAccountsList.Add(temp); } } else { AlertManager.ShowAlert(data?.Message); } })); });
             }
             catch (Exception ex)
             {
@@ -283,7 +283,7 @@ namespace POSApp.ViewModels.Settings
                             // has no list to search.
                             foreach (var item in ApplicationData.Instance.ClubVoucherTypes)
                             {
-                                if (club_voucher_types_active_for_role.Where(aa => aa.Id == item.Id && aa.Name == item.Name).Select(bb => bb.ActiveForRole).FirstOrDefault() == true)
+                                if (club_voucher_types_active_for_role != null && club_voucher_types_active_for_role.Where(aa => aa.Id == item.Id && aa.Name == item.Name).Select(bb => bb.ActiveForRole).FirstOrDefault() == true)
                                 {
                                     item.ActiveForRole = true;
                                 }
@@ -292,13 +292,13 @@ namespace POSApp.ViewModels.Settings
                             // id matches the "-- Select --" placeholder.
                             foreach (var temp in clubVoucherTypesList)
                             {
-                                temp.SelectedChartOfAccount = ChartOfAccountsList.Where(x => x.Id == temp.LiabilityChartOfAccountId).FirstOrDefault();
-                                temp.SelectedChartOfAccountForExpiration = ChartOfAccountsList.Where(x => x.Id == temp.ExpirationIncomeChartOfAccountId).FirstOrDefault();
+                                temp.SelectedChartOfAccount = ChartOfAccountsList?.Where(x => x.Id == temp.LiabilityChartOfAccountId).FirstOrDefault();
+                                temp.SelectedChartOfAccountForExpiration = ChartOfAccountsList?.Where(x => x.Id == temp.ExpirationIncomeChartOfAccountId).FirstOrDefault();
 
                                 // The placeholder entry is one shared object in
                                 // ChartOfAccountsList, so setting its text here changes it for
                                 // every row that points to it.
-                                if (temp.SelectedChartOfAccount.CodeAndName == "-- Select --")
+                                if (temp.SelectedChartOfAccount?.CodeAndName == "-- Select --")
                                 {
                                     temp.SelectedChartOfAccount.CodeAndName = null;
                                 }
