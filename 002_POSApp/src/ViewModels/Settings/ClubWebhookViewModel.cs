@@ -411,7 +411,7 @@ namespace POSApp.ViewModels.Settings
                 if (string.IsNullOrWhiteSpace(SearchText))
                 {
                     var getCommunicationsWebhookRequest = new CommunicationsWebhookRequestBody();
-                    getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+                    getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                     getCommunicationsWebhookRequest.PageSize = pageSize;
                     getCommunicationsWebhookRequest.Page = currentPage;
                     GetCommunicationsWebhookRequest(getCommunicationsWebhookRequest);
@@ -420,7 +420,7 @@ namespace POSApp.ViewModels.Settings
                 {
                     var getCommunicationsWebhookRequest = new CommunicationsWebhookRequestBody();
                     getCommunicationsWebhookRequest.SearchTerm = SearchText;
-                    getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+                    getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                     getCommunicationsWebhookRequest.PageSize = pageSize;
                     getCommunicationsWebhookRequest.Page = currentPage;
                     GetCommunicationsWebhookRequest(getCommunicationsWebhookRequest);
@@ -487,7 +487,7 @@ namespace POSApp.ViewModels.Settings
         {
             IsBusy = true;
             var getCommunicationsWebhookRequest = new CommunicationsWebhookRequestBody();
-            getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+            getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             getCommunicationsWebhookRequest.PageSize = pageSize;
             // The page asked for is one less than the last page requested. currentPage itself
             // changes only through the reply's CurrentPage setter. No search term is sent here.
@@ -548,7 +548,7 @@ namespace POSApp.ViewModels.Settings
                 SearchText = string.Empty;
                 var getCommunicationsWebhookRequest = new CommunicationsWebhookRequestBody();
                 getCommunicationsWebhookRequest.SearchTerm = SearchText;
-                getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.ID;
+                getCommunicationsWebhookRequest.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                 getCommunicationsWebhookRequest.PageSize = pageSize;
                 currentPage = 1;
                 getCommunicationsWebhookRequest.Page = currentPage;
