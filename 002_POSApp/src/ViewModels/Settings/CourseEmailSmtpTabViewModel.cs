@@ -205,6 +205,8 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
+            try
+            {
             // The test goes from the from-address to itself, so ReplyToMail and AdminEmail are not
             // exercised.
             MailMessage mail = new MailMessage(FromEmail, FromEmail)
@@ -214,7 +216,7 @@ namespace POSApp.ViewModels.Settings
             };
 
             // Safe to convert here only because IsPortValid passed; a value above ushort range
-            // still passes that check and then throws from the SmtpClient constructor, outside the
+            // still passes that check and then throws from the SmtpClient constructor, inside the
             // try.
             SmtpClient smtpClient = new SmtpClient(Host, Convert.ToInt32(Port))
             {
@@ -224,8 +226,6 @@ namespace POSApp.ViewModels.Settings
                 Timeout = 15000
             };
 
-            try
-            {
                 smtpClient.Send(mail);
                 this.IsControlsEnabled = true;
                 MessageBox.Show("Test Mail Sent Successfully!", "Fenvoria");
@@ -254,8 +254,8 @@ namespace POSApp.ViewModels.Settings
             }
         }
         /// <summary>
-        /// With no saved settings the fields keep their previous values, which can belong to the
-        /// prior club.
+        /// With no saved settings the fields are cleared, so no values from the prior club carry
+        /// over.
         /// </summary>
         private void LoadInfo()
         {
@@ -272,6 +272,19 @@ namespace POSApp.ViewModels.Settings
                 IsEnableTLS = settings.EnableTls;
                 AuthenticationEmailId = settings.EmailId;
                 AuthenticationPassword = settings.SMTPPassword;
+            }
+            else
+            {
+                id = null;
+                Host = null;
+                FromEmail = null;
+                ReplyToMail = null;
+                AdminEmail = null;
+                Port = null;
+                IsEnableSSL = false;
+                IsEnableTLS = false;
+                AuthenticationEmailId = null;
+                AuthenticationPassword = null;
             }
         }
         private void SaveSettings()
