@@ -82,8 +82,9 @@ namespace POSApp.ViewModels.Settings
             // the same club.
             this.clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
 
-            //Fetching all events
-            DataAccess.GetCourseEvents(this.clubId, 20, 1, async x =>
+            //Fetching all events, page by page, up to the TotalPages the server reports
+            Action<int> fetchPage = null;
+            fetchPage = page => DataAccess.GetCourseEvents(this.clubId, 20, page, async x =>
             {
                 CourseEventListResponse response = null;
 
@@ -129,16 +130,27 @@ namespace POSApp.ViewModels.Settings
 
                 await System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    this.IsControlsEnabled = true;
                     // Cleared and refilled on the dispatcher because the ObservableCollection is
                     // bound to the UI.
-                    AllEvents.Clear();
+                    if (page == 1)
+                    {
+                        AllEvents.Clear();
+                    }
                     foreach (var e in response.Record)
                     {
                         AllEvents.Add(e);
                     }
+                    if (page < response.TotalPages)
+                    {
+                        fetchPage(page + 1);
+                    }
+                    else
+                    {
+                        this.IsControlsEnabled = true;
+                    }
                 }));
             });
+            fetchPage(1);
         }
         private void OpenAddNewEventDialog()
         {
