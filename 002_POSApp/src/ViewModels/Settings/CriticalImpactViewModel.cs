@@ -143,10 +143,9 @@ namespace POSApp.ViewModels.Settings
                         DefaultCriticalImpactListId = result.DefaultCriticalImpactListId;
                         this.ApiKeyLabel = result.ApiKeyLabel;
                     }
-                    // IsBusy is cleared only on OK or Unauthorized. Any other status leaves it
-                    // set.
-                    IsBusy = false;
                 }
+                // IsBusy is cleared for every status.
+                IsBusy = false;
             });
         }
         /// <summary>
@@ -208,6 +207,8 @@ namespace POSApp.ViewModels.Settings
             var cource = ApplicationData.Instance.SelectedCourse;
             if (cource is null)
             {
+                IsBusy = false;
+                IsSyncCustomersEnable = true;
                 return;
             }
             // The callback runs when the request completes. Only an OK reply is parsed. Any other
@@ -240,6 +241,8 @@ namespace POSApp.ViewModels.Settings
             var cource = ApplicationData.Instance.SelectedCourse;
             if (cource is null)
             {
+                IsBusy = false;
+                IsSyncCustomerGroupsEnable = true;
                 return;
             }
             POSDataAccess.SyncListCriticalImpact(cource.Club.ClubId, (response) =>
@@ -268,6 +271,7 @@ namespace POSApp.ViewModels.Settings
             var cource = ApplicationData.Instance.SelectedCourse;
             if (cource is null)
             {
+                IsBusy = false;
                 return;
             }
             POSDataAccess.SyncCustomFieldsCriticalImpact(cource.Club.ClubId, (response) =>
