@@ -611,6 +611,7 @@ namespace POSApp.ViewModels.Settings
                         if (SelectedTerminal == null || SelectedTerminal.Id <= 0)
                         {
                             MessageBox.Show("Please select a terminal!", "Fennotra Synergy", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            IsSaveEnable = true;
                             return;
                         }
                         terminalId = SelectedTerminal.Id;
