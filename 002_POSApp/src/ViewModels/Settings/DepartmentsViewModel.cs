@@ -439,8 +439,8 @@ namespace POSApp.ViewModels.Settings
                 POSDataAccess.DeleteEventTypeDepartment((long)departMentItems.Id, ClubId, departMentItems.Title,
                 delegate (IRestResponse xx)
                 {
-                    // Only OK responses are handled. Any other status, including Unauthorized,
-                    // fails silently, with no alert and no reload.
+                    // An OK response is read for its status. An expired session logs the user
+                    // out, and any other failure shows the generic error.
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
                         ObjectResponseBody bodyResult = JsonConvert.DeserializeObject<ObjectResponseBody>(xx.Content);
@@ -457,6 +457,14 @@ namespace POSApp.ViewModels.Settings
                             LoadFirstPageWithCurrentParams();
                             AlertManager.ShowAlert(bodyResult.Message);
                         }
+                    }
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        this.LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        this.HandleUnprocessableResponseErrorMessage(true);
                     }
                 });
             }
