@@ -123,6 +123,7 @@ PartCreationPolicy(CreationPolicy.NonShared)]
             // Resets the shared type list before the request, so until the reply arrives every
             // row's type dropdown binds to an empty list.
             ApplicationData.Instance.ReservationResourceTypes = new List<ReservationResourceType>();
+            DependentBlocksCollection = new ObservableCollection<DependentBlocks>();
             IsBusy = true;
             // The load runs as a chain: resource types, then resources, then the dependent blocks.
             // Each step starts only after the previous one succeeded, because
@@ -131,7 +132,7 @@ PartCreationPolicy(CreationPolicy.NonShared)]
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK) {
                     ReservationResourceTypeResponse obj = Newtonsoft.Json.JsonConvert.DeserializeObject<ReservationResourceTypeResponse>(xx.Content);
                     // If the status is not 1, the chain stops here and the blocks list stays
-                    // empty. If the HTTP status is not OK, IsBusy is never cleared.
+                    // empty. If the HTTP status is not OK, the chain stops as well.
                     if (obj.Status == 1) {
                         // The shared list is filled on the UI thread, because the row dropdowns
                         // are built from it there.
@@ -146,6 +147,8 @@ PartCreationPolicy(CreationPolicy.NonShared)]
                     {
                         IsBusy = false;
                     }
+                } else {
+                    IsBusy = false;
                 }
 
             });
@@ -171,6 +174,8 @@ PartCreationPolicy(CreationPolicy.NonShared)]
                     {
                         IsBusy = false;
                     }
+                } else {
+                    IsBusy = false;
                 }
 
             });
@@ -214,6 +219,10 @@ PartCreationPolicy(CreationPolicy.NonShared)]
                         }
                         catch (Exception ex) { System.Windows.Forms.MessageBox.Show(ex.Message, "Fenvoria", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error); IsBusy = false; }
                     }));
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }
@@ -554,6 +563,10 @@ PartCreationPolicy(CreationPolicy.NonShared)]
                     if (_SelectedBlockRuleType != null && _SelectedBlockRuleType.BlockRuleType == "SpecificResource")
                     {
                         IsEnabledResource = true;
+                        if (ReservationResources != null)
+                        {
+                            SelectedReservationResourceType = _selectedReservationResourceType;
+                        }
                     }
                     else
                     {
