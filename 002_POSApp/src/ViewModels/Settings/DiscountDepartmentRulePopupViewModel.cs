@@ -316,8 +316,12 @@ namespace POSApp.ViewModels.Settings
                                  this.IsBusy = false;
                              }
                          }));
-                         // IsBusy is cleared after the dispatcher work has been awaited; responses
-                         // other than OK and Unauthorized never clear it.
+                         // IsBusy is cleared after the dispatcher work has been awaited; other
+                         // responses clear it below.
+                         this.IsBusy = false;
+                     }
+                     else
+                     {
                          this.IsBusy = false;
                      }
                  });
@@ -537,9 +541,21 @@ namespace POSApp.ViewModels.Settings
                             return;
                         }
                         // The list is refreshed from the server instead of removing the row
-                        // locally; a non-OK HTTP status leaves IsBusy set.
+                        // locally.
                         Load();
                         AlertManager.ShowAlert("Discount Department Rule Deleted Successfully", null, 2000);
+                        IsBusy = false;
+                    }
+                    else
+                    {
+                        if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                        {
+                            this.LogoutonUnAuthorizedAccess();
+                        }
+                        else
+                        {
+                            HandleUnprocessableResponseErrorMessage(true);
+                        }
                         IsBusy = false;
                     }
                 });
