@@ -186,6 +186,11 @@ namespace POSApp.ViewModels.Settings
                         }));
                         IsBusy = false;
                     }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                        IsBusy = false;
+                    }
                 }));
             }
             catch (Exception ex)
@@ -384,6 +389,14 @@ namespace POSApp.ViewModels.Settings
                         // Reload rather than remove locally, so the list matches the server.
                         LoadDiscountRule();
                         POSApp.Common.AlertManager.ShowAlert("Discount Rule Deleted Successfully", null, 2000);
+                        IsBusy = false;
+                    }
+                    else
+                    {
+                        if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                            LogoutonUnAuthorizedAccess();
+                        else
+                            HandleUnprocessableResponseErrorMessage(true);
                         IsBusy = false;
                     }
                 }));
