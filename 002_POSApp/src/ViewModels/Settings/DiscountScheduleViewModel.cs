@@ -291,6 +291,7 @@ namespace POSApp.ViewModels.Settings
             var clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             POSDataAccess.GetDiscountSchedule(Discounts.Id.Value, clubId, (xx) =>
             {
+                IsBusy = false;
                 if (xx.StatusCode == HttpStatusCode.OK)
                 {
                     // The list is replaced on every successful load, so the rows that were shown
@@ -511,7 +512,7 @@ namespace POSApp.ViewModels.Settings
                             // Formatting and re-parsing the date drops the time of day, leaving
                             // midnight of the clock-in day. The time part is kept separately in
                             // StartTime.
-                            clocktab.StartDate = Convert.ToDateTime(clockInTime.ToString("dd MMM yyyy ", culture));
+                            clocktab.StartDate = Convert.ToDateTime(clockInTime.ToString("dd MMM yyyy ", culture), culture);
                             clocktab.StartTime = clockInTime.TimeOfDay;
 
                             // A record without a clock-out time gets no end date, end time or
@@ -519,7 +520,7 @@ namespace POSApp.ViewModels.Settings
                             if (clocktab.ClockOutTime != null)
                             {
                                 var clockouttime = Convert.ToDateTime(clocktab.ClockOutTime);
-                                clocktab.EndDate = Convert.ToDateTime(clockouttime.ToString("dd MMM yyyy", culture));
+                                clocktab.EndDate = Convert.ToDateTime(clockouttime.ToString("dd MMM yyyy", culture), culture);
                                 clocktab.EndTime = clockouttime.TimeOfDay;
 
                                 var timediff = Convert.ToDateTime(clocktab.ClockOutTime) - Convert.ToDateTime(clocktab.ClockInTime);
