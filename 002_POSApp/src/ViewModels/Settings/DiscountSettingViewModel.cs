@@ -223,7 +223,8 @@ namespace POSApp.ViewModels.Settings
                 else
                 {
                     // This runs on the callback's thread, not through the dispatcher, and the busy
-                    // flag is not cleared on this path.
+                    // flag is cleared on this path.
+                    this.IsBusy = false;
                     HandleUnprocessableResponseErrorMessage(true);
                 }
             });
@@ -304,6 +305,7 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
+                    this.IsBusy = false;
                     HandleUnprocessableResponseErrorMessage(true);
                 }
             });
@@ -461,7 +463,8 @@ namespace POSApp.ViewModels.Settings
                     else
                     {
                         // Any status other than OK or Unauthorized shows a generic message, and
-                        // the busy flag stays set.
+                        // the busy flag is cleared.
+                        this.IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
                 });
