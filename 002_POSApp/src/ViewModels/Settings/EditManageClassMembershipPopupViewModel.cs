@@ -298,8 +298,8 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// Sends the row's current Title as the new name. Save stays disabled until an OK reply
-        /// arrives, and no other reply re-enables it.
+        /// Sends the row's current Title as the new name. Save stays disabled until a reply
+        /// arrives.
         /// </summary>
         private void OnUpdateClasses(object obj)
         {
@@ -326,6 +326,13 @@ namespace POSApp.ViewModels.Settings
                             ClassName = string.Empty;
                         }
                         OnViewLoaded();
+                    }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsSaveEnable = true;
                     }));
                 }
             });
