@@ -264,8 +264,13 @@ namespace POSApp.ViewModels.Settings
         public void OnEditVendorId()
         {
             
-                // SelectedVendor must be set before saving; a null selection throws when building
-                // the request.
+                // SelectedVendor must be set before saving; a null selection stops the save with a
+                // message.
+                if (SelectedVendor == null)
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select a vendor.", "Fairway QB Sync App", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    return;
+                }
                 POSApp.Data.Repository.POSDataAccess.EditQuickBooksVendor(new
                 {
                     ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
