@@ -164,16 +164,15 @@ namespace POSApp.ViewModels.Settings
                     // ChartOfAccountId is null when the placeholder item or no item is selected.
                     POSDataAccess.SaveTaxType(new { Id = TaxItem.Id, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, Type = TaxType, Percentage = TaxPercentage, ChartOfAccountId = SelectedChartOfAccount?.Id }, SaveTaxTypeResponse =>
                   {
-                      // Only HTTP 200 reaches the inner check, so the Unauthorized branch inside
-                      // it can never run, and a 401 goes to the generic error path below.
+                      // An unauthorized reply logs the user out before any other handling.
+                      if (SaveTaxTypeResponse.StatusCode == HttpStatusCode.Unauthorized)
+                      {
+                          LogoutonUnAuthorizedAccess();
+                          return;
+
+                      }
                       if (SaveTaxTypeResponse.StatusCode == HttpStatusCode.OK)
                       {
-                          if (SaveTaxTypeResponse.StatusCode == HttpStatusCode.Unauthorized)
-                          {
-                              LogoutonUnAuthorizedAccess();
-                              return;
-
-                          }
                           // Parsing and every property change run on the UI thread, because the
                           // callback may arrive on another thread.
                           Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -293,15 +292,15 @@ namespace POSApp.ViewModels.Settings
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
 
-                        // The HTTP status is not checked here, so an error body is parsed as an
-                        // account list and a null result throws.
-                        var obj = JsonConvert.DeserializeObject<ClubVoucherTypeChartOfAccountsBody>(x.Content);
+                        // A failed request's body is not parsed; obj is then null and only the
+                        // placeholder entry is shown.
+                        var obj = x.StatusCode == HttpStatusCode.OK ? JsonConvert.DeserializeObject<ClubVoucherTypeChartOfAccountsBody>(x.Content) : null;
                         ChartOfAccountsList = new ObservableCollection<ClubVoucherTypeChartOfAccounts>();
 
                         ChartOfAccountsList.Add(new ClubVoucherTypeChartOfAccounts() { CodeAndName = "-- Select --", Id = null });
                         SelectedChartOfAccount = ChartOfAccountsList.FirstOrDefault();
 
-                        if (obj.Record != null)
+                        if (obj?.Record != null)
                         {
                             foreach (var item in obj.Record.ChartOfAccounts)
                             {
@@ -314,7 +313,7 @@ namespace POSApp.ViewModels.Settings
                         }
                         else
                         {
-                            AlertManager.ShowAlert(obj.Message);
+                            AlertManager.ShowAlert(obj?.Message ?? "Something went wrong");
                         }
                     }));
                 });
