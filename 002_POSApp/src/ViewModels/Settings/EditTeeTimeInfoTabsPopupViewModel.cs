@@ -185,10 +185,11 @@ namespace POSApp.ViewModels.Settings
                 // The list is emptied before the status is checked, so any failure leaves no
                 // seasons shown.
                 Seasons = new ObservableCollection<TeeSeason>();
-                // A 401 logs out and stops. IsBusy stays true on this path and on every early
-                // return below, because it is only cleared at the end of the success path.
+                // A 401 logs out and stops. IsBusy is cleared on this path and on every early
+                // return below, as well as at the end of the success path.
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
+                    IsBusy = false;
                     LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -215,6 +216,7 @@ namespace POSApp.ViewModels.Settings
                     {
                         RadWindow.Alert("Failed to Save Course Details. Try again later.");
                     }));
+                    IsBusy = false;
                     return;
                 }
 
@@ -224,6 +226,7 @@ namespace POSApp.ViewModels.Settings
                     {
                         RadWindow.Alert($"Error: {objDataList.Message}");
                     }));
+                    IsBusy = false;
                     return;
                 }
 
