@@ -333,18 +333,25 @@ namespace POSApp.ViewModels.Settings
                                 AlertManager.ShowAlert(responce.Message.ToString(), "Fenvoria");
                             }
                         }
-                        // As in the load path, IsBusy is reset only when the response was OK.
-                        // Other status codes leave it true.
+                        // IsBusy is reset once the OK response has been handled.
                         IsBusy = false;
+                    }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusy = false;
+                        AlertManager.ShowAlert("Order could not be created.", "Fenvoria");
                     }));
                 }
             });
         }
 
         /// <summary>
-        /// This overload, taking only clubid, disables the service. It does not change
-        /// ApplicationData.Instance.IsErangeAvailable, and it shows the success text whenever the
-        /// body parses to a non-null object.
+        /// This overload, taking only clubid, disables the service. On Status 1 it clears
+        /// ApplicationData.Instance.IsErangeAvailable and shows the success text; otherwise it
+        /// shows the server's message.
         /// </summary>
         public void SaveErangeSettings(long clubid)
         {
@@ -359,7 +366,15 @@ namespace POSApp.ViewModels.Settings
                         var responce = JsonConvert.DeserializeObject<RootObject>(xx.Content);
                         if (responce != null)
                         {
-                            AlertManager.ShowAlert("Disabled Successfully..!!", "Fenvoria", 2000);
+                            if (responce.Status == 1)
+                            {
+                                ApplicationData.Instance.IsErangeAvailable = false;
+                                AlertManager.ShowAlert("Disabled Successfully..!!", "Fenvoria", 2000);
+                            }
+                            else
+                            {
+                                AlertManager.ShowAlert(responce.Message, "Fenvoria", 2000);
+                            }
                         }
                     }));
                 }
@@ -393,8 +408,15 @@ namespace POSApp.ViewModels.Settings
                             Url = responce.Record.Url;
                             BackupUrl = responce.Record.BackupUrl;
                         }
-                        // IsBusy is cleared only here, inside the OK branch. A non-OK response
-                        // never reaches this line and leaves the busy state set.
+                        // IsBusy is cleared here for an OK response, and in the else branch
+                        // below for any other status.
+                        IsBusy = false;
+                    }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
                         IsBusy = false;
                     }));
                 }
