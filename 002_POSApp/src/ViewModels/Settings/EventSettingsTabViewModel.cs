@@ -155,10 +155,9 @@ namespace POSApp.ViewModels.Settings
                             // any JSON object with at least one property.
                             AllowDateSpecificEventLedgerAdjustments = resp.HasValues;
                         }
-                        // This writes AllowDateSpecificLedgerAdjustments, while the constructor
-                        // reads AllowDateSpecificEventLedgerAdjustments. The write runs whatever
-                        // the status.
-                        ApplicationData.Instance.Settings.AllowDateSpecificLedgerAdjustments = AllowDateSpecificEventLedgerAdjustments.ToString();
+                        // This writes AllowDateSpecificEventLedgerAdjustments, the setting the
+                        // constructor reads. The write runs whatever the status.
+                        ApplicationData.Instance.Settings.AllowDateSpecificEventLedgerAdjustments = AllowDateSpecificEventLedgerAdjustments;
                     });
                 }
             });
@@ -190,8 +189,7 @@ namespace POSApp.ViewModels.Settings
                         userId = DataAccess.GetLoggedInUser().Id,
                         mode = SelectedDepartment.Id.ToString()
                     };
-                    // IsBusy is cleared only on the 200 path. After a 401 or any other status, it
-                    // stays true.
+                    // IsBusy is cleared on every path except a 401, after which it stays true.
                     this.IsBusy = true;
 
                     POSDataAccess.SaveAppSettings(model, (xx) =>
@@ -213,6 +211,10 @@ namespace POSApp.ViewModels.Settings
                                 ApplicationData.Instance.Settings.DefaultDepartmentForEventMenu = SelectedDepartment.Id.ToString();
                                 IsBusy = false;
                             });
+                        }
+                        else
+                        {
+                            this.IsBusy = false;
                         }
                     });
                 }
