@@ -179,8 +179,8 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// This reloads every venue type for the current club. IsBusy is cleared only on an OK
-        /// response with Status 1, or on a non-1 status. Any other HTTP status leaves IsBusy true.
+        /// This reloads every venue type for the current club. IsBusy is cleared on an OK
+        /// response with Status 1, on a non-1 status, and on any other HTTP status.
         /// </summary>
         private void OnLoad()
         {
@@ -216,6 +216,10 @@ namespace POSApp.ViewModels.Settings
                         IsBusy = false;
 
                     }));
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
 
@@ -265,7 +269,7 @@ namespace POSApp.ViewModels.Settings
 
         /// <summary>
         /// The item is deleted by ID. The local clubId is not used in the request. On success the
-        /// collection is set to null before OnLoad replaces it, so bindings briefly see null.
+        /// deleted row is removed from the collection before OnLoad replaces it.
         /// </summary>
         private void Delete(EventVenueType eventVenueType)
         {
@@ -283,7 +287,7 @@ namespace POSApp.ViewModels.Settings
                     var result = JsonConvert.DeserializeObject<EventVenueTypeResponse>(xx.Content);
                     if (result.Status == 1)
                     {
-                        EventVenueTypeCollection = null;
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => EventVenueTypeCollection.Remove(eventVenueType)));
                         IsBusy = false;
                         OnLoad();
                         AlertManager.ShowAlert(result.Message);
