@@ -80,7 +80,7 @@ namespace POSApp.ViewModels.Settings
 
         /// <summary>
         /// Replaces the collection before checking Status, so a Status other than 1 leaves an empty
-        /// list. A non-200 reply leaves IsBusy set.
+        /// list.
         /// </summary>
         private void OnLoad()
         {
@@ -110,6 +110,10 @@ namespace POSApp.ViewModels.Settings
                             IsBusy = false;
                         }));
                     }
+                    else
+                    {
+                        IsBusy = false;
+                    }
                 });
         }
 
@@ -135,9 +139,9 @@ namespace POSApp.ViewModels.Settings
                         if (xx.StatusCode == HttpStatusCode.OK)
                         {
                             var data = JsonConvert.DeserializeObject<EventVenueTypeResponse>(xx.Content);
-                            EventVenueTypeCollection = new ObservableCollection<EventVenueType>();
                             if (data.Status == 1)
                             {
+                                EventVenueTypeCollection = new ObservableCollection<EventVenueType>();
                                 // After a successful save the list reloads and both refresh events
                                 // are published, so other screens showing venue types or venues
                                 // reload too.
@@ -185,7 +189,7 @@ namespace POSApp.ViewModels.Settings
             }
             else
             {
-                eventVenueType.SelectEventVenueType = eventVenueType.SelectEventVenueType;
+                eventVenueType.SelectEventVenueType = eventVenueType.CloneEventVenueType.SelectEventVenueType;
                 eventVenueType.Title = eventVenueType.CloneEventVenueType.Title;
                 eventVenueType.UpdatedAt = eventVenueType.CloneEventVenueType.UpdatedAt;
                 eventVenueType.CreatedAt = eventVenueType.CloneEventVenueType.CreatedAt;
@@ -207,9 +211,9 @@ namespace POSApp.ViewModels.Settings
 
                       if (data.Status == 1)
                       {
-                          // The collection is null until OnLoad's callback assigns a new one, so
-                          // bindings briefly see no list.
-                          this.EventVenueTypeCollection = null;
+                          // The collection is empty until OnLoad's callback assigns a new one, so
+                          // bindings briefly see no rows.
+                          this.EventVenueTypeCollection = new ObservableCollection<EventVenueType>();
                           IsBusy = false;
                           this.OnLoad();
 
