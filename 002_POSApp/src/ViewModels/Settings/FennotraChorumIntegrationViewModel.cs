@@ -527,7 +527,7 @@ namespace POSApp.ViewModels.Settings
                             // The payment type is looked up in the list loaded by the awaited
                             // GetCustomPaymentTypeList call. customPaymentTypeId is stored after
                             // it so that a later reload of that list can pick the same type again.
-                            CustomPaymentType = customPaymentTypeList.SingleOrDefault(e => e.Id == response.Record.fennotraChorumIntegration.CustomPaymentType);
+                            CustomPaymentType = customPaymentTypeList?.SingleOrDefault(e => e.Id == response.Record.fennotraChorumIntegration.CustomPaymentType);
                             customPaymentTypeId = response.Record.fennotraChorumIntegration.CustomPaymentType;
                             DepartmentCode = response.Record.fennotraChorumIntegration.DepartmentCode;
                             MemberChargeCode = response.Record.fennotraChorumIntegration.MemberChargeCode;
