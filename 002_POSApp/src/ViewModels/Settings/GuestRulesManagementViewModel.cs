@@ -529,6 +529,7 @@ namespace POSApp.ViewModels.Settings
                     (xx.Content);
                     if (response.Status != 1)
                     {
+                        IsBusy = false;
                         return;
                     }
 
@@ -778,6 +779,10 @@ namespace POSApp.ViewModels.Settings
                     }));
                     // This runs right after the rebuild is queued on the dispatcher, not after the
                     // rebuild finishes.
+                    IsBusy = false;
+                }
+                else
+                {
                     IsBusy = false;
                 }
             });
