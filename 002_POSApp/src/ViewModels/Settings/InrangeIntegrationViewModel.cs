@@ -68,8 +68,8 @@ namespace POSApp.ViewModels.Settings
         private void ViewLoaded()
         {
             IsBusy = true;
-            // IsBusy is cleared only inside the OK branch; any other status code leaves the screen
-            // in its busy state.
+            // IsBusy is cleared once the request completes, whatever its status code, so the screen
+            // does not stay in its busy state.
             POSDataAccess.GetInrangeIntegration(ApplicationData.Instance.SelectedCourse.Club.ClubId, xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.OK)
@@ -92,6 +92,13 @@ namespace POSApp.ViewModels.Settings
                         IsBusy = false;
                     }));
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        IsBusy = false;
+                    }));
+                }
             });
         }
         /// <summary>
@@ -110,9 +117,8 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
             IsBusy = true;
-            // The key sent is the bound field, not the apiKey argument; the argument is only
-            // checked for emptiness.
-            POSDataAccess.SaveInrangeIntegration(new { ClubId = clubId,FacilityId =facilityId, APIKey = this.apikey }, xx =>
+            // The key sent is the validated apiKey argument.
+            POSDataAccess.SaveInrangeIntegration(new { ClubId = clubId,FacilityId =facilityId, APIKey = apiKey }, xx =>
             {
                 // Cleared on the callback thread before the status check, so it also resets on
                 // failure.
