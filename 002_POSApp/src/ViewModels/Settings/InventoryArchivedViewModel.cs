@@ -334,7 +334,7 @@ namespace POSApp.ViewModels.Settings
             // The match is a substring match, so longer names that contain this name are counted
             // too. With "Tea" and "Tea Copy1" present the copy becomes "Tea Copy2". With only
             // "Tea" present it becomes "Tea Copy". The counter never goes past 2.
-            var ProductsNames = Products.Where(x => x.Name.Contains(InventoryItem.Name)).Select(x => x.Name).ToList();
+            var ProductsNames = Products?.Where(x => x.Name.Contains(InventoryItem.Name)).Select(x => x.Name).ToList() ?? new List<string>();
             if (ProductsNames.Count > 1)
             {
                 count = count + 1;
@@ -356,8 +356,13 @@ namespace POSApp.ViewModels.Settings
                 // Department, sub-department and category are found by name in the loaded tree,
                 // because the product row carries only their names.
                 var SelectedDepartment = Departments?.Where(p => p.Name == InventoryItem.Department).FirstOrDefault();
-                var SelctedSubDepartment = SelectedDepartment?.SubDepartments.Where(p => p.Name == InventoryItem.SubDepartmentName).FirstOrDefault();
-                var SelectedCategory = SelctedSubDepartment?.Categories.Where(p => p.Name == InventoryItem.Category).FirstOrDefault();
+                var SelctedSubDepartment = SelectedDepartment?.SubDepartments?.Where(p => p.Name == InventoryItem.SubDepartmentName).FirstOrDefault();
+                var SelectedCategory = SelctedSubDepartment?.Categories?.Where(p => p.Name == InventoryItem.Category).FirstOrDefault();
+                if (SelctedSubDepartment == null || SelectedCategory == null)
+                {
+                    AlertManager.ShowAlert("Department, sub-department or category of this item was not found");
+                    return;
+                }
                 // The copy is always created active ("A"). Every other field is taken over from
                 // the source item unchanged.
                 POSDataAccess.AddMenuItem(new
@@ -753,7 +758,7 @@ namespace POSApp.ViewModels.Settings
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         DataSource = new ObservableCollection<object>(record.Record.Products);
-                        foreach (var item in products)
+                        foreach (var item in record.Record.Products)
                         {
                             // Service items show no quantity in the grid, so their quantity is
                             // cleared.
@@ -810,13 +815,16 @@ namespace POSApp.ViewModels.Settings
                 else if (xx.StatusCode == HttpStatusCode.OK)
                 {
                     var result = JsonConvert.DeserializeObject<InventoryManagementResponseBody>(xx.Content);
-                    Products = new ObservableCollection<InventoryProducts>(result.Record.Products);
-                    Departments = new ObservableCollection<InventoryDepartment>(result.Record.Departments);
-                    Departments.Insert(0, new InventoryDepartment() { Name = "All" });
-                    // The setter rebuilds the sub-department list with "All" at index 0 and
-                    // enables that combo box.
-                    SelectedDepartment = Departments.FirstOrDefault();
-                    SpinnerVisibility = Visibility.Collapsed;
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        Products = new ObservableCollection<InventoryProducts>(result.Record.Products);
+                        Departments = new ObservableCollection<InventoryDepartment>(result.Record.Departments);
+                        Departments.Insert(0, new InventoryDepartment() { Name = "All" });
+                        // The setter rebuilds the sub-department list with "All" at index 0 and
+                        // enables that combo box.
+                        SelectedDepartment = Departments.FirstOrDefault();
+                        SpinnerVisibility = Visibility.Collapsed;
+                    }));
                 }
                 else
                 {
