@@ -153,9 +153,10 @@ namespace POSApp.ViewModels.Settings
                             {
                                 // Both lookups need CustomPaymentTypeList and CourseUserList to be
                                 // loaded already. They are filled by separate requests started in
-                                // the constructor. If either list is still null, this throws.
-                                SelectedCustomPaymentType = CustomPaymentTypeList.FirstOrDefault(yy => yy.Id == IzonTrxIntegrationRec.CustomPaymentTypeId);
-                               SelectedUserForTip = CourseUserList.FirstOrDefault(x => x.ID == IzonTrxIntegrationRec.TipAdminUserId);
+                                // the constructor. If a list is still null, its selection is made
+                                // when that list arrives.
+                                SelectedCustomPaymentType = CustomPaymentTypeList?.FirstOrDefault(yy => yy.Id == IzonTrxIntegrationRec.CustomPaymentTypeId);
+                               SelectedUserForTip = CourseUserList?.FirstOrDefault(x => x.ID == IzonTrxIntegrationRec.TipAdminUserId);
                             }
                         }
                         IsBusy = false;
@@ -204,6 +205,11 @@ namespace POSApp.ViewModels.Settings
                         List<CustomPaymentTypes> customPaymentType = result.Record.customPaymentTypes.Where(x => !x.IsDeleted).ToList();
                        
                         CustomPaymentTypeList = new ObservableCollection<CustomPaymentTypes>(customPaymentType);
+                        var savedRec = IzonTrxIntegrationRec;
+                        if (savedRec != null && SelectedCustomPaymentType == null)
+                        {
+                            SelectedCustomPaymentType = CustomPaymentTypeList.FirstOrDefault(yy => yy.Id == savedRec.CustomPaymentTypeId);
+                        }
                     }
                 }
             });
@@ -266,6 +272,10 @@ namespace POSApp.ViewModels.Settings
                         if (SelectedUserForTip != null)
                         {
                             tipAdminUserId = SelectedUserForTip?.ID;
+                        }
+                        else
+                        {
+                            tipAdminUserId = IzonTrxIntegrationRec?.TipAdminUserId;
                         }
 
                         // Only users with Status "A" are listed, sorted by user name.
