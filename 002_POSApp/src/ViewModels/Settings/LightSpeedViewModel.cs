@@ -322,7 +322,8 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
-                    // A non-OK HTTP status clears the busy flag and shows no message.
+                    // A non-OK HTTP status clears the busy flag and shows an error message.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => RadWindow.Alert("Something went wrong")));
                     IsBusy = false; 
                     return;
                 }
