@@ -255,7 +255,7 @@ namespace POSApp.ViewModels.Settings
             }
             else
             {
-                ClockTabs.Remove(item);
+                ClockTabList.Remove(item);
             }
         }
 
@@ -395,6 +395,7 @@ namespace POSApp.ViewModels.Settings
                                         // not cut short; for example, 1 day and 2 h 5 m shows as
                                         // 26:05.
                                         item.Diff = string.Format("{0:00}:{1:00}", duration.Days * 24 + duration.Hours, duration.Minutes);
+                                        item.CreditCashTotal = Convert.ToDecimal(item.CashTip) + Convert.ToDecimal(item.OrderTips);
 
                                     }
                                     // Rows can be edited only when the payroll center is visible.
