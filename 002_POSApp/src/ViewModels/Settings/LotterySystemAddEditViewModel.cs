@@ -225,12 +225,12 @@ namespace POSApp.ViewModels.Settings
         private void Savelotteryschedule()
         {
             if (Lottery == null) return;
-            if (Lottery.LotteryName == null)
+            if (String.IsNullOrWhiteSpace(Lottery.LotteryName))
             {
                 AlertManager.ShowAlert("Please enter valid Lottery Name");
                 return;
             }
-            if (SelectedClassTypes == null)
+            if (SelectedClassTypes == null || SelectedClassTypes.Count == 0)
             {
                 AlertManager.ShowAlert("Class Type is required");
                 return;
