@@ -218,7 +218,7 @@ namespace POSApp.ViewModels.Settings
             // Spaces are stripped to turn the display text into the server value, e.g. "Inventory
             // Specific Strategy" becomes "InventorySpecificStrategy"; the list entries and the
             // mapper must stay in step for this to round-trip.
-            POSApp.Data.Repository.POSDataAccess.SaveTeetimeWebsiteSetting(new { CourseId = courseId, UserId = userId, LoyaltyPointsEarningStrategy = SelectLoyaltyPointsEarningStrategy.ToString().Replace(" ", "") }, xx =>
+            POSApp.Data.Repository.POSDataAccess.SaveTeetimeWebsiteSetting(new { CourseId = ApplicationData.Instance.SelectedCourse.Club.ClubId, UserId = userId, LoyaltyPointsEarningStrategy = SelectLoyaltyPointsEarningStrategy.ToString().Replace(" ", "") }, xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
@@ -235,10 +235,9 @@ namespace POSApp.ViewModels.Settings
                         if (apiResponse.Status == 1)
                         {
                             SelectLoyaltyPointsEarningStrategy = MapLoyaltyPointsEarningStrategyDbValueToUi(apiResponse.Record.LoyaltyPointsEarningStrategy);
-                            // The cache stores the display text returned by the mapper, not the
-                            // spaced-free server value, so the cache holds what the combo box
-                            // shows.
-                            ApplicationData.Instance.Settings.LoyaltyPointsEarningStrategy = SelectLoyaltyPointsEarningStrategy;
+                            // The cache stores the server value, as settings are loaded
+                            // elsewhere; the combo box shows the mapped display text.
+                            ApplicationData.Instance.Settings.LoyaltyPointsEarningStrategy = apiResponse.Record.LoyaltyPointsEarningStrategy;
                         }
                     }));
                 }
@@ -251,7 +250,7 @@ namespace POSApp.ViewModels.Settings
         {
             // Spaces are stripped to turn the display text into the server value, e.g. "Club Wide
             // Customers Methodology" becomes "ClubWideCustomersMethodology".
-            POSApp.Data.Repository.POSDataAccess.SaveTeetimeWebsiteSetting(new { CourseId = courseId, UserId = userId, LoyaltyProgramCustomerInclusionMethodology = SelectLoyaltyProgramCustomerInclusionMethodology.ToString().Replace(" ", "") }, xx =>
+            POSApp.Data.Repository.POSDataAccess.SaveTeetimeWebsiteSetting(new { CourseId = ApplicationData.Instance.SelectedCourse.Club.ClubId, UserId = userId, LoyaltyProgramCustomerInclusionMethodology = SelectLoyaltyProgramCustomerInclusionMethodology.ToString().Replace(" ", "") }, xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
@@ -268,10 +267,9 @@ namespace POSApp.ViewModels.Settings
                         if (apiResponse.Status == 1)
                         {
                             SelectLoyaltyProgramCustomerInclusionMethodology = MapLoyaltyProgramCustomerInclusionMethodologyDbValueToUi(apiResponse.Record.LoyaltyProgramCustomerInclusionMethodology);
-                            // The cache stores the display text returned by the mapper, not the
-                            // server value, matching what the combo box shows and what
-                            // OnViewLoaded reads back.
-                            ApplicationData.Instance.Settings.LoyaltyProgramCustomerInclusionMethodology = SelectLoyaltyProgramCustomerInclusionMethodology;
+                            // The cache stores the server value, as settings are loaded
+                            // elsewhere; the combo box shows the mapped display text.
+                            ApplicationData.Instance.Settings.LoyaltyProgramCustomerInclusionMethodology = apiResponse.Record.LoyaltyProgramCustomerInclusionMethodology;
                         }
                     }));
                 }
