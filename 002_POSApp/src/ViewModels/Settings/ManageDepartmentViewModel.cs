@@ -283,6 +283,11 @@ namespace POSApp.ViewModels.Settings
 
                        this.IsBusy = false;
                    }
+                   else
+                   {
+                       this.HandleUnprocessableResponseErrorMessage(true);
+                       this.IsBusy = false;
+                   }
 
 
                });
@@ -311,6 +316,7 @@ namespace POSApp.ViewModels.Settings
                     
                     else if (xx.StatusCode == HttpStatusCode.OK)
                     {
+                        this.IsBusy = false;
                         // Every OK response leaves this block through a return, so the
                         // unprocessable-response message below is reached only for statuses other
                         // than OK and 401.
@@ -387,6 +393,7 @@ namespace POSApp.ViewModels.Settings
 
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
+                        this.IsBusy = false;
                         if (xx.Content != null)
                         {
                             var data = Newtonsoft.Json.JsonConvert.DeserializeObject<ChartofAccountClassificationResponseBody>(xx.Content);
@@ -655,6 +662,10 @@ namespace POSApp.ViewModels.Settings
             {
                 var selecteddept = SelectedDepartment;
                 var selecteditem = DepartmentsList.FirstOrDefault(c => c.Id == selecteddept.Id);
+                if (selecteditem == null)
+                {
+                    return;
+                }
                 var AccountClassificationId = selecteditem.ChartOfAccountClassificationId;
                 var accountid= selecteditem.ChartOfAccountId;
                 this.SelectedAccount = this.Accounts.FirstOrDefault(x => x.Id == accountid);
