@@ -61,7 +61,7 @@ namespace POSApp.ViewModels.Settings
     {
         private bool isBusy;
         private string _Category;
-        private ObservableCollection<MenuOptionCategory> categoryList;
+        private ObservableCollection<MenuOptionCategory> categoryList = new ObservableCollection<MenuOptionCategory>();
 
         [Import]
         public IEventAggregator eventAggregator { get; set; }
