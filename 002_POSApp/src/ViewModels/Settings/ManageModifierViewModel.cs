@@ -529,11 +529,11 @@ namespace POSApp.ViewModels.Settings
             }
             // Choosing the placeholder sends a null AccountId, so the category is saved with no
             // linked account.
-            if (SelectedAccount == Accounts[0])
+            if (Accounts.Count > 0 && SelectedAccount == Accounts[0])
             {
                 SelectedAccount.Id = null;
             }
-            if (SelectedAccountClassification == AccountClassifications[0])
+            if (AccountClassifications.Count > 0 && SelectedAccountClassification == AccountClassifications[0])
             {
                 SelectedAccountClassification.Id = null;
             }
@@ -665,11 +665,11 @@ namespace POSApp.ViewModels.Settings
 
             // Choosing the placeholder sends a null AccountId. This runs after validation, so an
             // early return leaves the placeholder untouched.
-            if (SelectedAccount == Accounts[0])
+            if (Accounts.Count > 0 && SelectedAccount == Accounts[0])
             {
                 SelectedAccount.Id = null;
             }
-            if (SelectedAccountClassification == AccountClassifications[0])
+            if (AccountClassifications.Count > 0 && SelectedAccountClassification == AccountClassifications[0])
             {
                 SelectedAccountClassification.Id = null;
             }
@@ -706,10 +706,15 @@ namespace POSApp.ViewModels.Settings
                     Application.Current.Dispatcher.BeginInvoke(
                                  new System.Action(() =>
                                  {
-                                     // The add response is parsed, but its Status is not checked.
-                                     // The form is reset and the success alert shown for any 200
-                                     // response.
+                                     // The add response is parsed, and only Status 1 resets the
+                                     // form and shows the success alert. Any other value shows
+                                     // the server message.
                                      var _resp_data = JsonConvert.DeserializeObject<InventoryCategoryResponseBody>(xx.Content);
+                                     if (_resp_data.Status != 1)
+                                     {
+                                         AlertManager.ShowAlert(_resp_data.Message);
+                                         return;
+                                     }
 
                                      CategoryName = "";
 
@@ -793,8 +798,8 @@ namespace POSApp.ViewModels.Settings
                 }
                 else if (xx.StatusCode == HttpStatusCode.OK)
                 {
-                    // This callback sets Departments directly and does not clear IsBusy on
-                    // success. The busy flag is shared with the other loads started alongside it.
+                    // This callback sets Departments directly and clears IsBusy on success. The
+                    // busy flag is shared with the other loads started alongside it.
                     var _resp_data = JsonConvert.DeserializeObject<InventoryManagementResponseBody>(xx.Content);
 
                     // Two separate collections are made from the same data.
@@ -802,6 +807,7 @@ namespace POSApp.ViewModels.Settings
                     // for editing, must not contain it.
                     Departments = new ObservableCollection<InventoryDepartment>(_resp_data.Record.Departments);
                     SearchOptionDepartments = new ObservableCollection<InventoryDepartment>(_resp_data.Record.Departments);
+                    IsBusy = false;
                 }
                 else
                 {
@@ -829,6 +835,7 @@ namespace POSApp.ViewModels.Settings
                             new System.Action(() =>
                             {
                                 var _resp_data = JsonConvert.DeserializeObject<ChartofAccountsResponseBody>(xx.Content);
+                                IsBusy = false;
 
                                 // A missing record or list surfaces the server's message, and the
                                 // current Accounts collection is kept.
@@ -878,6 +885,7 @@ namespace POSApp.ViewModels.Settings
                                new System.Action(() =>
                                {
                                    var _resp_data = JsonConvert.DeserializeObject<ChartofAccountClassificationResponseBody>(xx.Content);
+                                   IsBusy = false;
                                    // A missing record or list surfaces the server's message, and
                                    // the existing classification list is kept.
                                    if (_resp_data.Record != null)
