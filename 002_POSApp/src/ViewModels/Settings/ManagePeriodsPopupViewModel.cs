@@ -141,6 +141,7 @@ namespace POSApp.ViewModels.Settings
                 {
                     LogoutonUnAuthorizedAccess();
 
+                    IsBusy = false;
                 }
                 else if (xx.StatusCode == HttpStatusCode.OK)
                 {
@@ -160,8 +161,7 @@ namespace POSApp.ViewModels.Settings
                             TeeDailyPeriods = res.Record.TeeDailyPeriods;
 
                         }
-                        // Only the OK path clears IsBusy; after Unauthorized or another status
-                        // this method leaves IsBusy true.
+                        // Clears IsBusy once the response has been handled.
                         IsBusy = false;
                     }));
                 }
@@ -169,6 +169,7 @@ namespace POSApp.ViewModels.Settings
                 {
                     // For statuses other than 401 and 200 the list keeps its previous contents.
                     HandleUnprocessableResponseErrorMessage();
+                    IsBusy = false;
 
                 }
 
@@ -228,8 +229,7 @@ namespace POSApp.ViewModels.Settings
                         long num2 = long.Parse(((Newtonsoft.Json.Linq.JValue)output2.SelectToken("Status")).ToString());
                         string pMessage2 = ((Newtonsoft.Json.Linq.JValue)output2.SelectToken("Message")).ToString();
                         AlertManager.ShowAlert(pMessage2, null);
-                        // When the status is not 1 the alert is shown but IsBusy is left true
-                        // here.
+                        // When the status is not 1 the alert is shown and IsBusy is cleared.
                         if (num2 == 1)
                         {
                             IsSuccess = true;
@@ -239,6 +239,10 @@ namespace POSApp.ViewModels.Settings
                             OnViewLoaded();
                             IsBusy = false;
 
+                        }
+                        else
+                        {
+                            IsBusy = false;
                         }
 
                     }));
@@ -281,6 +285,10 @@ namespace POSApp.ViewModels.Settings
                             OnViewLoaded();
                             IsBusy = false;
 
+                        }
+                        else
+                        {
+                            IsBusy = false;
                         }
 
                     }));
