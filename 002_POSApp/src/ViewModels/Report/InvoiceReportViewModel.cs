@@ -288,15 +288,12 @@ namespace POSApp.ViewModels.Report
 
         public void OnExcelExport()
         {
-            // These lines sit outside the try, so a missing date or club throws straight to the
-            // caller.
-            var clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            var startDate = DateTime.Parse(this.APIStartDate);
-            var endDate = DateTime.Parse(this.APIEndDate);
-            APISelectedPaymentStatusFilterOptions = SelectedPaymentStatusFilterOptions;
-
             try
             {
+                var clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+                var startDate = DateTime.Parse(this.APIStartDate);
+                var endDate = DateTime.Parse(this.APIEndDate);
+                APISelectedPaymentStatusFilterOptions = SelectedPaymentStatusFilterOptions;
 
                 // Unpaged request: page 1 with no page size, meant to return every matching row
                 // for the export.
