@@ -408,10 +408,11 @@ namespace POSApp.ViewModels.Report
             SearchText = SearchText;
 
             // A range of exactly today is loaded as the Day view, which resets the dates to now.
-            // Any other range restarts at page 1 with ViewOptions.None, which sends the picked
-            // StartDate and EndDate.
+            // Any other range uses ViewOptions.None, which sends the picked StartDate and EndDate.
+            // Both restart at page 1.
             if (StartDate == DateTime.Today && EndDate == DateTime.Today)
             {
+                CurrentPage = 1;
                 PopulateRecords(ViewOptions.DayView);
             }
             else
@@ -692,10 +693,6 @@ namespace POSApp.ViewModels.Report
             IsBusy = true;
             POSDataAccess.GetMembershipHistory(new { clubID = ApplicationData.Instance.SelectedCourse.Club.ClubId, membershipID = SelectedMemberView.MembershipId, fromDate, toDate, page = CurrentPage, limit = pageSize }, (xx) =>
             {
-                // The body is deserialized before the status is checked, so the same object serves
-                // both the rows and the error Message.
-                var responseObj = JsonConvert.DeserializeObject<MembershipHistoryResponseBody>(xx.Content);
-
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
@@ -703,6 +700,12 @@ namespace POSApp.ViewModels.Report
                 }
                 else if (xx.StatusCode == HttpStatusCode.OK)
                 {
+                    var responseObj = JsonConvert.DeserializeObject<MembershipHistoryResponseBody>(xx.Content);
+                    if (responseObj?.Record?.Orders == null)
+                    {
+                        IsBusy = false;
+                        return;
+                    }
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsBusy = false;
@@ -720,7 +723,6 @@ namespace POSApp.ViewModels.Report
                 {
                     IsBusy = false;
                     HandleUnprocessableResponseErrorMessage(true);
-                    MessageBox.Show(responseObj.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             });
         }
