@@ -207,7 +207,7 @@ namespace POSApp.ViewModels.Report
                             model = JsonConvert.DeserializeObject<ChartOfAccountsBody>(x.Content);
                             // Only a Status of 1 adds accounts; any other status leaves the list
                             // holding just "All".
-                            if (model.Status == 1)
+                            if (model != null && model.Status == 1)
                             {
                                 if(model.Record.ChartOfAccounts != null)
                                 {
