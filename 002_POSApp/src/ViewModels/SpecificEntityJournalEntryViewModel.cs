@@ -623,7 +623,7 @@ namespace POSApp.ViewModels
                             {
                                 var content = JsonConvert.DeserializeObject<ChartOfAccountsBody>(x.Content);
 
-                                if (content.Status == 1)
+                                if (content != null && content.Status == 1)
                                 {
                                     if (content.Record.ChartOfAccounts != null)
                                         ChartOfAccountsList = new ObservableCollection<ChartOfAccounts>(content.Record.ChartOfAccounts);
