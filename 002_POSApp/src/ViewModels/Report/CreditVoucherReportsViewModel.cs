@@ -402,6 +402,11 @@ namespace POSApp.ViewModels.Report
                     webClient.DownloadFileCompleted += (sender, e) =>
                     {
                         IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fenvoria", 2000);
                         try
                         {
