@@ -297,6 +297,11 @@ namespace POSApp.ViewModels.Report
                 // saved.
                 webClient.DownloadFileCompleted += (sender, e) =>
                 {
+                    if (e.Error != null || e.Cancelled)
+                    {
+                        System.Windows.MessageBox.Show(e.Error != null ? e.Error.Message : "Download was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
                     try
                     {
                         OpenSubEventBulkExportInExcel(pathDownload);
