@@ -476,8 +476,8 @@ namespace POSApp.ViewModels.Report
                     PieChartItems = new ObservableCollection<PieChartData>(chartItemsList);
 
                     var teeslots = data.Record.TodaysTeeBookings;
-                    // When no bookings come back, TodaysTeeBookingModelItems is not reassigned, so
-                    // the list already on screen stays.
+                    // When no bookings come back, TodaysTeeBookingModelItems is set to an empty
+                    // collection, so rows from an earlier load are removed.
                     if (teeslots.Count > 0)
                     {
                         // This produces one row per booking slot. A booking with two slots yields
@@ -496,6 +496,10 @@ namespace POSApp.ViewModels.Report
                                           };
 
                         TodaysTeeBookingModelItems = new ObservableCollection<TodaysTeeBookingModel>(teeslotList);
+                    }
+                    else
+                    {
+                        TodaysTeeBookingModelItems = new ObservableCollection<TodaysTeeBookingModel>();
                     }
 
                 }
