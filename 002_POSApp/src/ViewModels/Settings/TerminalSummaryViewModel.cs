@@ -126,8 +126,11 @@ namespace POSApp.ViewModels.Settings
             string selectDate = SelectedDate.ToString();
             var datatablefromSummary = ListToDatatableConvertUtility.ConvertToDataTable(ResultListSummary);
             var dataTableFromPaymentBreakdown = ListToDatatableConvertUtility.ConvertToDataTable(ResultlistBreakDown);
-            WriteDataTableToExcel(datatablefromSummary, dataTableFromPaymentBreakdown,
-                                          "TerminalDailySummary", "", "TERMINAL DAILY SUMMARY", selectDate);
+            if (!WriteDataTableToExcel(datatablefromSummary, dataTableFromPaymentBreakdown,
+                                          "TerminalDailySummary", "", "TERMINAL DAILY SUMMARY", selectDate))
+            {
+                MessageBox.Show("Unable to export the report", "Fenvoria");
+            }
         }
         public static bool WriteDataTableToExcel(DataTable TerminalSummarydataTable, DataTable PaymentBreakDowndataTable,
                                           string worksheetName, string saveAsLocation, string ReporType, string Date)
@@ -222,8 +225,7 @@ namespace POSApp.ViewModels.Settings
             catch (Exception ex)
             {
                 // Any exception from Excel automation, including a missing Office install, ends up
-                // here as a false return. ExportTerminalMannagementSummaryIntoExcel ignores that
-                // result, so nothing reports the failure.
+                // here as a false return, which ExportTerminalMannagementSummaryIntoExcel reports.
                 if (excel != null)
                 {
                     excel.Quit();
