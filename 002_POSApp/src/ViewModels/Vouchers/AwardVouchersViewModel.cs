@@ -522,6 +522,11 @@ namespace POSApp.ViewModels.Vouchers
                     client.DownloadFileCompleted += new AsyncCompletedEventHandler((sender, e) =>
                     {
                         IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fenvoria", 2000);
 
                         // A failure to open Excel is reported separately, because the file has
