@@ -620,6 +620,11 @@ namespace POSApp.ViewModels.Vouchers
                     client.DownloadFileCompleted += (sender, e) =>
                     {
                         IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fenvoria", 2000);
                         // The file is already saved at this point, so a failure to open it only
                         // gets an informational message that names the path.
