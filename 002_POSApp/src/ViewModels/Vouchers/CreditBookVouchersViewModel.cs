@@ -480,6 +480,11 @@ namespace POSApp.ViewModels.Vouchers
                     wc.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) =>
                     {
                         IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fenvoria", 2000);
                         // Opening Excel has its own try block, so a failure there still leaves the
                         // downloaded file and tells the user where it was saved.
