@@ -544,6 +544,11 @@ namespace POSApp.ViewModels.Vouchers
                     client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((object sender, System.ComponentModel.AsyncCompletedEventArgs e) =>
                     {
                         this.IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Greenside", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fairway POS", 2000);
 
                         try
