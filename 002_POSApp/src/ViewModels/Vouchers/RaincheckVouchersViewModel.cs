@@ -477,6 +477,11 @@ namespace POSApp.ViewModels.Vouchers
                     webClient.DownloadFileCompleted += (sender, e) =>
                     {
                         IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fenvoria", 2000);
                         try
                         {
