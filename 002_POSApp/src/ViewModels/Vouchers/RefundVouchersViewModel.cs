@@ -540,6 +540,11 @@ namespace POSApp.ViewModels.Vouchers
                     client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) =>
                     {
                         IsBusy = false;
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            MessageBox.Show(e.Error != null ? e.Error.Message : "Export was cancelled.", "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                         AlertManager.ShowAlert("Export complete", "Fenvoria", 2000);
                         // If opening in Excel fails, a different message is shown. It tells the
                         // user that the file was still saved to pathDownload.
