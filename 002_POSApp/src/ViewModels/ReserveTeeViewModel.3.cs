@@ -52,16 +52,16 @@ namespace POSApp.ViewModels
                     }
 
                     EventAppointment.NoShow = item.TeeBooking.Count > 0 ? item.TeeBooking.First().NoShow : false;
-                    EventAppointment.TeeBookingId = item.TeeBooking[0].Id;
+                    EventAppointment.TeeBookingId = item.TeeBooking.Count > 0 ? item.TeeBooking[0].Id : 0;
                     // Bookings that came from "Web" are labelled "Online" on the schedule. Every
                     // other source is shown as it is.
-                    if (item.TeeBooking[0].BookingSource == "Web")
+                    if (item.TeeBooking.Count > 0 && item.TeeBooking[0].BookingSource == "Web")
                     {
                         EventAppointment.BookingSource = "Online";
                     }
                     else
                     {
-                        EventAppointment.BookingSource = item.TeeBooking[0].BookingSource;
+                        EventAppointment.BookingSource = item.TeeBooking.Count > 0 ? item.TeeBooking[0].BookingSource : string.Empty;
                     }
 
                     string CartNumber, PlayerNames = "";
@@ -131,7 +131,7 @@ namespace POSApp.ViewModels
                     // with the latest start first. A booking split across the two nines shows up
                     // here as more than one slot.
                     var TeeBookings = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.
-                        Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id).
+                        Where(x => item.TeeBooking.Count > 0 ? x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id : x.ID == item.ID).
                         OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
 
                     // Once sorted by descending start, the first and last entries share a time of
@@ -235,7 +235,7 @@ namespace POSApp.ViewModels
                         }
                     }
 
-                    EventAppointment.PrimaryReservationId = item.TeeBooking.FirstOrDefault().PrimaryReservationId;
+                    EventAppointment.PrimaryReservationId = item.TeeBooking.FirstOrDefault()?.PrimaryReservationId;
                     // The subject is built after the tee-turn and starter fields because it reads
                     // them together with the sibling slots.
                     EventAppointment.Subject = GetSubjectText(EventAppointment, item, TeeBookings);
