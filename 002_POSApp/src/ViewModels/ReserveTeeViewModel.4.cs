@@ -81,10 +81,10 @@ namespace POSApp.ViewModels
                         appointment.IsRefundable = true;
                     }
                     appointment.NoShow = item.TeeBooking.Count > 0 ? item.TeeBooking.First().NoShow : false;
-                    appointment.TeeBookingId = item.TeeBooking[0].Id;
+                    appointment.TeeBookingId = item.TeeBooking.Count > 0 ? item.TeeBooking[0].Id : 0;
                     // The source value "Web" is displayed as "Online". Other sources pass through
                     // unchanged.
-                    appointment.BookingSource = item.TeeBooking[0].BookingSource == "Web" ? "Online" : item.TeeBooking[0].BookingSource;
+                    appointment.BookingSource = item.TeeBooking.Count > 0 ? (item.TeeBooking[0].BookingSource == "Web" ? "Online" : item.TeeBooking[0].BookingSource) : string.Empty;
                     appointment.OrderId = item.TeeBooking != null && item.TeeBooking.Count > 0 ? item.TeeBooking.First().OrderId : null;
                     appointment.Orderdate = item.TeeBooking != null && item.TeeBooking.Count > 0 ? item.TeeBooking.First().Orderdate : string.Empty;
                     appointment.CreatedDate = item.TeeBooking != null && item.TeeBooking.Count > 0 ? item.TeeBooking.First().CreatedAt : (DateTime?)null;
@@ -140,7 +140,7 @@ namespace POSApp.ViewModels
                     // start time descending puts the latest leg, the turn, first. For example,
                     // legs at 07:30 and 09:45 sort as 09:45, 07:30.
                     List<TeeBookingSlot> _teeTurns = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
-                     .Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id)
+                     .Where(x => item.TeeBooking.Count > 0 ? x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id : x.ID == item.ID)
                      .OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                     // When every leg has the same start time, the time sort cannot decide, so the
                     // highest slot ID is taken as the turn leg instead.
@@ -238,7 +238,7 @@ namespace POSApp.ViewModels
                     }
 
 
-                    appointment.PrimaryReservationId = item.TeeBooking.FirstOrDefault().PrimaryReservationId;
+                    appointment.PrimaryReservationId = item.TeeBooking.FirstOrDefault()?.PrimaryReservationId;
                     // Subject is rebuilt here from the filled appointment and the turn legs,
                     // replacing the placeholder set above.
                     appointment.Subject = GetSubjectText(appointment, item, _teeTurns);
