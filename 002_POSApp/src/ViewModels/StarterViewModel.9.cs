@@ -45,7 +45,7 @@ namespace POSApp.ViewModels
                     // The common back resource is attached only when some back resource type lists
                     // a resource with the configured BackImplementation name.
                     var bst = BackResourceTypes.Where(x => x.Resources.Any(y => y.ResourceName == ApplicationData.Instance.Settings.BackImplementation)).FirstOrDefault();
-                    apt.PrimaryReservationId = item.TeeBooking.FirstOrDefault().PrimaryReservationId;
+                    apt.PrimaryReservationId = item.TeeBooking.FirstOrDefault()?.PrimaryReservationId;
                     if (bst != null)
                     {
 
@@ -54,15 +54,15 @@ namespace POSApp.ViewModels
                     }
                     apt.Status = item.TeeBooking.Count > 0 ? item.TeeBooking.First().CheckInStatus : string.Empty;
                     apt.PaymentStatus = item.TeeBooking.Count > 0 ? item.TeeBooking.First().PaymentStatus : string.Empty;
-                    apt.TeeBookingId = item.TeeBooking[0].Id;
+                    apt.TeeBookingId = item.TeeBooking.Count > 0 ? item.TeeBooking[0].Id : 0;
                     // Web bookings are shown as "Online"; every other source is shown unchanged.
-                    if (item.TeeBooking[0].BookingSource == "Web")
+                    if (item.TeeBooking.Count > 0 && item.TeeBooking[0].BookingSource == "Web")
                     {
                         apt.BookingSource = "Online";
                     }
                     else
                     {
-                        apt.BookingSource = item.TeeBooking[0].BookingSource;
+                        apt.BookingSource = item.TeeBooking.Count > 0 ? item.TeeBooking[0].BookingSource : string.Empty;
                     }
                     apt.OrderId = item.TeeBooking != null && item.TeeBooking.Count > 0 ? item.TeeBooking.First().OrderId : (long?)null;
                     apt.Orderdate = item.TeeBooking != null && item.TeeBooking.Count > 0 ? item.TeeBooking.First().Orderdate : string.Empty;
@@ -104,7 +104,7 @@ namespace POSApp.ViewModels
                     // one; more than one means the booking is split into turns. Sorted latest
                     // start first, so the first entry is the later turn and the last is the
                     // earlier one.
-                    List<TeeBookingSlot> turnTeeBookingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                    List<TeeBookingSlot> turnTeeBookingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => item.TeeBooking.Count > 0 ? x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id : x.ID == item.ID).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
                     // When all turns share one start time the time sort cannot tell them apart, so
                     // the higher slot ID is treated as the later turn instead.
                     if (Convert.ToDateTime(turnTeeBookingList.FirstOrDefault().StartTime).TimeOfDay == Convert.ToDateTime(turnTeeBookingList.LastOrDefault().StartTime).TimeOfDay) {
