@@ -244,8 +244,7 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Rebuilds FrontTeeBookings from scratch, one entry per slot that has at least one group
-        /// member; slots with no members are skipped. Each kept slot is expected to carry at least
-        /// one TeeBooking, since TeeBooking[0] is read without a count check.
+        /// member; slots with no members are skipped.
         /// </summary>
         private void CreateAppointmentsFront(List<TeeBookingSlot> dataItem)
         {
@@ -263,9 +262,7 @@ namespace POSApp.ViewModels
                     starterTeeBooking.ClassTypeColor = item.TeeBookingGroupMember.First().ClassTypeColor;
                     starterTeeBooking.StarterTime = item.StarterCheckTime;
                     ResourceType ph = FrontResourceTypes.Where(x => x.Resources.Any(y => y.ResourceName == ApplicationData.Instance.Settings.FrontImplementation)).FirstOrDefault();
-                    // Read before the Count guards further down, so an empty TeeBooking list fails
-                    // here first.
-                    starterTeeBooking.PrimaryReservationId = item.TeeBooking.FirstOrDefault().PrimaryReservationId;
+                    starterTeeBooking.PrimaryReservationId = item.TeeBooking.FirstOrDefault()?.PrimaryReservationId;
                     if (ph != null)
                     {
                         starterTeeBooking.Resources.Add(new Resource(ApplicationData.Instance.Settings.FrontImplementation, "FrontCommon"));
@@ -273,16 +270,16 @@ namespace POSApp.ViewModels
 
                     starterTeeBooking.Status = item.TeeBooking.Count > 0 ? item.TeeBooking.First().CheckInStatus : string.Empty;
                     starterTeeBooking.PaymentStatus = item.TeeBooking.Count > 0 ? item.TeeBooking.First().PaymentStatus : string.Empty;
-                    starterTeeBooking.TeeBookingId = item.TeeBooking[0].Id;
+                    starterTeeBooking.TeeBookingId = item.TeeBooking.Count > 0 ? item.TeeBooking[0].Id : 0;
                     // A "Web" source is shown as "Online"; every other value passes through
                     // unchanged.
-                    if(item.TeeBooking[0].BookingSource == "Web")
+                    if(item.TeeBooking.Count > 0 && item.TeeBooking[0].BookingSource == "Web")
                     {
                         starterTeeBooking.BookingSource = "Online";
                     }
                     else
                     {
-                        starterTeeBooking.BookingSource = item.TeeBooking[0].BookingSource;
+                        starterTeeBooking.BookingSource = item.TeeBooking.Count > 0 ? item.TeeBooking[0].BookingSource : string.Empty;
                     }
                     starterTeeBooking.OrderId = item.TeeBooking == null || item.TeeBooking.Count <= 0 ? (long?)null : item.TeeBooking.First().OrderId;
                     starterTeeBooking.Orderdate = item.TeeBooking != null && item.TeeBooking.Count > 0 ? item.TeeBooking.First().Orderdate : string.Empty;
@@ -336,7 +333,7 @@ namespace POSApp.ViewModels
                     starterTeeBooking.IsVirtual = item.IsVirtual;
 
                     //Tee Turn
-                    var teeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
+                    var teeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => item.TeeBooking.Count > 0 ? x.TeeBooking.FirstOrDefault()?.Id == item.TeeBooking[0].Id : x.ID == item.ID).OrderByDescending(s => Convert.ToDateTime(s.StartTime).TimeOfDay).ToList();
 
                     // When every slot starts at the same time of day the time sort cannot pick the
                     // turn leg, so the higher slot ID is taken as the later one instead.
