@@ -723,7 +723,11 @@ namespace POSApp.ViewModels
                 }               
                 IsOpen = false;
                 // Rebuilds the grid from the cached page of the current mode.
-                OrderList = new ObservableCollection<CustomerOrder>(OrdersForCurrentMode());
+                var orders = OrdersForCurrentMode();
+                if (orders != null)
+                {
+                    OrderList = new ObservableCollection<CustomerOrder>(orders);
+                }
             });
 
             TipOrderAvailableEventToken = EventAggregator.GetEvent<TipUpdatedOrderEvent>().Subscribe((tipOrder) =>
@@ -766,7 +770,7 @@ namespace POSApp.ViewModels
             RefundCommand = new DelegateCommand(OnRefund);
             CloseTipPopupCommand = new DelegateCommand(OnCloseAddTipPopup);
             RefundOrderCommand = new DelegateCommand<CustomerOrder>(RefundOrder2);
-            VoidOrderCommand = new DelegateCommand<CustomerOrder>(VoidAnOrder);
+            VoidOrderCommand = new DelegateCommand<CustomerOrder>(o => { IsVoidAndReopen = false; VoidAnOrder(o); });
             VoidAndReopenCommand = new DelegateCommand<CustomerOrder>(VoidAndReopenOrder);
             AddTipCommand = new DelegateCommand<CustomerOrder>(AddTipToOrder);
             ReopenOrderCommand = new DelegateCommand<CustomerOrder>(ReopenOrder);
@@ -1180,8 +1184,8 @@ namespace POSApp.ViewModels
         }
 
         /// <summary>
-        /// The flag is read and cleared only on the success path of VoidTransaction and
-        /// VoidTransactionSavePAX.
+        /// The flag is read and cleared on the success path of VoidTransaction and
+        /// VoidTransactionSavePAX, and cleared when an ordinary void starts.
         /// </summary>
         private void VoidAndReopenOrder(CustomerOrder order)
         {
@@ -1910,6 +1914,7 @@ namespace POSApp.ViewModels
                     OpenReceiptCommand.Execute(SelectedOrder);
                     break;
                 case 7:
+                    this.IsVoidAndReopen = false;
                     VoidAnOrder(SelectedOrder);
                     break;
                 case 6:
