@@ -1141,7 +1141,7 @@ namespace POSApp.ViewModels
             RefundCommand = new DelegateCommand(OnRefund);
             CloseTipPopupCommand = new DelegateCommand(OnCloseAddTipPopup);
             RefundOrderCommand = new DelegateCommand<CustomerOrder>(RefundOrder2);
-            VoidOrderCommand = new DelegateCommand<CustomerOrder>(VoidAnOrder);
+            VoidOrderCommand = new DelegateCommand<CustomerOrder>(o => { IsVoidAndReopen = false; VoidAnOrder(o); });
             VoidAndReopenCommand = new DelegateCommand<CustomerOrder>(VoidAndReopenOrder);
             AddTipCommand = new DelegateCommand<CustomerOrder>(AddTipToOrder);
             ReopenOrderCommand = new DelegateCommand<CustomerOrder>(ReopenOrder);
@@ -2396,6 +2396,7 @@ namespace POSApp.ViewModels
                     OpenReceiptCommand.Execute(SelectedOrder);
                     break;
                 case (int)CustomerOrdersStatus.Void:
+                    IsVoidAndReopen = false;
                     VoidAnOrder(SelectedOrder);
                     break;
                 case (int)CustomerOrdersStatus.Refund:
