@@ -710,7 +710,11 @@ namespace POSApp.ViewModels.Members
                 IsOpen = false;
                 // The caches keep only the most recently fetched page, so after paging through
                 // several pages this rebuild shows just that last page.
-                OrderList = new ObservableCollection<CustomerOrder>(OrdersForCurrentMode());
+                var orders = OrdersForCurrentMode();
+                if (orders != null)
+                {
+                    OrderList = new ObservableCollection<CustomerOrder>(orders);
+                }
 
             });
         }
