@@ -548,6 +548,11 @@ namespace POSApp.ViewModels.Settings
                             }
                         }));
                     }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                        IsBusy = false;
+                    }
                 });
             }
             catch (Exception ex)
@@ -680,6 +685,11 @@ namespace POSApp.ViewModels.Settings
                 // formats are applied, then shown.
                 client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) =>
                  {
+                     if (e.Cancelled || e.Error != null)
+                     {
+                         MessageBox.Show(e.Error != null ? e.Error.Message : "The export was cancelled.", "Fennotra Synergy", MessageBoxButton.OK, MessageBoxImage.Error);
+                         return;
+                     }
                      AlertManager.ShowAlert("Export complete");
                      try
                      {
