@@ -533,9 +533,7 @@ namespace POSApp.ViewModels.Settings
         public AddDepartmentRulePopupViewModel(DiscountDepartmentRule departmentRule, IEventAggregator eventAggregator,Discount Discounts)
         {
             // In the edit path the department request and the LoadOnEdit request run in parallel;
-            // whichever arrives first decides whether DepartmentId is still zero when the
-            // department list is matched, so the preselected department can fall back to the
-            // placeholder.
+            // whichever arrives second matches DepartmentId against the department list.
             this.LoadDepartments();
             this.EventAggregator = eventAggregator;
             Discountobj = Discounts;
@@ -696,7 +694,7 @@ namespace POSApp.ViewModels.Settings
             // re-enables it.
             this.IsSaveEnable = false;
            
-            // With no real department chosen the method returns silently and leaves Save disabled.
+            // With no real department chosen the method returns silently and re-enables Save.
             if (SelectedDepartment != null && SelectedDepartment.Id > 0)
             {
                 if (SelectedDiscountType == "Percent")
@@ -743,8 +741,8 @@ namespace POSApp.ViewModels.Settings
                     Subdepartmentid = this.SelectedSubDepartment.ID > 0 ? this.SelectedSubDepartment.ID.ToString() : null
                 }, (xx) =>
                 {
-                    // A non-OK, non-401 response falls through with no handler, so IsBusy stays
-                    // true and Save stays disabled.
+                    // A non-OK, non-401 response shows an error, clears IsBusy and re-enables
+                    // Save.
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         this.LogoutonUnAuthorizedAccess();
@@ -802,7 +800,17 @@ namespace POSApp.ViewModels.Settings
                             }
                         }));
                     }
+                    else
+                    {
+                        this.HandleUnprocessableResponseErrorMessage(true);
+                        this.IsBusy = false;
+                        this.IsSaveEnable = true;
+                    }
                 });
+            }
+            else
+            {
+                this.IsSaveEnable = true;
             }
         }
 
@@ -849,6 +857,11 @@ namespace POSApp.ViewModels.Settings
                             // ListDiscountTypes strings for the type selector and save validation
                             // to line up.
                             this.SelectedDiscountType = this.GolfEvent.FirstOrDefault().ValueType;
+                            if (this.Departments != null)
+                            {
+                                this.SelectedDepartment = this.Departments.FirstOrDefault(x => x.Id == this.DepartmentId) ?? this.SelectedDepartment;
+                                DepartmentSelectionChange();
+                            }
                         }));
                     }
                     else
