@@ -23,11 +23,13 @@ namespace POSApp.ViewModels.Settings
     public class AddEditMemberPortalBuilderViewModel : AddEditCustomerPortalBuilderViewModel
     {
         AddEditMemberPortalBuilder addEditMemberPortalBuilder;
+        EventHandler refreshMemberPortalBuilderListEvent;
 
         public AddEditMemberPortalBuilderViewModel(MemberPortalSectionlist memberPortalSectionlist, EventHandler RefreshMemberPortalBuilderListEvent, AddEditMemberPortalBuilder addEditMemberPortalBuilder)
             : base(memberPortalSectionlist == null ? null : new CustomerPortalSectionlist { Id = memberPortalSectionlist.Id, Identifier = memberPortalSectionlist.Identifier, Title = memberPortalSectionlist.Title, DisplayOrder = memberPortalSectionlist.DisplayOrder }, RefreshMemberPortalBuilderListEvent, null)
         {
             this.addEditMemberPortalBuilder = addEditMemberPortalBuilder;
+            this.refreshMemberPortalBuilderListEvent = RefreshMemberPortalBuilderListEvent;
             SaveCommand = new DelegateCommand(Save);
         }
 
@@ -69,6 +71,7 @@ namespace POSApp.ViewModels.Settings
                         // not a refresh handler exists.
                         Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                         {
+                            refreshMemberPortalBuilderListEvent?.Invoke(this, EventArgs.Empty);
                             addEditMemberPortalBuilder.Close();
                         }));                        
                     }
