@@ -529,7 +529,7 @@ namespace POSApp.ViewModels.Vouchers
             var restResponse = await client.ExecuteTaskAsync(request, tokenSource.Token);
             var jsonResult = JsonConvert.DeserializeObject<PunchCardRackClassRateResponseBody>(restResponse.Content);
 
-            if (jsonResult.Record != null)
+            if (jsonResult?.Record != null)
             {
                 try
                 {
