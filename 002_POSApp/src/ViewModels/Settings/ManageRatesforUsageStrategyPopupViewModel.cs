@@ -271,7 +271,7 @@ namespace POSApp.ViewModels.Settings
             var cts = new System.Threading.CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request_codes, cts.Token);
             var jsonobj = Newtonsoft.Json.JsonConvert.DeserializeObject<PunchCardRackClassRateResponseBody>(response.Content);
-            if (jsonobj.Record != null)
+            if (jsonobj?.Record != null)
             {
                 try
                 {
