@@ -308,6 +308,10 @@ namespace POSApp.ViewModels.Settings
                             }
                         }));
                     }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -426,9 +430,9 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
-            // No class type selected sends an empty list, not null; an unloaded list also yields
-            // an empty list.
-            var selectedClassTypeIds = ClassTypeList?.Where(c => c.IsSelected).Select(c => c.ID).ToList() ?? new List<long>();
+            // No class type selected sends an empty list, not null; an unloaded list keeps the
+            // stored rule's class types.
+            var selectedClassTypeIds = ClassTypeList?.Where(c => c.IsSelected).Select(c => c.ID).ToList() ?? _editingRule.ClassTypes?.Select(c => c.ClassTypeId).ToList() ?? new List<long>();
 
             if (string.IsNullOrEmpty(SelectedPrePaymentBehaviour))
             {
