@@ -93,8 +93,8 @@ namespace POSApp.ViewModels.Settings
             }
             POSDataAccess.TeeSheetNotes(new { Id = this.Id, ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, CourseId = ApplicationData.Instance.SelectedCourse.ID, NoteEndDate = this.TeeSheetNote.NoteEndDate, NoteStartDate = this.TeeSheetNote.NoteStartDate, Note = this.TeeSheetNote.Note, Monday = this.TeeSheetNote.Monday, Tuesday = this.TeeSheetNote.Tuesday, Wednesday = this.TeeSheetNote.Wednesday, Thursday = this.TeeSheetNote.Thursday, Friday = this.TeeSheetNote.Friday, Saturday = this.TeeSheetNote.Saturday, Sunday = this.TeeSheetNote.Sunday }, xx =>
             {
-                // IsBusy is cleared on unauthorized and OK replies only; any other status leaves
-                // it set.
+                // IsBusy is cleared for every reply; any status other than unauthorized or OK
+                // shows an alert.
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
@@ -129,6 +129,11 @@ namespace POSApp.ViewModels.Settings
                     {
                         AlertManager.ShowAlert(response.Message, null, 2000);
                     }
+                    IsBusy = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert("Unable to save note, please try again", null, 2000);
                     IsBusy = false;
                 }
             });
