@@ -474,11 +474,19 @@ namespace POSApp.ViewModels.Settings
                                  IsBusy = false;
                              }));
                          }
+                         else
+                         {
+                             IsBusy = false;
+                         }
                      }
                      else
                      {
                          IsBusy = false;
                      }
+                 }
+                 else
+                 {
+                     IsBusy = false;
                  }
              });
         }
