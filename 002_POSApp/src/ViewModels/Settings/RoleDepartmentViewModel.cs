@@ -119,7 +119,7 @@ namespace POSApp.ViewModels.Settings
             // RoleId is set before any request, because GetRoleDepartmentList sends it.
             this.RoleId = roleId;
             // Loads the department choices asynchronously. AddRoleDepartment reads
-            // DepartmentNodeList, so adding before this finishes finds the list null.
+            // DepartmentNodeList, so adding before this finishes gives a row with no department.
             GetDepartments();
 
             RoleDepartmentList = new ObservableCollection<RoleDepartments>();
@@ -160,7 +160,7 @@ namespace POSApp.ViewModels.Settings
             {
                 Id = 0,
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SelectedDepartment = DepartmentNodeList.FirstOrDefault(),
+                SelectedDepartment = DepartmentNodeList?.FirstOrDefault(),
                 CreatedAt = DateTime.UtcNow,
                 IsReadOnlyModeRow = false
 
