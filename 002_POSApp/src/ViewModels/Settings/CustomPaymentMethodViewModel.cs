@@ -140,8 +140,9 @@ namespace POSApp.ViewModels.Settings
                 IsDeleted = false,
                 IsReadOnlyModeRow = false
             };
-            // Inserted at the top so the new editable row is visible first; this needs OnLoad to
-            // have filled the list already.
+            // Inserted at the top so the new editable row is visible first; the list is created
+            // here when OnLoad has not filled it yet.
+            if (CustomPaymentTypeList == null) CustomPaymentTypeList = new ObservableCollection<CustomPaymentTypes>();
             CustomPaymentTypeList.Insert(0, customPaymentType);
         }
 
@@ -230,10 +231,9 @@ namespace POSApp.ViewModels.Settings
 
                             foreach (var temp in CustomPaymentTypeList)
                             {
-                                // If the accounts have not arrived yet, ChartOfAccountsList can
-                                // still be null here; when no account has the matching Id the
-                                // method is left with no selected account.
-                                temp.SelectedChartOfAccount = ChartOfAccountsList.Where(x => x.Id == temp.DebitChartOfAccountId).FirstOrDefault();
+                                // If the accounts have not arrived yet, or no account has the
+                                // matching Id, the method is left with no selected account.
+                                temp.SelectedChartOfAccount = ChartOfAccountsList == null ? null : ChartOfAccountsList.Where(x => x.Id == temp.DebitChartOfAccountId).FirstOrDefault();
 
                             }
                             // Reloads the accounts after matching, so the next refresh sees the
@@ -256,7 +256,7 @@ namespace POSApp.ViewModels.Settings
                 AlertManager.ShowAlert("Custom PaymentType cannot be empty", null, 2000);
             }
 
-            else if (CustomPaymentTypeList.FirstOrDefault(x => x.Name != null && x.Name.Contains(customPaymentTypes.Name) && x.Id != customPaymentTypes.Id) != null)
+            else if (CustomPaymentTypeList.FirstOrDefault(x => x.Name != null && x.Name == customPaymentTypes.Name && x.Id != customPaymentTypes.Id) != null)
             {
                 AlertManager.ShowAlert("Custom PaymentType already exists", null, 2000);
             }
@@ -289,7 +289,7 @@ namespace POSApp.ViewModels.Settings
 
                             // Re-links the account object from the current list before OnLoad
                             // replaces the collection with fresh items from the server.
-                            customPaymentTypes.SelectedChartOfAccount = ChartOfAccountsList.Where(x => x.Id == customPaymentTypes.DebitChartOfAccountId).FirstOrDefault();
+                            customPaymentTypes.SelectedChartOfAccount = ChartOfAccountsList == null ? null : ChartOfAccountsList.Where(x => x.Id == customPaymentTypes.DebitChartOfAccountId).FirstOrDefault();
                             customPaymentTypes.IsReadOnlyModeRow = true;
                             OnLoad();
                             AlertManager.ShowAlert(res.Message, null, 2000);
