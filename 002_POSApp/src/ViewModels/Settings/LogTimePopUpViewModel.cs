@@ -380,12 +380,12 @@ namespace POSApp.ViewModels.Settings
                                 {
                                     DateTime clockintime = Convert.ToDateTime(item.ClockInTime);
                                     var culture = System.Globalization.CultureInfo.InvariantCulture;
-                                    item.StartDate = Convert.ToDateTime(clockintime.ToString("dd MMM yyyy ", culture));
+                                    item.StartDate = Convert.ToDateTime(clockintime.ToString("dd MMM yyyy ", culture), culture);
                                     item.StartTime = (clockintime).TimeOfDay;
                                     if(item.ClockOutTime != null)
                                     {
                                         DateTime clockouttime = Convert.ToDateTime(item.ClockOutTime);
-                                        item.EndDate = Convert.ToDateTime(clockouttime.ToString("dd MMM yyyy", culture));
+                                        item.EndDate = Convert.ToDateTime(clockouttime.ToString("dd MMM yyyy", culture), culture);
                                         item.EndTime = (clockouttime).TimeOfDay;
                                         DateTime clocko = Convert.ToDateTime(item.ClockOutTime);
                                         DateTime clocki = Convert.ToDateTime(item.ClockInTime);
@@ -465,12 +465,12 @@ namespace POSApp.ViewModels.Settings
                                 {
                                     DateTime clockintime = Convert.ToDateTime(item.ClockInTime);
                                     var culture = System.Globalization.CultureInfo.InvariantCulture;
-                                    item.StartDate = Convert.ToDateTime(clockintime.ToString("dd MMM yyyy ", culture));
+                                    item.StartDate = Convert.ToDateTime(clockintime.ToString("dd MMM yyyy ", culture), culture);
                                     item.StartTime = (clockintime).TimeOfDay;
                                     if (item.ClockOutTime != null)
                                     {
                                         DateTime clockouttime = Convert.ToDateTime(item.ClockOutTime);
-                                        item.EndDate = Convert.ToDateTime(clockouttime.ToString("dd MMM yyyy", culture));
+                                        item.EndDate = Convert.ToDateTime(clockouttime.ToString("dd MMM yyyy", culture), culture);
                                         item.EndTime = (clockouttime).TimeOfDay;
                                         DateTime clocko = Convert.ToDateTime(item.ClockOutTime);
                                         DateTime clocki = Convert.ToDateTime(item.ClockInTime);
