@@ -102,6 +102,8 @@ namespace POSApp.ViewModels.Settings
 				{
 					await Application.Current.Dispatcher.BeginInvoke((Action)delegate
 					{
+						if (x.StatusCode != HttpStatusCode.OK)
+							return;
 						CharityContributionChartOfAccountsBody charityContributionChartOfAccountsBody = JsonConvert.DeserializeObject<CharityContributionChartOfAccountsBody>(x.Content);
 						// Status 1 means success; any other value shows the server message and
 						// leaves the previous account list in place.
