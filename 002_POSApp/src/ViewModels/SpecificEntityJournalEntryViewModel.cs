@@ -621,6 +621,8 @@ namespace POSApp.ViewModels
                         {
                             await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
+                                if (x.StatusCode != HttpStatusCode.OK)
+                                    return;
                                 var content = JsonConvert.DeserializeObject<ChartOfAccountsBody>(x.Content);
 
                                 if (content != null && content.Status == 1)
