@@ -203,6 +203,8 @@ namespace POSApp.ViewModels.Report
                         // collections the view is bound to.
                         await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            if (x.StatusCode != HttpStatusCode.OK)
+                                return;
                             ChartOfAccountsBody model;
                             model = JsonConvert.DeserializeObject<ChartOfAccountsBody>(x.Content);
                             // Only a Status of 1 adds accounts; any other status leaves the list
