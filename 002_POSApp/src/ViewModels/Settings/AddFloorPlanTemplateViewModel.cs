@@ -156,9 +156,9 @@ namespace POSApp.ViewModels.Settings
                 }, delegate (RestSharp.IRestResponse xx)
                 {
 
-                    // Any status other than 200 goes to the generic error handler below, which
-                    // also clears IsBusy.
-                    if (xx.StatusCode == System.Net.HttpStatusCode.OK)
+                    // Any status other than 200 or 401 goes to the generic error handler below,
+                    // which also clears IsBusy.
+                    if (xx.StatusCode == System.Net.HttpStatusCode.OK || xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
