@@ -176,7 +176,7 @@ namespace POSApp.ViewModels.Settings
                     {
 
 
-                        if (xx.StatusCode == System.Net.HttpStatusCode.OK)
+                        if (xx.StatusCode == System.Net.HttpStatusCode.OK || xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
@@ -225,8 +225,7 @@ namespace POSApp.ViewModels.Settings
                         }
                         else
                         {
-                            // Covers every status other than 200, since the Unauthorized branch
-                            // inside the OK block is reached only for 200.
+                            // Covers every status other than 200 and 401.
                             HandleUnprocessableResponseErrorMessage();
                             IsBusy = false;
 
