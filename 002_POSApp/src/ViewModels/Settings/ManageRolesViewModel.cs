@@ -531,9 +531,8 @@ namespace POSApp.ViewModels.Settings
             long clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             this.CurrentDataLoadRequestHandle = POSDataAccess.GetRoles(new long?(clubId), xx =>
             {
-                if (xx.StatusCode == HttpStatusCode.OK)
+                if (xx.StatusCode == HttpStatusCode.OK || xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    // This check is nested inside the OK branch, so it can never match here.
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                         LogoutonUnAuthorizedAccess();
                     else
