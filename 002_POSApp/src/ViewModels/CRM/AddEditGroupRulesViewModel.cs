@@ -288,7 +288,7 @@
 				string rulejson = JsonConvert.SerializeObject(new RuleJson { Rules = Rules });
 				POSDataAccess.AddEditCustomerGroupRules(new { RuleId = item.Id, CustomerGroupId = CustomerGroupId, RuleJson = rulejson }, (xx) =>
 				{
-					if (xx.StatusCode == HttpStatusCode.OK)
+					if (xx.StatusCode == HttpStatusCode.OK || xx.StatusCode == HttpStatusCode.Unauthorized)
 					{
 						if (xx.StatusCode == HttpStatusCode.Unauthorized)
 						{
