@@ -125,7 +125,7 @@ namespace POSApp.ViewModels.Settings
         {
             IsBusy = true;
             // The callback returns to the UI thread only on a 200 response. On any other status
-            // IsBusy stays true and the fields keep whatever values they had.
+            // IsBusy is cleared and the fields keep whatever values they had.
             POSDataAccess.GetRangeExpressSetting(ApplicationData.Instance.SelectedCourse.Club.ClubId, xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -146,6 +146,7 @@ namespace POSApp.ViewModels.Settings
                     }));
                     return;
                 }
+                IsBusy = false;
             });
         }
         /// <summary>
