@@ -1515,8 +1515,8 @@ namespace POSApp.ViewModels.EventManager
                 {
                     var data = JsonConvert.DeserializeObject<ReservationResourceTypeResponse>(xx.Content);
 
-                    // A non-1 Status clears the busy flag off the UI thread; a non-OK HTTP status
-                    // never clears it at all.
+                    // A non-1 Status clears the busy flag off the UI thread, as does a non-OK
+                    // HTTP status.
                     if (data.Status != 1)
                     {
                         IsBusy = false;
@@ -1531,6 +1531,10 @@ namespace POSApp.ViewModels.EventManager
                         }
                         IsBusy = false;
                     }));
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }
@@ -1563,6 +1567,10 @@ namespace POSApp.ViewModels.EventManager
                         }
                         IsBusy = false;
                     }));
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }
