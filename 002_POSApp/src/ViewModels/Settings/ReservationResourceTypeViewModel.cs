@@ -137,7 +137,6 @@ namespace POSApp.ViewModels.Settings
         private void OnLoad()
         {
             IsBusy = true;
-            // If the HTTP status is not OK, IsBusy stays true.
             POSDataAccess.GetResourceType(DataAccess.GetClub().ClubId, async (xx) =>
             {
                 if (xx.StatusCode == HttpStatusCode.OK)
@@ -160,6 +159,10 @@ namespace POSApp.ViewModels.Settings
                         this.IsBusy = false;
                     }));
 
+                }
+                else
+                {
+                    this.IsBusy = false;
                 }
             });
         }
