@@ -504,8 +504,7 @@ namespace POSApp.ViewModels.Settings
         private void OnLoad()
         {
             IsBusy = true;
-            // ClubId is cast to long? to match the GetEventVenueType overload. A non-OK status
-            // returns without clearing IsBusy.
+            // ClubId is cast to long? to match the GetEventVenueType overload.
             POSDataAccess.GetEventVenueType((long?)DataAccess.GetClub().ClubId, async xx =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK)
@@ -540,6 +539,10 @@ namespace POSApp.ViewModels.Settings
 
 
 
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
 
