@@ -116,9 +116,9 @@ namespace POSApp.ViewModels.Settings
                     var reservationResourceTypeResponse = JsonConvert.DeserializeObject<ReservationResourceTypeSaveResponse>(xx.Content);
                     if (reservationResourceTypeResponse.Status == 1)
                     {
-                        // The old list is dropped before reloading, so the grid is empty until
+                        // The old list is emptied before reloading, so the grid is empty until
                         // OnLoad's dispatcher callback assigns a new collection.
-                        this.ReservationResourceTypeCollection = null;
+                        this.ReservationResourceTypeCollection = new ObservableCollection<ReservationResourceType>();
                         this.OnLoad();
                         this.IsBusy = false;
                         // Tells other views that hold resource types to refresh after a successful
