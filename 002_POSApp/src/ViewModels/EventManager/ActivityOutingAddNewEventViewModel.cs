@@ -1513,12 +1513,16 @@ namespace POSApp.ViewModels.EventManager
                     {
                         var res = JsonConvert.DeserializeObject<FloorPlanTemplateResponseBody>(xx.Content);
 
-                            // A null record leaves IsBusy set and keeps the previous list.
-                            if (res.Record != null)
+                            // A missing record shows an empty list.
+                            if (res != null && res.Record != null)
                         {
                             FloorPlanTemplateCount = new ObservableCollection<FloorPlanTemplate>(res.Record);
-                            IsBusy = false;
                         }
+                        else
+                        {
+                            FloorPlanTemplateCount = new ObservableCollection<FloorPlanTemplate>();
+                        }
+                        IsBusy = false;
                     }));
                     return;
 
