@@ -250,15 +250,14 @@ namespace POSApp.ViewModels.Settings
                 }
                 // Index 0 of Accounts is always the "-- Select --" placeholder inserted by
                 // LoadAccounts, so choosing it clears its Id and the request carries a null
-                // account; Accounts must hold at least that entry before this runs, since indexing
-                // an empty collection throws.
-                if (SelectedAccount == Accounts[0])
+                // account.
+                if (Accounts.Count > 0 && SelectedAccount == Accounts[0])
                 {
                     SelectedAccount.Id = null;
                 }
                 // Same rule for classifications: the placeholder at index 0 turns into a null
                 // classification in the request.
-                if (SelectedAccountClassification == AccountClassifications[0])
+                if (AccountClassifications.Count > 0 && SelectedAccountClassification == AccountClassifications[0])
                 {
                     SelectedAccountClassification.Id = null;
                 }
@@ -347,13 +346,13 @@ namespace POSApp.ViewModels.Settings
                 }
                 // Index 0 of Accounts is the placeholder inserted by LoadAccounts; selecting it
                 // sends a null account.
-                if (SelectedAccount == Accounts[0])
+                if (Accounts.Count > 0 && SelectedAccount == Accounts[0])
                 {
                     SelectedAccount.Id = null;
                 }
                 // Index 0 of AccountClassifications is the placeholder; selecting it sends a null
                 // classification.
-                if (SelectedAccountClassification == AccountClassifications[0])
+                if (AccountClassifications.Count > 0 && SelectedAccountClassification == AccountClassifications[0])
                 {
                     SelectedAccountClassification.Id = null;
                 }
