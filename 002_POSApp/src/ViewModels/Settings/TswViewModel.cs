@@ -138,10 +138,10 @@ namespace POSApp.ViewModels.Settings
                                 ClientID = TswIntegrationRec.ClientID;
                                 ClientSecret = TswIntegrationRec.ClientSecret;
                                 RefreshToken = TswIntegrationRec.RefreshToken;
-                                // Relies on CustomPaymentTypeList already being filled by the
-                                // constructor's request; if the stored record arrives first, the
-                                // list is null here and this line throws.
-                                SelectedCustomPaymentType = CustomPaymentTypeList.FirstOrDefault(yy => yy.Id == TswIntegrationRec.CustomPaymentTypeId);
+                                // Uses CustomPaymentTypeList filled by the constructor's request;
+                                // if the stored record arrives first, the selection is made when
+                                // that list arrives.
+                                SelectedCustomPaymentType = CustomPaymentTypeList?.FirstOrDefault(yy => yy.Id == TswIntegrationRec.CustomPaymentTypeId);
                                 BaseUrl = TswIntegrationRec.BaseUrl;
                             }
                         }
@@ -196,6 +196,11 @@ namespace POSApp.ViewModels.Settings
                             // selected.
                             customPaymentTypes = customPaymentTypeResponse.Record.customPaymentTypes.Where(x => x.IsDeleted == false).ToList();
                             CustomPaymentTypeList = new ObservableCollection<CustomPaymentTypes>(customPaymentTypes);
+                            var savedRec = TswIntegrationRec;
+                            if (savedRec != null && SelectedCustomPaymentType == null)
+                            {
+                                SelectedCustomPaymentType = CustomPaymentTypeList.FirstOrDefault(yy => yy.Id == savedRec.CustomPaymentTypeId);
+                            }
                         }
                     }
                 }
