@@ -157,8 +157,8 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
-                    // A non-OK HTTP status only clears the busy flag and shows nothing to the
-                    // user.
+                    // A non-OK HTTP status clears the busy flag and shows an error message.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => Telerik.Windows.Controls.RadWindow.Alert("Something went wrong")));
                     IsBusy = false;
                 }
             });
