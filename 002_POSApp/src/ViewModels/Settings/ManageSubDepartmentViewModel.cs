@@ -510,6 +510,7 @@ namespace POSApp.ViewModels.Settings
                                 }
                            }
                             }
+                            IsBusy = false;
                         }));
                     }
                 }
@@ -575,6 +576,7 @@ namespace POSApp.ViewModels.Settings
                                     HandleResponseMessage(responseData.Message);
                                 }
                             }
+                            IsBusy = false;
                         }));
                     }
                 }
