@@ -151,6 +151,14 @@ namespace POSApp.ViewModels.Settings
                         this.LoadFirstPageWithCurrentParams();
 
                     }
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                  });
             }
 
