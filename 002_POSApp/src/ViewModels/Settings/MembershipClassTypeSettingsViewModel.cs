@@ -260,8 +260,8 @@ namespace POSApp.ViewModels.Settings
             this.IsBusy = true;
             POSDataAccess.GetMembershipClassTeePricingPlan(courseId, response =>
             {
-                // Only an OK status reaches the UI update; on any other status IsBusy stays true
-                // and the header stays hidden.
+                // Only an OK status reaches the UI update; on any other status IsBusy is cleared,
+                // an error is shown and the header stays hidden.
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     var responseData = JsonConvert.DeserializeObject<TeeTimeSettingsResponse>(response.Content);
@@ -283,6 +283,14 @@ namespace POSApp.ViewModels.Settings
                         IsBusy = false;
                         this.IsHeaderVisible = Visibility.Visible;
                     }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.IsBusy = false;
+                    }));
+                    HandleUnprocessableResponseErrorMessage(true);
                 }
             });
 
