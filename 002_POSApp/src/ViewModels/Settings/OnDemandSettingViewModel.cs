@@ -371,14 +371,14 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
-            // A date row clashes when an existing row's date range contains the new start or end
-            // date (inclusive) and its time range strictly contains the new start or end time.
+            // A date row clashes when another row's date range overlaps the new one (inclusive)
+            // and its time range overlaps the new time range, with touching ends allowed.
             // Example: existing 1–10 June 08:00–12:00 and new 5–15 June 10:00–14:00 is rejected,
             // because 10:00 lies inside 08:00–12:00. New 12:00–14:00 passes, because touching ends
             // are allowed. Rows with a null date never match, since lifted comparisons with null
             // are false.
-            if (OnDemandDeliveryScheduleForDate.Any(p => (p.StartDate <= item.StartDate && p.EndDate >= item.StartDate) || (p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)) &&
-                ((OnDemandDeliveryScheduleForDate.Where(p => (p.StartDate <= item.StartDate && p.EndDate >= item.StartDate) || (p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)).Any(p => (p.StartTime < item.StartTime && p.EndTime > item.StartTime) || (p.StartTime < item.EndTime && p.EndTime > item.EndTime)))))
+            if (OnDemandDeliveryScheduleForDate.Any(p => p.ID != item.ID && p.StartDate <= item.EndDate && p.EndDate >= item.StartDate) &&
+                ((OnDemandDeliveryScheduleForDate.Where(p => p.ID != item.ID && p.StartDate <= item.EndDate && p.EndDate >= item.StartDate).Any(p => p.StartTime < item.EndTime && p.EndTime > item.StartTime))))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Date and Time range already exists");
                 return;
@@ -454,8 +454,8 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
-            if (OnDemandpickupScheduleForDate.Any(p => (p.StartDate <= item.StartDate && p.EndDate >= item.StartDate) || (p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)) &&
-                ((OnDemandpickupScheduleForDate.Where(p => (p.StartDate <= item.StartDate && p.EndDate >= item.StartDate) || (p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)).Any(p => (p.StartTime < item.StartTime && p.EndTime > item.StartTime) || (p.StartTime < item.EndTime && p.EndTime > item.EndTime)))))
+            if (OnDemandpickupScheduleForDate.Any(p => p.ID != item.ID && p.StartDate <= item.EndDate && p.EndDate >= item.StartDate) &&
+                ((OnDemandpickupScheduleForDate.Where(p => p.ID != item.ID && p.StartDate <= item.EndDate && p.EndDate >= item.StartDate).Any(p => p.StartTime < item.EndTime && p.EndTime > item.StartTime))))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Date and Time range already exists");
                 return;
@@ -656,7 +656,7 @@ namespace POSApp.ViewModels.Settings
             var settings = new
             {
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                UserId = userId,
+                UserId = Convert.ToInt64(ApplicationData.Instance.CurrentUser.Id),
                 OnDemandOrdering = SelectedCurrentOnDemand.ToString(),
             };
             UpdateAppSettings(settings);
@@ -711,13 +711,13 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
-            // A weekday row clashes only with other rows on the same day whose time range strictly
-            // contains its start or end time. Example: Monday 08:00–12:00 blocks Monday
+            // A weekday row clashes only with other rows on the same day whose time range overlaps
+            // its own, with touching ends allowed. Example: Monday 08:00–12:00 blocks Monday
             // 10:00–14:00 but not Monday 12:00–14:00.
             if (OnDemandDeliveryScheduleForDay.Any(p => (p.DayOfWeek == item.DayOfWeek)
                          && p.ID != item.ID) &&
                        (OnDemandDeliveryScheduleForDay.Where(p => (p.DayOfWeek == item.DayOfWeek)
-                         && p.ID != item.ID).Any(p => (p.StartTime < item.StartTime && p.EndTime > item.StartTime) || (p.StartTime < item.EndTime && p.EndTime > item.EndTime))))
+                         && p.ID != item.ID).Any(p => p.StartTime < item.EndTime && p.EndTime > item.StartTime)))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Time range already exists");
                 return;
@@ -795,7 +795,7 @@ namespace POSApp.ViewModels.Settings
             if (OnDemandpickupScheduleForDay.Any(p => (p.DayOfWeek == item.DayOfWeek)
                          && p.ID != item.ID) &&
                        (OnDemandpickupScheduleForDay.Where(p => (p.DayOfWeek == item.DayOfWeek)
-                         && p.ID != item.ID).Any(p => (p.StartTime < item.StartTime && p.EndTime > item.StartTime) || (p.StartTime < item.EndTime && p.EndTime > item.EndTime))))
+                         && p.ID != item.ID).Any(p => p.StartTime < item.EndTime && p.EndTime > item.StartTime)))
             {
                 System.Windows.Forms.MessageBox.Show("The selected Time range already exists");
                 return;
@@ -967,8 +967,8 @@ namespace POSApp.ViewModels.Settings
         /// <summary>
         /// Posts only the fields in requestBody. Status and Message are read from the raw JSON
         /// first, and Record is deserialized only when Status is 1. On any other status the message
-        /// is shown twice, once as an alert and once in a message box. IsBusy is cleared only
-        /// inside the OK branch.
+        /// is shown twice, once as an alert and once in a message box. IsBusy is cleared for
+        /// every HTTP status, and a non-OK status shows an error message.
         /// </summary>
         private void UpdateAppSettings(object requestBody)
         {
@@ -1000,11 +1000,16 @@ namespace POSApp.ViewModels.Settings
                         }
                     }), new object[] { });
                 }
+                else
+                {
+                    IsBusy = false;
+                    HandleUnprocessableResponseErrorMessage(true);
+                }
             }));
         }
 
         /// <summary>
-        /// Only these three values are copied into the shared settings; every other setting keeps
+        /// Only these four values are copied into the shared settings; every other setting keeps
         /// its local value.
         /// </summary>
         private void SaveUpdatedSettings(RegisterSettingsResponse response)
@@ -1012,6 +1017,7 @@ namespace POSApp.ViewModels.Settings
                 ApplicationData.Instance.Settings.OnDemandOrdering = response.OnDemandOrdering;
                 ApplicationData.Instance.Settings.PickUpOnDemandOrdering = response.PickUpOnDemandOrdering;
                 ApplicationData.Instance.Settings.EnableOnDemandSound = response.EnableOnDemandSound;
+                ApplicationData.Instance.Settings.EnableOnDemand = response.EnableOnDemand;
         }
 
         /// <summary>
