@@ -324,16 +324,12 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
             // A date window is rejected only when its dates touch an existing date window and its
-            // times overlap too. Both tests use strict comparisons, so two windows that only meet
-            // at an edge pass: 06:00–12:00 next to 12:00–19:00 on the same dates is accepted. By
-            // operator precedence, the ID exclusion binds only to the end-date test, so an edited
-            // row still matches itself through its start date.
-            if (OnlineOrderingScheduleForDate.Any(p => p.StartDate <= item.StartDate && p.EndDate >= item.StartDate ||
-                p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID
-                ) && OnlineOrderingScheduleForDate.Where(p => (p.StartDate <= item.StartDate && p.EndDate >= item.StartDate) ||
-                (p.StartDate <= item.EndDate && p.EndDate >= item.EndDate && p.ID != item.ID)).Any(p =>
-                p.StartTime < item.StartTime && p.EndTime > item.StartTime ||
-                p.StartTime < item.EndTime && p.EndTime > item.EndTime))
+            // times overlap too. The time test uses strict comparisons, so two windows that only meet
+            // at an edge pass: 06:00–12:00 next to 12:00–19:00 on the same dates is accepted. The
+            // ID exclusion applies to the whole test, so an edited row does not match itself.
+            if (OnlineOrderingScheduleForDate.Any(p => p.ID != item.ID &&
+                p.StartDate <= item.EndDate && p.EndDate >= item.StartDate &&
+                p.StartTime < item.EndTime && p.EndTime > item.StartTime))
             {
                 MessageBox.Show("The selected Date and Time range already exists"); return;
             }
@@ -413,10 +409,8 @@ namespace POSApp.ViewModels.Settings
                 MessageBox.Show("End Time should be greater than Start Time");
                 return;
             }
-            else if (OnlineOrderingScheduleForDay.Any(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID)
-                 && OnlineOrderingScheduleForDay.Where(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID).Any(p =>
-                p.StartTime < item.StartTime && p.EndTime > item.StartTime ||
-                p.StartTime < item.EndTime && p.EndTime > item.EndTime))
+            else if (OnlineOrderingScheduleForDay.Any(p => p.DayOfWeek == item.DayOfWeek && p.ID != item.ID &&
+                p.StartTime < item.EndTime && p.EndTime > item.StartTime))
             {
                 MessageBox.Show("The selected Time range already exists"); return;
             }
@@ -504,8 +498,8 @@ namespace POSApp.ViewModels.Settings
                 if (xx.StatusCode == HttpStatusCode.OK)
                 {
 
-                    // The response is handled on the UI thread. The busy flag stays set if the
-                    // HTTP status is anything other than OK.
+                    // The response is handled on the UI thread. If the HTTP status is anything
+                    // other than OK, the busy flag is also cleared and an error is shown.
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsBusy = false;
@@ -528,6 +522,11 @@ namespace POSApp.ViewModels.Settings
                             }
                         }
                     }));
+                }
+                else
+                {
+                    IsBusy = false;
+                    HandleUnprocessableResponseErrorMessage(true);
                 }
             });
         }
