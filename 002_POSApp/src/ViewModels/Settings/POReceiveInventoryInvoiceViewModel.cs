@@ -396,6 +396,8 @@ namespace POSApp.ViewModels.Settings
 
         public int uncheck;
 
+        private bool poLinesRequested;
+
         private POReceiveInventoryInvoice poreceiveInventoryInvoice;
         private ReceiveItemPrintLablePopup ReceiveInventoryInvoicePrintPopup;
         public AddInventoryItemPopup objAddInventoryItemPopup;
@@ -1272,7 +1274,12 @@ namespace POSApp.ViewModels.Settings
                         }));
                         // The purchase-order lines are requested only after the item list's
                         // dispatcher work is queued, because matching them needs Items.
-                        LoadPOReceivedInventoryDetails();
+                        // They are requested once, so a later item reload does not add them again.
+                        if (!poLinesRequested)
+                        {
+                            poLinesRequested = true;
+                            LoadPOReceivedInventoryDetails();
+                        }
                     }
                     else
                     {
@@ -1721,12 +1728,14 @@ namespace POSApp.ViewModels.Settings
                         }));
                     }
 
-                    // These lines run on the callback thread as soon as the response arrives, for
-                    // every status except Unauthorized. On OK they run before the dispatcher block
-                    // above, which then repeats them.
-                    IsBusy = false;
-                    IsSaveEnabled = true;
-                    Reset();
+                    else
+                    {
+                        // Other statuses show an error and keep the entered invoice fields so the
+                        // save can be retried.
+                        HandleUnprocessableResponseErrorMessage(true);
+                        IsBusy = false;
+                        IsSaveEnabled = true;
+                    }
                 });
             }
             catch (System.Exception e)
