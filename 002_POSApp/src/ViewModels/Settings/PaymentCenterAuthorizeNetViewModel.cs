@@ -154,9 +154,8 @@ namespace POSApp.ViewModels.Settings
             if (this.clubId != updatedClubId)
             {
                 this.clubId = updatedClubId;
-                // LoadInfo only writes a type's fields when an account of that type exists. After
-                // a switch to a club that lacks one, the previous club's values for that type stay
-                // in the fields.
+                // LoadInfo clears a type's fields when no account of that type exists, so the
+                // previous club's values for that type do not stay in the fields.
                 LoadInfo();
 
             }
@@ -175,6 +174,13 @@ namespace POSApp.ViewModels.Settings
                 this.APITransactionKey = cpInfo.APITransactionKey;
                 this.IsProduction = cpInfo.IsProduction ?? false;
             }
+            else
+            {
+                this.cpAccountId = null;
+                this.APILoginID = null;
+                this.APITransactionKey = null;
+                this.IsProduction = false;
+            }
 
             var cpnInfo = ApplicationData.Instance.SelectedCourse.AuthorizeNetAccounts.FirstOrDefault(a => a.AccountType == "CNP");
             if (cpnInfo != null)
@@ -183,6 +189,13 @@ namespace POSApp.ViewModels.Settings
                 this.APICnpLoginID = cpnInfo.APILoginID;
                 this.APICnpTransactionKey = cpnInfo.APITransactionKey;
                 this.IsCnpProduction = cpnInfo.IsProduction ?? false;
+            }
+            else
+            {
+                this.cnpAccountId = null;
+                this.APICnpLoginID = null;
+                this.APICnpTransactionKey = null;
+                this.IsCnpProduction = false;
             }
 
 
