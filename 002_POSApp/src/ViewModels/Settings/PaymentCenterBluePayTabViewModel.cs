@@ -138,8 +138,7 @@ namespace POSApp.ViewModels.Settings
         }
         private void LoadInfo()
         {
-            // With no stored account the fields keep their previous values rather than being
-            // cleared.
+            // With no stored account the fields are cleared.
             BluePayAccount bluePay = ApplicationData.Instance.SelectedCourse.BluePayAccount;
             if (bluePay != null)
             {
@@ -147,6 +146,12 @@ namespace POSApp.ViewModels.Settings
                 this.SecreteKey = bluePay.SecreteKey;
                 // A null TestMode is shown as false.
                 this.TestMode = bluePay.TestMode.GetValueOrDefault();
+            }
+            else
+            {
+                this.AccountId = null;
+                this.SecreteKey = null;
+                this.TestMode = false;
             }
         }
 
