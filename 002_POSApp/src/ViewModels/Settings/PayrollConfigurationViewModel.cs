@@ -737,12 +737,12 @@ namespace POSApp.ViewModels.Settings
             if (SelectedPayrollPeriod == "Semi-Monthly (twice a month)")
             {
                 SelectedDate = null;
-                // Convert.ToInt32 on a null selection gives 0 rather than throwing. A non-numeric
+                // A null or empty selection gives 0 rather than throwing. A non-numeric
                 // string throws a FormatException before the request is made.
-                FristPayPeriod = Convert.ToInt32(SelectedFristPayPeriod);
+                FristPayPeriod = Convert.ToInt32(string.IsNullOrEmpty(SelectedFristPayPeriod) ? null : SelectedFristPayPeriod);
                 if (SelectedSecondPayPeriod != "Last day of month")
                 {
-                    SecondPayPeriod = Convert.ToInt32(SelectedSecondPayPeriod);
+                    SecondPayPeriod = Convert.ToInt32(string.IsNullOrEmpty(SelectedSecondPayPeriod) ? null : SelectedSecondPayPeriod);
                 }
                 else
                 {
