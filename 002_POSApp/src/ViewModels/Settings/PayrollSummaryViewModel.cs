@@ -627,11 +627,9 @@ namespace POSApp.ViewModels.Settings
                                     
                                     if (currAdminUserId != prevAdminUserId)
                                     {
-                                        // This row is added once per employee. Cash and order tips
-                                        // count as 0 when null, but a null TipShared makes the
-                                        // whole CreditCashTotal null, because nullable arithmetic
-                                        // yields null.
-                                        DataToDisplayList.Add(new DataToDisplayList { ExternalPayrollEmployeeId = item.ExternalPayrollEmployeeId, FirstName = item.FirstName, LastName = item.LastName, CashTip = item.CashTip, OrderTips = item.OrderTips, TipShared = item.TipShared, CreditCashTotal = (item.CashTip ?? 0) + (item.OrderTips ?? 0) + (item.TipShared ?? null),TipsPerHour = item.TipsPerHour, Rowtype = "Summary" });
+                                        // This row is added once per employee. Cash, order and
+                                        // shared tips each count as 0 when null.
+                                        DataToDisplayList.Add(new DataToDisplayList { ExternalPayrollEmployeeId = item.ExternalPayrollEmployeeId, FirstName = item.FirstName, LastName = item.LastName, CashTip = item.CashTip, OrderTips = item.OrderTips, TipShared = item.TipShared, CreditCashTotal = (item.CashTip ?? 0) + (item.OrderTips ?? 0) + (item.TipShared ?? 0),TipsPerHour = item.TipsPerHour, Rowtype = "Summary" });
                                         prevAdminUserId = currAdminUserId;
                                         // Resetting the role id makes the first role of a new
                                         // employee start fresh, even if it matches the previous
@@ -653,7 +651,7 @@ namespace POSApp.ViewModels.Settings
                                         // role has entries. Its text goes into the ApproveCount
                                         // and Pendingcount columns, which the entry rows reuse for
                                         // clock in and out.
-                                        if ((item.TimeLogEntries).Count() > 0)
+                                        if (item.TimeLogEntries != null && (item.TimeLogEntries).Count() > 0)
                                         {
                                             DataToDisplayList.Add(new DataToDisplayList { Rowtype = "TimeHeaders", ApproveCount = "Start Time", Pendingcount = "End Time ", TipShared = null });
                                         }
@@ -738,7 +736,7 @@ namespace POSApp.ViewModels.Settings
             };
             // Emptying the entry list first keeps entries from the previous search from being
             // matched against the new results.
-            if (PendingUserList.Count != 0)
+            if (PendingUserList != null && PendingUserList.Count != 0)
                 pendinguserList.Clear();
             ShouldScrollTop = true;
             PopulateRecords(requestBody);
@@ -746,7 +744,7 @@ namespace POSApp.ViewModels.Settings
             // This reads DataSource as it stands when the line runs. The PopulateRecords call
             // above only fills it later on the dispatcher, so the rows exported are the ones
             // already on screen.
-            var excel = DataSource.Select((dynamic x) => new
+            var excel = (DataSource ?? new ObservableCollection<dynamic>()).Select((dynamic x) => new
             {
                 ExternalPayrollEmployeeId = x.ExternalPayrollEmployeeId,
                 FullName = x.FullName,
