@@ -169,10 +169,11 @@ namespace POSApp.ViewModels.Settings
                 {
                     PrintTabResponse responseResult = JsonConvert.DeserializeObject<PrintTabResponse>(xx.Content);
 
-                    // A status of 0 means the backend refused the request. The method returns
-                    // here, so IsBusy stays true.
+                    // A status of 0 means the backend refused the request. IsBusy is cleared and
+                    // the method returns here.
                     if (responseResult.Status == 0)
                     {
+                        IsBusy = false;
                         AlertManager.ShowAlert(responseResult.Message, null, 2000);
                         return;
                     }
@@ -198,7 +199,8 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
-                    // Non-OK responses do not clear IsBusy.
+                    // Non-OK responses also clear IsBusy.
+                    IsBusy = false;
                     this.HandleUnprocessableResponseErrorMessage(true, null);
                 }
             }); 
