@@ -239,7 +239,15 @@ namespace POSApp.ViewModels.Settings
                                 //Build ObservableCollection ends
 
                                 // Refresh the club punch card types
-                                ApplicationData.Instance.ClubPunchCardTypes = new ObservableCollection<PunchCardType>(punchCardTypes.Record.ToList());
+                                if (string.IsNullOrEmpty(this.SearchText))
+                                {
+                                    if (DataSource.Count == temp.Count)
+                                        ApplicationData.Instance.ClubPunchCardTypes = new ObservableCollection<PunchCardType>(punchCardTypes.Record.ToList());
+                                    else if (ApplicationData.Instance.ClubPunchCardTypes != null)
+                                        foreach (var cardType in punchCardTypes.Record)
+                                            if (!ApplicationData.Instance.ClubPunchCardTypes.Any(t => t.Id == cardType.Id))
+                                                ApplicationData.Instance.ClubPunchCardTypes.Add(cardType);
+                                }
 
                                 EventAggregator.GetEvent<EventClubPunchCardTypesRefresh>().Publish(true);
                             }
