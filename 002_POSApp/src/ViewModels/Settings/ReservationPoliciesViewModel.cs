@@ -207,8 +207,12 @@ namespace POSApp.ViewModels.Settings
                     }
                     else
                     {
-                        // On failure IsBusy is not cleared, because it was set to true before the
-                        // request.
+                        // On failure IsBusy is cleared as well, because it was set to true before
+                        // the request.
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            this.IsBusy = false;
+                        }));
                         HandleUnprocessableResponseErrorMessage(true, null);
                         return;
                     }
@@ -225,7 +229,7 @@ namespace POSApp.ViewModels.Settings
         }
 
         /// <summary>
-        /// IsBusy is cleared only on a 200 response.
+        /// IsBusy is cleared once a response arrives.
         /// </summary>
         private void PopulateRecords()
         {
@@ -234,6 +238,10 @@ namespace POSApp.ViewModels.Settings
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.IsBusy = false;
+                    }));
                     LogoutonUnAuthorizedAccess();
                     return;
                 }
@@ -251,6 +259,10 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.IsBusy = false;
+                    }));
                     HandleUnprocessableResponseErrorMessage(true, null);
                     return;
                 }
