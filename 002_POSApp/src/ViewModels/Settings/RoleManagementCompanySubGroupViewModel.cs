@@ -220,7 +220,7 @@ namespace POSApp.ViewModels.Settings
             RoleManagementCompanySubGroups aa = new RoleManagementCompanySubGroups()
             {
                 Id = 0,
-                SelectedManagementCompanySubGroup = ManagementCompanySubGroupList.FirstOrDefault(),
+                SelectedManagementCompanySubGroup = ManagementCompanySubGroupList == null ? null : ManagementCompanySubGroupList.FirstOrDefault(),
                 CreatedAt = DateTime.Now.ToUniversalTime(),
                 IsReadOnlyModeRow = false,
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
@@ -300,6 +300,11 @@ namespace POSApp.ViewModels.Settings
         {
             // The keys sent are always taken from the current role, club and management company,
             // overwriting whatever the row held.
+            if (requestBody.SelectedManagementCompanySubGroup == null)
+            {
+                AlertManager.ShowAlert("Please select a management company sub group.");
+                return;
+            }
             requestBody.RoleId = RoleId;
             requestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             requestBody.ManagementCompanySubGroupId = requestBody.SelectedManagementCompanySubGroup.Id;
