@@ -112,12 +112,12 @@ namespace POSApp.ViewModels.Settings
         {
             // A new row starts with Id 0, which is how Cancel tells an unsaved row from a stored
             // one. If the terminal locations have not arrived yet, TerminalLocationNodeList is
-            // null and FirstOrDefault throws here.
+            // null and the row starts with no selected terminal location.
             RoleTerminalLocations newRoleTerminalLocation = new RoleTerminalLocations
             {
                 Id = 0,
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SelectedTerminalLocation = TerminalLocationNodeList.FirstOrDefault(),
+                SelectedTerminalLocation = TerminalLocationNodeList != null ? TerminalLocationNodeList.FirstOrDefault() : null,
                 CreatedAt = DateTime.UtcNow,                
                 IsReadOnlyModeRow = false
             };
