@@ -104,7 +104,7 @@ namespace POSApp.ViewModels.Settings
                 Role = role
             }, (xx) =>
             {
-                // Cleared for every status code, so a failed save ends the busy state without any
+                // Cleared for every status code; a failed save is reported to the user with a
                 // message.
                 IsBusy = false;
                 if (xx.StatusCode == HttpStatusCode.OK)
@@ -121,11 +121,18 @@ namespace POSApp.ViewModels.Settings
                         }
                     }));
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        Common.AlertManager.ShowAlert("Settings could not be saved.", "Fairway Register", 2000);
+                    }));
+                }
             });
         }
 
         /// <summary>
-        /// Fills the fields only when Status is 1. On any non-200 reply IsBusy is never cleared.
+        /// Fills the fields only when Status is 1. On any non-200 reply IsBusy is cleared without filling them.
         /// </summary>
         void ViewLoaded()
         {
@@ -149,6 +156,10 @@ namespace POSApp.ViewModels.Settings
 
                             IsBusy = false;
                         }));
+                    }
+                    else
+                    {
+                        IsBusy = false;
                     }
                 });
         }
