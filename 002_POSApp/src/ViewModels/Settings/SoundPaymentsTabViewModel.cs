@@ -240,7 +240,7 @@ namespace POSApp.ViewModels.Settings
                             POSUsername = SoundPaymentsCredentialsResponce.Record.POSUsername;
                             POSPassword = SoundPaymentsCredentialsResponce.Record.POSPassword;
                             CCPOSTerminalId = SoundPaymentsCredentialsResponce.Record.CCPOSTerminalId;
-                            ClubId = SoundPaymentsCredentialsResponce.Record.ClubId;
+                            this.ClubId = SoundPaymentsCredentialsResponce.Record.ClubId;
                             IsCheckUseSwipe = SoundPaymentsCredentialsResponce.Record.UseSwipe;
                             CreatedAt = SoundPaymentsCredentialsResponce.Record.CreatedAt;
                             UpdatedAt = SoundPaymentsCredentialsResponce.Record.UpdatedAt;
