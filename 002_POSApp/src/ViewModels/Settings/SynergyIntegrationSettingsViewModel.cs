@@ -388,7 +388,7 @@ namespace POSApp.ViewModels.Settings
                 {
                     // Deserialize the json string into the response object.
                     var responseBody = JsonConvert.DeserializeObject<SynergyCompanyListResponseBody>(response.Content);
-                    if (responseBody != null && responseBody.Record != null)
+                    if (responseBody != null && responseBody.Record != null && responseBody.Record.SynergyCompany != null)
                     {
                         // Add the companies to the list
                         SynergyCompanies = new ObservableCollection<SynergyCompany>(responseBody.Record.SynergyCompany);
@@ -454,6 +454,14 @@ namespace POSApp.ViewModels.Settings
                         }
                     }));
                 }
+                else
+                {
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        HandleUnprocessableResponseErrorMessage(true, null);
+                        IsBusy = false;
+                    }));
+                }
             });
             // This runs right after the request is sent, before any response. Turning sync off
             // clears the company selection even if the save later fails.
@@ -500,6 +508,14 @@ namespace POSApp.ViewModels.Settings
                         }
                     }));
                 }
+                else
+                {
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        HandleUnprocessableResponseErrorMessage(true, null);
+                        IsBusy = false;
+                    }));
+                }
             });
         }
 
@@ -537,6 +553,14 @@ namespace POSApp.ViewModels.Settings
                         {
                             ApplicationData.Instance.Settings.EnableCOGSJournalEntry = results.Record.EnableCOGSJournalEntry;
                         }
+                    }));
+                }
+                else
+                {
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        HandleUnprocessableResponseErrorMessage(true, null);
+                        IsBusy = false;
                     }));
                 }
             });
@@ -582,6 +606,14 @@ namespace POSApp.ViewModels.Settings
                                 ApplicationData.Instance.Settings.SynergyCompanyName = results.Record.SynergyCompanyName;
                                 ApplicationData.Instance.Settings.SynergyCompanyCode = results.Record.SynergyCompanyCode;
                             }
+                        }));
+                    }
+                    else
+                    {
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            HandleUnprocessableResponseErrorMessage(true, null);
+                            IsBusy = false;
                         }));
                     }
                 });
@@ -637,6 +669,14 @@ namespace POSApp.ViewModels.Settings
                             {
                                 ApplicationData.Instance.Settings.SynergySubledgerCode = results.Record.SynergySubledgerCode;
                             }
+                        }));
+                    }
+                    else
+                    {
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            HandleUnprocessableResponseErrorMessage(true, null);
+                            IsBusy = false;
                         }));
                     }
                 });
