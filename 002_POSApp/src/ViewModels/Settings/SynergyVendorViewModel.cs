@@ -180,9 +180,9 @@ namespace POSApp.ViewModels.Settings
                         }
                         retryAttempts++;
                         // The delay grows with each attempt, 500 ms, 1000 ms and so on up to 3000
-                        // ms, about 10.5 s in total, and Thread.Sleep blocks the calling thread
-                        // for that time.
-                        Thread.Sleep(TimeSpan.FromMilliseconds(retryAttempts * 500));
+                        // ms, about 10.5 s in total, and Task.Delay waits without blocking the
+                        // calling thread.
+                        await Task.Delay(TimeSpan.FromMilliseconds(retryAttempts * 500));
                     }
                     // The counter only passes 5 when every poll failed, so the message shows only
                     // after all six attempts.
