@@ -255,7 +255,7 @@ namespace POSApp.ViewModels.Settings
                  if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                  {
                      // On 401 the session is ended and nothing else runs; responses other than 401
-                     // and 200 get no feedback and leave IsBusy true.
+                     // and 200 get no feedback.
                      LogoutonUnAuthorizedAccess();
                      IsBusy = false;
                      return;
@@ -275,6 +275,7 @@ namespace POSApp.ViewModels.Settings
                          }
                      }));
                  }
+                 IsBusy = false;
              }));
         }
 
@@ -313,9 +314,9 @@ namespace POSApp.ViewModels.Settings
               {
                   TeeTimeSettingsResponse response = null;
 
-                  // A 404 is treated the same as an unreadable body: both lead to the generic
-                  // alert below.
-                  if (x.StatusCode == HttpStatusCode.NotFound)
+                  // Any status other than OK, such as a 404 or a server error whose body is not
+                  // JSON, is not parsed and leads to the generic alert below.
+                  if (x.StatusCode != HttpStatusCode.OK)
                   {
                       response = null;
                   }
