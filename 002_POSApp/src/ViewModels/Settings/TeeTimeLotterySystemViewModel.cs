@@ -31,7 +31,6 @@ namespace POSApp.ViewModels.Settings
         public IServiceLocator ServiceLocator { get; set; }
         [Import]
         public IEventAggregator EventAggregator { get; set; }
-        [Import]
         private bool isBusy;
 
         private bool lotterySettingEnabled;
@@ -242,7 +241,7 @@ namespace POSApp.ViewModels.Settings
             (xx) =>
              {
                  // On 401 the user is logged out and the busy flag is cleared. Any status other
-                 // than 401 or OK leaves IsBusy set to true.
+                 // than 401 or OK shows the generic error and clears the busy flag.
                  if (xx.StatusCode == HttpStatusCode.Unauthorized)
                  {
                      this.LogoutonUnAuthorizedAccess();
@@ -266,6 +265,11 @@ namespace POSApp.ViewModels.Settings
                          }
                      }));
                  }
+                 else
+                 {
+                     HandleUnprocessableResponseErrorMessage(true);
+                     this.IsBusy = false;
+                 }
              });
         }
 
@@ -277,11 +281,14 @@ namespace POSApp.ViewModels.Settings
                 if (xx.StatusCode == HttpStatusCode.OK)
                 {
                     // This assignment runs on the callback thread before Status is checked. A
-                    // non-1 status therefore leaves an empty list and keeps IsBusy set to true.
+                    // non-1 status therefore leaves an empty list and clears IsBusy.
                     Lottery = new ObservableCollection<LotterySystemInfo>();
                     var response = Newtonsoft.Json.JsonConvert.DeserializeObject<GetLotterySystemModel>(xx.Content);
                     if (response.Status != 1)
+                    {
+                        this.IsBusy = false;
                         return;
+                    }
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         var identifier = response.Record.Lotterysetting.AsEnumerable();
