@@ -218,9 +218,14 @@ namespace POSApp.ViewModels.Settings
 					TeePeriodInfo = new TeeTimeIntervalInfo(OnEditModeChange, Guid.NewGuid(), teePeriod.ID, startTime, endTime, OnDailyPeriodUpdated);
 
 					// Rebuilding allIntervals here drops the afternoon and evening editors, so
-					// after a period change OnEditModeChange only reaches MorningPeriodInfo.
+					// after a period change OnEditModeChange only reaches TeePeriodInfo and
+					// MorningPeriodInfo.
 					allIntervals = new List<TeeTimeIntervalInfo>();
-					allIntervals.Add(MorningPeriodInfo);
+					allIntervals.Add(TeePeriodInfo);
+					if (MorningPeriodInfo != null)
+					{
+						allIntervals.Add(MorningPeriodInfo);
+					}
 				}
 
 				LoadTeeTypeCollection(seasonInfo);
@@ -371,13 +376,13 @@ namespace POSApp.ViewModels.Settings
 					NewTeeTimeSetting = new TeeTimeSettingInfo();
 					return;
 				}
-				// Controls stay disabled until an OK reply arrives; on Unauthorized or an error
-				// reply they are not enabled again here.
+				// Controls stay disabled until a reply arrives.
 				IsControlsEnabled = false;
 				DataAccess.SaveTeeTimeSetting(request, true, async x =>
 				{
 					if (x.StatusCode == HttpStatusCode.Unauthorized)
 					{
+						IsControlsEnabled = true;
 						LogoutonUnAuthorizedAccess();
 						return;
 					}
@@ -442,6 +447,7 @@ namespace POSApp.ViewModels.Settings
 					}
 					else
 					{
+						IsControlsEnabled = true;
 						HandleUnprocessableResponseErrorMessage(true);
 					}
 				});
@@ -951,9 +957,10 @@ namespace POSApp.ViewModels.Settings
 				else
 				{
 					HandleUnprocessableResponseErrorMessage(true);
+					return;
 				}
-				// This block also runs after an error reply, so the shared season takes the
-				// entered values even when the server refused them.
+				// This block runs only after an OK reply, so the shared season takes the
+				// entered values once the server accepts them.
 				await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
 				{
 					ApplicationData.Instance.SelectedTeeTimeSeason.StartDate = this.StartDate;
@@ -1028,9 +1035,12 @@ namespace POSApp.ViewModels.Settings
 								.Where(x => x.ID == ApplicationData.Instance.SelectedTeeTimeSeason.ID)
 								.FirstOrDefault();
 
-							SetAllTeeTimeSettings(season);
+							Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+							{
+								SetAllTeeTimeSettings(season);
 
-							EventAggregator.GetEvent<TeeTypeSequenceChangeEvent>().Publish(result.Record.TeeSeasons);
+								EventAggregator.GetEvent<TeeTypeSequenceChangeEvent>().Publish(result.Record.TeeSeasons);
+							}));
 						}
 					}
 					else
@@ -1218,6 +1228,7 @@ namespace POSApp.ViewModels.Settings
 			{
 				if (xx.StatusCode == HttpStatusCode.Unauthorized)
 				{
+					this.IsBusy = false;
 					LogoutonUnAuthorizedAccess();
 					return;
 				}
@@ -1241,13 +1252,14 @@ namespace POSApp.ViewModels.Settings
 							this.SelectedTeePeriod = this.TeeDailyPeriods.FirstOrDefault();
 							this.TeePeriodChanged();
 						}
-						// IsBusy is only cleared on an OK reply; on Unauthorized or error replies
-						// it stays set.
+						// IsBusy is cleared here for an OK reply; the other branches clear it
+						// themselves.
 						this.IsBusy = false;
 					}));
 				}
 				else
 				{
+					this.IsBusy = false;
 					HandleUnprocessableResponseErrorMessage(true);
 				}
 			});
