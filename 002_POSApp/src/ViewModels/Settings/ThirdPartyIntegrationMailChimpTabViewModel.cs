@@ -225,16 +225,19 @@ namespace POSApp.ViewModels.Settings
       });
     }
     /// <summary>
-    /// Sends all five account fields in one anonymous object; unlike the loaders it reads the
-    /// selected course without a null check.
+    /// Sends all five account fields in one anonymous object; with no selected course nothing is
+    /// sent.
     /// </summary>
     private void SaveAPIKey()
     {
+      var club = ApplicationData.Instance.SelectedCourse;
+      if (club == null)
+        return;
       IsSaveEnable = false;
       IsBusy = true;
       POSDataAccess.SaveMailChimpAccount(new
       {
-        ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
+        ClubId = club.Club.ClubId,
         APIKey = APIKey,
         DefaultSenderName = DefaultSenderName,
         DefaultSenderEmail = DefaultSenderEmail,
@@ -332,7 +335,10 @@ namespace POSApp.ViewModels.Settings
       if(APIKey != null)
       {
         var data = new MailChimpModel();
-        data.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+        var club = ApplicationData.Instance.SelectedCourse;
+        if (club == null)
+          return;
+        data.ClubId = club.Club.ClubId;
         data.APIKey = APIKey;
         data.DefaultSenderEmail = DefaultSenderEmail;
 
@@ -360,7 +366,10 @@ namespace POSApp.ViewModels.Settings
       if (DefaultMailChimpListId != null)
       {
         var data = new MailChimpModel();
-        data.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
+        var club = ApplicationData.Instance.SelectedCourse;
+        if (club == null)
+          return;
+        data.ClubId = club.Club.ClubId;
         data.APIKey = APIKey;
         data.DefaultSenderEmail = DefaultSenderEmail;
         data.ListId = DefaultMailChimpListId;
