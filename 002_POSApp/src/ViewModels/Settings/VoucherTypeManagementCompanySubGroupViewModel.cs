@@ -194,7 +194,7 @@ namespace POSApp.ViewModels.Settings
             var newVoucherTypeManagementCompanySubGroup = new VoucherTypeManagementCompanySubGroups()
             {
                 Id = 0,
-                SelectedManagementCompanySubGroup = ManagementCompanySubGroupList.FirstOrDefault(),
+                SelectedManagementCompanySubGroup = ManagementCompanySubGroupList == null ? null : ManagementCompanySubGroupList.FirstOrDefault(),
                 CreatedAt = DateTime.UtcNow,
                 IsReadOnlyModeRow = false,
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
@@ -267,7 +267,12 @@ namespace POSApp.ViewModels.Settings
         private void SaveVoucherTypeManagementCompanySubGroup(VoucherTypeManagementCompanySubGroups requestBody)
         {
             // The request is filled from the current voucher type, club and management company,
-            // overriding whatever the row held; a null selected subgroup throws here.
+            // overriding whatever the row held; a row with no selected subgroup is not sent.
+            if (requestBody.SelectedManagementCompanySubGroup == null)
+            {
+                AlertManager.ShowAlert("Please select a management company subgroup.");
+                return;
+            }
             requestBody.ClubVoucherTypeId = this.VoucherTypeId;
             requestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             requestBody.ManagementCompanySubGroupId = requestBody.SelectedManagementCompanySubGroup.Id;
