@@ -132,9 +132,11 @@ namespace POSApp.ViewModels.Settings
                 // Reads the source's own field directly, not its Storage-backed property.
                 this.IsInLotteryWaitList = s.isInLotteryWaitList;
                 // Writes this instance's own field, bypassing the setter, so no change
-                // notification fires; LotteryTimes, RequestedStartTime and LotteryStatus are not
-                // copied here.
+                // notification fires.
                 this.lotteryRequest = s.LotteryRequest;
+                this.LotteryTimes = s.LotteryTimes;
+                this.RequestedStartTime = s.RequestedStartTime;
+                this.LotteryStatus = s.LotteryStatus;
             }
             base.CopyFrom(other);
         }
