@@ -946,8 +946,7 @@ namespace POSApp.ViewModels
         {
             try
             {
-                // IsBusy is cleared only in the add branch and in the catch; in the edit branch it
-                // stays true after populating.
+                // IsBusy is cleared in both branches of the callback and in the catch.
                 IsBusy = true;
                 var objTaxGroupJournalEntry = JournalEntry.TaxSpecificJournalEntry(ApplicationData.Instance.SelectedCourse.Club.ClubId, Id,entity, (x) =>
                 {                   
@@ -964,6 +963,7 @@ namespace POSApp.ViewModels
                             // Fills whatever lookup lists have already arrived; the rest are
                             // filled as their loads finish.
                             PopulateEditJournalEntries();
+                            IsBusy = false;
                         }
                         else
                         {
