@@ -480,7 +480,7 @@ namespace POSApp.ViewModels.SplitPayment
         /// <summary>
         /// Reads the token JSON that the hosted frame page writes into the value of the element
         /// with id "mytokens". It throws if the document is not loaded or the element is missing.
-        /// An empty value leaves the previous token in place, so a stale token can pass validation.
+        /// An empty value clears the previous token, so validation fails until a new card is entered.
         /// </summary>
         public void GetTockenData()
         {
@@ -492,6 +492,10 @@ namespace POSApp.ViewModels.SplitPayment
             if (m != "")
             {
                 lCCAuthToken = Newtonsoft.Json.JsonConvert.DeserializeObject<CCAuthToken>(m);
+            }
+            else
+            {
+                lCCAuthToken = null;
             }
 
         }
@@ -579,20 +583,18 @@ namespace POSApp.ViewModels.SplitPayment
 
         /// <summary>
         /// Terminal path after the pre-record step: sends the amount including the fee to the
-        /// terminal. A null reply leaves the payment busy, because EndPayment is not called on that
-        /// branch.
+        /// terminal. A failed reply or one without a record ends the payment without charging.
         /// </summary>
         private void StartCardConnectPaymentEventRaisedIPP350(Data.DataModels.OrderPaymentResponseBody paymentResponse)
         {
-            if (paymentResponse != null)
+            if (paymentResponse != null && paymentResponse.Status == 1 && paymentResponse.Record != null)
             {
                 if (BeforeAdd != null)
                 {
                     BeforeAdd(TotalAmount, null);
                 }
                 UpdatePaymentDetailsOnPOS(paymentResponse);
-                // Record is dereferenced without a null check here, unlike the other flows, which
-                // also require Status == 1.
+                // Record and Status are checked above, as in the other flows.
                 CreditCardChargeWithoutConvenience = paymentResponse.Record.Amount;
                 CreditCardChargeWithConvenience = CreditCardChargeWithoutConvenience + paymentResponse.Record.CreditCardConvenienceFee;
                 AuthRequest lAuthRequest = new AuthRequest
@@ -603,6 +605,11 @@ namespace POSApp.ViewModels.SplitPayment
                 };
                 CardConnectDataAccess lCardConnectDataAccess = new CardConnectDataAccess();
                 lCardConnectDataAccess.AuthBolt(lAuthRequest, CardConnectSwipePaymentCompleteEvent, CardConnectSwipePaymentErrorEvent);
+            }
+            else
+            {
+                MessageFromCardConnectEventRaised(paymentResponse?.Message, null);
+                EndPayment();
             }
 
         }
@@ -1196,6 +1203,12 @@ namespace POSApp.ViewModels.SplitPayment
                         // misread swipe and is cleared.
                         if (txtTrackData.Text != "" && txtTrackData.Text?.Length > 50)
                         {
+                            if (Amount > TotalPendingAmount)
+                            {
+                                HandleResponseMessage("Amount cannot be greater than pending amount.", null);
+                                txtTrackData.Text = "";
+                                return;
+                            }
                             strTrackData = txtTrackData.Text;
                             BeginPayment();
                             POSOrder = ApplicationData.Instance.GetPosOrderFromIndex();
