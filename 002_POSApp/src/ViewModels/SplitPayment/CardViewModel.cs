@@ -250,20 +250,20 @@ namespace POSApp.ViewModels.SplitPayment
             if (all1.Count() < 2)
                 return;
 
-            // The '/' becomes a space, and the first two tokens are taken in order as first and
-            // last name. For example, "A^SMITH/ANN^1" gives first "SMITH" and last "ANN". Any
+            // The '/' becomes a space, and the first two tokens are taken in order as last and
+            // first name. For example, "A^SMITH/ANN^1" gives last "SMITH" and first "ANN". Any
             // further tokens are ignored.
             var names = all1[1].Replace('/', ' ').Trim().Split(' ');
             if (names.Count() < 1) return;
 
-            var firstName = names[0];
-            firstName = firstName.Trim();
+            var lastName = names[0];
+            lastName = lastName.Trim();
 
-            var lastName = "";
+            var firstName = "";
             if (names.Count() >= 2)
             {
-                lastName = names[1];
-                lastName = lastName.Trim();
+                firstName = names[1];
+                firstName = firstName.Trim();
             }
 
             // A token made only of digits means the field is not a name, so neither part is
@@ -296,7 +296,7 @@ namespace POSApp.ViewModels.SplitPayment
 
         bool IsDigitsOnly(string str)
         {
-            // Empty or blank input returns false, so a missing last name does not stop the first
+            // Empty or blank input returns false, so a missing first name does not stop the last
             // name from being stored.
             if (string.IsNullOrWhiteSpace(str))
                 return false;
