@@ -260,7 +260,7 @@ namespace POSApp.ViewModels.SplitPayment
                             {
                                 CancelAddCC(null, null);
                             }
-                            MessageFromCloverConnectEventRaised(paymentResponse?.Message, null);
+                            MessageFromCloverConnectEventRaised(paymentResponse?.Message ?? "Transaction failed", null);
                         }
                     }
 
