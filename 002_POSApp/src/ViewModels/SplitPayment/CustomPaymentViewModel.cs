@@ -117,7 +117,12 @@ namespace POSApp.ViewModels.SplitPayment
 						SplitPaymentByCustomPaymentMethod payments = new SplitPaymentByCustomPaymentMethod();
 						payments.PaymentIdentifier = paymentIdentifier;
 						// SelelctedCustomPaymentTypeId must be set before adding; a null selection
-						// throws here.
+						// shows a warning and keeps the inputs.
+						if (SelelctedCustomPaymentTypeId == null)
+						{
+							HandleResponseMessage("Please select a custom payment type.", null);
+							return;
+						}
 						payments.CustomPaymentTypeId = SelelctedCustomPaymentTypeId.Id;
 						payments.Amount = amount;
 						Amounts.Add(new SplitPaymentByCustomPaymentMethod { Amount = Amt, CustomPaymentTypeId = SelelctedCustomPaymentTypeId.Id, PaymentIdentifier = paymentIdentifier });
