@@ -28,6 +28,8 @@ namespace POSApp.ViewModels.SplitPayment
         private decimal? totalAmount;
         private decimal? amount;
         private string id;
+        private decimal? requestedAmount;
+        private string requestedMembershipId;
 
         public ICommand AddCashCommand { get; set; }
 
@@ -106,8 +108,9 @@ namespace POSApp.ViewModels.SplitPayment
             this.SearchCustomerCommand = new DelegateCommand(SearchCustomer);
 
             // Prefills the member id from the order's customer only when the order has a payment
-            // list with no successful "membership_id" entry. Customer is not null-checked here.
-            if (aPOSOrder.PaymentMethods2 != null && !aPOSOrder.PaymentMethods2.Any(x => x.Type == "membership_id" && x.Status == CommonConstants.PaymentMethodStatus.Success) && aPOSOrder.Customer.MembershipId != null)
+            // list with no successful "membership_id" entry. An order without a customer gets no
+            // prefill.
+            if (aPOSOrder.PaymentMethods2 != null && !aPOSOrder.PaymentMethods2.Any(x => x.Type == "membership_id" && x.Status == CommonConstants.PaymentMethodStatus.Success) && aPOSOrder.Customer?.MembershipId != null)
                 id = aPOSOrder.Customer.MembershipId;
         }
 
@@ -206,8 +209,10 @@ namespace POSApp.ViewModels.SplitPayment
                     parameters.Add("clubId", (object)selectedCourse.Club.ClubId);
                     parameters.Add("membershipid", (object)this.Id);
                     parameters.Add("amount", (object)this.Amt);
-                    // The result arrives in AvailabilityEventRaised1; Amt and Id are read again
-                    // there, so edits made while waiting change what gets added.
+                    // The result arrives in AvailabilityEventRaised1; the values sent here are kept
+                    // so the row added matches what was checked.
+                    this.requestedAmount = this.Amt;
+                    this.requestedMembershipId = this.Id;
                     orderDataAccess.CheckPaymentAvalibilty(RestConfig.MembershipAbilityToChargeToMemberAccount, parameters, new Action<CreditVoucherAvailabilityResponse>(this.AvailabilityEventRaised1));
                 }
                 else
@@ -332,14 +337,16 @@ namespace POSApp.ViewModels.SplitPayment
                 {
                     if (membershipAvailabilityResponse.Status == 1 && membershipAvailabilityResponse.Record.Availabilty)
                     {
-                        // Runs on the UI thread because the list is bound to the view. Amt and Id
-                        // are read when the delegate runs.
+                        // Runs on the UI thread because the list is bound to the view. The amount
+                        // and id sent with the check are used.
+                        decimal? approvedAmount = this.requestedAmount;
+                        string approvedMembershipId = this.requestedMembershipId;
                         Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                         {
                             Amounts.Add(new SplitPaymentByMembershipId()
                             {
-                                Amount = Amt,
-                                MembershipId = Id,
+                                Amount = approvedAmount,
+                                MembershipId = approvedMembershipId,
                                 PaymentId = 0L
                             });
                             TotalAmount = Amounts.Sum<SplitPaymentByMembershipId>((Func<SplitPaymentByMembershipId, decimal?>)(a => a.Amount));
