@@ -368,7 +368,7 @@ namespace POSApp.ViewModels.SplitPayment
         private void StartSoundPaymentsPaymentEventRaised(OrderPaymentResponseBody paymentResponse)
         {
 
-            if (paymentResponse != null)
+            if (paymentResponse != null && paymentResponse.Status == 1 && paymentResponse.Record != null)
             {
                 if (BeforeAdd != null)
                     BeforeAdd(TotalAmount, null);
@@ -387,6 +387,14 @@ namespace POSApp.ViewModels.SplitPayment
 
                 SoundPaymentsHandler.instance.SoundPaymentsStartPayment(CreditCardChargeWithConvenience, paymentResponse.Record.OrderId, POSApp.Common.CommonConstants.SPTransType.SALE);
 
+            }
+            else
+            {
+                if (CancelAdd != null)
+                {
+                    CancelAdd(null, null);
+                }
+                EndPayment();
             }
 
         }
@@ -970,7 +978,7 @@ namespace POSApp.ViewModels.SplitPayment
                 this.CreditCardChargeWithoutConvenience = paymentResponse.Record.Amount;
                 this.CreditCardChargeWithConvenience = paymentResponse.Record.Amount + paymentResponse.Record.CreditCardConvenienceFee;
                 // If no usable card data is present, fpPaymentExecuted stays false and the failure
-                // message below is shown. No CancelAdd or EndPayment is raised on that path.
+                // message below is shown, and CancelAdd and EndPayment are raised on that path.
                 if (CardData != null)
                 {
                     var cardData = CardData;
@@ -1062,6 +1070,11 @@ namespace POSApp.ViewModels.SplitPayment
                 {
                     message = paymentResponse.Message;
                 }
+                if (CancelAdd != null)
+                {
+                    CancelAdd(null, null);
+                }
+                EndPayment();
                 MessageFromSoundPaymentsEventRaised(message);
                 MessageBox.Show(message, "Transaction Processing");
             }
