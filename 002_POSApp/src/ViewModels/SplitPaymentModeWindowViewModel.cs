@@ -662,7 +662,7 @@ namespace POSApp.ViewModels
             this.CloverConnectViewModel.CancelAddCC += PaymentTransaction_CancelAdd;
             this.CloverConnectViewModel.BeforeAdd += PaymentTransaction_BeforeAdd;
             // Clover Connect's plain AfterAdd shares the CardConnect handler; both only set
-            // TotalCardPaid.
+            // TotalCardConnectPaid.
             this.CloverConnectViewModel.AfterAdd += this.CardConnectViewModel_AfterAdd;
             this.CloverConnectViewModel.CancelAdd += PaymentTransaction_CancelAdd;
             this.CloverConnectViewModel.AddTipandSignAfterPayment += AddTipAndSignature;
@@ -754,24 +754,24 @@ namespace POSApp.ViewModels
 
         #region Transaction Events
         /// <summary>
-        /// Several terminal handlers write to TotalCardPaid, so the latest event's amount replaces
-        /// the previous value rather than adding to it. The sender is cast to decimal and must be a
+        /// Each terminal handler writes to its own tender total, so the latest event's amount replaces
+        /// that total's previous value rather than adding to it. The sender is cast to decimal and must be a
         /// boxed decimal.
         /// </summary>
         private void SoundPaymentsViewModel_AfterAdd(object sender, EventArgs e)
         {
-            TotalCardPaid = (decimal)sender;
+            TotalSoundPaymentsPaid = (decimal)sender;
             this.CalculateTotal();
         }
 
         private void POSLinkPaymentsViewModel_AfterAdd(object sender, EventArgs e)
         {
-            TotalCardPaid = (decimal)sender;
+            TotalPaxPaymentsPaid = (decimal)sender;
             this.CalculateTotal();
         }
         private void FirstPayViewModel_AfterAdd(object sender, EventArgs e)
         {
-            TotalCardPaid = (decimal)sender;
+            TotalFirstPayPaid = (decimal)sender;
             this.CalculateTotal();
         }
 
@@ -782,13 +782,13 @@ namespace POSApp.ViewModels
         }
         private void CardConnectViewModel_AfterAdd(object sender, EventArgs e)
         {
-            TotalCardPaid = (decimal)sender;
+            TotalCardConnectPaid = (decimal)sender;
             this.CalculateTotal();
         }
 
         private void CloverConnectViewModel_AfterAdd(object sender, EventArgs e)
         {
-            TotalCardPaid = (decimal)sender;
+            TotalCloverConnectPaid = (decimal)sender;
             this.CalculateTotal();
         }
 
@@ -871,8 +871,8 @@ namespace POSApp.ViewModels
                 this.TotalEventChargePaid;
 
             // When the guard trips, PendingAmount and CanClose are left as they were and only a
-            // message is shown. This guard compares against this window's payments only.
-            if (this.PayableAmount - this.TotalPaidAmount < 0)
+            // message is shown. This guard counts this window's payments and those made before it opened.
+            if (this.PayableAmount - (this.TotalPaidAmount + this.TotalAlreadyPaidAmount) < 0)
             {
                 this.HandleResponseMessage("Pending amount can not be negative.");
                 return;
@@ -1103,6 +1103,10 @@ namespace POSApp.ViewModels
                                                 window.Close();
                                             });
                                             return;
+                                        }
+                                        else if (response.Status != 1)
+                                        {
+                                            this.HandleResponseMessage("Order cannot be voided !");
                                         }
                                     }
                                     else
