@@ -31,7 +31,8 @@ namespace POSApp.ViewModels
         #region HoleChecked and Reservation Type UI Binding 
         /// <summary>
         /// With a player, the prices are built on a new PlayerDetail that carries only the copied
-        /// GId, customer, search, member type and member number. Without a player, every row in
+        /// GId, customer, search, member type and member number, and the resulting plans and
+        /// selection are then given to that player. Without a player, every row in
         /// PlayerList is priced in place. When isEdit is true, only the price lookup runs and
         /// nothing is assigned.
         /// </summary>
@@ -106,6 +107,12 @@ namespace POSApp.ViewModels
                             }
                         }
 
+                    }
+
+                    if (player != null)
+                    {
+                        player.CustomerPricingPlans = playerModalValues[0].CustomerPricingPlans;
+                        player.SelectPricePlan = playerModalValues[0].SelectPricePlan;
                     }
 
                     // Validation and the total always run over PlayerList, even when only the
@@ -521,6 +528,7 @@ namespace POSApp.ViewModels
             {
                 this.SelectedPlayer.Search = null;
             }
+            if (this.SelectedPlayer == null) return;
             this.SelectedPlayer.SelectedCustomer = selectedCustomer;
 
             // Pricing runs on a pool thread here, not on the dispatcher as in OnSearchCustomer.
