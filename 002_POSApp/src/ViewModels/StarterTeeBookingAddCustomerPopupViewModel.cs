@@ -193,7 +193,7 @@ namespace POSApp.ViewModels
 			POSDataAccess.TeeSheetAddCustomer(new
 			{
 				Customer,
-				AssignedCustomerClasses = AssignedCustomerClasses.Union(AvailableCustomerClasses),
+				AssignedCustomerClasses = AssignedCustomerClasses.Union(AvailableCustomerClasses ?? Enumerable.Empty<CustomerClassTypeModel>()),
 			}, (xx) =>
 			{
 				if (xx.StatusCode == HttpStatusCode.OK)
