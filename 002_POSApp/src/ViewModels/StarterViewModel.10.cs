@@ -379,10 +379,10 @@ namespace POSApp.ViewModels
 
             CancellationTokenSource source = new CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, source.Token);
-            var getTeeBookingPriceresponse = JsonConvert.DeserializeObject<GetTeeBookingPriceresponse>(response.Content);
+            var getTeeBookingPriceresponse = string.IsNullOrEmpty(response?.Content) ? null : JsonConvert.DeserializeObject<GetTeeBookingPriceresponse>(response.Content);
             // A reply without a Record is ignored without telling staff, even when it carries a
             // status message.
-            if (getTeeBookingPriceresponse.Record != null)
+            if (getTeeBookingPriceresponse?.Record != null)
             {
                 try
                 {
