@@ -208,10 +208,8 @@ namespace POSApp.ViewModels
                                     // The range is start-inclusive and end-exclusive, checked
                                     // against the row's start only. A booking from 07:00 to 08:00
                                     // covers the 07:50 row but not the 08:00 row. The HoleGroup
-                                    // test here is an exact, case-sensitive "front", while the
-                                    // filter above ignored case. An entry stored as "Front" passes
-                                    // the filter but is not drawn here.
-                                    if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup == "front" && !HasData)
+                                    // test here ignores case, as the filter above does.
+                                    if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup.ToLower() == "front" && !HasData)
                                     {
                                         if (col1Front == "")
                                         {
@@ -665,8 +663,7 @@ namespace POSApp.ViewModels
                             }
                         }
                     // Group bookings come last in this pass. They only reach a row that no block
-                    // or event has already filled. The exact, case-sensitive "front" test applies
-                    // here as well.
+                    // or event has already filled. The "front" test ignores case here as well.
                     if (CurrentTeeGroupBookingSlots != null)
                         {
                             if (CurrentTeeGroupBookingSlots.Count > 0)
@@ -679,7 +676,7 @@ namespace POSApp.ViewModels
                                     TimeSpan ToTime = TimeSpan.Parse(endTime);
                                     // The row is covered when the booking starts at or before the
                                     // row start and ends after it.
-                                    if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup == "front" && !HasData)
+                                    if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup.ToLower() == "front" && !HasData)
                                     {
                                         if (col1Front == "")
                                         {
@@ -713,8 +710,7 @@ namespace POSApp.ViewModels
                     // only the back strings. HasData is reset before this, so the front result has
                     // no effect on the back overlays.
                     var BacksldotAppointments = AppointmentsBack.Where(x => x.Start.TimeOfDay >= currentSlotTime && x.Start.TimeOfDay < nextSlotTime).ToList();
-                    // Matching "back" ignores case here, but the group-booking draw tests below
-                    // compare exactly with "back".
+                    // Matching "back" ignores case here and in the group-booking draw tests below.
                     var CurrentTeeGroupBookingSlotsBack = teeGroupBookingSlots.Where(x => x.HoleGroup.ToLower() == "back".ToLower()).ToList();
                     var CurrentTeeBloackedSlotsBack = teeBlockedSlots.Where(x => x.HoleGroup.ToLower() == "back".ToLower()).ToList();
                     var CurrentTeeEventScheduleBack = eventSchedules.Where(x => x.HoleGroup.ToLower() == "back".ToLower()).ToList();
@@ -800,9 +796,9 @@ namespace POSApp.ViewModels
                                     var endTime = blackedslot.EndTime;
                                     TimeSpan FromTime = TimeSpan.Parse(strartTime);
                                     TimeSpan ToTime = TimeSpan.Parse(endTime);
-                                    // The back group booking needs an exact, case-sensitive "back"
-                                    // HoleGroup to be drawn.
-                                    if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup == "back" && !HasData)
+                                    // The back group booking needs a "back" HoleGroup, in any case,
+                                    // to be drawn.
+                                    if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup.ToLower() == "back" && !HasData)
                                     {
                                         if (col1Back == "")
                                         {
@@ -1247,7 +1243,7 @@ namespace POSApp.ViewModels
                                 var endTime = blackedslot.EndTime;
                                 TimeSpan FromTime = TimeSpan.Parse(strartTime);
                                 TimeSpan ToTime = TimeSpan.Parse(endTime);
-                                if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup == "back" && !HasData)
+                                if (FromTime <= currentSlotTime && ToTime > currentSlotTime && blackedslot.HoleGroup.ToLower() == "back" && !HasData)
                                 {
                                     if (col1Back == "")
                                     {
