@@ -257,9 +257,9 @@ namespace POSApp.ViewModels
             if (!CanCreateBookingsInPast)
             {
 
-                // The past-time check applies only to today: any other date passes, and on today
-                // the start must not be earlier than the current time of day.
-                if (SelectedDate != DateTime.Now.Date || SelectedStartTime >= DateTime.Now.TimeOfDay)
+                // Future dates pass, earlier dates are rejected, and on today the start must not
+                // be earlier than the current time of day.
+                if (SelectedDate.Date > DateTime.Now.Date || (SelectedDate.Date == DateTime.Now.Date && SelectedStartTime >= DateTime.Now.TimeOfDay))
                 {
 
                 }
