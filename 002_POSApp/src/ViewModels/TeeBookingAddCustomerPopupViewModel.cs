@@ -295,7 +295,7 @@ namespace POSApp.ViewModels
             // Both lists are sent together, so the server receives every class with its IsActive
             // flag. Assigned classes carry true and the remaining available ones carry false or
             // their loaded value.
-            POSDataAccess.TeeSheetAddCustomer(new { Customer = Customer, CustomerClass = AssignedCustomerClasses.Union(AvailableCustomerClasses) }, (response) =>
+            POSDataAccess.TeeSheetAddCustomer(new { Customer = Customer, CustomerClass = AssignedCustomerClasses.Union(AvailableCustomerClasses ?? Enumerable.Empty<CustomerClassTypeModel>()) }, (response) =>
             {
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
