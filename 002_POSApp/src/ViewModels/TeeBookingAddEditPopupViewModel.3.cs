@@ -181,7 +181,7 @@ namespace POSApp.ViewModels
                 // A stored pricing plan id marks the player as a history booking.
                 PlayerList[icnt - 1].IsHistoryBooking = sortedMembers[icnt - 1].TeePricingPlanId.HasValue;
 
-                await Task.Factory.StartNew(async () => { await GetCustomerPrice(PlayerList[icnt - 1], true, false); });
+                await Task.Factory.StartNew(async () => { await GetCustomerPrice(PlayerList[icnt - 1], true, false); }).Unwrap();
             }
 
             // This is set only after every row has been filled and priced.
@@ -416,7 +416,7 @@ namespace POSApp.ViewModels
 
                 // The isEdit argument is true here and false in LoadEditBookingWindow, so pricing
                 // runs in edit mode only for bookings loaded from a TeeBooking.
-                await Task.Factory.StartNew(async () => { await GetCustomerPrice(PlayerList[icnt-1], true,true); });
+                await Task.Factory.StartNew(async () => { await GetCustomerPrice(PlayerList[icnt-1], true,true); }).Unwrap();
             }
 
             PlayerList.ToList().ForEach(x => x.IsFirstTime = true);
