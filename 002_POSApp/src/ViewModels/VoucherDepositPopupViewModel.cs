@@ -88,11 +88,12 @@ namespace POSApp.ViewModels
 
         public void OnRechargeVoucher()
         {
+            if (SelectedVoucher == null)
+                return;
             // Sets the amount to be paid equal to the top-up amount, e.g. a deposit of 50 makes
             // PaymentAmount 50.
             VoucherDepositObj.PaymentAmount = VoucherDepositObj.DepositAmount;
-            // Throws when no voucher is selected, and it does so after PaymentAmount has already
-            // changed.
+            // Reached only when a voucher is selected, so no field is changed without the other.
             VoucherDepositObj.CreditVoucherId = SelectedVoucher.Id;
         }
         public void UseVoucherNumber()
