@@ -263,8 +263,8 @@ namespace POSApp.ViewModels.Vouchers
             }
         }
         /// <summary>
-        /// Same routing as GetNextPage. Going back through PopulateRecords only clears the list
-        /// when the new page is 1.
+        /// Same routing as GetNextPage. Going back shows only the new page: the unfiltered path
+        /// starts a new list, and the search path replaces the rows.
         /// </summary>
         public void GetPreviousPage()
         {
@@ -405,10 +405,11 @@ namespace POSApp.ViewModels.Vouchers
 
         private void OnUsage(object voucher)
         {
-            // The list reloads when the ledger dialog returns false. This reload keeps the current
-            // page and search text, and is not awaited.
+            // The list reloads when the ledger dialog returns false. This reload keeps the search
+            // text but goes back to page 1, which replaces the rows, and is not awaited.
             if (new VoucherLedgerView(voucher as Voucher) { Owner = Application.Current.MainWindow }.ShowDialog() == false)
             {
+                CurrentPage = 1;
                 PopulateRecords();
             }
         }
@@ -488,7 +489,7 @@ namespace POSApp.ViewModels.Vouchers
 
             // A Status of 1 means success. Any other value shows the server's message, or a
             // generic one when the message is blank.
-            if (response.Status == 1)
+            if (response != null && response.Status == 1)
             {
                 #region Success
 
@@ -522,7 +523,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
             }
         }
 
@@ -592,6 +594,10 @@ namespace POSApp.ViewModels.Vouchers
                 {
                     MessageBox.Show(ex.Message);
                 }
+                finally
+                {
+                    IsBusy = false;
+                }
             });
         }
 
@@ -623,6 +629,7 @@ namespace POSApp.ViewModels.Vouchers
                         MessageBox.Show("Something went wrong");
                     }
                 }
+                IsBusy = false;
             });
         }
 
