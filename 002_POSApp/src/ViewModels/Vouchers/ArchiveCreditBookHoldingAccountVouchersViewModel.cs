@@ -286,14 +286,16 @@ namespace POSApp.ViewModels.Vouchers
 
         public void GetPreviousPage()
         {
+            if (CurrentPage <= 1)
+                return;
             CurrentPage -= 1;
+            VouchersList = null;
             if (!String.IsNullOrEmpty(this.SearchText))
             {
                 FilterRecordsAndSearch(CurrentPage);
             }
             else
             {
-                VouchersList = null;
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
                     await PopulateRecords();
@@ -353,8 +355,9 @@ namespace POSApp.ViewModels.Vouchers
         /// <summary>
         /// Used for the first page of a search and for paging through search results. The response
         /// arrives in a callback, so list and total updates are posted to the dispatcher. The list
-        /// is replaced only when SearchText is non-empty and IsSearch is still set. Later pages of
-        /// the same search find IsSearch false and are appended to what is already shown.
+        /// is replaced only when it is null, or SearchText is non-empty and IsSearch is still set.
+        /// Later pages of the same search find IsSearch false and are appended to what is already
+        /// shown.
         /// </summary>
         private void FilterRecordsAndSearch(int pageNumber)
         {
@@ -381,7 +384,7 @@ namespace POSApp.ViewModels.Vouchers
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsBusy = false;
-                        if (!string.IsNullOrEmpty(this.SearchText) && IsSearch)
+                        if (VouchersList == null || (!string.IsNullOrEmpty(this.SearchText) && IsSearch))
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -498,7 +501,7 @@ namespace POSApp.ViewModels.Vouchers
             var cancellationTokenSource = new CancellationTokenSource();
             var response = (await client.ExecuteTaskAsync(restRequest, cancellationTokenSource.Token)).Content;
             var result = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response);
-            if (result.Status == 1)
+            if (result != null && result.Status == 1)
             {
                 await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -517,7 +520,7 @@ namespace POSApp.ViewModels.Vouchers
             else
             {
                 // Falls back to a generic text when the server sends no message.
-                MessageBox.Show(string.IsNullOrWhiteSpace(result.Message) ? "Something went wrong" : result.Message);
+                MessageBox.Show(string.IsNullOrWhiteSpace(result?.Message) ? "Something went wrong" : result.Message);
             }
         }
 
@@ -557,7 +560,7 @@ namespace POSApp.ViewModels.Vouchers
         }
 
         /// <summary>
-        /// IsBusy is set only when the response arrives and is cleared only on a successful OK.
+        /// IsBusy is set only when the response arrives and is cleared whatever the outcome.
         /// Exceptions from parsing or writing the file are shown rather than thrown.
         /// </summary>
         private void GetDataToExportAllIntoExcel(object requestBody)
@@ -587,12 +590,16 @@ namespace POSApp.ViewModels.Vouchers
                         {
                             MessageBox.Show(ex.Message);
                         }
+                        finally
+                        {
+                            IsBusy = false;
+                        }
                     }
                 ));
         }
 
         /// <summary>
-        /// IsBusy is set before the request here and is cleared only after a successful export.
+        /// IsBusy is set before the request here and is cleared after the export or an error status.
         /// </summary>
         private void GetSearchedCreditVouchersForExport(object requestBody1)
         {
@@ -616,7 +623,10 @@ namespace POSApp.ViewModels.Vouchers
                            IsBusy = false;
                        }
                        else
+                       {
+                           IsBusy = false;
                            MessageBox.Show("Something went wrong");
+                       }
                    }
                }));
         }
