@@ -82,8 +82,8 @@ namespace POSApp.ViewModels.Vouchers
 
 
             //Gift Voucher
-            var voucherVisibility = customerServiceSection.SubModules.Where(x => x.Name == "Gift Vouchers").FirstOrDefault();
-            if (voucherVisibility.AccessFlag)
+            var voucherVisibility = customerServiceSection?.SubModules.Where(x => x.Name == "Gift Vouchers").FirstOrDefault();
+            if (voucherVisibility?.AccessFlag == true)
             {
                 IsGiftVoucherVisibility = true;
             }
@@ -93,8 +93,8 @@ namespace POSApp.ViewModels.Vouchers
             }
 
             //Refund Voucher
-            var refundVisibility = customerServiceSection.SubModules.Where(x => x.Name == "Refund Vouchers").FirstOrDefault();
-            if (refundVisibility.AccessFlag)
+            var refundVisibility = customerServiceSection?.SubModules.Where(x => x.Name == "Refund Vouchers").FirstOrDefault();
+            if (refundVisibility?.AccessFlag == true)
             {
                 IsRefundVoucherVisibility = true;
             }
@@ -104,8 +104,8 @@ namespace POSApp.ViewModels.Vouchers
             }
 
             //Raincheck Voucher
-            var rainCheckVisibility = customerServiceSection.SubModules.Where(x => x.Name == "Raincheck Vouchers").FirstOrDefault();
-            if (rainCheckVisibility.AccessFlag)
+            var rainCheckVisibility = customerServiceSection?.SubModules.Where(x => x.Name == "Raincheck Vouchers").FirstOrDefault();
+            if (rainCheckVisibility?.AccessFlag == true)
             {
                 IsRainCheckVoucherVisibility = true;
             }
@@ -115,8 +115,8 @@ namespace POSApp.ViewModels.Vouchers
             }
 
             //Credit Book Voucher
-            var creditBookVisibility = customerServiceSection.SubModules.Where(x => x.Name == "Credit Book Vouchers").FirstOrDefault();
-            if (creditBookVisibility.AccessFlag)
+            var creditBookVisibility = customerServiceSection?.SubModules.Where(x => x.Name == "Credit Book Vouchers").FirstOrDefault();
+            if (creditBookVisibility?.AccessFlag == true)
             {
                 IsCreditBookVoucherVisibility = true;
             }
@@ -126,8 +126,8 @@ namespace POSApp.ViewModels.Vouchers
             }
 
             //Punchcards Voucher
-            var punchCardsVisibility = customerServiceSection.SubModules.Where(x => x.Name == "Punchcards").FirstOrDefault();
-            if (punchCardsVisibility.AccessFlag)
+            var punchCardsVisibility = customerServiceSection?.SubModules.Where(x => x.Name == "Punchcards").FirstOrDefault();
+            if (punchCardsVisibility?.AccessFlag == true)
             {
                 IsPunchcardVisibility = true;
             }
@@ -137,8 +137,8 @@ namespace POSApp.ViewModels.Vouchers
             }
 
             //Awards
-            var awardsVisibility = customerServiceSection.SubModules.Where(x => x.Name == "Awards").FirstOrDefault();
-            if (awardsVisibility.AccessFlag)
+            var awardsVisibility = customerServiceSection?.SubModules.Where(x => x.Name == "Awards").FirstOrDefault();
+            if (awardsVisibility?.AccessFlag == true)
             {
                 IsAwardVisibility = true;
             }
