@@ -141,9 +141,11 @@ namespace POSApp.ViewModels.Vouchers
                     {
                         // The list and paging properties are bound to the view, so they are
                         // updated on the UI dispatcher. Deserialization runs inside the queued
-                        // action, so a parse failure there is not caught by the surrounding try.
+                        // action, so a parse failure there is handled inside that action.
                         Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                         {
+                          try
+                          {
                             var res = Newtonsoft.Json.JsonConvert.DeserializeObject<PunchCardUsageListResponseBody>(xx.Content);
                             // Page and total pages come from the server response, so the next
                             // LedgerGetNextPage call continues from the page the server actually
@@ -171,6 +173,11 @@ namespace POSApp.ViewModels.Vouchers
                                     usagesSearchMode = false;
                                 }
                             }
+                          }
+                          catch (Exception ex)
+                          {
+                              MessageBox.Show(ex.Message);
+                          }
                         }));
                     }
                     catch (Exception ex)
