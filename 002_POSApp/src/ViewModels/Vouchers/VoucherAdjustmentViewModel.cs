@@ -205,9 +205,17 @@ namespace POSApp.ViewModels.Vouchers
             // fails.
             var cancellationTokenSource = new System.Threading.CancellationTokenSource();
             var response = await restClient.ExecuteTaskAsync(request, cancellationTokenSource.Token);
-            // An empty or non-JSON body gives null or throws here, before the try block; with
-            // null, no message is shown and only IsBusy is reset.
-            var ResponseModel = Newtonsoft.Json.JsonConvert.DeserializeObject<ObjectResponseBody>(response.Content);
+            // An empty body gives null and a non-JSON body shows the error; with null, nothing
+            // further is shown and only IsBusy is reset.
+            ObjectResponseBody ResponseModel = null;
+            try
+            {
+                ResponseModel = Newtonsoft.Json.JsonConvert.DeserializeObject<ObjectResponseBody>(response.Content);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+            }
             if (ResponseModel != null)
             {
                 try
