@@ -230,11 +230,21 @@ namespace POSApp.ViewModels.Vouchers
                                     pinview.EditSubmit.IsEnabled = true;
                                 }));
                             }
+                            else
+                            {
+                                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    System.Windows.MessageBox.Show("Something went wrong", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Asterisk);
+
+                                    pinview.EditSubmit.IsEnabled = true;
+                                }));
+                            }
                         });
                     }
                     catch (Exception ex)
                     {
                         System.Windows.Forms.MessageBox.Show(ex.Message);
+                        pinview.EditSubmit.IsEnabled = true;
                     }
                     #endregion
                 };
