@@ -885,6 +885,20 @@ namespace POSApp.ViewModels
                 this.CartNumber = otherAppt.CartNumber;
                 this.Notes = otherAppt.Notes;
                 this.BookingClerkName = otherAppt.BookingClerkName;
+                this.IsChecked = otherAppt.IsChecked;
+                this.IsRefundable = otherAppt.IsRefundable;
+                this.OrderId = otherAppt.OrderId;
+                this.Orderdate = otherAppt.Orderdate;
+                this.NoShow = otherAppt.NoShow;
+                this.IsEnableSplitReserve = otherAppt.IsEnableSplitReserve;
+                this.PrimaryReservationId = otherAppt.PrimaryReservationId;
+                this.ClassTypeColor = otherAppt.ClassTypeColor;
+                this.TeeBookingRepetitionRule = otherAppt.TeeBookingRepetitionRule;
+                this.IsVirtual = otherAppt.IsVirtual;
+                this.CreatedDate = otherAppt.CreatedDate;
+                this.ClassOrRack = otherAppt.ClassOrRack;
+                this.IsTeeTurn = otherAppt.IsTeeTurn;
+                this.TeeShotGunBookingId = otherAppt.TeeShotGunBookingId;
             }
 
             // The base copy runs after the custom fields, so values it sets are applied last.
