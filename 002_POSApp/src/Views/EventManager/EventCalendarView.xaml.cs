@@ -364,7 +364,7 @@ namespace POSApp.Views.EventManager
                             objAddEditEventsWindow = new AddEditEventsWindow(WindowMode.Edit, objCourseEvent);
                             objAddEditEventsWindow.Owner = Application.Current.MainWindow;
                             objAddEditEventsWindow.ShowDialog();
-                            _clickTimer.Stop();
+                            _clickTimer.Start();
                         }
                         else if (objevent.Type == "Online")
                         {
