@@ -132,15 +132,14 @@ namespace POSApp.Views.Members
 
         private void fromDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Goes through ToString, so a cleared picker gives an empty string, and
-            // Convert.ToDateTime cannot parse that.
-            DateTime from = Convert.ToDateTime((sender as System.Windows.Controls.DatePicker).SelectedDate.ToString());
+            // Takes the nullable date as is, so a cleared picker stores null.
+            DateTime? from = (sender as System.Windows.Controls.DatePicker).SelectedDate;
             selectedFromDate = from;
         }
 
         private void toDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            DateTime to = Convert.ToDateTime((sender as System.Windows.Controls.DatePicker).SelectedDate.ToString());
+            DateTime? to = (sender as System.Windows.Controls.DatePicker).SelectedDate;
             selectedToDate = to;
         }
 
