@@ -62,6 +62,7 @@ namespace POSApp.Views
         /// Matches the Color default used when saving, so a white node writes no Color attribute.
         /// </summary>
         private string _Color = "White";
+        private string _SavedColorDefault = "White";
         public string Color
         {
             get
@@ -193,7 +194,7 @@ namespace POSApp.Views
             // Figure is written by name with the same default that LoadFromXElement reads with.
             e.Add(XHelper.AttributeEnum("Figure", this.Figure, DefaultFigure));
             e.Add(XHelper.Attribute("FigurePath", this.FigurePath?.ToString(), ""));
-            e.Add(XHelper.Attribute("Color", this.Color, "White"));
+            e.Add(XHelper.Attribute("Color", this.Color, _SavedColorDefault));
             e.Add(XHelper.Attribute("Width", this.Width, 50.0));
             e.Add(XHelper.Attribute("Height", this.Height, 50.0));
             e.Add(XHelper.Attribute("Angle", this.Angle, 0.0));
@@ -220,6 +221,7 @@ namespace POSApp.Views
                 // A white node saves no Color, so it loads yellow when an order is pending.
                 if (data != null)
                 {
+                    _SavedColorDefault = e.Attribute("Color") == null ? "Yellow" : "White";
                     this.Color = XHelper.Read("Color", e, "Yellow");
                 }
                 else
