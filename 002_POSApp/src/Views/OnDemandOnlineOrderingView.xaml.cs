@@ -133,15 +133,15 @@ namespace POSApp.Views
 
         private void fromDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            // A cleared picker gives a null date, and converting its empty string throws here.
-            DateTime selectedDateFrom = Convert.ToDateTime((sender as DatePicker).SelectedDate.ToString());
+            // A cleared picker gives a null date, which is stored as null.
+            DateTime? selectedDateFrom = (sender as DatePicker).SelectedDate;
             selectedFromDate = selectedDateFrom;
         }
 
         private void toDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
 
-            DateTime selectedDateTo = Convert.ToDateTime((sender as DatePicker).SelectedDate.ToString());
+            DateTime? selectedDateTo = (sender as DatePicker).SelectedDate;
             selectedToDate = selectedDateTo;
         }
 
