@@ -1,6 +1,7 @@
 using POSApp.ViewModels;
 using System;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
@@ -65,9 +66,9 @@ namespace POSApp.Views
             if (order == null || string.IsNullOrEmpty(order.Latitude) || string.IsNullOrEmpty(order.Longitude))
                 return;
 
-            // Coordinates are parsed with the current culture, so a decimal separator other than
-            // the culture's throws here.
-            Location location = new Location(Convert.ToDouble(order.Latitude), Convert.ToDouble(order.Longitude));
+            // Coordinates are parsed with the invariant culture, so the stored decimal separator
+            // does not depend on the machine's culture.
+            Location location = new Location(Convert.ToDouble(order.Latitude, CultureInfo.InvariantCulture), Convert.ToDouble(order.Longitude, CultureInfo.InvariantCulture));
             radMap.Center = location;
             radMap.ZoomLevel = 18;
         }
