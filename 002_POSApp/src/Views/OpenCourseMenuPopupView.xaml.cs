@@ -300,10 +300,10 @@ namespace POSApp.Views
                 var slectedteminalid = SelectedTerminal?.Id;
                 var terminals = SelectedManagementCompanyClub.TerminalLocations.SelectMany(x => x.Terminals).ToList();
                 this.Terminals = terminals.Where(x => x.TerminalLocationId == value?.Id).ToList();
-                // With no terminal chosen yet, the lookup by the null Id finds nothing, so the
-                // first terminal of the chosen location is picked, or none if the location is null
+                // With no terminal chosen yet, or one outside the chosen location, the first
+                // terminal of the chosen location is picked, or none if the location is null
                 // or empty.
-                if (SelectedTerminal == null)
+                if (SelectedTerminal == null || !this.Terminals.Any(x => x.Id == SelectedTerminal.Id))
                 {
                     SelectedTerminal = terminals.Where(x => x.Id == SelectedTerminal?.Id).FirstOrDefault();
                     if(selectedTerminalLocations != null)
@@ -313,8 +313,8 @@ namespace POSApp.Views
                     }
                     slectedteminalid = SelectedTerminal?.Id;
                 }
-                // Gives -1 when the kept terminal is not in this location, so the combo shows no
-                // terminal while SelectedTerminal still holds the old one.
+                // Gives -1 when no terminal of this location is selected, so the combo shows no
+                // terminal.
                 this.SelectedTerminalIndex = Terminals.FindIndex(z => z.Id == slectedteminalid);
                 this.RaisePropertyChanged("SelectedTerminalLocations");
             }
