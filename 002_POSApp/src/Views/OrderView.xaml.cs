@@ -176,7 +176,7 @@ namespace POSApp.Views
         /// <summary>
         /// Normalises the price on focus loss: empty becomes "0", anything else is rounded to two
         /// places, for example "12.345" becomes "12.35" under the current culture's formatting.
-        /// Double.Parse throws if the text is not a number, such as a lone ".".
+        /// Text that is not a number, such as a lone ".", becomes "0".
         /// </summary>
         private static void handleTextOnFocusLost(object sender)
         {
@@ -186,7 +186,8 @@ namespace POSApp.Views
             }
             else
             {
-                ((TextBox)sender).Text = Math.Round(Double.Parse(((TextBox)sender).Text), 2).ToString();
+                double value;
+                ((TextBox)sender).Text = Double.TryParse(((TextBox)sender).Text, out value) ? Math.Round(value, 2).ToString() : "0";
             }
         }
 
@@ -226,6 +227,7 @@ namespace POSApp.Views
             if (box.Text == String.Empty)
             {
                 box.Text = "0.00";
+                box.SelectAll();
             }
         }
 
