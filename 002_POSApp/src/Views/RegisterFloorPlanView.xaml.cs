@@ -261,9 +261,9 @@ namespace POSApp.Views
             var cancellationTokenSource = new CancellationTokenSource();
             var client = new RestClient(RestConfig.EndPoint);
             var response = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
-            // A null or non-JSON body gives a null response object, and then nothing is loaded and
-            // IsModified is left untouched.
-            var myFloorPlanResponse = JsonConvert.DeserializeObject<FloorPlanResponse>(response.Content);
+            // A reply other than OK, or an empty body, gives a null response object, and then
+            // nothing is loaded and IsModified is left untouched.
+            var myFloorPlanResponse = response.StatusCode == System.Net.HttpStatusCode.OK ? JsonConvert.DeserializeObject<FloorPlanResponse>(response.Content) : null;
             if(myFloorPlanResponse?.Record !=null)
             {
                 try
