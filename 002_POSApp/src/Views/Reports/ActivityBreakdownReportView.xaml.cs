@@ -146,8 +146,11 @@ namespace POSApp.Views.Reports
                         reportCb.SelectedValuePath = "ReportType";
                         reportCb.DisplayMemberPath = "Reportname";
                         
-                        // Picks the first report type; an empty Record list would throw here.
-                        reportCb.SelectedValue = response.Record[0].ReportType;
+                        // Picks the first report type when the Record list has any.
+                        if (response.Record.Any())
+                        {
+                            reportCb.SelectedValue = response.Record[0].ReportType;
+                        }
                         RefreshReportViewer();
                     }
                     ));
