@@ -457,6 +457,10 @@ namespace POSApp.Views
         {
             this.TeeGroupBookingCloneData = null;
             List<TeeBookingClone> allTeeBookingList = this.GetRequestObjectForCopyAndCutForClub(sender, e, "Cut");
+            if (allTeeBookingList == null)
+            {
+                return;
+            }
             bool isValidaForCutPasteBooking = true;
             // A cut is refused if any selected booking is fully paid, or has a check-in status of
             // partially paid, so one paid booking blocks the whole cut.
@@ -567,7 +571,11 @@ namespace POSApp.Views
                     var clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
                     // The first copied entry decides whether this is a paste within the same
                     // course or onto another course.
-                    TeeBookingClone previousObj = ApplicationData.Instance.CopiedTeeBookingForClub.FirstOrDefault();
+                    TeeBookingClone previousObj = ApplicationData.Instance.CopiedTeeBookingForClub?.FirstOrDefault();
+                    if (previousObj == null)
+                    {
+                        return;
+                    }
                     // On the same course, only the target slot's times, date and hole group are
                     // sent, and the view model supplies the copied bookings.
                     if (courseId == previousObj.CourseId)
