@@ -169,7 +169,7 @@ namespace POSApp.Views
 
         private void AutocompleteRadgrid_SelectionChanged(object sender, RoutedEventArgs e)
         {
-            if (editAppointmentDialogVm != null)
+            if (editAppointmentDialogVm != null && editAppointmentDialogVm.SelectedPlayer != null)
             {
                 var radGrid = (sender as RadGridView);
                 var selectedCustomer = radGrid.SelectedItem as CustomerData;
@@ -221,6 +221,10 @@ namespace POSApp.Views
             ExecuteWithPinIfRequired(() =>
             {
                 var requestData = GetRequestObjectForMultipleSplitReserve(sender, e);
+                if (requestData == null)
+                {
+                    return;
+                }
 
                 // If there is no PIN-lock user or the id does not parse, the value is 0. The paste
                 // request uses null in the same case.
@@ -246,8 +250,8 @@ namespace POSApp.Views
         {
             var selectedAppointment = ((sender as RadMenuItem).DataContext as AppointmentItemProxy).Appointment as customAppt;
 
-            // This returns null when there is no view model or interval. Callers pass the result
-            // on without checking it.
+            // This returns null when there is no view model or interval, and the split reserve
+            // then does nothing.
             if (viewModel == null || viewModel.Interval == null)
             {
                 return null;
@@ -717,7 +721,7 @@ namespace POSApp.Views
                                 editAppointmentDialogVm.SelectedPlayer.Trolley = customerData.Membership.Trolley;
                                 // Only the first date restriction is used. If DateRestrictions is
                                 // null, the result is null.
-                                editAppointmentDialogVm.SelectedPlayer.DateRestrictions = customerData.DateRestrictions?.First();
+                                editAppointmentDialogVm.SelectedPlayer.DateRestrictions = customerData.DateRestrictions?.FirstOrDefault();
                                 editAppointmentDialogVm.SelectedPlayer.IsMembershipDetailsRetrieved = true;
                             }
                         }
