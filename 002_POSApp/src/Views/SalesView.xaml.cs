@@ -126,13 +126,13 @@ namespace POSApp.Views
 
         private void fromDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            DateTime selectedDate = Convert.ToDateTime((sender as DatePicker).SelectedDate.ToString());
+            DateTime? selectedDate = (sender as DatePicker).SelectedDate;
             selectedFromDate = selectedDate;
         }
 
         private void toDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            DateTime selectedDate = Convert.ToDateTime((sender as DatePicker).SelectedDate.ToString());
+            DateTime? selectedDate = (sender as DatePicker).SelectedDate;
             selectedToDate = selectedDate;
         }
         DateTime? selectedFromDate;
