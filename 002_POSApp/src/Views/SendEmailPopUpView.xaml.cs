@@ -52,9 +52,13 @@ namespace POSApp.Views
 
         private void RadTimePicker_TouchEnter(object sender, TouchEventArgs e)
         {
-            // Starts this fixed path on every touch-enter. Process.Start throws if the file is
-            // missing.
-            Process.Start(@"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe");
+            // Starts this fixed path on every touch-enter, which shows the keyboard again once it
+            // was closed. Nothing is started where the file is missing.
+            string tabTipPath = @"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe";
+            if (System.IO.File.Exists(tabTipPath))
+            {
+                Process.Start(tabTipPath);
+            }
         }
     }
 }
