@@ -217,11 +217,11 @@ namespace POSApp.ViewModels.Settings
                                         // each row's list is separate from
                                         // ReservationResourceTypeCollection.
                                         s.ReservationResourcesTypes = new List<ReservationResourceType>();
-                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection.ToList();
+                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection?.ToList() ?? new List<ReservationResourceType>();
 
                                         if (s.RackRateID != null && s.RackRateID > 0)
                                         {
-                                            s.SelectedRackRateItem = RACKRates.FirstOrDefault(a => a.ID == s.RackRateID);
+                                            s.SelectedRackRateItem = RACKRates?.FirstOrDefault(a => a.ID == s.RackRateID);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedRackRateItem?.ReservationResourceTypeId);
                                         }
 
@@ -230,7 +230,7 @@ namespace POSApp.ViewModels.Settings
                                         // kept.
                                         if (s.ClassRuleId != null && s.ClassRuleId > 0)
                                         {
-                                            s.SelectedClassRateItem = ClassRules.FirstOrDefault(a => a.ID == s.ClassRuleId);
+                                            s.SelectedClassRateItem = ClassRules?.FirstOrDefault(a => a.ID == s.ClassRuleId);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedClassRateItem?.ReservationResourceTypeId);
                                         }
                                         {
@@ -270,7 +270,7 @@ namespace POSApp.ViewModels.Settings
             request_codes.AddHeader("Content-Type", "application/json");
             var cts = new System.Threading.CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request_codes, cts.Token);
-            var jsonobj = Newtonsoft.Json.JsonConvert.DeserializeObject<PunchCardRackClassRateResponseBody>(response.Content);
+            var jsonobj = response.StatusCode == HttpStatusCode.OK ? Newtonsoft.Json.JsonConvert.DeserializeObject<PunchCardRackClassRateResponseBody>(response.Content) : null;
             if (jsonobj?.Record != null)
             {
                 try
