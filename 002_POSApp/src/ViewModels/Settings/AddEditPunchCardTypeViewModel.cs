@@ -557,13 +557,13 @@ namespace POSApp.ViewModels.Settings
                                         // Each row gets its own list of all resource types so its
                                         // drop-down can offer every type.
                                         s.ReservationResourcesTypes = new List<ReservationResourceType>();
-                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection.ToList();
+                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection?.ToList() ?? new List<ReservationResourceType>();
 
                                         // A rack-rate row takes its resource type from the matched
                                         // rack rate.
                                         if (s.RackRateID != null && s.RackRateID > 0)
                                         {
-                                            s.SelectedRackRateItem = RACKRates.FirstOrDefault(a => a.ID == s.RackRateID);
+                                            s.SelectedRackRateItem = RACKRates?.FirstOrDefault(a => a.ID == s.RackRateID);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedRackRateItem?.ReservationResourceTypeId);
                                         }
                                         // This runs after the rack rate branch. If a row carries
@@ -571,7 +571,7 @@ namespace POSApp.ViewModels.Settings
                                         // kept.
                                         if (s.ClassRuleId != null && s.ClassRuleId > 0)
                                         {
-                                            s.SelectedClassRateItem = ClassRules.FirstOrDefault(a => a.ID == s.ClassRuleId);
+                                            s.SelectedClassRateItem = ClassRules?.FirstOrDefault(a => a.ID == s.ClassRuleId);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedClassRateItem?.ReservationResourceTypeId);
                                         }
 
@@ -1034,7 +1034,7 @@ namespace POSApp.ViewModels.Settings
             request.AddHeader("Content-Type", "application/json");
             CancellationTokenSource source = new CancellationTokenSource();
             var res = await client.ExecuteTaskAsync(request, source.Token);
-            var dataResponseBody = JsonConvert.DeserializeObject<PunchCardRackClassRateResponseBody>(res.Content);
+            var dataResponseBody = res.StatusCode == HttpStatusCode.OK ? JsonConvert.DeserializeObject<PunchCardRackClassRateResponseBody>(res.Content) : null;
             // With no Record nothing happens, not even the status message. Status 0 shows the
             // server message. Status 1 replaces all three lookups wholesale. Other statuses leave
             // the lookups as they were.
