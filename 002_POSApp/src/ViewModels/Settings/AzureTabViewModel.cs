@@ -200,12 +200,17 @@ namespace POSApp.ViewModels.Settings
         {
             // Fills the fields from the cached course data rather than the server, so a save or
             // reset in this session is not reflected in AzureAccount. If the account is null, the
-            // fields keep their previous values.
+            // fields are cleared.
             AzureAccount azureAccount = ApplicationData.Instance.SelectedCourse.AzureAccount;
             if (azureAccount != null)
             {
                 AzureStorageKey = azureAccount.AzureStorageKey;
                 AzureStorageConnectionString = azureAccount.AzureStorageConnectionString;
+            }
+            else
+            {
+                AzureStorageKey = "";
+                AzureStorageConnectionString = "";
             }
         }
 
