@@ -104,8 +104,9 @@ namespace POSApp.ViewModels.Settings
              (xx) =>
              {
                  
+                     IsBusy = false;
                      // An unauthorized reply logs the user out and skips the rest. Statuses other
-                     // than OK and Unauthorized change nothing.
+                     // than OK and Unauthorized change nothing further.
                      if (xx.StatusCode == HttpStatusCode.Unauthorized)
                      {
                          LogoutonUnAuthorizedAccess();
