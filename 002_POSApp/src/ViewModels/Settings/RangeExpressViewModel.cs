@@ -186,7 +186,7 @@ namespace POSApp.ViewModels.Settings
             IsBusy = true;
             // Anonymous-type member names become the request's field names when serialized.
             // Renaming a variable here therefore changes the payload.
-            POSDataAccess.RangeExpressEnable(new { clubid, expiryInDays, noOfUses ,site,targetIP,port}, xx =>
+            POSDataAccess.RangeExpressEnable(new { clubid, expiryInDays, noOfUses ,site = Site,targetIP = TargetIP,port = Port}, xx =>
             {
                 // IsBusy is reset for every response, before the status check, so a failed save
                 // does not leave the spinner running.
