@@ -158,6 +158,14 @@ namespace POSApp.ViewModels.Settings
                         this.Get();
                         AlertManager.ShowAlert(response.Message, null, 2000);
                     }
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 });
             }
 
