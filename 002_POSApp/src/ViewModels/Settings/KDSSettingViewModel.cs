@@ -268,6 +268,14 @@ namespace POSApp.ViewModels.Settings
                             MealCourse.Remove(item);
                         });
                     }
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 });
             }
         }
