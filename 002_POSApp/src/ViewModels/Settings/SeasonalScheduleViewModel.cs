@@ -306,6 +306,14 @@ namespace POSApp.ViewModels.Settings
                             SeasonalScheduleList.Remove(item);
                         });
                     }
+                    else if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 });
             }
         }
