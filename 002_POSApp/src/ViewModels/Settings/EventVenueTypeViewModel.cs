@@ -297,6 +297,14 @@ namespace POSApp.ViewModels.Settings
 
                     AlertManager.ShowAlert(result.Message);
                 }
+                else if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    LogoutonUnAuthorizedAccess();
+                }
+                else
+                {
+                    HandleUnprocessableResponseErrorMessage(true);
+                }
 
 
 
