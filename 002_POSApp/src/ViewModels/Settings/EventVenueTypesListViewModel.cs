@@ -226,6 +226,14 @@ namespace POSApp.ViewModels.Settings
                       // As with save, a successful delete shows its message twice.
                       AlertManager.ShowAlert(data.Message);
                   }
+                  else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                  {
+                      LogoutonUnAuthorizedAccess();
+                  }
+                  else
+                  {
+                      HandleUnprocessableResponseErrorMessage(true);
+                  }
               });
         }
     }
