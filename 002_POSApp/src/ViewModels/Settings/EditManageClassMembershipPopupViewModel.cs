@@ -235,13 +235,20 @@ namespace POSApp.ViewModels.Settings
                             objMembership.IsrowEnabled = true;
 
                             // Only status 1 counts as success, and only then is the list reloaded.
-                            // A non-OK HTTP status is ignored without any message.
                             if (status == 1)
                             {
                                 IsDeleteSuccess = true;
                                 OnViewLoaded();
                             }
                         }));
+                    }
+                    else if (response.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
                     }
                 });
                 IsBusy = false;
