@@ -699,6 +699,14 @@ namespace POSApp.ViewModels.Settings
                         }
                         GetPunchCardTypeRate();
                     }
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 });
             }
         }
@@ -1002,6 +1010,14 @@ namespace POSApp.ViewModels.Settings
                             AfterUpdate(null, default(EventArgs));
                         }
                         GetPunchCardusageStrategy();
+                    }
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
                     }
                 });
             }
