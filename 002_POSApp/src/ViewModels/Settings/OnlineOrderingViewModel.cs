@@ -471,6 +471,14 @@ namespace POSApp.ViewModels.Settings
                            });
 
                        }
+                       else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                       {
+                           LogoutonUnAuthorizedAccess();
+                       }
+                       else
+                       {
+                           HandleUnprocessableResponseErrorMessage(true);
+                       }
                    });
             }
         }
