@@ -300,6 +300,14 @@ namespace POSApp.ViewModels.Settings
                         AlertManager.ShowAlert(responseResult.Message, null, 2000);
 
                     } 
+                    else if (xx.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        LogoutonUnAuthorizedAccess();
+                    }
+                    else
+                    {
+                        HandleUnprocessableResponseErrorMessage(true);
+                    }
                 }); 
             }
         }
