@@ -374,6 +374,14 @@ namespace POSApp.ViewModels.Settings
                        if (AfterUpdate != null) AfterUpdate(null, null);
                        GetPunchCardTypeRate();
                    }
+                   else if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                   {
+                       LogoutonUnAuthorizedAccess();
+                   }
+                   else
+                   {
+                       HandleUnprocessableResponseErrorMessage(true);
+                   }
                });
             }
         }
