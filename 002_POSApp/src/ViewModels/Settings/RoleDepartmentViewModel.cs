@@ -280,12 +280,12 @@ namespace POSApp.ViewModels.Settings
                         var response = JsonConvert.DeserializeObject<DepartmentResponseBody>(xx.Content);
                         if (response.Status == 1)
                         {
-                            // DepartmentNodeList is created only when Record is non-null. AddRange
-                            // then reads Record.DepartmentList.
+                            // DepartmentNodeList is created and filled only when Record is non-null.
                             if (response.Record != null)
+                            {
                                 DepartmentNodeList = new List<ManageDepartment>();
-
-                            DepartmentNodeList.AddRange(response.Record.DepartmentList);
+                                DepartmentNodeList.AddRange(response.Record.DepartmentList);
+                            }
                         }
                     }
                 });
