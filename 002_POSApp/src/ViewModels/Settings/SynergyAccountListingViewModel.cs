@@ -385,9 +385,8 @@ namespace POSApp.ViewModels.Settings
             {
                 SyncResponseBody syncResponseBody = JsonConvert.DeserializeObject<SyncResponseBody>(response.Content);
                 // A status of "aptech" in any letter case skips polling and reloads the list at
-                // once. SyncResponse and Status are read here before the null checks on the next
-                // branch.
-                if (syncResponseBody.Record.SyncResponse.Status.ToString().ToLower() == "aptech")
+                // once. The body and record are checked for null before Status is read.
+                if (syncResponseBody != null && syncResponseBody.Record != null && syncResponseBody.Record.SyncResponse.Status.ToString().ToLower() == "aptech")
                 {
                     LoadAccountNameList();
                 }
@@ -406,7 +405,7 @@ namespace POSApp.ViewModels.Settings
                         }
 
                         nRetryAttempts += 1;
-                        System.Threading.Thread.Sleep( TimeSpan.FromMilliseconds(nRetryAttempts * 500));
+                        await Task.Delay(TimeSpan.FromMilliseconds(nRetryAttempts * 500));
                     }
 
                     // The counter only passes 5 when none of the six polls reported completion. A
