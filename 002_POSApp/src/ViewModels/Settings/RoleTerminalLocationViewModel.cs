@@ -186,8 +186,13 @@ namespace POSApp.ViewModels.Settings
             // row, so every save targets the current role and club.
             requestBody.RoleId = RoleId;
             requestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            // SelectedTerminalLocation must be set before saving; a null selection throws here
-            // before any request is sent.
+            // SelectedTerminalLocation must be set before saving; a null selection is refused with
+            // a message before any request is sent.
+            if (requestBody.SelectedTerminalLocation == null)
+            {
+                AlertManager.ShowAlert("Please select a terminal location.");
+                return;
+            }
             requestBody.TerminalLocationId = requestBody.SelectedTerminalLocation.Id;
             POSDataAccess.SaveRoleTerminalLocation(requestBody, (x) =>
             {
