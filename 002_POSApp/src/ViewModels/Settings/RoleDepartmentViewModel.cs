@@ -213,7 +213,12 @@ namespace POSApp.ViewModels.Settings
         {
             requestBody.RoleId = RoleId;
             requestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            // Needs a selected department. SelectedDepartment must not be null here.
+            // Needs a selected department. A row without one is refused with a message.
+            if (requestBody.SelectedDepartment == null)
+            {
+                AlertManager.ShowAlert("Please select a department.");
+                return;
+            }
             requestBody.DepartmentId = requestBody.SelectedDepartment.Id;
 
             POSDataAccess.SaveRoleDepartment(requestBody,
