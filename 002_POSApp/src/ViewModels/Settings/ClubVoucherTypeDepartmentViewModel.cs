@@ -192,8 +192,12 @@ namespace POSApp.ViewModels.Settings
                 voucherType = VoucherType;
             requestBody.VoucherTypeId = VoucherTypeId;
             requestBody.ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            // Throws when no department is selected, since SelectedDepartment is dereferenced
-            // without a check.
+            // A row with no department selected is refused with a message.
+            if (requestBody.SelectedDepartment == null)
+            {
+                AlertManager.ShowAlert("Please select a department.");
+                return;
+            }
             requestBody.DepartmentId = requestBody.SelectedDepartment.Id;
             requestBody.VoucherType = voucherType;
 
