@@ -298,6 +298,13 @@ namespace POSApp.ViewModels.Settings
                         }
                     }));
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        AlertManager.ShowAlert("Settings could not be saved.", "Fenvoria", 2000);
+                    }));
+                }
             });
 
         }
@@ -376,6 +383,13 @@ namespace POSApp.ViewModels.Settings
                                 AlertManager.ShowAlert(responce.Message, "Fenvoria", 2000);
                             }
                         }
+                    }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        AlertManager.ShowAlert("Settings could not be saved.", "Fenvoria", 2000);
                     }));
                 }
             });
