@@ -266,7 +266,7 @@ namespace POSApp.ViewModels.Settings
                     return;
                 }
 
-                // Non-OK responses other than 401 leave IsBusy set to true.
+                // Non-OK responses other than 401 show the generic error and clear IsBusy.
                 if (xx.StatusCode == HttpStatusCode.OK)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -280,6 +280,11 @@ namespace POSApp.ViewModels.Settings
                             ApplicationData.Instance.Settings.AllowMobileCheckIn = response.Record.AllowMobileCheckIn;
                         }
                     }));
+                }
+                else
+                {
+                    HandleUnprocessableResponseErrorMessage(true);
+                    IsBusy = false;
                 }
             });
         }
