@@ -220,7 +220,7 @@ namespace POSApp.ViewModels.Settings
                 ClientID = this.ClientID,
                 ClientSecret = this.ClientSecret,
                 RefreshToken = this.RefreshToken,
-                CustomPaymentTypeId = SelectedCustomPaymentType.Id,
+                CustomPaymentTypeId = SelectedCustomPaymentType?.Id,
                 BaseUrl = this.BaseUrl
             }, (xx) =>
             {
