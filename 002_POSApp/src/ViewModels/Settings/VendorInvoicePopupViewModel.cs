@@ -118,6 +118,7 @@ namespace POSApp.ViewModels.Settings
                 this.IsBusy = true;
                 POSDataAccess.GetVendorInvoice(Id, delegate (IRestResponse restResponse)
                 {
+                    this.IsBusy = false;
                     // A 401 logs the user out and stops; statuses other than 401 and 200 change
                     // nothing.
                     if (restResponse.StatusCode == HttpStatusCode.Unauthorized)
@@ -159,6 +160,7 @@ namespace POSApp.ViewModels.Settings
             }
             catch (Exception ex)
             {
+                this.IsBusy = false;
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Fenvoria", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
         }
