@@ -182,9 +182,9 @@ namespace POSApp.ViewModels
                 return;
             }
 
-            // Track 1 names read "SURNAME/GIVEN", which becomes "SURNAME GIVEN" here, so firstName
-            // holds the part before the slash; for example "DOE/JOHN" gives firstName "DOE" and
-            // lastName "JOHN".
+            // Track 1 names read "SURNAME/GIVEN", which becomes "SURNAME GIVEN" here, so lastName
+            // holds the part before the slash; for example "DOE/JOHN" gives lastName "DOE" and
+            // firstName "JOHN".
             string[] nameParts = swipeParts[1].Replace('/',' ').Trim().Split(' ');
 
             if (nameParts.Count() < 1)
@@ -192,14 +192,14 @@ namespace POSApp.ViewModels
                 return;
             }
 
-            string firstName = nameParts[0];
-            firstName = firstName.Trim();
+            string lastName = nameParts[0];
+            lastName = lastName.Trim();
 
-            string lastName = "";
+            string firstName = "";
             if (nameParts.Count() >= 2)
             {
-                lastName = nameParts[1]; 
-                lastName = lastName.Trim();
+                firstName = nameParts[1]; 
+                firstName = firstName.Trim();
             }
 
             // Whoa a name filled with numbers. Something is odd here.
@@ -209,8 +209,8 @@ namespace POSApp.ViewModels
             }
 
 
-            // Each part is written only when non-blank, so a one-word name sets FirstName and
-            // leaves LastName as it was.
+            // Each part is written only when non-blank, so a one-word name sets LastName and
+            // leaves FirstName as it was.
             if (!string.IsNullOrWhiteSpace(firstName))
             {
                 order.Customer.FirstName = firstName;
@@ -225,7 +225,7 @@ namespace POSApp.ViewModels
 
         private bool IsDigitsOnly(string str)
         {
-            // Blank input is not digits-only, so an empty last name does not block the update.
+            // Blank input is not digits-only, so an empty first name does not block the update.
             if (string.IsNullOrWhiteSpace(str))
             {
                 return false;
