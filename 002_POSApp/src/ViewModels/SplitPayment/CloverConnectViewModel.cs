@@ -102,11 +102,11 @@ namespace POSApp.ViewModels.SplitPayment
 
 
         /// <summary>
-        /// With a null response nothing is sent to the terminal.
+        /// A failed reply or one without a record ends the payment without charging the terminal.
         /// </summary>
         private void StartCloverConnectPaymentEventRaised(OrderPaymentResponseBody paymentResponse)
         {
-            if (paymentResponse is not null)
+            if (paymentResponse is not null && paymentResponse.Status == 1 && paymentResponse.Record is not null)
             {
                 if (BeforeAddCC != null)
                 {
@@ -137,6 +137,11 @@ namespace POSApp.ViewModels.SplitPayment
                 var cloverConnectDataAccess = new CloverConnectDataAccess();
                 cloverConnectDataAccess.AuthMachine(cloverConnectAuthRequest, CloverConnectPaymentCompleteEvent, CloverConnectPaymentErrorEvent);
 
+            }
+            else
+            {
+                MessageFromCloverConnectEventRaised(paymentResponse?.Message ?? "Unknown error occurred", null);
+                EndPayment();
             }
         }
 
