@@ -429,7 +429,7 @@ namespace POSApp.ViewModels.SplitPayment
         /// </summary>
         private void StartFirstPayPaymentEventRaised(OrderPaymentResponseBody paymentResponse)
         {
-            if (paymentResponse != null)
+            if (paymentResponse != null && paymentResponse.Status == 1 && paymentResponse.Record != null)
             {
                 if (BeforeAdd != null)
                     BeforeAdd(TotalAmount, null);
@@ -451,6 +451,11 @@ namespace POSApp.ViewModels.SplitPayment
                 FirstPayTerminalType terminalType = EnumDetails.GetEnumFromString<FirstPayTerminalType>(ConfigurationSettings.AppSettings.Get("FirstPayTerminalType"));
                 var webSocketHelper = new WebSocketHelper();
                 webSocketHelper.ConnectToWebSocket(CreditCardChargeWithConvenience, POSOrder.ID, terminalType);
+            }
+            else
+            {
+                MessageFromFirstPayEventRaised(paymentResponse?.Message ?? "Unknown error occurred", null);
+                EndPayment();
             }
         }
 
