@@ -126,7 +126,7 @@ namespace POSApp.DialogWindows
             RegisterTabNumber = aRegisterTabNumber;
             // A successful "membership_id" payment already on the order suppresses the prefill, so
             // the box starts empty or shows only what the lookup finds.
-            if(!aPOSOrder.PaymentList.Any(x=>x.PaymentType == "membership_id" && x.PaymentStatus == "success") && aPOSOrder.Customer.MembershipId != null)
+            if(!aPOSOrder.PaymentList.Any(x=>x.PaymentType == "membership_id" && x.PaymentStatus == "success") && aPOSOrder.Customer?.MembershipId != null)
             {
                 TextBoxMembershipId.Text = aPOSOrder.Customer.MembershipId;
             }
