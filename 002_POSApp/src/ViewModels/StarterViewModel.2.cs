@@ -241,9 +241,9 @@ namespace POSApp.ViewModels
                                 // Every other special slot type is coloured red.
                                 worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(222, 83, 88));
                             }
-                            // A blocked slot that already has bookings gets no description. This
+                            // A special slot over a time that already has bookings gets no description. This
                             // keeps the player names visible instead of writing over them.
-                            if (blockSlot != null && !(blockSlot.Type.ToString() == "BlockedSlot" & hasBookings))
+                            if (blockSlot != null && !hasBookings)
                             {
                                 // After the first column writes the description, describedSlot
                                 // equals blockSlot. Later columns then clear their cell, so the
@@ -394,7 +394,7 @@ namespace POSApp.ViewModels
                             {
                                 worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(222, 83, 88));
                             }
-                            if (blockSlot != null && !(blockSlot.Type.ToString() == "BlockedSlot" & hasBookings))
+                            if (blockSlot != null && !hasBookings)
                             {
                                 if (describedSlot != blockSlot)
                                 {
@@ -540,7 +540,7 @@ namespace POSApp.ViewModels
                             {
                                 worksheet.Cells[row, slotColumn].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(222, 83, 88));
                             }
-                            if (blockSlot != null && !(blockSlot.Type.ToString() == "BlockedSlot" & hasBookings))
+                            if (blockSlot != null && !hasBookings)
                             {
                                 if (describedSlot != blockSlot)
                                 {
