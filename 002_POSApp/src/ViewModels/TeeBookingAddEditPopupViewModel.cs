@@ -231,8 +231,11 @@ namespace POSApp.ViewModels
                     IssqueezeVisible = Convert.ToBoolean(ApplicationData.Instance.Settings.TeeTimesSqueeze.ToString());
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                InitCommand();
+                IsBusy = false;
+                HandleExceptionErrorMessage(true, ex);
             }
         }
         #endregion
@@ -625,6 +628,12 @@ namespace POSApp.ViewModels
                     if (currentSlotStartTime <= DateTime.Now && !_preventBookingToBeCreatedInThePast)
                     {
                         var newslot = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (newslot == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = newslot.FirstOrDefault();
                         currentSlotEndTime = newslot.LastOrDefault();
                     }
