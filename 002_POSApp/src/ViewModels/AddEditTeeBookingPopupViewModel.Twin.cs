@@ -120,6 +120,12 @@ namespace POSApp.ViewModels
                         // The next slot is the one whose start time of day equals the current
                         // slot's end, so the window moves forward by exactly one slot.
                         var nextSlot = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (nextSlot == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = nextSlot.FirstOrDefault();
                         currentSlotEndTime = nextSlot.LastOrDefault();
                     }
@@ -137,6 +143,7 @@ namespace POSApp.ViewModels
             catch (Exception)
             {
                 IsBusy = false;
+                AlertManager.ShowAlert("Unable to load the tee schedule");
             }
         }
 
@@ -154,6 +161,8 @@ namespace POSApp.ViewModels
                     TeeBooking bookingData = reservedTeeBooking as TeeBooking;
                     // Getting one slot for quick model initialization
                     TeeBookingSlot teeBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingData.Id)?.OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).FirstOrDefault();
+                    if (teeBooking == null)
+                        return;
 
                     string subjectArrow = "Information" + "\n";
                     customAppt model = new customAppt();
@@ -172,7 +181,7 @@ namespace POSApp.ViewModels
                     model.TeeBookingId = teeBooking.TeeBooking[0].Id;
                     // A source of "Web" is shown as "Online". Other sources are shown as they are.
                     model.BookingSource = teeBooking.TeeBooking[0].BookingSource == "Web" ? "Online" : teeBooking.TeeBooking[0].BookingSource;
-                    model.CartNumber = teeBooking.TeeBookingGroupMember.First().CartNumber;
+                    model.CartNumber = teeBooking.TeeBookingGroupMember.FirstOrDefault()?.CartNumber;
 
                     model.OrderId = teeBooking.TeeBooking != null && teeBooking.TeeBooking.Count > 0 ? teeBooking.TeeBooking.First().OrderId : null;
                     model.Orderdate = teeBooking.TeeBooking != null && teeBooking.TeeBooking.Count > 0 ? teeBooking.TeeBooking.First().Orderdate : string.Empty;
@@ -233,7 +242,7 @@ namespace POSApp.ViewModels
 
                     // When the first member is anonymous, the player names are left out of the
                     // text. Notes and cart lines appear only when they have a value.
-                    subjectArrow = (!teeBooking.TeeBookingGroupMember.First().IsAnonymous ? "Name:" + PlayerNames + "\n" : "")
+                    subjectArrow = (teeBooking.TeeBookingGroupMember.FirstOrDefault()?.IsAnonymous != true ? "Name:" + PlayerNames + "\n" : "")
                         + "Status: " + model.Status + "\n"
                         + "Payment Status: " + model.PaymentStatus + "\n"
                         + "Total:$" + teeBooking.TeeBooking.FirstOrDefault().BookingTotal.ToString() + "\n"
@@ -348,7 +357,7 @@ namespace POSApp.ViewModels
 
                 // The Window style turns on transparency and applies the same AddNewBooking
                 // template that the view uses.
-                Style WindowStyle = new Style { TargetType = typeof(Window) };
+                Style WindowStyle = new Style { TargetType = typeof(RadWindow) };
                 WindowStyle.Setters.Add(new Setter { Property = Window.AllowsTransparencyProperty, Value = true });
                 WindowStyle.Setters.Add(new Setter { Property = Window.TemplateProperty, Value = Application.Current.Resources["AddNewBooking"] as ControlTemplate });
                 window.Style = WindowStyle;
