@@ -565,17 +565,17 @@ namespace POSApp.ViewModels
                         if (HoleGroup == 2)
                         {
                             SelectedExsitingTeesheetHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(ApplicationData.Instance.Settings.BackImplementation));
-                            SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(nextTee));
+                            SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => nextTee != null && s.Contains(nextTee));
                         }
                         else if (HoleGroup == 1)
                         {
                             SelectedExsitingTeesheetHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(ApplicationData.Instance.Settings.FrontImplementation));
-                            SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(nextTee));
+                            SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => nextTee != null && s.Contains(nextTee));
                         }
                         else if (HoleGroup == 3)
                         {
                             SelectedExsitingTeesheetHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(ApplicationData.Instance.Settings.MiddleImplementation));
-                            SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => s.Contains(nextTee));
+                            SelectedTeesTurnHoleGroup = TeesheetResourcesList.FirstOrDefault(s => nextTee != null && s.Contains(nextTee));
                         }
                     }
                     else
