@@ -507,11 +507,17 @@ namespace POSApp.ViewModels
                 {
                     // When the chosen slot has already started and past bookings are not allowed,
                     // the next slot is the one whose start equals this slot's end. If no slot
-                    // matches (for example the last slot of the day), getSlot is null and the
-                    // catch below clears the busy flag.
+                    // matches (for example the last slot of the day), the user is told no tee
+                    // time is available and no window opens.
                     if (currentSlotStartTime <= DateTime.Now && !canCreateBookingsInPastSetting)
                     {
                         var getSlot = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (getSlot == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = getSlot.FirstOrDefault();
                         currentSlotEndTime = getSlot.LastOrDefault();
                     }
