@@ -410,10 +410,16 @@ namespace POSApp.ViewModels
                 {
                     // When past bookings are not allowed, a slot that has already started moves to
                     // the slot starting at its end time. Only the time of day is compared. If no
-                    // such slot exists, data is null and the exception is caught below.
+                    // such slot exists, the user is told no tee time is available.
                     if (currentSlotStartTime <= DateTime.Now && !CanCreateBookingsInPast)
                     {
                         var data = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (data == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = data.FirstOrDefault();
                         currentSlotEndTime = data.LastOrDefault();
                     }
@@ -518,6 +524,12 @@ namespace POSApp.ViewModels
                     if (currentSlotStartTime <= DateTime.Now && !CanCreateBookingsInPast)
                     {
                         var data = TeeScheduleSlotFromDate.FirstOrDefault(s => s.FirstOrDefault().TimeOfDay == currentSlotEndTime.TimeOfDay);
+                        if (data == null)
+                        {
+                            IsBusy = false;
+                            AlertManager.ShowAlert("No tee time is available for the selected time", null);
+                            return;
+                        }
                         currentSlotStartTime = data.FirstOrDefault();
                         currentSlotEndTime = data.LastOrDefault();
                     }
@@ -536,6 +548,7 @@ namespace POSApp.ViewModels
             catch (Exception ex)
             {
                 IsBusy = false;
+                AlertManager.ShowAlert("Unable to load the tee schedule", null);
             }
 
 
