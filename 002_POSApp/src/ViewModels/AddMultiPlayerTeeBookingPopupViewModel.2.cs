@@ -510,6 +510,7 @@ namespace POSApp.ViewModels
             catch (Exception)
             {
                 IsBusy = false;
+                AlertManager.ShowAlert("Unable to load the tee schedule", null);
 
                 return;
             }
