@@ -42,6 +42,8 @@ namespace POSApp.ViewModels
                     // time is used. Slots are matched on the Id of their first TeeBooking.
                     var slotRecord = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
                         .Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingData.Id).OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay).FirstOrDefault();
+                    if (slotRecord == null)
+                        return;
 
                     var Title = "Information\n";
                     customAppt custAppt = new customAppt();
