@@ -35,18 +35,18 @@ namespace POSApp.ViewModels
                 if (typeof(TeeBooking) == reservedTeeBooking.GetType())
                 {
                     var bookingData = reservedTeeBooking as TeeBooking;
-                    // Picks the earliest slot of this booking by time of day; bookingSlot is then
-                    // read without a null check, so a booking missing from the day's response
-                    // throws and is swallowed below.
+                    // Picks the earliest slot of this booking by time of day; a booking missing
+                    // from the day's response returns here without building an appointment.
                     var bookingSlot = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
                                         .Where(x => x.TeeBooking.FirstOrDefault()?.Id == bookingData.Id)
                                       .OrderBy(s => Convert.ToDateTime(s.StartTime).TimeOfDay)
                                       .FirstOrDefault();
+                    if (bookingSlot == null)
+                        return;
                     var notes = "Information" + "\n";
                     var newStarterCustomAppt = new starterCustomAppt();
                     // Player name, email and mobile come from the first group member only; with no
-                    // members these fields stay unset, but later lines still read First() and
-                    // throw.
+                    // members these fields stay unset.
                     if (bookingSlot.TeeBookingGroupMember.Count > 0)
                     {
                         newStarterCustomAppt.Subject = "Information";
@@ -67,7 +67,7 @@ namespace POSApp.ViewModels
                     {
                         newStarterCustomAppt.BookingSource = bookingSlot.TeeBooking[0].BookingSource;
                     }
-                    newStarterCustomAppt.CartNumber = bookingSlot.TeeBookingGroupMember.First().CartNumber;
+                    newStarterCustomAppt.CartNumber = bookingSlot.TeeBookingGroupMember.FirstOrDefault()?.CartNumber;
                     newStarterCustomAppt.OrderId = bookingSlot.TeeBooking != null && bookingSlot.TeeBooking.Count > 0 ? bookingSlot.TeeBooking.First().OrderId : (long?)null;
                     newStarterCustomAppt.Orderdate = bookingSlot.TeeBooking != null && bookingSlot.TeeBooking.Count > 0 ? bookingSlot.TeeBooking.First().Orderdate : string.Empty;
                     var cartnumber = string.Empty;
@@ -150,7 +150,7 @@ namespace POSApp.ViewModels
                     // status, payment, total, and notes and carts when present; turn-time entries
                     // add the hole group and start of the earlier slot, formatted invariantly as
                     // "hh:mm tt", e.g. "08:10 AM".
-                    notes = (!bookingSlot.TeeBookingGroupMember.First().IsAnonymous ? "Name:" + memberName + "\n" : "") +
+                    notes = (bookingSlot.TeeBookingGroupMember.FirstOrDefault()?.IsAnonymous != true ? "Name:" + memberName + "\n" : "") +
                         "Status: " + newStarterCustomAppt.Status + "\nPayment Status: " + newStarterCustomAppt.PaymentStatus + "\nTotal:$" +
                         bookingSlot.TeeBooking.FirstOrDefault().BookingTotal + "\n" +
                         (newStarterCustomAppt.Notes != null ? "Notes:" + newStarterCustomAppt.Notes + "\n" : "") +
