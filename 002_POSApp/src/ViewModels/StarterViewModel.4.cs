@@ -76,9 +76,8 @@ namespace POSApp.ViewModels
                     var appointments = Appointments
                     .Where(x => x.Start.TimeOfDay >= currentSlotTime && x.Start.TimeOfDay < nextSlotTime).ToList();
 
-                    // HoleGroup is matched without regard to case here. The group passes below
-                    // also require an exact lowercase "front", so a group booking stored as
-                    // "Front" passes this filter but never colours a slot.
+                    // HoleGroup is matched without regard to case here and in the group passes
+                    // below, so a group booking stored as "Front" colours its slots.
                     var GroupintervalList = GroupBookingList
                         .Where(x => x.HoleGroup.ToLower() == "front".ToLower()).ToList();
                     var Blockinterval = BlockedList.Where(x => x.HoleGroup.ToLower() == "front".ToLower()).ToList();
@@ -189,7 +188,7 @@ namespace POSApp.ViewModels
                                 // A range covers a slot when the slot's start time falls in
                                 // [start, end). A slot that starts exactly at the end time is not
                                 // covered.
-                                if (startTimeSpan <= currentSlotTime && endTimeSpan > currentSlotTime && item.HoleGroup == "front" && !GroupfoundEvents)
+                                if (startTimeSpan <= currentSlotTime && endTimeSpan > currentSlotTime && item.HoleGroup.ToLower() == "front" && !GroupfoundEvents)
                                 {
                                     if (col1Front == "")
                                     {
@@ -669,7 +668,7 @@ namespace POSApp.ViewModels
                             TimeSpan startTimeSpan = TimeSpan.Parse(startTimeString);
                             TimeSpan endTimeSpan = TimeSpan.Parse(endTimeString);
 
-                            if (startTimeSpan <= currentSlotTime && endTimeSpan > currentSlotTime && item.HoleGroup == "front" && !GroupfoundEvents)
+                            if (startTimeSpan <= currentSlotTime && endTimeSpan > currentSlotTime && item.HoleGroup.ToLower() == "front" && !GroupfoundEvents)
                             {
                                 if (col1Front == "")
                                 {
