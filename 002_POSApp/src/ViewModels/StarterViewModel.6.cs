@@ -209,11 +209,9 @@ namespace POSApp.ViewModels
                                 var gStart = TimeSpan.Parse(start_time);
                                 var gEnd = TimeSpan.Parse(end_time);
                                 // A group booking covers the slot when its start is at or before
-                                // the slot and its end is after it; the end is exclusive. This
-                                // test also requires HoleGroup to be exactly "front" in lower
-                                // case, so a record that passed the case-insensitive filter as
-                                // "Front" is skipped here.
-                                if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup == "front") && bligSlot == false)
+                                // the slot and its end is after it; the end is exclusive. The
+                                // "front" test ignores case, as the filter above does.
+                                if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup.ToLower() == "front") && bligSlot == false)
                                 {
                                     // Only the empty cells take the group state. Player cells
                                     // already written by members keep their value, so a partly
@@ -678,9 +676,8 @@ namespace POSApp.ViewModels
                             var end_time = GroupSlot.EndTime;
                             var gStart = TimeSpan.Parse(start_time);
                             var gEnd = TimeSpan.Parse(end_time);
-                            // The exact lower-case "front" test applies here too, on top of the
-                            // case-insensitive filter.
-                            if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup == "front") && bligSlot == false)
+                            // The "front" test ignores case here too, as the filter does.
+                            if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup.ToLower() == "front") && bligSlot == false)
                             {
                                 if (col1Front == "")
                                 {
@@ -809,8 +806,8 @@ namespace POSApp.ViewModels
                                 var gStart = TimeSpan.Parse(start_time);
                                 var gEnd = TimeSpan.Parse(end_time);
                                 // The group must cover the slot (start <= slot < end) and be
-                                // exactly "middle" in lower case.
-                                if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup == "middle") && bligSlot == false)
+                                // "middle" in any case.
+                                if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup.ToLower() == "middle") && bligSlot == false)
                                 {
                                     if (col1Middle == "")
                                     {
@@ -1242,8 +1239,8 @@ namespace POSApp.ViewModels
                             var end_time = GroupSlot.EndTime;
                             var gStart = TimeSpan.Parse(start_time);
                             var gEnd = TimeSpan.Parse(end_time);
-                            // The exact lower-case "middle" test applies as well as the filter.
-                            if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup == "middle") && bligSlot == false)
+                            // The "middle" test ignores case, as the filter does.
+                            if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup.ToLower() == "middle") && bligSlot == false)
                             {
                                 if (col1Middle == "")
                                 {
@@ -1368,9 +1365,8 @@ namespace POSApp.ViewModels
                                 // Unparsable times throw and empty the whole map.
                                 var gStart = TimeSpan.Parse(start_time);
                                 var gEnd = TimeSpan.Parse(end_time);
-                                // The group must cover the slot and be exactly "back" in lower
-                                // case.
-                                if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup == "back") && bligSlot == false)
+                                // The group must cover the slot and be "back" in any case.
+                                if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup.ToLower() == "back") && bligSlot == false)
                                 {
                                     if (col1Back == "")
                                     {
@@ -1801,8 +1797,8 @@ namespace POSApp.ViewModels
                             var end_time = GroupSlot.EndTime;
                             var gStart = TimeSpan.Parse(start_time);
                             var gEnd = TimeSpan.Parse(end_time);
-                            // The exact lower-case "back" test applies as well as the filter.
-                            if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup == "back") && bligSlot == false)
+                            // The "back" test ignores case, as the filter does.
+                            if ((gStart <= currentSlotTime) && (gEnd > currentSlotTime) && (GroupSlot.HoleGroup.ToLower() == "back") && bligSlot == false)
                             {
                                 if (col1Back == "")
                                 {
