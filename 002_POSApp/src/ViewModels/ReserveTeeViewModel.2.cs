@@ -239,12 +239,11 @@ namespace POSApp.ViewModels
                                 string SlotendTime = slot.EndTime;
                                 TimeSpan start = TimeSpan.Parse(SlotstartTime);
                                 TimeSpan end = TimeSpan.Parse(SlotendTime);
-                                // HoleGroup is compared case-sensitively to "front" here, although
-                                // the list was filtered ignoring case. An entry stored as "Front"
-                                // passes the filter but not this test, so it is not drawn. Start
+                                // HoleGroup is compared to "front" ignoring case here, as the
+                                // list was filtered, so an entry stored as "Front" is drawn. Start
                                 // is inclusive and end exclusive, and only the row's start time is
                                 // tested.
-                                if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup == ("front") && !isSlotExists)
+                                if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup.ToLower() == ("front") && !isSlotExists)
                                 {
                                     // Once one group slot has filled every free column, later
                                     // group slots covering the same time find nothing empty and
@@ -868,10 +867,10 @@ namespace POSApp.ViewModels
                             string SlotendTime = slot.EndTime;
                             TimeSpan start = TimeSpan.Parse(SlotstartTime);
                             TimeSpan end = TimeSpan.Parse(SlotendTime);
-                            // Same case-sensitive "front" test as the booked-branch group check.
+                            // Same case-ignoring "front" test as the booked-branch group check.
                             // Here isSlotExists is still false, so that part of the condition
                             // always holds.
-                            if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup == ("front") && !isSlotExists)
+                            if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup.ToLower() == ("front") && !isSlotExists)
                             {
                                 if (col1Front == "")
                                 {
@@ -1036,10 +1035,9 @@ namespace POSApp.ViewModels
                                     string SlotendTime = slot.EndTime;
                                     TimeSpan start = TimeSpan.Parse(SlotstartTime);
                                     TimeSpan end = TimeSpan.Parse(SlotendTime);
-                                    // Case-sensitive "back" test, matching the front's "front"
-                                    // check. An entry stored with other casing passes the filter
-                                    // but is not drawn.
-                                    if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup == "back" && !isSlotExists)
+                                    // "back" test ignoring case, matching the front's "front"
+                                    // check and the filter.
+                                    if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup.ToLower() == "back" && !isSlotExists)
                                     {
                                         if (col1Back == "")
                                         {
@@ -1634,7 +1632,7 @@ namespace POSApp.ViewModels
                             string SlotendTime = slot.EndTime;
                             TimeSpan start = TimeSpan.Parse(SlotstartTime);
                             TimeSpan end = TimeSpan.Parse(SlotendTime);
-                            if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup == "back" && !isSlotExists)
+                            if (start <= currentSlotTime && end > currentSlotTime && slot.HoleGroup.ToLower() == "back" && !isSlotExists)
                             {
                                 if (col1Back == "")
                                 {
