@@ -165,16 +165,12 @@ namespace POSApp.ViewModels
                 };
                 // Members that already carry a pricing plan id are flagged as history bookings.
                 PlayerList[icnt - 1].IsHistoryBooking = sortedMembers[icnt - 1].TeePricingPlanId.HasValue;
-                // The awaited Task is the outer one from StartNew, which completes as soon as the
-                // inner async lambda hits its first await, so pricing for each player can still be
-                // running after the loop ends and after UpdateTotalAmount reads the totals.
+                // Unwrap makes the await cover the inner async lambda, so each player's pricing
+                // finishes before the loop moves on and before UpdateTotalAmount reads the totals.
                 await Task.Factory.StartNew(async () =>
                 {
-                    // The lambda captures icnt, the single loop variable of a for statement, so if
-                    // it runs after the loop moves on it can read a later index, or Count + 1 once
-                    // the loop has finished.
                     await GetCustomerPrice(PlayerList[icnt - 1], true, true);
-                });
+                }).Unwrap();
             }
 
             // Runs after every player has been filled, so the first-time flag is set for all rows,
@@ -396,7 +392,7 @@ namespace POSApp.ViewModels
                 await Task.Factory.StartNew(async () =>
                 {
                     await GetCustomerPrice(PlayerList[icnt - 1], true, true);
-                });
+                }).Unwrap();
             }
 
             PlayerList.ToList().ForEach(x => x.IsFirstTime = true);
