@@ -357,13 +357,12 @@ namespace POSApp.ViewModels
                 var plrObj = PlayerList[icnt - 1];
                 // A member with a saved pricing plan id is treated as a history booking.
                 plrObj.IsHistoryBooking = sortedMembers[icnt - 1].TeePricingPlanId == null ? false : true;
-                // Price lookups run on a pool task without being awaited to completion; the
-                // closure reads icnt when it runs, which may differ from the value when the task
-                // started.
+                // Price lookups run on a pool task that is awaited to completion through Unwrap,
+                // so every player is priced before the total is computed below.
                 await Task.Factory.StartNew(async () =>
                 {
                     await this.GetCustomerPrice(PlayerList[icnt - 1], true, true).ConfigureAwait(true);
-                });
+                }).Unwrap();
             }
             PlayerList.ToList().ForEach(x => x.IsFirstTime = true);
             UpdateTotalAmount();
