@@ -185,14 +185,13 @@ namespace POSApp.ViewModels
                     PlayerList[index - 1].SelectPricePlan = sortedMemberDetails[index - 1].SelectedCustomerPricingPlans;
                 }
                 PlayerList[index - 1].IsHistoryBooking = sortedMemberDetails[index - 1].TeePricingPlanId != null;
-                // The pricing work is started but not awaited. StartNew returns the outer task,
-                // which finishes at the first inner await. The lambda also reads the shared index,
-                // so it can look up a later player than intended once index has moved on.
+                // Unwrap makes the await cover the inner pricing work, so each player is priced
+                // before index moves on and before the total is computed below.
                 await Task.Factory.StartNew(async () =>
                 {
                     await GetCustomerPrice(PlayerList[index - 1], true, true);
                     return;
-                });
+                }).Unwrap();
                 index++;
             }
             PlayerList.ToList().ForEach(x => x.IsFirstTime = true);
