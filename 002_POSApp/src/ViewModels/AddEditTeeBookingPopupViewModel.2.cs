@@ -91,8 +91,8 @@ namespace POSApp.ViewModels
                         }
                     }
                 }
-                // Commands are created after the data load has been started, so they exist only if
-                // nothing before this point threw.
+                // Commands are created after the data load has been started; if anything before
+                // this point throws, the catch below creates them.
                 InitCommand();
                 if (ApplicationData.Instance.Settings.TeeTimesSqueeze == null)
                 {
@@ -101,12 +101,15 @@ namespace POSApp.ViewModels
                 else
                 {
                     // The setting is parsed from its string form; a value other than "True" or
-                    // "False" throws and is swallowed.
+                    // "False" throws and is reported by the catch below.
                     IssqueezeVisible = Convert.ToBoolean(ApplicationData.Instance.Settings.TeeTimesSqueeze.ToString());
                 }
             }
             catch (Exception ex)
             {
+                InitCommand();
+                IsBusy = false;
+                HandleExceptionErrorMessage(true, ex);
             }
         }
         #endregion
