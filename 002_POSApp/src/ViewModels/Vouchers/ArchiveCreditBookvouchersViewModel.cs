@@ -447,11 +447,11 @@ namespace POSApp.ViewModels.Vouchers
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsBusy = false;
-                        // While a search is being applied, the grid is bound to a new collection.
-                        // When paging through search results, the existing one is cleared and
-                        // refilled, so each search page replaces the rows instead of adding to
-                        // them.
-                        if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                        // While a search is being applied, or no list exists yet, the grid is bound
+                        // to a new collection. When paging through search results, the existing
+                        // one is cleared and refilled, so each search page replaces the rows
+                        // instead of adding to them.
+                        if (VouchersList == null || (!string.IsNullOrEmpty(SearchText) && IsSearch))
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -561,11 +561,17 @@ namespace POSApp.ViewModels.Vouchers
             request.AddHeader("Content-Type", "application/json");
             var cancellationToken = new CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, cancellationToken.Token);
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             var content = response.Content;
             var records = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(content);
-            // Status 1 means success. Any other status shows the server message, or a generic text
-            // when the message is blank.
-            if (records.Status == 1)
+            // Status 1 means success. Any other status, or an empty reply, shows the server
+            // message, or a generic text when there is none.
+            if (records != null && records.Status == 1)
             {
                 await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -582,7 +588,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                MessageBox.Show(string.IsNullOrWhiteSpace(records.Message) ? "Something went wrong" : records.Message);
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(records?.Message) ? "Something went wrong" : records.Message);
             }
         }
 
