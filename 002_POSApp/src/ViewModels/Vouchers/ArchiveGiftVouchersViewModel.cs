@@ -328,10 +328,10 @@ namespace POSApp.ViewModels.Vouchers
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsBusy = false;
-                        // A fresh collection is bound only when a typed search starts. Otherwise
-                        // the existing list is emptied, so a search or a page turn replaces what
-                        // is shown instead of adding to it.
-                        if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                        // A fresh collection is bound when a typed search starts or no list
+                        // exists. Otherwise the existing list is emptied, so a search or a page
+                        // turn replaces what is shown instead of adding to it.
+                        if ((!string.IsNullOrEmpty(SearchText) && IsSearch) || VouchersList == null)
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -443,6 +443,10 @@ namespace POSApp.ViewModels.Vouchers
         }
         public void GetPreviousPage()
         {
+            if (CurrentPage <= 1)
+            {
+                return;
+            }
             CurrentPage -= 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
@@ -485,7 +489,8 @@ namespace POSApp.ViewModels.Vouchers
                     Value_3 = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                     Page = CurrentPage,
                     VoucherType = VoucherType,
-                    Size = 50
+                    Size = 50,
+                    IsArchived = true
                 };
             }
             else
@@ -499,7 +504,7 @@ namespace POSApp.ViewModels.Vouchers
                     VoucherType = VoucherType,
                     ClubVoucherClassificationId = SelectedVoucherSection.Id,
                     Size = 50,
-                    Arch = true,
+                    IsArchived = true,
                 };
             }
 
@@ -514,18 +519,24 @@ namespace POSApp.ViewModels.Vouchers
 
             System.Threading.CancellationTokenSource cts = new System.Threading.CancellationTokenSource();
             var response = await client.ExecuteTaskAsync(request, cts.Token);
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             CreditVoucherResponseBody responseBody = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response.Content);
-            // Status 1 is the only reply treated as success. Any other status shows the server's
-            // message, or a generic text when the message is blank.
-            if (responseBody.Status == 1)
+            // Status 1 is the only reply treated as success. Any other status, or an empty reply,
+            // shows the server's message, or a generic text when there is none.
+            if (responseBody != null && responseBody.Status == 1)
             {
                 await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     IsBusy = false;
                     if (VouchersList == null)
                     {
-                        // VouchersList is null only after OnClearSearch, so the first page after a
-                        // reset starts a new list. Later pages fall through to AddRange and build
+                        // VouchersList is null after OnClearSearch or a previous-page turn, so that
+                        // page starts a new list. Later pages fall through to AddRange and build
                         // on the rows already shown.
                         VouchersList = new ObservableCollection<Voucher>(responseBody.Record.ToList());
                     }
@@ -540,7 +551,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                System.Windows.MessageBox.Show(string.IsNullOrWhiteSpace(responseBody.Message) ? "Something went wrong" : responseBody.Message);
+                IsBusy = false;
+                System.Windows.MessageBox.Show(string.IsNullOrWhiteSpace(responseBody?.Message) ? "Something went wrong" : responseBody.Message);
             }
         }
         private void ExportAllGiftVoucherReport()
