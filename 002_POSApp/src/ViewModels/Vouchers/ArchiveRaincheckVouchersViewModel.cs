@@ -382,6 +382,8 @@ namespace POSApp.ViewModels.Vouchers
 
         public void GetPreviousPage()
         {
+            if (CurrentPage <= 1)
+                return;
             CurrentPage -= 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
@@ -473,7 +475,7 @@ namespace POSApp.ViewModels.Vouchers
                         IsBusy = false;
                         // if search button is clicked look is called 2 time gives 2nd result because we are binding to same collection 
                         // so we are binding to new collection
-                        if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                        if ((!string.IsNullOrEmpty(SearchText) && IsSearch) || VouchersList == null)
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -607,8 +609,9 @@ namespace POSApp.ViewModels.Vouchers
             string response = (await client.ExecuteTaskAsync(request, cancellationTokenSource.Token)).Content;
             CreditVoucherResponseBody _response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response);
             // Success is judged by the Status field in the response body, not by the HTTP status
-            // code. Any other value shows the server's message, or a generic one when it is blank.
-            if (_response.Status == 1)
+            // code. Any other value, or an empty reply, shows the server's message, or a generic
+            // one when there is none.
+            if (_response != null && _response.Status == 1)
             {
                 // Awaiting the dispatcher operation makes the returned task complete only after
                 // the list, totals and page values are updated on the UI thread.
@@ -629,7 +632,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                MessageBox.Show(string.IsNullOrWhiteSpace(_response.Message) ? "Something went wrong" : _response.Message);
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(_response?.Message) ? "Something went wrong" : _response.Message);
             }
         }
 
