@@ -512,7 +512,7 @@ namespace POSApp.ViewModels.Vouchers
                             // A new search gets a fresh collection. Paging within a search clears
                             // the existing one, so the grid only ever shows the current search
                             // page.
-                            if (!String.IsNullOrEmpty(SearchText) && IsSearch)
+                            if ((!String.IsNullOrEmpty(SearchText) && IsSearch) || VouchersList == null)
                                 VouchersList = new ObservableCollection<Voucher>();
                             VouchersList.Clear();
                             VouchersList.AddRange(response.Record.ToList());
@@ -625,9 +625,9 @@ namespace POSApp.ViewModels.Vouchers
             var task = client.ExecuteTaskAsync(restRequest, tokenSource.Token);
             var response1 = (await task).Content;
             var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response1);
-            // Status 1 means the records are valid. Otherwise the server's message is shown, or a
-            // generic one if it is blank.
-            if (response.Status == 1)
+            // Status 1 means the records are valid. Otherwise, or with an empty reply, the server's
+            // message is shown, or a generic one if there is none.
+            if (response != null && response.Status == 1)
             {
                 // Awaiting the dispatcher operation means PopulateRecords completes only after the
                 // list and totals have been updated.
@@ -648,7 +648,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                MessageBox.Show((string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message));
+                IsBusy = false;
+                MessageBox.Show((string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message));
             }
         }
 
