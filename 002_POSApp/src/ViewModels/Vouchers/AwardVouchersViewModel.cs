@@ -612,9 +612,12 @@ namespace POSApp.ViewModels.Vouchers
                         }
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            MessageBox.Show(((Newtonsoft.Json.Linq.JValue)JObject.Parse(xx.Content).SelectToken("Message")).Value.ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                             IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            if (xx.Content.TrimStart().StartsWith("{"))
+                            {
+                                MessageBox.Show(((Newtonsoft.Json.Linq.JValue)JObject.Parse(xx.Content).SelectToken("Message")).Value.ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            }
                         }
                     });
 
@@ -822,10 +825,11 @@ namespace POSApp.ViewModels.Vouchers
             var reload = window.ShowDialog();
 
             // A WPF dialog closed without setting DialogResult returns false, so an ordinary close
-            // reloads. A null result does not. The call is not awaited, and it reloads CurrentPage
-            // into the existing list.
+            // reloads. A null result does not. The call is not awaited, and it reloads from page 1,
+            // replacing the existing rows.
             if (reload == false)
             {
+                CurrentPage = 1;
                 PopulateRecords();
             }
         }
@@ -855,7 +859,7 @@ namespace POSApp.ViewModels.Vouchers
             CancellationTokenSource tokenSource2 = new CancellationTokenSource();
             // Status here is numeric. The import response checks a boolean Status instead.
             var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>((await client.ExecuteTaskAsync(restRequest, tokenSource2.Token)).Content);
-            if (response.Status == 1)
+            if (response != null && response.Status == 1)
             {
 
                 // Awaiting the dispatcher operation means the list and the totals are updated
@@ -888,7 +892,8 @@ namespace POSApp.ViewModels.Vouchers
             else
             {
                 // Shows the server's message when one is present, otherwise a generic text.
-                MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
             }
         }
 
@@ -1017,6 +1022,10 @@ namespace POSApp.ViewModels.Vouchers
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.Message);
+                        }
+                        finally
+                        {
+                            IsBusy = false;
                         }
                     });
 
