@@ -849,8 +849,11 @@ namespace POSApp.ViewModels.Vouchers
         public void GetPreviousPage()
         {
             // The page is stepped back before the request. As with GetNextPage, the search text
-            // decides which endpoint serves the page.
+            // decides which endpoint serves the page, and a search page replaces the rows.
+            if (CurrentPage <= 1)
+                return;
             CurrentPage = CurrentPage - 1;
+            IsSearch = true;
 
             if (!string.IsNullOrEmpty(SearchText))
                 FilterRecordsAndSearch(CurrentPage);
@@ -957,8 +960,8 @@ namespace POSApp.ViewModels.Vouchers
                     {
                         IsBusy = false;
                         // IsSearch is true only for the first page of a new search (set by
-                        // OnFilter). That page replaces the list; IsSearch is then cleared, so
-                        // later pages from GetNextPage append.
+                        // OnFilter) or a previous-page turn. That page replaces the list; IsSearch
+                        // is then cleared, so later pages from GetNextPage append.
                         if (!string.IsNullOrEmpty(SearchText) && IsSearch)
                         {
                             VouchersList = new ObservableCollection<Voucher>();
@@ -1071,7 +1074,8 @@ namespace POSApp.ViewModels.Vouchers
             if (result == false)
             {
                 // A false dialog result reruns the load steps, which reloads the list and sets up
-                // the card reader again.
+                // the card reader again, closing the one already open.
+                OnUnloaded();
                 ViewLoaded();
             }
         }
@@ -1103,9 +1107,9 @@ namespace POSApp.ViewModels.Vouchers
             var response = await client1.ExecuteTaskAsync(request1, cancellationTokenSource.Token);
             var content = response.Content;
             
-            var record = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(content);
+            var record = content.TrimStart().StartsWith("{") ? JsonConvert.DeserializeObject<CreditVoucherResponseBody>(content) : null;
 
-            if(record.Status == 1)
+            if(record != null && record.Status == 1)
             {
                 // The BeginInvoke operation is awaited, so callers of PopulateRecords resume only
                 // after the list and totals have been updated on the UI thread.
@@ -1141,7 +1145,7 @@ namespace POSApp.ViewModels.Vouchers
 		    else
 			{
 				IsBusy = false;
-				MessageBox.Show(String.IsNullOrWhiteSpace(record.Message) ? "Something went wrong" : record.Message);
+				MessageBox.Show(String.IsNullOrWhiteSpace(record?.Message) ? "Something went wrong" : record.Message);
 			}         
         }
 
