@@ -653,9 +653,12 @@ namespace POSApp.ViewModels.Vouchers
                         }
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            MessageBox.Show((string)JObject.Parse(xx.Content).SelectToken("Message").Value<JValue>(), "Greenside", MessageBoxButton.OK, MessageBoxImage.Error);
                             this.IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            if (xx.Content.TrimStart().StartsWith("{"))
+                            {
+                                MessageBox.Show((string)JObject.Parse(xx.Content).SelectToken("Message").Value<JValue>(), "Greenside", MessageBoxButton.OK, MessageBoxImage.Error);
+                            }
                         }
                     }));
                 }
@@ -783,7 +786,7 @@ namespace POSApp.ViewModels.Vouchers
                     SearchKeyword = SearchText,
                     ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                     VoucherType = VoucherType,
-                    CurrentPage,
+                    PageNumber = CurrentPage,
                     PageSize = 50,
                     ClubVoucherTypeId = this.SelectedVoucherSection.Id
                 };
@@ -923,9 +926,9 @@ namespace POSApp.ViewModels.Vouchers
 
             var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(responseString);
 
-            // Status 1 marks success. Any other value shows the server's Message, or a generic
-            // text when it is blank, and IsBusy stays set.
-            if (response.Status == 1)
+            // Status 1 marks success. Any other value, or no readable reply, shows the server's
+            // Message, or a generic text when it is blank, and IsBusy is cleared.
+            if (response != null && response.Status == 1)
             {
                 // Awaiting the dispatcher operation makes PopulateRecords complete only after the
                 // list and page counts are updated.
@@ -953,7 +956,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
             }
         }
 
@@ -1054,6 +1058,10 @@ namespace POSApp.ViewModels.Vouchers
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    IsBusy = false;
                 }
             }));
         }
