@@ -484,7 +484,14 @@ namespace POSApp.ViewModels.Vouchers
 
             var cancellationTokenSource = new CancellationTokenSource();
 
-            string responseData = (await client.ExecuteTaskAsync(request, cancellationTokenSource.Token)).Content;
+            var restResponse = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
+            if (restResponse.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            string responseData = restResponse.Content;
             var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(responseData);
 
             // A Status of 1 means success. Any other value shows the server's message, or a
