@@ -520,6 +520,7 @@ namespace POSApp.ViewModels.Vouchers
             else
             {
                 // Falls back to a generic text when the server sends no message.
+                IsBusy = false;
                 MessageBox.Show(string.IsNullOrWhiteSpace(result?.Message) ? "Something went wrong" : result.Message);
             }
         }
