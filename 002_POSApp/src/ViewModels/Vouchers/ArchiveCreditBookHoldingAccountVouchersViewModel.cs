@@ -499,7 +499,14 @@ namespace POSApp.ViewModels.Vouchers
             restRequest.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
             restRequest.AddHeader("Content-Type", "application/json");
             var cancellationTokenSource = new CancellationTokenSource();
-            var response = (await client.ExecuteTaskAsync(restRequest, cancellationTokenSource.Token)).Content;
+            var restResponse = await client.ExecuteTaskAsync(restRequest, cancellationTokenSource.Token);
+            if (restResponse.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            var response = restResponse.Content;
             var result = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response);
             if (result != null && result.Status == 1)
             {
