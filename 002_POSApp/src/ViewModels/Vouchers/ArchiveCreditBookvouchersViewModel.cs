@@ -658,6 +658,10 @@ namespace POSApp.ViewModels.Vouchers
                 {
                     MessageBox.Show(ex.Message);
                 }
+                finally
+                {
+                    IsBusy = false;
+                }
             });
         }
 
@@ -682,6 +686,7 @@ namespace POSApp.ViewModels.Vouchers
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
