@@ -624,7 +624,7 @@ namespace POSApp.ViewModels.Vouchers
             POSDataAccess.GetCreditVoucherListData(requestBody, xx =>
             {
                 // Unlike the other requests, the busy flag is raised only once the reply arrives.
-                // It is cleared only after a successful export.
+                // It is cleared whatever the outcome.
                 IsBusy = true ;
             
                 ObservableCollection<Voucher> Salesrecords = new ObservableCollection<Voucher>();
@@ -654,6 +654,10 @@ namespace POSApp.ViewModels.Vouchers
                 {
                     System.Windows.MessageBox.Show(ex.Message);
                 }
+                finally
+                {
+                    IsBusy = false;
+                }
             });
         }
         private void GetSearchedCreditVouchersForExport(object requestBody1)
@@ -673,13 +677,14 @@ namespace POSApp.ViewModels.Vouchers
                         var records = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(xx.Content);
                         Salesrecords.AddRange(records.Record);
                         GenerateReportWithData(Salesrecords);
-                        // The busy flag is cleared only on success. It stays set after an
-                        // unauthorized or failed reply.
+                        // The busy flag is cleared on success and on a failed reply. It stays
+                        // set after an unauthorized one, which logs out.
                         IsBusy = false;
                     }
 
                     else
                     {
+                        IsBusy = false;
                         System.Windows.MessageBox.Show(@"Something went wrong");
 
                     }
