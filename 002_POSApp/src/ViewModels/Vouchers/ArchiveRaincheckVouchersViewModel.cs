@@ -698,6 +698,10 @@ namespace POSApp.ViewModels.Vouchers
                 {
                     MessageBox.Show(ex.Message);
                 }
+                finally
+                {
+                    this.IsBusy = false;
+                }
 
             });
         }
@@ -721,7 +725,10 @@ namespace POSApp.ViewModels.Vouchers
                         this.IsBusy = false;
                     }
                     else
+                    {
+                        this.IsBusy = false;
                         MessageBox.Show("Something went wrong");
+                    }
                 }
 
             });
