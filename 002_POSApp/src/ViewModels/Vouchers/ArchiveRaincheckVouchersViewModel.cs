@@ -606,7 +606,14 @@ namespace POSApp.ViewModels.Vouchers
             request.AddHeader("Content-Type", "application/json");
 
             var cancellationTokenSource = new CancellationTokenSource();
-            string response = (await client.ExecuteTaskAsync(request, cancellationTokenSource.Token)).Content;
+            var restResponse = await client.ExecuteTaskAsync(request, cancellationTokenSource.Token);
+            if (restResponse.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                this.IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
+            string response = restResponse.Content;
             CreditVoucherResponseBody _response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response);
             // Success is judged by the Status field in the response body, not by the HTTP status
             // code. Any other value, or an empty reply, shows the server's message, or a generic
