@@ -719,6 +719,10 @@ namespace POSApp.ViewModels.Vouchers
                 {
                     MessageBox.Show(ex.Message);
                 }
+                finally
+                {
+                    IsBusy = false;
+                }
             });
         }
 
@@ -743,6 +747,7 @@ namespace POSApp.ViewModels.Vouchers
                     }
                     else
                     {
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
 
