@@ -623,6 +623,12 @@ namespace POSApp.ViewModels.Vouchers
             restRequest.AddHeader("Content-Type", "application/json");
             var tokenSource = new System.Threading.CancellationTokenSource();
             var task = client.ExecuteTaskAsync(restRequest, tokenSource.Token);
+            if ((await task).StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             var response1 = (await task).Content;
             var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CreditVoucherResponseBody>(response1);
             // Status 1 means the records are valid. Otherwise, or with an empty reply, the server's
