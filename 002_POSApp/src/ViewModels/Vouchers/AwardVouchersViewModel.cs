@@ -1054,6 +1054,7 @@ namespace POSApp.ViewModels.Vouchers
                             }
                             else
                             {
+                                IsBusy = false;
                                 MessageBox.Show("Something went wrong");
                             }
                         }
