@@ -760,7 +760,7 @@ namespace POSApp.ViewModels.Vouchers
                                     // search clears and refills the existing one, so search
                                     // results always show exactly one page, unlike the unfiltered
                                     // list.
-                                    if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                                    if (VouchersList == null || (!string.IsNullOrEmpty(SearchText) && IsSearch))
                                     {
                                         this.VouchersList = new ObservableCollection<Voucher>();
                                     }
@@ -857,8 +857,15 @@ namespace POSApp.ViewModels.Vouchers
             restRequest.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
             restRequest.AddHeader("Content-Type", "application/json");
             CancellationTokenSource tokenSource2 = new CancellationTokenSource();
+            var restResponse = await client.ExecuteTaskAsync(restRequest, tokenSource2.Token);
+            if (restResponse.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             // Status here is numeric. The import response checks a boolean Status instead.
-            var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>((await client.ExecuteTaskAsync(restRequest, tokenSource2.Token)).Content);
+            var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(restResponse.Content);
             if (response != null && response.Status == 1)
             {
 
