@@ -652,6 +652,10 @@ namespace POSApp.ViewModels.Vouchers
         {
             // Same flow as GetNextPage, except that in the unfiltered path the list is cleared
             // first, so the earlier page replaces the rows shown.
+            if (CurrentPage <= 1)
+            {
+                return;
+            }
             CurrentPage = CurrentPage - 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
