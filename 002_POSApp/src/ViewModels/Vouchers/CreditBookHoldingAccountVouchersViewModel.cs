@@ -1219,6 +1219,10 @@ namespace POSApp.ViewModels.Vouchers
 				  {
 					  MessageBox.Show(ex.Message);
 				  }
+				  finally
+				  {
+					  IsBusy = false;
+				  }
 			  });
 		}
 
@@ -1244,6 +1248,7 @@ namespace POSApp.ViewModels.Vouchers
 				 }
 				 else
 				 {
+					 IsBusy = false;
 					 MessageBox.Show("Something went wrong");
 				 }
 			 });
