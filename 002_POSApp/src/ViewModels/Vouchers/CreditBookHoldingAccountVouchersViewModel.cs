@@ -727,10 +727,13 @@ namespace POSApp.ViewModels.Vouchers
                         }                       
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            var err = JObject.Parse(xx.Content).SelectToken("Message").Value<JValue>().ToString();
-                            MessageBox.Show(err, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Stop);
                             IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            if (xx.Content.TrimStart().StartsWith("{"))
+                            {
+                                var err = JObject.Parse(xx.Content).SelectToken("Message").Value<JValue>().ToString();
+                                MessageBox.Show(err, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Stop);
+                            }
                         }
 
                     });
