@@ -965,7 +965,7 @@ namespace POSApp.ViewModels.Vouchers
                         // IsSearch is true only for the first page of a new search (set by
                         // OnFilter) or a previous-page turn. That page replaces the list; IsSearch
                         // is then cleared, so later pages from GetNextPage append.
-                        if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                        if (VouchersList == null || (!string.IsNullOrEmpty(SearchText) && IsSearch))
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -1108,6 +1108,12 @@ namespace POSApp.ViewModels.Vouchers
             request1.AddHeader("Content-Type", "application/json");
             var cancellationTokenSource = new CancellationTokenSource();
             var response = await client1.ExecuteTaskAsync(request1, cancellationTokenSource.Token);
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             var content = response.Content;
             
             var record = content.TrimStart().StartsWith("{") ? JsonConvert.DeserializeObject<CreditVoucherResponseBody>(content) : null;
