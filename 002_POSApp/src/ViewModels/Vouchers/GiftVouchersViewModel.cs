@@ -1093,6 +1093,7 @@ namespace POSApp.ViewModels.Vouchers
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             }));
