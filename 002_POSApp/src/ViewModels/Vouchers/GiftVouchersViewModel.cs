@@ -814,7 +814,7 @@ namespace POSApp.ViewModels.Vouchers
                         // IsSearch is true only for the first response after OnFilter. That
                         // response gets a new collection, and later pages of the same search reuse
                         // it.
-                        if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                        if (VouchersList == null || (!string.IsNullOrEmpty(SearchText) && IsSearch))
                         {
                             VouchersList = new ObservableCollection<Data.DataModels.Voucher>();
                         }
@@ -922,6 +922,12 @@ namespace POSApp.ViewModels.Vouchers
             var src = new System.Threading.CancellationTokenSource();
 
             var response1 = await client.ExecuteTaskAsync(request, src.Token);
+            if (response1.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             var responseString = response1.Content;
 
             var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(responseString);
