@@ -690,6 +690,10 @@ namespace POSApp.ViewModels.Vouchers
 
         public void GetPreviousPage()
         {
+            if (this.CurrentPage <= 1)
+            {
+                return;
+            }
             this.CurrentPage = this.CurrentPage - 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
