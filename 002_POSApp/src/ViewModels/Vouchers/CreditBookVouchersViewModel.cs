@@ -799,7 +799,7 @@ namespace POSApp.ViewModels.Vouchers
             var resp = await restClient.ExecuteTaskAsync(request, tokenSource.Token);
             var responseContent = resp.Content;
             var response = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherResponseBody>(responseContent);
-            if (response.Status == 1)
+            if (response != null && response.Status == 1)
             {
                 // The collection and page properties are updated on the UI thread because the grid
                 // is bound to them. Awaiting keeps callers behind that update.
@@ -823,8 +823,9 @@ namespace POSApp.ViewModels.Vouchers
             else
             {
                 // The server's message is shown when it has one. Otherwise a generic error
-                // appears, and IsBusy stays as it was.
-                MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                // appears. IsBusy is cleared either way.
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
             }
         }
 
@@ -891,6 +892,10 @@ namespace POSApp.ViewModels.Vouchers
                 {
                     MessageBox.Show(ex.Message);
                 }
+                finally
+                {
+                    IsBusy = false;
+                }
             }));
         }
 
@@ -919,6 +924,7 @@ namespace POSApp.ViewModels.Vouchers
                     }
                     else
                     {
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
                 }
