@@ -574,9 +574,12 @@ namespace POSApp.ViewModels.Vouchers
                         }
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            MessageBox.Show(((string)JObject.Parse(xx.Content).SelectToken("Message")).ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                             IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            if (xx.Content.TrimStart().StartsWith("{"))
+                            {
+                                MessageBox.Show(((string)JObject.Parse(xx.Content).SelectToken("Message")).ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
+                            }
                         }
                     }));
                 }
