@@ -718,7 +718,7 @@ namespace POSApp.ViewModels.Vouchers
                         // With search text and a fresh filter, a new collection is bound.
                         // Otherwise the existing one is cleared and refilled, so paging through
                         // search results shows one page at a time.
-                        if (!String.IsNullOrEmpty(SearchText) && IsSearch == true)
+                        if (VouchersList == null || (!String.IsNullOrEmpty(SearchText) && IsSearch == true))
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -800,6 +800,12 @@ namespace POSApp.ViewModels.Vouchers
             request.AddHeader("Content-Type", "application/json");
             var tokenSource = new System.Threading.CancellationTokenSource();
             var resp = await restClient.ExecuteTaskAsync(request, tokenSource.Token);
+            if (resp.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                IsBusy = false;
+                LogoutonUnAuthorizedAccess();
+                return;
+            }
             var responseContent = resp.Content;
             var response = JsonConvert.DeserializeObject<Data.DataModels.Report.CreditVoucherResponseBody>(responseContent);
             if (response != null && response.Status == 1)
