@@ -620,6 +620,10 @@ namespace POSApp.ViewModels.Vouchers
         /// </summary>
         public void GetPreviousPage()
         {
+            if (CurrentPage <= 1)
+            {
+                return;
+            }
             CurrentPage = CurrentPage - 1;
             if (!String.IsNullOrEmpty(SearchText))
             {
@@ -766,9 +770,10 @@ namespace POSApp.ViewModels.Vouchers
             var w = new Views.Reports.VoucherLedgerView(voucher as Voucher); w.Owner = Application.Current.MainWindow;
             var result = w.ShowDialog();
             // When the ledger dialog closes with false, the full load path runs again. That resets
-            // to page 1, reloads and starts a new card-swipe handler.
+            // to page 1, reloads and starts a new card-swipe handler in place of the open one.
             if (result == false)
             {
+                this.OnUnloaded();
                 this.ViewLoaded();
             }
         }
