@@ -380,8 +380,8 @@ namespace POSApp.ViewModels.Vouchers
             bool? active = true;
             POSDataAccess.SearchPunchCardsExportTask(SearchText, active, ApplicationData.Instance.SelectedCourse.Club.ClubId, null,
                 (xx => {
-                    // The busy flag is set only once the response has arrived; a non-OK response
-                    // or an exception leaves it set.
+                    // The busy flag is set only once the response has arrived, and cleared
+                    // whatever the outcome.
                     IsBusy = true;
 
                     ObservableCollection<PunchCard> collection = new ObservableCollection<PunchCard>();
@@ -407,6 +407,10 @@ namespace POSApp.ViewModels.Vouchers
                     catch (System.Exception ex)
                     {
                         MessageBox.Show(ex.Message);
+                    }
+                    finally
+                    {
+                        IsBusy = false;
                     }
 
                 }));
