@@ -543,10 +543,12 @@ namespace POSApp.ViewModels.Vouchers
                         }
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            // JObject.Parse throws if this body is not JSON.
-                            MessageBox.Show(JObject.Parse(x.Content).SelectToken("Message").Value<JValue>().ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                             IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            // The server's Message is shown only when the body is JSON that has one.
+                            var message = !string.IsNullOrEmpty(x.Content) && x.ContentType?.Contains("json") == true ? JObject.Parse(x.Content).SelectToken("Message") : null;
+                            if (message != null)
+                                MessageBox.Show(message.ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                         }
                     });
                 }
@@ -582,6 +584,8 @@ namespace POSApp.ViewModels.Vouchers
         {
             // This follows the same flow as GetNextPage, except that without search text the list
             // is cleared first, so the earlier page replaces what is listed.
+            if (CurrentPage <= 1)
+                return;
             CurrentPage = CurrentPage - 1;
             if (!string.IsNullOrEmpty(SearchText))
             {
@@ -801,9 +805,9 @@ namespace POSApp.ViewModels.Vouchers
             var tokens2 = new System.Threading.CancellationTokenSource();
             var response1 = await client2.ExecuteTaskAsync(request2, tokens2.Token);
             var responseContent1 = response1.Content;
-            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CreditVoucherResponseBody>(responseContent1);
+            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<CreditVoucherResponseBody>(responseContent1 ?? string.Empty);
 
-            if (response.Status == 1)
+            if (response != null && response.Status == 1)
             {
                 // DispatcherOperation is awaitable, so this method completes only after the list
                 // has been updated on the UI thread.
@@ -828,7 +832,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                System.Windows.MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                IsBusy = false;
+                System.Windows.MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
             }
         }
         public void PopulateRecordsOnClearSearch()
@@ -917,7 +922,7 @@ namespace POSApp.ViewModels.Vouchers
             POSDataAccess.GetCreditVoucherListData(requestBody, (xx) =>
             {
                 // IsBusy is set once the response arrives and is cleared after the workbook has
-                // been written.
+                // been written or the export has failed.
                 IsBusy = true;
                 ObservableCollection<Voucher> voucherList = new ObservableCollection<Voucher>();
                 try
@@ -937,11 +942,13 @@ namespace POSApp.ViewModels.Vouchers
                     }
                     else
                     {
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
                 }
                 catch (Exception e)
                 {
+                    IsBusy = false;
                     MessageBox.Show(e.Message);
                 }
             });
@@ -966,6 +973,7 @@ namespace POSApp.ViewModels.Vouchers
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
