@@ -568,9 +568,12 @@ namespace POSApp.ViewModels.Vouchers
                         }
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            MessageBox.Show(JObject.Parse(xx.Content).SelectToken("Message").Value<JValue>().ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                             IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            // The server's Message is shown only when the body is JSON that has one.
+                            var message = !string.IsNullOrEmpty(xx.Content) && xx.ContentType?.Contains("json") == true ? JObject.Parse(xx.Content).SelectToken("Message") : null;
+                            if (message != null)
+                                MessageBox.Show(message.ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                         }
 
                     });
@@ -615,6 +618,8 @@ namespace POSApp.ViewModels.Vouchers
         /// </summary>
         public void GetPreviousPage()
         {
+            if (CurrentPage <= 1)
+                return;
             CurrentPage = CurrentPage - 1;
             if (!String.IsNullOrEmpty(SearchText))
             {
@@ -707,9 +712,9 @@ namespace POSApp.ViewModels.Vouchers
                         IsBusy = false;
                         // The first page of a new search gets a new collection instance. IsSearch
                         // is cleared below, so later pages of the same search clear and refill
-                        // that instance instead. On this path VouchersList must already be
-                        // non-null.
-                        if (!String.IsNullOrEmpty(SearchText) && IsSearch)
+                        // that instance instead. A null list, e.g. after a clear, also gets a new
+                        // collection.
+                        if ((!String.IsNullOrEmpty(SearchText) && IsSearch) || VouchersList == null)
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -763,6 +768,7 @@ namespace POSApp.ViewModels.Vouchers
 
             if (popup == false)
             {
+                OnUnloaded();
                 ViewLoaded();
             }
         }
@@ -792,7 +798,7 @@ namespace POSApp.ViewModels.Vouchers
                 CreditVoucherResponseBody response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(clubDetailsResponseContent);
                 // A Status of 1 means success. Awaiting the dispatcher operation makes this method
                 // finish only after the list and totals are updated on the UI thread.
-                if (response.Status == 1)
+                if (response != null && response.Status == 1)
                 {
                     await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -815,8 +821,9 @@ namespace POSApp.ViewModels.Vouchers
                 }
                 else
                 {
+                    IsBusy = false;
                     // Falls back to a generic text when the server sends no message.
-                    MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                    MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
                 }
             }
 
