@@ -637,12 +637,14 @@ namespace POSApp.ViewModels.Vouchers
                         }
                         else
                         {
+                            IsBusy = false;
                             MessageBox.Show("Something went wrong");
 
                             // A non-200 reply shows a generic box first, then the server's
-                            // "Message". Parsing throws if the body is not JSON with that token.
-                            MessageBox.Show(((JValue)JObject.Parse(xx.Content).SelectToken("Message")).ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
-                            IsBusy = false;
+                            // "Message" when the body is JSON that has one.
+                            var message = !string.IsNullOrEmpty(xx.Content) && xx.ContentType?.Contains("json") == true ? JObject.Parse(xx.Content).SelectToken("Message") : null;
+                            if (message != null)
+                                MessageBox.Show(message.ToString(), "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                         }
                     });
                 }
@@ -770,7 +772,7 @@ namespace POSApp.ViewModels.Vouchers
                         // While IsSearch is set, a new collection is built, so a bound grid gets a
                         // fresh instance instead of a mutated one. Either way the page replaces
                         // the list contents and is not appended.
-                        if (!string.IsNullOrEmpty(SearchText) && IsSearch)
+                        if ((!string.IsNullOrEmpty(SearchText) && IsSearch) || VouchersList == null)
                         {
                             VouchersList = new ObservableCollection<Voucher>();
                         }
@@ -827,9 +829,10 @@ namespace POSApp.ViewModels.Vouchers
             };
             bool? dialogResult = usagePopup.ShowDialog();
             // A false dialog result reruns ViewLoaded. That resets to page 1, reloads, and
-            // attaches a new card-swipe handler.
+            // attaches a new card-swipe handler after closing the current one.
             if (dialogResult == false)
             {
+                OnUnloaded();
                 ViewLoaded();
             }
         }
@@ -863,9 +866,10 @@ namespace POSApp.ViewModels.Vouchers
             var cancellationTknSrc = new CancellationTokenSource();
             var result = await client.ExecuteTaskAsync(request, cancellationTknSrc.Token);
 
-            var response = JsonConvert.DeserializeObject<CreditVoucherResponseBody>(result.Content);
-            // Success here is a Status of 1 in the JSON body, not the HTTP status code.
-            if (response.Status == 1)
+            // Only an HTTP 200 body is parsed; an empty body gives null. Success is a Status of 1
+            // in that body.
+            var response = result.StatusCode == HttpStatusCode.OK ? JsonConvert.DeserializeObject<CreditVoucherResponseBody>(result.Content) : null;
+            if (response != null && response.Status == 1)
             {
                 // Awaiting the dispatcher operation makes PopulateRecords finish only after the
                 // list and pager have been updated.
@@ -889,7 +893,8 @@ namespace POSApp.ViewModels.Vouchers
             }
             else
             {
-                MessageBox.Show(string.IsNullOrWhiteSpace(response.Message) ? "Something went wrong" : response.Message);
+                IsBusy = false;
+                MessageBox.Show(string.IsNullOrWhiteSpace(response?.Message) ? "Something went wrong" : response.Message);
             }
         }
 
@@ -992,11 +997,13 @@ namespace POSApp.ViewModels.Vouchers
                     }
                     else
                     {
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     };
                 }
                 catch (Exception ex)
                 {
+                    IsBusy = false;
                     MessageBox.Show(ex.Message);
                 }
 
@@ -1023,6 +1030,7 @@ namespace POSApp.ViewModels.Vouchers
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
 
