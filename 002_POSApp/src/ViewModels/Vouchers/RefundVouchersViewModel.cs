@@ -682,6 +682,8 @@ namespace POSApp.ViewModels.Vouchers
         /// </summary>
         public void GetPreviousPage()
         {
+            if (CurrentPage <= 1)
+                return;
             CurrentPage--;
             if (!string.IsNullOrEmpty(SearchText))
             {
