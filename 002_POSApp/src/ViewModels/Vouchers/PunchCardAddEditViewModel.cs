@@ -350,10 +350,10 @@ namespace POSApp.ViewModels.Vouchers
                                     jsonResult.Record.AsEnumerable().ToList().ForEach(s =>
                                     {
                                         s.ReservationResourcesTypes = new List<ReservationResourceType> { };
-                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection.ToList();
+                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection?.ToList() ?? new List<ReservationResourceType>();
                                         if (s.RackRateID != null && s.RackRateID > 0)
                                         {
-                                            s.SelectedRackRateItem = RACKRates.FirstOrDefault(a => a.ID == s.RackRateID);
+                                            s.SelectedRackRateItem = RACKRates?.FirstOrDefault(a => a.ID == s.RackRateID);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedRackRateItem?.ReservationResourceTypeId);
                                         }
                                         // This runs after the rack rate match, so when a record
@@ -361,7 +361,7 @@ namespace POSApp.ViewModels.Vouchers
                                         // resource type is the one kept.
                                         if (s.ClassRuleId != null && s.ClassRuleId > 0)
                                         {
-                                            s.SelectedClassRateItem = ClassRules.FirstOrDefault(a => a.ID == s.ClassRuleId);
+                                            s.SelectedClassRateItem = ClassRules?.FirstOrDefault(a => a.ID == s.ClassRuleId);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedClassRateItem?.ReservationResourceTypeId);
                                         }
                                         // Course ids are compared as strings against
@@ -413,15 +413,15 @@ namespace POSApp.ViewModels.Vouchers
                                     jsonResult.Record.AsEnumerable().ToList().ForEach(s =>
                                     {
                                         s.ReservationResourcesTypes = new List<ReservationResourceType> { };
-                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection.ToList();
+                                        s.ReservationResourcesTypes = ReservationResourceTypeCollection?.ToList() ?? new List<ReservationResourceType>();
                                         if (s.RackRateID != null && s.RackRateID > 0)
                                         {
-                                            s.SelectedRackRateItem = RACKRates.FirstOrDefault(a => a.ID == s.RackRateID);
+                                            s.SelectedRackRateItem = RACKRates?.FirstOrDefault(a => a.ID == s.RackRateID);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedRackRateItem?.ReservationResourceTypeId);
                                         }
                                         if (s.ClassRuleId != null && s.ClassRuleId > 0)
                                         {
-                                            s.SelectedClassRateItem = ClassRules.FirstOrDefault(a => a.ID == s.ClassRuleId);
+                                            s.SelectedClassRateItem = ClassRules?.FirstOrDefault(a => a.ID == s.ClassRuleId);
                                             s.SelectReservationResourceType = ReservationResourceTypeCollection?.FirstOrDefault(a => a.ID == s?.SelectedClassRateItem?.ReservationResourceTypeId);
                                         }
                                         s.CourseName = selectedClubCoursesList.Where(m => m.ID == s.CourseID.ToString()).FirstOrDefault().COURSE_NAME;
