@@ -501,10 +501,12 @@ namespace POSApp.ViewModels.Report
                         }
                         else
                         {
-                            MessageBox.Show("Something went wrong");
-                            var message = (string)JObject.Parse(xx.Content).SelectToken("Message");
-                            MessageBox.Show(message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                             this.IsBusy = false;
+                            MessageBox.Show("Something went wrong");
+                            // The server's Message is shown only when the body is JSON that has one.
+                            var message = !string.IsNullOrEmpty(xx.Content) && xx.ContentType?.Contains("json") == true ? (string)JObject.Parse(xx.Content).SelectToken("Message") : null;
+                            if (message != null)
+                                MessageBox.Show(message, "Fenvoria", MessageBoxButton.OK, MessageBoxImage.Error);
                         }
                     });
                 }
@@ -1083,7 +1085,7 @@ namespace POSApp.ViewModels.Report
             POSDataAccess.GetCreditVoucherReportData(requestBody, (xx) =>
             {
                 // IsBusy is raised inside the callback, after the data has already come back, and
-                // is cleared only on the OK path.
+                // is cleared once the workbook is written or the export has failed.
                 IsBusy = true;
                 var items = new ObservableCollection<Voucher>();
                 try
@@ -1104,11 +1106,13 @@ namespace POSApp.ViewModels.Report
                     }
                     else
                     {
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
                 }
                 catch (Exception ex)
                 {
+                    IsBusy = false;
                     MessageBox.Show(ex.Message);
                 }
             });
@@ -1133,6 +1137,7 @@ namespace POSApp.ViewModels.Report
                 }
                 else
                 {
+                    IsBusy = false;
                     MessageBox.Show("Something went wrong");
                 }
             });
