@@ -181,6 +181,8 @@ namespace POSApp.ViewModels.Vouchers
                     // bound collection and paging properties must change on the UI thread.
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                          try
+                          {
                             var result = JsonConvert.DeserializeObject<PunchCardUsageListResponseBody>(xx.Content);
                             // The server's page number and page count replace the local ones, so
                             // the next call to LedgerGetNextPage continues from what the server
@@ -210,6 +212,11 @@ namespace POSApp.ViewModels.Vouchers
                                     }
                                 }
                             }
+                          }
+                          catch (Exception ex)
+                          {
+                              MessageBox.Show(ex.Message);
+                          }
                         }));
 
                     }
