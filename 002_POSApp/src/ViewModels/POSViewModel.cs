@@ -2148,11 +2148,20 @@ namespace POSApp.ViewModels
 													pinview.EditSubmit.IsEnabled = true;
 												}));
 											}
+											else
+											{
+												Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+												{
+													MessageBox.Show("Something went wrong", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Information);
+													pinview.EditSubmit.IsEnabled = true;
+												}));
+											}
 										});
 									}
 									catch (Exception ex)
 									{
 										System.Windows.Forms.MessageBox.Show(ex.Message);
+										pinview.EditSubmit.IsEnabled = true;
 									}
 
 								});
