@@ -306,7 +306,8 @@ namespace POSApp.ViewModels
 
                             // This is reached only when the PIN reply did not have Status 1. On OK
                             // the body is read again as a settings response to show its message.
-                            // Any other status leaves the button disabled.
+                            // Any other status shows a generic message. Either way the button is
+                            // enabled again.
                             if (xx.StatusCode == HttpStatusCode.OK)
                             {
                                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -317,13 +318,21 @@ namespace POSApp.ViewModels
 
                                 }));
                             }
+                            else
+                            {
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    MessageBox.Show("Something went wrong", ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK, MessageBoxImage.Information);
+                                    pinview.EditSubmit.IsEnabled = true;
+                                }));
+                            }
 
 
                         });
 
 
                     }
-                    catch (Exception ex) { System.Windows.Forms.MessageBox.Show(ex.Message); }
+                    catch (Exception ex) { System.Windows.Forms.MessageBox.Show(ex.Message); pinview.EditSubmit.IsEnabled = true; }
 
                 };
 
