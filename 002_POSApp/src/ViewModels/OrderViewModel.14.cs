@@ -224,15 +224,24 @@ namespace POSApp.ViewModels
                             }
 
                             // This is reached when the PIN model is missing or its Status is not
-                            // 1. It shows the server's message, and does so only when the HTTP
-                            // status is OK. On any other HTTP status the callback ends silently
-                            // and Submit stays disabled.
+                            // 1. It shows the server's message when the HTTP status is OK, and a
+                            // generic message otherwise; either way Submit is enabled again.
                             if (xx.StatusCode == HttpStatusCode.OK)
                             {
                                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                 {
                                     var responseobject = (BaseResponseBody)JsonConvert.DeserializeObject<POSApp.Data.DataModels.Settings.AppSettingsResponse>(xx.Content);
                                     MessageBox.Show(responseobject.Message,
+                                        ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK,
+                                        MessageBoxImage.Asterisk);
+                                    pinview.EditSubmit.IsEnabled = true;
+                                }));
+                            }
+                            else
+                            {
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    MessageBox.Show("Something went wrong",
                                         ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK,
                                         MessageBoxImage.Asterisk);
                                     pinview.EditSubmit.IsEnabled = true;
@@ -246,6 +255,7 @@ namespace POSApp.ViewModels
                     // This only catches errors thrown while starting the request. Errors inside
                     // the callback are not caught here.
                     System.Windows.Forms.MessageBox.Show(ex.Message);
+                    pinview.EditSubmit.IsEnabled = true;
                 }
             };
             pinview.ShowDialog();
@@ -322,12 +332,23 @@ namespace POSApp.ViewModels
                                         pinview.EditSubmit.IsEnabled = true;
                                     }));
                                 }
+                                else
+                                {
+                                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                    {
+                                        MessageBox.Show("Something went wrong",
+                                            ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK,
+                                            MessageBoxImage.Asterisk);
+                                        pinview.EditSubmit.IsEnabled = true;
+                                    }));
+                                }
                             }
                         );
                     }
                     catch (Exception ex)
                     {
                         System.Windows.Forms.MessageBox.Show(ex.Message);
+                        pinview.EditSubmit.IsEnabled = true;
                     }
                 };
                 ApplicationData.ApplicationAcceptsGenericKeys = false;
@@ -411,12 +432,23 @@ namespace POSApp.ViewModels
                                         pinview.EditSubmit.IsEnabled = true;
                                     }));
                                 }
+                                else
+                                {
+                                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                    {
+                                        MessageBox.Show("Something went wrong",
+                                            ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK,
+                                            MessageBoxImage.Asterisk);
+                                        pinview.EditSubmit.IsEnabled = true;
+                                    }));
+                                }
                             }
                         );
                     }
                     catch (Exception ex)
                     {
                         System.Windows.Forms.MessageBox.Show(ex.Message);
+                        pinview.EditSubmit.IsEnabled = true;
                     }
                 };
                 ApplicationData.ApplicationAcceptsGenericKeys = false;
@@ -512,12 +544,23 @@ namespace POSApp.ViewModels
                                         pinview.EditSubmit.IsEnabled = true;
                                     }));
                                 }
+                                else
+                                {
+                                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                    {
+                                        MessageBox.Show("Something went wrong",
+                                            ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK,
+                                            MessageBoxImage.Asterisk);
+                                        pinview.EditSubmit.IsEnabled = true;
+                                    }));
+                                }
                             }
                         );
                     }
                     catch (Exception ex)
                     {
                         System.Windows.Forms.MessageBox.Show(ex.Message);
+                        pinview.EditSubmit.IsEnabled = true;
                     }
                 };
                 ApplicationData.ApplicationAcceptsGenericKeys = false;
@@ -610,12 +653,23 @@ namespace POSApp.ViewModels
                                     pinview.EditSubmit.IsEnabled = true;
                                 }));
                             }
+                            else
+                            {
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    MessageBox.Show("Something went wrong",
+                                        ConfigurationManager.AppSettings["AppDisplayName"], MessageBoxButton.OK,
+                                        MessageBoxImage.Asterisk);
+                                    pinview.EditSubmit.IsEnabled = true;
+                                }));
+                            }
                         }
                     );
                 }
                 catch (Exception ex)
                 {
                     System.Windows.Forms.MessageBox.Show(ex.Message);
+                    pinview.EditSubmit.IsEnabled = true;
                 }
             };
             pinview.ShowDialog();
