@@ -8,6 +8,7 @@ using RestSharp;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
+using System.Globalization;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
@@ -126,7 +127,7 @@ namespace POSApp.ViewModels
                     var first = response.Record.Find(o => !string.IsNullOrEmpty(o.Latitude) && !string.IsNullOrEmpty(o.Longitude));
                     if (first != null)
                     {
-                        CenterLocation = new Location(Convert.ToDouble(first.Latitude), Convert.ToDouble(first.Longitude));
+                        CenterLocation = new Location(Convert.ToDouble(first.Latitude, CultureInfo.InvariantCulture), Convert.ToDouble(first.Longitude, CultureInfo.InvariantCulture));
                     }
                 }
             }));
