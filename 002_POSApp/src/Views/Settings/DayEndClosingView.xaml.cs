@@ -47,6 +47,7 @@ namespace POSApp.Views.Settings
                 if (string.IsNullOrEmpty(starting_balance_textbox.Text))
                 {
                     starting_balance_textbox.Text = "0.00";
+                    starting_balance_textbox.SelectAll();
                 }
             }
         }
