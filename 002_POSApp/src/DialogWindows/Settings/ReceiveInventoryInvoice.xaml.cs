@@ -156,6 +156,7 @@ namespace POSApp.DialogWindows.Settings
                 if(String.IsNullOrEmpty(shipping_Cost_Textbox.Text))
                 {
                     shipping_Cost_Textbox.Text = "0.00";
+                    shipping_Cost_Textbox.SelectAll();
                 }
             }
         }
