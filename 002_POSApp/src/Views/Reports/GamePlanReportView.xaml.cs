@@ -162,8 +162,11 @@ namespace POSApp.Views.Reports
                         reportCb.ItemsSource = response.Record;
                         reportCb.SelectedValuePath = "ReportType";
                         reportCb.DisplayMemberPath = "Reportname";
-                        // Record[0] throws when the response has no report types.
-                        reportCb.SelectedValue = response.Record[0].ReportType;
+                        // Picks the first report type when the Record list has any.
+                        if (response.Record.Any())
+                        {
+                            reportCb.SelectedValue = response.Record[0].ReportType;
+                        }
                         RefreshReportViewer();
                     }));
 
