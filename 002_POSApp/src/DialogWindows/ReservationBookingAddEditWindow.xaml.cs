@@ -92,7 +92,7 @@ namespace POSApp.DialogWindows
 
         private void AutocompleteRadgrid_SelectionChanged(object sender, SelectionChangeEventArgs e)
         {
-            if (viewModel != null)
+            if (viewModel != null && viewModel.SelectedPlayer != null)
             {
                 // SelectedItem is null when the selection is cleared. In that case the player's
                 // customer is set to null and the price is still recalculated.
