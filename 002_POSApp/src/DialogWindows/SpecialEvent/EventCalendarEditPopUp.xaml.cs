@@ -73,9 +73,13 @@ namespace POSApp.DialogWindows.SpecialEvent
 
         private void RadTimePicker_TouchEnter(object sender, TouchEventArgs e)
         {
-            // Opens the on-screen touch keyboard from a fixed install path; Process.Start throws
-            // if the file is not there.
-            System.Diagnostics.Process.Start(@"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe");
+            // Opens the on-screen touch keyboard from a fixed install path; nothing is started if
+            // the file is not there.
+            string tabTipPath = @"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe";
+            if (System.IO.File.Exists(tabTipPath))
+            {
+                System.Diagnostics.Process.Start(tabTipPath);
+            }
         }
     }
 }
