@@ -104,9 +104,13 @@ namespace POSApp.DialogWindows.SpecialEvent
 
         private void RadTimePicker_TouchEnter(object sender, System.Windows.Input.TouchEventArgs e)
         {
-            // Each touch on a time picker starts the touch keyboard from this fixed path; it fails
-            // if the executable is missing there.
-            System.Diagnostics.Process.Start(@"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe");
+            // Each touch on a time picker starts the touch keyboard from this fixed path; nothing
+            // is started if the executable is missing there.
+            string tabTipPath = @"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe";
+            if (System.IO.File.Exists(tabTipPath))
+            {
+                System.Diagnostics.Process.Start(tabTipPath);
+            }
         }
     }
 }
