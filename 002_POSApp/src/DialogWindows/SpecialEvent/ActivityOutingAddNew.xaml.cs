@@ -750,7 +750,11 @@ namespace POSApp.DialogWindows.SpecialEvent
         }
         private void RadTimePicker_TouchEnter(object sender, TouchEventArgs e)
         {
-            Process.Start(@"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe");
+            string tabTipPath = @"C:\Program Files\Common Files\Microsoft Shared\ink\TabTip.exe";
+            if (System.IO.File.Exists(tabTipPath))
+            {
+                Process.Start(tabTipPath);
+            }
         }
 
         private void NoofCart_TextChanged(object sender, TextChangedEventArgs e)
