@@ -136,8 +136,18 @@ namespace POSApp.Views
                 ShouldScrollToTop = true;
             }
 
-            HttpResponseMessage response = await ClientPostRequest("Customers/CourseCutomers", courseCustomerRequestModel);
-            response.EnsureSuccessStatusCode();
+            HttpResponseMessage response;
+            try
+            {
+                response = await ClientPostRequest("Customers/CourseCutomers", courseCustomerRequestModel);
+                response.EnsureSuccessStatusCode();
+            }
+            catch (HttpRequestException)
+            {
+                radBusyIndicator.IsBusy = false;
+                MessageBox.Show("Something went wrong");
+                return;
+            }
 
             if (response.IsSuccessStatusCode)
             {
@@ -210,6 +220,7 @@ namespace POSApp.Views
             // The page asked for is one below currentPage. currentPage itself changes only when
             // the reply arrives.
             courseCustomerRequestModel.Page = currentPage - 1;
+            ListRecord = new JArray();
             getCustomersRequest(courseCustomerRequestModel);
         }
 
@@ -347,14 +358,17 @@ namespace POSApp.Views
             
             // Id falls back to GolferId when CustomerId is "0". Name joins first and last name
             // with three spaces. A date picker with no date gives an empty string, and that
-            // reaches Convert.ToDateTime below.
-            CustomerView.WriteDataTableToExcel(customerList.Select(x => new { Id = x.CustomerId.ToString() != 0.ToString() ? x.CustomerId : x.GolferId, Name = x.FirstName + "   " + x.LastName, x.Email, x.Gender, x.MobileNo }).ToList().ConvertToDataTable(), "Customer", "", "Customer",dtStartDate.SelectedDate.ToString(),dtEndDate.SelectedDate.ToString());
+            // date is left blank in the sheet.
+            if (!CustomerView.WriteDataTableToExcel(customerList.Select(x => new { Id = x.CustomerId.ToString() != 0.ToString() ? x.CustomerId : x.GolferId, Name = x.FirstName + "   " + x.LastName, x.Email, x.Gender, x.MobileNo }).ToList().ConvertToDataTable(), "Customer", "", "Customer",dtStartDate.SelectedDate.ToString(),dtEndDate.SelectedDate.ToString()))
+            {
+                MessageBox.Show("The customer export could not be completed.", "Customer");
+            }
             
             
         }
         /// <summary>
         /// Builds the sheet with a title row, then a header row, then data from row 3. It saves to
-        /// Downloads and shows Excel. It returns false if any step throws, including date parsing.
+        /// Downloads and shows Excel. It returns false if any step throws.
         /// </summary>
         public static bool WriteDataTableToExcel(System.Data.DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType, string startDate, string endDate)
         {
@@ -380,8 +394,8 @@ namespace POSApp.Views
                 excelSheet.Name = worksheetName;
                 // Row 1 holds the report type and the date range. Row 2 holds the column headers.
                 excelSheet.Cells[1, 1] = ReporType;
-                excelSheet.Cells[1, 2] = "From Date : " + Convert.ToDateTime(startDate).ToShortDateString();
-                excelSheet.Cells[1, 3] = "To Date : " + Convert.ToDateTime(endDate).ToShortDateString();
+                excelSheet.Cells[1, 2] = "From Date : " + (string.IsNullOrEmpty(startDate) ? "" : Convert.ToDateTime(startDate).ToShortDateString());
+                excelSheet.Cells[1, 3] = "To Date : " + (string.IsNullOrEmpty(endDate) ? "" : Convert.ToDateTime(endDate).ToShortDateString());
                 // Only the header row gets the coloured, bold formatting.
                 FormattingExcelCells(excelSheet.Range[excelSheet.Cells[2, 1], excelSheet.Cells[2, dataTable.Columns.Count]], "#000099", System.Drawing.Color.White, true);
                 // loop through each row and add values to our sheet
@@ -531,6 +545,7 @@ namespace POSApp.Views
 
         private void btnNext_Click(object sender, RoutedEventArgs e)
         {
+            currentPage = currentPage + 1;
             GetNextPage();
         }
 
