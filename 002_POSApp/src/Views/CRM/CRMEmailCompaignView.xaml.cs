@@ -334,7 +334,10 @@ namespace POSApp.Views.CRM
             // CustomerId is used unless it equals "0", in which case GolferId fills that column.
             // Dates come from the two pickers as text; the sheet header writes them as short
             // dates.
-            CRMEmailCompaignView.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(customerList.Select(x => new { CustomerId = x.CustomerId.ToString() != 0.ToString() ? x.CustomerId : x.GolferId, Name = x.FirstName + "   " + x.LastName, x.Email, x.Gender, x.MobileNo }).ToList()), "Customer", "", "Customer", dtStartDate.SelectedDate.ToString(), dtEndDate.SelectedDate.ToString());
+            if (!CRMEmailCompaignView.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(customerList.Select(x => new { CustomerId = x.CustomerId.ToString() != 0.ToString() ? x.CustomerId : x.GolferId, Name = x.FirstName + "   " + x.LastName, x.Email, x.Gender, x.MobileNo }).ToList()), "Customer", "", "Customer", dtStartDate.SelectedDate.ToString(), dtEndDate.SelectedDate.ToString()))
+            {
+                MessageBox.Show("The customer export could not be completed.", "Customer");
+            }
         }
 
         public static bool WriteDataTableToExcel(System.Data.DataTable dataTable, string worksheetName, string saveAsLocation, string ReporType, string startDate, string endDate)
