@@ -333,7 +333,7 @@ namespace POSApp.Views.CRM
             }).ToList();
             // CustomerId is used unless it equals "0", in which case GolferId fills that column.
             // Dates come from the two pickers as text; the sheet header writes them as short
-            // dates.
+            // dates, and a picker with no date leaves its date blank.
             if (!CRMEmailCompaignView.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(customerList.Select(x => new { CustomerId = x.CustomerId.ToString() != 0.ToString() ? x.CustomerId : x.GolferId, Name = x.FirstName + "   " + x.LastName, x.Email, x.Gender, x.MobileNo }).ToList()), "Customer", "", "Customer", dtStartDate.SelectedDate.ToString(), dtEndDate.SelectedDate.ToString()))
             {
                 MessageBox.Show("The customer export could not be completed.", "Customer");
@@ -357,8 +357,8 @@ namespace POSApp.Views.CRM
                 // Row 1 holds the report type and the date range, row 2 the column headers, and
                 // data starts at row 3.
                 sheet1.Cells[1, 1] = ReporType;
-                sheet1.Cells[1, 2] = "From Date : " + Convert.ToDateTime(startDate).ToShortDateString();
-                sheet1.Cells[1, 3] = "To Date : " + Convert.ToDateTime(endDate).ToShortDateString();
+                sheet1.Cells[1, 2] = "From Date : " + (string.IsNullOrEmpty(startDate) ? "" : Convert.ToDateTime(startDate).ToShortDateString());
+                sheet1.Cells[1, 3] = "To Date : " + (string.IsNullOrEmpty(endDate) ? "" : Convert.ToDateTime(endDate).ToShortDateString());
                 CRMEmailCompaignView.FormattingExcelCells(sheet1.Range[sheet1.Cells[2, 1], sheet1.Cells[2, dataTable.Columns.Count]], "#000099", System.Drawing.Color.White, true);
                 // Excel cells are 1-based while DataTable columns are 0-based, hence j - 1.
                 for (int j = 1; j < (dataTable.Columns.Count + 1); j++)
