@@ -342,6 +342,8 @@ namespace POSApp.Views.Settings
                 e.Add(XHelper.Attribute("Width", Width, 50.0));
                 e.Add(XHelper.Attribute("Height", Height, 50.0));
                 e.Add(XHelper.Attribute("Angle", Angle, 0.0));
+                e.Add(XHelper.Attribute("Thickness", Thickness, 5.0));
+                e.Add(XHelper.Attribute("BorderThickness", BorderThickness, "1,1,1,1"));
                 return e;
             }
             public override void LoadFromXElement(XElement e)
@@ -356,6 +358,8 @@ namespace POSApp.Views.Settings
                 Width = XHelper.Read("Width", e, 50.0);
                 Height = XHelper.Read("Height", e, 50.0);
                 Angle = XHelper.Read("Angle", e, 0.0);
+                Thickness = XHelper.Read("Thickness", e, 5.0);
+                BorderThickness = XHelper.Read("BorderThickness", e, "1,1,1,1");
 
             }
         }
