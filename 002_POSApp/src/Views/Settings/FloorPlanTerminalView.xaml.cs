@@ -300,7 +300,11 @@ namespace POSApp.Views.Settings
         {
             // The delete call takes the id of the link record, not of the location, so the link is
             // found by the pair of open tab and unticked location.
-            var valuetobeDeleted = AdditionalTerminalLocations.Where(a => a.TerminalLocationId == SelectedTerminalId && a.AdditionalTerminalLocationId == selectedTerminal.Id).FirstOrDefault();
+            var valuetobeDeleted = AdditionalTerminalLocations == null ? null : AdditionalTerminalLocations.Where(a => a.TerminalLocationId == SelectedTerminalId && a.AdditionalTerminalLocationId == selectedTerminal.Id).FirstOrDefault();
+            if (valuetobeDeleted == null)
+            {
+                return;
+            }
             POSDataAccess.DeleteAdditionalTerminalLocation(valuetobeDeleted.Id, (xx) =>
             {
                 if (xx.StatusCode == System.Net.HttpStatusCode.OK && !string.IsNullOrEmpty(xx.Content))
