@@ -153,6 +153,8 @@ namespace POSApp.Views.Settings
                                     // catch below shows the exception and the canvas keeps what it
                                     // had.
                                     var x = XElement.Parse(SavedXML);
+                                    myDiagram.LayoutCompleted += LoadLinkRoutes;
+                                    myDiagram.PartManager.UpdatesRouteDataPoints = false;
                                     model.Load<MyData, MyLinkData>(x, "Node", "Link");
                                 }
                             }
@@ -183,9 +185,6 @@ namespace POSApp.Views.Settings
             var x = model.Save<MyData, MyLinkData>("Diagram", "Node", "Link");
             SavedXML = x.ToString();
             LoadButton.IsEnabled = true;
-            // Marked unmodified before the request returns, so a failed upload still leaves the
-            // model flagged as saved.
-            model.IsModified = false;
             long clubId = DataAccess.GetClub().ClubId;
             // FloorPlanId picks the record to update; it is only set by LoadFloorPlan, not from
             // this response.
@@ -200,6 +199,7 @@ namespace POSApp.Views.Settings
                         // The server's copy replaces the local XML, so Load restores what the
                         // server stored.
                         SavedXML = response.Record.FloorPlans.FloorPlan;
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => model.IsModified = false));
                         AlertManager.ShowAlert(response.Message);
                     }
                     else
@@ -467,6 +467,8 @@ namespace POSApp.Views.Settings
             x.Add(XHelper.Attribute("Width", Width, 50.0));
             x.Add(XHelper.Attribute("Height", Height, 50.0));
             x.Add(XHelper.Attribute("Angle", Angle, 0.0));
+            x.Add(XHelper.Attribute("Thickness", Thickness, 5.0));
+            x.Add(XHelper.Attribute("BorderThickness", BorderThickness, "1,1,1,1"));
             return x;
         }
 
@@ -483,6 +485,8 @@ namespace POSApp.Views.Settings
             Width = XHelper.Read("Width", e, 50.0);
             Height = XHelper.Read("Height", e, 50.0);
             Angle = XHelper.Read("Angle", e, 0.0);
+            Thickness = XHelper.Read("Thickness", e, 5.0);
+            BorderThickness = XHelper.Read("BorderThickness", e, "1,1,1,1");
         }
     }
 
