@@ -39,8 +39,10 @@ namespace POSApp.Views.Settings
         /// </summary>
         private void DayCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Assumes exactly one item was added and that it is a ComboBoxItem with non-null
-            // content.
+            // Nothing to copy when no item was added; otherwise assumes the first added item is a
+            // ComboBoxItem with non-null content.
+            if (e.AddedItems.Count == 0)
+                return;
             ComboBoxItem comboBoxItem = e.AddedItems[0] as ComboBoxItem;
             viewModel.SelectOrderDay = comboBoxItem.Content.ToString();
         }
