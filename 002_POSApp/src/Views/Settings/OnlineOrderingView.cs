@@ -27,7 +27,9 @@ namespace POSApp.Views.Settings
         }
         private void DayCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // AddedItems is empty when the selection is cleared, which makes index 0 throw.
+            // AddedItems is empty when the selection is cleared; there is then no day to read.
+            if (e.AddedItems.Count == 0)
+                return;
             var selic = (e.AddedItems[0] as ComboBoxItem);
             viewModel.SelectOrderDay = selic.Content.ToString();
         }
