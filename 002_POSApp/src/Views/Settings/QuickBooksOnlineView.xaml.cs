@@ -52,8 +52,8 @@ namespace POSApp.Views.Settings
             // bindings resolve at once.
             viewModel = new QuickBooksOnlineViewModel();
             InitializeComponent();
-            FromDateTime.SelectedDate = DateTime.UtcNow;
-            ToDatetime.SelectedDate = DateTime.UtcNow;
+            FromDateTime.SelectedDate = DateTime.Today;
+            ToDatetime.SelectedDate = DateTime.Today;
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
