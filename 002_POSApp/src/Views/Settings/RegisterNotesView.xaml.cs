@@ -73,14 +73,14 @@ namespace POSApp.Views.Settings
         {
             // The arrow buttons scroll the grid's own scroll viewer one line at a time and do not
             // change the selection.
-            var p = WpfControlsHelper.FindAncestor<Telerik.Windows.Controls.GridView.GridViewScrollViewer>(radgridview);
-            p.LineUp();
+            var p = radgridview.ChildrenOfType<Telerik.Windows.Controls.GridView.GridViewScrollViewer>().FirstOrDefault();
+            p?.LineUp();
         }
 
         private void btnNext_Click(object sender, RoutedEventArgs e)
         {
-            var p = WpfControlsHelper.FindAncestor<Telerik.Windows.Controls.GridView.GridViewScrollViewer>(radgridview);
-            p.LineDown();
+            var p = radgridview.ChildrenOfType<Telerik.Windows.Controls.GridView.GridViewScrollViewer>().FirstOrDefault();
+            p?.LineDown();
         }
 
         private void radgridview_ScrollChanged(object sender, ScrollChangedEventArgs e)
