@@ -265,12 +265,12 @@ namespace POSApp.Views.Settings
                     var rootresult = JsonConvert.DeserializeObject<QuickBooksSyncDetailsRootObject>(result);
                     // Status 2 means this day was already synced; the completion record is still
                     // sent after it.
-                    if (rootresult.Status == 1)
+                    if (null != rootresult && rootresult.Status == 1)
                     {
                         logger.Info("Start Sync details posted successfully.");
                         logger.Info("Start Response Received : " + result);
                     }
-                    else if (rootresult.Status == 2)
+                    else if (null != rootresult && rootresult.Status == 2)
                     {
                         MessageBox.Show("Sync for this day completed", "Success", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
@@ -325,6 +325,8 @@ namespace POSApp.Views.Settings
             catch (Exception e)
             {
                 logger.Error("Error in SyncDataWithQuickBooks " + e.Message, e);
+                ButtonSyncWithQuickbooks.Dispatcher.Invoke(() => { ButtonSyncWithQuickbooks.IsEnabled = true; });
+                objJournalEntryViewModel.IsBusy = false;
             }
         }
 
@@ -345,6 +347,7 @@ namespace POSApp.Views.Settings
         {
             try
             {
+                syncsuccess = false;
 
                 int itembatchsyncprogress = currentprogress;
                 int itembatchsyncoverallprogress = currentprogress;
@@ -428,6 +431,7 @@ namespace POSApp.Views.Settings
             catch (Exception e)
             {
                 logger.Error("Error in SyncItemBatchTransactions" + e.Message, e);
+                syncsuccess = false;
             }
         }
 
@@ -524,12 +528,13 @@ namespace POSApp.Views.Settings
 
                     objJournalEntryViewModel.GetImportDetails();
                 });
-                // Not reached when the import throws, so the busy flag then stays set.
+                // Not reached when the import throws; the catch clears the busy flag then.
                 objJournalEntryViewModel.IsBusy = false;
             }
             catch (Exception err)
             {
                 logger.Error("Error in Get Import Details" + err.Message, err);
+                objJournalEntryViewModel.IsBusy = false;
             }
         }
 
