@@ -100,9 +100,9 @@ namespace POSApp.Views.Settings
         public void LoadLocationTabItems()
         {
             viewModel.TabItems = new ObservableCollection<TabItem>();
-            // The course ID, not the club ID, is what gets passed on to each location view as its
+            // The selected course's club ID is what gets passed on to each location view as its
             // club id.
-            var ClubId = ApplicationData.Instance.SelectedCourse.ID;
+            var ClubId = (int)ApplicationData.Instance.SelectedCourse.Club.ClubId;
             foreach (var item in Terminals)
             {
                 var tab = new TabItem();
