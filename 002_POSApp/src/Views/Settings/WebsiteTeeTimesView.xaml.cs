@@ -70,11 +70,11 @@ namespace POSApp.Views.Settings
         private void WatermarkTextBox_PreviewTimeInput(object sender, TextCompositionEventArgs e)
         {
             var tb = (TextBox)sender;
-            string fullText = tb.Text.Insert(tb.SelectionStart, e.Text);
-            // Input is suppressed when the combined text matches this pattern, so a full match
-            // blocks the keystroke and non-matching text goes through.
-            string regex = @"^([01]\d|2[0-3]):2[0-9]\d$";
-            e.Handled = Regex.IsMatch(fullText, regex);
+            string fullText = tb.Text.Remove(tb.SelectionStart, tb.SelectionLength).Insert(tb.SelectionStart, e.Text);
+            // Input is suppressed unless the combined text matches this pattern, so only a valid
+            // HH:mm time, or a partial entry of one, goes through.
+            string regex = @"^([01]?\d|2[0-3])?(:[0-5]?\d?)?$";
+            e.Handled = !Regex.IsMatch(fullText, regex);
 
 
         }
