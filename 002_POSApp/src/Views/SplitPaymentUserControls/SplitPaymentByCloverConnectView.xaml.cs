@@ -72,9 +72,9 @@ namespace POSApp.Views.SplitPaymentUserControls
                 tbAugustaSwipe.Visibility = Visibility.Hidden;
                 SubmitButton.Visibility = Visibility.Hidden;
             }
-            // The credit/debit choice shows when both fee flags match, both on or both off; when
-            // they differ, the panels keep their Hidden state from the XAML.
-            if (Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) == Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard))
+            // The credit/debit choice shows when the two fee flags differ; when they match, both
+            // on or both off, the panels keep their Hidden state from the XAML.
+            if (Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) != Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard))
             {
                 CreditDebitPanel.Visibility = Visibility.Visible;
                 CreditDebitPanel1.Visibility = Visibility.Visible;
