@@ -504,9 +504,9 @@ namespace POSApp.Views
             // is in view. This value marks the bottom of the list.
             double verticalMaxScrollHeight = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight; // Maximum vertical scroll
             
-            // The next page loads only at the exact bottom. An offset a fraction short of the
-            // maximum does not trigger loading.
-            if (verticalScroll == verticalMaxScrollHeight)
+            // The next page loads at the bottom. An offset a fraction short of the maximum, as
+            // with fractional display scaling, still counts as the bottom.
+            if (Math.Abs(verticalMaxScrollHeight - verticalScroll) < 1)
             {
                 StarterPlayerDetail playerDetail = (StarterPlayerDetail)gridView.DataContext;
                 var currentPage = playerDetail.CurrentPage;
