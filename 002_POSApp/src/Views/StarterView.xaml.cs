@@ -382,8 +382,11 @@ namespace POSApp.Views
                     }
                     // The first customer result is assigned even when it is null, and the price is
                     // recalculated straight after.
-                    starterEditAppointmentDialogVm.SelectedPlayer.SelectedCustomer = data;
-                    starterEditAppointmentDialogVm.GetCustomerPrice(starterEditAppointmentDialogVm.SelectedPlayer, false, false);
+                    if (starterEditAppointmentDialogVm.SelectedPlayer != null)
+                    {
+                        starterEditAppointmentDialogVm.SelectedPlayer.SelectedCustomer = data;
+                        starterEditAppointmentDialogVm.GetCustomerPrice(starterEditAppointmentDialogVm.SelectedPlayer, false, false);
+                    }
                 }
             }
         }
