@@ -337,6 +337,13 @@ namespace POSApp.Views
         private void SwitchRole_Click(object sender, RoutedEventArgs e)
         {
             
+            // The role's own radio button raises this click without selecting its list row, so
+            // the clicked role is taken, and the selected row only when none is known.
+            SelectedRole = (sender as FrameworkElement)?.DataContext as AdminUserAdditionalRoleListResponse ?? SelectedRole;
+            if (SelectedRole == null)
+            {
+                return;
+            }
             SelectedRole.IsSelected = true;
             // The callback runs when the role request completes; it may not run on the UI thread,
             // which is why tab building is marshalled through the dispatcher below. Nothing here
