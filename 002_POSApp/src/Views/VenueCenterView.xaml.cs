@@ -225,7 +225,7 @@ namespace POSApp.Views
                     // Finds the resource group holding a resource titled like the appointment's
                     // first resource, then returns that resource's Id as text, for example "12"
                     // for a resource with Id 12.
-                    var resourseid = (venueCenterViewModel.EventVenueResourcesAndTypesCollection.Where(x => x.EventVenueResources.Any(y => y.Title == resoursetypename?.ResourceName)).FirstOrDefault()).EventVenueResources.Where(y => y.Title == resoursetypename?.ResourceName).Select(y => y.Id).FirstOrDefault().ToString();
+                    var resourseid = (venueCenterViewModel.EventVenueResourcesAndTypesCollection.Where(x => x.EventVenueResources.Any(y => y.Title == resoursetypename?.ResourceName)).FirstOrDefault())?.EventVenueResources.Where(y => y.Title == resoursetypename?.ResourceName).Select(y => y.Id).FirstOrDefault().ToString();
                   
                     // Appointments without an EventId are plain bookings; the rest belong to an
                     // event and open that event's editor.
