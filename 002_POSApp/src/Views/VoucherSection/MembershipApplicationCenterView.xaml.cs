@@ -9,7 +9,7 @@ namespace POSApp.Views.VoucherSection
     /// Interaction logic for MembershipApplicationCenterView.xaml
     /// </summary>
     [Export]
-    public partial class MembershipApplicationCenterView : UserControl
+    public partial class MembershipApplicationCenterView : UserControl, IPartImportsSatisfiedNotification
     {
         [Import]
         public MembershipApplicationCenterViewModel viewModel { get { return this.DataContext as MembershipApplicationCenterViewModel; } set { this.DataContext = value; } }
