@@ -9,7 +9,7 @@ namespace POSApp.Views.VoucherSection
     /// Interaction logic for RaincheckVouchersCenterView.xaml
     /// </summary>
     [Export]
-    public partial class RaincheckVouchersCenterView : UserControl
+    public partial class RaincheckVouchersCenterView : UserControl, IPartImportsSatisfiedNotification
     {
         [Import]
         public RaincheckVouchersCenterViewModel viewModel { get { return this.DataContext as RaincheckVouchersCenterViewModel; } set { this.DataContext = value; } }
