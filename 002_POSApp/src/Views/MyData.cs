@@ -161,10 +161,6 @@ namespace POSApp.Views
             }
         }
 
-        /// <summary>
-        /// Never written by MakeXElement or read by LoadFromXElement, so it does not survive a save
-        /// and load; the same holds for Thickness.
-        /// </summary>
         private string _BorderThickness = "1,1,1,1";
         public string BorderThickness
         {
@@ -198,6 +194,8 @@ namespace POSApp.Views
             e.Add(XHelper.Attribute("Width", this.Width, 50.0));
             e.Add(XHelper.Attribute("Height", this.Height, 50.0));
             e.Add(XHelper.Attribute("Angle", this.Angle, 0.0));
+            e.Add(XHelper.Attribute("Thickness", this.Thickness, 5.0));
+            e.Add(XHelper.Attribute("BorderThickness", this.BorderThickness, "1,1,1,1"));
             return e;
         }
          
@@ -233,6 +231,8 @@ namespace POSApp.Views
             this.Width = XHelper.Read("Width", e, 50.0);
             this.Height = XHelper.Read("Height", e, 50.0);
             this.Angle = XHelper.Read("Angle", e, 0.0);
+            this.Thickness = XHelper.Read("Thickness", e, 5.0);
+            this.BorderThickness = XHelper.Read("BorderThickness", e, "1,1,1,1");
         }
 
 
