@@ -174,6 +174,8 @@ namespace POSApp.DialogWindows.SpecialEvent
             e.Add(XHelper.Attribute("Width", Width, 50.0));
             e.Add(XHelper.Attribute("Height", Height, 50.0));
             e.Add(XHelper.Attribute("Angle", Angle, 0.0));
+            e.Add(XHelper.Attribute("Thickness", Thickness, 5.0));
+            e.Add(XHelper.Attribute("BorderThickness", BorderThickness, "1,1,1,1"));
             return e;
         }
 
@@ -190,6 +192,8 @@ namespace POSApp.DialogWindows.SpecialEvent
             Width = XHelper.Read("Width", e, 50.0);
             Height = XHelper.Read("Height", e, 50.0);
             Angle = XHelper.Read("Angle", e, 0.0);
+            Thickness = XHelper.Read("Thickness", e, 5.0);
+            BorderThickness = XHelper.Read("BorderThickness", e, "1,1,1,1");
         }
         #endregion // Serialization
 
