@@ -280,6 +280,8 @@ namespace POSApp.Views
                         // sees this location's pending orders.
                         ApplicationData.Instance.RegisterFloorPlanView.FloorPlansPendingOrders = FloorPlansPendingOrders;
                         ApplicationData.Instance.RegisterFloorPlanView.TerminalLocationId = myFloorPlanResponse.Record.FloorPlans?.TerminalLocationId;
+                        myDiagram.LayoutCompleted += LoadLinkRoutes;
+                        myDiagram.PartManager.UpdatesRouteDataPoints = false;
                         model.Load<MyData, MyLinkData>(diagramData, "Node", "Link");
                     }
                 }
