@@ -438,6 +438,8 @@ namespace POSApp.DialogWindows.SpecialEvent
                                     SavedXML = res.Record.FloorPlans?.FloorPlan;
                                     // Load the original diagram from RawXml
                                     var xml = XElement.Parse(SavedXML);
+                                    myDiagram.LayoutCompleted += LoadLinkRoutes;
+                                    this.myDiagram.PartManager.UpdatesRouteDataPoints = false;
                                     model.Load<MyData, MyLinkData>(xml, "Node", "Link");
                                     GidFloorPlanTemplate.Visibility = Visibility.Collapsed;
                                     titleTextGrid.Visibility = Visibility.Collapsed;
@@ -501,9 +503,6 @@ namespace POSApp.DialogWindows.SpecialEvent
             var xml = model.Save<MyData, MyLinkData>("Diagram", "Node", "Link");
             SavedXML = xml.ToString();
 
-            // The model is marked unmodified before the server confirms the save, so a failed
-            // request still leaves the diagram counted as saved.
-            model.IsModified = false;
             long clubId = DataAccess.GetClub().ClubId;
             // The saved XML is also copied into a static field on BanquetAddNewEventViewModel, a
             // different view model from the one LoadFloorPlan updates.
