@@ -313,6 +313,8 @@ namespace POSApp.DialogWindows.SpecialEvent
                                     // string; the catch below shows the full exception text and
                                     // leaves the diagram as it was.
                                     XElement xml = XElement.Parse(SavedXML);
+                                    myDiagram.LayoutCompleted += LoadLinkRoutes;
+                                    myDiagram.PartManager.UpdatesRouteDataPoints = false;
                                     model.Load(xml, "Node", "Link");
                                 }
                             }
@@ -352,9 +354,6 @@ namespace POSApp.DialogWindows.SpecialEvent
             }
             XElement xml = model.Save("Diagram", "Node", "Link");
             SavedXML = xml.ToString();
-            // The plan counts as saved locally as soon as the XML is built, before the server has
-            // answered.
-            model.IsModified = false;
             var currentClubDetails = Data.Repository.DataAccess.GetClub();
 
             GolfOutingAddNewEventViewModel.savedXML = SavedXML;
@@ -374,6 +373,8 @@ namespace POSApp.DialogWindows.SpecialEvent
                         var respContent = JObject.Parse(xx.Content);
                         // Status is parsed here; long.Parse throws if the token is not numeric.
                         var responseStatus = long.Parse(respContent.SelectToken("Status").Value<JValue>().ToString());
+                        if (responseStatus == 1)
+                            model.IsModified = false;
                         AlertManager.ShowAlert(respContent.SelectToken("Message").Value<JValue>().ToString(), null,
                                 2000);
                     }));
