@@ -57,10 +57,12 @@ namespace POSApp.Views.Settings
 
         /// <summary>
         /// Only the first newly selected item is read; a change that only removes a selection has
-        /// an empty AddedItems and would throw.
+        /// an empty AddedItems and is ignored.
         /// </summary>
         private void DayCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.AddedItems.Count == 0)
+                return;
             // Items must be ComboBoxItem with content, or the cast gives null and the next line
             // throws.
             var item = e.AddedItems[0] as ComboBoxItem;
