@@ -38,6 +38,8 @@ namespace POSApp.DialogWindows
         /// </summary>
         private void DayCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.AddedItems.Count == 0)
+                return;
             var test = e.AddedItems[0] as ComboBoxItem;
 
             this.viewModel.SelectOrderDay = test.Content.ToString();
