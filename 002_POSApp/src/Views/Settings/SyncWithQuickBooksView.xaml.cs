@@ -74,8 +74,8 @@ namespace POSApp.Views.Settings
             // from the start.
             this.DataContext = objJournalEntryViewModel;
             InitializeComponent();
-            FromDateTime.SelectedDate = DateTime.UtcNow;
-            Todatetime.SelectedDate = DateTime.UtcNow;
+            FromDateTime.SelectedDate = DateTime.Today;
+            Todatetime.SelectedDate = DateTime.Today;
             // A failed connection only warns; the sync and import handlers try to open it again
             // before they need it.
             bool connected = GlobalClass.OpenQuickBooksDesktopConnection();
