@@ -51,12 +51,12 @@ namespace POSApp.Views.SplitPaymentUserControls
             }
         }
         /// <summary>
-        /// Credit/debit panels appear only when both convenience-fee flags agree. Each branch sets
+        /// Credit/debit panels appear only when the convenience-fee flags differ. Each branch sets
         /// all three panels, because the XAML gives them no default visibility.
         /// </summary>
         private void HideUnhideCreditDebitPanel()
         {
-            if (Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) ==
+            if (Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) !=
                      Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard))
             {
                 CreditDebitPanel.Visibility = System.Windows.Visibility.Visible;
