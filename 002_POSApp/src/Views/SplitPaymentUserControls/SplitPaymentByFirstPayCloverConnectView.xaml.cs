@@ -24,12 +24,12 @@ namespace POSApp.Views.SplitPaymentUserControls
         }
 
         /// <summary>
-        /// Both fee flags equal shows all three credit/debit panels; flags that differ hide them.
+        /// Fee flags that differ show all three credit/debit panels; equal flags hide them.
         /// The panels have no default visibility in the XAML, so both branches are needed.
         /// </summary>
         private void HideUnhideCreditDebitPanel()
         {
-            if (Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) ==
+            if (Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) !=
                Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard))
             {
                 CreditDebitPanel.Visibility = Visibility.Visible;
