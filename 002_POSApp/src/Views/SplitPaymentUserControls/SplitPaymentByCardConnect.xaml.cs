@@ -45,8 +45,8 @@ namespace POSApp.Views.SplitPaymentUserControls
                 UseReaderButton.Content = "Submit";
             }
             // The credit/debit panels appear only when the convenience-fee setting and the
-            // debit-card fee setting agree; if they differ they keep their XAML visibility.
-            if(Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) == Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard))
+            // debit-card fee setting differ; if they agree they keep their XAML visibility.
+            if(Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFee) != Convert.ToBoolean(ApplicationData.Instance.Settings.ChargeConvenienceFeeOnDebitCard))
             {
                 CreditDebitPanel.Visibility = Visibility.Visible;
                 CreditDebitPanel1.Visibility = Visibility.Visible;
