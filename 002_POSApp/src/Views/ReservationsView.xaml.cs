@@ -280,10 +280,9 @@ namespace POSApp.Views
 
             // The appointment's first resource is matched by title to find the resource id.
             var resoursetypename = appPlot.Resources.FirstOrDefault() as Resource;
-            // If no resource type holds that title, FirstOrDefault returns null and the chained
-            // call throws. If the type is found but the title isn't, the id defaults to 0 and the
-            // string becomes "0".
-            string resourseid = reserveTeeViewModel.ReservationResourcesAndTypesCollection.FirstOrDefault(x => x.ReservationResources.Any(y => y.Title == resoursetypename?.ResourceName)).ReservationResources.Where(y => y.Title == resoursetypename?.ResourceName).Select(y => y.ID).FirstOrDefault().ToString();
+            // If no resource type holds that title, resourseid is null. If the type is found but
+            // the title isn't, the id defaults to 0 and the string becomes "0".
+            string resourseid = reserveTeeViewModel.ReservationResourcesAndTypesCollection.FirstOrDefault(x => x.ReservationResources.Any(y => y.Title == resoursetypename?.ResourceName))?.ReservationResources.Where(y => y.Title == resoursetypename?.ResourceName).Select(y => y.ID).FirstOrDefault().ToString();
 
             ShowEditTeeBookingDialog(myRadSchedule, reserveTeeViewModel, holeGroup, resourseid);
             // Clears the edit dialog's dirty flag after the modal window has closed.
@@ -518,7 +517,7 @@ namespace POSApp.Views
                     // Edits the scheduler's selected appointment, not the menu item's Tag.
                     ResevationAppt editObj = obj.SelectedAppointment as ResevationAppt;
                     var resoursetypename = editObj.Resources.FirstOrDefault() as Resource;
-                    string resourseid = reserveTeeViewModel.ReservationResourcesAndTypesCollection.FirstOrDefault(x => x.ReservationResources.Any(y => y.Title == resoursetypename?.ResourceName)).ReservationResources.Where(y => y.Title == resoursetypename?.ResourceName).Select(y => y.ID).FirstOrDefault().ToString();
+                    string resourseid = reserveTeeViewModel.ReservationResourcesAndTypesCollection.FirstOrDefault(x => x.ReservationResources.Any(y => y.Title == resoursetypename?.ResourceName))?.ReservationResources.Where(y => y.Title == resoursetypename?.ResourceName).Select(y => y.ID).FirstOrDefault().ToString();
                     ReservationsViewModel reserveTeeViewModel1 = obj.DataContext as ReservationsViewModel;
                     this.reservationTeeBookingViewModel = new ReservationBookingAddEditViewModel("ReservationsView", reserveTeeViewModel1.RegionManager, reserveTeeViewModel1.ServiceLocator, reserveTeeViewModel1.EventAggregator, reserveTeeViewModel1);
                     // This view model is replaced inside ShowEditTeeBookingDialog, which builds a
