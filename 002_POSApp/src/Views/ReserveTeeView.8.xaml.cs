@@ -22,9 +22,9 @@ namespace POSApp.Views
             double verticalOffset = scrollViewer.VerticalOffset;
             double maxVerticalOffset = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight;
 
-            // Fires only when scrolled exactly to the bottom. If the extent equals the viewport,
-            // both values are zero and a page loads without any scroll.
-            if (verticalOffset == maxVerticalOffset)
+            // Fires when scrolled to the bottom, to within a pixel. If the extent equals the
+            // viewport, both values are zero and a page loads without any scroll.
+            if (System.Math.Abs(maxVerticalOffset - verticalOffset) < 1)
             {
                 PlayerDetail playerDetailViewModel = (PlayerDetail)radGridView.DataContext;
                 int? currentPage = playerDetailViewModel.CurrentPage;
