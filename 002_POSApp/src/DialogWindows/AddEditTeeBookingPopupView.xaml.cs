@@ -274,9 +274,9 @@ namespace POSApp.DialogWindows
             double verticalOffset = scrollViewer.VerticalOffset;
             double maxVerticalOffset = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight;
             var dataContext = gridView.DataContext as PlayerDetail;
-            // The exact equality holds only at the bottom edge; a content shorter than the
-            // viewport gives 0 == 0 and also triggers a load.
-            if (verticalOffset == maxVerticalOffset)
+            // The check holds only at the bottom edge, to within a pixel; a content as tall as
+            // the viewport gives 0 and 0 and also triggers a load.
+            if (Math.Abs(maxVerticalOffset - verticalOffset) < 1)
             {
                 // Stops requesting once the last page is loaded, so reaching the bottom again does
                 // nothing.
