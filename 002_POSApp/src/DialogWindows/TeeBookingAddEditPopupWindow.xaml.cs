@@ -274,9 +274,9 @@ namespace POSApp.DialogWindows
             double xx3 = ScrollViewer.VerticalOffset;
             double yy3 = (ScrollViewer.ExtentHeight - ScrollViewer.ViewportHeight);
 
-            // The next page loads only when the scroll offset exactly equals the maximum offset,
-            // meaning the grid is scrolled to the very bottom.
-            if (xx3 == yy3)
+            // The next page loads only when the scroll offset is within a pixel of the maximum
+            // offset, meaning the grid is scrolled to the very bottom.
+            if (Math.Abs(yy3 - xx3) < 1)
             {
 
                 PlayerDetail PageSize = (PlayerDetail)grid.DataContext;
