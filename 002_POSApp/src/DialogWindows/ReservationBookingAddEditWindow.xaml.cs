@@ -362,9 +362,9 @@ namespace POSApp.DialogWindows
            Telerik.Windows.Controls.GridView.GridViewScrollViewer gridViewScrollViewer = ((Telerik.Windows. Controls.DataControl)radgridview).ChildrenOfType<Telerik.Windows.Controls.GridView.GridViewScrollViewer>().FirstOrDefault();
             double verticalPosition = gridViewScrollViewer.VerticalOffset;
             double rowsHeight = (gridViewScrollViewer.ExtentHeight - gridViewScrollViewer.ViewportHeight);
-            // The next page is requested only when the vertical offset exactly equals the maximum
-            // offset (extent minus viewport), meaning the list is scrolled fully to the bottom.
-            if (verticalPosition == rowsHeight)
+            // The next page is requested only when the vertical offset is within a pixel of the
+            // maximum offset (extent minus viewport), meaning the list is scrolled to the bottom.
+            if (Math.Abs(rowsHeight - verticalPosition) < 1)
             {
                 PlayerDetail playerDetail = (PlayerDetail)radgridview.DataContext;
                 var currentPage = playerDetail.CurrentPage;
