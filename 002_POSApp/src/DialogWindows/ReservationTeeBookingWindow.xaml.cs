@@ -315,9 +315,9 @@ namespace POSApp.DialogWindows
             // The bottom of the scroll range; the vertical offset equals this only when the grid
             // is scrolled fully down.
             double scrolledTo = viewer.ExtentHeight - viewer.ViewportHeight; 
-            // The next page loads only on an exact match with the bottom, so a fractional offset
-            // that stops short loads nothing.
-            if (offset == scrolledTo)
+            // The next page loads within a pixel of the bottom, so a fractional offset that
+            // stops short still loads.
+            if (Math.Abs(scrolledTo - offset) < 1)
             {
                 PlayerDetail playerDetails = (PlayerDetail)grd.DataContext;
                 var currentPage = playerDetails.CurrentPage;
