@@ -306,8 +306,8 @@ namespace POSApp.DialogWindows
             var offsetV = scrollViewer.VerticalOffset;
             var maxOffsetV = scrollViewer.ExtentHeight - scrollViewer.ViewportHeight;
             // The next page loads only once the list is scrolled fully to the bottom, where the
-            // offset equals extent minus viewport.
-            if (offsetV == maxOffsetV)
+            // offset is within a pixel of extent minus viewport.
+            if (Math.Abs(maxOffsetV - offsetV) < 1)
             {
                 var playerDetail = (PlayerDetail)grid.DataContext;
                 var currentPageIndex = playerDetail.CurrentPage;
