@@ -595,7 +595,6 @@ namespace POSApp.Views.Settings
             SavedXML = root.ToString();
             // Load becomes usable only once SavedXML holds a saved layout.
             LoadButton.IsEnabled = true;
-            model.IsModified = false;
             long clubId = DataAccess.GetClub().ClubId;
             int FloorPlanTemplateId = viewModel.FloorPlanTemplateObj.Id;
             POSDataAccess.EditFloorPlanTemplate(new { clubId = clubId, Title = Title, FloorPlan = SavedXML, Id = FloorPlanTemplateId }, xx =>
@@ -614,6 +613,7 @@ namespace POSApp.Views.Settings
                         string message = (obj.SelectToken("Message")).Value<JValue>().ToString();
                         if (status == 1)
                         {
+                            model.IsModified = false;
                             AlertManager.ShowAlert(message);
                         }
                         if (status == 1)
