@@ -1,8 +1,7 @@
 namespace POSApp.Data.DataModels.Settings
 {
-    public class TerminalLocationsWithAdditionalData
+    public class TerminalLocationsWithAdditionalData : TerminalLocation
     {
-        public long Id { get; set; }
         public bool IsAdditionalTerminalSelected { get; set; }
     }
 }
