@@ -46,6 +46,8 @@ namespace POSApp.Views.Settings
 
         private void DayCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.AddedItems.Count == 0)
+                return;
             ComboBoxItem item = e.AddedItems[0] as ComboBoxItem;
             viewModel.SelectIntervalDay = item.Content.ToString();
         }
