@@ -45,7 +45,7 @@ namespace POSApp.Data.SqlConnector
                 try
                 {
                     connection.Open();
-                    SQLiteCommand sqliteCmd = (SQLiteCommand)connection.CreateCommand();
+                    SQLiteCommand sqliteCmd = connection.CreateCommand();
                     sqliteCmd.CommandText = cr_query;
                     sqliteCmd.ExecuteNonQuery();
                 }
