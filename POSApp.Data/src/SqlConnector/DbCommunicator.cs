@@ -17,12 +17,12 @@ namespace POSApp.Data.SqlConnector
             {
                 // The folder and file are created on first use; any failure here is swallowed and
                 // the table creation below still runs.
-                var tempPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fenvoria");
-                if (!Directory.Exists(tempPath))
+                var folderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fenvoria");
+                if (!Directory.Exists(folderPath))
                 {
-                    Directory.CreateDirectory(tempPath);
+                    Directory.CreateDirectory(folderPath);
                 }
-                _databaseFilePath = Path.Combine(tempPath, "FenvoriaSettingsR1.db");
+                _databaseFilePath = Path.Combine(folderPath, "FenvoriaSettingsR1.db");
                 if (!File.Exists(_databaseFilePath))
                 {
                     SQLiteConnection.CreateFile(_databaseFilePath);
