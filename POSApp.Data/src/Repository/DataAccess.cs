@@ -533,10 +533,10 @@ namespace POSApp.Data.Repository
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
             AddClientKeyHeader(request);
-            TeeTypeDeleteRequest teeTimeSavRequeste = new TeeTypeDeleteRequest();
-            teeTimeSavRequeste.TeeTypeId = id;
+            TeeTypeDeleteRequest deleteRequest = new TeeTypeDeleteRequest();
+            deleteRequest.TeeTypeId = id;
 
-            request.AddJsonBody(teeTimeSavRequeste);
+            request.AddJsonBody(deleteRequest);
             client.ExecuteAsync(request, callback);
         }
 
