@@ -692,8 +692,7 @@ namespace POSApp.Data.Repository
             {
                 DbCommunicator communicator = DbCommunicator.GetCommunicator();
                 var json = communicator.Fetch(RestConfig.OfflineOrdersTabs);
-                OfflineOrder loggedInUser = JsonConvert.DeserializeObject<OfflineOrder>(json);
-                return loggedInUser;
+                return JsonConvert.DeserializeObject<OfflineOrder>(json);
             }
             catch (Exception e)
             {
@@ -718,8 +717,7 @@ namespace POSApp.Data.Repository
         {
             DbCommunicator communicator = DbCommunicator.GetCommunicator();
             var json = communicator.Fetch("CurrentUser");
-            User loggedInUser = JsonConvert.DeserializeObject<User>(json);
-            return loggedInUser;
+            return JsonConvert.DeserializeObject<User>(json);
         }
 
         /// <summary>
@@ -730,8 +728,7 @@ namespace POSApp.Data.Repository
         {
             DbCommunicator communicator = DbCommunicator.GetCommunicator();
 
-            List<ManagementCompany> managementCompanies = JsonConvert.DeserializeObject<List<ManagementCompany>>(communicator.Fetch("CurrentManagementCompany"));
-            return managementCompanies;
+            return JsonConvert.DeserializeObject<List<ManagementCompany>>(communicator.Fetch("CurrentManagementCompany"));
 
         }
         public static void DeleteLoggedInUser()
@@ -756,9 +753,7 @@ namespace POSApp.Data.Repository
         public static string GetSavedEnvironmentIntoDb()
         {
             DbCommunicator communicator = DbCommunicator.GetCommunicator();
-            var savedEnvironment = communicator.Fetch("Environment");
-
-            return savedEnvironment;
+            return communicator.Fetch("Environment");
         }
         public static async Task SaveManagementCompany(string jsonString)
         {
@@ -785,8 +780,7 @@ namespace POSApp.Data.Repository
         public static Club GetClub()
         {
             DbCommunicator communicator = DbCommunicator.GetCommunicator();
-            Club club = JsonConvert.DeserializeObject<Club>(communicator.Fetch("CurrentClub"));
-            return club;
+            return JsonConvert.DeserializeObject<Club>(communicator.Fetch("CurrentClub"));
         }
 
         public static void DeleteClub()
@@ -810,8 +804,7 @@ namespace POSApp.Data.Repository
         public static Record GetSelectedCourse()
         {
             DbCommunicator communicator = DbCommunicator.GetCommunicator();
-            Record course = JsonConvert.DeserializeObject<Record>(communicator.Fetch("CurrentCourse"));
-            return course;
+            return JsonConvert.DeserializeObject<Record>(communicator.Fetch("CurrentCourse"));
         }
 
         /// <summary>
