@@ -82,11 +82,11 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.AddUpdateClubVoucherType, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
+            string json = JsonConvert.SerializeObject(body);
             // Using "application/json" as the parameter name together with
             // ParameterType.RequestBody tells RestSharp to send the string as the raw body with
             // that content type, rather than as a form field.
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -98,8 +98,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.AddUpdateCustomPaymentType, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -111,8 +111,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.AddUpdateCharity, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -191,8 +191,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.AddUpdateClassTypeClub, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -245,8 +245,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.SaveLateFee, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader("Content-Type", "application/json");
@@ -273,8 +273,8 @@ namespace POSApp.Data.Repository
             // Updates go out as PUT with a JSON body. The add path above uses POST to a different
             // route.
             var request = new RestRequest(RestConfig.UpdateLateFee, Method.PUT);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader("Content-Type", "application/json");
@@ -292,8 +292,8 @@ namespace POSApp.Data.Repository
             // object can be nested.
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.GetLedgerAdjustmentReportData, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -310,8 +310,8 @@ namespace POSApp.Data.Repository
 
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.GetEventLedgerAdjustmentReportData, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -428,8 +428,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.Refund4, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -446,8 +446,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.AddPAX4Validation, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -463,8 +463,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.AddPAX4SavePAX, Method.POST);
-            string body1 = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", body1, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
