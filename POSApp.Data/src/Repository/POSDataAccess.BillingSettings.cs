@@ -22,8 +22,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.NewCampaign,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -117,10 +117,10 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.SaveAppSettings,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
+            string json = JsonConvert.SerializeObject(body);
             // The "application/json" here sets the body content type. The Content-Type header
             // added below repeats the same value.
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -140,8 +140,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.SaveBillingMethodologySetting,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -164,8 +164,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.SaveRecurringBillingAndChargeSettings,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -260,8 +260,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.AddMembershipRecurringBillingItem,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -280,8 +280,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.AddMembershipRecurringBillingItemWithClassType,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -337,8 +337,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.EditMembershipRecurringBillingItem,
                Method.PUT);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -360,8 +360,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.SaveSelectPiSettings,
                Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
@@ -397,8 +397,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.ErangeEnable,
                 Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
@@ -413,8 +413,8 @@ namespace POSApp.Data.Repository
             var client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.AddMembershipSettingsClasses,
                 Method.POST);
-            string response = JsonConvert.SerializeObject(Body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(Body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -432,8 +432,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.ErangeDisable,
                 Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
@@ -519,8 +519,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.RangeExpressEnable,
                 Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
@@ -535,8 +535,8 @@ namespace POSApp.Data.Repository
             var Client = new RestClient(Config.RestConfig.EndPoint);
             var request = new RestRequest(Config.RestConfig.SaveCriticalImpact,
                 Method.POST);
-            string response = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", response, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(Config.RestConfig.ApiKey, Config.RestConfig.ApiKeyValue);
             request.AddHeader(Config.RestConfig.POSVersionKey, Config.RestConfig.POSVersionValue);
             request.AddHeader(Config.RestConfig.APIUserTokenKey, Config.RestConfig.APIUserTokenValue);
