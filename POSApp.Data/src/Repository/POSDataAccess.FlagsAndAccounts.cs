@@ -55,8 +55,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.DeleteGolfLeagueCheckin2, Method.DELETE);
-            string verticalGroups = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", verticalGroups, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -144,8 +144,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.GolferWalletCard, Method.POST);
-            string verticalGroups = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", verticalGroups, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -162,8 +162,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.GolferWalletCardExport, Method.POST);
-            string verticalGroups = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", verticalGroups, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -192,8 +192,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.CheckAllGolfLeagueChekins, Method.POST);
-            string verticalGroups = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", verticalGroups, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -204,8 +204,8 @@ namespace POSApp.Data.Repository
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.UncheckAllGolfLeagueChekins, Method.POST);
-            string verticalGroups = JsonConvert.SerializeObject(body);
-            request.AddParameter("application/json", verticalGroups, ParameterType.RequestBody);
+            string json = JsonConvert.SerializeObject(body);
+            request.AddParameter("application/json", json, ParameterType.RequestBody);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
