@@ -98,7 +98,7 @@ namespace POSApp.Data.DataModels
 
                 // Shipping is spread over every unit, both in stock and purchased, so a larger
                 // stock lowers its share per unit.
-                decimal _newCost = ((currentQty * newCost) + (purchaseQty * newCost) + shippingCost) / (long)(currentQty + purchaseQty);
+                decimal _newCost = ((currentQty * newCost) + (purchaseQty * newCost) + shippingCost) / (currentQty + purchaseQty);
                 this.NewCost = Math.Round(_newCost, 2);
             }
 
