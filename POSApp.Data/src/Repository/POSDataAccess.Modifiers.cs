@@ -394,7 +394,7 @@ public partial class POSDataAccess : BasePosDataAccess
             var client = new RestClient(RestConfig.EndPoint);
             // The route is a literal string here rather than a RestConfig entry, so a server route
             // change has to be made in this line.
-            var request = new RestRequest("QBOImport/Import".ToString(), Method.GET);
+            var request = new RestRequest("QBOImport/Import", Method.GET);
             request.AddParameter("clubId", clubId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
@@ -407,7 +407,7 @@ public partial class POSDataAccess : BasePosDataAccess
             var client = new RestClient(RestConfig.EndPoint);
             // The disconnect is issued as a GET to a literal route. Repeating the call sends the
             // same request again.
-            var request = new RestRequest("QBOImport/DisconnectFromQBO".ToString(), Method.GET);
+            var request = new RestRequest("QBOImport/DisconnectFromQBO", Method.GET);
             request.AddParameter("clubId", clubId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
