@@ -543,12 +543,12 @@ namespace POSApp.Data.Repository
         /// searchText is passed through unchanged. Empty or null text is not filtered here, so the
         /// server decides what comes back.
         /// </summary>
-        public static void SearchCustomer(string searchUtext, string curseId, Action<IRestResponse> callback)
+        public static void SearchCustomer(string searchUtext, string courseId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.SearchCustomer, Method.GET);
             request.AddParameter("searchText", searchUtext);
-            request.AddParameter("courseId", curseId);
+            request.AddParameter("courseId", courseId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             request.AddHeader(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
