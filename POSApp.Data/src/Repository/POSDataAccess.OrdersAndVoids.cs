@@ -18,13 +18,13 @@ namespace POSApp.Data.Repository
         /// IRestResponse, including transport failures, so callers must check the status
         /// themselves. The callback may run off the UI thread.
         /// </summary>
-        public static void SearchCustomer2(string searchUtext, string courseId, Action<IRestResponse> callback)
+        public static void SearchCustomer2(string searchText, string courseId, Action<IRestResponse> callback)
         {
             RestClient client = new RestClient(RestConfig.EndPoint);
             RestRequest request = new RestRequest(RestConfig.SearchCustomer, Method.GET);
             // On a GET these parameters go into the query string under these exact names. A null
             // search text or course id is passed through unchecked.
-            request.AddParameter("searchText", searchUtext);
+            request.AddParameter("searchText", searchText);
             request.AddParameter("courseId", courseId);            
             // The API key, user token and POS version headers are read from RestConfig at call
             // time, so a token refreshed there is used on the next request. Every call in this

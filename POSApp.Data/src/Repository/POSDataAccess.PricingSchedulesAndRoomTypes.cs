@@ -52,11 +52,11 @@ namespace POSApp.Data.Repository
         /// Unlike the other calls, this one returns the async handle, so the caller can abort a
         /// search that is still in flight.
         /// </summary>
-        public static RestRequestAsyncHandle SearchCustomerV3(string searchUtext, string courseId, long page, long pageSize, Action<IRestResponse> callback)
+        public static RestRequestAsyncHandle SearchCustomerV3(string searchText, string courseId, long page, long pageSize, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.SearchCustomerV3, Method.GET);
-            request.AddParameter("searchText", searchUtext);
+            request.AddParameter("searchText", searchText);
             request.AddParameter("courseId", courseId);
             request.AddParameter("page", page);
             request.AddParameter("pagesize", pageSize);

@@ -543,11 +543,11 @@ namespace POSApp.Data.Repository
         /// searchText is passed through unchanged. Empty or null text is not filtered here, so the
         /// server decides what comes back.
         /// </summary>
-        public static void SearchCustomer(string searchUtext, string courseId, Action<IRestResponse> callback)
+        public static void SearchCustomer(string searchText, string courseId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.SearchCustomer, Method.GET);
-            request.AddParameter("searchText", searchUtext);
+            request.AddParameter("searchText", searchText);
             request.AddParameter("courseId", courseId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
