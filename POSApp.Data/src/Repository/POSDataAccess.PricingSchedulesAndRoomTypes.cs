@@ -34,12 +34,12 @@ namespace POSApp.Data.Repository
         }
         #endregion
         #region Get Products
-        public static void GetProduct(long cludId, long itemId, Action<IRestResponse> callback)
+        public static void GetProduct(long clubId, long itemId, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.GetProduct, Method.GET);
             // On a GET, these parameters are sent in the query string.
-            request.AddParameter("clubId", cludId);
+            request.AddParameter("clubId", clubId);
             request.AddParameter("itemId", itemId);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
