@@ -63,12 +63,12 @@ namespace POSApp.Data.Repository
         /// <summary>
         /// Same shape as the member checks, keyed by event id, with the amount sent unformatted.
         /// </summary>
-        public static void CheckEventAbilityToChargeToEventAccount(long clubId, string eventIdId, decimal amount, Action<IRestResponse> callback)
+        public static void CheckEventAbilityToChargeToEventAccount(long clubId, string eventId, decimal amount, Action<IRestResponse> callback)
         {
             var client = new RestClient(RestConfig.EndPoint);
             var request = new RestRequest(RestConfig.CheckAbilityToEventCharge, Method.GET);
             request.AddParameter("clubId", clubId);
-            request.AddParameter("eventid", eventIdId);
+            request.AddParameter("eventid", eventId);
             request.AddParameter("amount", amount);
             request.AddHeader(RestConfig.ApiKey, RestConfig.ApiKeyValue);
             request.AddHeader(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
