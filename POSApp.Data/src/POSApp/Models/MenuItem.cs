@@ -332,8 +332,8 @@ namespace POSApp.Models
             // rather than null.
             if (eligibleMultipleInventoryPricingSchedule.Count > 0)
             {
-                var eligibleMultipleInventoryPricingSchedule1 = this.GetAvailableMultipleInventoryPricingSchedule(eligibleMultipleInventoryPricingSchedule);
-                currentAmount = this.CalculateAmountForMenuItemFromMultipleInventoryPricingSchedule(eligibleMultipleInventoryPricingSchedule1, this.Amount);
+                var availableSchedule = this.GetAvailableMultipleInventoryPricingSchedule(eligibleMultipleInventoryPricingSchedule);
+                currentAmount = this.CalculateAmountForMenuItemFromMultipleInventoryPricingSchedule(availableSchedule, this.Amount);
             }
             return currentAmount;
         }
