@@ -113,8 +113,7 @@ namespace POSApp.Data.DataModels.Sales
             {
                 // Changing CartTotal or Tip raises only their own names, so a view bound here does
                 // not refresh on its own.
-                var res = (CartTotal - Tip);
-                return res;
+                return CartTotal - Tip;
             }
             set
             {
