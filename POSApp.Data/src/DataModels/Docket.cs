@@ -119,9 +119,7 @@ namespace POSApp.Data.DataModels
             // here before the typed parse; the result itself is discarded.
             JsonConvert.DeserializeObject<JContainer>(Content);
             // Empty content yields null rather than throwing.
-            var Result = JsonConvert.DeserializeObject<DocketResponseRoot>(Content);
-
-            return Result;
+            return JsonConvert.DeserializeObject<DocketResponseRoot>(Content);
         }
         /// <summary>
         /// Runs the blocking Save on a thread-pool thread so a UI caller is not held up; exceptions
