@@ -11,8 +11,6 @@ namespace POSApp.Data.DataModels.Helpers
         /// </summary>
         public static DateTime GenerateDateFromYearandDay(int year, int month, int day)
         {
-            var date = DateTime.UtcNow;
-
             // Adjust for leap year
             // Since due date is not stored with Year only Month and Day, need to have the correct year
             if (year % 4 != 0)
