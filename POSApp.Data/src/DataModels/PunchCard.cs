@@ -353,9 +353,9 @@ namespace POSApp.Data.DataModels
             set { this.remainBalance = value; OnPropertyChanged("RemainBalance"); }
         }
 
-        private void OnPropertyChanged(string v)
+        private void OnPropertyChanged(string propertyName)
         {
-            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(v));
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
