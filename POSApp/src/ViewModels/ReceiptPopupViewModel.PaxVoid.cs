@@ -241,9 +241,9 @@ namespace POSApp.ViewModels
             try
             {
                 // The pair is the order ID as text plus the note typed into the popup.
-                ee<string, string> Auth_Note_6531 = new ee<string, string>(Convert.ToString(order.ID), popupView.viewModel.VoideNoteText);
+                ee<string, string> voidNoteRequest = new ee<string, string>(Convert.ToString(order.ID), popupView.viewModel.VoideNoteText);
                 ApplicationLogger.Info("POSLink Attempt VoidTransactionSavePAX");
-                POSDataAccess.VoidOrderSavePAX_(Auth_Note_6531, (xx) =>
+                POSDataAccess.VoidOrderSavePAX_(voidNoteRequest, (xx) =>
                 {
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
