@@ -667,7 +667,7 @@ namespace POSApp.ViewModels
             {
                 try
                 {
-                    var data1 = new
+                    var voidRequest = new
                     {
                         orderID = order.ID.ToString(),
                         note = voideNote
@@ -676,7 +676,7 @@ namespace POSApp.ViewModels
                     // The server validates the void and returns the card payments to reverse. Only
                     // when every terminal reversal succeeds is the void saved, so the order lists
                     // are never updated for a sale whose card charge still stands.
-                    POSDataAccess.VoidOrderPAXValidation_(data1, (xx) =>
+                    POSDataAccess.VoidOrderPAXValidation_(voidRequest, (xx) =>
                     {
                         // The callback may arrive off the UI thread, so the busy flag is cleared
                         // through the dispatcher.
