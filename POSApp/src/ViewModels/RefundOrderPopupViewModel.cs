@@ -29,25 +29,25 @@ namespace POSApp.ViewModels
             SwipeCardData swipeCardData = sender as SwipeCardData;
            
             { 
-            string nilesmall_ = "";
+            string voucherNumber = "";
             if (swipeCardData.IsHIDSwipeUsable())
             {
 
                 // Track 2 holds the account number before the '=' field separator. Keeping only
                 // that part and dropping the ';' start sentinel leaves the voucher number. For
                 // example, ";1234=5678?" becomes "1234".
-                nilesmall_ = swipeCardData.Track2.Split((char)61)[0];
-                nilesmall_ = nilesmall_.TrimStart();
-                nilesmall_ = nilesmall_.Replace(";", "");
+                voucherNumber = swipeCardData.Track2.Split((char)61)[0];
+                voucherNumber = voucherNumber.TrimStart();
+                voucherNumber = voucherNumber.Replace(";", "");
                     
             }
             else if (swipeCardData.IsHIDSwipeUsableMasked())
             {
                 // The masked track 1 holds the account number before the first '^'. Dropping the
                 // "%B" start sentinel and format code leaves the voucher number.
-                nilesmall_ = swipeCardData.Track1Masked.Split((char)'^')[0];
-                nilesmall_ = nilesmall_.TrimStart();
-                nilesmall_ = nilesmall_.Replace("%B", "");
+                voucherNumber = swipeCardData.Track1Masked.Split((char)'^')[0];
+                voucherNumber = voucherNumber.TrimStart();
+                voucherNumber = voucherNumber.Replace("%B", "");
 
             }
             #region Insert Credit Voucher
@@ -55,7 +55,7 @@ namespace POSApp.ViewModels
             // string still accepts the swipe, while a null field ignores it.
             if (CreditVoucherNumber != null)
             {
-                CreditVoucherNumber = nilesmall_;
+                CreditVoucherNumber = voucherNumber;
             }
            
             #endregion
