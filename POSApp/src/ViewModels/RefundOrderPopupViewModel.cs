@@ -45,7 +45,7 @@ namespace POSApp.ViewModels
             {
                 // The masked track 1 holds the account number before the first '^'. Dropping the
                 // "%B" start sentinel and format code leaves the voucher number.
-                voucherNumber = swipeCardData.Track1Masked.Split((char)'^')[0];
+                voucherNumber = swipeCardData.Track1Masked.Split('^')[0];
                 voucherNumber = voucherNumber.TrimStart();
                 voucherNumber = voucherNumber.Replace("%B", "");
 
