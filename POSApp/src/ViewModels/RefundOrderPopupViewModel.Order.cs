@@ -50,7 +50,7 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Refunds the checked rows that are not yet returned, as cash or to the voucher chosen;
-        /// the answer is handled by poe.
+        /// the answer is handled by HandleRefundResponse.
         /// </summary>
         public void Refund()
         {
@@ -87,7 +87,7 @@ namespace POSApp.ViewModels
                 items = items,
             };
             IsBusy = true;
-            POSDataAccess.AddRefund4(requestModel, poe);
+            POSDataAccess.AddRefund4(requestModel, HandleRefundResponse);
         }
 
         #region Properties

@@ -186,7 +186,7 @@ namespace POSApp.ViewModels
         }
         #endregion
 
-        private void poe(IRestResponse xx)
+        private void HandleRefundResponse(IRestResponse xx)
         {
             // Every answer ends the busy state the refund set.
             IsBusy = false;
