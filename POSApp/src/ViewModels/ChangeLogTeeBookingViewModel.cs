@@ -175,16 +175,16 @@ namespace POSApp.ViewModels
             {
                 case ChangeLogSource.TeeBooking:
 
-                    var object1 = obj as customAppt;
+                    var appointment = obj as customAppt;
                     // If the object is the wrong type, construction stops before RecordType is set
                     // and before LoadData runs, so nothing is fetched.
-                    if (object1 is null)
+                    if (appointment is null)
                     {
                         return;
                     }
                     this.SelectedProduct = new TeeBooking()
                     {
-                        teeBookingId = object1.TeeBookingId
+                        teeBookingId = appointment.TeeBookingId
                     };
                     this.RecordType = "GF_TeeBooking";
                     break;
@@ -195,28 +195,28 @@ namespace POSApp.ViewModels
 
                     // Finds the group booking that owns the clicked slot. The log is then
                     // requested for the group's ID, not the slot's.
-                    var Object2 = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookings.Where(x => x.TeeGroupBookingSlots.Where(y => y.ID == slot.Id).Count() > 0).FirstOrDefault();
+                    var groupBooking = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeGroupBookings.Where(x => x.TeeGroupBookingSlots.Where(y => y.ID == slot.Id).Count() > 0).FirstOrDefault();
                     if (slot is null)
                     {
                         return;
                     }
                     this.SelectedProduct = new TeeBooking()
                     {
-                        teeBookingId = Convert.ToInt32(Object2.ID)
+                        teeBookingId = Convert.ToInt32(groupBooking.ID)
                     };
                     this.RecordType = "GF_TeeGroupBooking";
                     break;
 
                 case ChangeLogSource.TeeBlockedSlot:
 
-                    var Object3 = obj as TeeBlockSlot;
-                    if (Object3 is null)
+                    var blockedSlot = obj as TeeBlockSlot;
+                    if (blockedSlot is null)
                     {
                         return;
                     }
                     this.SelectedProduct = new TeeBooking()
                     {
-                        teeBookingId = Convert.ToInt32(Object3.Id)
+                        teeBookingId = Convert.ToInt32(blockedSlot.Id)
                     };
                     this.RecordType = "GF_TeeBlockedSlot";
                     break;
