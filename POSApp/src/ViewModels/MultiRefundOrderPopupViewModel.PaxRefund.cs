@@ -119,7 +119,7 @@ namespace POSApp.ViewModels
                     }
                     else
                     {
-                        var xxx = System.Windows.MessageBox.Show("Internal Server Error Occurred");
+                        System.Windows.MessageBox.Show("Internal Server Error Occurred");
                         ApplicationLogger.Error("AddRefund4SavePAX failed with status " + xx.StatusCode.ToString());
                     }
 
@@ -134,12 +134,12 @@ namespace POSApp.ViewModels
             }
             else if (paymentResponse_?.posLink != null)
             {
-                var xxx = System.Windows.MessageBox.Show(paymentResponse_.Message);
+                System.Windows.MessageBox.Show(paymentResponse_.Message);
                 ApplicationLogger.Error(paymentResponse_.Message);
             }
             else
             {
-                var xxx = System.Windows.MessageBox.Show("Something went wrong");
+                System.Windows.MessageBox.Show("Something went wrong");
                 ApplicationLogger.Error("Something went wrong");
             }
             RefundProcessingFinished();
