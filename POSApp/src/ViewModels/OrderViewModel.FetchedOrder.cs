@@ -256,7 +256,7 @@ namespace POSApp.ViewModels
 									courseFoodItemId = punchCardRate.CourseFoodItemId;
 									if (courseFoodItemId.GetValueOrDefault() > 0L & courseFoodItemId != null)
 									{
-										POSApp.Data.DataModels.PriceInfo d2 = new POSApp.Data.DataModels.PriceInfo
+										POSApp.Data.DataModels.PriceInfo punchCardPrice = new POSApp.Data.DataModels.PriceInfo
 										{
 											Price = Convert.ToDouble(punchCardRate.Rate)
 										};
@@ -266,7 +266,7 @@ namespace POSApp.ViewModels
 										// The rate is added through the shared OrderViewModel
 										// instance rather than this one. A missing quantity counts
 										// as 1.
-										punchCardRate.TeeTimeInventory = orderViewModel.AddTeeTimeInventory2(foodItemId, quantity.GetValueOrDefault(1), d2, new double?(Convert.ToDouble(punchCardRate.Rate)), false);
+										punchCardRate.TeeTimeInventory = orderViewModel.AddTeeTimeInventory2(foodItemId, quantity.GetValueOrDefault(1), punchCardPrice, new double?(Convert.ToDouble(punchCardRate.Rate)), false);
 										// This skips the null reset below, so only rates with a
 										// positive food item keep an inventory line.
 										continue;
