@@ -37,7 +37,7 @@ namespace POSApp.ViewModels {
                             comboItem.DiscountAmount = comboItem.UnitListPrice - Convert.ToDecimal(comboItem.SellingPrice);
                         }
                         // Option prices are multiplied by the combo item's quantity here, but
-                        // temp1 below adds them once each, so the booking total and the member's
+                        // optionsPrice below adds them once each, so the booking total and the member's
                         // list price can differ when quantity is above 1.
                         subTotal += (comboItem.UnitListPrice.GetValueOrDefault() + comboItem.SelectedOptions.Sum(menuItemOption => (menuItemOption.Price.GetValueOrDefault() * comboItem.Quantity)));
                         if (comboItem.LoyaltyPoint.HasValue) {
@@ -54,10 +54,10 @@ namespace POSApp.ViewModels {
                     defaultTeeBookingPrice = defaultTeeBookingPrice + Convert.ToDouble(subTotal);
                     // These option sums treat a null Price or Discount as zero, so a missing value
                     // adds nothing.
-                    var temp1 = teeBookingGroupMember?.TeeTimeInventory?.ComboOrderDetails?.SelectMany(a => a.SelectedOptions)?.Sum(s => s.Price) ?? 0.0m;
-                    var temp2 = teeBookingGroupMember?.TeeTimeInventory?.ComboOrderDetails?.SelectMany(a => a.SelectedOptions)?.Sum(s => s.Discount) ?? 0.0m;
-                    teeBookingGroupMember.UnitListPrice = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.ComboOrderDetails.Sum(s => s.UnitListPrice ?? 0.0m) + temp1);
-                    teeBookingGroupMember.DiscountAmount = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.ComboOrderDetails.Sum(s => s.DiscountAmount ?? 0.0m) + temp2);
+                    var optionsPrice = teeBookingGroupMember?.TeeTimeInventory?.ComboOrderDetails?.SelectMany(a => a.SelectedOptions)?.Sum(s => s.Price) ?? 0.0m;
+                    var optionsDiscount = teeBookingGroupMember?.TeeTimeInventory?.ComboOrderDetails?.SelectMany(a => a.SelectedOptions)?.Sum(s => s.Discount) ?? 0.0m;
+                    teeBookingGroupMember.UnitListPrice = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.ComboOrderDetails.Sum(s => s.UnitListPrice ?? 0.0m) + optionsPrice);
+                    teeBookingGroupMember.DiscountAmount = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.ComboOrderDetails.Sum(s => s.DiscountAmount ?? 0.0m) + optionsDiscount);
                 } else {
                     // Same list-price rule as the combo branch, using ItemQuantity.
                     if (teeBookingGroupMember.TeeTimeInventory.SellingPrice > teeBookingGroupMember.TeeTimeInventory.IndivisualUnitPrice * teeBookingGroupMember.TeeTimeInventory.ItemQuantity) {
@@ -71,10 +71,10 @@ namespace POSApp.ViewModels {
 
                     var subTotal = teeBookingGroupMember.TeeTimeInventory.UnitListPrice.GetValueOrDefault() + teeBookingGroupMember.TeeTimeInventory.SelectedOptions.Sum(menuItemOption => (menuItemOption.Price.GetValueOrDefault() * teeBookingGroupMember.TeeTimeInventory.ItemQuantity));
                     defaultTeeBookingPrice = defaultTeeBookingPrice + Convert.ToDouble(subTotal);
-                    var temp1 = teeBookingGroupMember?.TeeTimeInventory?.SelectedOptions?.Sum(s => s.Price) ?? 0.0m;
-                    var temp2 = teeBookingGroupMember?.TeeTimeInventory?.SelectedOptions?.Sum(s => s.Discount) ?? 0.0m;
-                    teeBookingGroupMember.UnitListPrice = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.UnitListPrice + temp1);
-                    teeBookingGroupMember.DiscountAmount = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.DiscountAmount + temp2);
+                    var optionsPrice = teeBookingGroupMember?.TeeTimeInventory?.SelectedOptions?.Sum(s => s.Price) ?? 0.0m;
+                    var optionsDiscount = teeBookingGroupMember?.TeeTimeInventory?.SelectedOptions?.Sum(s => s.Discount) ?? 0.0m;
+                    teeBookingGroupMember.UnitListPrice = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.UnitListPrice + optionsPrice);
+                    teeBookingGroupMember.DiscountAmount = Convert.ToDouble(teeBookingGroupMember.TeeTimeInventory.DiscountAmount + optionsDiscount);
 
                     // total loyalty for group
                     if (teeBookingGroupMember.TeeTimeInventory.TotalLoyaltyPoint.HasValue) {
