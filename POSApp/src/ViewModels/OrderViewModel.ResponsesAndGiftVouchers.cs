@@ -154,10 +154,10 @@ namespace POSApp.ViewModels
             var parameters = "/barcodeNumber/" + vouU.VoucherNumber;
 
             // The API expects the gift flag as 1 or 0 in the path, not as true or false.
-            int vdrct = isgift ? 1 : 0;
+            int isGiftValue = isgift ? 1 : 0;
             // Voucher number, gift flag and redeem month count travel in the URL path, and the
             // full voucher goes in the JSON body.
-            var restClientUpdate = new RestSharp.RestClient(url + parameters + "/isGift/" + vdrct + "/redeemMonthCount/" + noOfMonth);
+            var restClientUpdate = new RestSharp.RestClient(url + parameters + "/isGift/" + isGiftValue + "/redeemMonthCount/" + noOfMonth);
             
             restClientUpdate.ManageClientCertificates();
             var request = new RestSharp.RestRequest(RestSharp.Method.POST);
