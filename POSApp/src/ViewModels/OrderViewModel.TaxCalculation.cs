@@ -283,9 +283,9 @@ namespace POSApp.ViewModels
         public decimal CalculateTaxAmount(decimal menuCombo, MenuTax tax)
         {
             int tax_percentage = 100;
-            var test = LocationId == null ? "null" : LocationId.ToString();
+            var locationIdText = LocationId == null ? "null" : LocationId.ToString();
 
-            logger.Info($"TaxCalculations: LocationId: {test}");   
+            logger.Info($"TaxCalculations: LocationId: {locationIdText}");   
             logger.Info($"TaxCalculations: tax_percentage: {tax_percentage}");
             logger.Info($"TaxCalculations: MenuCombo: {menuCombo}");
             logger.Info($"TaxCalculations: tax.Rate: {tax.Rate}");
@@ -662,20 +662,20 @@ namespace POSApp.ViewModels
                                                 }
                                                 item.Item.Price = totalPrice * (decimal)item.Quantity;
                                             }
-                                            var test = item.Item.Price ?? 0;
+                                            var taxablePrice = item.Item.Price ?? 0;
 
                                             // With ApplyDiscountOnPrice the discount is subtracted
                                             // twice, once raw and once rounded, and no tax is
                                             // added on this path.
                                             if (ApplicationData.Instance.Settings.ApplyDiscountOnPrice)
                                             {
-                                                test -= item.Item.PriceDiscount ?? 0;
-                                                test -= Math.Round(item.Item.PriceDiscount ?? 0, 2, MidpointRounding.AwayFromZero);
+                                                taxablePrice -= item.Item.PriceDiscount ?? 0;
+                                                taxablePrice -= Math.Round(item.Item.PriceDiscount ?? 0, 2, MidpointRounding.AwayFromZero);
                                             }
                                             else
                                             {
                                                 if (!this.isFreeItem)
-                                                    CalculateTax += CalculateTaxAmount(test, taxOrder) * (decimal)(item.Quantity);
+                                                    CalculateTax += CalculateTaxAmount(taxablePrice, taxOrder) * (decimal)(item.Quantity);
 
                                             }
                                         }
@@ -685,22 +685,22 @@ namespace POSApp.ViewModels
                         }
                         else if (item.Item is OrderDetailMenuItem orderDetailMenuItem)
                         {
-                                    var test = item.Item.Price ?? 0;
+                                    var taxablePrice = item.Item.Price ?? 0;
    
                                     if (ApplicationData.Instance.Settings.ApplyDiscountOnPrice)
                                     {
                                         // Takes away the price share not covered by the discount
                                         // ratio. For quantity 0, DiscountAmount is divided by 1
                                         // instead of 0.
-                                        test -= (item.Item.Price ?? 0) * (1 - (((item.Item.PriceDiscount ?? 0) + (item.Item.DiscountAmount/(item.Quantity == 0 ? 1 : item.Quantity)) )/ (item.Item.UnitListPrice ?? item.Item.Price ?? (item.Quantity == 0 ? 1 : item.Quantity))));
-                                        test -= Math.Round((item.Item.PriceDiscount ?? 0) + ((decimal)item.Quantity==0? item.Item.DiscountAmount :(item.Item.DiscountAmount / (decimal)item.Quantity))  ?? 0, 2, MidpointRounding.AwayFromZero);
+                                        taxablePrice -= (item.Item.Price ?? 0) * (1 - (((item.Item.PriceDiscount ?? 0) + (item.Item.DiscountAmount/(item.Quantity == 0 ? 1 : item.Quantity)) )/ (item.Item.UnitListPrice ?? item.Item.Price ?? (item.Quantity == 0 ? 1 : item.Quantity))));
+                                        taxablePrice -= Math.Round((item.Item.PriceDiscount ?? 0) + ((decimal)item.Quantity==0? item.Item.DiscountAmount :(item.Item.DiscountAmount / (decimal)item.Quantity))  ?? 0, 2, MidpointRounding.AwayFromZero);
                                     }
                                     else
                                     {
                                         app.isNonSelectedItemToBeExcludedInTotal = false;
                                         if (!this.isFreeItem)
                                         {
-                                            CalculateTax += CalculateTaxAmount(test, taxOrder) * (decimal)(item.Quantity);
+                                            CalculateTax += CalculateTaxAmount(taxablePrice, taxOrder) * (decimal)(item.Quantity);
                                         }
 
                                     }  
