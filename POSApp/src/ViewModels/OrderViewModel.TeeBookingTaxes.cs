@@ -321,9 +321,9 @@ namespace POSApp.ViewModels
                             // 0 when the item is not found.
                             if (co.TaxAmount == null && co.TaxPercentage != null)
                             {
-                                var fiteem = from l2 in a.TeeTimeInventory.ComboInventoryDetails.Where(x => x.CourseFoodItemDetailId == co.CourseFoodItemDetailId)
+                                var matchingItems = from l2 in a.TeeTimeInventory.ComboInventoryDetails.Where(x => x.CourseFoodItemDetailId == co.CourseFoodItemDetailId)
                                              select l2;
-                                var price = fiteem.FirstOrDefault()?.Price ?? 0;
+                                var price = matchingItems.FirstOrDefault()?.Price ?? 0;
 
                                 // Example: a price of 18.00 at 6 gives 1.08.
                                 ctt = Math.Round(((price * Convert.ToDecimal(ctp)) / 100), 2, MidpointRounding.ToEven);
