@@ -86,14 +86,14 @@ namespace POSApp.ViewModels
                     // inventory's ItemQuantity, not by each combo item's own quantity.
                     var finalComboTotel = teeBookingCheckins?.TeeTimeInventory?.ComboOrderDetails?.SelectMany(a => a.SelectedOptions).Sum(s => s.Price) ?? 0;
                     var finalComboDiscount = teeBookingCheckins?.TeeTimeInventory?.ComboOrderDetails?.SelectMany(a => a.SelectedOptions).Sum(s => s.Discount) ?? 0;
-                    var discount1 = finalComboTotel * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
-                    var discount2 = finalComboDiscount * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
+                    var scaledOptionPrice = finalComboTotel * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
+                    var scaledOptionDiscount = finalComboDiscount * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
 
                     // The check-in's list price and discount are the combo items' sums plus the
                     // scaled option figures. These feed the discount-percentage lookup further
                     // down.
-                    teeBookingCheckins.UnitListPrice = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.ComboOrderDetails.Sum(s => s.UnitListPrice ?? 0) + discount1);
-                    teeBookingCheckins.DiscountAmount = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.ComboOrderDetails.Sum(s => s.DiscountAmount ?? 0) + discount2);
+                    teeBookingCheckins.UnitListPrice = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.ComboOrderDetails.Sum(s => s.UnitListPrice ?? 0) + scaledOptionPrice);
+                    teeBookingCheckins.DiscountAmount = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.ComboOrderDetails.Sum(s => s.DiscountAmount ?? 0) + scaledOptionDiscount);
                 }
                 else
                 {
@@ -114,10 +114,10 @@ namespace POSApp.ViewModels
                     defaultTeeGroupBookingPrice = defaultTeeGroupBookingPrice + Convert.ToDecimal(totalPrice);
                     var finalTotalPrice = teeBookingCheckins?.TeeTimeInventory?.SelectedOptions.Sum(s => s.Price) ?? 0;
                     var finalTotalDiscount = teeBookingCheckins?.TeeTimeInventory?.SelectedOptions.Sum(s => s.Discount) ?? 0;
-                    var discount1 = finalTotalPrice * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
-                    var discount2 = finalTotalDiscount * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
-                    teeBookingCheckins.UnitListPrice = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.UnitListPrice + discount1);
-                    teeBookingCheckins.DiscountAmount = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.DiscountAmount + discount2);
+                    var scaledOptionPrice = finalTotalPrice * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
+                    var scaledOptionDiscount = finalTotalDiscount * teeBookingCheckins.TeeTimeInventory.ItemQuantity;
+                    teeBookingCheckins.UnitListPrice = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.UnitListPrice + scaledOptionPrice);
+                    teeBookingCheckins.DiscountAmount = Convert.ToDecimal(teeBookingCheckins.TeeTimeInventory.DiscountAmount + scaledOptionDiscount);
                     if (teeBookingCheckins.TeeTimeInventory.LoyaltyPoint != null)
                     {
                         _loyaltyTotal = (_loyaltyTotal ?? 0) + teeBookingCheckins.TeeTimeInventory.LoyaltyPoint.Value;
