@@ -135,11 +135,11 @@ namespace POSApp.ViewModels
                         // controls must be touched through the dispatcher.
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            CreditVoucherAvailabilityResponse2 baaa = JsonConvert.DeserializeObject<CreditVoucherAvailabilityResponse2>(xx.Content);
+                            CreditVoucherAvailabilityResponse2 voucherAvailability = JsonConvert.DeserializeObject<CreditVoucherAvailabilityResponse2>(xx.Content);
 
                             // A search that matched several vouchers cannot be charged; the user
                             // must narrow it to exactly one.
-                            if (baaa.Status == 1 && baaa.Record.Count > 1)
+                            if (voucherAvailability.Status == 1 && voucherAvailability.Record.Count > 1)
                             {
                                 MessageBox.Show("More than one voucher found. Please use search to select one voucher", "Fairway Desk", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                 voucherModeWindow.ButtonOk.IsEnabled = true;
@@ -149,9 +149,9 @@ namespace POSApp.ViewModels
                             // The insufficient-balance case is recognised only by this exact
                             // message text, so a change in the server wording sends it down the
                             // full-payment branch instead.
-                            if (baaa.Status == 1 && baaa.Record.Count == 1 && baaa.Message != "Voucher balance insufficient")
+                            if (voucherAvailability.Status == 1 && voucherAvailability.Record.Count == 1 && voucherAvailability.Message != "Voucher balance insufficient")
                             {
-                                orderRequestBody.VoucherId = baaa.Record[0].Id;
+                                orderRequestBody.VoucherId = voucherAvailability.Record[0].Id;
                                 orderRequestBody.PaymentMethods2 = CreatePaymentMethodOrder("credit_voucher");
                                 // Only the credit_voucher entry receives the voucher payload;
                                 // other methods in the list keep what CreatePaymentMethodOrder
@@ -165,7 +165,7 @@ namespace POSApp.ViewModels
                                         var Paymentvoucher = new
                                         {
                                             VTxnRef = 0,
-                                            VTransactionId = baaa.Record[0].Id,
+                                            VTransactionId = voucherAvailability.Record[0].Id,
                                         };
                                         paymentMethod.Payment = Paymentvoucher;
                                     }
@@ -177,9 +177,9 @@ namespace POSApp.ViewModels
                                 ret = true;
                                 return;
                             }
-                            else if (baaa.Status == 1 && baaa.Record.Count == 1 && baaa.Message == "Voucher balance insufficient")
+                            else if (voucherAvailability.Status == 1 && voucherAvailability.Record.Count == 1 && voucherAvailability.Message == "Voucher balance insufficient")
                             {
-                                CreditVoucher selectedVoucher = baaa.Record.FirstOrDefault();
+                                CreditVoucher selectedVoucher = voucherAvailability.Record.FirstOrDefault();
                                 VoucherNumber = voucherNumber;
                                 VoucherSelectedByUser = selectedVoucher;
 
@@ -207,7 +207,7 @@ namespace POSApp.ViewModels
                                 voucherModeWindow.ButtonOk.IsEnabled = true;
                                 // Any other server answer, including Status not 1, is shown inline
                                 // so the user can pick another voucher and retry.
-                                voucherModeWindow.LabelErrorMessage.Content = baaa.Message;
+                                voucherModeWindow.LabelErrorMessage.Content = voucherAvailability.Message;
                                 return;
                             }
                         }));
