@@ -48,8 +48,7 @@ namespace POSApp.ViewModels
 
         private Brush GetButtonBackground()
         {
-            var brush = new SolidColorBrush(ButtonColor);
-            return brush;
+            return new SolidColorBrush(ButtonColor);
         }
 
         public System.Windows.Media.Brush ButtonTextBrush
@@ -60,8 +59,7 @@ namespace POSApp.ViewModels
 
         private Brush GetButtonTextBrush()
         {
-            var brush = new SolidColorBrush(ButtonTextColor);
-            return brush;
+            return new SolidColorBrush(ButtonTextColor);
         }
 
     }
