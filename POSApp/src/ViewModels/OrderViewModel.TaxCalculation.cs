@@ -94,16 +94,14 @@ namespace POSApp.ViewModels
         /// </summary>
         public decimal CalculateComboTotalPrice(IEnumerable<MenuOption> itemCombos)
         {
-            decimal subCategoryOptionTotalPrice = itemCombos.Sum(a => a.UnitPrice ?? 0) * 1;
-            return subCategoryOptionTotalPrice;
+            return itemCombos.Sum(a => a.UnitPrice ?? 0) * 1;
         }
         /// <summary>
         /// Per-unit line price taken from the options' TotalPrice. The order argument is not read.
         /// </summary>
         private decimal CalculateOrderLineTotalPrice(POSOrder order, ComboOrderDetail item)
         {
-            var unitPrice = item.SelectedOptions.Sum(a => a.TotalPrice ?? 0);
-            return unitPrice;
+            return item.SelectedOptions.Sum(a => a.TotalPrice ?? 0);
         }
         /// <summary>
         /// Per-unit price from the options' Price only; the menu item's own price is not included.
@@ -111,8 +109,7 @@ namespace POSApp.ViewModels
         /// </summary>
         private decimal CalculateMenuItemOrderLineTotalPrice(POSOrder order, OrderDetailMenuItem orderDetailMenuItem)
         {
-            var unitPrice = orderDetailMenuItem.SelectedOptions.Sum(a => a.Price ?? 0);
-            return unitPrice;
+            return orderDetailMenuItem.SelectedOptions.Sum(a => a.Price ?? 0);
         }
 
       
@@ -222,8 +219,7 @@ namespace POSApp.ViewModels
                 unitPrice = orderDetailMenuItem.SelectedOptions.Sum(a => a.Price ?? 0);
 
             // The unary plus changes nothing; DiscountAmount is subtracted as-is.
-            var discount = (unitPrice * (decimal)orderDetailMenuItem.Quantity) - (decimal)+orderDetailMenuItem.DiscountAmount;
-            return discount;
+            return (unitPrice * (decimal)orderDetailMenuItem.Quantity) - (decimal)+orderDetailMenuItem.DiscountAmount;
         }
 
         /// <summary>
