@@ -202,13 +202,13 @@ namespace POSApp.ViewModels
 
         private Task<List<POSApp.Data.DataModels.POSOrder>> GetReopenSeatOrders(List<POSApp.Data.DataModels.Sales.OrderDetail> remoteReopenSeatOrders)
         {
-            return GetSeatsOrderForReopen1(remoteReopenSeatOrders);
+            return ConvertReopenSeatOrders(remoteReopenSeatOrders);
         }
 
         /// <summary>
         /// Builds a local POSOrder for each fetched seat order, in the order given.
         /// </summary>
-        private async Task<List<POSApp.Data.DataModels.POSOrder>> GetSeatsOrderForReopen1(List<POSApp.Data.DataModels.Sales.OrderDetail> remoteReopenSeatOrders)
+        private async Task<List<POSApp.Data.DataModels.POSOrder>> ConvertReopenSeatOrders(List<POSApp.Data.DataModels.Sales.OrderDetail> remoteReopenSeatOrders)
         {
             var seatOrders = new List<POSApp.Data.DataModels.POSOrder>();
             foreach (var remoteReopenSeatOrder in remoteReopenSeatOrders)
