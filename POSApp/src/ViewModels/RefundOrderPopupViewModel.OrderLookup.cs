@@ -298,27 +298,27 @@ namespace POSApp.ViewModels
                                         pinview.EditSubmit.Click += delegate
                                         {
                                             bool adminExits = false;
-                                            List<SUser> temUserList3 = ApplicationData.Instance.TerminalAdminUserList;
-                                            SUser temUser3 = new SUser();
+                                            List<SUser> terminalAdmins = ApplicationData.Instance.TerminalAdminUserList;
+                                            SUser pinUser = new SUser();
 
-                                            if (temUserList3 != null)
+                                            if (terminalAdmins != null)
                                             {
                                                 // The typed PIN is matched against the terminal
                                                 // admin list. A missing list or unknown PIN means
                                                 // no local approval.
-                                                temUser3 = temUserList3.Where(x => x.Pin != null && x.Pin.Trim() == pinview.PasswordBoxPassword.Password.Trim()).FirstOrDefault();
+                                                pinUser = terminalAdmins.Where(x => x.Pin != null && x.Pin.Trim() == pinview.PasswordBoxPassword.Password.Trim()).FirstOrDefault();
                                             }
                                             
-                                            if (temUser3 != null)
+                                            if (pinUser != null)
                                             {
-                                                if (!String.IsNullOrEmpty(temUser3.Pin))
+                                                if (!String.IsNullOrEmpty(pinUser.Pin))
                                                 {
-                                                    if (temUser3.Pin.Trim() == pinview.PasswordBoxPassword.Password.Trim())
+                                                    if (pinUser.Pin.Trim() == pinview.PasswordBoxPassword.Password.Trim())
                                                     {
                                                         // Only users with an access level below 5 count as
                                                         // approvers, and only when their stored PIN matches
                                                         // after trimming.
-                                                        if (temUser3.AccessLevel < 5)
+                                                        if (pinUser.AccessLevel < 5)
                                                         {
                                                             adminExits = true;
                                                         }
