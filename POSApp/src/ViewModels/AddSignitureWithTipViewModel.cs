@@ -456,15 +456,15 @@ namespace POSApp.ViewModels
                 }
                 // Custom and No Tip are appended only when the terminal has suggestions; with
                 // none, TipSuggestions stays null.
-                TipSuggestioninUi ui1 = new TipSuggestioninUi();
-                ui1.VisualSuggestion = "Custom";
-                ui1.Suggestion = "Custom";
-                TipSuggestions.Add(ui1);
+                TipSuggestioninUi customSuggestion = new TipSuggestioninUi();
+                customSuggestion.VisualSuggestion = "Custom";
+                customSuggestion.Suggestion = "Custom";
+                TipSuggestions.Add(customSuggestion);
 
-                TipSuggestioninUi ui2 = new TipSuggestioninUi();
-                ui2.VisualSuggestion = "No Tip";
-                ui2.Suggestion = "No Tip";
-                TipSuggestions.Add(ui2);
+                TipSuggestioninUi noTipSuggestion = new TipSuggestioninUi();
+                noTipSuggestion.VisualSuggestion = "No Tip";
+                noTipSuggestion.Suggestion = "No Tip";
+                TipSuggestions.Add(noTipSuggestion);
             }
 
             // Starts empty for each dialog; it collects the payment method ids already signed
