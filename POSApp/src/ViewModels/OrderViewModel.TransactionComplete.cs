@@ -84,8 +84,8 @@ namespace POSApp.ViewModels
             {
                 foreach (var item in orderResponse.Record.ItemsOrdered)
                 {
-                    ObservableCollection<RefundRequestBody> items1 = new ObservableCollection<RefundRequestBody>();
-                    items1.Add(new RefundRequestBody()
+                    ObservableCollection<RefundRequestBody> refundItems = new ObservableCollection<RefundRequestBody>();
+                    refundItems.Add(new RefundRequestBody()
                     {
                         Amount = Convert.ToDouble(item.Amount),
                         OrderLineItemId = item.ID,
@@ -106,7 +106,7 @@ namespace POSApp.ViewModels
                         reason = string.Empty,
                         taxAmount = item.TaxAmount,
                         terminalId = ApplicationData.Instance.TerminalId,
-                        items = items1,
+                        items = refundItems,
                     };
 
                     await GeneratePrintRainCheckRefundVoucher(requestModel1);
