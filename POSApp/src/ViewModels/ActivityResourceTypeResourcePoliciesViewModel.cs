@@ -70,19 +70,19 @@ namespace POSApp.ViewModels {
             // caller's object changes even if the save fails.
             ReservationResourceTypes.ReservationPolicies = PostContentXaml;
             ReservationResourceTypes.UpdatedAt = DateTime.UtcNow;
-            POSApp.Data.Repository.POSDataAccess.SaveResourceType(ReservationResourceTypes, (x1) => {
+            POSApp.Data.Repository.POSDataAccess.SaveResourceType(ReservationResourceTypes, (restResponse) => {
                 // A 401 logs the user out and clears the busy flag without reading the response
                 // body.
-                if (x1.StatusCode == HttpStatusCode.Unauthorized) {
+                if (restResponse.StatusCode == HttpStatusCode.Unauthorized) {
                     LogoutonUnAuthorizedAccess();
                     IsBusy = false;
                     return;
                 }
-                if (x1.StatusCode == System.Net.HttpStatusCode.OK)
+                if (restResponse.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     // Only a 200 OK body is parsed; any status other than 401 or 200 clears IsBusy
                     // and shows a generic message.
-                    ReservationResourceTypeSaveResponse response = JsonConvert.DeserializeObject<ReservationResourceTypeSaveResponse>(x1.Content);
+                    ReservationResourceTypeSaveResponse response = JsonConvert.DeserializeObject<ReservationResourceTypeSaveResponse>(restResponse.Content);
                     // Status 1 is treated as success; any other value keeps the dialog open and
                     // shows the server's message.
                     if (response.Status == 1)
