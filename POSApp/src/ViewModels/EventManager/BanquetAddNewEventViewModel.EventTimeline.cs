@@ -310,7 +310,7 @@ namespace POSApp.ViewModels.EventManager
         /// Builds a read-only schedule row from a server venue record and adds it to
         /// EventVenueSchedulesList.
         /// </summary>
-        void rdq(EventVenueScheduleData venue)
+        void AddReadOnlyEventVenueSchedule(EventVenueScheduleData venue)
         {
             EventVenueScheduleData venueSchedule = new EventVenueScheduleData()
             {
