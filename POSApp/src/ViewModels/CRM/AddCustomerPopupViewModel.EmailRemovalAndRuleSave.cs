@@ -67,7 +67,7 @@ namespace POSApp.ViewModels.CRM
             }
         }
 
-        private void rrc(IRestResponse response)
+        private void OnMinimumSpendRuleSaved(IRestResponse response)
         {
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {

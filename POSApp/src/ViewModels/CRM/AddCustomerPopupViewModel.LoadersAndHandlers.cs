@@ -1027,7 +1027,7 @@ namespace POSApp.ViewModels.CRM
         {
             if (rule == null)
                 return;
-            POSDataAccess.UpdateCustomerMinimumSpendRule(new { CustomerId, rule.Id, rule.ClassTypeID, rule.Title, rule.DepartmentId, rule.Amount, rule.SelectedFrequency, rule.FromDate, rule.ToDate, rule.GetSelectedDepartments }, rrc);
+            POSDataAccess.UpdateCustomerMinimumSpendRule(new { CustomerId, rule.Id, rule.ClassTypeID, rule.Title, rule.DepartmentId, rule.Amount, rule.SelectedFrequency, rule.FromDate, rule.ToDate, rule.GetSelectedDepartments }, OnMinimumSpendRuleSaved);
         }
 
         public void Delete(CustomerMinimumSpendRule rule)
