@@ -197,8 +197,8 @@ namespace POSApp.ViewModels.EventManager
                                         // Later rows for a department already seen are appended to
                                         // that group. Departments are compared by exact string
                                         // equality.
-                                        var dessragdrDeptToInstruction = vm.DepartmentToInstructions.Where(p => p.Department == item.Department).FirstOrDefault();
-                                        dessragdrDeptToInstruction.Instructions.Add(new Instruction()
+                                        var existingDeptToInstruction = vm.DepartmentToInstructions.Where(p => p.Department == item.Department).FirstOrDefault();
+                                        existingDeptToInstruction.Instructions.Add(new Instruction()
                                         {
                                             Name = item.Instructions
 

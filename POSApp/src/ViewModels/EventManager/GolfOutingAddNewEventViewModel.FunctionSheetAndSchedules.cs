@@ -154,8 +154,8 @@ namespace POSApp.ViewModels.EventManager
                                         // Later rows for a department already seen are appended to
                                         // that group. Departments are compared by exact string
                                         // equality.
-                                        var dessragdrDeptToInstruction = DepartmentToInstructions.Where(p => p.Department == item.Department).FirstOrDefault();
-                                        dessragdrDeptToInstruction.Instructions.Add(new Instruction()
+                                        var existingDeptToInstruction = DepartmentToInstructions.Where(p => p.Department == item.Department).FirstOrDefault();
+                                        existingDeptToInstruction.Instructions.Add(new Instruction()
                                         {
                                             Name = item.Instructions
 
