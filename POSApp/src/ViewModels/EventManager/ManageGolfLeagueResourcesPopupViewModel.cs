@@ -197,7 +197,7 @@ namespace POSApp.ViewModels.EventManager
         /// without its own setting falls back to the club-wide setting and resource map, so every
         /// course gets a list, possibly empty.
         /// </summary>
-        private void LoadCoursesList() //2/10/2024 Jira Card No - POS-1118
+        private void LoadCoursesList()
         {
             var dataList = teeSheetCourseResourceResponce.Record;
             CourseListData = new List<CourseList>();
@@ -315,7 +315,7 @@ namespace POSApp.ViewModels.EventManager
         /// Reloads every resource row for this schedule, replacing the collection, so unsaved rows
         /// in edit are discarded.
         /// </summary>
-        private void LoadResourceShedules() //2/10/2024 Jira Card No - POS-1118
+        private void LoadResourceShedules()
         {
             EventScheduleResources = new ObservableCollection<GolfOutingEventScheduleResources>();
             IsBusy = true;
@@ -453,9 +453,8 @@ namespace POSApp.ViewModels.EventManager
         /// Validates and saves one row. Checks stop at the first failure, so only one message is
         /// shown per attempt.
         /// </summary>
-        private void OnSaveEventSchedule(GolfOutingEventScheduleResources eventScheduleResource) //2/10/2024 Jira Card No - POS-1118
+        private void OnSaveEventSchedule(GolfOutingEventScheduleResources eventScheduleResource)
         {
-            // #JIRA 2/26/2024 POS-1417
             if (eventScheduleResource.EventScheduleId <= 0)
             {
                 MessageBox.Show("Please select event schedule");
@@ -557,7 +556,7 @@ namespace POSApp.ViewModels.EventManager
         /// full course list, selects its current course and hole group, and fills blank dates and
         /// times. The same object is returned, not a copy.
         /// </summary>
-        private GolfOutingEventScheduleResources BindDataToCurrentObject(GolfOutingEventScheduleResources eventScheduleResource) //2/10/2024 Jira Card No - POS-1118
+        private GolfOutingEventScheduleResources BindDataToCurrentObject(GolfOutingEventScheduleResources eventScheduleResource)
         {
             if (eventScheduleResource.CourseID != null)
             {
@@ -587,7 +586,6 @@ namespace POSApp.ViewModels.EventManager
                         // already be in display form here, as it is after a load or save.
                         if (x.CourseId == eventScheduleResource.CourseID && x.HoleGroupValue == eventScheduleResource.HoleGroups)
                         {
-                            // #JIRA POS-1411 26/02/2024 
                             eventScheduleResource.SelectedHoleGroupLists = x;
                         }
                     }
