@@ -553,11 +553,10 @@ namespace POSApp.ViewModels.CRM
             GridStatusGeneralInfo = true;
 
 
-            //Customer profile Locker and Rack value intailization#2750
+            //Customer profile Locker and Rack value intailization
             LoadLockerValues();
             LoadBagRackValues();
 
-            //#8268
             LoadPrefixes();
             LoadSuffixes();
             #region
