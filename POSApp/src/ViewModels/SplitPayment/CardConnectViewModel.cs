@@ -387,7 +387,7 @@ namespace POSApp.ViewModels.SplitPayment
         /// Auth manual entry: the card is captured by a separate request instead of the hosted
         /// frame, so no frame token is checked here and there is no pending amount limit.
         /// </summary>
-        private void OnAddAuthManualAmountForCardConnect() // #49941 auth manual
+        private void OnAddAuthManualAmountForCardConnect()
         {
                 if (validationAuthManual())
                 {
