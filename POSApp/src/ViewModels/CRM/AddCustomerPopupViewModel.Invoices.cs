@@ -143,7 +143,6 @@ namespace POSApp.ViewModels.CRM
                                 // above) and each later page adds to what earlier pages loaded.
                                 InvoiceMembershipList.AddRange(response.Record.MembershipInvoices.ToList());
 
-                                // Step 2   
                                 var newlist = InvoiceMembershipList;
                                 // Later pages can return an invoice already loaded from an earlier
                                 // page; this keeps only the first occurrence of each Id so the
@@ -160,11 +159,9 @@ namespace POSApp.ViewModels.CRM
                                     CombineDailyRatesList.Add(newlist.Where(c => c.Id == b).FirstOrDefault());
                                 }
 
-                                // Step 5   
                                 InvoiceMembershipList.Clear();
                                 InvoiceMembershipList.AddRange(CombineDailyRatesList);
 
-                                // Step 6   
                                 if (InvoiceMembershipList.Count > 0)
                                 {
                                     // Only the first row in the merged list gets flag set and its
@@ -422,7 +419,6 @@ namespace POSApp.ViewModels.CRM
                                 InvoiceMembershipList = new ObservableCollection<MembershipInvoice>();
                             InvoiceMembershipList.AddRange(response.Record.MembershipInvoices.ToList());
 
-                            // Step 2   
                             var newlist = InvoiceMembershipList;
                             var query = from x in InvoiceMembershipList select x.Id;
 
@@ -433,11 +429,9 @@ namespace POSApp.ViewModels.CRM
                                 CombineDailyRatesList.Add(newlist.Where(c => c.Id == b).FirstOrDefault());
                             }
 
-                            // Step 5   
                             InvoiceMembershipList.Clear();
                             InvoiceMembershipList.AddRange(CombineDailyRatesList);
 
-                            // Step 6   
                             if (InvoiceMembershipList.Count > 0)
                             {
                                 InvoiceMembershipList[0].flag = true;
