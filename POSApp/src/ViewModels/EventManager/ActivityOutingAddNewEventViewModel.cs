@@ -1338,7 +1338,7 @@ namespace POSApp.ViewModels.EventManager
                         EventVenueSchedulesList = new ObservableCollection<EventVenueScheduleData>();
                         if (response.Status == 1 && response.Record.EventVenueSchedules != null)
                         {
-                            response.Record.EventVenueSchedules.ToList().ToList().ForEach(AddReadOnlyEventVenueSchedule);
+                            response.Record.EventVenueSchedules.ToList().ForEach(AddReadOnlyEventVenueSchedule);
                         }
                     }));
                 }
