@@ -560,7 +560,7 @@ namespace POSApp.ViewModels.EventManager
                         if (response.Status == 1 && response.Record.EventVenueSchedules != null)
                         {
                             EventVenueSchedulesList = new ObservableCollection<EventVenueScheduleData>();
-                            response.Record.EventVenueSchedules.ToList().ToList().ForEach(AddReadOnlyEventVenueSchedule);
+                            response.Record.EventVenueSchedules.ToList().ForEach(AddReadOnlyEventVenueSchedule);
                         }
                     }));
                 }
