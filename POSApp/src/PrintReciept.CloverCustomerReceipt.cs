@@ -154,7 +154,7 @@ namespace POSApp
                             string invoiceDate = date.ToString("MM/dd/yyyy, h:mm tt");
                             list.Add("Date : " + invoiceDate);
                             list.Add(separator);
-                            decimal subTotal = (decimal)printData.Subtotal.Value;
+                            decimal subTotal = printData.Subtotal.Value;
                             string subText = string.Format("{0:#,0.00}", subTotal);
                             list.Add("Sub Total:                     $" + subText);
                             if (printData.DiscountAmt > 0)
