@@ -83,7 +83,7 @@ namespace POSApp.ViewModels.CRM
             {
                 if (CustomerId <= 0) return;
 
-                POSDataAccess.GetCustomerProfileDashboardData((long)CustomerId, x =>
+                POSDataAccess.GetCustomerProfileDashboardData(CustomerId, x =>
                 {
                     // A 401 response logs the user out and stops. Any other non-OK status is
                     // ignored without a message.
@@ -135,7 +135,7 @@ namespace POSApp.ViewModels.CRM
                     PlayingHistoryCurrentPage = playinghistorycurrentpage;
 
                     IsBusy = true;
-                    POSDataAccess.GetPlayingHistoryDetails(ApplicationData.Instance.SelectedCourse.Club.ClubId, PlayingHistorySearchTerm, (long)CustomerId, PlayingHistoryCurrentPage, playinghistorypagesize, startdateplayinghistory, enddateplayinghistory, xx =>
+                    POSDataAccess.GetPlayingHistoryDetails(ApplicationData.Instance.SelectedCourse.Club.ClubId, PlayingHistorySearchTerm, CustomerId, PlayingHistoryCurrentPage, playinghistorypagesize, startdateplayinghistory, enddateplayinghistory, xx =>
                     {
                         if (xx.StatusCode != HttpStatusCode.OK)
                         {
@@ -311,7 +311,7 @@ namespace POSApp.ViewModels.CRM
                     PlayingHistoryCurrentPage = 0;
 
                     IsBusy = true;
-                    POSDataAccess.GetPlayingHistoryDetails(ApplicationData.Instance.SelectedCourse.Club.ClubId, PlayingHistorySearchTerm, (long)CustomerId, PlayingHistoryCurrentPage, playinghistorypagesize, startdateplayinghistory, enddateplayinghistory, xx =>
+                    POSDataAccess.GetPlayingHistoryDetails(ApplicationData.Instance.SelectedCourse.Club.ClubId, PlayingHistorySearchTerm, CustomerId, PlayingHistoryCurrentPage, playinghistorypagesize, startdateplayinghistory, enddateplayinghistory, xx =>
                     {
                         if (xx.StatusCode == HttpStatusCode.OK)
                         {
