@@ -249,7 +249,7 @@ namespace POSApp.ViewModels.CRM
                         }
                         if (x.StatusCode == HttpStatusCode.OK)
                         {
-                            string jsonResponse = (string)x.Content;
+                            string jsonResponse = x.Content;
                             CustomerListResponseBody response = JsonConvert.DeserializeObject<CustomerListResponseBody>(jsonResponse);
 
                             // The callback can run off the UI thread, so the collection and paging
@@ -321,7 +321,7 @@ namespace POSApp.ViewModels.CRM
                     }
                     if (x.StatusCode == HttpStatusCode.OK)
                     {
-                        string jsonResponse = (string)x.Content;
+                        string jsonResponse = x.Content;
                         JObject jsonResult = JObject.Parse(jsonResponse);
 
                         // Status is parsed but not used; the server message is shown whatever its
@@ -510,7 +510,7 @@ namespace POSApp.ViewModels.CRM
                         }
                         if (xx.StatusCode == HttpStatusCode.OK)
                         {
-                            CustomerImportExport customerImportResponse = JsonConvert.DeserializeObject<CustomerImportExport>((string)xx.Content);
+                            CustomerImportExport customerImportResponse = JsonConvert.DeserializeObject<CustomerImportExport>(xx.Content);
                             if (customerImportResponse.Status == 1)
                             {
 
