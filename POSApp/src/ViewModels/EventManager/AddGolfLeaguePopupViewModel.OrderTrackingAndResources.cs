@@ -119,7 +119,7 @@ namespace POSApp.ViewModels.EventManager
                 }
                 else
                 {
-                    HandleResponseMessage((string)xx.ErrorMessage);
+                    HandleResponseMessage(xx.ErrorMessage);
                 }
             });
         }
