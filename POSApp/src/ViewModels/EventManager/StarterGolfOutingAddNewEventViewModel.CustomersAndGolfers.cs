@@ -373,7 +373,7 @@ namespace POSApp.ViewModels.EventManager
         private void OnRemoveDepartment()
         {
             var clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-            var DepartmentName = (string)SelectedDepartmentInstruction;
+            var DepartmentName = SelectedDepartmentInstruction;
             var obj = FunctionSheetInstructionsList.Where(x => x.Department == SelectedDepartmentInstruction && x.Instructions == Instruction)
                         .Select(s => s.Id).FirstOrDefault();
 
