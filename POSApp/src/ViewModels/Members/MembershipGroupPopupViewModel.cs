@@ -324,7 +324,7 @@ namespace POSApp.ViewModels.Members
                                 long status = long.Parse(jObject.SelectToken("Status").Value<JValue>().ToString());
 
                                 // The server's Message is shown for 2000 ms.
-                                AlertManager.ShowAlert(((object)jObject.SelectToken("Message").Value<JValue>()).ToString(), (string)null, (int)2000);
+                                AlertManager.ShowAlert(((object)jObject.SelectToken("Message").Value<JValue>()).ToString(), (string)null, 2000);
                                 // The list is reloaded before the selected row is put back to
                                 // read-only, so the refreshed values are what appear.
                                 PopulateRecord();
@@ -440,7 +440,7 @@ namespace POSApp.ViewModels.Members
                                 JObject jObject = JObject.Parse(xx.Content);
                                 long status = long.Parse(jObject.SelectToken("Status").Value<JValue>().ToString());
 
-                                AlertManager.ShowAlert(((object)jObject.SelectToken("Message").Value<JValue>()).ToString(), (string)null, (int)2000);
+                                AlertManager.ShowAlert(((object)jObject.SelectToken("Message").Value<JValue>()).ToString(), (string)null, 2000);
                                 // Only status 1 clears the form, reloads the list and raises
                                 // AfterSuccess. For any other status the server message is still
                                 // shown, but the typed values stay so staff can correct them.
