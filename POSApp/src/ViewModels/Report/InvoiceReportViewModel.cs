@@ -320,7 +320,7 @@ namespace POSApp.ViewModels.Report
                                     ExcelUtility.WriteDataTableToExcel(ListToDatatableConvertUtility.ConvertToDataTable(exportInvoiceList.Select(x => new
                                     {
                                         ID = x.Id ?? default(int?),
-                                        Member_Name = (string)(x.FirstName + " " + x.LastName),
+                                        Member_Name = (x.FirstName + " " + x.LastName),
                                         Membership_No = x.MembershipId ?? default(string),
                                         Opening_Membership_Balance = x.OpeningBalance ?? default(double?),
                                         Closing_Membership_Balance = x.ClosingBalance ?? default(double?),
