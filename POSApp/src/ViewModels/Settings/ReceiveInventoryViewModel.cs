@@ -542,11 +542,11 @@ namespace POSApp.ViewModels.Settings
                         // An Unauthorized reply logs the user out. Only a 200 reply is parsed, and
                         // within it only Status 1 counts as success. Any other status shows the
                         // server's message.
-                        if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                        if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             LogoutonUnAuthorizedAccess();
                         }
-                        else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                        else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             var content = JsonConvert.DeserializeObject<POSApp.Data.DataModels.CRM.VendorImportExport>(x.Content);
                             if (content.Status == 1)
@@ -780,11 +780,11 @@ namespace POSApp.ViewModels.Settings
                     string endDate = EndDate.ToString("yyyy-MM-dd");
                     POSApp.Data.Repository.POSDataAccess.SearchPurchaseInvoiceData(clubId, SearchVendor, startDate, endDate, CurrentPage, PageSize, x =>
                     {
-                        if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                        if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             LogoutonUnAuthorizedAccess();
                         }
-                        else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                        else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             var content = JsonConvert.DeserializeObject<PurchaseInvoiceResponseBody>(x.Content);
                             if (content.Status == 1)
@@ -890,11 +890,11 @@ namespace POSApp.ViewModels.Settings
                 string endDate = EndDate.ToString("yyyy-MM-dd");
                 POSApp.Data.Repository.POSDataAccess.GetPurchaseInvoice(clubId, startDate, endDate, CurrentPage, PageSize, x =>
                 {
-                    if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         LogoutonUnAuthorizedAccess();
                     }
-                    else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                    else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         var content = JsonConvert.DeserializeObject<PurchaseInvoiceResponseBody>(x.Content);
                         if (content.Status == 1)
@@ -963,11 +963,11 @@ namespace POSApp.ViewModels.Settings
                     string vendorName = string.IsNullOrEmpty(SearchVendor) ? null : SearchVendor;
                     POSApp.Data.Repository.POSDataAccess.SearchPurchaseInvoiceData(clubId, vendorName, startDate, endDate, CurrentPage, PageSize, x =>
                     {
-                        if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                        if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             LogoutonUnAuthorizedAccess();
                         }
-                        else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                        else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             var content = JsonConvert.DeserializeObject<PurchaseInvoiceResponseBody>(x.Content);
                             if (content.Status == 1)
@@ -1070,11 +1070,11 @@ namespace POSApp.ViewModels.Settings
                 string vendorName = string.IsNullOrEmpty(SearchVendorOnList) ? null : SearchVendorOnList;
                 POSApp.Data.Repository.POSDataAccess.GetVendors(ApplicationData.Instance.SelectedCourse.Club.ClubId, vendorName, CurrentPageVendorList, PageSize, x =>
                 {
-                    if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         LogoutonUnAuthorizedAccess();
                     }
-                    else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                    else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         var content = JsonConvert.DeserializeObject<VendorResponseBody>(x.Content);
                         if (content.Status == 1)
@@ -1138,11 +1138,11 @@ namespace POSApp.ViewModels.Settings
                     string vendorName = string.IsNullOrEmpty(SearchVendorOnList) ? null : SearchVendorOnList;
                     POSApp.Data.Repository.POSDataAccess.GetVendors(ApplicationData.Instance.SelectedCourse.Club.ClubId, vendorName, CurrentPageVendorList, PageSize, x =>
                     {
-                        if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                        if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             LogoutonUnAuthorizedAccess();
                         }
-                        else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                        else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             var content = JsonConvert.DeserializeObject<VendorResponseBody>(x.Content);
                             if (content.Status == 1)
@@ -1226,12 +1226,12 @@ namespace POSApp.ViewModels.Settings
                     IsBusy = true;
                     POSApp.Data.Repository.POSDataAccess.DeleteVendor(vendorId, xx =>
                     {
-                        if ((System.Net.HttpStatusCode)xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                        if (xx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             LogoutonUnAuthorizedAccess();
                             IsBusy = false;
                         }
-                        else if ((System.Net.HttpStatusCode)xx.StatusCode == System.Net.HttpStatusCode.OK)
+                        else if (xx.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             // On a 200 reply, the server's message is shown whatever its Status
                             // value is. The current vendor page is then reloaded.
@@ -1273,11 +1273,11 @@ namespace POSApp.ViewModels.Settings
                 IsBusy = true;
                 POSApp.Data.Repository.POSDataAccess.SearchVendors(ApplicationData.Instance.SelectedCourse.Club.ClubId, this.SearchVendorOnList, x =>
                 {
-                    if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         LogoutonUnAuthorizedAccess();
                     }
-                    else if ((System.Net.HttpStatusCode)x.StatusCode == System.Net.HttpStatusCode.OK)
+                    else if (x.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         var content = JsonConvert.DeserializeObject<VendorResponseBody>(x.Content);
                         if (content.Status == 1)
