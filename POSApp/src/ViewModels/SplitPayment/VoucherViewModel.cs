@@ -151,7 +151,7 @@ namespace POSApp.ViewModels.SplitPayment
                 paymentRequestBody.VoucherNumber = item.VoucherNumber;
                 // Convert.ToInt64 gives 0 for a null id and throws FormatException for text that
                 // is not numeric.
-                paymentRequestBody.CreditVoucherId =(long)Convert.ToInt64(item.CreditVoucherId);
+                paymentRequestBody.CreditVoucherId =Convert.ToInt64(item.CreditVoucherId);
                 paymentRequestBody.ClubVoucherNumber =item.ClubVoucherNumber;
                 UpdatePaymentAfterComplete(paymentRequestBody, PaymentCompleteEventRaised);
                 Amounts.Remove(item);
