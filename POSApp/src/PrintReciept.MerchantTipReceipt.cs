@@ -33,7 +33,7 @@ namespace POSApp
 
             // Layout is in page units on a 270-wide strip. Amounts are drawn at x = 230 and y only
             // grows, so every section must advance y past what it draws.
-            int width = 270;
+            int width = SlipWidth;
             int y = 5;
             int height = 10;
             int yMargin = 3;
