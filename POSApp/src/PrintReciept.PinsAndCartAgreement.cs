@@ -140,7 +140,7 @@ namespace POSApp
 
             Font font_withoutbold_bigFont = new Font("Arial Narrow", 8);
             Font font_withoutbold = new Font("Arial", 8, FontStyle.Regular);
-            int requiredwidth = 270;
+            int requiredwidth = SlipWidth;
             int sum = 5;
             int requiredheight = 25;
             // sum is the running y position. Each row adds its height plus the following margin.
