@@ -206,7 +206,7 @@ namespace POSApp.ViewModels.CRM
                             // they touch WPF objects.
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                var response = (AddAddressResponse)Newtonsoft.Json.JsonConvert.DeserializeObject<AddAddressResponse>(xx.Content);
+                                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<AddAddressResponse>(xx.Content);
                                 AlertManager.ShowAlert(response.Message, null, 2000);
                                 // An HTTP 200 can still carry a failure. Only Status 1 in the body
                                 // counts as saved, and only then is AfterSave raised. Other values
@@ -294,7 +294,7 @@ namespace POSApp.ViewModels.CRM
                             {
                                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                 {
-                                    var response = (AddAddressResponse)Newtonsoft.Json.JsonConvert.DeserializeObject<AddAddressResponse>(xx.Content);
+                                    var response = Newtonsoft.Json.JsonConvert.DeserializeObject<AddAddressResponse>(xx.Content);
                                     AlertManager.ShowAlert(response.Message, null, 2000);
                                     // Only this branch re-enables the button inside the reply
                                     // handler, after the reply has been shown.
