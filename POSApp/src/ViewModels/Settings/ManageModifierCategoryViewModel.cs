@@ -246,7 +246,7 @@ namespace POSApp.ViewModels.Settings
                             var data = JsonConvert.DeserializeObject<ModifierCategoryResponseBody>(xx.Content);
                             // A 200 reply can still carry Status false; its Message is then shown
                             // to the user.
-                            if ((bool)data.Status)
+                            if (data.Status)
                             {
                                 
                                 AlertManager.ShowAlert("Category Deleted Successfully!!!", null, 2000);
@@ -346,7 +346,7 @@ namespace POSApp.ViewModels.Settings
                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                            {
                                var data = JsonConvert.DeserializeObject<ModifierCategoryResponseBody>(xx.Content);
-                               if ((bool)data.Status)
+                               if (data.Status)
                                {
                                    // The row is reloaded right after this, so the flag mainly
                                    // matters until the new list arrives.
