@@ -196,7 +196,7 @@ namespace POSApp.Handler
                 }
 
 
-                DisplayMessage((string)displayMsg);
+                DisplayMessage(displayMsg);
                 ApplicationLogger.Info("POSLink transaction : " + displayMsg);
                 #endregion Debit Payment
                 return IsSuccess;
@@ -322,7 +322,7 @@ namespace POSApp.Handler
                     {
                     }
                 }
-                DisplayMessage((string)displayMsg);
+                DisplayMessage(displayMsg);
                 paxResponse.Message = displayMsg.ToString();
                 var posLinkResponseJson = JsonConvert.SerializeObject(paxResponse);
                 ApplicationLogger.Info("Void POSLink Response :" + posLinkResponseJson);
@@ -405,7 +405,7 @@ namespace POSApp.Handler
                     {
                     }
                 }
-                DisplayMessage((string)displayMsg);
+                DisplayMessage(displayMsg);
                 paxResponse.Message = displayMsg.ToString();
                 var posLinkResponseJson = JsonConvert.SerializeObject(paxResponse);
                 ApplicationLogger.Info("Refund POSLink Response :" + posLinkResponseJson);
@@ -507,7 +507,7 @@ namespace POSApp.Handler
                     {
                     }
                 }
-                DisplayMessage((string)displayMsg);
+                DisplayMessage(displayMsg);
                 paxResponse.Message = displayMsg.ToString();
                 var posLinkResponseJson = JsonConvert.SerializeObject(paxResponse);
                 ApplicationLogger.Info("POSLink Response :" + posLinkResponseJson);
