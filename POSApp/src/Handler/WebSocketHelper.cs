@@ -190,8 +190,7 @@ namespace POSApp.Handler
 
         protected string BuildTransCancelRequest()
         {
-            var message = "{\"Request\":\"TransCancel\"}";
-            return message;
+            return "{\"Request\":\"TransCancel\"}";
         }
 
         public void CloseWebSocket()
