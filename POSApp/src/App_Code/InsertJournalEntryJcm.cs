@@ -79,7 +79,6 @@ namespace POSApp.App_Code
             long? clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
             string companyCode = ApplicationData.Instance.Settings.SynergyCompanyCode;
             List<AccountDistribution> distributionList = new List<AccountDistribution>();
-            JcmJournalEntry returnedJournal;
             try
             {
                 JcmJournalEntry dummyJournal = new JcmJournalEntry
@@ -105,8 +104,7 @@ namespace POSApp.App_Code
                 }
 
                 dummyJournal.AccountDistributions = distributionList;
-                returnedJournal = dummyJournal;
-                return returnedJournal;
+                return dummyJournal;
             }
             catch (Exception ex)
             {
