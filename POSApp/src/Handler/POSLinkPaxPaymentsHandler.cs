@@ -204,7 +204,7 @@ namespace POSApp.Handler
             catch (Exception ee)
             {
 
-                DisplayMessage(ee.Message.ToString());
+                DisplayMessage(ee.Message);
                 ApplicationLogger.Error(ee);
                 return false;
             }
@@ -331,7 +331,7 @@ namespace POSApp.Handler
             catch (Exception ee)
             {
 
-                DisplayMessage(ee.Message.ToString());
+                DisplayMessage(ee.Message);
                 ApplicationLogger.Error(ee);
                 // Callers must handle null, which is returned on any exception, separately from a
                 // failed response.
@@ -415,7 +415,7 @@ namespace POSApp.Handler
             catch (Exception ee)
             {
 
-                DisplayMessage(ee.Message.ToString());
+                DisplayMessage(ee.Message);
                 ApplicationLogger.Error(ee);
                 return null;
             }
@@ -517,7 +517,7 @@ namespace POSApp.Handler
             catch (Exception ee)
             {
 
-                DisplayMessage(ee.Message.ToString());
+                DisplayMessage(ee.Message);
                 ApplicationLogger.Error(ee);
                 return null;
             }
@@ -540,7 +540,7 @@ namespace POSApp.Handler
             catch (Exception ee)
             {
 
-                DisplayMessage(ee.Message.ToString());
+                DisplayMessage(ee.Message);
                 ApplicationLogger.Error(ee);
             }
         }
