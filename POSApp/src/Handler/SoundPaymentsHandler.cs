@@ -90,7 +90,7 @@ namespace POSApp.Handler
             catch (Exception e)
             {
                 ApplicationLogger.Error(e.Message);
-                DisplayMessage(e.Message.ToString());
+                DisplayMessage(e.Message);
                 return false;
             }
         }
@@ -149,7 +149,7 @@ namespace POSApp.Handler
             catch (Exception e)
             {
                 ApplicationLogger.Error(e.Message);
-                DisplayMessage(e.Message.ToString());
+                DisplayMessage(e.Message);
                 if (!responseRaised && SoundPaymentsResponseEvent != null)
                 {
                     SoundPaymentsResponseEvent(null, null);
@@ -186,7 +186,7 @@ namespace POSApp.Handler
             }
             catch (Exception e)
             {
-                DisplayMessage(e.Message.ToString());
+                DisplayMessage(e.Message);
             }
         }
         public static SoundPaymentsHandler instance
