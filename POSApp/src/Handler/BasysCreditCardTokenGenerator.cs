@@ -78,7 +78,7 @@ namespace POSApp.Handler
             {
                 try
                 {
-                    token = Convert.ToString(extraData.Value);
+                    token = extraData.Value;
                     // ExtData holds markup as text; the token is the text between the first '>'
                     // and the next '<'.
                     token = token.Split('>')[1].Split('<')[0];
