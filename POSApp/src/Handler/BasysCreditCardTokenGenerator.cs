@@ -89,18 +89,16 @@ namespace POSApp.Handler
                     token = null;
 				}
             }
-            var basysCardSaveResult = new BasysCardTokenResponse()
+            return new BasysCardTokenResponse()
             {
                 CardSafeToken = token,
                 RespMSG = resp,
                 Result = result != null ? int.Parse(result) : 1
             };
-            return basysCardSaveResult;
         }
 
         private string DeserializeBasysSaveCustomerResponse(string response)
         {
-            string customerKey = string.Empty;
             var xmlResponse = System.Xml.Linq.XDocument.Parse(response);
             System.Xml.Linq.XNamespace ns = "http://www.tpisoft.com/Admin/ws"; // this only works if the xmlns attribute is added correctly
             var recurringResult = xmlResponse.Descendants(ns + "RecurringResult");
@@ -109,8 +107,7 @@ namespace POSApp.Handler
                 return null;
             }
             // Null when no CustomerKey element is present under RecurringResult.
-            customerKey = recurringResult.FirstOrDefault()?.Descendants(ns + "CustomerKey").FirstOrDefault()?.Value;
-            return customerKey;
+            return recurringResult.FirstOrDefault()?.Descendants(ns + "CustomerKey").FirstOrDefault()?.Value;
         }
     }
 }
