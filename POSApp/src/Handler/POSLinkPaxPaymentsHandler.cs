@@ -132,7 +132,7 @@ namespace POSApp.Handler
                 PaymentRequest payRequest = new PaymentRequest();
                 // The amount is sent in cents as a whole-number string. For example, 12.345
                 // becomes 1234.5, and "F0" formats that as "1235".
-                payRequest.Amount = Convert.ToString(Convert.ToDecimal(AmountCharged * 100).ToString("F0"));
+                payRequest.Amount = (AmountCharged * 100).ToString("F0");
                 payRequest.TenderType = payRequest.ParseTenderType(CommonConstants.POSLinkTenderType.CREDIT);
                 payRequest.TransType = payRequest.ParseTransType(TransactionType);
                 payRequest.ECRRefNum = Convert.ToString(OrderId);
@@ -229,9 +229,9 @@ namespace POSApp.Handler
                 PaymentResponse paymentResponse = null;
 
                 payRequest.TenderType = payRequest.ParseTenderType(CommonConstants.POSLinkTenderType.CREDIT);
-                payRequest.OrigRefNum = Convert.ToString(OrigRefNum);
+                payRequest.OrigRefNum = OrigRefNum;
                 payRequest.ECRRefNum = Convert.ToString(OrderID);
-                payRequest.AuthCode = Convert.ToString(AuthoCode);
+                payRequest.AuthCode = AuthoCode;
                 if (attemptCount > 1)
                 {
                     if (TransactionType?.ToLower() == "Charge".ToLower())
@@ -357,9 +357,9 @@ namespace POSApp.Handler
                 PaymentResponse paymentResponse = null;
                 payRequest.TenderType = payRequest.ParseTenderType(CommonConstants.POSLinkTenderType.CREDIT);
                 payRequest.TransType = payRequest.ParseTransType(CommonConstants.POSLinkTransType.RETURN);
-                payRequest.OrigRefNum = Convert.ToString(OrigRefNum);
+                payRequest.OrigRefNum = OrigRefNum;
                 payRequest.ECRRefNum = Convert.ToString(OrderID);
-                payRequest.Amount = Convert.ToString(Convert.ToDecimal(AmountCharged * 100).ToString("F0"));
+                payRequest.Amount = (AmountCharged * 100).ToString("F0");
                 paymentTransaction = new PosLink();
                 paymentTransaction.CommSetting = POSLinkSetting();
                 paymentTransaction.LogManageMent = GetLogSetting();
@@ -436,12 +436,12 @@ namespace POSApp.Handler
                 ProcessTransResult ptr = new ProcessTransResult();
                 PaymentRequest payRequest = new PaymentRequest();
                 PaymentResponse paymentResponse = null;
-                payRequest.Amount = Convert.ToString(Convert.ToDecimal(TipAmount * 100).ToString("F0"));
+                payRequest.Amount = (TipAmount * 100).ToString("F0");
                 payRequest.TenderType = payRequest.ParseTenderType(CommonConstants.POSLinkTenderType.CREDIT);
                 payRequest.TransType = payRequest.ParseTransType(CommonConstants.POSLinkTransType.ADJUST);
-                payRequest.OrigRefNum = Convert.ToString(OrigRefNum);
+                payRequest.OrigRefNum = OrigRefNum;
                 payRequest.ECRRefNum = Convert.ToString(OrderID);
-                payRequest.AuthCode = Convert.ToString(AuthoCode);
+                payRequest.AuthCode = AuthoCode;
                 paymentTransaction = new PosLink();
                 paymentTransaction.CommSetting = POSLinkSetting();
                 paymentTransaction.LogManageMent = GetLogSetting();
