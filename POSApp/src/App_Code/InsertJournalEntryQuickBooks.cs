@@ -91,7 +91,7 @@ namespace POSApp.App_Code
                 JournalEntryAddRq.AppendChild(JournalEntryAdd);
 
                 // The date is written as yyyy-MM-dd, the form the request expects for TxnDate.
-                JournalEntryAdd.AppendChild(GlobalClass.MakeSimpleElem(doc, "TxnDate", Convert.ToString(Convert.ToDateTime(batch.First().TransactionDate).ToString("yyyy-MM-dd"))));
+                JournalEntryAdd.AppendChild(GlobalClass.MakeSimpleElem(doc, "TxnDate", Convert.ToDateTime(batch.First().TransactionDate).ToString("yyyy-MM-dd")));
 
                 foreach (Batch currentbatch in batch)
                 {
