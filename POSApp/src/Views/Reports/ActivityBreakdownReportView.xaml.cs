@@ -114,11 +114,11 @@ namespace POSApp.Views.Reports
         {
             // Single throws if the selected course's club is not exactly once in the management
             // company's clubs.
-            List<fg<string, string>> sources1 = ApplicationData.Instance.ManagementCompany.Clubs.Single(p => p.ClubId == ApplicationData.Instance.SelectedCourse.Club.ClubId).Courses.Select(p => new fg<string, string>(p.ID, p.COURSE_NAME)).ToList();
+            List<IdNamePair<string, string>> sources1 = ApplicationData.Instance.ManagementCompany.Clubs.Single(p => p.ClubId == ApplicationData.Instance.SelectedCourse.Club.ClubId).Courses.Select(p => new IdNamePair<string, string>(p.ID, p.COURSE_NAME)).ToList();
 
             // "0" is put first to mean All and is picked by default, so the report gets CourseID 0
             // unless a course is chosen.
-            sources1.Insert(0, new fg<string, string>("0", "All"));
+            sources1.Insert(0, new IdNamePair<string, string>("0", "All"));
             coursecb.ItemsSource = sources1;
             coursecb.SelectedValuePath = "ID";
             coursecb.DisplayMemberPath = "Name";

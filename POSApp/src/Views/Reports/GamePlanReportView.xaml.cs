@@ -131,9 +131,9 @@ namespace POSApp.Views.Reports
         {
             // Single throws unless exactly one club in the management company matches the selected
             // course's club.
-            var courseList = ApplicationData.Instance.ManagementCompany.Clubs.Single(p => p.ClubId == ApplicationData.Instance.SelectedCourse.Club.ClubId).Courses.Select(p => new fg<string, string>(p.ID, p.COURSE_NAME)).ToList();
+            var courseList = ApplicationData.Instance.ManagementCompany.Clubs.Single(p => p.ClubId == ApplicationData.Instance.SelectedCourse.Club.ClubId).Courses.Select(p => new IdNamePair<string, string>(p.ID, p.COURSE_NAME)).ToList();
             // "0" at index 0 is the All option, and it is selected by default.
-            courseList.Insert(0, new fg<string, string>("0", "All"));
+            courseList.Insert(0, new IdNamePair<string, string>("0", "All"));
             coursecb.ItemsSource = courseList;
             coursecb.SelectedValuePath = "ID";
             coursecb.DisplayMemberPath = "Name";

@@ -30,8 +30,8 @@ namespace POSApp.Views.Settings
 
             // Single throws unless exactly one club in the management company matches the selected
             // club's id.
-            List<fg<string, string>> CourseNames = ApplicationData.Instance.ManagementCompany.Clubs.Single(p => p.ClubId == ApplicationData.Instance.SelectedCourse.Club.ClubId).Courses
-                .Select(p => new fg<string, string>(p.ID, p.COURSE_NAME)).ToList();
+            List<IdNamePair<string, string>> CourseNames = ApplicationData.Instance.ManagementCompany.Clubs.Single(p => p.ClubId == ApplicationData.Instance.SelectedCourse.Club.ClubId).Courses
+                .Select(p => new IdNamePair<string, string>(p.ID, p.COURSE_NAME)).ToList();
             // Expects CurrentVersion to contain '@'; the environment is the part after the first
             // one, and without it env[1] throws.
             var env = ApplicationData.Instance.CurrentVersion.ToLower().Split('@');

@@ -3,9 +3,9 @@ namespace POSApp.Views
     /// <summary>
     /// An ID and a display name, e.g. a course offered in a combo box.
     /// </summary>
-    public class fg<T1, T2>
+    public class IdNamePair<T1, T2>
     {
-        public fg(T1 id, T2 name)
+        public IdNamePair(T1 id, T2 name)
         {
             ID = id;
             Name = name;
