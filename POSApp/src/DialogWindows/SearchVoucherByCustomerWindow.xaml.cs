@@ -580,7 +580,7 @@ namespace POSApp.DialogWindows
 
             // The detail lookup is by voucher number and club. The response may hold several
             // records, so the match is made on Id.
-            var request = new bi<string, long>(item.VoucherNumber, ApplicationData.Instance.SelectedCourse.Club.ClubId);
+            var request = new VoucherLookupRequest<string, long>(item.VoucherNumber, ApplicationData.Instance.SelectedCourse.Club.ClubId);
             Voucher Voucher = new Voucher();
             POSDataAccess.GetSearchCreditVoucherListData(request, (xx) =>
             {

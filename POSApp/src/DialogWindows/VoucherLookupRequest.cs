@@ -3,9 +3,9 @@ namespace POSApp.DialogWindows
     /// <summary>
     /// Request body of a voucher lookup by number within a club.
     /// </summary>
-    public class bi<T1, T2>
+    public class VoucherLookupRequest<T1, T2>
     {
-        public bi(T1 CheckGiftVoucherNo, T2 ClubId)
+        public VoucherLookupRequest(T1 CheckGiftVoucherNo, T2 ClubId)
         {
             this.CheckGiftVoucherNo = CheckGiftVoucherNo;
             this.ClubId = ClubId;
