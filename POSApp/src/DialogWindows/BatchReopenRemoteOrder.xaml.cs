@@ -135,9 +135,9 @@ namespace POSApp.DialogWindows
         /// </summary>
         private static void handleShortcutCommands(ExecutedRoutedEventArgs e)
         {
-            if ((ICommand)e.Command == ApplicationCommands.Copy
-                || (ICommand)e.Command == ApplicationCommands.Cut
-                || (ICommand)e.Command == ApplicationCommands.Paste)
+            if (e.Command == ApplicationCommands.Copy
+                || e.Command == ApplicationCommands.Cut
+                || e.Command == ApplicationCommands.Paste)
             {
                 e.Handled = true;
             }
