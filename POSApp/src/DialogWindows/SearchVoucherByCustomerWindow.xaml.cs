@@ -217,7 +217,7 @@ namespace POSApp.DialogWindows
                 // Unlike Search, this replaces ListRecord and rebinds the grid, so it always shows
                 // a single page. Scrolling then continues through Search, which appends to this
                 // new collection.
-                this.ListRecord = new ObservableCollection<Voucher>(responseBody.Record) as ObservableCollection<Voucher>;
+                this.ListRecord = new ObservableCollection<Voucher>(responseBody.Record);
                 radgridview.ItemsSource = ListRecord;
 
                 currentPage = responseBody.Page;
