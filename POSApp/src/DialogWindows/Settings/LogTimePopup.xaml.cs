@@ -55,7 +55,7 @@ namespace POSApp.DialogWindows.Settings
         {
             // The ScrollViewer sits inside the grid template, so it is found by walking the visual
             // tree on every scroll event.
-            ScrollViewer scr = GetVisualChild<ScrollViewer>(UserLogTime) as ScrollViewer;
+            ScrollViewer scr = GetVisualChild<ScrollViewer>(UserLogTime);
 
             double verticlscrollpos = scr.VerticalOffset;
             // Negative when content is shorter than the viewport, e.g. extent 200 and viewport 300
