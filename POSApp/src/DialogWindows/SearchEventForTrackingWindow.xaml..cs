@@ -325,7 +325,7 @@ namespace POSApp.DialogWindows
                             downArrow.IsChecked = true;
                         }
                         // The "|" joins this label to the total-pages label shown after it.
-                        lblCurrentPage.Content = "|  Page:" + (int)currentPage;
+                        lblCurrentPage.Content = "|  Page:" + currentPage;
                         lblTotalPage.Content = "Total Pages:" + totalPage;
                         refreshLogo.Visibility = System.Windows.Visibility.Hidden;
                     }));
