@@ -27,7 +27,7 @@ namespace POSApp.DialogWindows
             InitializeComponent();
             // The window passes itself to its view model.
             viewModel = new RefundOrderPopupViewModel(orderId, this);
-            this.mainWindow = (Window)this;
+            this.mainWindow = this;
         }
 
         Window mainWindow;
