@@ -199,7 +199,7 @@ namespace POSApp.DialogWindows
             dynamic wb = CCIframeWebBrowser.Document;
             string documentHtml = wb.documentElement.InnerHtml;
             htmlDocument.LoadHtml(documentHtml);
-            CCAuthToken data = JsonConvert.DeserializeObject<CCAuthToken>((string)htmlDocument.GetElementbyId("mytokens").Attributes["value"].Value);
+            CCAuthToken data = JsonConvert.DeserializeObject<CCAuthToken>(htmlDocument.GetElementbyId("mytokens").Attributes["value"].Value);
             return data;
         }
 
