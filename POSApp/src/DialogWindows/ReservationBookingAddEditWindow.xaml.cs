@@ -294,7 +294,7 @@ namespace POSApp.DialogWindows
                             // success. A missing or non-numeric Status throws inside the
                             // dispatched action.
                             var statusCode = long.Parse((string)mainJSONObject.SelectToken("Status"));
-                            if (statusCode == (long)1)
+                            if (statusCode == 1)
                             {
                                 Response response = JsonConvert.DeserializeObject<Response>(xx.Content);
                                 var courseMemberShip = response.Record.CourseMemberShip;
