@@ -35,7 +35,7 @@ namespace POSApp.Views.EventManager
             InitializeComponent();
             // Placed after InitializeComponent because radgridview exists only once the XAML has
             // loaded; the base class reads radgridviewBase.
-            this.radgridviewBase = this.radgridview as RadGridView;
+            this.radgridviewBase = this.radgridview;
         }
     }
 }
