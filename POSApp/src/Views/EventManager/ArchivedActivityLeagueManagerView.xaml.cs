@@ -35,7 +35,7 @@ namespace POSApp.Views.EventManager
             InitializeComponent();
             // Must follow InitializeComponent, because radgridview is null until the XAML has
             // loaded; the base class uses radgridviewBase.
-            this.radgridviewBase = this.radgridview as RadGridView;
+            this.radgridviewBase = this.radgridview;
         }
 
         /// <summary>
