@@ -34,7 +34,7 @@ namespace POSApp.Views.EventManager
             this.InitializeComponent();
             // Runs after InitializeComponent, since radgridview is only assigned once the XAML has
             // loaded; the base class works through radgridviewBase.
-            this.radgridviewBase = this.radgridview as RadGridView;
+            this.radgridviewBase = this.radgridview;
         }
     }
 }
