@@ -43,9 +43,9 @@ namespace POSApp.DialogWindows.Settings
             {
                 // Only rows with a barcode and a quantity that is empty or not negative are
                 // selected.
-                if (!string.IsNullOrWhiteSpace((viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).Barcode) && ((viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).PurchaseQuantity >= 0 || (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).PurchaseQuantity == null))
+                if (!string.IsNullOrWhiteSpace(viewModel.PurchaseOrderReceiveItems[i].Barcode) && (viewModel.PurchaseOrderReceiveItems[i].PurchaseQuantity >= 0 || viewModel.PurchaseOrderReceiveItems[i].PurchaseQuantity == null))
                 {
-                    (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).IsCheckedCheckBox = true;
+                    viewModel.PurchaseOrderReceiveItems[i].IsCheckedCheckBox = true;
                 }
             }
         }
@@ -59,7 +59,7 @@ namespace POSApp.DialogWindows.Settings
                     // Rows are cleared only while viewModel.uncheck is 0; selecting all sets it
                     // back to 0.
                     if (viewModel.uncheck == 0)
-                        (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).IsCheckedCheckBox = false;
+                        viewModel.PurchaseOrderReceiveItems[i].IsCheckedCheckBox = false;
                 }
             }
             else
@@ -73,9 +73,9 @@ namespace POSApp.DialogWindows.Settings
             int flag3 = 0;
             for (int i = 0; i < viewModel.PurchaseOrderReceiveItems.Count; i++)
             {
-                if (flag3 == 0 && (viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).IsCheckedCheckBox == false)
+                if (flag3 == 0 && viewModel.PurchaseOrderReceiveItems[i].IsCheckedCheckBox == false)
                 {
-                    if (!string.IsNullOrWhiteSpace((viewModel.PurchaseOrderReceiveItems[i] as PurchaseOrderInvoiceItem).Barcode))
+                    if (!string.IsNullOrWhiteSpace(viewModel.PurchaseOrderReceiveItems[i].Barcode))
                         flag3 = 1;
                 }
             }
