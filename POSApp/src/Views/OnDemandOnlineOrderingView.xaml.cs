@@ -119,8 +119,8 @@ namespace POSApp.Views
             var selectedItem = (POSApp.Data.DataModels.CustomerOrder)RadGridViewOrder.SelectedItem;
             if (selectedItem == null)
                 return;
-            // Receipts open only when the ShowReceipts setting is 0.
-            if ((byte)ApplicationData.Instance.ShowReceipts == 0)
+            // Receipts open only when the ShowReceipts setting is Visible.
+            if (ApplicationData.Instance.ShowReceipts == Visibility.Visible)
             {
                 viewModel.OpenReceiptCommand.Execute(selectedItem);
             }
