@@ -350,7 +350,7 @@ namespace POSApp.DialogWindows
                         if (refundTextBox.Name == "TextBoxRefundAmount")
                         {
                             // Update the text in the RefundTextBox with the sender's text
-                            refundTextBox.Text = textBox.Text.ToString();
+                            refundTextBox.Text = textBox.Text;
 
                             if (textBox.Text == "")
                             {
