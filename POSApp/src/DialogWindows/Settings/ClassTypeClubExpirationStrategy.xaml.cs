@@ -53,7 +53,7 @@ namespace POSApp.DialogWindows.Settings
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox txtAmt = sender as TextBox;
-            if(string.IsNullOrEmpty(txtAmt.Text.ToString()))
+            if(string.IsNullOrEmpty(txtAmt.Text))
             {
                 // This fires TextChanged again with "0", which is not empty, so it stops there.
                 txtAmt.Text = "0";
