@@ -60,7 +60,7 @@ namespace POSApp.DialogWindows.Settings
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox txtAmt = sender as TextBox;
-            if (string.IsNullOrEmpty(txtAmt.Text.ToString()))
+            if (string.IsNullOrEmpty(txtAmt.Text))
             {
                 // Setting Text raises TextChanged again, but the text is no longer empty, so it
                 // does not loop.
