@@ -83,7 +83,7 @@ namespace POSApp.DialogWindows
                 // Text such as "." which the input filter lets through does not parse and is
                 // rejected here; the filter allows any digits with at most one dot.
                 decimal depositValue;
-                if (!decimal.TryParse(DepositAmount.Text.ToString().Trim(), out depositValue) || depositValue <= 0)
+                if (!decimal.TryParse(DepositAmount.Text.Trim(), out depositValue) || depositValue <= 0)
                 {
                     MessageBox.Show("Amount should not zero or negative");
                     return;
