@@ -75,12 +75,12 @@ namespace POSApp.DialogWindows.Members
                 if (vm.ClosingBalance != null)
                 {
                     decimal amount;
-                    if (!decimal.TryParse(MembershipAmount.Text.ToString().Trim(), out amount) || amount <= 0)
+                    if (!decimal.TryParse(MembershipAmount.Text.Trim(), out amount) || amount <= 0)
                     {
                         MessageBox.Show("Amount should not zero or negative");
                         return;
                     }
-                    if (Convert.ToDecimal(MembershipAmount.Text.ToString().Trim()) > vm.ClosingBalance)
+                    if (Convert.ToDecimal(MembershipAmount.Text.Trim()) > vm.ClosingBalance)
                     {
                         MessageBox.Show("Amount should not exceed the invoice amount of $" + vm.ClosingBalance);
                         return;
