@@ -35,10 +35,10 @@ namespace POSApp.DialogWindows
             }
             else if(t == typeof(CustomPaymentTypes))
             {
-                CustomPaymentTypes obj1 = (CustomPaymentTypes)(obj);
-                long id = obj1.Id;
-                EntityTextblock.Text = obj1.Name;
-                EntityIdText.Text = obj1.Id.ToString();
+                CustomPaymentTypes paymentType = (CustomPaymentTypes)(obj);
+                long id = paymentType.Id;
+                EntityTextblock.Text = paymentType.Name;
+                EntityIdText.Text = paymentType.Id.ToString();
                 viewModel = new SpecificEntityJournalEntryViewModel(this, "GF_CustomPaymentType", id, true, false, true, true, true, false, true);
             }
             this.DataContext = viewModel;
