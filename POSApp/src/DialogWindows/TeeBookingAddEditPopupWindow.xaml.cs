@@ -252,16 +252,16 @@ namespace POSApp.DialogWindows
             // The row index is zero-based, so index + 1 gives the row position used for the page
             // calculation.
             var index = grid.Items.IndexOf(((RadRowItem)e.Row).Item);
-            PlayerDetail PageSize = (PlayerDetail)grid.DataContext;
+            PlayerDetail playerDetail = (PlayerDetail)grid.DataContext;
             // The page number is the row position divided by the page size, rounded up. Row 26
             // with PageSize 25 gives ceiling(26/25) = 2.
-            PageSize.ScrollIndex = (System.Convert.ToInt16(Math.Ceiling(System.Convert.ToDecimal(index + 1) / System.Convert.ToDecimal(PageSize.PageSize))));
+            playerDetail.ScrollIndex = (System.Convert.ToInt16(Math.Ceiling(System.Convert.ToDecimal(index + 1) / System.Convert.ToDecimal(playerDetail.PageSize))));
             if (grid.ItemsSource != null)
             {
-                if (PageSize.ScrollIndex == 0 && PageSize.CustomerItems.Count > 0)
+                if (playerDetail.ScrollIndex == 0 && playerDetail.CustomerItems.Count > 0)
                 {
                     // A grid that has items is never left on page 0.
-                    PageSize.ScrollIndex = 1;
+                    playerDetail.ScrollIndex = 1;
                 }
             }
 
@@ -271,21 +271,21 @@ namespace POSApp.DialogWindows
         {
             RadGridView grid = (RadGridView)sender;
             var ScrollViewer = grid.ChildrenOfType<GridViewScrollViewer>().FirstOrDefault();
-            double xx3 = ScrollViewer.VerticalOffset;
-            double yy3 = (ScrollViewer.ExtentHeight - ScrollViewer.ViewportHeight);
+            double verticalOffset = ScrollViewer.VerticalOffset;
+            double maxVerticalOffset = (ScrollViewer.ExtentHeight - ScrollViewer.ViewportHeight);
 
             // The next page loads only when the scroll offset is within a pixel of the maximum
             // offset, meaning the grid is scrolled to the very bottom.
-            if (Math.Abs(yy3 - xx3) < 1)
+            if (Math.Abs(maxVerticalOffset - verticalOffset) < 1)
             {
 
-                PlayerDetail PageSize = (PlayerDetail)grid.DataContext;
+                PlayerDetail playerDetail = (PlayerDetail)grid.DataContext;
                 // Paging stops once CurrentPage reaches TotalPages, so further scrolling at the
                 // bottom loads nothing more.
-                if (PageSize.CurrentPage < PageSize.TotalPages)
+                if (playerDetail.CurrentPage < playerDetail.TotalPages)
                 {
-                    PageSize.SetNextPageToLoad();
-                    PageSize.LoadNextPage();
+                    playerDetail.SetNextPageToLoad();
+                    playerDetail.LoadNextPage();
                 }
 
 
