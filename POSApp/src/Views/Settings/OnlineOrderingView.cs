@@ -30,8 +30,8 @@ namespace POSApp.Views.Settings
             // AddedItems is empty when the selection is cleared; there is then no day to read.
             if (e.AddedItems.Count == 0)
                 return;
-            var selic = (e.AddedItems[0] as ComboBoxItem);
-            viewModel.SelectOrderDay = selic.Content.ToString();
+            var selectedDay = (e.AddedItems[0] as ComboBoxItem);
+            viewModel.SelectOrderDay = selectedDay.Content.ToString();
         }
     }
 }
