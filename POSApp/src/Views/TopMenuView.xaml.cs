@@ -29,11 +29,11 @@ namespace POSApp.Views
                 // The sender argument carries the flag and must be a bool, or the cast throws.
                 var hasNewVal = (bool)response;
                 // FindResource throws if "FlashButton" is missing from this view's resources.
-                System.Windows.Media.Animation.Storyboard bdSborad = this.FindResource("FlashButton") as System.Windows.Media.Animation.Storyboard;
+                System.Windows.Media.Animation.Storyboard flashStoryboard = this.FindResource("FlashButton") as System.Windows.Media.Animation.Storyboard;
                 if (hasNewVal)
-                    bdSborad.Begin();
+                    flashStoryboard.Begin();
                 else
-                    bdSborad.Stop();
+                    flashStoryboard.Stop();
             }));
         }
         /// <summary>
