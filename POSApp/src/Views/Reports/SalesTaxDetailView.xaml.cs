@@ -37,10 +37,10 @@ namespace POSApp.Views.Reports
             // Only Enter triggers a search; other keys just edit the box text.
             if(e.Key == Key.Return)
             {
-                TextBox tech = sender as TextBox;
+                TextBox searchTextBox = sender as TextBox;
                 // The text is copied into the view model before the command runs, so the search
                 // always sees what was typed, even if the binding has not pushed it yet.
-                this.viewModel.SearchText = tech.Text;
+                this.viewModel.SearchText = searchTextBox.Text;
                 this.viewModel.SearchCommand.Execute(this.viewModel);
             }
         }
