@@ -69,8 +69,8 @@ namespace POSApp.DialogWindows
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             viewModel.IsFromSelectAll = false;
-            var appttImageOrder = (sender as CheckBox).CommandParameter;
-            viewModel.Checkin(appttImageOrder as GF_Customer);
+            var golfer = (sender as CheckBox).CommandParameter;
+            viewModel.Checkin(golfer as GF_Customer);
         }
 
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
@@ -80,7 +80,7 @@ namespace POSApp.DialogWindows
             if (!viewModel.IsFromSelectAll)
             {
                 viewModel.IsFromEvent = true;
-                var appttImageOrder = (sender as CheckBox).CommandParameter;
+                var golfer = (sender as CheckBox).CommandParameter;
             }
         }
     }
