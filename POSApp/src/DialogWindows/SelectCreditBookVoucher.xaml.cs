@@ -187,8 +187,8 @@ namespace POSApp.DialogWindows
         public void LoadVocherList(CreditVoucherResponseBody voucherData)
         {
             this.refreshLogo.Visibility = Visibility.Visible;
-            var newSpots = new ObservableCollection<Voucher>(voucherData.Record);
-            ListRecord.AddRange(newSpots);
+            var newVouchers = new ObservableCollection<Voucher>(voucherData.Record);
+            ListRecord.AddRange(newVouchers);
             this.radgridview.ItemsSource = ListRecord;
             currentPage = voucherData.Page;
             totalPage = voucherData.TotalPages;
@@ -287,8 +287,8 @@ namespace POSApp.DialogWindows
             ScrollViewer srvr = GetVisualChild<ScrollViewer>(radgridview);
 
             srvr.ScrollToBottom();
-            double pattageLocation = srvr.VerticalOffset - srvr.ViewportHeight;
-            srvr.ScrollToVerticalOffset(pattageLocation);
+            double targetOffset = srvr.VerticalOffset - srvr.ViewportHeight;
+            srvr.ScrollToVerticalOffset(targetOffset);
             // Unchecking lets the radio button raise Checked again on the next press.
             upArrow.IsChecked = false;
         }
