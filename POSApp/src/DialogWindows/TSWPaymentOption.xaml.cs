@@ -155,7 +155,7 @@ namespace POSApp.DialogWindows
                 int RowsPerPage = 50;
                 int PageNo = 1;
                 long ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId;
-                string studentFeatures = string.Empty;
+                string searchLastName = string.Empty;
                 TSWResponseBody record = new TSWResponseBody();
                 int roomNo;
                 // The parse only validates, and the original string is what gets sent. With
@@ -169,7 +169,7 @@ namespace POSApp.DialogWindows
                     return;
                 }
 
-                POSDataAccess.Search(_searchRoomNO, studentFeatures, ClubId, PageNo, RowsPerPage, (xx) =>
+                POSDataAccess.Search(_searchRoomNO, searchLastName, ClubId, PageNo, RowsPerPage, (xx) =>
                 {
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
