@@ -138,7 +138,7 @@ namespace POSApp.DialogWindows
         {
             // Takes the part of Track 2 before the '=' separator, dropping leading spaces and the
             // ';' start sentinel.
-            string datadd = (sender as POSApp.Handler.SwipeCardData).Track2.Split('=')[0].TrimStart().Replace(";", "");
+            string cardNumber = (sender as POSApp.Handler.SwipeCardData).Track2.Split('=')[0].TrimStart().Replace(";", "");
         }
 
         public void OnImportsSatisfied()
