@@ -646,14 +646,14 @@ namespace POSApp.Views.Settings
             if (model == null) return;
             try
             {
-                XElement rot = XElement.Parse(SavedXML);
+                XElement root = XElement.Parse(SavedXML);
 
                 myDiagram.LayoutCompleted += LoadLinkRoutes;
 
                 // Same order as when a template is selected: stop syncing route points before
                 // loading, and let LoadLinkRoutes restore them and turn syncing back on.
                 myDiagram.PartManager.UpdatesRouteDataPoints = false;
-                model.Load<MyData, MyLinkData>(rot, "Node", "Link");
+                model.Load<MyData, MyLinkData>(root, "Node", "Link");
             }
             catch (Exception ex)
             {
