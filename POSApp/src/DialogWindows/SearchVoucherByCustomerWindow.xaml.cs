@@ -457,14 +457,14 @@ namespace POSApp.DialogWindows
         {
             var scr = GetVisualChild<ScrollViewer>(radgridview);
             double verticaloffset = scr.VerticalOffset;
-            double infinity = scr.ExtentHeight - scr.ViewportHeight;
+            double maxVerticalOffset = scr.ExtentHeight - scr.ViewportHeight;
 
 
 
             // Paging is triggered only when the offset lands exactly on the bottom of the scroll
             // extent, and only while pages remain. Each hit requests page currentPage + 1 and
             // appends it to the list.
-            if (verticaloffset == infinity)
+            if (verticaloffset == maxVerticalOffset)
                 if (currentPage < totalPage)
                 {
                     Search();
