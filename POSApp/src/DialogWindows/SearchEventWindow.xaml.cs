@@ -217,8 +217,8 @@ namespace POSApp.DialogWindows
             {
                 try
                 {
-                    BanquetEvent played = (BanquetEvent)this.radgridview.SelectedItem;
-                    SelectedEvent = played;
+                    BanquetEvent banquetEvent = (BanquetEvent)this.radgridview.SelectedItem;
+                    SelectedEvent = banquetEvent;
                 }
                 catch (Exception)
                 {
@@ -360,11 +360,11 @@ namespace POSApp.DialogWindows
         {
             
             ScrollViewer Scr = GetVisualChild<ScrollViewer>(radgridview);
-            var fff = Scr.VerticalOffset;
+            var verticalOffset = Scr.VerticalOffset;
             Double vOffset1 = Scr.ExtentHeight - Scr.ViewportHeight;
             // A second bottom hit before the reply arrives is ignored, because currentPage only
             // moves on a response.
-            if (fff == vOffset1 && currentPage < totalPage && !isLoadingPage)
+            if (verticalOffset == vOffset1 && currentPage < totalPage && !isLoadingPage)
             {
                 Search();
             }
@@ -454,8 +454,8 @@ namespace POSApp.DialogWindows
         private void radgridview_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
 
-            BanquetEvent played = (BanquetEvent)this.radgridview.SelectedItem;
-            SelectedEvent = played;
+            BanquetEvent banquetEvent = (BanquetEvent)this.radgridview.SelectedItem;
+            SelectedEvent = banquetEvent;
         }
 
         #endregion
