@@ -44,11 +44,11 @@ namespace POSApp.Views.Reports
         {
             // Marks the click handled so it does not bubble further once the context menu opens.
             e.Handled = true;
-            Button hiddenPanel = sender as Button;
+            Button button = sender as Button;
             // The menu is a shared resource, so it is anchored to whichever button was clicked
             // before being opened.
             ContextMenu cm = this.FindResource("cmButton") as ContextMenu;
-            cm.PlacementTarget = hiddenPanel;
+            cm.PlacementTarget = button;
             cm.IsOpen = true;
         }
     }
