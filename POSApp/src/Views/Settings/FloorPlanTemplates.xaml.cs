@@ -348,7 +348,7 @@ namespace POSApp.Views.Settings
             }
             public override void LoadFromXElement(XElement e)
             {
-                var stream = (Geometry)Application.Current.Resources["Arm_Chair"];
+                var geometry = (Geometry)Application.Current.Resources["Arm_Chair"];
                 // The base reads the key and location first, then the custom attributes below are
                 // layered on top.
                 base.LoadFromXElement(e);
