@@ -192,8 +192,8 @@ namespace POSApp.DialogWindows.Members
         private void cbkSelect_Checked(object sender, RoutedEventArgs e)
         {
             // The checkbox Tag must hold a CourseCustomer, or the cast throws.
-            var selectedtest = (CourseCustomer)((CheckBox)sender).Tag;
-            viewModel.CheckedCommand.Execute(selectedtest);
+            var selectedCustomer = (CourseCustomer)((CheckBox)sender).Tag;
+            viewModel.CheckedCommand.Execute(selectedCustomer);
         }
 
         /// <summary>
@@ -203,8 +203,8 @@ namespace POSApp.DialogWindows.Members
         /// <param name="e"></param>
         private void cbkSelect_Unchecked(object sender, RoutedEventArgs e)
         {
-            var selectedtest = (CourseCustomer)((CheckBox)sender).Tag;
-            viewModel.UncheckedCommand.Execute(selectedtest);
+            var selectedCustomer = (CourseCustomer)((CheckBox)sender).Tag;
+            viewModel.UncheckedCommand.Execute(selectedCustomer);
         }
 
         private void txtSearchBox_KeyDown(object sender, KeyEventArgs e)
