@@ -199,8 +199,7 @@ namespace POSApp.DialogWindows
             dynamic wb = CCIframeWebBrowser.Document;
             string documentHtml = wb.documentElement.InnerHtml;
             htmlDocument.LoadHtml(documentHtml);
-            CCAuthToken data = JsonConvert.DeserializeObject<CCAuthToken>(htmlDocument.GetElementbyId("mytokens").Attributes["value"].Value);
-            return data;
+            return JsonConvert.DeserializeObject<CCAuthToken>(htmlDocument.GetElementbyId("mytokens").Attributes["value"].Value);
         }
 
         private bool validation()
