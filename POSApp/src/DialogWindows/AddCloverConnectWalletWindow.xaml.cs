@@ -319,8 +319,7 @@ namespace POSApp.DialogWindows
             RestClient _client = new RestClient(Config.RestConfig.EndPoint);
             RestRequest _request = Utility.CreateSecureRequest(Config.RestConfig.AddWalletAgainstOrder, RestSharp.Method.POST, customerCardWalletRequestBody);
             CancellationTokenSource _cts = new CancellationTokenSource();
-            IRestResponse response = await _client.ExecuteTaskAsync(_request, _cts.Token);
-            return response;
+            return await _client.ExecuteTaskAsync(_request, _cts.Token);
         }
         /// <summary>
         /// Maps the request body into the wallet body. ExpMonth and ExpYear are converted from the
