@@ -542,8 +542,7 @@ namespace POSApp.DialogWindows
             var _request1 = Utility.CreateSecureRequest(RestConfig.AddWalletAgainstOrder, Method.POST, customerCardWalletRequestBody);
             // execute the request
             var source = new CancellationTokenSource();
-            var res = await _client1.ExecuteTaskAsync(_request1, source.Token);
-            return res;
+            return await _client1.ExecuteTaskAsync(_request1, source.Token);
         }
 
         private OrderCardWalletRequestBody BuildFirstPayCardWalletRequest(IFirstPayRequest FirstPayResponseBody)
