@@ -140,8 +140,7 @@ namespace POSApp.DialogWindows.Members
             client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
 
             URI = RequestURI;
-            var response = client.GetAsync(URI).Result;
-            return response;
+            return client.GetAsync(URI).Result;
         }
 
 
