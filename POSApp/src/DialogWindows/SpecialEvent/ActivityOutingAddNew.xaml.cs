@@ -160,7 +160,7 @@ namespace POSApp.DialogWindows.SpecialEvent
             this.eventAggregator = eventAggregator;
             this.eventobj = eventobj;
             
-            viewModel = new ActivityOutingAddNewEventViewModel(this, (BanquetEvent)eventobj, this.eventAggregator);
+            viewModel = new ActivityOutingAddNewEventViewModel(this, eventobj, this.eventAggregator);
             viewModel.EventAggregator = this.eventAggregator;
             currentpage = viewModel.CurrentPage;
             totalpages = viewModel.TotalPages;
