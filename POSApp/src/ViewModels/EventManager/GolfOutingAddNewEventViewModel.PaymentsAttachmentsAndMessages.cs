@@ -642,7 +642,7 @@ public partial class GolfOutingAddNewEventViewModel : AddNewGolfEventViewModelBa
         IsBusy = true;
         var data = DataAccess.GetLoggedInUser();
         // The comment is trimmed before sending, and whitespace-only input is rejected above.
-        POSDataAccess.AddCommunicationMessageData(new dm<long, string, string>(Eventobj.ID, data.Id, CommentForCommunication.Trim()), xx =>
+        POSDataAccess.AddCommunicationMessageData(new Tuple<long, string, string>(Eventobj.ID, data.Id, CommentForCommunication.Trim()), xx =>
         {
             IsBusy = false;
             if (xx.StatusCode == HttpStatusCode.Unauthorized)

@@ -323,7 +323,7 @@ namespace POSApp.ViewModels.EventManager
             // An Id of 0 is sent when no saved instruction is selected for the department;
             // otherwise the selected instruction's Id is sent with the trimmed department name and
             // text.
-            var arg = new dw<long, long, string, string, long>(SelectedEventInstruction != null && string.Equals(SelectedEventInstruction.Department, DepartmentName.Trim(), StringComparison.OrdinalIgnoreCase) ? SelectedEventInstruction.Id : 0, Eventobj.ID, DepartmentName.Trim(), Instruction.Trim(), TimelineObj.Id);
+            var arg = new Tuple<long, long, string, string, long>(SelectedEventInstruction != null && string.Equals(SelectedEventInstruction.Department, DepartmentName.Trim(), StringComparison.OrdinalIgnoreCase) ? SelectedEventInstruction.Id : 0, Eventobj.ID, DepartmentName.Trim(), Instruction.Trim(), TimelineObj.Id);
            POSDataAccess.AddEventTimelineInstructionData(arg, xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)

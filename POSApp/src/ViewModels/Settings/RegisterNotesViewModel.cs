@@ -58,7 +58,7 @@ namespace POSApp.ViewModels.Settings
         {
             // The request bundles the club id, the search text, the page to load and the page
             // size.
-            gc<long, string, int, int> obj = new gc<long, string, int, int>(ApplicationData.Instance.SelectedCourse.Club.ClubId, this.APISearchText, pageToLoad, pageSize);
+            Tuple<long, string, int, int> obj = new Tuple<long, string, int, int>(ApplicationData.Instance.SelectedCourse.Club.ClubId, this.APISearchText, pageToLoad, pageSize);
             try
             {
                 SpinnerVisibility = Visibility.Visible;
