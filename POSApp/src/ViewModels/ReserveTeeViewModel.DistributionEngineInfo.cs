@@ -17,15 +17,13 @@ namespace POSApp.ViewModels
     public partial class ReserveTeeViewModel : TeeSheetViewModelBase, IPartImportsSatisfiedNotification
     {
         // ================================================================================================================================
-        public RelayCommand DistributionButtonClick { get { return new RelayCommand(p => DistributionEngineInfo((long)p)); } } // 4.3.3
+        public RelayCommand DistributionButtonClick { get { return new RelayCommand(p => DistributionEngineInfo((long)p)); } }
 
         // ================================================================================================================================
-        public void DistributionEngineInfo(long holeCheck) // 4.3.3 - 0625 - Populate Distribution Engine Information/Settings for Display
+        public void DistributionEngineInfo(long holeCheck) // Populate Distribution Engine Information/Settings for Display
         {
-            // 0813 - 4.10.3
             IsBusy = true;
 
-            // 0813 - 4.6.3
             // - Start clean
             DistributionClass.Clear();
             // Every list is cleared before the request goes out, so a failed or empty reply leaves
@@ -41,9 +39,9 @@ namespace POSApp.ViewModels
             ClassRateScheduleDistributionEngineList.Clear();
 
             // - Hole Checks
-            var selectedHoleCheck = holeCheck; // 4.10.3
+            var selectedHoleCheck = holeCheck;
 
-            // 0813 - 4.6.3 - Call the Send Rest Method
+            // Call the Send Rest Method
             SendRestRequest("DistributionEngine/GetIntervalDetailsForChannel", Method.POST, new
             {
                 HolesID = selectedHoleCheck,
@@ -51,23 +49,23 @@ namespace POSApp.ViewModels
                 LocationKey = App.Location.LocationClientKey
             }, (xx) =>
             {
-                // 0813 - 4.6.3 - Deserialized response
+                // Deserialized response
                 var response = Newtonsoft.Json.JsonConvert.DeserializeObject<DistributionEngineResponse>(xx.Content);
                 // Every early exit has to reset IsBusy, since nothing else clears the busy state
                 // once the request has started.
                 if (response.Status != 1) { IsBusy = false; return; }
                 if (response.Record == null) { IsBusy = false; return; }
 
-                // 0813 - 4.6.3 - Populate the Local Model variables
-                DistributionTeeBookingData = response.Record.TeeBookingData; // 0813 - 4.6.3
+                // Populate the Local Model variables
+                DistributionTeeBookingData = response.Record.TeeBookingData;
 
-                // 0813 - 4.6.3 - local variable to quickly add to DistributionClass
+                // local variable to quickly add to DistributionClass
                 List<ClassType> newDistributionClasses = response.Record.DistributionClassList.ToList();
                 // Classes are not filtered by holes, weekday or cart; the filtering applies only
                 // to rules and rates.
                 DistributionClass.AddRange(newDistributionClasses);
 
-                // 0825 - 4.6.3 - Apply class rule on Source on the UI side.
+                // Apply class rule on Source on the UI side.
                 foreach (var item in response.Record.DistributionClassRuleList)
                 {
                     // The full class rule list is kept unfiltered next to the filtered one, so
@@ -87,8 +85,8 @@ namespace POSApp.ViewModels
                 // Rack schedules are matched on month and day only, through the shared range
                 // helper, so a schedule applies every year; class rate schedules on the next line
                 // compare full dates instead.
-                var classRuleSchedule = response.Record.RackScheduleList.ToList().Where(a => Models.CommonFunctions.DetermineDateBetweenRange(this.SelectedDistributionEnginDate.Date, a.StartMonth, a.StartDay, a.EndMonth, a.EndDay)); //0806-S4.3.3
-                var classRateSchedule = response.Record.ClassRateScheduleList.ToList().Where(a => a.StartDate <= this.SelectedDistributionEnginDate.Date && a.EndDate >= this.SelectedDistributionEnginDate.Date); //0823-S4.10.1
+                var classRuleSchedule = response.Record.RackScheduleList.ToList().Where(a => Models.CommonFunctions.DetermineDateBetweenRange(this.SelectedDistributionEnginDate.Date, a.StartMonth, a.StartDay, a.EndMonth, a.EndDay));
+                var classRateSchedule = response.Record.ClassRateScheduleList.ToList().Where(a => a.StartDate <= this.SelectedDistributionEnginDate.Date && a.EndDate >= this.SelectedDistributionEnginDate.Date);
                 var dateOfWeekNow = SelectedDistributionEnginDate.DayOfWeek;
                 switch (dateOfWeekNow)
                 {
@@ -96,46 +94,46 @@ namespace POSApp.ViewModels
                         // A rule can be active on several weekdays, and only the flag for the
                         // selected date's weekday decides whether it shows; the nullable flags are
                         // compared with true so a null flag counts as off.
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Sunday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Sunday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Sunday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Sunday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Sunday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Sunday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Sunday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Sunday);
                         break;
                     case DayOfWeek.Monday:
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Monday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Monday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Monday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Monday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Monday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Monday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Monday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Monday);
                         break;
                     case DayOfWeek.Tuesday:
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Tuesday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Tuesday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Tuesday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Tuesday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Tuesday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Tuesday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Tuesday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Tuesday);
                         break;
                     case DayOfWeek.Wednesday:
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Wednesday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Wednesday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Wednesday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Wednesday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Wednesday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Wednesday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Wednesday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Wednesday);
                         break;
                     case DayOfWeek.Thursday:
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Thursday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Thursday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Thursday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Thursday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Thursday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Thursday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Thursday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Thursday);
                         break;
                     case DayOfWeek.Friday:
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Friday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Friday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Friday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Friday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Friday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Friday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Friday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Friday);
                         break;
                     case DayOfWeek.Saturday:
-                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Saturday == true); //0806-S4.3.3
-                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Saturday == true); //0806-S4.3.3
-                        classRateSchedule = classRateSchedule.Where(x => x.Saturday == true); //0823-S4.10.1
-                        classRuleSchedule = classRuleSchedule.Where(x => x.Saturday); //0806-S4.3.3
+                        distributionEnginClassRule = distributionEnginClassRule.Where(x => x.Saturday == true);
+                        distributionEnginRackRate = distributionEnginRackRate.Where(x => x.Saturday == true);
+                        classRateSchedule = classRateSchedule.Where(x => x.Saturday == true);
+                        classRuleSchedule = classRuleSchedule.Where(x => x.Saturday);
                         break;
                 }
                 // ============================================================================================
@@ -145,12 +143,12 @@ namespace POSApp.ViewModels
                     // With only one of cart or walk checked, the list keeps just that play type;
                     // when both or neither are checked, no IsCart filter is applied and both kinds
                     // are shown.
-                    distributionEnginClassRule = distributionEnginClassRule.Where(b => b.IsCart == true); //0812 - 4.2.3
+                    distributionEnginClassRule = distributionEnginClassRule.Where(b => b.IsCart == true);
                     distributionEnginRackRate = distributionEnginRackRate.Where(x => x.IsCart == true);
                 }
                 else if ((DistributionEnginCartChecked == false && DistributionEnginWalkChecked == true))
                 {
-                    distributionEnginClassRule = distributionEnginClassRule.Where(b => b.IsCart == false); //0812 - 4.2.3
+                    distributionEnginClassRule = distributionEnginClassRule.Where(b => b.IsCart == false);
                     distributionEnginRackRate = distributionEnginRackRate.Where(x => x.IsCart == false);
                 }
                 #endregion
@@ -162,11 +160,11 @@ namespace POSApp.ViewModels
                     // ToList takes a snapshot before the loop writes to the matched rules, so the
                     // class name is filled in on the very objects that DistributionClassRule
                     // holds.
-                    var distributionClassRuleWithClassTypeID = DistributionClassRule.Where(a => a.ClassTypeID == classData.ID).ToList(); //0813-S4.6.3 - 4.6.3               
+                    var distributionClassRuleWithClassTypeID = DistributionClassRule.Where(a => a.ClassTypeID == classData.ID).ToList();
                     foreach (var item in distributionClassRuleWithClassTypeID)
                     {
-                        item.SelectClassType = classData; //0813-S4.6.3 - 4.6.3
-                        item.ClassTypeName = classData.ClassTypeName; //0813-S4.6.3 - 4.6.3
+                        item.SelectClassType = classData;
+                        item.ClassTypeName = classData.ClassTypeName;
                     }
                 }
                 var distributionEnginSlot = response.Record.DistributionSlotList.ToList();
@@ -174,9 +172,9 @@ namespace POSApp.ViewModels
                 // An override counts as a rack rate override when RackRateId is set, and as a
                 // class rule override when ClassRuleId is set; one that has both set appears in
                 // both lists. Both ends of the date range are inclusive.
-                var distributionRateRule = response.Record.ReservationOverrideRatesList.ToList().Where(a => a.RackRateId != null && (a.StartDate <= SelectedDistributionEnginDate.Date && a.EndDate >= SelectedDistributionEnginDate.Date)).ToList(); //0816-S4.6.1
+                var distributionRateRule = response.Record.ReservationOverrideRatesList.ToList().Where(a => a.RackRateId != null && (a.StartDate <= SelectedDistributionEnginDate.Date && a.EndDate >= SelectedDistributionEnginDate.Date)).ToList();
                 ChannelRackRateOverrideRules.AddRange(distributionRateRule);
-                var distributionRateRuleClass = response.Record.ReservationOverrideRatesList.ToList().Where(a => a.ClassRuleId != null && (a.StartDate <= SelectedDistributionEnginDate.Date && a.EndDate >= SelectedDistributionEnginDate.Date)).ToList(); //0816-S4.6.1
+                var distributionRateRuleClass = response.Record.ReservationOverrideRatesList.ToList().Where(a => a.ClassRuleId != null && (a.StartDate <= SelectedDistributionEnginDate.Date && a.EndDate >= SelectedDistributionEnginDate.Date)).ToList();
                 ChannelClassRuleOverrideRules.AddRange(distributionRateRuleClass);
                 RackRateScheduleDistributionEngineList.AddRange(classRuleSchedule);
                 ClassRateScheduleDistributionEngineList.AddRange(classRateSchedule);
@@ -198,7 +196,7 @@ namespace POSApp.ViewModels
                     DistributionRackRate.Add(ratePrice);
                 }
 
-                foreach (var schedule in classRateSchedule) //0816-S4.3.3 
+                foreach (var schedule in classRateSchedule)
                 {
                     // Same rule as the rack rate loop: a class rule that passed the filters is
                     // left as it stands, and only dropped rules are restored through a class rate
@@ -217,7 +215,7 @@ namespace POSApp.ViewModels
                 // entries, has been filled; the busy flag is cleared afterwards.
                 LoadChannelDataEvent?.Invoke(this, new LoadEventArgs());
 
-                IsBusy = false; //0813 - 4.6.3
+                IsBusy = false;
             });
         }
     }
