@@ -52,13 +52,11 @@ namespace POSApp.ViewModels
             // TeeBooking of each slot. A slot with an empty TeeBooking list is skipped.
             TeeBookingSlotsforTeeTurnExistingList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
             
-            //Bug fix 1.7689
             SelectedTeeBookingSlotsforTeeTurn = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots
               .FirstOrDefault(x => x.ID == reserveTeeViewModelObj.SelectedAppointment.ID);
             // The turn slot is the booking's other slot, i.e. any slot in the list that is not the
             // appointment that was selected.
             SelectedTeeTurnSlot = TeeBookingSlotsforTeeTurnExistingList.FirstOrDefault(s => s.ID != reserveTeeViewModelObj.SelectedAppointment.ID);
-            //End of Bug fix 1.7689
 
             ExistingTeeBookingSlotsList = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.Where(x => x.TeeBooking.FirstOrDefault()?.Id == EditObj.TeeBookingId).ToList();
             SelectedTeeBookingSlots = ApplicationData.Instance.TeeBookingsOnDateResponse.Record.TeeBookingSlots.FirstOrDefault(x => x.ID == reserveTeeViewModelObj.SelectedAppointment.ID);
@@ -86,7 +84,6 @@ namespace POSApp.ViewModels
             {
                 BookingSource = "Booking Source : " + reserveTeeViewModelObj.GetTeeBooking(EditObj.ID).BookingSource;
             }
-            //2.3589
             var organiser = obj.Where(x => x.IsOrganiser).FirstOrDefault();
             List<TeeBookingGroupMember> sortedMembers = new List<TeeBookingGroupMember>();
 
@@ -99,7 +96,6 @@ namespace POSApp.ViewModels
             // Add the rest of the members
             sortedMembers.AddRange(obj.Where(x => !x.IsOrganiser).ToList());
 
-            //END of 2.3589
             GeneratePlayersFromMembers(sortedMembers);
 
             if (OpenFromWhichView == "ReserveTeeView")
@@ -142,7 +138,7 @@ namespace POSApp.ViewModels
                 //Added customerId to avoid duplicate new member accounts if existing member getting changed
                 PlayerList[icnt - 1].CustomerId = sortedMembers[icnt - 1].CustomerId;
 
-                PlayerList[icnt - 1].GolferId = sortedMembers[icnt - 1].GolferId; // 2.8055 Added GolferId
+                PlayerList[icnt - 1].GolferId = sortedMembers[icnt - 1].GolferId;
                 PlayerList[icnt - 1].IsOrganiser = sortedMembers[icnt - 1].IsOrganiser;
                 PlayerList[icnt - 1].Search = sortedMembers[icnt - 1].LastName;
                 PlayerList[icnt - 1].FirstName = sortedMembers[icnt - 1].FirstName;
@@ -266,11 +262,9 @@ namespace POSApp.ViewModels
             SelectedLotteryLatestStartingTime = StartTime;
             TeeBookingSlotsforTeeTurnExistingList = teebooking.TeeBookingSlots.ToList();
 
-            //Bug fix 1.7689
             SelectedTeeBookingSlotsforTeeTurn = teebooking.TeeBookingSlots
               .FirstOrDefault(x => x.ID == TeeBookingSlot.ID);
             SelectedTeeTurnSlot = TeeBookingSlotsforTeeTurnExistingList.FirstOrDefault(x => x.ID != TeeBookingSlot.ID);
-            //End of Bug fix 1.7689
 
             ExistingTeeBookingSlotsList = teebooking.TeeBookingSlots.ToList();
             SelectedTeeBookingSlots = teebooking.TeeBookingSlots.FirstOrDefault(x => x.ID == TeeBookingSlot.ID);
@@ -295,7 +289,7 @@ namespace POSApp.ViewModels
 
             BookingId = teebooking.Id;
             TeeCheckInID = TeeBookingSlot.ID;
-            if (teebooking.BookingSource == "Web")//2.3483
+            if (teebooking.BookingSource == "Web")
             {
                 BookingSource = "Booking Source : Online";
             }
@@ -304,7 +298,6 @@ namespace POSApp.ViewModels
                 BookingSource = "Booking Source : " + teebooking.BookingSource;
             }
 
-            //2.3589
             var organiser = obj.Where(x => x.IsOrganiser).FirstOrDefault();
             List<TeeBookingGroupMember> sortedMembers = new List<TeeBookingGroupMember>();
 
@@ -317,7 +310,6 @@ namespace POSApp.ViewModels
             // Add the rest of the members
             sortedMembers.AddRange(obj.Where(x => !x.IsOrganiser).ToList());
 
-            //END of 2.3589
             GeneratePlayersFromMembers(sortedMembers);
 
             if (OpenFromWhichView == "ReserveTeeView")
@@ -358,7 +350,7 @@ namespace POSApp.ViewModels
                 //Added customerId to avoid duplicate new member accounts if existing member getting changed
                 PlayerList[icnt - 1].CustomerId = sortedMembers[icnt - 1].CustomerId;
 
-                PlayerList[icnt - 1].GolferId = sortedMembers[icnt - 1].GolferId; // 2.8055 Added GolferId
+                PlayerList[icnt - 1].GolferId = sortedMembers[icnt - 1].GolferId;
                 PlayerList[icnt - 1].IsOrganiser = sortedMembers[icnt - 1].IsOrganiser;
                 PlayerList[icnt - 1].Search = sortedMembers[icnt - 1].LastName;
                 PlayerList[icnt - 1].FirstName = sortedMembers[icnt - 1].FirstName;
