@@ -44,7 +44,7 @@ namespace POSApp.ViewModels
                 SelectedDateScheduleEndTime = starterViewModelObj.EndTime;
                 SelectedDateScheduleInterval = starterViewModelObj.TimeInterval;
 
-                //6.7.1 - Pre Populate Assigned RackRate Holes
+                // Pre Populate Assigned RackRate Holes
                 GeneratePlayers(1);
                 var holes = ApplicationData.Instance.Settings.DefaultHolesSelectionForCourse;
                 // Holes default to the course setting; a rack rate with an ID overrides it, and a
@@ -78,7 +78,6 @@ namespace POSApp.ViewModels
                         HolesChecked("9");
                     });
                 }
-                //End 6.7.1
                 BookingId = null;
                 // Picks the first tee sheet resource whose name contains the configured back,
                 // front or middle label; a group outside 1 to 3 leaves the selection unchanged,
