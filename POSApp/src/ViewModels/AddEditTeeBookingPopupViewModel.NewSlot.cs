@@ -24,7 +24,7 @@ namespace POSApp.ViewModels
         /// front, 2 back, 3 middle; any other value leaves the tee group unchanged. Ends by
         /// clearing IsBusy.
         /// </summary>
-        async System.Threading.Tasks.Task Hellp(DateTime startTime, DateTime endTime, int holeGroup)
+        async System.Threading.Tasks.Task FillForNewSlot(DateTime startTime, DateTime endTime, int holeGroup)
         {
             // A StartTime or EndTime already set is kept; only a null value is replaced with the
             // slot time as 24-hour "HH:mm", for example 07:30.
