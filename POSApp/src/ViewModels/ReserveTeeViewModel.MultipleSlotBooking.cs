@@ -417,16 +417,16 @@ namespace POSApp.ViewModels
             {
                 var Startinitialstarttime = TimeSpan.Parse(TurnSelectedStartTime).ToString();
                 var Startnumber = Convert.ToInt32(ApplicationData.Instance.TeeSheetSettings.MaxNumber);
-                var chufa = TimeSpan.Parse(Startinitialstarttime);
-                var chufas = BatchInteger(NumberOfGolflers, Startnumber);
+                var turnEndTime = TimeSpan.Parse(Startinitialstarttime);
+                var turnBatches = BatchInteger(NumberOfGolflers, Startnumber);
                 foreach (var item in list)
                 {
                     Console.WriteLine(item);
-                    chufa = chufa.Add(new TimeSpan(0, this.TeeTimeInterval.Interval.Value, 0));
+                    turnEndTime = turnEndTime.Add(new TimeSpan(0, this.TeeTimeInterval.Interval.Value, 0));
                 }
                 // The value is stored as TimeSpan text such as "08:30:00", which
                 // BookMultipleSlotsHandler parses back with TimeSpan.Parse.
-                TurnSelectedEndTime = chufa.ToString();
+                TurnSelectedEndTime = turnEndTime.ToString();
 
             }
         }
