@@ -18,26 +18,26 @@ namespace POSApp.Views
         /// Applies a membership reply to the matching player on the UI thread; any status other
         /// than HTTP 200 is ignored without notice.
         /// </summary>
-        private void GetData(RestSharp.IRestResponse xx, int? customerId)
+        private void ApplyCourseMemberShipResponse(RestSharp.IRestResponse response, int? customerId)
         {
-            if (xx.StatusCode == System.Net.HttpStatusCode.OK)
+            if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 // The reply may arrive off the UI thread, so the player list and bound items are
                 // only touched through the dispatcher.
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    var dd = Newtonsoft.Json.Linq.JObject.Parse(xx.Content);
-                    string _Message = dd.SelectToken("Message").Value<JValue>().ToString();
+                    var json = Newtonsoft.Json.Linq.JObject.Parse(response.Content);
+                    string _Message = json.SelectToken("Message").Value<JValue>().ToString();
 
                     // Status must parse as a whole number; a missing or non-numeric value throws
                     // here, inside the dispatched action.
-                    long _Status = long.Parse(dd.SelectToken("Status").Value<JValue>().ToString());
+                    long _Status = long.Parse(json.SelectToken("Status").Value<JValue>().ToString());
                     // Only a status of 1 updates the player; any other value leaves the membership
                     // unchanged.
                     if (_Status == 1)
                     {
                         //Deserialize the response body
-                        POSApp.Data.DataModels.CRM.Response responseBody = Newtonsoft.Json.JsonConvert.DeserializeObject<POSApp.Data.DataModels.CRM.Response>(xx.Content);
+                        POSApp.Data.DataModels.CRM.Response responseBody = Newtonsoft.Json.JsonConvert.DeserializeObject<POSApp.Data.DataModels.CRM.Response>(response.Content);
                         // Bind the courseMembershipDetails
                         var CourseMemberShip = responseBody.Record.CourseMemberShip;
 
