@@ -350,18 +350,18 @@ namespace POSApp.Views
                         // Only the time of day is used, so the schedule scrolls to that time on
                         // whatever date it is showing. Convert.ToDateTime throws if the slot time
                         // text cannot be parsed.
-                        var dd = Convert.ToDateTime(data.FrontSlotDetails.TimeFront).TimeOfDay;
-                        scheduleView.ScrollTimeRuler(dd, true);
+                        var slotTime = Convert.ToDateTime(data.FrontSlotDetails.TimeFront).TimeOfDay;
+                        scheduleView.ScrollTimeRuler(slotTime, true);
                     }
                     else if (columnname.Contains("Middle") || columnname.Contains("middle"))
                     {
-                        var dd = Convert.ToDateTime(data.MiddleSlotDetails.TimeMiddle).TimeOfDay;
-                        ScheduleView2.ScrollTimeRuler(dd, true);
+                        var slotTime = Convert.ToDateTime(data.MiddleSlotDetails.TimeMiddle).TimeOfDay;
+                        ScheduleView2.ScrollTimeRuler(slotTime, true);
                     }
                     else if (columnname.Contains("Back") || columnname.Contains("back"))
                     {
-                        var dd = Convert.ToDateTime(data.BackSlotDetails.TimeBack).TimeOfDay;
-                        ScheduleView1.ScrollTimeRuler(dd, true);
+                        var slotTime = Convert.ToDateTime(data.BackSlotDetails.TimeBack).TimeOfDay;
+                        ScheduleView1.ScrollTimeRuler(slotTime, true);
                     }
                 }
             }
@@ -381,18 +381,18 @@ namespace POSApp.Views
                     string columnname = dataGrid.CurrentCell.Column.SortMemberPath.ToString();
                     if (columnname.Contains("Front") || columnname.Contains("front"))
                     {
-                        var dd = Convert.ToDateTime(data.FrontSlotDetails.TimeFront).TimeOfDay;
-                        scheduleView.ScrollTimeRuler(dd, true);
+                        var slotTime = Convert.ToDateTime(data.FrontSlotDetails.TimeFront).TimeOfDay;
+                        scheduleView.ScrollTimeRuler(slotTime, true);
                     }
                     else if (columnname.Contains("Middle") || columnname.Contains("middle"))
                     {
-                        var dd = Convert.ToDateTime(data.MiddleSlotDetails.TimeMiddle).TimeOfDay;
-                        ScheduleView2.ScrollTimeRuler(dd, true);
+                        var slotTime = Convert.ToDateTime(data.MiddleSlotDetails.TimeMiddle).TimeOfDay;
+                        ScheduleView2.ScrollTimeRuler(slotTime, true);
                     }
                     else if (columnname.Contains("Back") || columnname.Contains("back"))
                     {
-                        var dd = Convert.ToDateTime(data.BackSlotDetails.TimeBack).TimeOfDay;
-                        ScheduleView1.ScrollTimeRuler(dd, true);
+                        var slotTime = Convert.ToDateTime(data.BackSlotDetails.TimeBack).TimeOfDay;
+                        ScheduleView1.ScrollTimeRuler(slotTime, true);
                     }
                 }
             }
