@@ -27,9 +27,9 @@ namespace POSApp.ViewModels
                 this.EndTime= this.EndTime == null ? endTime.ToString("HH:mm", CultureInfo.InvariantCulture) : this.EndTime;
                 // Combines the starter's selected date with the slot's hour and minute; seconds
                 // are zeroed, e.g. slot 07:40 on a selected day gives that day at 07:40:00.
-                var tt = new DateTime(starterViewModelObj.SelectedDate.Year, starterViewModelObj.SelectedDate.Month, starterViewModelObj.SelectedDate.Day, startTime.Hour, startTime.Minute, 0);
+                var slotStart = new DateTime(starterViewModelObj.SelectedDate.Year, starterViewModelObj.SelectedDate.Month, starterViewModelObj.SelectedDate.Day, startTime.Hour, startTime.Minute, 0);
 
-                this.BookingTime = tt.ToString("dddd, MMM dd, yyyy - h:mm tt", CultureInfo.InvariantCulture);
+                this.BookingTime = slotStart.ToString("dddd, MMM dd, yyyy - h:mm tt", CultureInfo.InvariantCulture);
                 IsEdit = false;
                 // Assumes GeneratePlayers or earlier setup left at least one entry; an empty list
                 // throws here.
