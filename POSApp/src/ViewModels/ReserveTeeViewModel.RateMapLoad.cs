@@ -54,8 +54,8 @@ namespace POSApp.ViewModels
                     // run elsewhere.
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        response.Record.RackRatesList.ToList().ToList().ForEach(item => { RackRateMapList.Add(item); });
-                        response.Record.ClassRatesList.ToList().ToList().ForEach(item => { ClassRateMapList.Add(item); });
+                        response.Record.RackRatesList.ToList().ForEach(item => { RackRateMapList.Add(item); });
+                        response.Record.ClassRatesList.ToList().ForEach(item => { ClassRateMapList.Add(item); });
                         // Override rules are split by which id is set; a rule with both RackRateId
                         // and ClassRuleId appears in both lists.
                         response.Record.ReservationOverrideRatesList.ToList().Where(a => a.RackRateId.HasValue).ToList().ForEach(item => { ReservationOverrideRackRateList.Add(item); });
