@@ -37,7 +37,7 @@ namespace POSApp.Views
                 // digits 1 to 5 in the SortMemberPath drive all routing. A column path with none
                 // of these words opens nothing. A path with more than one digit takes the first
                 // match in the order 1, 2, 3, 4, 5.
-                string colHead = grid.CurrentCell.Column.SortMemberPath.ToString();
+                string colHead = grid.CurrentCell.Column.SortMemberPath;
                 string time = "";
                 int groupID = 0;
                 ReserveTeeViewModel vm = null;
