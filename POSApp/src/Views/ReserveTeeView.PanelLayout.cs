@@ -344,7 +344,7 @@ namespace POSApp.Views
                     // tested before Middle and Back, so a path containing more than one of these
                     // words scrolls the Front schedule. Front scrolls scheduleView, Middle scrolls
                     // ScheduleView2 and Back scrolls ScheduleView1.
-                    string columnname = dataGrid.CurrentCell.Column.SortMemberPath.ToString();
+                    string columnname = dataGrid.CurrentCell.Column.SortMemberPath;
                     if (columnname.Contains("Front") || columnname.Contains("front"))
                     {
                         // Only the time of day is used, so the schedule scrolls to that time on
@@ -378,7 +378,7 @@ namespace POSApp.Views
                 {
                     // Same column-to-schedule mapping as the heat map handler: Front to
                     // scheduleView, Middle to ScheduleView2, Back to ScheduleView1.
-                    string columnname = dataGrid.CurrentCell.Column.SortMemberPath.ToString();
+                    string columnname = dataGrid.CurrentCell.Column.SortMemberPath;
                     if (columnname.Contains("Front") || columnname.Contains("front"))
                     {
                         var slotTime = Convert.ToDateTime(data.FrontSlotDetails.TimeFront).TimeOfDay;
