@@ -335,7 +335,7 @@ namespace POSApp.Views
             // header does nothing.
             if ((sender as RadMenuItem).Header.ToString() == "Paste")
             {
-                if ((sender as RadMenuItem).Tag.ToString().ToString() == "ScheduleView")
+                if ((sender as RadMenuItem).Tag.ToString() == "ScheduleView")
                 {
                     // TeeGroupBookingCloneData picks which paste runs. A group copy or cut sets
                     // it, and a single-booking copy or cut clears it, so the most recent copy or
@@ -349,7 +349,7 @@ namespace POSApp.Views
                         TeeGroupBooking_PasteClick(scheduleView, null, "front");
                     }
                 }
-                else if ((sender as RadMenuItem).Tag.ToString().ToString() == "ScheduleView1")
+                else if ((sender as RadMenuItem).Tag.ToString() == "ScheduleView1")
                 {
                     if (TeeGroupBookingCloneData == null)
                     {
@@ -360,7 +360,7 @@ namespace POSApp.Views
                         TeeGroupBooking_PasteClick(ScheduleView1, null, "back");
                     }
                 }
-                else if ((sender as RadMenuItem).Tag.ToString().ToString() == "ScheduleView2")
+                else if ((sender as RadMenuItem).Tag.ToString() == "ScheduleView2")
                 {
                     if (TeeGroupBookingCloneData == null)
                     {
