@@ -393,7 +393,7 @@ namespace POSApp.Views
                 //Get column
                 if (dataGrid.CurrentCell.Column != null)
                 {
-                    var columnPath = dataGrid.CurrentCell.Column.SortMemberPath.ToString();
+                    var columnPath = dataGrid.CurrentCell.Column.SortMemberPath;
 
                     // The clicked column picks both the slot and the schedule to scroll. The match
                     // is on the column's SortMemberPath, tested in both capitalised and lower
