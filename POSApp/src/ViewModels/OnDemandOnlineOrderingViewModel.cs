@@ -2770,9 +2770,7 @@ namespace POSApp.ViewModels
             client.DefaultRequestHeaders.Add(RestConfig.APIUserTokenKey, RestConfig.APIUserTokenValue);
             client.DefaultRequestHeaders.Add(RestConfig.POSVersionKey, RestConfig.POSVersionValue);
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            var response = await client.PostAsJsonAsync(RequestURI, Obj);
-
-            return response;
+            return await client.PostAsJsonAsync(RequestURI, Obj);
         }
         public async void GetOrdersRequest(ListOfCourseOrderRequestModel OrderRequestObj)
         {
