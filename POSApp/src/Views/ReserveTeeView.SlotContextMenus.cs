@@ -41,14 +41,14 @@ namespace POSApp.Views
         private void TeeBlockedSlot__MenuItem_Click(object sender, RoutedEventArgs e)
         {
             var header = ((MenuItem)sender).Header;
-            // slot1 holds the clicked slot while the booking handlers run, and is cleared
+            // menuSlot holds the clicked slot while the booking handlers run, and is cleared
             // afterwards; those handlers can read it during the call.
-            slot1 = ((MenuItem)sender).Tag as TeeBlockSlot;
+            menuSlot = ((MenuItem)sender).Tag as TeeBlockSlot;
             var slot = ((MenuItem)sender).Tag as TeeBlockSlot;
             // Start and End are captured before the handlers run and written back at the end, so
             // the slot's times are the same after the call even if a booking dialog shifts them.
-            DateTime start = slot1.Start;
-            DateTime end = slot1.End;
+            DateTime start = menuSlot.Start;
+            DateTime end = menuSlot.End;
 
             // A "NoTeeTimesBlock" slot refuses every booking option before any dialog opens.
             if(slot.BlockType== "NoTeeTimesBlock")
@@ -113,9 +113,9 @@ namespace POSApp.Views
                 }
 
             }
-            // Clearing slot1 here means later code never sees a stale slot from an earlier menu
+            // Clearing menuSlot here means later code never sees a stale slot from an earlier menu
             // click.
-            slot1 = null;
+            menuSlot = null;
             slot.Start = start ;
             slot.End = end ;
             

@@ -410,7 +410,7 @@ namespace POSApp.Views
         /// <summary>
         /// The slot whose menu was clicked, while its handlers run.
         /// </summary>
-        private TeeBlockSlot slot1;
+        private TeeBlockSlot menuSlot;
 
         private void TeeBooking_PasteClick(object sender, MouseButtonEventArgs e, string holeGroup)
         {
