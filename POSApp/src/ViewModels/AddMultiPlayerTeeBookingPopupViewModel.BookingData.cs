@@ -48,7 +48,7 @@ namespace POSApp.ViewModels
                         return;
                     }
 
-                    if (GetCourseResModel.Status == (int)Status.Success)
+                    if (GetCourseResModel.Status == Status.Success)
                     {
                         // The collection is replaced, not cleared, so it holds only the single
                         // interval from this response.
@@ -130,7 +130,7 @@ namespace POSApp.ViewModels
                     {
                         // Any status other than Success shows the server message and stops before
                         // the rack rates are requested.
-                        if (GetClassRuleSettings.Status != (int)Status.Success)
+                        if (GetClassRuleSettings.Status != Status.Success)
                         {
                             AlertManager.ShowAlert(GetClassRuleSettings.Message, null);
                             return;
@@ -166,7 +166,7 @@ namespace POSApp.ViewModels
                     try
                     {
                         // A failed rate response stops the method before any slot list is built.
-                        if (GetRACKRateSettings.Status != (int)Status.Success)
+                        if (GetRACKRateSettings.Status != Status.Success)
                         {
                             AlertManager.ShowAlert(GetRACKRateSettings.Message, null);
                             return;
