@@ -151,7 +151,7 @@ namespace POSApp.ViewModels
 
                     // Deserialized off the UI thread, but assigned to the bound collection only
                     // inside the dispatcher call below.
-                    MailChimpListsResponse mailChimpListsResponse = JsonConvert.DeserializeObject<MailChimpListsResponse>((string)response.Content);
+                    MailChimpListsResponse mailChimpListsResponse = JsonConvert.DeserializeObject<MailChimpListsResponse>(response.Content);
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         // A null Record means the server refused or failed; its Message is shown
@@ -191,7 +191,7 @@ namespace POSApp.ViewModels
                 {
 
                     // Same flow as GetLists, reading categories instead of lists from the record.
-                    MailChimpListCategoriesResponse mailChimpListCategoriesResponse = JsonConvert.DeserializeObject<MailChimpListCategoriesResponse>((string)response.Content);
+                    MailChimpListCategoriesResponse mailChimpListCategoriesResponse = JsonConvert.DeserializeObject<MailChimpListCategoriesResponse>(response.Content);
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         // With no record the categories collection keeps its previous value, which
