@@ -3119,15 +3119,15 @@ namespace POSApp.ViewModels
                 }));
         }
 
-        private void HandleRefundTransactionResponse(IRestResponse xx)
+        private void HandleRefundTransactionResponse(IRestResponse response)
         {
-            if (xx.StatusCode == HttpStatusCode.OK)
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 Models.Response RefundResponse = null;
 
                 try
                 {
-                    RefundResponse = JsonConvert.DeserializeObject<Models.Response>(xx.Content);
+                    RefundResponse = JsonConvert.DeserializeObject<Models.Response>(response.Content);
                 }
                 catch (Exception ex)
                 {
@@ -3153,20 +3153,20 @@ namespace POSApp.ViewModels
             }
         }
 
-        private void HandleVoidTransactionResponse(IRestResponse xx)
+        private void HandleVoidTransactionResponse(IRestResponse response)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 IsBusy = false;
             }), null);
 
-            if (xx.StatusCode == HttpStatusCode.OK)
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 Models.Response RefundResponse = null;
 
                 try
                 {
-                    RefundResponse = JsonConvert.DeserializeObject<Models.Response>(xx.Content);
+                    RefundResponse = JsonConvert.DeserializeObject<Models.Response>(response.Content);
                 }
                 catch (Exception ex)
                 {
