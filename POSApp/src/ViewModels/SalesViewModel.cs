@@ -2649,14 +2649,14 @@ namespace POSApp.ViewModels
             });
         }
 
-        private void HandleVoidTransactionPAXResponse(IRestResponse xx)
+        private void HandleVoidTransactionPAXResponse(IRestResponse response)
         {
-            if (xx.StatusCode == HttpStatusCode.OK)
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 Response resp = null;
                 try
                 {
-                    resp = JsonConvert.DeserializeObject<Response>(xx.Content);
+                    resp = JsonConvert.DeserializeObject<Response>(response.Content);
                 }
                 catch (Exception)
                 {
@@ -2680,18 +2680,18 @@ namespace POSApp.ViewModels
             }
         }
 
-        private void HandleOfflineVoidTransactionPAXResponse(IRestResponse xx)
+        private void HandleOfflineVoidTransactionPAXResponse(IRestResponse response)
         {
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {
                 IsBusy = false;
             }));
-            if (xx.StatusCode == HttpStatusCode.OK)
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 Response resp = null;
                 try
                 {
-                    resp = JsonConvert.DeserializeObject<Response>(xx.Content);
+                    resp = JsonConvert.DeserializeObject<Response>(response.Content);
                 }
                 catch (Exception e)
                 {
