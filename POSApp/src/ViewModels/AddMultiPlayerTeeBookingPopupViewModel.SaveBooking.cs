@@ -89,7 +89,7 @@ namespace POSApp.ViewModels
                 // Combines the chosen day with the hour and minute of StartTime and drops the
                 // seconds. For example, day D with StartTime "07:40" gives 07:40:00 on day D.
                 // StartTime must parse as a date-time, or Convert throws here.
-                var ddd = new DateTime(
+                var slotStart = new DateTime(
                                           SelectedDate.Year,
                                           SelectedDate.Month,
                                           SelectedDate.Day,
@@ -99,7 +99,7 @@ namespace POSApp.ViewModels
 
                 // A slot equal to the current minute counts as past, because the test is "<=".
                 // Edits skip this check, so existing bookings in the past can still be saved.
-                if (!CanCreateBookingsInPast && ddd <= DateTime.Now)
+                if (!CanCreateBookingsInPast && slotStart <= DateTime.Now)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
