@@ -241,7 +241,7 @@ namespace POSApp.ViewModels
             try
             {
                 // The pair is the order ID as text plus the note typed into the popup.
-                ee<string, string> voidNoteRequest = new ee<string, string>(Convert.ToString(order.ID), popupView.viewModel.VoideNoteText);
+                VoidOrderRequest<string, string> voidNoteRequest = new VoidOrderRequest<string, string>(Convert.ToString(order.ID), popupView.viewModel.VoideNoteText);
                 ApplicationLogger.Info("POSLink Attempt VoidTransactionSavePAX");
                 POSDataAccess.VoidOrderSavePAX_(voidNoteRequest, (xx) =>
                 {

@@ -1219,7 +1219,7 @@ namespace POSApp.ViewModels
                         {
                             // The lookup sends an empty second value because no void note has been
                             // asked for yet.
-                            ee<string, string> ex = new ee<string, string>(order.ID.Value.ToString(), "");
+                            VoidOrderRequest<string, string> ex = new VoidOrderRequest<string, string>(order.ID.Value.ToString(), "");
                             IsBusy = true;
                             POSDataAccess.VoidOrderPOSPaymentMethod(ex, xx =>
                             {
@@ -1311,7 +1311,7 @@ namespace POSApp.ViewModels
                 try
                 {
                     StartVoidProcessing();
-                    ee<string, string> ex = new ee<string, string>((order.ID.Value.ToString()), VoideNoteText);
+                    VoidOrderRequest<string, string> ex = new VoidOrderRequest<string, string>((order.ID.Value.ToString()), VoideNoteText);
                     ApplicationLogger.Info("Initiated void transaction request : ");
                     ApplicationLogger.Info(JsonConvert.SerializeObject(ex));
                     POSDataAccess.VoidAnOrder(ex, xx =>
@@ -1413,7 +1413,7 @@ namespace POSApp.ViewModels
                 try
                 {
                     StartVoidProcessing();
-                    ee<string, string> ex = new ee<string, string>((order.ID.Value.ToString()), VoideNoteText);
+                    VoidOrderRequest<string, string> ex = new VoidOrderRequest<string, string>((order.ID.Value.ToString()), VoideNoteText);
                     ApplicationLogger.Info("POSLink Attemp VoidOrderPAXValidation");
                     POSDataAccess.VoidOrderPAXValidation_(ex, xx =>
                     {
@@ -1679,7 +1679,7 @@ namespace POSApp.ViewModels
         {
             try
             {
-                ee<string, string> ex = new ee<string, string>((order.ID.Value.ToString()), popupView.viewModel.VoideNoteText);
+                VoidOrderRequest<string, string> ex = new VoidOrderRequest<string, string>((order.ID.Value.ToString()), popupView.viewModel.VoideNoteText);
                 ApplicationLogger.Info("POSLink Attemp VoidTransactionSavePAX");
                 POSDataAccess.VoidOrderSavePAX_(ex, xx =>
                 {
@@ -2020,7 +2020,7 @@ namespace POSApp.ViewModels
                 if (IsCash){
                     // The cash refund is keyed by order.ID, while the voucher branch below uses
                     // order.OrderId.
-                    POSDataAccess.GetRefundData(new ef<long?, decimal, string, string>(order.ID, Convert.ToDecimal(RefundAmount), "Cash", ReasonOfRefund), (x) => {
+                    POSDataAccess.GetRefundData(new RefundRequest<long?, decimal, string, string>(order.ID, Convert.ToDecimal(RefundAmount), "Cash", ReasonOfRefund), (x) => {
 
                         if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
@@ -2045,7 +2045,7 @@ namespace POSApp.ViewModels
                 }
                 else if (!IsCard)
                 {
-                    POSDataAccess.GetRefundData(new eg<object, decimal, string, string, string, string>(order.OrderId, Convert.ToDecimal(RefundAmount), "Credit Voucher", ReasonOfRefund, FromDateRefund.ToString("yyyy-MM-dd"), ToDateRefund.ToString("yyyy-MM-dd")), (x) => {
+                    POSDataAccess.GetRefundData(new VoucherRefundRequest<object, decimal, string, string, string, string>(order.OrderId, Convert.ToDecimal(RefundAmount), "Credit Voucher", ReasonOfRefund, FromDateRefund.ToString("yyyy-MM-dd"), ToDateRefund.ToString("yyyy-MM-dd")), (x) => {
 
                         if (x.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {

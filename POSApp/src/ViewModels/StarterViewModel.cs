@@ -527,7 +527,7 @@ namespace POSApp.ViewModels
             }
 
             // Each row is the start time of day paired with the merged member list.
-            var exportData = honeyCombAppList.Select(x => new abo<string, List<TeeBookingGroupMember>>(x.Start.TimeOfDay.ToString(), x.MemBerList)).ToList();
+            var exportData = honeyCombAppList.Select(x => new TeeTimeExportRow<string, List<TeeBookingGroupMember>>(x.Start.TimeOfDay.ToString(), x.MemBerList)).ToList();
             var dataTable = ListToDatatableConvertUtility.ConvertToDataTable(exportData);
 
             string Path = "Tee Bookings"; string Title = ""; string SubTitle = "Tee Bookings"; string Date = SelectedDate.Date.ToShortDateString();

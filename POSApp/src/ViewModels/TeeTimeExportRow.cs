@@ -3,9 +3,9 @@ namespace POSApp.ViewModels
     /// <summary>
     /// One exported row of two columns: the tee time and the players booked on it.
     /// </summary>
-    public class abo<TTime, TPlayers>
+    public class TeeTimeExportRow<TTime, TPlayers>
     {
-        public abo(TTime time, TPlayers players)
+        public TeeTimeExportRow(TTime time, TPlayers players)
         {
             Time = time;
             Players = players;

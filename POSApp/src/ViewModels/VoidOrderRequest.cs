@@ -3,9 +3,9 @@ namespace POSApp.ViewModels
     /// <summary>
     /// Request body of the void calls: the order id and the void note.
     /// </summary>
-    public class ee<T1, T2>
+    public class VoidOrderRequest<T1, T2>
     {
-        public ee(T1 orderid, T2 notes)
+        public VoidOrderRequest(T1 orderid, T2 notes)
         {
             this.orderid = orderid;
             this.notes = notes;
