@@ -628,7 +628,7 @@ namespace POSApp.ViewModels
                                         decimal totalCombo = 0;
                                         foreach (var selectedOption in item.Item?.SelectedOptions)
                                         {
-                                            //POS-8777 : Saving base price for each band of price group
+                                            // Saving base price for each band of price group
                                             selectedOption.Price = menuManager.GetBasePriceFromMenuItem(selectedOption.MenuItem);
                                             selectedOption.Price += selectedOption.ModifierPrice;
                                             totalCombo += CalculateTaxAmount((decimal)(selectedOption.Price * ((OrderDetailMenuItem)item.Item).Quantity), taxOrder) *
@@ -645,7 +645,7 @@ namespace POSApp.ViewModels
                                         MenuTax = combo.MenuTaxes;
                                         if (item.ItemType != typeof(OrderDetailMenuItem).AssemblyQualifiedName)
                                         {
-                                            //POS-8777 : Saving base price for each band of price group
+                                            // Saving base price for each band of price group
                                             item.Item.Price = menuManager.GetPriceOrderItem(item.Item) * (decimal)item.Quantity;
                                             if(item.Item is ComboOrderDetail)
                                             {
@@ -779,7 +779,7 @@ namespace POSApp.ViewModels
             if (POSOrder != null)
             {
                 decimal wUHandlingFee = POSOrder.WUHandlingFee != null ? (decimal)POSOrder.WUHandlingFee : 0;
-                if (wUHandlingFee > 0) // Bug 8088
+                if (wUHandlingFee > 0)
                 {
                     CalculateTotal += wUHandlingFee;
                 }
@@ -793,7 +793,7 @@ namespace POSApp.ViewModels
                 this.IsCashPaymentModeSelected() &&
                 !this.isQuickCashPaymentButtonSelected)
             {
-                //POS-2673 - Round the total due based on system settings
+                // Round the total due based on system settings
                 CalculateTotal = ApplicationData.Instance.Settings.PennyAdjustmentRate.Value == 0
                         ? RoundToNearestPenny(CalculateTotal.Value)
                         : CalculateTotal;
@@ -960,7 +960,7 @@ namespace POSApp.ViewModels
         /// </summary>
         private decimal RoundToNearestPenny(decimal amount)
         {
-            // Bug 0012327 - this rouded value should be in 10 cents, not increment on 5 cents. 
+            // This rouded value should be in 10 cents, not increment on 5 cents. 
             //Hence, discarding the last two decimals and using a single decimal value for amount calculation as 0.5 (50 cents).
 
 

@@ -349,7 +349,7 @@ namespace POSApp.ViewModels.EventManager
                             // display value from the course's map. An unknown key gives a null
                             // Value, so the key is kept as it is.
                             if (data.HoleGroups != null)
-                                data.HoleGroups = TeeSheetResource.Where(x => x.Key.ToLower() == data.HoleGroups.ToLower()).FirstOrDefault().Value ?? data.HoleGroups; // #JIRA POS-1411 26/02/2024 
+                                data.HoleGroups = TeeSheetResource.Where(x => x.Key.ToLower() == data.HoleGroups.ToLower()).FirstOrDefault().Value ?? data.HoleGroups;
 
 
                         }
@@ -531,7 +531,7 @@ namespace POSApp.ViewModels.EventManager
                                 }
                             }
                             if (eventScheduleResource.HoleGroups != null)
-                                eventScheduleResource.HoleGroups = TeeSheetResource.Where(x => x.Key.ToLower() == eventScheduleResource.HoleGroups.ToLower()).FirstOrDefault().Value ?? eventScheduleResource.HoleGroups; // #JIRA POS-1411 26/02/2024 
+                                eventScheduleResource.HoleGroups = TeeSheetResource.Where(x => x.Key.ToLower() == eventScheduleResource.HoleGroups.ToLower()).FirstOrDefault().Value ?? eventScheduleResource.HoleGroups;
                         }
                         else
                         {
@@ -594,7 +594,7 @@ namespace POSApp.ViewModels.EventManager
             // Accepts either the key or the display value and normalises to the display value;
             // text that matches neither is kept unchanged.
             if (!string.IsNullOrEmpty(eventScheduleResource.HoleGroups))
-                eventScheduleResource.HoleGroups = TeeSheetResource.Where(x => x.Value.ToLower() == eventScheduleResource.HoleGroups.ToLower() || x.Key.ToLower() == eventScheduleResource.HoleGroups.ToLower()).FirstOrDefault().Value ?? eventScheduleResource.HoleGroups;// #JIRA POS-1411 26/02/2024 
+                eventScheduleResource.HoleGroups = TeeSheetResource.Where(x => x.Value.ToLower() == eventScheduleResource.HoleGroups.ToLower() || x.Key.ToLower() == eventScheduleResource.HoleGroups.ToLower()).FirstOrDefault().Value ?? eventScheduleResource.HoleGroups;
 
             // An unset date takes the schedule's date, or today's UTC date when the schedule has
             // none.
