@@ -21,7 +21,7 @@ namespace POSApp.Handler
         public string WebSocketHost = ConfigurationSettings.AppSettings.Get("FirstPayWebSocketHost");
         public static EventHandler MessageFromFirstPayEvent;
         public static EventHandler FirstPayResponseEvent ;
-        private long AmountCharged  { get; set; }
+        private decimal AmountCharged  { get; set; }
         protected bool InTransaction { get; set; }
 
 
@@ -50,9 +50,9 @@ namespace POSApp.Handler
 
                     if (firstPayAccount != null)
                     {
-                        // The cast truncates the cents, so 12.75 is stored as 12 and later copied
-                        // into AmountPaid. The request itself still sends "12.75".
-                        AmountCharged = (long)aAmountCharged;
+                        // The amount is kept with its cents, so 12.75 is later copied into
+                        // AmountPaid as 12.75, the same as the request sends.
+                        AmountCharged = aAmountCharged;
                         var message = "{\"Request\":\"EnableCardReader\"," +
                                                                "\"readers\":\"MS\"," +
                                                                "\"prompt\":\"Please Tap, Insert or Swipe\"," +
