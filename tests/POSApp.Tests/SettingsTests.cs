@@ -198,5 +198,23 @@ namespace POSApp.Tests
                 Assert.Equal(50m, summary.tipSummary.TotalCashDue);
             }
         }
+
+        [Fact]
+        public void AVendorSyncAsksForTheClubsCompanyAndSubledgerAndKeepsTheVendorsOfItsReply()
+        {
+            RestConfig.APIUserTokenValue = "tok-5";
+            using (var api = new LocalApi("{\"Status\":true,\"Record\":{\"Vendors\":[{\"Id\":8,\"ClubId\":3,\"VendorCode\":\"V01\",\"VendorName\":\"Acme\"}]}}"))
+            {
+                IRestResponse response = POSDataAccess.SyncSynergyVendors("5", 3, "CO1", "SL2").GetAwaiter().GetResult();
+
+                Assert.Equal("GET", api.Method);
+                Assert.Equal("/" + RestConfig.SyncSynergyVendors, api.Path);
+                Assert.Equal("3", api.Query["clubId"]);
+                Assert.Equal("CO1", api.Query["companyCode"]);
+                Assert.Equal("SL2", api.Query["subledgerCode"]);
+                var record = JsonConvert.DeserializeObject<SynergyVendorSyncResponseBody>(response.Content).Record;
+                Assert.Contains("\"VendorName\":\"Acme\"", JsonConvert.SerializeObject(record));
+            }
+        }
     }
 }

@@ -242,7 +242,7 @@ namespace POSApp.Data.DataModels.Settings
     public class SynergyVendorSyncResponseBody
     {
         [JsonProperty("Record")]
-        public SynergySubledgers Record { get; set; }
+        public SynergyVendors Record { get; set; }
 
         [JsonProperty("Status")]
         public bool Status { get; set; }
