@@ -253,5 +253,12 @@ namespace POSApp.Tests
                 Assert.Equal("DepositReceived", (string)sent["PaymentStatus"]);
             }
         }
+
+        [Fact]
+        public void ALotteryScheduleBlockKeepsItsStoredNameBothWays()
+        {
+            Assert.Equal(TeeBlockSlotType.LotteryScheduleBlock, GolferEventType.GetEnumType("LotteryScheduleBlock"));
+            Assert.Equal("LotteryScheduleBlock", GolferEventType.GetEventType(TeeBlockSlotType.LotteryScheduleBlock));
+        }
     }
 }

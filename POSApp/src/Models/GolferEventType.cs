@@ -25,8 +25,6 @@ namespace POSApp.Models
         
         public static string GetEventType(TeeBlockSlotType golferEventType)
         {
-            // LotteryScheduleBlock has no case here, so it maps to "BlockedSlot"; a round trip
-            // through GetEnumType and back does not return "LotteryScheduleBlock".
             return golferEventType switch
             {
                 TeeBlockSlotType.ActivityLeague => "ActivityLeague",
@@ -35,6 +33,7 @@ namespace POSApp.Models
                 TeeBlockSlotType.GolfOuting => "GolfOuting",
                 TeeBlockSlotType.GolfLeague => "GolfLeague",
                 TeeBlockSlotType.NoTeeTimesBlock => "NoTeeTimesBlock",
+                TeeBlockSlotType.LotteryScheduleBlock => "LotteryScheduleBlock",
                 _ => "BlockedSlot"
             };
         }
