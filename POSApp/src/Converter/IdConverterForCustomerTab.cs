@@ -22,14 +22,11 @@ namespace POSApp.Converter
                 JObject o = (JObject)value;
                 if (!string.IsNullOrEmpty((string)o["GolferId"]) && !((string)o["GolferId"]).Equals("0"))
                 {
-                    // The assignment also writes the prefixed text back into the bound JObject, so
-                    // each later conversion adds another prefix, e.g. "5" becomes "G5" and then
-                    // "GG5".
-                    return o["GolferId"] = "G" + o["GolferId"];
+                    return "G" + o["GolferId"];
                 }
                 else if (!string.IsNullOrEmpty((string)o["CustomerId"]) && !((string)o["CustomerId"]).Equals("0"))
                 {
-                    return o["CustomerId"] = "C" + o["CustomerId"];
+                    return "C" + o["CustomerId"];
                 }
                 else
                 {
