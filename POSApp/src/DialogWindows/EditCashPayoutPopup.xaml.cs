@@ -42,7 +42,7 @@ namespace POSApp.DialogWindows
         }
         private void SaveCashPayoutBtn_Click(object sender, RoutedEventArgs e)
         {
-            Result = CashPayoutPopup.Cancel;
+            Result = CashPayoutPopup.Ok;
             this.Close();
         }
         private void PrintCashPayoutBtn_Click(object sender, RoutedEventArgs e)
