@@ -24,7 +24,6 @@ namespace POSApp.DialogWindows
     [Export]
     public partial class ReservationBookingAddEditWindow : Window
     {
-            EditAppointmentDialogViewModel editAppointmentDialogVm;        
             string _BookingSource;
             /// <summary>
             /// These members are filled by MEF after construction, so they are not yet available
@@ -257,9 +256,9 @@ namespace POSApp.DialogWindows
                 customer.GolferID = 0;
                 customer.CustomerId = (int)customerItemPopup.viewModel.CustomerId;
                 customer.CourseMemberShip = customerItemPopup.viewModel.CourseMemberShip;
-                if (editAppointmentDialogVm != null && editAppointmentDialogVm.SelectedPlayer != null)
+                if (viewModel != null && viewModel.SelectedPlayer != null)
                 {
-                    editAppointmentDialogVm.SelectedPlayer.SelectedCustomer = customer;
+                    viewModel.SelectedPlayer.SelectedCustomer = customer;
                 }
             }
             // Membership details are reloaded after any successful profile save, whatever the
@@ -272,9 +271,9 @@ namespace POSApp.DialogWindows
 
         private void After_Update(object sender, EventArgs args)
         {
-            if (editAppointmentDialogVm != null && editAppointmentDialogVm.SelectedPlayer != null)
+            if (viewModel != null && viewModel.SelectedPlayer != null)
             {
-                editAppointmentDialogVm.GetCustomerPrice(editAppointmentDialogVm.SelectedPlayer,false,false);
+                viewModel.GetCustomerPrice(Convert.ToString(viewModel.ResourseTypeid), viewModel.SelectedPlayer,false,false);
             }
         }
 
@@ -300,12 +299,12 @@ namespace POSApp.DialogWindows
                                 var courseMemberShip = response.Record.CourseMemberShip;
                                 if (courseMemberShip != null)
                                 {
-                                    if (editAppointmentDialogVm != null && editAppointmentDialogVm.PlayerList != null)
+                                    if (viewModel != null && viewModel.PlayerList != null)
                                     {
                                         // Only the first player with this customer id is updated,
                                         // and only that player's matching customer item receives
                                         // the new membership.
-                                        var playerDetail = editAppointmentDialogVm.PlayerList.Where(x => x.CustomerId == customerId).FirstOrDefault();
+                                        var playerDetail = viewModel.PlayerList.Where(x => x.CustomerId == customerId).FirstOrDefault();
                                         if (playerDetail != null)
                                         {
                                             var selectedCustomer = playerDetail.CustomerItems.Where(x => x.CustomerId == playerDetail.CustomerId).FirstOrDefault();
