@@ -35,12 +35,6 @@ namespace POSApp.DialogWindows
         [Import]
         public IEventAggregator EventAggregator { get; set; }
         #endregion Import properties
-        /// <summary>
-        /// Nothing in this window assigns this field, so the code that relies on it is skipped
-        /// while it stays null.
-        /// </summary>
-        private EditAppointmentDialogViewModel editAppointmentDialogVm;
-
         public ReservationTeeBookingWindow(IEventAggregator eventAggregator, ReservationsViewModel reserveTeeViewModel)
         {
             InitializeComponent();
@@ -220,9 +214,9 @@ namespace POSApp.DialogWindows
                 selectCustomer.CustomerId = (int)customerProfile.viewModel.CustomerId;
                 selectCustomer.CourseMemberShip = customerProfile.viewModel.CourseMemberShip;
 
-                if (editAppointmentDialogVm != null && editAppointmentDialogVm.SelectedPlayer != null)
+                if (viewModel != null && viewModel.SelectedPlayer != null)
                 {
-                    editAppointmentDialogVm.SelectedPlayer.SelectedCustomer = selectCustomer;
+                    viewModel.SelectedPlayer.SelectedCustomer = selectCustomer;
                 }
             }
             // Membership is fetched again after a successful save, whatever the dialog result was.
@@ -233,9 +227,9 @@ namespace POSApp.DialogWindows
         }
         private void After_Update(object sender, EventArgs args)
         {
-            if (editAppointmentDialogVm != null && editAppointmentDialogVm.SelectedPlayer != null)
+            if (viewModel != null && viewModel.SelectedPlayer != null)
             {
-                editAppointmentDialogVm.GetCustomerPrice(editAppointmentDialogVm.SelectedPlayer);
+                viewModel.GetCustomerPrice(Convert.ToString(viewModel.ResourseTypeid), viewModel.SelectedPlayer);
             }
         }
         public void GetUpdatedMembershipDetails(int? customerId)
@@ -258,12 +252,12 @@ namespace POSApp.DialogWindows
                             {
                                 var result = JsonConvert.DeserializeObject<Response>(xx.Content);
                                 var CourseMemberShip = result.Record.CourseMemberShip;
-                                if (CourseMemberShip != null && editAppointmentDialogVm != null && editAppointmentDialogVm.PlayerList != null)
+                                if (CourseMemberShip != null && viewModel != null && viewModel.PlayerList != null)
                                 {
                                     // Only the first player with this customer ID, and the
                                     // matching entry in that player's own results, get the new
                                     // membership.
-                                    var playerDetail = editAppointmentDialogVm.PlayerList.Where(x => x.CustomerId == customerId).FirstOrDefault();
+                                    var playerDetail = viewModel.PlayerList.Where(x => x.CustomerId == customerId).FirstOrDefault();
                                     if (playerDetail != null)
                                     {
                                         var customer = playerDetail.CustomerItems.Where(x => x.CustomerId == playerDetail.CustomerId).FirstOrDefault();
