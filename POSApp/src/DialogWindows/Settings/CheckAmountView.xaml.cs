@@ -20,13 +20,14 @@ namespace POSApp.DialogWindows.Settings
     public partial class CheckAmountView : Window, INotifyPropertyChanged, IComponentConnector
     {
         /// <summary>
-        /// Running total carried into the next amount. While it is 0, the next change loads it from
-        /// viewModel.CheckAmount.
+        /// Total of the rows other than the one being changed, taken again at each change; the
+        /// changed row's value adds to it.
         /// </summary>
         public decimal prevAmount;
         /// <summary>
-        /// A flag more than an amount: 0 means the first row's value replaces the total, and any
-        /// other value means it adds to prevAmount. btnAddCheckAmt_Click sets it to 1.
+        /// A flag more than an amount: 0 means the row's value replaces the total while no other row
+        /// holds an amount, and any other value means it adds to prevAmount. btnAddCheckAmt_Click
+        /// sets it to 1.
         /// </summary>
         public decimal nullAmount;
         public event PropertyChangedEventHandler PropertyChanged;
@@ -85,10 +86,7 @@ namespace POSApp.DialogWindows.Settings
                 }
 
 
-                if (prevAmount == 0)
-                {
-                    prevAmount = viewModel.CheckAmount;
-                }
+                prevAmount = viewModel.PaymentModes.Where(x => x != (sender as FrameworkElement).DataContext).Sum(x => x.DayEndPaymentAmount);
 
                 if (!String.IsNullOrEmpty(MainComponent))
                 {
@@ -100,7 +98,7 @@ namespace POSApp.DialogWindows.Settings
                     decimal overAllSum = prevAmount;
 
 
-                    if (nullAmount == 0)
+                    if (nullAmount == 0 && prevAmount == 0)
                     {
                         viewModel.CheckAmount = final;
                     }
@@ -115,8 +113,8 @@ namespace POSApp.DialogWindows.Settings
                 }
                 else
                 {
-                    // An empty field clears the whole total, not just this row's share of it.
-                    viewModel.CheckAmount = 0;
+                    // An empty field clears only this row's share of the total.
+                    viewModel.CheckAmount = prevAmount;
                 }
             }
             catch (Exception)
@@ -143,8 +141,7 @@ namespace POSApp.DialogWindows.Settings
             {
                 viewModel.NewPaymentMode = new DayEndPaymentMode();
                 viewModel.PaymentModes.Add(viewModel.NewPaymentMode);
-                // Clearing prevAmount makes the next change reload it from the current total, and
-                // nullAmount = 1 switches later changes to add onto that total.
+                // nullAmount = 1 switches later changes to add onto the other rows' total.
                 prevAmount = 0;
                 nullAmount = 1;
             }
@@ -178,10 +175,7 @@ namespace POSApp.DialogWindows.Settings
                 }
 
 
-                if (prevAmount == 0)
-                {
-                    prevAmount = viewModel.CheckAmount;
-                }
+                prevAmount = viewModel.PaymentModes.Where(x => x != (sender as FrameworkElement).DataContext).Sum(x => x.DayEndPaymentAmount);
 
                 if (!String.IsNullOrEmpty(MainComponent))
                 {
@@ -191,7 +185,7 @@ namespace POSApp.DialogWindows.Settings
                     decimal overAllSum = prevAmount;
 
 
-                    if (nullAmount == 0)
+                    if (nullAmount == 0 && prevAmount == 0)
                     {
                         viewModel.CheckAmount = final;
                     }
@@ -203,7 +197,7 @@ namespace POSApp.DialogWindows.Settings
                 }
                 else
                 {
-                    viewModel.CheckAmount = 0;
+                    viewModel.CheckAmount = prevAmount;
                 }
             }
             catch (Exception)
