@@ -85,7 +85,7 @@ namespace POSApp.DialogWindows
                     }
                     viewModel.SelectedPlayer.SelectedCustomer = selectedValue;
                 }
-                viewModel.GetCustomerPrice(Convert.ToString(viewModel.SelectedPlayer));
+                viewModel.GetCustomerPrice(Convert.ToString(viewModel.ResourseTypeid), viewModel.SelectedPlayer);
             }
         }
 
