@@ -166,6 +166,15 @@ namespace POSApp.ViewModels
                     }
 
                 }
+                else
+                {
+                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        IsBusy = false;
+                        IsEnabled = true;
+                        MessageBox.Show("Something went wrong");
+                    }));
+                }
             });
             
 
