@@ -400,9 +400,8 @@ namespace POSApp.ViewModels.Members
         }
         /// <summary>
         /// Search mode requests every matching row in one call by nulling the page and page size.
-        /// When both dates are today the day view is forced. Otherwise the selected period button
-        /// decides the range. If no button is selected, ViewOptions.None sends StartDate and
-        /// EndDate as chosen.
+        /// The period flags are cleared, so ViewOptions.None sends StartDate and EndDate as chosen.
+        /// When both dates are today the day view is forced.
         /// </summary>
         private void OnFilter()
         {
@@ -417,6 +416,7 @@ namespace POSApp.ViewModels.Members
             pagesize = null;
             TotalPages = null;
             this.SearchText = SearchText;
+            IsDayViewSelected = IsWeekViewSelected = IsMonthViewSelected = IsYearViewSelected = false;
             var viewOption = (IsDayViewSelected) ? ViewOptions.DayView :
             (IsWeekViewSelected) ? ViewOptions.WeekView :
             (IsMonthViewSelected) ? ViewOptions.MonthView :
@@ -436,7 +436,7 @@ namespace POSApp.ViewModels.Members
         /// <summary>
         /// Each period button restarts paging at page 1 with 50 rows per page. It does not clear
         /// the other Is*ViewSelected flags, so the first true flag in the order Day, Week, Month,
-        /// Year decides later filter and paging calls.
+        /// Year decides later paging calls.
         /// </summary>
         private void OnDayView()
         {
