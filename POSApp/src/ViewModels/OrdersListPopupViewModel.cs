@@ -36,7 +36,7 @@ namespace POSApp.ViewModels
     {
         string viewType;
         /// <summary>
-        /// True only while OnFilter runs; it is cleared before that method returns.
+        /// Set by OnFilter; the load's response clears it once the filtered orders arrive.
         /// </summary>
         bool IsSearchModeOn = false;
         string fromDate;
@@ -249,13 +249,13 @@ namespace POSApp.ViewModels
 
         }
         /// <summary>
-        /// Always queries the last seven days, whatever view is selected, using the paging fields
-        /// as they stand at call time.
+        /// Queries the picked dates in search mode and the last seven days otherwise, whatever view
+        /// is selected, using the paging fields as they stand at call time.
         /// </summary>
         public void PopulateRecords()
         {
             IsBusy = true;
-            this.SetStartEndDates(ViewOptions.WeekView);
+            this.SetStartEndDates(this.IsSearchModeOn ? ViewOptions.None : ViewOptions.WeekView);
             // The callback may run off the UI thread, so collection changes are marshalled through
             // the dispatcher.
             POSDataAccess.GetOrderListsHistory(new { CourseId = ApplicationData.Instance.SelectedCourse.ID,FirstRecordDate=fromDate,LastRecordDate= toDate, Page=currentpage,PageSize = pagesize }, xx =>
@@ -293,6 +293,7 @@ namespace POSApp.ViewModels
                             {
                                 this.CurrentPage = null;
                                 this.TotalPages = null;
+                                this.IsSearchModeOn = false;
                             }
                             else
                             {
@@ -323,8 +324,8 @@ namespace POSApp.ViewModels
         void OnFilter()
         {
 
-            // ToShortDateString follows the machine culture, unlike the fixed yyyy-MM-dd used by
-            // SetStartEndDates.
+            // These short-date strings are overwritten by SetStartEndDates with the fixed
+            // yyyy-MM-dd before the request is sent.
             fromDate = this.StartDate.ToShortDateString();
             toDate= this.EndDate.ToShortDateString();
             // Null discards loaded orders so the next load does not append to them.
@@ -336,7 +337,7 @@ namespace POSApp.ViewModels
             TotalPages = null;
             SearchText = this.SearchText;
 
-            IsSearchModeOn = false;
+            PopulateRecords();
         }
 
         /// <summary>
