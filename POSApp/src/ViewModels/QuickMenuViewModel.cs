@@ -457,8 +457,8 @@ namespace POSApp.ViewModels
                     await Application.Current.Dispatcher.BeginInvoke((Action)delegate
                     {
                         // This rebuild uses every menu of the course, with no role filter and no
-                        // quick-menu filter. With a short or empty term it clears the view
-                        // instead.
+                        // quick-menu filter. With a short or empty term it rebuilds the quick
+                        // list instead.
                         var subCategoryList = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(y => y.SubCategory)
                     .ToList();
 
@@ -495,7 +495,7 @@ namespace POSApp.ViewModels
                             QuickMenus = new ObservableCollection<SubCategory>();
                             QuickMenus.AddRange(menu);
                         }
-                        else { QuickMenus = new ObservableCollection<SubCategory>(); }
+                        else { PopulateMenus2(); }
                     });
 
                 });
