@@ -452,7 +452,7 @@ namespace POSApp.ViewModels.EventManager
 
         void OnDeleteGolflerDetail()
         {
-            POSDataAccess.DeleteGolfOutingGolfersDetail(4, xx =>
+            POSDataAccess.DeleteGolfOutingGolfersDetail(GolfOutingGolfer.Id, xx =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
