@@ -184,12 +184,32 @@ namespace POSApp.ViewModels
                     ShowPaymentPopup = true;
                     return;
                 }
-                // A Membership refund is handled by OnMembership, which attaches MembershipId.
-                // Every other type is sent from here without a tender-specific field, so voucher,
-                // check, custom and event-charge data are not added on this path.
+                // A refund type with a field of its own goes to its handler, which attaches the
+                // membership id, voucher number, check number, custom payment or event id. Every
+                // other type is sent from here without a tender-specific field.
                 if (RefundType == RefundTypeValues.Membership)
                 {
                     OnMembership(lineItems);
+                }
+                else if (RefundType == RefundTypeValues.RefundVoucher)
+                {
+                    OnCreditVoucher(lineItems);
+                }
+                else if (RefundType == RefundTypeValues.RaincheckVoucher)
+                {
+                    OnRaincheckVoucher(lineItems);
+                }
+                else if (RefundType == RefundTypeValues.Check)
+                {
+                    OnCheck(lineItems);
+                }
+                else if (RefundType == RefundTypeValues.Custom)
+                {
+                    OnCustom(lineItems);
+                }
+                else if (RefundType == MultiRefundTypeValues.EventCharge)
+                {
+                    OnEventCharge(lineItems);
                 }
                 else
                 {
