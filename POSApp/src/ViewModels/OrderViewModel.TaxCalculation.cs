@@ -313,8 +313,7 @@ namespace POSApp.ViewModels
 
         /// <summary>
         /// Adds one tax computation per service charge and per line-item tax, each applied to the
-        /// amount plus that extra, then divides the sum by 100 once more. A zero or negative amount
-        /// gives 0.
+        /// amount plus that extra, and rounds the sum to cents. A zero or negative amount gives 0.
         /// </summary>
         public decimal CalculateTaxAmount(decimal menuCombo, POSOrder order)
         {
@@ -323,7 +322,6 @@ namespace POSApp.ViewModels
             decimal tot = 0m;
             decimal totTaxAmt = 0;
             decimal taxAmount = 0;
-            int tax_percentage = 100;
             if (menuCombo > 0)
             {
 
@@ -352,9 +350,8 @@ namespace POSApp.ViewModels
                     totTaxAmt = (decimal)(totTaxAmt + CalculateTaxAmount((decimal)tot, MenuTax));
                 }
 
-                // The per-item results are already scaled by the rate/100 in the other overload;
-                // this applies a second division by 100.
-                taxAmount = (totalCombo > 0) ? Math.Round((totTaxAmt) / tax_percentage, 2, MidpointRounding.AwayFromZero) : 0;
+                // The per-item results are already scaled by the rate/100 in the other overload.
+                taxAmount = (totalCombo > 0) ? Math.Round(totTaxAmt, 2, MidpointRounding.AwayFromZero) : 0;
             }
             return taxAmount;
         }
