@@ -391,10 +391,10 @@ namespace POSApp.ViewModels
                         decimal totalTaxAmount = 0;
 
                         // A member not yet calculated has no tax lines, so the full member
-                        // calculation is run to build them.
+                        // calculation is run to build them, and the tax it gives is kept.
                         if (member.OrderLineItemTax == null)
                         {
-                            LoadTaxAmountTeeBookingGroupMember(member);
+                            totalTaxAmount = Convert.ToDecimal(LoadTaxAmountTeeBookingGroupMember(member) ?? 0);
                         }
                         else if (member.OrderLineItemTax != null && member.OrderLineItemTax.Count > 0)
                         {
