@@ -52,9 +52,9 @@ namespace POSApp.ViewModels
             if (menuItem.ComboOrderDetails != null && menuItem.ComboOrderDetails.Count > 0)
             {
                 var comboItemIds = menuItem.ComboOrderDetails.Select(x => x.CourseFoodItemDetailId).ToList();
-                // Only green-fee menu items are kept here, so the cart-fee and other-fee lookups
-                // below match only items that are also flagged as green fees.
-                var comboItemList = MenuItemsList.SelectMany(x => x.SubCategory).SelectMany(x => x.MenuItems).Where(x => x.GreenFee == true);
+                // Every menu item is kept here, so the cart-fee and other-fee lookups below find
+                // the items flagged as such.
+                var comboItemList = MenuItemsList.SelectMany(x => x.SubCategory).SelectMany(x => x.MenuItems);
                 var greenfeesItems = comboItemList.Where(t => t.GreenFee == true).Select(t => t.CourseFoodItemDetailID);
                 // For online bookings only fixed-price components are subtracted from the plan
                 // price. Otherwise every component with a nonzero list price is. Zero-priced
