@@ -528,7 +528,7 @@ namespace POSApp.ViewModels.EventManager
         }
         private void OnDeleteGolflerDetail()
         {
-            POSDataAccess.DeleteGolfOutingGolfersDetail(4, response => {
+            POSDataAccess.DeleteGolfOutingGolfersDetail(GolfOutingGolfer.Id, response => {
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     LogoutonUnAuthorizedAccess();
