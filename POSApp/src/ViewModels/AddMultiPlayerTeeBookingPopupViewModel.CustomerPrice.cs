@@ -132,7 +132,7 @@ namespace POSApp.ViewModels
             {
                 // A chosen class rate is appended to the first player's plans as a CLASS rule,
                 // using the rate's own price, cart flag and sequence.
-                this.PlayerList[0]?.CustomerPricingPlans.Add(new PriceInfo() { Price = Convert.ToDouble(this.ClasskRateObject?.Rate ?? 0), RuleId = (int)this.ClasskRateObject.ID, RuleType = "CLASS", ClassName = this.ClasskRateObject.SelectClassType.ClassTypeName, IsCart = this.ClasskRateObject.IsCart, DisplaySequence = this.ClasskRateObject?.DisplaySequence ?? 0 , CourseFoodItemId = (int)this.ClasskRateObject?.CourseFoodItemId });
+                this.PlayerList[0]?.CustomerPricingPlans.Add(new PriceInfo() { Price = Convert.ToDouble(this.ClasskRateObject?.Rate ?? 0), RuleId = (int)this.ClasskRateObject.ID, RuleType = "CLASS", ClassName = this.ClasskRateObject.SelectClassType.ClassTypeName, IsCart = this.ClasskRateObject.IsCart, DisplaySequence = this.ClasskRateObject?.DisplaySequence ?? 0 , CourseFoodItemId = (int?)this.ClasskRateObject?.CourseFoodItemId });
                 // It is matched by both id and RuleType, since a rack rule may share the same id.
                 this.PlayerList[0].SelectPricePlan = (this.PlayerList[0]?.CustomerPricingPlans?.FirstOrDefault(s => s.RuleId == this.ClasskRateObject.ID && s.RuleType == "CLASS")) ??
                 this.PlayerList[0]?.CustomerPricingPlans?.FirstOrDefault();

@@ -127,7 +127,7 @@ namespace POSApp.ViewModels
                     ClassName = ClasskRateObject.SelectClassType.ClassTypeName,
                     IsCart = ClasskRateObject.IsCart,
                     DisplaySequence = ClasskRateObject?.DisplaySequence ?? 0,
-                    CourseFoodItemId = (int)ClasskRateObject?.CourseFoodItemId
+                    CourseFoodItemId = (int?)ClasskRateObject?.CourseFoodItemId
                 });
 
                 // The match requires both the id and RuleType "CLASS", so a server plan sharing
