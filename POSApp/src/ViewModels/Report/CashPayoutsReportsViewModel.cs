@@ -428,8 +428,7 @@ namespace POSApp.ViewModels.Report
                     // saved copy then takes its place at the same position.
                     var index = CashPayoutList.IndexOf(Cashpayout);
                     CashPayoutList[index] = CPayout;
-                    // Result is set to Cancel before closing, even after a save.
-                    edit.Result = CashPayoutPopup.Cancel;
+                    edit.Result = CashPayoutPopup.Ok;
                     edit.Close();
                 };
                 edit.ShowDialog();
