@@ -794,8 +794,8 @@ namespace POSApp.ViewModels
                     List<SubCategory> itemsCategoriesList = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(y => y.SubCategory).ToList();
 
                     // Uses the same rule of at least 3 characters as
-                    // SelectMenuItemsBasedOnSearchTerm. This path clears the list on a short term
-                    // instead of restoring the category view.
+                    // SelectMenuItemsBasedOnSearchTerm, and like it restores the category view on a
+                    // short term.
                     if (!string.IsNullOrEmpty(SearchTermString) &&
                         !string.IsNullOrWhiteSpace(SearchTermString) && SearchTermString.Length > 2)
                     {
@@ -842,7 +842,10 @@ namespace POSApp.ViewModels
                     else
                     {
                         SnackItems = new ObservableCollection<SubCategory>();
-
+                        if (SubCategorylist != null && SubCategorylist.Count > 0)
+                        {
+                            SnackItems.AddRange(SubCategorylist);
+                        }
                     }
 
                 }));
