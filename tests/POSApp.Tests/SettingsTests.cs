@@ -213,7 +213,7 @@ namespace POSApp.Tests
                 Assert.Equal("CO1", api.Query["companyCode"]);
                 Assert.Equal("SL2", api.Query["subledgerCode"]);
                 var record = JsonConvert.DeserializeObject<SynergyVendorSyncResponseBody>(response.Content).Record;
-                Assert.Contains("\"VendorName\":\"Acme\"", JsonConvert.SerializeObject(record));
+                Assert.Equal("Acme", record.Vendors.Single().VendorName);
             }
         }
     }
