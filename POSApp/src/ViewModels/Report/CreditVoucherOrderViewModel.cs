@@ -338,7 +338,7 @@ namespace POSApp.ViewModels.Report
             IsBusy = true;
             SetStartEndDates(viewType);
 
-            // This overload is used only on first load. It sends 50 orders per page with DateTime
+            // This overload is used only on first load. It sends 15 orders per page with DateTime
             // dates and replaces the whole list rather than appending. An empty result shows a
             // message and leaves the previous list as it was.
             POSDataAccess.GetCreditVoucherOrderSummary(
@@ -349,7 +349,7 @@ namespace POSApp.ViewModels.Report
                     voucherId = voucher.Id,
                     fromDate = StartDate,
                     toDate = EndDate,
-                    pageSize = 50,
+                    pageSize = 15,
                     page = CurrentPage,
                 },
                 (xx) =>
@@ -413,8 +413,7 @@ namespace POSApp.ViewModels.Report
             }
 
             // Pages hold 15 orders and the range goes out as "yyyy-MM-dd" strings, with no time
-            // part. This differs from the initial load, which sends 50 per page and raw DateTime
-            // values.
+            // part. This differs from the initial load, which sends raw DateTime values.
             POSDataAccess.GetCreditVoucherOrderSummary(
                 new
                 {
