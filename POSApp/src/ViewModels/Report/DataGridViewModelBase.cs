@@ -493,12 +493,13 @@ namespace POSApp.ViewModels.Report
 			return await Task.Run(() =>
 			{
 				bool retVal = false;
-				// Records the pool thread so OnAbortRequest can abort it. Only the latest export
-				// is tracked.
+				// Records the pool thread so OnAbortRequest can abort it, and forgets it once the
+				// export is done. Only the latest export is tracked.
 				UiToExcelExporThread = Thread.CurrentThread;
 				try
 				{
 					retVal = WriteDataTableToExcel(dataTable, worksheetName, saveAsLocation, ReporType, fromDate, toDate);
+					UiToExcelExporThread = null;
 				}
 				catch (ThreadAbortException)
 				{
@@ -523,6 +524,7 @@ namespace POSApp.ViewModels.Report
 				try
 				{
 					retVal = WriteDataTableToExcelV2(dataTable, worksheetName, saveAsLocation, ReporType, fromDate, toDate, fromDate2, toDate2);
+					UiToExcelExporThread = null;
 				}
 				catch (ThreadAbortException)
 				{
