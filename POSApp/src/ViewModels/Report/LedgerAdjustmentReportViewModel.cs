@@ -196,7 +196,7 @@ namespace POSApp.ViewModels.Report
                 // When "All" is selected, its Id of 0 is sent as the account filter.
                 CurrentDataLoadRequestHandle = POSDataAccess.GetLedgerAdjustmentReportData(new
                 {
-                    clubId = ApplicationData.Instance.SelectedCourse.ID,
+                    clubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                     startDate = this.APIStartDate,
                     endDate = this.APIEndDate,
                     chartOfAccountsChildId = this.SelectedChartOfAccounts.Id,
