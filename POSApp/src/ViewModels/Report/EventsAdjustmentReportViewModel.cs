@@ -137,7 +137,7 @@ namespace POSApp.ViewModels.Report
 
             var request= new
             {
-                ClubId = ApplicationData.Instance.SelectedCourse.ID,
+                ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 FromDate = APIStartDate,
                 ToDate = APIEndDate,
                 AccountId = SelectedChartOfAccounts.Id,
@@ -243,7 +243,7 @@ namespace POSApp.ViewModels.Report
             {
                 var request = new
                 {
-                    ClubId = ApplicationData.Instance.SelectedCourse.ID,
+                    ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                     FromDate = APIStartDate,
                     ToDate = APIEndDate,
                     AccountId = SelectedChartOfAccounts.Id,
