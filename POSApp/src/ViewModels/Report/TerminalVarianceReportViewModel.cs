@@ -236,8 +236,8 @@ namespace POSApp.ViewModels.Report
         private void LoadReportThroughDayEndClosing(long clubId,string startdate,string enddate,int? terminalId)
         {
             IsBusy = true;
-            // The terminal filter is sent as 0, the same value the search uses for "All".
-            POSDataAccess.GetTerminalVarianceReportDayEnding(clubId, startdate, enddate,0, (xx) =>
+            // The terminal filter is the day-end closing's own terminal.
+            POSDataAccess.GetTerminalVarianceReportDayEnding(clubId, startdate, enddate, Convert.ToInt32(terminalId), (xx) =>
             {
                 if (xx.StatusCode == HttpStatusCode.Unauthorized)
                 {
