@@ -1080,6 +1080,7 @@ namespace POSApp.Config
         public const string TeeTimeStatistics = "TeeTimeStatistics";
         public const string TerminalDayEndClosingExportReport = "TerminalDayEndClosingExportReport";
         public const string TerminalSummaryReportData = "TerminalSummaryReportData";
+        public const string TerminalSummaryReportView = "TerminalSummaryReportView";
         public const string TrackOrdersWithEventId = "TrackOrdersWithEventId";
         public const string TransactionDetailsByPaymentMethodReport = "TransactionDetailsByPaymentMethodReport";
         public const string TransactionDetailsByPaymentMethodReportExportToPdf = "TransactionDetailsByPaymentMethodReportExportToPdf";

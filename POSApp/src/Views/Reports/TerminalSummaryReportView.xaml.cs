@@ -64,7 +64,7 @@ namespace POSApp.Views.Reports
                 Uri reportServerUri = new Uri(RestConfig.ReportingServer);
                 _reportViewer.ProcessingMode = Microsoft.Reporting.WinForms.ProcessingMode.Remote;
                 _reportViewer.ServerReport.ReportServerUrl = reportServerUri;
-                _reportViewer.ServerReport.ReportPath = RestConfig.PaymentSummaryReportView;
+                _reportViewer.ServerReport.ReportPath = RestConfig.TerminalSummaryReportView;
                 _isReportViewerLoaded = true;
             }
             // Week is the default on load: seven days including today, so today minus 6 through
