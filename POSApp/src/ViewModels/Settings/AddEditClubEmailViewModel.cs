@@ -225,12 +225,12 @@ namespace POSApp.ViewModels.Settings
                 return;
             }
 
-            // ClubId comes from the selected course, not from the edited record. Name is sent as
+            // ClubId comes from the selected course's club, not from the edited record. Name is sent as
             // entered, even when empty.
             var comEmail = new CommunicationsEmail()
             {
                 Id = CourseCommunicationsEmail.Id,
-                ClubId = ApplicationData.Instance.SelectedCourse.ID,
+                ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 Name = CustomerName,
                 Email = Email,
                 EmailType = SelectedEmailsType.Action,
