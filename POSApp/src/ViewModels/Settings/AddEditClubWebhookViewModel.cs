@@ -185,7 +185,7 @@ namespace POSApp.ViewModels.Settings
             CommunicationsWebhook model = new CommunicationsWebhook
             {
                 Id = CourseWebhook.Id,
-                ClubId = ApplicationData.Instance.SelectedCourse.ID,
+                ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
                 URL = URL,
                 Type = SelectedType.Action,
             };
