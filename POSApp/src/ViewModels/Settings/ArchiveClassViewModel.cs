@@ -439,7 +439,7 @@ namespace POSApp.ViewModels.Settings
                 // DueAmount times the rate is a percentage, so the product is scaled by 0.01
                 // before rounding. For example, 199.99 * 2.5 * 0.01 = 4.99975, which rounds to
                 // 5.00.
-                classType.ProcessFeeAmount = Math.Round(((classType.DueAmount * classType.ProcessFeeInputValue) * convert).Value, 2, MidpointRounding.AwayFromZero);
+                classType.ProcessFeeAmount = Math.Round(((classType.DueAmount.GetValueOrDefault() * classType.ProcessFeeInputValue) * convert).Value, 2, MidpointRounding.AwayFromZero);
             }
             // A flat fee keeps no rate, so a class switched from percent to dollar does not send
             // the old rate back.
