@@ -746,10 +746,9 @@ namespace POSApp.ViewModels.Settings
                 }
                 else
                 {
-                    // "Last day of month" is resolved against the current month at save time. For
-                    // example, a save in February 2024 stores 29 and a save in April stores 30,
-                    // not a lasting marker.
-                    SecondPayPeriod = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+                    // "Last day of month" is stored as 31, a day no other entry uses, so it stands
+                    // for the last day of every month rather than of the month of the save.
+                    SecondPayPeriod = 31;
                 }
             }
             if (SelectedPayrollPeriod == "Monthly")
@@ -803,7 +802,7 @@ namespace POSApp.ViewModels.Settings
                                     SelectedPayrollPeriod = responseBody.Record.PayrollPeriod;
                                     SelectedDate = responseBody.Record.NextPayrollStartDate;
                                     SelectedFristPayPeriod = responseBody.Record.FirstDayOf1stPayPeriod.ToString();
-                                    SelectedSecondPayPeriod = responseBody.Record.FirstDayOf2ndPayPeriod.ToString();
+                                    SelectedSecondPayPeriod = responseBody.Record.FirstDayOf2ndPayPeriod == 31 ? "Last day of month" : responseBody.Record.FirstDayOf2ndPayPeriod.ToString();
                                     EnableOvertime = responseBody.Record.OvertimeEnabled;
                                     EnableDailyOverTime = responseBody.Record.DailyOvertimeEnabled;
                                     EnableDailyDoubleOverTime = responseBody.Record.DailyDoubleOvertimeEnabled;
@@ -879,7 +878,7 @@ namespace POSApp.ViewModels.Settings
                             Day = responseBody.Record.WeekStartDay;
                             SelectedDate = responseBody.Record.NextPayrollStartDate;
                             SelectedFristPayPeriod = responseBody.Record.FirstDayOf1stPayPeriod.ToString();
-                            SelectedSecondPayPeriod = responseBody.Record.FirstDayOf2ndPayPeriod.ToString();
+                            SelectedSecondPayPeriod = responseBody.Record.FirstDayOf2ndPayPeriod == 31 ? "Last day of month" : responseBody.Record.FirstDayOf2ndPayPeriod.ToString();
                             EnableOvertime = responseBody.Record.OvertimeEnabled;
                             EnableDailyOverTime = responseBody.Record.DailyOvertimeEnabled;
                             EnableDailyDoubleOverTime = responseBody.Record.DailyDoubleOvertimeEnabled;
