@@ -398,7 +398,8 @@ namespace POSApp.ViewModels.Settings
             if (obj is TerminalLocation TerminalLocationDetail)
             {
                 // Same mapping as AddLocation, written into the same shared fields before each
-                // request.
+                // request. Text other than the display labels is sent as the row holds it.
+                addMerchantReceiptPrintBehaviour = TerminalLocationDetail.DefaultMerchantReceiptPrintBehaviour;
                 if (string.IsNullOrEmpty(TerminalLocationDetail.DefaultMerchantReceiptPrintBehaviour))
                 {
                     addMerchantReceiptPrintBehaviour = null;
@@ -412,6 +413,7 @@ namespace POSApp.ViewModels.Settings
                     addMerchantReceiptPrintBehaviour = "DoNotPrint";
                 }
 
+                addCustomerReceiptPrintBehaviour = TerminalLocationDetail.DefaultCustomerReceiptPrintBehaviour;
                 if (string.IsNullOrEmpty(TerminalLocationDetail.DefaultCustomerReceiptPrintBehaviour))
                 {
                     addCustomerReceiptPrintBehaviour = null;
@@ -425,6 +427,7 @@ namespace POSApp.ViewModels.Settings
                     addCustomerReceiptPrintBehaviour = "DoNotPrint";
                 }
 
+                addMerchantReceiptType = TerminalLocationDetail.DefaultMerchantReceiptType;
                 if (string.IsNullOrEmpty(TerminalLocationDetail.DefaultMerchantReceiptType))
                 {
                     addMerchantReceiptType = null;
@@ -438,6 +441,7 @@ namespace POSApp.ViewModels.Settings
                     addMerchantReceiptType = "CompactReceipt";
                 }
 
+                addCustomerReceiptType = TerminalLocationDetail.DefaultCustomerReceiptType;
                 if (string.IsNullOrEmpty(TerminalLocationDetail.DefaultCustomerReceiptType))
                 {
                     addCustomerReceiptType = null;
