@@ -575,7 +575,12 @@ namespace POSApp.ViewModels
                             IsBusy = false;
                             return;
                         }
-
+                        if (response.StatusCode != HttpStatusCode.OK)
+                        {
+                            HandleUnprocessableResponseErrorMessage();
+                            IsBusy = false;
+                            return;
+                        }
 
                         // The body is parsed before the status check so the record ID is captured
                         // even when the booking is refused.
