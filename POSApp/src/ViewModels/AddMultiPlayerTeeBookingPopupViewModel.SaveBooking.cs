@@ -619,14 +619,17 @@ namespace POSApp.ViewModels
                     IsBusy = true;
                     BusyContent = "Booking..";
                     
-                    // Unlike the split path, every non-401 reply is parsed here, including error
-                    // statuses. Content must be JSON in the same shape.
                     POSDataAccess.AddTeeBookings3(teeBook, new Action<IRestResponse>(response =>
                     {
                         BusyContent = "";
                         if (response.StatusCode == HttpStatusCode.Unauthorized)
                         {
                             LogoutonUnAuthorizedAccess();
+                        }
+                        else if (response.StatusCode != HttpStatusCode.OK)
+                        {
+                            HandleUnprocessableResponseErrorMessage(true);
+                            IsBusy = false;
                         }
                         else
                         {
