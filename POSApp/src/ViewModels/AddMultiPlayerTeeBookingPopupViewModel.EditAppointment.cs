@@ -184,6 +184,8 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                MessageBox.Show(ex.ToString());
             }
         }
 
