@@ -168,7 +168,8 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
-
+                IsBusy = false;
+                MessageBox.Show(ex.ToString());
             }
         }
 
