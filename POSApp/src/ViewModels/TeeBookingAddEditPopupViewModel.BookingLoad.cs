@@ -243,8 +243,10 @@ namespace POSApp.ViewModels
                     #endregion
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                IsBusy = false;
+                MessageBox.Show(ex.ToString());
             }
         }
         #endregion
