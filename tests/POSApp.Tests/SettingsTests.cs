@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using POSApp.Config;
@@ -6,6 +9,8 @@ using POSApp.Data.DataModels;
 using POSApp.Data.DataModels.Settings;
 using POSApp.Data.Repository;
 using POSApp.Services;
+using POSApp.ViewModels.Settings.SharpPDFLabel;
+using POSApp.ViewModels.Settings.SharpPDFLabel.Labels.A4Labels.Avery;
 using RestSharp;
 using Xunit;
 
@@ -153,6 +158,16 @@ namespace POSApp.Tests
             Assert.Null(lottery.EndMonth);
             Assert.Null(lottery.EndDay);
             Assert.Equal("", new LotterySystemInfo().WeekDisplayText);
+        }
+
+        [Fact]
+        public void FourteenL5162LabelsFillOneLetterSheet()
+        {
+            var items = new List<KeyValuePair<List<IElement>, long?>> { new KeyValuePair<List<IElement>, long?>(new List<IElement> { new Paragraph("Tee") }, 14) };
+            var pdf = new PdfReader(new ReceiveInventoryMultipleLabelCreator(new L5162()).CreateMultipleLabelPDF(14, 1, items));
+
+            Assert.Equal(1, pdf.NumberOfPages);
+            Assert.Equal(PageSize.Letter.Width, pdf.GetPageSize(1).Width);
         }
 
         [Fact]

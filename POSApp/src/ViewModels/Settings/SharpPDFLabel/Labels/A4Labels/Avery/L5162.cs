@@ -4,7 +4,8 @@ namespace POSApp.ViewModels.Settings.SharpPDFLabel.Labels.A4Labels.Avery
     {
         /// <summary>
         /// Two labels per row and seven rows give 14 labels per page. The eight classes below reuse
-        /// this layout unchanged.
+        /// this layout unchanged. Like L5160 it uses a Letter page: 22.352 + 7 × 33.782 + 20.32 fit
+        /// its 279.4 mm height.
         /// </summary>
         public L5162()
         {
@@ -13,10 +14,10 @@ namespace POSApp.ViewModels.Settings.SharpPDFLabel.Labels.A4Labels.Avery
             _HorizontalGapWidth = 3.96875;
             _VerticalGapHeight = 0;
             _PageMarginTop = 22.352;
-            _PageMarginBottom = 22.352;
+            _PageMarginBottom = 20.32;
             _PageMarginLeft = 3.8735;
             _PageMarginRight = 3.8735;
-            PageSize = Enums.PageSize.A4;
+            PageSize = Enums.PageSize.Letter;
             LabelsPerRow = 2;
             LabelRowsPerPage = 7;
         }
