@@ -171,6 +171,20 @@ namespace POSApp.Tests
         }
 
         [Fact]
+        public void CancellingARackRateEditPutsBackItsDurationAndRate()
+        {
+            var rate = new RACKRate { Duration = 120, Rate = 45m };
+            rate.Backup();
+            rate.Duration = 240;
+            rate.Rate = 60m;
+
+            rate.Reset();
+
+            Assert.Equal(120, rate.Duration);
+            Assert.Equal(45m, rate.Rate);
+        }
+
+        [Fact]
         public void SavingAnOracleExtensionRowPutsThatRowsSegmentsUnderItsAccount()
         {
             RestConfig.APIUserTokenValue = "tok-5";

@@ -579,7 +579,7 @@ namespace POSApp.Data.DataModels.Settings
         /// </summary>
         public void Backup()
         {
-            _backup = new RACKRate() {RACKName = RACKName,Rate = Rate,Holes = Holes,IsCart = IsCart,Monday = Monday,Tuesday=Tuesday,Wednesday=Wednesday,Thursday =Thursday,Friday=Friday,Saturday=Saturday,Sunday = Sunday,StartDate=StartDate,EndDate=EndDate,StartTime=StartTime,EndTime=EndTime,IsActive=IsActive,AvailableOnline = AvailableOnline,OverrideAllRackRates = OverrideAllRackRates,OverrideAllClassRates = OverrideAllClassRates,DisplaySequence = DisplaySequence,SelectedHoles = SelectedHoles,CourseFoodItemId = CourseFoodItemId,NewRackRateInventory=NewRackRateInventory,NewRateToExistingInventory=NewRateToExistingInventory,CourseFoodItem=CourseFoodItem,BookingWindow=BookingWindow,OnlineBookingWindow=OnlineBookingWindow,Description=Description,ShowInDistEngine=ShowInDistEngine,DisplaySequenceInDistEngine = DisplaySequenceInDistEngine};
+            _backup = new RACKRate() {RACKName = RACKName,Duration = Duration,Rate = Rate,Holes = Holes,IsCart = IsCart,Monday = Monday,Tuesday=Tuesday,Wednesday=Wednesday,Thursday =Thursday,Friday=Friday,Saturday=Saturday,Sunday = Sunday,StartDate=StartDate,EndDate=EndDate,StartTime=StartTime,EndTime=EndTime,IsActive=IsActive,AvailableOnline = AvailableOnline,OverrideAllRackRates = OverrideAllRackRates,OverrideAllClassRates = OverrideAllClassRates,DisplaySequence = DisplaySequence,SelectedHoles = SelectedHoles,CourseFoodItemId = CourseFoodItemId,NewRackRateInventory=NewRackRateInventory,NewRateToExistingInventory=NewRateToExistingInventory,CourseFoodItem=CourseFoodItem,BookingWindow=BookingWindow,OnlineBookingWindow=OnlineBookingWindow,Description=Description,ShowInDistEngine=ShowInDistEngine,DisplaySequenceInDistEngine = DisplaySequenceInDistEngine};
         }
 
         /// <summary>
@@ -590,6 +590,7 @@ namespace POSApp.Data.DataModels.Settings
         {
             RACKName =_backup?.RACKName;
             Rate   =_backup?.Rate;
+            Duration = _backup.Duration;
             Holes  = _backup.Holes;
             IsCart = _backup.IsCart;
             Monday = _backup.Monday;
