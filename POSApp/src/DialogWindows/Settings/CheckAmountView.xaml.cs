@@ -88,11 +88,9 @@ namespace POSApp.DialogWindows.Settings
 
                 prevAmount = viewModel.PaymentModes.Where(x => x != (sender as FrameworkElement).DataContext).Sum(x => x.DayEndPaymentAmount);
 
-                if (!String.IsNullOrEmpty(MainComponent))
+                // Text that is not a number, such as a lone ".", counts as an empty field.
+                if (decimal.TryParse(MainComponent, out decimal result))
                 {
-                    // Convert.ToDecimal throws on text that is not a number, and the catch below
-                    // rethrows it unchanged.
-                    decimal result = Convert.ToDecimal(MainComponent);
                     CheckAmounts.Add(result);
                     decimal final = CheckAmounts.Sum();
                     decimal overAllSum = prevAmount;
