@@ -163,9 +163,9 @@ namespace POSApp.DialogWindows.Settings
             try
             {
                 CheckAmounts = new List<decimal>();
-                // Value.ToString() throws when the input is cleared and Value is null. The
-                // empty-string branch below only catches an empty conversion.
-                var MainComponent = (sender as RadMaskedNumericInput).Value.ToString();
+                // A cleared input has a null Value, which gives an empty string and so the
+                // empty-field branch below.
+                var MainComponent = Convert.ToString((sender as RadMaskedNumericInput).Value);
 
                 if (viewModel.CheckAmount == 0)
                 {
