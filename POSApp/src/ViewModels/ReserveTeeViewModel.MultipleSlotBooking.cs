@@ -261,6 +261,8 @@ namespace POSApp.ViewModels
 
                     if (TimeSpan.Parse(TurnSelectedEndTime) <= TimeSpan.Parse(TurnSelectedStartTime))
                     {
+                        this.IsBusy = false;
+                        this.IsBookMultipleSlotsOpen = true;
                         HandleResponseMessage(
                             message: "Turn End time cannot be smaller than Turn start time.",
                             response: null);
