@@ -939,8 +939,8 @@ namespace POSApp.ViewModels
 
         public StarterAddEditTeeBookingPopupViewModel(StarterAddEditTeeBookingPopupView addEditTeeBookingPopupViews, object openFrom,IEventAggregator Event, int holeGroup, starterCustomAppt editObj, System.Collections.ObjectModel.ObservableCollection<POSApp.Data.DataModels.Settings.TeeTimeInterval> teeTimeIntervals, StarterViewModel starterViewModel = null, object reservedTeeBooking = null)
         {
-            // Any exception from here on is discarded. A failed load therefore yields a popup
-            // whose commands may be unset, and IsBusy stays true because nothing resets it.
+            // Any exception from here on is reported by the catch below, which also creates the
+            // commands and clears IsBusy.
             try
             {
                 IsBusy = true;
@@ -950,8 +950,7 @@ namespace POSApp.ViewModels
                 addEditTeeBookingPopupView = addEditTeeBookingPopupViews;
                 TeeTimeIntervals = teeTimeIntervals;
                 // Unlike the add constructor, openFrom is not null-checked here. A null throws
-                // NullReferenceException, which the catch below swallows, leaving the popup
-                // without commands.
+                // NullReferenceException, which the catch below reports.
                 OpenFromWhichView = openFrom.ToString();
                 EventAggregator = Event;
                 ReservedTeeBooking = reservedTeeBooking;
@@ -987,8 +986,8 @@ namespace POSApp.ViewModels
                     }
                 }
 
-                // As in the add constructor, commands exist only once loading has returned without
-                // throwing.
+                // Commands are created after the data load; if anything before this point throws,
+                // the catch below creates them.
                 InitCommand();
 
                 // A null setting hides squeezing; the flag is read once, at construction.
@@ -999,13 +998,15 @@ namespace POSApp.ViewModels
                 else
                 {
                     // Same parsing rule as the add constructor. Here a FormatException is
-                    // swallowed by the catch below, so the popup is left with whatever state was
-                    // set before the throw.
+                    // reported by the catch below.
                     IssqueezeVisible = Convert.ToBoolean(ApplicationData.Instance.Settings.TeeTimesSqueeze.ToString());
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                InitCommand();
+                IsBusy = false;
+                HandleExceptionErrorMessage(true, ex);
             }
         }
 
