@@ -1124,7 +1124,7 @@ namespace POSApp.ViewModels
                 addEditTeeBookingPopupView = addEditTeeBookingPopupViews;
                 this.TeeTimeIntervals = teeTimeIntervals;
                 // Unlike the add constructor, openFrom must be non-null here. A null throws, and
-                // the catch below reports it before the commands are created.
+                // the catch below creates the commands and reports it.
                 OpenFromWhichView = openFrom.ToString();
                 this.EventAggregator = Event;
                 ReservedTeeBooking = reservedTeeBooking;
@@ -1181,6 +1181,8 @@ namespace POSApp.ViewModels
             }
             catch (Exception ex)
             {
+                InitCommand();
+                IsBusy = false;
                 HandleExceptionErrorMessage(true, ex);
             }
         }
