@@ -250,7 +250,7 @@ namespace POSApp.ViewModels
         /// <summary>
         /// This builds one refund option line from an ordered item. The intended refund amount
         /// starts at zero, and the holes and their return choices come from the tee booking matched
-        /// by the item's TeeBookingId.
+        /// by the item's TeeBookingId; an item with no matching booking gets 0 holes.
         /// </summary>
         OrderMenuOptionDetail orderedeet(OrderDetailMenuItem x)
         {
@@ -266,8 +266,8 @@ namespace POSApp.ViewModels
                 Tax = x.TaxAmount,
                 ServiceCharge = x.ServiceCharge,
                 ComboOrderDetails = x.ComboOrderDetails,
-                Holes = TeeBookingsList.FirstOrDefault(y => y.Id == (int)x.Item?.TeeBookingId).Holes,
-                NoOfHolesToReturn = FillDropDown(TeeBookingsList.FirstOrDefault(y => y.Id == (int)x.Item?.TeeBookingId).Holes),
+                Holes = TeeBookingsList.FirstOrDefault(y => y.Id == x.Item?.TeeBookingId)?.Holes ?? 0,
+                NoOfHolesToReturn = FillDropDown(TeeBookingsList.FirstOrDefault(y => y.Id == x.Item?.TeeBookingId)?.Holes ?? 0),
             };
         }
     }
