@@ -149,9 +149,8 @@ namespace POSApp.ViewModels
                 IsAutoConversion = false;
             }
 
-            // PaymentMethods is rebuilt on each SplitPay call, but card entries are appended to it
-            // on every click of the add button. Repeated clicks in the same dialog add the cards
-            // again.
+            // PaymentMethods is rebuilt on each SplitPay call and again on every click of the add
+            // button, so repeated clicks in the same dialog do not add the cards twice.
             PaymentMethods = new List<PaymentMethods>();
             splitPaymentModeWindow.AddPaymentMethodButton.Click += (AddPaymentModeButton, e1) =>
             {
@@ -307,6 +306,7 @@ namespace POSApp.ViewModels
 
                 // The card view model's current PaymentType decides the processor class for every
                 // card in the list. Cards of any other type are not added here.
+                PaymentMethods = new List<PaymentMethods>();
                 foreach (var item in SplitPaymentModeWindowViewModel.CardViewModel.Cards)
                 {
                     if (SplitPaymentModeWindowViewModel.CardViewModel.PaymentType == PaymentMethod.BasysPaymentMethod)
