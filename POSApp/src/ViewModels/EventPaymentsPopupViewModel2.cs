@@ -661,7 +661,7 @@ namespace POSApp.ViewModels
                 {
                     Id=0,
                     CourseEventId = SelectedEventobj.Id,
-                    PaymentType = PaymentsOption.Deposite.ToString(),
+                    PaymentType = "Final Payment",
                     Amount=SelectedEventobj.RemainBalance
                 }
             };
