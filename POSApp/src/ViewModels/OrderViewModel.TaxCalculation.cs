@@ -429,16 +429,16 @@ namespace POSApp.ViewModels
             return false;
         }
         /// <summary>
-        /// For plain menu item lines: DiscountAmount is set to the net price from
-        /// CalculateMenuItemOrderLineDiscount, and PriceDiscount is set to options * quantity -
-        /// that value.
+        /// For plain menu item lines: DiscountAmount is set to the line discount from
+        /// CalculateMenuItemOrderLineDiscountAmount, and PriceDiscount is set to the net price from
+        /// CalculateMenuItemOrderLineDiscount.
         /// </summary>
         public void CalculateComboLineItemCalculation(OrderDetailMenuItem orderDetailMenuItem, POSOrder order)
         {
             orderDetailMenuItem.UnitListPrice = menuManager.GetPriceFromItem(orderDetailMenuItem.MenuItem);
             orderDetailMenuItem.UnitPrice = (double)CalculateMenuItemOrderLineTotalPrice(order, orderDetailMenuItem);
-            orderDetailMenuItem.DiscountAmount = CalculateMenuItemOrderLineDiscount(orderDetailMenuItem);
-            orderDetailMenuItem.PriceDiscount = CalculateComboOrderLineDiscount(orderDetailMenuItem);
+            orderDetailMenuItem.DiscountAmount = CalculateMenuItemOrderLineDiscountAmount(orderDetailMenuItem);
+            orderDetailMenuItem.PriceDiscount = CalculateMenuItemOrderLineDiscount(orderDetailMenuItem);
 
 
             if (orderDetailMenuItem.OrderLineTaxes != null)
