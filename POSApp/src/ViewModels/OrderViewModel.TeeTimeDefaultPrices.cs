@@ -78,10 +78,13 @@ namespace POSApp.ViewModels
                 decimal updatedUnitListPricetemp = updatedUnitListPrice;
                 decimal updateSellingPricetemp = updateSellingPrice;
                 // Splits what is left of the plan price evenly across the priced components,
-                // rounded to cents. With no component priced above zero the count is 0 and the
-                // decimal division throws.
-                updatedUnitListPrice = Math.Round(updatedUnitListPrice / (avaliableValues?.Count ?? 0), 2, MidpointRounding.AwayFromZero);
-                updateSellingPrice = Math.Round(updateSellingPrice / (avaliableValues?.Count ?? 0), 2, MidpointRounding.AwayFromZero);
+                // rounded to cents. With no component of nonzero list price there is nothing to
+                // split.
+                if (avaliableValues.Count > 0)
+                {
+                    updatedUnitListPrice = Math.Round(updatedUnitListPrice / (avaliableValues?.Count ?? 0), 2, MidpointRounding.AwayFromZero);
+                    updateSellingPrice = Math.Round(updateSellingPrice / (avaliableValues?.Count ?? 0), 2, MidpointRounding.AwayFromZero);
+                }
                 var lastItem = avaliableValues.LastOrDefault();
                 foreach (var comboItem in avaliableValues)
                 {
