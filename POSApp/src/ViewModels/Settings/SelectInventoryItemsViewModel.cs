@@ -217,10 +217,10 @@ namespace POSApp.ViewModels.Settings
 				ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId
 			}, delegate (IRestResponse xx)
 			{
-				// Unlike LoadSelectedProducts, the 401 and error paths here leave IsBusy set.
 				if (xx.StatusCode == HttpStatusCode.Unauthorized)
 				{
 					LogoutonUnAuthorizedAccess();
+					IsBusy = false;
 				}
 				else if (xx.StatusCode == HttpStatusCode.OK)
 				{
@@ -258,6 +258,7 @@ namespace POSApp.ViewModels.Settings
 				}
 				else
 				{
+					IsBusy = false;
 					HandleUnprocessableResponseErrorMessage(alertUser: true);
 				}
 			});
