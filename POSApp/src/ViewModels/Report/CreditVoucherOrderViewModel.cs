@@ -427,6 +427,7 @@ namespace POSApp.ViewModels.Report
                 },
                 (xx) =>
                 {
+                    IsBusy = false;
                     if (xx.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         this.LogoutonUnAuthorizedAccess();
