@@ -584,6 +584,7 @@ namespace POSApp.ViewModels.Report
                     }
                     else
                     {
+                        IsBusy = false;
                         MessageBox.Show("Something went wrong");
                     }
                 });
