@@ -456,10 +456,11 @@ namespace POSApp.ViewModels
 
                     await Application.Current.Dispatcher.BeginInvoke((Action)delegate
                     {
-                        // This rebuild uses every menu of the course, with no role filter and no
-                        // quick-menu filter. With a short or empty term it rebuilds the quick
-                        // list instead.
-                        var subCategoryList = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(y => y.SubCategory)
+                        // This rebuild uses the menus the role may see, as the typed search does,
+                        // with no quick-menu filter. With a short or empty term it rebuilds the
+                        // quick list instead.
+                        var subCategoryList = ApplicationData.Instance.SelectedCourse.Menus.Where(y => ApplicationData.Instance.CurrentUser.Role.CourseUserId != ApplicationData.Instance.SelectedCourse.Club.ClubId
+                            || ApplicationData.Instance.CurrentUser.Role.RoleSubDepartment.Any(sd => y.CategoryID == sd.SubdepartmentId && y.CategoryName == sd.Name)).SelectMany(y => y.SubCategory)
                     .ToList();
 
                         if (!string.IsNullOrEmpty(SearchTerm)
