@@ -791,7 +791,8 @@ namespace POSApp.ViewModels
                 ApplicationData.Instance.SelectedCourse.Menus = record.Record.Menus;
                 await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    List<SubCategory> itemsCategoriesList = ApplicationData.Instance.SelectedCourse.Menus.SelectMany(y => y.SubCategory).ToList();
+                    List<SubCategory> itemsCategoriesList = ApplicationData.Instance.SelectedCourse.Menus.Where(y => ApplicationData.Instance.CurrentUser.Role.CourseUserId != ApplicationData.Instance.SelectedCourse.Club.ClubId
+                        || ApplicationData.Instance.CurrentUser.Role.RoleSubDepartment.Any(sd => y.CategoryID == sd.SubdepartmentId && y.CategoryName == sd.Name)).SelectMany(y => y.SubCategory).ToList();
 
                     // Uses the same rule of at least 3 characters as
                     // SelectMenuItemsBasedOnSearchTerm, and like it restores the category view on a
