@@ -224,6 +224,7 @@ namespace POSApp.ViewModels
         public OrdersListPopupViewModel()
         {
             IsWeekViewSelected = true;
+            ViewOption = ViewOptions.WeekView;
             PopulateRecords();
             InitCommand();
         }
@@ -249,13 +250,13 @@ namespace POSApp.ViewModels
 
         }
         /// <summary>
-        /// Queries the picked dates in search mode and the last seven days otherwise, whatever view
-        /// is selected, using the paging fields as they stand at call time.
+        /// Queries the picked dates in search mode and the selected view's period otherwise, using
+        /// the paging fields as they stand at call time.
         /// </summary>
         public void PopulateRecords()
         {
             IsBusy = true;
-            this.SetStartEndDates(this.IsSearchModeOn ? ViewOptions.None : ViewOptions.WeekView);
+            this.SetStartEndDates(this.IsSearchModeOn ? ViewOptions.None : this.ViewOption);
             // The callback may run off the UI thread, so collection changes are marshalled through
             // the dispatcher.
             POSDataAccess.GetOrderListsHistory(new { CourseId = ApplicationData.Instance.SelectedCourse.ID,FirstRecordDate=fromDate,LastRecordDate= toDate, Page=currentpage,PageSize = pagesize }, xx =>
@@ -355,8 +356,8 @@ namespace POSApp.ViewModels
 
 
         /// <summary>
-        /// Each view handler resets paging to page 1 of 50 so a period switch starts from the first
-        /// page.
+        /// Each view handler resets paging to page 1 of 50 and drops loaded orders, then reloads so
+        /// a period switch starts from the first page.
         /// </summary>
         void OnDayView()
         {
@@ -364,6 +365,8 @@ namespace POSApp.ViewModels
             this.IsDayViewSelected = true;
             this.currentpage = 1;
             this.pagesize = 50;
+            this.OrderDetailList = null;
+            this.PopulateRecords();
         }
 
         void OnWeekViewView()
@@ -372,6 +375,8 @@ namespace POSApp.ViewModels
             this.IsWeekViewSelected = true;
             this.pagesize = 50;
             this.currentpage = 1;
+            this.OrderDetailList = null;
+            this.PopulateRecords();
         }
 
         void OnMonthView()
@@ -380,6 +385,8 @@ namespace POSApp.ViewModels
             this.IsMonthViewSelected = true;
             this.currentpage = 1;
             this.pagesize = 50;
+            this.OrderDetailList = null;
+            this.PopulateRecords();
         }
 
         void OnYearView()
@@ -388,6 +395,8 @@ namespace POSApp.ViewModels
             this.IsYearViewSelected = true;
             this.currentpage = 1;
             this.pagesize = 50;
+            this.OrderDetailList = null;
+            this.PopulateRecords();
         }
 
         /// <summary>
