@@ -221,10 +221,12 @@ namespace POSApp.ViewModels.Report
                         // and the row fills below therefore cover the rest of the row from column
                         // j onward.
                         var cel = excelSheet.Range[excelSheet.Cells[i, j], excelSheet.Cells[i, dataTable.Columns.Count]];
-                        // A failed parse leaves zero, so text and zero values are written
-                        // unchanged. Any column that parses non-zero gets the "$ " prefix, for
-                        // example "-12.50" becomes "$ -12.50" in red.
-                        decimal.TryParse(row[j - 1].ToString(), out _cellvalue);
+                        // Only the Debit and Credit columns are parsed. A failed parse leaves
+                        // zero, so text, zero values and the other columns are written unchanged.
+                        // A non-zero amount gets the "$ " prefix, for example "-12.50" becomes
+                        // "$ -12.50" in red.
+                        if (dataTable.Columns[j - 1].ColumnName == "Debit" || dataTable.Columns[j - 1].ColumnName == "Credit")
+                            decimal.TryParse(row[j - 1].ToString(), out _cellvalue);
                         if (_cellvalue == 0.0M)
                         {
                             excelSheet.Cells[i, j] = row[j - 1].ToString();
