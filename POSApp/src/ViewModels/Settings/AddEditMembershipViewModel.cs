@@ -223,10 +223,9 @@ namespace POSApp.ViewModels.Settings
 
         public void SaveMembership()
         {
-            // The request body is an anonymous object with ButtonID "0", the selected club's
-            // ClubId, and the name, email and membership id. Password, ConfirmPassword and the
-            // edited record's ID are not sent.
-            POSDataAccess.OnSubmit(new { ButtonID = "0" , ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId, FirstName = FirstName, LastName = LastName, Email = Email, MembershipId = MembershipId}, (xx) =>
+            // The request body is the membership built by GetMembershipInfo, so in Edit mode the
+            // edited record's ID goes with the fields and the password.
+            DataAccess.SaveMembership(GetMembershipInfo(), (xx) =>
             {
                 // On Unauthorized it returns straight away, skipping the final IsValid assignment.
                 // Every other status falls through to it.
