@@ -314,8 +314,8 @@ namespace POSApp.ViewModels.Settings
                                 return;
                             }
 
-                            // Unlike edit and delete, this path does not check Status before using
-                            // Record.
+                            // As in edit, only Status 1 with a returned record counts as added;
+                            // otherwise the server's message is shown and the form is kept.
                             if (xx.StatusCode == HttpStatusCode.OK)
                             {
                                 AddLocationResponseBody record =
@@ -324,6 +324,11 @@ namespace POSApp.ViewModels.Settings
                                 // dispatcher.
                                 Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                                 {
+                                    if (record.Status != 1 || record.Record == null)
+                                    {
+                                        RadWindow.Alert(record.Message);
+                                        return;
+                                    }
                                     if (AfterAdd != null)
                                     {
                                         // The saved location is passed as the sender. The handlers
