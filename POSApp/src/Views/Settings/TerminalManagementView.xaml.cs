@@ -136,6 +136,11 @@ namespace POSApp.Views.Settings
 
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            if (response.Status != 1 || response.Record == null)
+                            {
+                                MessageBox.Show(response.Message);
+                                return;
+                            }
                             // The new location is appended both to Terminals and as a new tab, so
                             // the list and the tabs stay aligned without a reload.
                             Terminals.Add(response.Record);
