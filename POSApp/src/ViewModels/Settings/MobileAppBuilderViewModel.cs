@@ -200,7 +200,7 @@ namespace POSApp.ViewModels.Settings
                         ClubMobileAppSectionResponse records_ = JsonConvert.DeserializeObject<ClubMobileAppSectionResponse>(xx.Content);
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            // If Status is not 1, nothing is added and the spinner stays visible.
+                            // If Status is not 1, nothing is added; the spinner is hidden either way.
                             if (records_.Status == 1)
                             {
                                 ObservableCollection<object> collection = new ObservableCollection<object>(records_.Record.MobileAppSectionlist.ToList<MobileAppSectionlist>());
@@ -209,9 +209,9 @@ namespace POSApp.ViewModels.Settings
                                     this.DataSource = new ObservableCollection<object>();
                                 }
                                 this.DataSource.AddRange<object>((ICollection<object>)collection);
-                                ShowViewComponents();
-                                SpinnerVisibility = Visibility.Collapsed;
                             }
+                            ShowViewComponents();
+                            SpinnerVisibility = Visibility.Collapsed;
 
                         }));
                     } else if (xx.ResponseStatus == RestSharp.ResponseStatus.Aborted)
