@@ -225,9 +225,10 @@
 											{
 												// Kept in a field so the filter below reads the
 												// class id of the current rule value; each value
-												// adds every member class with that id.
+												// adds every member class with that id that the
+												// list does not hold yet.
 												classtypeid = pt.Class;
-												AssignedMemberClasses.AddRange(res.Record.CustomerClassTypeModels.Where(m => (m.IsMember == true && m.ClassTypeId == classtypeid)).OrderBy(m => m.ClassTypeName)).Distinct();
+												AssignedMemberClasses.AddRange(res.Record.CustomerClassTypeModels.Where(m => (m.IsMember == true && m.ClassTypeId == classtypeid)).OrderBy(m => m.ClassTypeName).Except(AssignedMemberClasses));
 											}
 
 										}
