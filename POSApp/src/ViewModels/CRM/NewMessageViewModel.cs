@@ -264,9 +264,9 @@ namespace POSApp.ViewModels.CRM
                     var jsonString = messages[0].ToString();
                     dynamic newMessage = JsonConvert.DeserializeObject<Message>(jsonString);
 
-                    // A message whose sender is not this club is marked read, one sent by the club
-                    // is marked unread.
-                    if (newMessage.SenderEnitityId != clubId){
+                    // A message sent by this club is marked read, one from anyone else is marked
+                    // unread.
+                    if (newMessage.SenderEnitityId == clubId){
                         newMessage.isRead = true;
                     }
                     else{
