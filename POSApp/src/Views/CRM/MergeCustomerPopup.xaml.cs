@@ -13,9 +13,10 @@ namespace POSApp.Views.CRM
         public MergeCustomerPopup()
         {
             InitializeComponent();
-            // The view model is created directly, so MEF does not fill its imports here and
-            // OnImportsSatisfied does not run for this instance.
-            viewModel = new MergeCustomerViewModel();
+            // The view model is created directly, so MEF does not fill its imports here; the
+            // aggregator is set by hand and OnImportsSatisfied is run for this instance.
+            viewModel = new MergeCustomerViewModel { EventAggregator = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Microsoft.Practices.Prism.Events.IEventAggregator>() };
+            viewModel.OnImportsSatisfied();
             // The view model raises CloseAfterSuccess after a successful merge, and this handler
             // closes the window.
             viewModel.CloseAfterSuccess += () => Close();
