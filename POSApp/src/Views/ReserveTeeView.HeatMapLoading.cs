@@ -229,7 +229,7 @@ namespace POSApp.Views
             }
             else
             {
-                loadHeatMapDataFrontBack(maxGolferPerSlot);
+                loadHeatMapDataFrontBack(viewModel.MaxGolfersPerSlot);
             }
 
         }
