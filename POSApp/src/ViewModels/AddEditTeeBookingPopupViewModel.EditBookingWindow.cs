@@ -453,15 +453,14 @@ namespace POSApp.ViewModels
             RefreshPlayerList(true, false);
         }
 
-        public void RefreshPlayerList(bool isDefault, bool isEdit)
+        public async void RefreshPlayerList(bool isDefault, bool isEdit)
         {
-            PlayerList.ToList().ForEach(player =>
+            // Each player's price lookup finishes before the next starts, and the total is
+            // updated once all of them are done.
+            foreach (var player in PlayerList.ToList())
             {
-                // Blocks the calling thread on each player in turn. Wait only covers the outer
-                // StartNew task, so a player's price lookup can still be unfinished when
-                // UpdateTotalAmount runs.
-                Task.Factory.StartNew(async () => await GetCustomerPrice(player, isDefault, isEdit)).Wait();
-            });
+                await GetCustomerPrice(player, isDefault, isEdit);
+            }
             UpdateTotalAmount();
         }
         /// <summary>
