@@ -494,17 +494,14 @@ namespace POSApp.ViewModels
             RefreshPlayerList(true, false);
         }
 
-        private void RefreshPlayerList(bool isDefault, bool isEdit)
+        private async void RefreshPlayerList(bool isDefault, bool isEdit)
         {
-            // Each player is priced in turn, blocking until that call's task returns, before the
-            // total is recalculated.
-            PlayerList.ToList().ForEach((player) =>
+            // Each player is priced in turn, waiting for that lookup to finish, before the total
+            // is recalculated.
+            foreach (var player in PlayerList.ToList())
             {
-                Task.Factory.StartNew(async () =>
-                {
-                    await GetCustomerPrice(player, isDefault, isEdit);
-                }).Wait();
-            });
+                await GetCustomerPrice(player, isDefault, isEdit);
+            }
             UpdateTotalAmount();
         }
 
