@@ -264,17 +264,14 @@ namespace POSApp.ViewModels
             return true;
         }
 
-        private void RefreshPlayerList(bool isDefault, bool isEdit)
+        private async void RefreshPlayerList(bool isDefault, bool isEdit)
         {
             // Each player is repriced with the given default and edit flags, then the booking
             // total is updated.
-            PlayerList.ToList().ForEach(player =>
+            foreach (var player in PlayerList.ToList())
             {
-                Task.Factory.StartNew(async () =>
-                {
-                    await GetCustomerPrice(player, isDefault, isEdit);
-                }).Wait();
-            });
+                await GetCustomerPrice(player, isDefault, isEdit);
+            }
             UpdateTotalAmount();
         }
 
