@@ -1925,8 +1925,8 @@ namespace POSApp.ViewModels.CRM
 
 
         /// <summary>
-        /// The Id and CustomerId come from SubMemberSelected, while the row removed locally is the
-        /// command parameter. Both must refer to the same sub-account.
+        /// The Id and CustomerId sent to the server come from the command parameter, the same row
+        /// that is removed locally.
         /// </summary>
         private void OnSubAccountDelete(object obj)
         {
@@ -1936,8 +1936,8 @@ namespace POSApp.ViewModels.CRM
                 IsBusy = true;
                 POSApp.Data.Repository.DataAccess.DeleteSubAccountMembership(new
                 {
-                    Id = SubMemberSelected.ID,
-                    CustomerId = subMemberSelected.CustomerId,
+                    Id = membership.ID,
+                    CustomerId = membership.CustomerId,
                     ModifiedBy = POSApp.Data.Repository.DataAccess.GetLoggedInUser().Id
                 }, async x =>
                 {
