@@ -493,8 +493,8 @@ namespace POSApp.ViewModels.CRM
                 DataAccess.DeleteSubAccountMembership(
                         new
                         {
-                            Id = SubMemberSelected.ID,
-                            CustomerId = SubMemberSelected.CustomerId,
+                            Id = membership.ID,
+                            CustomerId = membership.CustomerId,
                             UserId = DataAccess.GetLoggedInUser().Id
                         },
                         async (x) =>
