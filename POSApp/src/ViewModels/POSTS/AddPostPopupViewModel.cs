@@ -685,10 +685,12 @@ namespace POSApp.ViewModels.POSTS
         }
         /// <summary>
         /// Links SelectedGroup to the current post, then reloads the post's groups on success.
-        /// SelectedGroup must be set and ID should be a saved post.
+        /// With no group selected nothing happens; ID should be a saved post.
         /// </summary>
         private void AddGroup()
         {
+            if (SelectedGroup == null)
+                return;
             IsBusy = true;
             var selectedCourse = ApplicationData.Instance.SelectedCourse;
             // With no course selected the method returns here and IsBusy stays true.
