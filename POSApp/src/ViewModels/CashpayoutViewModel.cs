@@ -196,14 +196,16 @@ namespace POSApp.ViewModels
             var cashPayout = new CashPayout { Id = cashPayoutGridInfo.Id, RecipientFirstName = cashPayoutGridInfo.RecipientFirstName,
                 RecipientLastName = cashPayoutGridInfo.RecipientLastName, Amount = cashPayoutGridInfo.Amount, Notes = cashPayoutGridInfo.Notes, Type = cashpayout.Type };
 
-            // The report filter is built before the request, so the reload after a successful edit
-            // uses the date range computed at the time of the call.
+            // The report filter is built before the request from the displayed report's search,
+            // dates and page, so the reload after a successful edit shows the same view.
             CashPayoutRequestBody body=new CashPayoutRequestBody
             {
                 ClubId = ApplicationData.Instance.SelectedCourse.Club.ClubId,
-                SearchTerm = string.Empty,
-                FromDate = Convert.ToDateTime(DateTime.Today.AddDays(-6).ToString("yyyy-MM-dd")),
-                ToDate = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd"))
+                SearchTerm = cashPayoutsReportsViewModel.SearchText,
+                FromDate = cashPayoutsReportsViewModel.FromDate,
+                ToDate = cashPayoutsReportsViewModel.ToDate,
+                PageIndex = cashPayoutsReportsViewModel.CurrentPage,
+                PageSize = cashPayoutsReportsViewModel.PageSize
             };
             
             POSDataAccess.EditCashpayoutData(cashPayout, 
@@ -226,9 +228,8 @@ namespace POSApp.ViewModels
                             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                             {
                                 Cashpayout = null;
-                                // A new report view model is populated with the last-week filter
-                                // after the server confirms the edit.
-                                CashPayoutsReportsViewModel cashPayoutsReportsViewModel = new CashPayoutsReportsViewModel();
+                                // The displayed report is reloaded with its own filter after the
+                                // server confirms the edit.
                                 cashPayoutsReportsViewModel.PopulateRecords(body);
                                 AlertManager.ShowAlert("Cash Payout Edit Successfully");
                             }));

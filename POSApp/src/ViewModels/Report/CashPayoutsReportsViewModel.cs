@@ -423,6 +423,7 @@ namespace POSApp.ViewModels.Report
                 edit.Type.SelectedItem = Cashpayout.Type;
                 edit.Owner = Application.Current.MainWindow;
                 edit.SaveCashPayoutBtn.Click += (sender, e) => {
+                    (edit.DataContext as CashpayoutViewModel).cashPayoutsReportsViewModel = this;
                     (edit.DataContext as CashpayoutViewModel).OnSaveEdit(CPayout);
                     // IndexOf looks up the original instance, which must still be in the list. The
                     // saved copy then takes its place at the same position.
