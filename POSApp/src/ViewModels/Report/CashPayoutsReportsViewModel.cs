@@ -493,9 +493,9 @@ namespace POSApp.ViewModels.Report
         /// </summary>
         private void GetByDateSelection()
         {
-            // If both dates are equal, it falls through to the day view, and that view resets both
-            // dates to today, not the chosen date.
-            if (FromDate == ToDate)
+            // If both dates are today, it falls through to the day view. Any other single day is
+            // queried as a range, so the chosen date is kept.
+            if (FromDate == ToDate && ToDate == DateTime.Today)
             {
                 GetDataForDay();
                 return;
