@@ -735,9 +735,9 @@ namespace POSApp.ViewModels.Report
         /// </summary>
         private void GetByDateSelection()
         {
-            // A range whose start equals its end is treated as a single day, so the Day preset is
-            // applied and its paging and button state are used.
-            if (FromDate == ToDate)
+            // A range whose start and end are both today takes the Day preset, with its paging and
+            // button state. Any other single day is queried as a range, so the chosen date is kept.
+            if (FromDate == ToDate && ToDate == DateTime.Today)
             {
                 GetDataForDay();
             }
