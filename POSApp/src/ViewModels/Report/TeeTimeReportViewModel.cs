@@ -472,9 +472,8 @@ namespace POSApp.ViewModels.Report
         private void GetDataForYear()
         {
             CategoryMode = "Month";
-            // The range starts on the first day of the current month, not on the first of January,
-            // and ends on the 31st of December of this year.
-            var todayFirstDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            // The range runs from the first of January to the 31st of December of this year.
+            var todayFirstDate = new DateTime(DateTime.Today.Year, 1, 1);
             var yearEnd = new DateTime(DateTime.Today.Year, 12, 31);
             GetDashBoardData(todayFirstDate, yearEnd);
         }
