@@ -337,7 +337,7 @@ namespace POSApp.ViewModels
                     {
                         tax = a.TeeTimeInventory.OrderLineItemTax.Sum(b =>
                         {
-                            decimal ctt = 0;
+                            decimal ctt = b.TaxAmount ?? 0;
                             decimal? totalAmt = 0;
                             decimal ctp = b.TaxPercentage ?? 0;
 
@@ -363,8 +363,8 @@ namespace POSApp.ViewModels
                                     totalAmt += (decimal)(a.TeeTimeInventory.ServiceCharge);
                                 }
                             }
-                            // A line that already has an amount is left as it is, and only lines
-                            // without one get a new amount.
+                            // A line that already has an amount is left as it is and counts at
+                            // that amount; only lines without one get a new amount.
                             if (b.TaxAmount == null && b.TaxPercentage != null)
                             {
                                 ctt = (decimal)((totalAmt * ctp) / 100);
