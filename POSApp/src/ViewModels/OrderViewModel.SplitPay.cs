@@ -355,7 +355,7 @@ namespace POSApp.ViewModels
                 if ((SplitPaymentModeWindowViewModel.PendingAmount == 0M && isIntendedAsAPartialPayment == false) || isIntendedAsAPartialPayment == true)
                 {
                     // Disables the dialog so a second click cannot place the order twice while the
-                    // request is running. Nothing in this method enables it again.
+                    // request is running. Only a cancelled membership flag popup enables it again.
                     splitPaymentModeWindow.IsEnabled = false;
                     // Membership payments need a check of active membership flags before the order
                     // is placed. Every other mix of payments places the order at once, below.
@@ -420,10 +420,14 @@ namespace POSApp.ViewModels
                                                 objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.AfterDeactivateFlag += ObjMembershipFlagAlertPopupViewModel_AfterDeactivateFlag;
                                                 objMembershipFlagAlertPopup.ShowDialog();
                                                 // Cancelling the popup, or a failed deactivation,
-                                                // returns without placing the order. The dialog
-                                                // stays disabled.
+                                                // returns without placing the order and enables the
+                                                // dialog again, so the operator can retry or pay
+                                                // another way.
                                                 if (!objMembershipFlagAlertPopup.ObjMembershipFlagAlertPopupViewModel.IsDeactivateSuccess)
+                                                {
+                                                    splitPaymentModeWindow.IsEnabled = true;
                                                     return;
+                                                }
                                             }
                                             orderRequestBody.PaymentMethods = PaymentMethods;
 
