@@ -549,12 +549,11 @@ namespace POSApp.ViewModels.Report
                     }
                     if (xx.StatusCode == HttpStatusCode.OK)
                     {
-                        try
+                        // Deserialising and writing the file run inside the dispatcher action, so
+                        // the try is inside it too; a failure shows its message and clears IsBusy.
+                        Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
                         {
-                            // Deserialising and writing the file run inside the dispatcher action.
-                            // An exception thrown there is not caught by the surrounding try, and
-                            // IsBusy stays true.
-                            Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+                            try
                             {
                                 var orders = new ObservableCollection<CustomerOrder>(JsonConvert.DeserializeObject<CreditVoucherOrderResponseBody1>(xx.Content).Record.Orders);
                                 var dt = ListToDatatableConvertUtility.ConvertToDataTable(
@@ -575,12 +574,13 @@ namespace POSApp.ViewModels.Report
                                     }).ToList());
                                 ExcelUtility.WriteDataTableToExcel(dt, "Credit Voucher Orders", "CreditVoucherOrders", "CreditVoucherOrders", StartDate.ToString(), EndDate.ToString());
                                 IsBusy = false;
-                            }));
-                        }
-                        catch (Exception ex)
-                        {
-                            MessageBox.Show(ex.Message);
-                        }
+                            }
+                            catch (Exception ex)
+                            {
+                                IsBusy = false;
+                                MessageBox.Show(ex.Message);
+                            }
+                        }));
                     }
                     else
                     {
