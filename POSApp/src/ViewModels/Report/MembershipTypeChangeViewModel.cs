@@ -299,16 +299,13 @@ namespace POSApp.ViewModels.Report
 
         #region GetData For Next Page
         /// <summary>
-        /// Appends the next page for scrolling. Nothing is fetched while a search text is set, but
-        /// CurrentPage still goes up.
+        /// Appends the next page for scrolling, with the search text too, since the server pages
+        /// the search results.
         /// </summary>
         public void GetNextPage()
         {
             CurrentPage += 1;
-            if (string.IsNullOrEmpty(SearchText))
-            {
-                LoadData(ViewOption);
-            }
+            LoadData(ViewOption);
         }
         #endregion
         #region Method To Load Data
