@@ -273,7 +273,7 @@ namespace POSApp.ViewModels
                     // Status 1 means success; any other value shows the service message.
                     if (response.Status == 1)
                     {
-                        // A success with no records leaves IsBusy true and the paging display
+                        // A success with no records clears IsBusy and leaves the paging display
                         // unchanged.
                         if (response.Record != null)
                         {
@@ -304,6 +304,10 @@ namespace POSApp.ViewModels
                                 this.TotalPages = response.TotalPages;
                             }
                         }
+                        else
+                        {
+                            IsBusy = false;
+                        }
                     }
                     else
                     {
@@ -313,6 +317,7 @@ namespace POSApp.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     HandleUnprocessableResponseErrorMessage();
                 }
 
