@@ -419,11 +419,11 @@ namespace POSApp.ViewModels.Settings
             this.IsBusy = true;
             classType.ModifiedBy = Convert.ToInt64(ApplicationData.Instance.CurrentUser.Id);
             classType.ModifiedDate = DateTime.UtcNow;
-            // A member class is always saved with the Cash account type, whatever was selected. A
-            // non-member class sends no account type.
+            // A member class is saved with the selected account type, or Cash when none is
+            // selected. A non-member class sends no account type.
             if (classType.IsMember)
             {
-                classType.AccountType = Convert.ToInt64(AccountType.Cash);
+                classType.AccountType = classType.SelectedAccountType?.ID ?? Convert.ToInt64(AccountType.Cash);
             }
             else
             {
