@@ -670,10 +670,9 @@ namespace POSApp.ViewModels
                 membershipClassSale.TaxRate = SelectedClass?.TaxRate;
                 membershipClassSale.TaxGroupID = SelectedClass?.TaxGroup?.Id;
                 membershipClassSale.TaxGroup = SelectedClass?.TaxGroup;
-                // Total is taken from the display figures, so it includes the display tax, which
-                // never taxes the process fee. TaxAmount on the next line is calculated separately
-                // and may include process-fee tax.
-                membershipClassSale.Total = EffectiveAmount + EffectiveProcessFee + TaxAmountDisplay;
+                // Total adds the same tax that TaxAmount stores on the next line, so it includes
+                // process-fee tax when the club setting allows it.
+                membershipClassSale.Total = EffectiveAmount + EffectiveProcessFee + CalculateMembershipClassSaleTax(membershipClassSale);
                 membershipClassSale.TaxAmount = CalculateMembershipClassSaleTax(membershipClassSale);
                 if (isAdd == "true")
                 {
