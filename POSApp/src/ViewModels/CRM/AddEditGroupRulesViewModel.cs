@@ -271,7 +271,7 @@
 					return;
 				}
 				// Refuses to save an empty rule so a group always keeps at least one class.
-				if (AssignedMemberClasses.Count == 0)
+				if (AssignedMemberClasses == null || AssignedMemberClasses.Count == 0)
 				{
 					MessageBox.Show("Please Select At Least One Class");
 					return;
