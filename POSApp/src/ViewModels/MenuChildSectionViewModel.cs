@@ -320,12 +320,14 @@ namespace POSApp.ViewModels
         /// </summary>
         public void OnImportsSatisfied()
         {
-            // Picking a category clears SearchTerm after the menus are rebuilt, so the search box
-            // empties but the category list stays on screen.
+            // Picking a category clears SearchTerm and the last search after the menus are
+            // rebuilt, so the search box empties but the category list stays on screen, also
+            // after an item edit.
             AddItemeventToken = EventAggregator.GetEvent<CategorySelectedEvent>().Subscribe((item) =>
             {
                 PopulateMenus(item);
                 SearchTerm = "";
+                SearchTermString = "";
             });
 
             // The search term is set before the filter runs because
