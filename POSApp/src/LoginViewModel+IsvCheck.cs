@@ -144,9 +144,10 @@ namespace POSApp
                     TerminalError(ex.ToString());
                 }
             }
-            // The lock screen is opened and the alert shown on every path, including after errors.
+            // The lock screen is opened on every path, including after errors. The alert is shown
+            // only when no course details were loaded.
             OpenLockScreen();
-            RadWindow.Alert("Failed to fetch Course Details. Try again later.");
+            if (Courses.Count == 0) RadWindow.Alert("Failed to fetch Course Details. Try again later.");
            
         }
 
